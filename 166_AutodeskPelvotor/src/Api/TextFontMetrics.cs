@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Api
           
           case Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER :
           case Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED :
-          // Queued cleanup drops one reference. The other path frees the object directly.
+          // Queued cleanup drops one reference. The other path drops one reference as well.
           if( queue )
           {
             void *rcPtr = (void*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
@@ -65,9 +65,8 @@ namespace Autodesk.Pelvotor.Api
           {
             void *ptr2 = (void*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
-            // The object is freed as a raw 8-byte block, with no typed delete call, and the size
-            // passed must match the size allocated.
-            NativeMethods.Delete(ptr2, 8ul);
+            // One reference is dropped, so other holders of the object stay valid.
+            NativeMethods.LcOglFontMetrics_unref( (LcOglFontMetrics*)ptr2 );
             
           }
           break;
