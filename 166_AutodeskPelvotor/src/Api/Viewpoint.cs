@@ -845,7 +845,7 @@ namespace Autodesk.Pelvotor.Api
     /// <param name="box">The bounding box to ensure is visible.</param>
     public void ZoomBox(BoundingBox3D box)
     {
-      RuntimeChecks(true);
+      RuntimeChecks(false);
       // Requires the viewer part even though the box fit is requested on the viewpoint as a whole.
       if (!HasViewer)
         throw new NotSupportedException("Viewer not set");
@@ -859,6 +859,7 @@ namespace Autodesk.Pelvotor.Api
 
     public void SetCamera(string cameraJson)
     {
+      RuntimeChecks(false);
       var state = DocumentObject.State;
       var point = GetViewPoint();
       // ReSharper disable once PossibleNullReferenceException
@@ -869,6 +870,7 @@ namespace Autodesk.Pelvotor.Api
 
     public bool TrySetCamera(string cameraJson)
     {
+      RuntimeChecks(false);
       var state = DocumentObject.State;
       bool ok;
       var point = GetViewPoint();
