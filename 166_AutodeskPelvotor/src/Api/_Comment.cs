@@ -21,9 +21,9 @@ namespace Autodesk.Pelvotor.Api
             switch (Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(this)) {
             case Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER:
             case Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED:
-               // From the finalizer queue only a reference is dropped; direct disposal below
-               // destroys and frees the object.
-               if (queue) {
+               // Ref-counted objects, and any object from the finalizer queue, only drop a reference;
+               // direct disposal of a wrapper below destroys and frees the object.
+               if (queue || Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(this)) {
                   LcOpComment* native__ = ((LcOpComment*)(void*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
                   Autodesk.Pelvotor.Api.Interop.ApiInterop.LcOpComment_AnyRef_Release( native__ );
                } else {
