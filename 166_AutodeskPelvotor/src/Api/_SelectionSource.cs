@@ -24,8 +24,9 @@ namespace Autodesk.Pelvotor.Api
             case Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER:
             case Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED:
                // Queued cleanup runs off the owning thread, so it only drops a reference and
-               // leaves destruction to the native side.
-               if (queue) {
+               // leaves destruction to the native side; a reference-counted object is shared, so it
+               // only drops a reference as well.
+               if (queue || Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(this)) {
                   LcOpFindSelectionPath* native__ = ((LcOpFindSelectionPath*)(void*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
                   Autodesk.Pelvotor.Api.Interop.ApiInterop.LcOpFindSelectionPath_AnyRef_Release( native__ );
                } else {
