@@ -62,6 +62,7 @@ internal class DIBWatcher : LcOwDIBViewerObserver
 			}
 			// Clearing the pointer stops a second OnDestroy from using the same handle again.
 			viewer.SetManagedView(IntPtr.Zero);
+			handle.Free();
 		}
 		global::System.GC.KeepAlive(this);
 	}
