@@ -99,8 +99,8 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     public override bool IsReadOnly
     {
       [return: MarshalAs(UnmanagedType.U1)]get {
-        // Always reports writable, whatever the ownership of the handle.
-        return false;
+        // Always reports read-only, whatever the ownership of the handle.
+        return true;
       }
     }
 
