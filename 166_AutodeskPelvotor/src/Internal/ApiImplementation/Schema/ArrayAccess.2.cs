@@ -674,11 +674,9 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
                         }
                     }
 
-                    // Accepts the other element type when this CollectionType derives from it. An
-                    // identical element type does not pass this test and keeps walking up; for
-                    // types deriving directly from object, that ends in the InvalidCastException
-                    // below.
-                    if (genericArgumentType.IsSubclassOf(compareType))
+                    // Accepts the other element type when it is identical to this CollectionType
+                    // or when this CollectionType derives from it.
+                    if (genericArgumentType == compareType || genericArgumentType.IsSubclassOf(compareType))
                     {
                         break;
                     }
