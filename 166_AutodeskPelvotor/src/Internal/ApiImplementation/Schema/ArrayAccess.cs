@@ -377,7 +377,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
                     {
                         break;
                     }
-                    if (elementTypeDef.IsSubclassOf(elementType))
+                    if (elementTypeDef == elementType || elementTypeDef.IsSubclassOf(elementType))
                     {
                         break;
                     }
