@@ -248,7 +248,7 @@ internal partial class Module1 {
 				}
 			}
 			// On cancel a partly written file is removed, also in non-interactive mode.
-			if (!string.IsNullOrEmpty(fileName))
+			if (!string.IsNullOrEmpty(fileName) && LcOpPluginCaps.eCAP_SAVE_PROGRESS != exportType)
 			{
 				File.Delete(fileName);
 			}
