@@ -272,12 +272,11 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema.Sequence
                     command.ExecuteNonQuery();
                 }
 
-                ISchemaInfo info;
+                ISchemaInfo info = this.connection.GetSchemaInfo();
                 ITable table;
-                // The table is dropped through the cached schema, so the cache stays in step with
-                // the database. If no schema info is cached, or the table is not in it, only the
-                // procedures are dropped.
-                if (this.connection.TryGetCachedSchemaInfo(out info) && info.TryGetTable(name, out table))
+                // The table is dropped through the schema info, so the cache stays in step with
+                // the database. If the table is not in it, only the procedures are dropped.
+                if (info.TryGetTable(name, out table))
                 {
                     table.Drop(true);
                 }
