@@ -1025,8 +1025,9 @@ and parent_column_id = :columnId";
                     || string.Equals("getdate()", defaultExpression, StringComparison.OrdinalIgnoreCase))
                 {
                   // Server time functions are not fixed values, so a timestamp object is returned
-                  // that refers to the function and the table's connection.
-                  this.defaultValue = new SqlServerTimeStamp(this.table.Connection, defaultExpression);
+                  // that refers to the function and the table's connection, when there is a table.
+                  if (this.table != null)
+                    this.defaultValue = new SqlServerTimeStamp(this.table.Connection, defaultExpression);
                 }
               }
               #endregion
@@ -1221,7 +1222,7 @@ and parent_column_id = :columnId";
         if (changeDefaultValue)
         {
           expression = sqlServerTemplate.Default;
-          value = sqlServerTemplate.GetDefaultValue();
+          value = expression != null ? null : sqlServerTemplate.GetDefaultValue();
           needsDefault = (expression != null) || (value != null);
 
           // Drops the old default only if the type-change branch has not already dropped it.
