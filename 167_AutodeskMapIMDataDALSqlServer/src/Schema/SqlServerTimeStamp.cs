@@ -96,9 +96,16 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema
             StringBuilder statement = new StringBuilder();
             statement.Append("select ");
 
-            // The name is sent as the whole select list. For example, " sysdatetime() " becomes
-            // "select SYSDATETIME()".
-            statement.Append(this.FunctionName.Trim().ToUpperInvariant());
+            // The name is sent as the select list. For example, " sysdatetime() " becomes
+            // "select SYSDATETIME()". An offset value is cast to datetime2 on the server.
+            if (this.type == TimeStampType.SystemDateTimeOffset)
+            {
+                statement.Append("CAST(").Append(this.FunctionName.Trim().ToUpperInvariant()).Append(" AS datetime2)");
+            }
+            else
+            {
+                statement.Append(this.FunctionName.Trim().ToUpperInvariant());
+            }
 
             using (Command command = new Command(statement.ToString(), this.Connection))
             {
@@ -107,8 +114,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema
                     // Only the first column of the first row is read. All three recognized
                     // functions return a single scalar date/time value.
                     reader.Read();
-                    // For SYSDATETIMEOFFSET() the server returns a datetimeoffset, and this line
-                    // reads it through GetDateTime.
+                    // For SYSDATETIMEOFFSET() the statement casts the value to datetime2, so this line
+                    // can read it through GetDateTime.
                     DateTime result = reader.GetDateTime(0);
                     return result;
                 }
