@@ -507,8 +507,8 @@ end";
         public SqlServerTimeStamp GetServerTimeStamp(TimeStampType type)
         {
             // Each type maps to the server function evaluated for it. The GMT types use
-            // SYSDATETIMEOFFSET, which includes the offset. The UTC types and any other value use
-            // SYSDATETIME, and both local types use GETDATE.
+            // SYSDATETIMEOFFSET, which includes the offset. The UTC types use SYSUTCDATETIME, any
+            // other value uses SYSDATETIME, and both local types use GETDATE.
             switch (type)
             {
                 case TimeStampType.ApplicationGmt:
@@ -516,7 +516,7 @@ end";
                     return GetServerTimeStamp("SYSDATETIMEOFFSET()");
                 case TimeStampType.Utc:
                 case TimeStampType.ReplicationUtc:
-                    return GetServerTimeStamp("SYSDATETIME()");
+                    return GetServerTimeStamp("SYSUTCDATETIME()");
                 case TimeStampType.LocalWithoutTimezone:
                     return GetServerTimeStamp("GETDATE()");
                 case TimeStampType.Local:
@@ -994,7 +994,8 @@ end";
             if (unreadNames != null && unreadNames.Count != unreadTables.Count)
             {
                 foreach (string name in unreadNames)
-                    tables.Put(name, null);
+                    if (!tables.ContainsKey(name))
+                        tables.Put(name, null);
             }
             if (readAttributes)
             {
