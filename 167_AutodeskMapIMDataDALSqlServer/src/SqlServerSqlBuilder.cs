@@ -166,13 +166,19 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
           }
           else
           {
-            // Non-DateTime values are emitted via ToString without quoting or conversion.
-            if (!(value is IConvertible convertible) || convertible.GetTypeCode() != TypeCode.DateTime)
-              return value.ToString();
-            DateTime dateTime = convertible.ToDateTime((IFormatProvider)null);
+            // A DateTimeOffset drops its offset; other non-DateTime values are emitted as quoted
+            // text for the server to convert.
+            DateTime dateTime;
+            if (value is DateTimeOffset offsetValue)
+              dateTime = offsetValue.DateTime;
+            else if (value is IConvertible convertible && convertible.GetTypeCode() == TypeCode.DateTime)
+              dateTime = convertible.ToDateTime((IFormatProvider)null);
+            else
+              return this.GetSqlLiteral((object)value.ToString(), DbDataType.String, null);
             // Style 126 is ISO 8601 without zone, cast into the column's own type such as datetime
             // or datetime2.
-            string newValue = dateTime.ToString("yyyy-MM-dd\\THH:mm:ss.FFFFFFF", (IFormatProvider)CultureInfo.InvariantCulture);
+            string dateFormat = dateType.EndsWith("datetime", StringComparison.OrdinalIgnoreCase) ? "yyyy-MM-dd\\THH:mm:ss.FFF" : "yyyy-MM-dd\\THH:mm:ss.FFFFFFF";
+            string newValue = dateTime.ToString(dateFormat, (IFormatProvider)CultureInfo.InvariantCulture);
             return string.Format("convert({0},'{1}',126)", (object)dateType, (object)newValue);
           }
         case DbDataType.Geometry:
