@@ -169,8 +169,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
             // TB_DBVERSION was not available, so we need to check the SQL Server version
             SqlServerDatabaseInfo info = new SqlServerDatabaseInfo(connection);
             SqlServerDatabaseVersion databaseVersion = info.GetDatabaseVersion();
-            // Old servers are stored as Other; ToString throws on Other, so SaveVersion below
-            // fails for this case.
+            // Old servers are detected as Other; Other has no stored name, so it is not saved
+            // below.
             if (databaseVersion.IsOldVersion)
             {
                 version = Version.Other;
@@ -192,7 +192,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
             versionRead = true;
             // false: no function exists yet on this path, so there is nothing to drop before
             // creating it.
-            SaveVersion(false);
+            if (version != Version.Other)
+                SaveVersion(false);
         }
 
         /// <summary>
