@@ -50,7 +50,9 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
             sb.AppendLine(" @ufidSequenceValue out");
 
             AppendIndention(sb, indentionLevel + 1);
-            sb.AppendLine("update @data set FID = @ufidSequenceValue where FID is null or FID <= 0");
+            sb.Append("update ");
+            sb.Append(variableName);
+            sb.AppendLine(" set FID = @ufidSequenceValue where FID is null or FID <= 0");
 
             AppendIndention(sb, indentionLevel);
             sb.AppendLine("end");
@@ -83,7 +85,9 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
             AppendIndention(sb, indentionLevel + 2);
             // top(1) updates one unassigned row per pass, so each row receives a distinct value;
             // the row order is not defined.
-            sb.AppendLine("update top(1) @data set FID = @ufidSequenceValue where FID is null or FID <= 0");
+            sb.Append("update top(1) ");
+            sb.Append(variableName);
+            sb.AppendLine(" set FID = @ufidSequenceValue where FID is null or FID <= 0");
 
             AppendIndention(sb, indentionLevel + 2);
             sb.AppendLine("set @ufidSequenceValue = @ufidSequenceValue + 1");
