@@ -554,7 +554,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
             }
             triggerText = triggerText.Replace("%PDATA", dataName);
 
-            for (int i = 1; i <= featureRule.Parameters.Length; i++)
+            for (int i = featureRule.Parameters.Length; i >= 1; i--)
             {
                 triggerText = triggerText.Replace("%P" + i.ToString(CultureInfo.InvariantCulture), featureRule.Parameters[i - 1]);
             }
