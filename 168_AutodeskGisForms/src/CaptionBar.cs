@@ -91,7 +91,11 @@ namespace Autodesk.Gis.Forms
     public string CaptionText
     {
       get => captionText;
-      set => captionText = value;
+      set
+      {
+        captionText = value;
+        textLabel.Invalidate();
+      }
     }
 
     public CaptionBar()
