@@ -325,7 +325,7 @@ namespace Autodesk.Gis.Forms
         {
             int dx = 20;
             return new RectangleF(new Point(
-                HEADER_PADDING_LEFT + HEADER_PADDING_SPACING + toggleSize.Width - dx + (helpSize.IsEmpty ? 0 : (helpSize.Width + HEADER_PADDING_SPACING)),
+                HEADER_PADDING_LEFT + HEADER_PADDING_SPACING + toggleSize.Width,
                 this.currHeaderTopPadding + (maxHeight - toggleSize.Height) / 2),
                 new SizeF(width - HEADER_PADDING_LEFT - HEADER_PADDING_RIGHT - 4 - toggleSize.Width - (helpSize.IsEmpty ? 0 : (4 + helpSize.Width)),
                 toggleSize.Height));
