@@ -53,7 +53,16 @@ namespace Autodesk.Gis.Forms
 
                 // Work is deferred to idle so it runs after the grid has finished rebuilding rows.
                 Application.Idle += new EventHandler(Application_Idle);
+                this.dataGrid.Disposed += new EventHandler(dataGrid_Disposed);
             }
+        }
+
+        private void dataGrid_Disposed(object sender, EventArgs e)
+        {
+            Application.Idle -= new EventHandler(Application_Idle);
+            this.dataGrid.Layout -= new LayoutEventHandler(dataGrid_Layout);
+            this.dataTable.RowChanging -= new System.Data.DataRowChangeEventHandler(this.dataTable_RowChanging);
+            this.dataTable.RowDeleting -= new System.Data.DataRowChangeEventHandler(this.dataTable_RowChanging);
         }
 
         void dataTable_RowChanging(object sender, System.Data.DataRowChangeEventArgs e)
@@ -88,13 +97,13 @@ namespace Autodesk.Gis.Forms
 
                     // Rows are matched to table rows by index, so a count mismatch skips the whole
                     // pass instead of misassigning heights.
-                    if (rows.Length == this.dataTable.Rows.Count)
+                    if (rows.Length == this.dataTable.DefaultView.Count)
                     {
                         for (int i = 0; i < rows.Length; i++)
                         {
-                            if (this.dataTable.Rows[i].ItemArray.Length > this.keyColumn)
+                            if (this.dataTable.DefaultView[i].Row.ItemArray.Length > this.keyColumn)
                             {
-                                object o = this.dataTable.Rows[i].ItemArray.GetValue(this.keyColumn);
+                                object o = this.dataTable.DefaultView[i].Row.ItemArray.GetValue(this.keyColumn);
 
                                 // Rows whose key was never recorded keep their current height.
                                 if (this.heights.ContainsKey(o))
@@ -121,13 +130,13 @@ namespace Autodesk.Gis.Forms
                         this.propertyInfo = rows.GetValue(0).GetType().GetProperty("Height");
                     }
 
-                    if (rows.Length == this.dataTable.Rows.Count)
+                    if (rows.Length == this.dataTable.DefaultView.Count)
                     {
                         for (int i = 0; i < rows.Length; i++)
                         {
-                            if (this.dataTable.Rows[i].ItemArray.Length > this.keyColumn)
+                            if (this.dataTable.DefaultView[i].Row.ItemArray.Length > this.keyColumn)
                             {
-                                object o = this.dataTable.Rows[i].ItemArray.GetValue(this.keyColumn);
+                                object o = this.dataTable.DefaultView[i].Row.ItemArray.GetValue(this.keyColumn);
                                 int h = (int)this.propertyInfo.GetValue(rows.GetValue(i), null);
                                 // Rows sharing a key value share one entry; the last one wins.
                                 this.heights[o] = h;
