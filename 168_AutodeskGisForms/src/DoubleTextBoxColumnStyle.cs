@@ -109,9 +109,8 @@ namespace Autodesk.Gis.Forms
                 bool readOnly, 
                 string instantText, bool cellIsVisible)
         {
-            // Editing is refused only for a read-only grid; the readOnly argument is not
-            // consulted.
-            if (this.DataGridTableStyle.DataGrid.ReadOnly != true)
+            // Editing is refused for a read-only grid or when the readOnly argument is set.
+            if (this.DataGridTableStyle.DataGrid.ReadOnly != true && !readOnly)
             {
                 // Add the control to the DataGrid while editing
                 if (parentTable == null)
@@ -119,7 +118,8 @@ namespace Autodesk.Gis.Forms
                     // Attaching happens once, on first edit, because the grid and its source are
                     // known only then.
                     DataGridTableStyle.DataGrid.Controls.Add(textBox);
-                    parentTable = DataGridTableStyle.DataGrid.DataSource as DataTable;
+                    DataView view = source.List as DataView;
+                    parentTable = view != null ? view.Table : DataGridTableStyle.DataGrid.DataSource as DataTable;
                     parentTable.ColumnChanged +=
                         new DataColumnChangeEventHandler(OnCellContentsChanged);
                 }
