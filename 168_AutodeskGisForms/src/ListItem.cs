@@ -54,9 +54,9 @@ namespace Autodesk.Gis.Forms
 		/// <returns>The hash code</returns>
 		public override int GetHashCode()
 		{
-			// Base hash code is by reference while Equals compares by value, so equal items can
-			// give different hash codes in hashed collections.
-			return base.GetHashCode();
+			// Combines the name and value that Equals compares, so equal items give equal
+			// hash codes in hashed collections.
+			return (_displayName == null ? 0 : _displayName.GetHashCode()) ^ (_innerValue == null ? 0 : _innerValue.GetHashCode());
 		}
 
 		/// <summary>
