@@ -441,7 +441,7 @@ namespace Autodesk.Gis.Forms
 				e.Cancel = true;
 			}
 
-			if( doUnderlyingSelection )
+			if( doUnderlyingSelection || !MultiSelect )
 			{
 				base.OnBeforeSelect( e );
 			}
@@ -933,7 +933,7 @@ namespace Autodesk.Gis.Forms
 				{
 					// A clicked branch above the focus node clamps to the sibling just after that
 					// branch's ancestor.
-					return c.Parent.Nodes[c.Index + 1];
+					return GetSiblingNodes( c )[c.Index + 1];
 				}
 
 				else
