@@ -80,7 +80,7 @@ namespace Autodesk.Gis.Forms
             if (this.textBox.Visible == true && source.Count > 0)
             {
                 // Plain string comparison; identical text is not written back.
-                if ((string)GetColumnValueAtRow(source, rowNum) != this.textBox.Text)
+                if (((GetColumnValueAtRow(source, rowNum) as string) ?? string.Empty) != this.textBox.Text)
                 {
                     SetColumnValueAtRow(source, rowNum, this.textBox.Text);
                 }
@@ -98,9 +98,8 @@ namespace Autodesk.Gis.Forms
                 bool readOnly, 
                 string instantText, bool cellIsVisible)
         {
-            // Editing is refused only for a read-only grid; the readOnly argument is not
-            // consulted.
-            if (this.DataGridTableStyle.DataGrid.ReadOnly != true)
+            // Editing is refused for a read-only grid or when the readOnly argument is set.
+            if (this.DataGridTableStyle.DataGrid.ReadOnly != true && !readOnly)
             {
                 // Add the control to the DataGrid while editing
                 if (parentTable == null)
@@ -108,7 +107,8 @@ namespace Autodesk.Gis.Forms
                     // Attaching happens once, on first edit, because the grid and its source are
                     // known only then.
                     DataGridTableStyle.DataGrid.Controls.Add(textBox);
-                    parentTable = DataGridTableStyle.DataGrid.DataSource as DataTable;
+                    DataView view = source.List as DataView;
+                    parentTable = view != null ? view.Table : DataGridTableStyle.DataGrid.DataSource as DataTable;
                     parentTable.ColumnChanged +=
                         new DataColumnChangeEventHandler(OnCellContentsChanged);
                 }
@@ -116,8 +116,8 @@ namespace Autodesk.Gis.Forms
                 this.source = source;
                 this.rowNum = rowNum;
 
-                // The cell must hold a string; the cast throws for other types.
-                this.textBox.Text = (string)this.GetColumnValueAtRow(source, rowNum);
+                // A cell that does not hold a string, such as a null value, opens the editor empty.
+                this.textBox.Text = this.GetColumnValueAtRow(source, rowNum) as string;
 
                 this.textBox.Bounds = bounds;
 
@@ -137,7 +137,7 @@ namespace Autodesk.Gis.Forms
                 {
                     textBox.Text = GetColumnValueAtRow(source, rowNum).ToString();
                 }
-                else if ((string)GetColumnValueAtRow(source, rowNum) != this.textBox.Text)
+                else if (((GetColumnValueAtRow(source, rowNum) as string) ?? string.Empty) != this.textBox.Text)
                 {
                     SetColumnValueAtRow(source, rowNum, this.textBox.Text);
                 }
@@ -157,7 +157,7 @@ namespace Autodesk.Gis.Forms
                     e.Row == parentTable.Rows[this.DataGridTableStyle.DataGrid.CurrentRowIndex])
                 {
                     // Only refresh if changed
-                    string cellContents = (string)GetColumnValueAtRow(source, rowNum);
+                    string cellContents = (GetColumnValueAtRow(source, rowNum) as string) ?? string.Empty;
                     // Skipping equal text avoids resetting the caret when nothing changed.
                     if (cellContents != textBox.Text)
                     {
@@ -216,7 +216,7 @@ namespace Autodesk.Gis.Forms
 
             g.FillRectangle(backBrush, bounds);
 
-            string cellContents = (string)GetColumnValueAtRow(source, rowNum);
+            string cellContents = (GetColumnValueAtRow(source, rowNum) as string) ?? string.Empty;
             // Add some padding
             g.DrawString(cellContents, 
                 this.DataGridTableStyle.DataGrid.Font, 
