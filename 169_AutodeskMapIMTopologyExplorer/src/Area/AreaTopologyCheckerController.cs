@@ -451,6 +451,10 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             {
                 Nodes.Add(new CategoryNodeInformation(Resources.NoErrors, "Topic"));
             }
+            else if (Nodes.Count == oldCount)
+            {
+                Nodes.Add(new CategoryNodeInformation(string.Format(Resources.InteractingLines, 0), "Topic"));
+            }
 
             RefreshExplorer();
         }
