@@ -635,11 +635,18 @@ namespace Autodesk.Map.IM.TopologyExplorer
 		private bool RescanLogicalTopology()
 		{
 			// This flag is also set and cleared inside RescanLogicalTopo; if the method returns
-			// early before that call, the flag stays set.
+			// early before that call, the flag is cleared in finally.
 			searchingForErrors = true;
-			Logical.LogicalTopologyCheckerController logicalController = this.controller as Logical.LogicalTopologyCheckerController;
-			LogicalTopology logicalTopo = topology as LogicalTopology;
-			return logicalController != null && logicalTopo != null && RescanLogicalTopo(logicalTopo, logicalController);
+			try
+			{
+				Logical.LogicalTopologyCheckerController logicalController = this.controller as Logical.LogicalTopologyCheckerController;
+				LogicalTopology logicalTopo = topology as LogicalTopology;
+				return logicalController != null && logicalTopo != null && RescanLogicalTopo(logicalTopo, logicalController);
+			}
+			finally
+			{
+				searchingForErrors = false;
+			}
 		}
 
 		private bool RescanLogicalTopo(LogicalTopology topology, Logical.LogicalTopologyCheckerController controller)
