@@ -361,11 +361,12 @@ namespace Autodesk.Map.IM.TopologyExplorer
         private void UpdateUI()
         {
             // With no perimeter, the checkbox is cleared and disabled. Setting Checked by code
-            // does not raise Click, so showAllErrors is not changed here.
+            // does not raise Click, so showAllErrors is set here to match the checkbox.
             if (Perimeter == null)
             {
                 chkBoxPerimeterOnly.Checked = false;
                 chkBoxPerimeterOnly.Enabled = false;
+                showAllErrors = true;
             }
             else
             {
