@@ -1019,7 +1019,7 @@ namespace Autodesk.Map.IM.LRS.API
                 var tolerance = Segments[0].First.Tolerance;
                 // Checks whether the line still matches the parallel between the two new measures.
                 // If it does, it is kept as a line; otherwise both ends collapse to one point.
-                if (asset.StartPoint.Measure != asset.EndPoint.Measure)
+                if (pointStart.Measure != pointEnd.Measure)
                 {
                     var mStart = new DoubleWithTolerance(Math.Min(pointStart.Measure.Value, pointEnd.Measure.Value), pointStart.Measure.Tolerance);
                     var mEnd = new DoubleWithTolerance(Math.Max(pointStart.Measure.Value, pointEnd.Measure.Value), pointStart.Measure.Tolerance);
@@ -1189,7 +1189,7 @@ namespace Autodesk.Map.IM.LRS.API
 
                                     return s;
                                 })
-                                .TryGetFirst(out var edittedSegment, s => measure.Between(s.MeasureStart.Value, s.MeasureEnd.Value));
+                                .TryGetFirst(out var edittedSegment, s => s.MeasureStart.HasValue && s.MeasureEnd.HasValue && measure.Between(s.MeasureStart.Value, s.MeasureEnd.Value));
 
             if (!matchingSegment)
             {
@@ -1221,18 +1221,18 @@ namespace Autodesk.Map.IM.LRS.API
             if (segmentToUse.MeasureStart < edittedSegment.MeasureStart)
             {
                 var startSegment = Segments.GetAllSegments(edittedSegment, true);
-                GetOriginalSegments(startSegment).TryGetFirst(out originalSegmentOfOldMeasure, s => oldMeasure.Value.Between(s.MeasureStart.Value, s.MeasureEnd.Value));
+                GetOriginalSegments(startSegment).TryGetFirst(out originalSegmentOfOldMeasure, s => s.MeasureStart.HasValue && s.MeasureEnd.HasValue && oldMeasure.Value.Between(s.MeasureStart.Value, s.MeasureEnd.Value));
             }
             else
             {
                 var endSegment = Segments.GetAllSegments(edittedSegment);
-                GetOriginalSegments(endSegment).TryGetFirst(out originalSegmentOfOldMeasure, s => oldMeasure.Value.Between(s.MeasureStart.Value, s.MeasureEnd.Value));
+                GetOriginalSegments(endSegment).TryGetFirst(out originalSegmentOfOldMeasure, s => s.MeasureStart.HasValue && s.MeasureEnd.HasValue && oldMeasure.Value.Between(s.MeasureStart.Value, s.MeasureEnd.Value));
             }
 
             if (originalSegmentOfOldMeasure == null)
             {
                 if (
-                    GetOriginalSegments(Segments.SelectMany(s => s)).TryGetFirst(out originalSegmentOfOldMeasure, s => oldMeasure.Value.Between(s.MeasureStart.Value, s.MeasureEnd.Value)) ==
+                    GetOriginalSegments(Segments.SelectMany(s => s)).TryGetFirst(out originalSegmentOfOldMeasure, s => s.MeasureStart.HasValue && s.MeasureEnd.HasValue && oldMeasure.Value.Between(s.MeasureStart.Value, s.MeasureEnd.Value)) ==
                     false
                    )
                 {
@@ -1246,6 +1246,11 @@ namespace Autodesk.Map.IM.LRS.API
 
             if (edittedSegment.TryGetPoint(measure, 0, out pointOnGeometry, out var newTangentOrientation))
             {
+                if (oldGeometryIsNull)
+                {
+                    return true; // geometry update due to InitializeAssets, but there is not asset.Geometry to update
+                }
+
                 //Move Geometry along
                 var delta = newTangentOrientation.Value - originOldTangentOrientation.Value;
                 Point newGeometry;
