@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.LRS.API
             }
         }
 
-        public bool MeasureUpdated { get; private set; }
+        public bool MeasureUpdated { get; set; }
 
         public virtual double Length
         {
