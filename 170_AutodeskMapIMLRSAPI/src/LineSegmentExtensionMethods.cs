@@ -158,12 +158,13 @@ namespace Autodesk.Map.IM.LRS.API
             {
                 foreach (var segment in segments)
                 {
-                    // After yielding the segment itself, execution still falls through to the
-                    // line-string pieces below.
+                    // After yielding the segment itself, the line-string pieces below are
+                    // skipped.
                     if (lrsCalculationService.IsServiceInteractionRequired(segment))
                     {
                         // The segment has no Shape
                         yield return segment;
+                        continue;
                     }
 
                     var start = segment.MeasureStart;
@@ -208,6 +209,7 @@ namespace Autodesk.Map.IM.LRS.API
                     {
                         // The segment has no Shape
                         yield return segment;
+                        continue;
                     }
 
                     var start = segment.MeasureStart;
