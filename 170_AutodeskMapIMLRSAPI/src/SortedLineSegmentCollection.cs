@@ -361,7 +361,8 @@ namespace Autodesk.Map.IM.LRS.API
                         throw new InvalidOperationException(string.Format("Failed to add segment {0}", current.ID));
                     if (!resortNeeded)
                         reSortItemList.Add(current);
-                    AttachHandlers(current);
+                    else
+                        AttachHandlers(current);
                 }
 
                 lineSegmentCollection.Add(currentStructure);
