@@ -217,6 +217,17 @@ namespace Autodesk.Map.IM.LRS.API.Tracing
             var yTo = YEqualityComparer.GetHashCode(point.Y + distance);
             var centerX = XEqualityComparer.GetHashCode(point.X);
             var centerY = YEqualityComparer.GetHashCode(point.Y);
+            // A window that wraps past the end of the cell cycle, or spans a whole cycle, scans every cell.
+            if (xTo < centerX || xFrom > centerX || distance * 2 >= XEqualityComparer.Capacity - 1)
+            {
+                xFrom = 0;
+                xTo = XEqualityComparer.Capacity;
+            }
+            if (yTo < centerY || yFrom > centerY || distance * 2 >= YEqualityComparer.Capacity - 1)
+            {
+                yFrom = 0;
+                yTo = YEqualityComparer.Capacity;
+            }
             var distance2DFunction = point.Distance2DFunction();
             var horCells = new List<int>();
             // Walks outward from the centre cell, collecting cells within [xFrom, xTo]. The centre
@@ -322,6 +333,17 @@ namespace Autodesk.Map.IM.LRS.API.Tracing
             int yTo = YEqualityComparer.GetHashCode(point.Y + distance);
             int centerX = XEqualityComparer.GetHashCode(point.X);
             int centerY = YEqualityComparer.GetHashCode(point.Y);
+            // A window that wraps past the end of the cell cycle, or spans a whole cycle, scans every cell.
+            if (xTo < centerX || xFrom > centerX || distance * 2 >= XEqualityComparer.Capacity - 1)
+            {
+                xFrom = 0;
+                xTo = XEqualityComparer.Capacity;
+            }
+            if (yTo < centerY || yFrom > centerY || distance * 2 >= YEqualityComparer.Capacity - 1)
+            {
+                yFrom = 0;
+                yTo = YEqualityComparer.Capacity;
+            }
             // Candidates from the cell search are kept only if they pass the exact 2D distance
             // test.
             var withinDistance2DPredicate = point.WithinDistance2DPredicate(distance);
