@@ -25,13 +25,13 @@ namespace Autodesk.Map.IM.Forms.UserControls.CollapsibleGroupBox {
         /// </summary>
         public bool IsCollapsed {
             get {
-                // StatusOn true shows the inner panel, the same state IconClicked sets, so despite
-                // the name true means expanded.
-                return icon.StatusOn;
+                // StatusOn true shows the inner panel, the same state IconClicked sets, so collapsed
+                // is its opposite.
+                return !icon.StatusOn;
             }
             set {
-                icon.StatusOn = value;
-                innerPanel.Visible = value;
+                icon.StatusOn = !value;
+                innerPanel.Visible = !value;
             }
         }
 
