@@ -151,6 +151,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
       }
       FeaturePropertyItem fpi = (FeaturePropertyItem) component;
       Feature feature = fpi.Feature;
+      if (feature == null)
+        return;
       Cursor prevCursor = null;
       try
       {
