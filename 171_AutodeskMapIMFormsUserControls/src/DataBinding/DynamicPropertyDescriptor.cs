@@ -36,8 +36,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                     type = typeof(System.DateTime);
                     break;
                 case DataType.Float:
-                    // Float maps to Int64, like Integer64.
-                    type = typeof(System.Int64);
+                    // Float maps to Double.
+                    type = typeof(System.Double);
                     break;
                 case DataType.Guid:
                     type = typeof(System.String);
