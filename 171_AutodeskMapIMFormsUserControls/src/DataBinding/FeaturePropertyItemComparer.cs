@@ -54,15 +54,16 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
 
             foreach (PropertySortInfo propertySort in this.PropertySortInfos)
             {
-                // A row from a left outer join with no match gets -1 or 1 here, but the value
-                // comparison below still runs and may overwrite this result.
-                if (firstItem.Feature.FID == Int64.MinValue) //Left outer join with no matching row.
+                // A row from a left outer join with no match sorts before matched rows, and two
+                // such rows compare as equal.
+                if (firstItem.Feature.FID == Int64.MinValue || secondItem.Feature.FID == Int64.MinValue) //Left outer join with no matching row.
                 {
-                    result = -1;
-                }
-                else if (secondItem.Feature.FID == Int64.MinValue) //Left outer join with no matching row.
-                {
-                    result = 1;
+                    result = firstItem.Feature.FID == secondItem.Feature.FID ? 0 : (firstItem.Feature.FID == Int64.MinValue ? -1 : 1);
+                    if (propertySort.SortDirection == System.ComponentModel.ListSortDirection.Descending)
+                    {
+                        result = result * -1;
+                    }
+                    break;
                 }
                 object leftValue;
                 // Names not found among the feature's attributes are resolved through the row's
@@ -129,27 +130,32 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                 // comparison below.
                 if (leftValue != rightValue)
                 {
-                    // Null or DBNull becomes an empty string so it can compare as blank text. Only
-                    // one side is converted, so when both are empty the left one becomes "" and
-                    // the right one stays null or DBNull.
-                    if (leftValue == null || leftValue == DBNull.Value)
+                    // Null or DBNull becomes an empty string so it can compare as blank text. Both
+                    // sides are converted; against a value of another type the empty one sorts first.
+                    bool leftEmpty = leftValue == null || leftValue == DBNull.Value;
+                    bool rightEmpty = rightValue == null || rightValue == DBNull.Value;
+                    if (leftEmpty)
                     {
                         leftValue = string.Empty;
                     }
-                    else
+                    if (rightEmpty)
                     {
-                        if (rightValue == null || rightValue == DBNull.Value)
-                        {
-                            rightValue = string.Empty;
-                        }
+                        rightValue = string.Empty;
                     }
 
                     // The left value's CompareTo is used, so both values need compatible runtime
                     // types, or CompareTo may throw.
                     if (leftValue is IComparable && rightValue is IComparable)
                     {
-                        IComparable comparable = (IComparable)leftValue;
-                        result = comparable.CompareTo(rightValue);
+                        if (leftEmpty != rightEmpty && leftValue.GetType() != rightValue.GetType())
+                        {
+                            result = leftEmpty ? -1 : 1;
+                        }
+                        else
+                        {
+                            IComparable comparable = (IComparable)leftValue;
+                            result = comparable.CompareTo(rightValue);
+                        }
                     }
                     else
                     {
@@ -193,9 +199,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                     // columns are not checked.
                     if (result != 0)
                     {
-                        // The sign is flipped for Ascending, so an Ascending column puts larger
+                        // The sign is flipped for Descending, so a Descending column puts larger
                         // values first. For example, 3 against 5 gives -1, which becomes 1.
-                        if (propertySort.SortDirection == System.ComponentModel.ListSortDirection.Ascending)
+                        if (propertySort.SortDirection == System.ComponentModel.ListSortDirection.Descending)
                         {
                             result = result * - 1;
                         }
