@@ -242,12 +242,12 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
         /// The key holds only the class name, so two classes with the same name on one connection
         /// share a single entry.
         /// </summary>
-        private string GetKey(FeatureClass fc)
+        private static string GetKey(FeatureClass fc)
         {
             return "ModelFC" + fc.Name;
         }
 
-        private void modelFC_Deleted(object sender, FidEventArgs e)
+        private static void modelFC_Deleted(object sender, FidEventArgs e)
         {
             // Removes only the first entry whose key matches the deleted FID; nothing happens when
             // the list has never been loaded.
@@ -272,7 +272,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
         /// Updates the display text of the matching cached entry in place. The entry keeps its
         /// position, so the list may no longer be in sorted order after a rename.
         /// </summary>
-        void modelFC_Updated(object sender, FeatureEventArgs e)
+        static void modelFC_Updated(object sender, FeatureEventArgs e)
         {
             // When an attribute gets updated, the only thing that can happen, which must be noticed,
             // is that the name is changing.
@@ -328,7 +328,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
         /// whose text is ordinally greater. The first load uses the database sort order, so
         /// positions may differ slightly from a full reload.
         /// </summary>
-        void modelFC_Inserted(object sender, FeatureEventArgs e)
+        static void modelFC_Inserted(object sender, FeatureEventArgs e)
         {
             var keyValueCache = GetKeyValueCache(e.FeatureClass.Connection);
             var key = GetKey(e.FeatureClass);
@@ -403,7 +403,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
         }
 
         // Make the cache to be reloaded when necessary
-        private void ClearCache(TBConnection connection)
+        private static void ClearCache(TBConnection connection)
         {
             var tagKey = new UserTagKey(typeof(KeyValueCache), MODELFCNAMES);
             // Removing the tag makes the next GetKeyValueCache call build an empty cache, so every
@@ -411,14 +411,14 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
             connection.UserTags.Remove(tagKey);
         }
 
-        void Job_Related_ClearCache_AfterRollBack(object sender, JobRollbackEventArgs e)
+        static void Job_Related_ClearCache_AfterRollBack(object sender, JobRollbackEventArgs e)
         {
             // The sender is cast with as; a sender that is not a TBConnection gives null, and
             // ClearCache then throws.
             ClearCache(sender as TBConnection);
         }
 
-        void Job_Related_ClearCache(object sender, JobEventArgs e)
+        static void Job_Related_ClearCache(object sender, JobEventArgs e)
         {
             ClearCache(sender as TBConnection);
         }
