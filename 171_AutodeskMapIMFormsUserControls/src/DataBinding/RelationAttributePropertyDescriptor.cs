@@ -164,10 +164,10 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
             }
 
             KeyValueCache keyValueCache = GetKeyValueCache(relation.ChildFeatureClass.Connection);
-            // The cache key is the domain name alone, so every attribute on this connection that
-            // uses the same domain shares one list. The nullable placeholder is therefore whatever
-            // the first caller added.
-            var key = relation.ParentTableName;
+            // The cache key is the domain name together with whether the attribute is nullable, so
+            // attributes on this connection that use the same domain share one list only when they
+            // need the same nullable placeholder.
+            var key = relation.ParentTableName + (BaseAttribute.Nullable ? "|nullable" : string.Empty);
             if (keyValueCache.Contains(key))
             {
                 if (Log.IsDebugEnabled)
@@ -400,7 +400,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                 }
 
                 KeyValueCache keyValueCache = GetKeyValueCache(featureClass.Connection);
-                var key = relation.ParentTableName;
+                var key = relation.ParentTableName + (BaseAttribute.IsDBNull ? "|null" : string.Empty);
 
                 if (keyValueCache.Contains(key))
                 {
@@ -440,8 +440,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                     throw new InvalidOperationException("Feature does not provide any known Attribut to display");
                 }
 
-                // The placeholder is part of the cached list, so later callers get it whatever
-                // their own null state.
+                // The placeholder is part of the cached list, so the cache key above includes the
+                // null state.
                 if (BaseAttribute.IsDBNull)
                 {
                     list.Add(new KeyValuePair<object, string>(Int64.MinValue, null));
@@ -456,7 +456,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                         {
                             // Unlike the feature-class path, an empty display text is kept as it
                             // is and does not fall back to the key.
-                            string value = de.GetString(1);
+                            string value = Convert.ToString(de.GetValue(1));
                             list.Add(new KeyValuePair<object, string>(de.GetInt64(0), value));
                         }
                     }
