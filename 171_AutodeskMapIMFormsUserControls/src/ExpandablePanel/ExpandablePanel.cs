@@ -512,6 +512,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.ExpandablePanel
                     // A cancelled collapse returns before visibility or height change.
                     if(OnBeforeCollapse())
                     {
+                        _expanded = true;
                         return false;
                     }
                     
@@ -541,6 +542,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.ExpandablePanel
                 {
                     if (OnBeforeExpand())
                     {
+                        _expanded = false;
                         return false;
                     }
                     
