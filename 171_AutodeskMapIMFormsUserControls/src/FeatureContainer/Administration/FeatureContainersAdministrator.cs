@@ -306,10 +306,11 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer.Administration
         {
             // Without any containers the tree is hidden and the explanatory text box is shown in
             // its place.
-            treeView.Visible = Document.Connection.FeatureContainerBase.Containers.Count != 0;
-            txtMissingFCInformation.Visible = !treeView.Visible;
+            var hasContainers = Document.Connection.FeatureContainerBase.Containers.Count != 0;
+            treeView.Visible = hasContainers;
+            txtMissingFCInformation.Visible = !hasContainers;
 
-            if (!treeView.Visible)
+            if (!hasContainers)
             {
                 return;
             }
