@@ -259,7 +259,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web
             // text and just pass the count up.
             if (container != null)
             {
-                count++;
+                count = 1;
             }
             else if (featureClass != null)
             {
@@ -355,7 +355,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web
             TreeNode parent = treeNode.ParentNode;
             // Stops at a node without a tag or at the exclusion node, so the root, whose tag is
             // unset, never appears in the copy.
-            if (parent.Tag != null && (exclusionNode == null || !parent.Equals(exclusionNode)))
+            if (parent != null && parent.Tag != null && (exclusionNode == null || !parent.Equals(exclusionNode)))
             {
                 TreeNode resultTree = new TreeNode();
                 resultTree.Text = parent.Text;
