@@ -565,7 +565,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web
             TreeNode node = enumerator.Current as TreeNode;
 
             //Get features for TreeNode
-            FeatureList list = GetFeaturesForTreeNode(node, false);
+            FeatureList list = GetFeaturesForTreeNode(node, false, false);
             foreach (Feature f in list)
             {
                 f.FeatureClass.DeleteFeature(f.FID);
