@@ -309,6 +309,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web
 			// The toolbar is rebuilt from scratch on every style change, such as a new controller
 			// or a changed flag.
 			toolBarFeatureExplorer.Items.Clear();
+			_groupToToolBarItem.Clear();
 
 			panelZoomOnClick.Visible = _showZoomOnClickButton;
 
@@ -491,11 +492,24 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web
 
 			// The buttons are re-added in the controller's action order, so a re-shown action
 			// returns to its original position.
+			ArrayList addedGroups = new ArrayList();
 			foreach (Action controllerAction in this.Controller.Actions)
 			{
 				if (_actionToButton.ContainsKey(controllerAction))
 				{
-					toolBarFeatureExplorer.Items.Add(_actionToButton[controllerAction]);
+					ToolStripWeb.ToolStripButton groupButton = null;
+					if (controllerAction.Group != null && _groupToToolBarItem.TryGetValue(controllerAction.Group, out groupButton))
+					{
+						if (!addedGroups.Contains(controllerAction.Group))
+						{
+							addedGroups.Add(controllerAction.Group);
+							toolBarFeatureExplorer.Items.Add(groupButton);
+						}
+					}
+					else
+					{
+						toolBarFeatureExplorer.Items.Add(_actionToButton[controllerAction]);
+					}
 				}
 			}
 
@@ -661,10 +675,12 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web
 				// create it automatically via controller
 				if (_controller != null)
 				{
+					_contextMenu = new Menu();
 					foreach (Action action in _actions)
 					{
 						CreateContextMenuItemForAction(action);
 					}
+					_controller.TreeViewContextMenu = _contextMenu;
 				}
 			}
 		} 
