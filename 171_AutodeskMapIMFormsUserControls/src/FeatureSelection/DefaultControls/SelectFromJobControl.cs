@@ -104,7 +104,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls
                 // Changed features are gathered only when the job has no use state and reports
                 // changed features; the privilege check runs last because it can show a warning
                 // box.
-                if ((Job.UseState == null) &&
+                if ((Job != null) && (Job.UseState == null) &&
                     (Job.FeaturesChanged == true) && CheckPrivilegesOnJobFcs(Job))
                 {
                     StatusForm<object> form = StatusForm<object>.CreateContinuousForm(LoadModifiedFeatures);
