@@ -139,7 +139,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls
                     {
                         // A tracing form already open for the same topology is reused and brought
                         // to the front instead of opening a second one.
-                        if (this.tracingFormDesktop.AbstractTracingController.Topology.ID == this.Topology.ID)
+                        if ((this.tracingFormDesktop.AbstractTracingController != null)
+                            && (this.tracingFormDesktop.AbstractTracingController.Topology.ID == this.Topology.ID))
                         {
                             this.tracingFormDesktop.BringToFront();
                             return;
