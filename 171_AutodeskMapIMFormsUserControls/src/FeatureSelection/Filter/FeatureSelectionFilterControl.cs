@@ -254,7 +254,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.Filter
             // once per item.
             selectedFeatureClasses.ApplySortByFeatureClass();
             availableFeatureClasses.ApplySortByFeatureClass();
-            PerformLayout();
+            ResumeLayout();
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.Filter
 
             selectedFeatureClasses.ApplySortByFeatureClass();
             availableFeatureClasses.ApplySortByFeatureClass();
-            PerformLayout();
+            ResumeLayout();
         }
 
         /// <summary>
