@@ -113,11 +113,12 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView {
             CheckState curCheckState;
             // ContentBounds is relative to the cell, so it is shifted by the cell origin to get
             // grid coordinates for drawing.
+            Rectangle contentBounds = GetContentBounds(rowIndex);
             Rectangle curContentBounds = new Rectangle(
-                cellBounds.X + ContentBounds.X,
-                cellBounds.Y + ContentBounds.Y,
-                ContentBounds.Width,
-                ContentBounds.Height);
+                cellBounds.X + contentBounds.X,
+                cellBounds.Y + contentBounds.Y,
+                contentBounds.Width,
+                contentBounds.Height);
             using (var rect = AcMapRectangleHelper.RoundedRectangle(curContentBounds, radius))
             using (var backBrush = new SolidBrush(RectBackColor))
             using (var pen = new Pen(BorderColor, borderWeight)) {
