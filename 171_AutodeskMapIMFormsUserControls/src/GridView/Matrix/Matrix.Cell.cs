@@ -677,7 +677,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView.Matrix
     protected virtual object DataValid(string data, out bool valid)
     {
       // The parse uses the current culture. On failure, valid is false and the returned default is
-      // discarded by the caller. Decimal properties are parsed as double.
+      // discarded by the caller. Decimal properties are parsed as decimal.
       if (DataDescriptor.PropertyType == typeof(int))
       {
         int value;
@@ -696,10 +696,16 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView.Matrix
         valid = long.TryParse(data, out value);
         return value;
       }
-      else if (DataDescriptor.PropertyType == typeof(double) || DataDescriptor.PropertyType == typeof(decimal))
+      else if (DataDescriptor.PropertyType == typeof(double))
       {
         double value;
         valid = double.TryParse(data, out value);
+        return value;
+      }
+      else if (DataDescriptor.PropertyType == typeof(decimal))
+      {
+        decimal value;
+        valid = decimal.TryParse(data, out value);
         return value;
       }
       else if (DataDescriptor.PropertyType == typeof(bool))
