@@ -132,7 +132,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView.Matrix
           {
             // Uses Equals, so a key of another numeric type (an int against a long, say) does not
             // match.
-            if (valueItems[i].Equals(curValue))
+            if (object.Equals(valueItems[i], curValue))
             {
               curIndex = i;
               break;
@@ -179,7 +179,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView.Matrix
       get
       {
         // Indexing an empty list throws, so a cell without choices has no text to show.
-        if (displayItems != null && displayItems[Index] != null)
+        if (displayItems != null && Index < displayItems.Count && displayItems[Index] != null)
         {
           return displayItems[Index].ToString();
         }
@@ -267,14 +267,14 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView.Matrix
     }
 
     /// <summary>
-    /// Only the field is replaced; the items are not rebuilt and no list-change handler is
-    /// attached.
+    /// Reads the choice list again from the row and rebuilds the items through the DataSource
+    /// property.
     /// </summary>
     public void ResetDataSource()
     {
       DisplayMember = "Value";
       ValueMember = "Key";
-      dataSource = GetDataSource();
+      DataSource = GetDataSource();
     }
 
     /// <summary>
