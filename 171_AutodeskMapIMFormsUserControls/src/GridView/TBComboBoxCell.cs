@@ -45,14 +45,14 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
         }
         
         /// <summary>
-        /// The getter reads isReadOnly.Value and throws if neither the setter nor DataBoundItem has
-        /// set it yet.
+        /// The getter reports false (editable) if neither the setter nor DataBoundItem has set it
+        /// yet.
         /// </summary>
         public override bool ReadOnly
         {
             get
             {
-                return isReadOnly.Value;
+                return isReadOnly.HasValue && isReadOnly.Value;
             }
             set
             {
@@ -179,9 +179,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                             {
                                 IDynamicChoice descriptor2 = (IDynamicChoice)PropertyDescriptor;
                                 var choice = descriptor2.GetChoices(item);
-                                // This follows the code as written: non-null choices give a
-                                // read-only cell.
-                                isReadOnly = choice != null;
+                                // With no list of choices there is nothing to pick, so the cell
+                                // is read-only.
+                                isReadOnly = choice == null;
                             }
                             else
                             {
