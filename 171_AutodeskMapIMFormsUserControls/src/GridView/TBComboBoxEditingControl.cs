@@ -472,7 +472,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                 }
 
                 // Nothing to open if no relation matched.
-                if (String.IsNullOrEmpty(tableName))
+                if (String.IsNullOrEmpty(tableName) || String.IsNullOrEmpty(columnName))
                 {
                     return;
                 }
