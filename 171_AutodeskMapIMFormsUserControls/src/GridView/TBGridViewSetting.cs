@@ -233,9 +233,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
 
         public override void Apply()
         {
-            // The cap is the total column count, placeholder included, which keeps DisplayIndex
-            // within range.
-            var dis = TBGridView.Columns.Count;
+            // The cap is the last valid index of all columns, placeholder included, which keeps
+            // DisplayIndex within range.
+            var dis = TBGridView.Columns.Count - 1;
             ColumnSettings.Sort();
 
             //hide all
