@@ -152,7 +152,7 @@ public class SrsComboBox : ComboBox
         // A cancel request made after the worker finished still counts here, because the flag is
         // read again. On cancel or failure csLoadingInProgress stays true, so later
         // FillUpSRIDCombo calls return at once and no reload happens.
-        if (!(cancelPendingSrsLoadingFlag || e.Cancelled) && e.Result != null)
+        if (!(cancelPendingSrsLoadingFlag || e.Cancelled) && e.Error == null && e.Result != null)
         {
             // The input item list might have been changed meanwhile. Avoid inconsistent state.
             lock (e.Result)
@@ -324,8 +324,8 @@ public class SrsComboBox : ComboBox
     /// <param name="e"></param>
     protected override void OnSelectedIndexChanged(EventArgs e)
     {
-        // The base selected-value handler is called here in place of the base selected-index one.
-        base.OnSelectedValueChanged(e);
+        // The base selected-index handler is called first so that its subscribers are notified.
+        base.OnSelectedIndexChanged(e);
 
         if (SrsInformationLoaded)
         {
@@ -378,9 +378,9 @@ public class SrsComboBox : ComboBox
         // The enumeration runs over Items, so the keys match the current SelectedIndex values.
         // Placeholder entries yield a null CoordinateSystem.
         int index = 0;
-        foreach (SrsComboBoxItem item in Items)
+        foreach (object item in Items)
         {
-            yield return new KeyValuePair<int, CoordinateSystemDetails>(index++, item.CoordinateSystem);
+            yield return new KeyValuePair<int, CoordinateSystemDetails>(index++, (item as SrsComboBoxItem)?.CoordinateSystem);
         }
     }
 
@@ -430,18 +430,18 @@ public class SrsComboBox : ComboBox
             }
         }
 
-        if (allowAdd)
+        if (allowAdd && allItems != null)
         {
             // Not found in list. Try to add and recurse once to try again.
             foreach (SrsComboBoxItem srsItem in allItems)
             {
                 // The search covers all loaded items, ignoring the dimension filter. A found item
-                // is put at index 0 ahead of the "no SRS" entry, so index 0 then means that
+                // is put right after the "no SRS" entry, so index 0 still means no coordinate
                 // system.
                 if (srsItem.CoordinateSystem != null && srsItem.CoordinateSystem.CoordinateSystem.Name.Equals(csCode))
                 {
                     var allSelectables = FilteredItems(NumberOfDimensions);
-                    allSelectables.Insert(0, srsItem);
+                    allSelectables.Insert(1, srsItem);
                     DataSource = allSelectables;
                     // allowAdd is false so the retry cannot recurse again. If the name is not in
                     // allItems, the current selection is left as it is.
