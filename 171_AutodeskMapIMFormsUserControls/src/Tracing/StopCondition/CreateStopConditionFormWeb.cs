@@ -395,6 +395,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 					cbStopCondition.Items.SelectedItem = newStopCondition;
 					EnablePanelElements(true);
 					cbFeatureClass.Items.SelectedIndex = 0;
+					this.FillAttributeComboBox();
 					cbAttribute.Items.SelectedIndex = 0;
 					tbAttrCondition.Text = "";
 
@@ -450,7 +451,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 				return;
 			}
 
-			bool attrConditionTextEntered = !string.IsNullOrEmpty(tbAttrCondition.Text), domainEntriesSelected = clbDomainEntries.Visible;
+			bool attrConditionTextEntered = !string.IsNullOrEmpty(tbAttrCondition.Text), domainEntriesSelected = clbDomainEntries.Visible && AnyDomainEntryChecked();
 
 			if (attrConditionTextEntered || domainEntriesSelected)
 			{
@@ -458,7 +459,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 			}
 			else
 			{
-				if (!attrConditionTextEntered)
+				if (!clbDomainEntries.Visible)
 				{
 					Application.MessageBox(Resources.TREnterCondition, Resources.MessageBoxTitle);
 				}
@@ -472,6 +473,18 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 		private void btnCancel_Click(object sender, EventArgs e)
 		{
 			Close(DialogResult.Cancel);
+		}
+
+		private bool AnyDomainEntryChecked()
+		{
+			foreach (CheckedListBoxItem item in clbDomainEntries.Items)
+			{
+				if (item.Checked)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		private void OpenHelp()
