@@ -128,7 +128,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
             try
             {
                 // Extract the code bit from the SQL statement
-                Regex r = new Regex(@"/\*.*\*/", RegexOptions.Singleline);
+                Regex r = new Regex(@"/\*(.*)\*/", RegexOptions.Singleline);
                 Match m = r.Match(stopCondition.SqlStatement);
                 if (!m.Success)
                 {
@@ -137,7 +137,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 
                 // Now split into the name value pairs
                 Dictionary<string, string> nameValues = new Dictionary<string, string>();
-                foreach (string splitbit in m.Value.Split(';'))
+                foreach (string splitbit in m.Groups[1].Value.Split(';'))
                 {
                     // Splitting at the first '=' only keeps any later '=' inside the value. For
                     // example "Values=a=b" gives key "Values" and value "a=b".
