@@ -413,8 +413,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.Utils
                 else if (type.IsGenericType && typeof(IList<>).MakeGenericType(type.GetGenericArguments()).IsAssignableFrom(type))
                 {
                     Type[] types = type.GetGenericArguments();
-                    value = Activator.CreateInstance(type);
-                    MethodInfo addMethod = type.GetMethod("Add", new[] { types[0] });
+                    value = Activator.CreateInstance(type.IsInterface ? typeof(List<>).MakeGenericType(types) : type);
+                    MethodInfo addMethod = value.GetType().GetMethod("Add", new[] { types[0] });
 
                     // ReadCollection is looked up by name with a (string, string, Dependency)
                     // signature and closed over the element type.
@@ -462,9 +462,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.Utils
                         #region try parse and parse method
 
                         MethodInfo methodInfo = null;
-                        // The out parameter of TryParse is a by-ref type, found by appending "&"
-                        // to the full name, e.g. "System.Guid&".
-                        Type[] methodTypes = new[] { typeof(string), Type.GetType(type.FullName + "&") };
+                        // The out parameter of TryParse is a by-ref type, made from the property
+                        // type, e.g. "System.Guid&".
+                        Type[] methodTypes = new[] { typeof(string), type.MakeByRefType() };
                         if ((methodInfo = type.GetMethod("TryParse", BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null,
                             methodTypes, null)) != null)
                         {
