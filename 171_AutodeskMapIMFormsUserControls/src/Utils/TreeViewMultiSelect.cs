@@ -122,8 +122,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Utils
         private bool allowDifferentParent;
         private readonly List<TreeNode> selectedNodes;
         /// <summary>
-        /// Entries are only added or replaced, never removed, so a registered tree view stays
-        /// referenced by this dictionary.
+        /// Entries are added or replaced, and removed when the registered tree view is disposed.
         /// </summary>
         private static readonly Dictionary<TreeView, TreeViewMultiSelect> instances = new Dictionary<TreeView, TreeViewMultiSelect>();
 
@@ -276,6 +275,18 @@ namespace Autodesk.Map.IM.Forms.UserControls.Utils
         {
             TreeView.AfterSelect += TreeView_AfterSelect;
             TreeView.AfterCheck += TreeView_AfterCheck;
+            TreeView.Disposed += TreeView_Disposed;
+        }
+
+        /// <summary>
+        /// Removes the registration of the disposed tree view when it still belongs to this instance.
+        /// </summary>
+        private void TreeView_Disposed(object sender, EventArgs e)
+        {
+            if (instances.TryGetValue(treeView, out var current) && current == this)
+            {
+                instances.Remove(treeView);
+            }
         }
 
         /// <summary>
