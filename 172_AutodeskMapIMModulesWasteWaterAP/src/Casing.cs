@@ -1386,7 +1386,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <summary>
         /// Gets a collection of the related WasteWater.Maintenances features, using the FID_FEATURE field.
         /// </summary>
-        [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
+        [ChildRelation("WW_MAINTENANCE", "FID_FEATURE", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Maintenance> Maintenances
         {
             get
