@@ -495,7 +495,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Related collection.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
+        [ChildRelation("WW_IMPORTED_FEATURE", "FID_FEATURE", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<ImportedFeature> ImportedFeatures
         {
             get
