@@ -95,9 +95,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 {
                     foreach (FilmFeature tempFilmFeature in tempFilm.FilmFeatures)
                     {
-                        // Manhole is dereferenced here; if no manhole was found this throws rather
-                        // than returning null.
-                        if (tempFilmFeature.FeatureFID.HasValue &&
+                        // If no manhole was found no film feature matches, so null is returned
+                        // at the end.
+                        if (tempFilmFeature.FeatureFID.HasValue && Manhole != null &&
                             Manhole.FID == tempFilmFeature.FeatureFID.Value)
                         {
                             // Try to correlate the inspection direction
