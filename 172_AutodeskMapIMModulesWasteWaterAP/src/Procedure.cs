@@ -155,7 +155,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// The calculations are looked up by their FID_PROCEDURE column matching this procedure's
         /// FID.
         /// </summary>
-        [ChildRelation("WW_CALCULATION", "FID", "FID", RelationType.OneToMany)]
+        [ChildRelation("WW_CALCULATION", "FID_PROCEDURE", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<Calculation> Calculations
         {
@@ -191,7 +191,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
             }
         }
 
-        [ChildRelation("WW_TARGET_VALUES", "FID", "FID", RelationType.OneToMany)]
+        [ChildRelation("WW_TARGET_VALUES", "FID_PROCEDURE", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<TargetValues> TargetValuess
         {
