@@ -151,7 +151,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// The markers are matched on their FID_FEATURE column, not FID_PROCEDURE as the procedure
         /// children are.
         /// </summary>
-        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
+        [ChildRelation("WW_MARKER", "FID_FEATURE", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<Marker> Markers
         {
