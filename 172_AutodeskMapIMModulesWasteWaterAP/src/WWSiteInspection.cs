@@ -86,9 +86,8 @@ public class WWSiteInspection : Inspection
             {
                 foreach (FilmFeature childFilmFeature in childFilm.FilmFeatures)
                 {
-                    // This dereferences Site without a null check. It assumes a site is always
-                    // found whenever the collection has films with linked features.
-                    if (childFilmFeature.FeatureFID != null && Site.FID == childFilmFeature.FeatureFID)
+                    // When no site is found, no film feature matches.
+                    if (childFilmFeature.FeatureFID != null && Site?.FID == childFilmFeature.FeatureFID)
                     {
                         // When both sides carry a direction, only an exact match counts. The first
                         // match wins at once, and no other candidates are considered.
