@@ -1482,7 +1482,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// The collection of site observations.
         /// </value>
         [NotNull]
-        [ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
+        [ChildRelation("WW_SITE_OBSERVE", "FID_SITE_REHABILITATION", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<WWSiteObservation> SiteObservations
         {
             get
