@@ -251,6 +251,10 @@ namespace Autodesk.Map.IM.ImportExport
             {
                 throw new InvalidKeyException("TB_DICTIONARY");
             }
+            catch (FormatException)
+            {
+                throw new InvalidKeyException("TB_DICTIONARY");
+            }
 
             // The parsed key goes through the same lookup as the long overload, so both overloads
             // share one duplicate and name check.
