@@ -268,9 +268,10 @@ namespace Autodesk.Map.IM.ImportExport
                         {
                             throw new InvalidImportExportMetaInformationException();
                         }
+                        continue;
                     }
-                    // When force is off, an empty or null version string still reaches this
-                    // constructor; if that throws VersionNumberMalformedException, it becomes
+                    // A malformed version string makes this constructor throw
+                    // VersionNumberMalformedException, which becomes
                     // InvalidImportExportMetaInformationException below.
                     VersionNumber docVersion = new VersionNumber(versionString);
 
