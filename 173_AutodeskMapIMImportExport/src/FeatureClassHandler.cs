@@ -435,10 +435,14 @@ namespace Autodesk.Map.IM.ImportExport
                         // updated in place with the new parent key instead of being created twice.
                         if (handledXmlIds.TryGetValue(xmlFeatureForeignId, out xmlForeignFeature))
                         {
-                            AcData.Attribute foreignKeyAttribute = xmlForeignFeature.Attributes[foreignKeyName];
-                            foreignKeyAttribute.Value = parentKey;
-                            xmlForeignFeature.FeatureClass.UpdateFeature(ref xmlForeignFeature, false, true, true);
-                            handledXmlIds[xmlFeatureForeignId] = xmlForeignFeature;
+                            // A null entry means the child was declined by a callback; nothing to update.
+                            if (null != xmlForeignFeature)
+                            {
+                                AcData.Attribute foreignKeyAttribute = xmlForeignFeature.Attributes[foreignKeyName];
+                                foreignKeyAttribute.Value = parentKey;
+                                xmlForeignFeature.FeatureClass.UpdateFeature(ref xmlForeignFeature, false, true, true);
+                                handledXmlIds[xmlFeatureForeignId] = xmlForeignFeature;
+                            }
                         }
                         else
                         {
