@@ -249,6 +249,12 @@ namespace Autodesk.Gis.UI.CoordinateSystem.CustomControls
             // Pasted data is trimmed, and that trimmed data replaces what gets inserted. The whole
             // result is then checked, and the paste is cancelled if the result is not legal.
             var text = e.DataObject.GetData(typeof(string)) as string;
+            if (text == null)
+            {
+                e.CancelCommand();
+                e.Handled = true;
+                return;
+            }
 
             var dataObject = new DataObject();
             dataObject.SetData(DataFormats.Text, text.Trim());
