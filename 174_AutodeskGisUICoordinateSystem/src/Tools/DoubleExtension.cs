@@ -504,9 +504,9 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Tools
             // roundup.
             if (needRoundUp)
             {
-                // If the carry runs past the leftmost character, a '1' is prepended. "9.96"
-                // rounded at the '6' gives "10.0", and Truncate then trims it to "10.".
-                charList.Insert(0, '1');
+                // If the carry runs past the leftmost digit, a '1' is inserted after any leading
+                // sign. "9.96" rounded at the '6' gives "10.0", and Truncate then trims it to "10.".
+                charList.Insert(result.StartsWith(culture.NumberFormat.NegativeSign, StringComparison.Ordinal) ? culture.NumberFormat.NegativeSign.Length : 0, '1');
                 return new string(charList.ToArray());
             }
 
