@@ -624,6 +624,11 @@ namespace Autodesk.Gis.UI.CoordinateSystem.ViewModel
                 return false;
             }
 
+            if (this.IsUsingScale && this.scale != param.Scale)
+            {
+                return false;
+            }
+
             return true;
         }
 
