@@ -237,10 +237,11 @@ namespace Autodesk.Gis.UI.CoordinateSystem.ViewModel
         /// </returns>
         public override int GetHashCode()
         {
-            // The hash uses the same three fields as Equals. The codes are hashed case-sensitively
-            // while Equals ignores case, so two equal items that differ only in case can get
-            // different hashes. A null code throws here.
-            return SourceCode.GetHashCode() ^ TargetCode.GetHashCode() ^ TransformationConfigTargetType.GetHashCode();
+            // The hash uses the same three fields as Equals. The codes are hashed ignoring case,
+            // as Equals compares them, so equal items get equal hashes. A null code throws here.
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(SourceCode) ^
+                   StringComparer.CurrentCultureIgnoreCase.GetHashCode(TargetCode) ^
+                   TransformationConfigTargetType.GetHashCode();
         }
     }
 }
