@@ -79,8 +79,12 @@ namespace Autodesk.Gis.UI.CoordinateSystem.ViewModel
 					this.ReferenceEllipsoid.Status = StatusType.UserDefined;
 
 					adDefBase ellipsoidDefBase = null;
-					if (this.ReferenceEllipsoid.SaveToAdSrObject(ref ellipsoidDefBase))
-						referenceEllipsoidDef = (adEllipsoidDef)ellipsoidDefBase;
+					if (!this.ReferenceEllipsoid.SaveToAdSrObject(ref ellipsoidDefBase))
+					{
+						adObject = null;
+						return false;
+					}
+					referenceEllipsoidDef = (adEllipsoidDef)ellipsoidDefBase;
 				}
 				else
 				{
