@@ -175,9 +175,9 @@ namespace Autodesk.Gis.UI.CoordinateSystem.ViewModel
             }
             if (pathDefinition == null)
             {
-                // The message only informs; the view window is still opened with the null
-                // definition afterwards.
+                // The message informs the user; no view window is opened without a definition.
                 MessageBox.Show(Resources.InvalidPath);
+                return;
             }
 
             DefinitionViewWindow definitionViewWindow = new DefinitionViewWindow(pathDefinition, false
