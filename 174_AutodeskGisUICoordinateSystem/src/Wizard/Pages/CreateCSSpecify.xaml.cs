@@ -69,6 +69,10 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
 
             // Switching to create-new drops any earlier selection, so going back to "existing"
             // forces a new pick.
+            if (Data.CSWizardUIData.SelectedCS != null)
+            {
+                Data.CSDefinitionModel = null;
+            }
             tbSelectedCS.Text = string.Empty;
             Data.CSWizardUIData.SelectedCS = null;
         }
