@@ -225,6 +225,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
                 // and leaves the wizard open for retry.
                 if (!CSDefinitionLibrary.Instance.AreDictionaryFileWriteable())
                 {
+                    e.Handled = true;
                     
                     MessageBox.Show(
                         string.Format(CoordinateSystem.Properties.Resources.NoWriteAceess, CSDefinitionLibrary.Instance.GetDicitonaryDir()),
@@ -248,6 +249,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
             {
                 if (!CSDefinitionLibrary.Instance.AreDictionaryFileWriteable())
                 {                 
+                    e.Handled = true;
                     MessageBox.Show(
                         string.Format(CoordinateSystem.Properties.Resources.NoWriteAceess, CSDefinitionLibrary.Instance.GetDicitonaryDir()),
                         string.Empty,
