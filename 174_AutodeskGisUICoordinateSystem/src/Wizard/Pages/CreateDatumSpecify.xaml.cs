@@ -12,7 +12,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
     public partial class CreateDatumSpecify : BaseCSWizardPage
     {
         /// <summary>
-        /// The mode as loaded, compared against the mode that is current when the model is built.
+        /// The mode as loaded, or true once a datum is picked, compared against the mode that is current when the model is built.
         /// </summary>
         private bool blCreateFromExist = false;
         public CreateDatumSpecify()
@@ -93,6 +93,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
                 // edits made on later pages to an earlier pick are lost.
                 Data.DatumDefinitionModel = DatumDefinition.CreateDatumDefinition();
                 Data.DatumDefinitionModel.InitValue(datum);
+                blCreateFromExist = true;
             }
             // A cancelled pick returns null and leaves any earlier selection in place, so Next
             // stays usable in that case.
