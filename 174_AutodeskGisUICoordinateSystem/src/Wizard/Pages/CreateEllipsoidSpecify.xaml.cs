@@ -14,11 +14,12 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
     public partial class CreateEllipsoidSpecify : BaseCSWizardPage
     {
         /// <summary>
-        /// Snapshot of the wizard's use-existing flag, taken when the page loads. CreateViewModel
+        /// Snapshot of the wizard's use-existing flag, taken when the page loads and set again when
+        /// a library ellipsoid is picked. CreateViewModel
         /// compares it with the current create-new flag to see whether the user switched modes
         /// after arriving.
         /// </summary>
-        private bool blCreateFromExist;  // true if the use existing option was chosen when the page was loaded
+        private bool blCreateFromExist;  // true if the use existing option was chosen when the page was loaded or a library ellipsoid was picked
 
         #region Class overrides
 
@@ -116,6 +117,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
                 // re-initialize the view model with the selected one
                 Data.EllipsoidDefinitionModel = Autodesk.Gis.UI.CoordinateSystem.ViewModel.EllipsoidDefinition.CreateEllipsoidDefinition();
                 Data.EllipsoidDefinitionModel.InitValue(entityDefinition);
+                blCreateFromExist = true;
             }
 
             // Checked after the dialog rather than inside the branch above, so a cancelled dialog
