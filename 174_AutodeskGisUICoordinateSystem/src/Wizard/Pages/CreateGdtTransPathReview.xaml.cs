@@ -25,11 +25,12 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
 
       /// <summary>
       /// Fills the list from the current transforms and turns Next into Finish, since this is the
-      /// last page. The list is only appended to, so each load adds the transforms again.
+      /// last page. The list is cleared first, so each load shows the transforms once.
       /// </summary>
       private void CreateGdtTransPathReviewPage_Loaded( object sender, System.Windows.RoutedEventArgs e )
       {
          // Transformations
+         lbSel.Items.Clear();
          foreach ( var element in Data.PathDefinitionModel.CurrentTransforms )
          {
             lbSel.Items.Add( element.Transform );
@@ -69,6 +70,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
          // instead of failing mid-save.
          if ( !CSDefinitionLibrary.Instance.AreDictionaryFileWriteable() )
          {
+            e.Handled = true;
             System.Windows.MessageBox.Show( string.Format( Autodesk.Gis.UI.CoordinateSystem.Properties.Resources.NoWriteAceess, CSDefinitionLibrary.Instance.GetDicitonaryDir() ), string.Empty,
                                               System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error );
             return;
