@@ -62,6 +62,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
          if ( pathDef != null )
          {
             Data.CSWizardUIData.SelectedPath = pathDef;
+            blCreateFromExist = true;
 
             // A fresh model is seeded from the chosen definition, so edits never touch the library
             // object directly.
