@@ -13,7 +13,8 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
     public partial class CreateGdtTransfmtSpecify : BaseCSWizardPage
     {
         /// <summary>
-        /// Whether "from existing" was selected when the page loaded; CreateViewModel uses it to
+        /// Whether "from existing" was selected when the page loaded or a transformation has been
+        /// picked since; CreateViewModel uses it to
         /// detect a switch back to "create new".
         /// </summary>
         private bool blCreateFromExist = false;
@@ -75,6 +76,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
             if (t != null)
             {
                 Data.CSWizardUIData.SelectedTrans = t;
+                this.blCreateFromExist = true;
                 Data.TransDefinitionModel = ViewModel.GeodeticTransformDefinition.CreateGeodeticTransformDefinition();
                 Data.TransDefinitionModel.InitValue(t);
             }
