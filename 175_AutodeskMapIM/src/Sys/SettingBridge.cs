@@ -313,8 +313,8 @@ namespace Autodesk.Map.IM.Sys
             }
             else
             {
-                // parent setting was removed before the collection setting
-                parentSettingId = e.Entry.SettingId;
+                // parent setting was removed before the collection setting => its ID cannot be mapped to the target => do not remove here
+                return;
             }
 
             lock (TARGET_LOCK)
