@@ -198,10 +198,10 @@ namespace Autodesk.Map.IM.Validators
             {
                 // Returns -1 when the text cannot be parsed, e.g. when it is empty or just ".".
                 // The key filter allows no minus sign, so a negative result only means invalid
-                // input. Parsing uses the current culture.
+                // input. Parsing uses the invariant culture, matching the '.' the key filter allows.
                 try
                 {
-                    return Convert.ToDouble(txtTresholdTolerance.Text);
+                    return Convert.ToDouble(txtTresholdTolerance.Text, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (InvalidCastException)
                 {
@@ -213,7 +213,7 @@ namespace Autodesk.Map.IM.Validators
                     return -1;
                 }
             }
-            set { txtTresholdTolerance.Text = Convert.ToString(value); }
+            set { txtTresholdTolerance.Text = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
