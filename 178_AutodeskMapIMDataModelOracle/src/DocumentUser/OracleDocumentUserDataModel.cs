@@ -868,7 +868,7 @@ where trim(NAME) = '' or NAME is null";
         protected override void Version090014([NotNull] SimpleStructureUpdateStep step, [NotNull] IStatusDisplay status)
         {
             UpdateRuleDefinition(140); // update the Text Replace rule definition
-            RecreateRuleTriggers(141); // re-create triggers
+            RecreateRuleTriggers(140); // re-create triggers
         }
 
         /// <summary>
