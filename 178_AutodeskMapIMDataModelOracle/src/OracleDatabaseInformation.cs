@@ -290,7 +290,7 @@ and upper(s.TABLE_NAME) in ('{0}', '{1}', '{2}') order by s.OWNER";
                     Status = InformationStatus.Ok
                 });
                 string errorMessage;
-                if (!this.CanConnect(adminConnection, spatialConnectionIdentifier, out errorMessage) && string.IsNullOrEmpty(errorMessage))
+                if (!this.CanConnect(adminConnection, spatialConnectionIdentifier, out errorMessage))
                 {
                     entries.RemoveAt(0);
                     entries.Add(new InformationCollectionEntry
