@@ -104,7 +104,7 @@ namespace Autodesk.Map.IM.DataModel.Oracle
 
 			if (File.Exists(file))
 			{
-				jarFile = file;
+				jarFile = Path.GetFullPath(file);
 			}
 			else
 			{
