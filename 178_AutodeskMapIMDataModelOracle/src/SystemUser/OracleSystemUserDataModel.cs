@@ -333,7 +333,7 @@ END TbSysStructure;";
             // false if any grant failed.
             foreach (string command in updateTbsysGrantsCommands)
             {
-                string updatedCommand = string.Format(CultureInfo.InvariantCulture, command, oracleSystemUserIdentifier.UserName);
+                string updatedCommand = string.Format(CultureInfo.InvariantCulture, command, oracleSystemUserIdentifier.UserName.ToUpperInvariant());
 
                 using (Command oracleCommand = new Command(updatedCommand, adminConnection))
                 {
