@@ -330,10 +330,10 @@ namespace Autodesk.Map.IM.Forms.UserControls.DropDownList
 
     void SelectEntry(int index)
     {
-      // The index is clamped to 0..Count-1; -1 clears the selection instead.
+      // The index is clamped to 0..Count-1; -1 or an empty list clears the selection instead.
       var maxpos = Math.Min(index, DataSource.Count - 1);
       maxpos = Math.Max(maxpos, 0);
-      if (index != -1)
+      if (index != -1 && DataSource.Count > 0)
       {
         selectedIndex = maxpos;
         ScrollToPosition(SelectedIndex);
