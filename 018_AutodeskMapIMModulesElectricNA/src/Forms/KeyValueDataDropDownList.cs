@@ -509,11 +509,11 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
         /// <param name="index">The index.</param>
         private void SelectEntry(int index)
         {
-            // The index is clamped into range, but -1 deselects instead of being clamped to 0.
+            // The index is clamped into range, but -1 or an empty list deselects instead of being clamped to 0.
             int localIndex = Math.Min(index, DataSource.Count - 1);
             localIndex = Math.Max(localIndex, 0);
 
-            if (index != -1)
+            if (index != -1 && DataSource.Count > 0)
             {
                 selectedIndex = localIndex;
 
