@@ -86,7 +86,7 @@ namespace Autodesk.IndustryModelEditor
 
 		/// <summary>
 		/// One instance per TreeView; a later constructor call for the same view replaces the
-		/// entry. This class never removes entries.
+		/// entry, and the entry is removed when the view is disposed.
 		/// </summary>
 		private static readonly Dictionary<TreeView, TreeViewMultiSelect> instances = new Dictionary<TreeView, TreeViewMultiSelect>();
 
@@ -193,6 +193,16 @@ namespace Autodesk.IndustryModelEditor
 		{
 			TreeView.AfterSelect += new TreeViewEventHandler(TreeView_AfterSelect);
 			TreeView.AfterCheck += new TreeViewEventHandler(TreeView_AfterCheck);
+			TreeView.Disposed += TreeView_Disposed;
+		}
+
+		/// <summary>Removes the registration of the disposed view when it still belongs to this instance</summary>
+		private void TreeView_Disposed(object sender, EventArgs e)
+		{
+			if (instances.TryGetValue(treeView, out var current) && current == this)
+			{
+				instances.Remove(treeView);
+			}
 		}
 
 		/// <summary>
