@@ -689,7 +689,7 @@ namespace iLogic
 
 		private void OnClientOperation(string clientId, string operationName, Inventor.EventTimingEnum beforeOrAfter, Inventor.NameValueMap context, out Inventor.HandlingCodeEnum handlingCode)
 		{
-			handlingCode = Inventor.HandlingCodeEnum.kEventHandled;
+			handlingCode = Inventor.HandlingCodeEnum.kEventNotHandled;
 
 			// Only the After phase of the operation with this client id and name runs the rule.
 			// Its return code is written back to the context under ResultKey for the caller to

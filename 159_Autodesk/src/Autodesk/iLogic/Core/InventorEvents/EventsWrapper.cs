@@ -226,7 +226,7 @@ namespace Autodesk.iLogic.Core.InventorEvents
         private void OnClientOperation(string clientId, string operationName, EventTimingEnum beforeOrAfter,
             NameValueMap context, out HandlingCodeEnum handlingCode)
         {
-            handlingCode = HandlingCodeEnum.kEventHandled;
+            handlingCode = HandlingCodeEnum.kEventNotHandled;
             if (beforeOrAfter == EventTimingEnum.kBefore)
             {
                 if (operationName == "iLogic:DisableRuleRunning")
