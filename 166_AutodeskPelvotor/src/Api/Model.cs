@@ -122,8 +122,7 @@ namespace Autodesk.Pelvotor.Api
           case NativeHandleOwnership.eWRAPPER:
           case NativeHandleOwnership.eREF_COUNTED:
             {
-              // Only the queued path releases the native model; the non-queued path reads the
-              // handle but releases nothing.
+              // Both the queued and direct paths release the native model.
               if (queue)
               {
                 var __self_ptr = ((System.IntPtr)NativeHandleImpl
@@ -136,6 +135,7 @@ namespace Autodesk.Pelvotor.Api
                 var __self_ptr =
                     ((System.IntPtr)NativeHandleImpl.GetHandle(this));
                 GC.KeepAlive(this);
+                NativeFunctions.tal(((LcOaModel*)__self_ptr));
               }
               break;
             }

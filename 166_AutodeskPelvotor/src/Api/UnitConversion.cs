@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Api
         {
           case NativeHandleOwnership.eWRAPPER:
           case NativeHandleOwnership.eREF_COUNTED:
-          // Only queued cleanup releases the native converter.
+          // Both queued and direct cleanup release the native converter.
           if (queue)
           {
             {
@@ -62,9 +62,7 @@ namespace Autodesk.Pelvotor.Api
           }
           else
           {
-            // On the finalizer thread the handle is only read and nothing is released; the native
-            // object is left for its owner, and the handle is still cleared below.
-            NativeHandleImpl.GetHandle(this);
+            NativeFunctions.tbr((LcOaUnitConversion*)NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
           }
           break;

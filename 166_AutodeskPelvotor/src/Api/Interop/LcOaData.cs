@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             break;
           case NativeHandleOwnership.eWRAPPER:
           case NativeHandleOwnership.eREF_COUNTED:
-            // Unlike Model and ModelGeometry, both paths free the native data: the queued path
+            // As in Model and ModelGeometry, both paths free the native data: the queued path
             // calls a native release, and the non-queued path deletes the object directly.
             if (queue)
             {
