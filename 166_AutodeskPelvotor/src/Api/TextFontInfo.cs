@@ -92,7 +92,8 @@ namespace Autodesk.Pelvotor.Api
           
           case Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER :
           case Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED :
-          // A queued cleanup releases one reference. A direct cleanup deletes the object outright.
+          // A queued cleanup releases one reference. A direct cleanup releases one reference of a
+          // ref-counted object and otherwise deletes the object outright.
           if( queue )
           {
             void *rcPtr = (void*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
@@ -106,7 +107,12 @@ namespace Autodesk.Pelvotor.Api
             GC.KeepAlive(this);
             // A null handle is not passed to the delete call.
             if (null != fontInfo)
-              NativeMethods.DeleteTextFontInfo(fontInfo);
+            {
+              if (own == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED)
+                NativeMethods.LcOglTextFontInfo_unref(fontInfo);
+              else
+                NativeMethods.DeleteTextFontInfo(fontInfo);
+            }
           }
           break;
         }
@@ -230,6 +236,7 @@ namespace Autodesk.Pelvotor.Api
       // Different native objects are compared by value, so two separate copies of one font are
       // equal.
       bool rc = this.GetNativePtr()->Equals( *peer );
+      GC.KeepAlive(rhs);
       GC.KeepAlive(this);
       return rc;
     }
