@@ -160,6 +160,7 @@ namespace Autodesk.Pelvotor.Api {
       if ((IntPtr)GetNativePtr() == (IntPtr)thatNativeHandle)
         return true;
       bool response = NativeMethods.LcLBox2f_Equal(GetNativePtr(), thatNativeHandle);
+      GC.KeepAlive(that);
       GC.KeepAlive(this);
       return response;
     }

@@ -274,6 +274,7 @@ namespace Autodesk.Pelvotor.Api
             // The comparison is exact. Use TolerantEquals when rounding differences should count
             // as equal.
             bool bRet = NativeMethods.Vec2fEquals((LcLVec2f*) GetNativePtr(), (LcLVec2f*) p2);
+            GC.KeepAlive (pObj);
             GC.KeepAlive (this);
             return bRet;
 		} // Equals

@@ -326,6 +326,7 @@ namespace Autodesk.Pelvotor.Api
     
       // Exact comparison; use TolerantEquals to allow for floating-point drift.
       bool result = ApiImpl.LcLRotation3f_equalsObj(GetNativePtr(), param2);
+      GC.KeepAlive(other);
       GC.KeepAlive(this);
       return result;
     }

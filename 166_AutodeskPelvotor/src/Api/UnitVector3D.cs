@@ -311,6 +311,7 @@ namespace Autodesk.Pelvotor.Api
 						// Two wrappers over the same native block are equal without a native call.
 						if( GetNativePtr() == nativeThat ) { return true; }
 						bool retval = Managed_UnitVector3D_Equals_LcLUnitVec3f( GetNativePtr() , nativeThat );
+						GC.KeepAlive( that );
 						GC.KeepAlive( this );
 						return retval; 
 				}

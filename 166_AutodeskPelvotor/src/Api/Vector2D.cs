@@ -322,6 +322,7 @@ namespace Autodesk.Pelvotor.Api
         return true;
       
       bool methodResult = UnlockedMethods.LcVec2fEquals(this.GetNativePtr(), vector_fptr);
+      GC.KeepAlive(vector);
       GC.KeepAlive(this);
       return methodResult;
     }

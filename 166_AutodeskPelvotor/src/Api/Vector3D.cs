@@ -271,6 +271,7 @@ public partial class Vector3D : NativeHandle
         var rtn = C_eq_Vec3f(GetNativePtr(),
             ptr1
             );
+        GC.KeepAlive(o);
         GC.KeepAlive(this);
         return rtn;
     }
