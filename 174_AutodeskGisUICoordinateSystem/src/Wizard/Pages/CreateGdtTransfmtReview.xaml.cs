@@ -114,6 +114,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
             // instead of a failed save; the wizard stays open.
             if (!CSDefinitionLibrary.Instance.AreDictionaryFileWriteable())
             {
+                e.Handled = true;
                 MessageBox.Show(string.Format(Properties.Resources.NoWriteAceess, CSDefinitionLibrary.Instance.GetDicitonaryDir()), string.Empty, MessageBoxButton.OK, MessageBoxImage.Error);
 
                 return;
