@@ -24,6 +24,12 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Tests
             Assert.Equal(shown, Call("GetNormalizedDoubleString", value, CultureInfo.InvariantCulture, 15, precision));
         }
 
+        [Fact]
+        public void NegativeValueRoundedUpPastItsFirstDigitKeepsItsSignInFront()
+        {
+            Assert.Equal("-100.", Call("GetNormalizedDoubleString", -99.99999999999999, CultureInfo.InvariantCulture, 15, 25));
+        }
+
         [Theory]
         [InlineData("12.", true)]
         [InlineData("-0.000120", true)]

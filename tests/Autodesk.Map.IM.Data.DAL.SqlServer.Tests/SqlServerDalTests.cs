@@ -159,11 +159,67 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Tests
             Assert.EndsWith(new string('T', 125) + "_II", builder.DropText(longName, SqlServerTriggerType.InsteadOfInsert));
         }
 
+        [Fact]
+        public void TextForADateColumnIsWrittenAsAQuotedLiteral()
+        {
+            Assert.Equal("N'2020-01-02'", Builder().GetSqlLiteral("2020-01-02", DbDataType.DateTime, null));
+        }
+
+        [Fact]
+        public void PlainDatetimeColumnsGetAtMostThreeFractionDigits()
+        {
+            var column = new SqlServerAttribute(null, 1, "D", "datetime", null, null, 8, true, false, null);
+            var value = new DateTime(2020, 1, 2, 3, 4, 5).AddTicks(1234567);
+            Assert.Equal("convert(datetime,'2020-01-02T03:04:05.123',126)",
+                Builder().GetSqlLiteral(value, DbDataType.DateTime, () => column));
+        }
+
+        [Fact]
+        public void TemplateWithServerTimeDefaultGivesItsColumnDefinition()
+        {
+            var text = new StringBuilder();
+            Builder().AppendColumnRepresentation(text, new SqlServerAttribute("CREATED", true, DataType.TimeStamp, false, null, null, null, null, "sysdatetime()"));
+            Assert.EndsWith(" default sysdatetime()", text.ToString());
+        }
+
+        [Fact]
+        public void ServerSideFidsAreAssignedInTheGivenTableVariable()
+        {
+            var roads = new SqlServerTable(Unconnected, 5, new SqlServerObjectName.WithSchema("dbo", "ROADS"), SqlServerTable.ObjectType.Table);
+            Assert.DoesNotContain("@data", new FidSectionProbe(Unconnected).FidText(roads, "@rows"));
+        }
+
+        [Fact]
+        public void TenthRuleParameterIsNotTakenForTheFirst()
+        {
+            string text = new TriggerTextProbe(Unconnected).RuleText("set @x = %P10", "a", "b", "c", "d", "e", "f", "g", "h", "i", "j");
+            Assert.Contains("set @x = j", text);
+        }
+
         private sealed class TriggerTextProbe : SqlServer2012TriggerBuilder
         {
             public TriggerTextProbe(Connection connection) : base(connection) { }
 
             public string DropText(SqlServerTable table, SqlServerTriggerType type) => BuildDropTriggerText(table, type);
+
+            public string RuleText(string triggerText, params string[] parameters)
+            {
+                var sb = new StringBuilder();
+                BuildFeatureRuleSection(sb, "@data", new FeatureRuleInfo(1, null, null, triggerText, parameters), 0);
+                return sb.ToString();
+            }
+        }
+
+        private sealed class FidSectionProbe : SqlServer2008TriggerBuilder
+        {
+            public FidSectionProbe(Connection connection) : base(connection) { }
+
+            public string FidText(SqlServerTable table, string variableName)
+            {
+                var sb = new StringBuilder();
+                BuildServerSideFidSection(sb, table, variableName, 0);
+                return sb.ToString();
+            }
         }
 
         /// <summary>A SQL Server identifier without a provider: only its database type is read.</summary>

@@ -128,6 +128,21 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tests
         }
 
         [Fact]
+        public void TheContainersAreListedBeforeThePageIsShown()
+        {
+            Execute("insert into TB_FCONT (ID, NAME, CAPTION, TARGET_KEY) values (1, 'WATER_PIPES', 'Pipes', 'Water')");
+            using (var form = new Form())
+            using (var admin = new FeatureContainersAdministrator())
+            {
+                form.Controls.Add(admin);
+                admin.Document = document;
+                admin.UserGroup = null;
+
+                Assert.Single(Controls<TreeView>(admin).Single().Nodes.Cast<TreeNode>());
+            }
+        }
+
+        [Fact]
         public void TheCoordinateSystemComboListsTheModelsSystemsBehindTheNoSystemEntry()
         {
             using (var form = new Form())

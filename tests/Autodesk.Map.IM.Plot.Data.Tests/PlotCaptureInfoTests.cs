@@ -57,6 +57,16 @@ namespace Autodesk.Map.IM.Plot.Data.Tests
         }
 
         [Fact]
+        public void WithoutAWorldInsertionNoWorldScaleIsDerivedFromThePlotSize()
+        {
+            var plotOnly = new PlotCaptureInsertionPoint(null, 0.0, new Autodesk.Map.IM.Graphic.Point(0, 0, 0), 0.0, MeasuringUnit.RadianCounterClockwise);
+            var capture = new PlotCaptureInfo(plotOnly, 100, 50, double.NaN, double.NaN, MeasuringUnit.Meter, 200, 100, 0.001, null, false);
+
+            Assert.False(capture.IsCaptureDefined(CaptureDefinitions.Scale));
+            Assert.True(double.IsNaN(capture.WorldModelWidth));
+        }
+
+        [Fact]
         public void AnInvalidScaleOrPaperIsRefused()
         {
             Assert.Throws<ArgumentException>(() => new PlotCaptureInfo(At(0, 0), default(Scale), double.NaN, double.NaN,

@@ -51,6 +51,15 @@ namespace Autodesk.Pelvotor.Api.Tests
         }
 
         [Fact]
+        public void TwoTextVectorsWithTheSameValuesAreStructurallyEqual()
+        {
+            IStructuralEquatable first = new VectorReader<string>(Vector(), ReadAccessor.InternalCreator((IntPtr)0x80, NativeHandleOwnership.eEXTERNAL, null));
+            var second = new VectorReader<string>(Vector(), ReadAccessor.InternalCreator((IntPtr)0x80, NativeHandleOwnership.eEXTERNAL, null));
+
+            Assert.True(first.Equals(second, StructuralComparisons.StructuralEqualityComparer));
+        }
+
+        [Fact]
         public void AGroupReaderRefusesToSetAProperty()
         {
             var group = Wrap<GroupField>(i => GroupField.InternalFactory(ref i), 0x40);
