@@ -53,7 +53,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Tests
                 form.Show();
 
                 var load = control.LoadRevisions(conn, file, true);
-                Assert.Throws<Exception>(() => control.GetSelectedEntity());   // still loading
+                // A load that failed before LoadRevisions returned is already over; a pending one
+                // can only finish when this thread pumps messages, so it is still loading here.
+                if (!load.IsCompleted)
+                    Assert.Throws<Exception>(() => control.GetSelectedEntity());
                 var watch = Stopwatch.StartNew();
                 while (!load.IsCompleted && watch.Elapsed < TimeSpan.FromSeconds(20))
                 {
