@@ -323,7 +323,6 @@ namespace Autodesk.Gis.Forms
         }
         private RectangleF TitlePosition(Size toggleSize, Size helpSize, int maxHeight, int width)
         {
-            int dx = 20;
             return new RectangleF(new Point(
                 HEADER_PADDING_LEFT + HEADER_PADDING_SPACING + toggleSize.Width,
                 this.currHeaderTopPadding + (maxHeight - toggleSize.Height) / 2),
