@@ -107,9 +107,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         public unsafe String Name()
         {
-            // Read access is not allowed for this call, unlike the other read-only getters in
-            // these wrappers, so a read-only handle fails the runtime check here.
-            NativeHandleImpl.RuntimeChecks(this, /*allowRead*/false);
+            // Read access is allowed for this call, like the other read-only getters in
+            // these wrappers, so a read-only handle passes the runtime check here.
+            NativeHandleImpl.RuntimeChecks(this, /*allowRead*/true);
             return new String(global::Module1.lu(this.GetNativePtr()));
         }
         #endregion //LcTlTaskTypeDefinition Wrapper Specific Members
