@@ -131,7 +131,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
             }
             // The indexer assignment means a later value for the same UDF type replaces an earlier
             // one.
-            m_udfValues[type.ObjectId] = val;
+            m_udfValues[udf.UDFTypeObjectId] = val;
         }
 
         /// <summary>
