@@ -76,6 +76,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                 m_cookieContainer = new CookieContainer();
                 m_authService.CookieContainer = m_cookieContainer;
                 m_loginResponse = null;
+                m_completedException = null;
 
                 m_authService.Url =
                     (m_useSLL ? "https://" : "http://") +
@@ -111,7 +112,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         {
             lock (this)
             {
-                if (m_authService != null || !m_asyncCompleted)
+                if (m_authService != null)
                 {
                     try
                     {
@@ -134,8 +135,18 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                 if (m_authService != null)
                 {
                     // Send the logout.
-                    m_authService.Logout(m_login);
-                    this.Cleanup();
+                    try
+                    {
+                        m_authService.Logout(m_login);
+                    }
+                    catch (WebException)
+                    {
+                        // The session cannot be ended on a server that cannot be reached.
+                    }
+                    finally
+                    {
+                        this.Cleanup();
+                    }
                 }
             }
         }
@@ -169,6 +180,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                     // Cleared so that HasProjectRetrievalCompleted stays false until this
                     // request's result arrives.
                     m_projects = null;
+                    m_completedException = null;
 
                     ReadProjects readProjects = new ReadProjects();
 
@@ -208,6 +220,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                         (m_useSLL ? "https://" : "http://") + m_server + ":" + m_port + P6WS_SERVICES_UDFTYPE_SERVICE;
 
                     m_udfTypes = null;
+                    m_completedException = null;
 
                     ReadUDFTypes readUDFTypes = new ReadUDFTypes();
 
@@ -243,6 +256,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                         (m_useSLL ? "https://" : "http://") + m_server + ":" + m_port + P6WS_SERVICES_UDFVALUE_SERVICE;
 
                     m_udfValues = null;
+                    m_completedException = null;
 
                     ReadUDFValues readUDFValues = new ReadUDFValues();
 
@@ -289,6 +303,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                         (m_useSLL ? "https://" : "http://") + m_server + ":" + m_port + P6WS_SERVICES_ACTIVITY_SERVICE;
 
                     m_retrievedActivities = null;
+                    m_completedException = null;
 
                     ReadActivities readActivities = new ReadActivities();
 
@@ -319,6 +334,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                         (m_useSLL ? "https://" : "http://") + m_server + ":" + m_port + P6WS_SERVICES_WBS_SERVICE;
 
                     m_retrievedWBS = null;
+                    m_completedException = null;
 
                     ReadWBS readWBS = new ReadWBS();
 
@@ -357,7 +373,7 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
             lock (this)
             {
                 m_completedException = e.Error;
-                m_loginResponse = e.Result;
+                m_loginResponse = (e.Error == null && !e.Cancelled) ? e.Result : null;
                 m_asyncCompleted = true;
             }
         }
@@ -375,6 +391,8 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         {
             lock (this)
             {
+                if (!ReferenceEquals(sender, m_projectBinding))
+                    return;
                 m_completedException = e.Error;
                 // On error the list stays null, so HasProjectRetrievalCompleted never turns true.
                 // Pollers must also check CompletionException to stop waiting.
@@ -393,6 +411,8 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         {
             lock (this)
             {
+                if (!ReferenceEquals(sender, m_udfTypeBinding))
+                    return;
                 m_completedException = e.Error;
                 m_udfTypes = (m_completedException == null) ? m_udfTypes = new List<UDFType>(e.Result) : null;
                 m_udfTypeBinding.ReadUDFTypesCompleted -= new ReadUDFTypesCompletedEventHandler(OnReadUDFTypesCompleted);
@@ -406,6 +426,8 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         {
             lock (this)
             {
+                if (!ReferenceEquals(sender, m_udfValueBinding))
+                    return;
                 m_completedException = e.Error;
                 m_udfValues = (m_completedException == null) ? m_udfValues = new List<UDFValue>(e.Result) : null;
                 m_udfValueBinding.ReadUDFValuesCompleted -= new ReadUDFValuesCompletedEventHandler(OnReadUDFValuesCompleted);
@@ -419,6 +441,8 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         {
             lock (this)
             {
+                if (!ReferenceEquals(sender, m_activityBinding))
+                    return;
                 m_completedException = e.Error;
                 m_retrievedActivities = (m_completedException == null) ? m_retrievedActivities = new List<Activity>(e.Result) : null;
                 m_activityBinding.ReadActivitiesCompleted -= new ReadActivitiesCompletedEventHandler(OnReadActivitiesCompleted);
@@ -432,6 +456,8 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
         {
             lock (this)
             {
+                if (!ReferenceEquals(sender, m_wbsBinding))
+                    return;
                 m_completedException = e.Error;
                 m_retrievedWBS = (m_completedException == null) ? m_retrievedWBS = new List<WBS>(e.Result) : null;
                 m_wbsBinding.ReadWBSCompleted -= new ReadWBSCompletedEventHandler(OnReadWBSCompleted);
