@@ -391,9 +391,9 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6
                     legacy_flags = Legacy_nwETLFieldFlags.eETLDateTimeField;
                     break;
                 case Primavera.Ws.P6.Code.UDFTypeDataType.Number:
-                    // Number fields are declared with the DateTime type here, while their use and
-                    // legacy flag say number.
-                    type = typeof(System.DateTime);
+                    // Number fields are declared with a floating point type, matching their use and
+                    // legacy flag.
+                    type = typeof(System.Double);
                     field_use = FieldUse.Number;
                     legacy_flags = Legacy_nwETLFieldFlags.eETLNumberField;
                     break;
