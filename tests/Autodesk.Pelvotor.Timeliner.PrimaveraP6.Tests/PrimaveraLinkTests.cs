@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
+using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Pelvotor.Timeliner.Api;
 using Primavera.Ws.P6.Activity;
+using Primavera.Ws.P6.Code;
 using PelvotorTimeLiner;
 using Xunit;
 
@@ -63,6 +66,34 @@ namespace Autodesk.Pelvotor.Timeliner.PrimaveraP6.Tests
             Assert.IsType<WebException>(connection.CompletionException);
             Assert.False(connection.IsLoggedIn);
             Assert.False(connection.BeginEnumerateProjects());
+        }
+
+        [Fact]
+        public void AUserFieldValueOfAnUnknownTypeIsImportedEmpty()
+        {
+            Type activityType = typeof(ProjectPrimaveraP6).Assembly.GetType("Autodesk.Pelvotor.Timeliner.PrimaveraP6.ActivityPrimaveraP6");
+            object activity = Activator.CreateInstance(activityType,
+                new Activity { ObjectId = 7, WBSObjectId = 1 }, new List<BaseProjectField>());
+
+            activityType.GetMethod("SetUDFValue").Invoke(activity, new object[]
+            {
+                new UDFValue { UDFTypeObjectId = 42, ForeignObjectId = 7, Text = "x" },
+                new Dictionary<int, UDFType>(),
+            });
+
+            Assert.Equal(string.Empty, ((BaseProjectActivity)activity)["42"]);
+        }
+
+        [Fact]
+        public void NumberUserFieldsAreDeclaredAsNumbers()
+        {
+            var udf = new UDFType { ObjectId = 42, Title = "Weight", DataType = UDFTypeDataType.Number };
+            object[] args = { udf, null, null, null };
+
+            typeof(ProjectPrimaveraP6).GetMethod("ParseUDFObject", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+
+            Assert.Equal(typeof(double), args[1]);
+            Assert.Equal(FieldUse.Number, args[2]);
         }
 
         [Theory]
