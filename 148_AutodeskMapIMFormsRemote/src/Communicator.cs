@@ -180,7 +180,6 @@ namespace Autodesk.Map.IM.Forms.Remote
                     mResponseData = e;
                 }
              //asynchronously (we want immediate thread to finish up) dispatch our event to our subscribers
-                mEArgs = e;
                 // BeginInvoke posts the dispatch to the hidden window's thread and returns at
                 // once, so the WM_COPYDATA handler finishes before any subscriber runs. A reply to
                 // a Pull is also raised here as an ordinary DataReceived. The state argument carries
@@ -189,11 +188,6 @@ namespace Autodesk.Map.IM.Forms.Remote
 
             }
         }
-
-		 /// <summary>
-		 /// event argument to use when asynchronously invoking
-		 /// </summary>
-        private DataReceivedEventArgs mEArgs;
 
 		 /// <summary>
 		 /// asynchronously dispatches the 'DataReceived' event whenever data is received over the channel this communicator manages

@@ -634,19 +634,10 @@ namespace Autodesk.Map.IM.TopologyExplorer
 		#region Logical Topology
 		private bool RescanLogicalTopology()
 		{
-			// This flag is also set and cleared inside RescanLogicalTopo; if the method returns
-			// early before that call, the flag is cleared in finally.
-			searchingForErrors = true;
-			try
-			{
-				Logical.LogicalTopologyCheckerController logicalController = this.controller as Logical.LogicalTopologyCheckerController;
-				LogicalTopology logicalTopo = topology as LogicalTopology;
-				return logicalController != null && logicalTopo != null && RescanLogicalTopo(logicalTopo, logicalController);
-			}
-			finally
-			{
-				searchingForErrors = false;
-			}
+			// The flag is set and cleared inside RescanLogicalTopo.
+			Logical.LogicalTopologyCheckerController logicalController = this.controller as Logical.LogicalTopologyCheckerController;
+			LogicalTopology logicalTopo = topology as LogicalTopology;
+			return logicalController != null && logicalTopo != null && RescanLogicalTopo(logicalTopo, logicalController);
 		}
 
 		private bool RescanLogicalTopo(LogicalTopology topology, Logical.LogicalTopologyCheckerController controller)

@@ -1246,6 +1246,8 @@ namespace Autodesk.Map.IM.LRS.API
 
             if (edittedSegment.TryGetPoint(measure, 0, out pointOnGeometry, out var newTangentOrientation))
             {
+                // A null geometry is still reported as updated, but neither the geometry nor the
+                // orientation is touched.
                 if (oldGeometryIsNull)
                 {
                     return true; // geometry update due to InitializeAssets, but there is not asset.Geometry to update
@@ -1275,12 +1277,6 @@ namespace Autodesk.Map.IM.LRS.API
             else
             {
                 throw new LrsInvalidOperationException(Resources.Exception_LrsFailedToCalculatePointException_MeasureAndOffset(measure, 0));
-            }
-
-            // A null geometry is still reported as updated, but the orientation is left alone.
-            if (oldGeometryIsNull)
-            {
-                return true; // geometry update due to InitializeAssets, but there is not asset.Geometry to update
             }
 
             if (asset.OrientationBehavior == LrsOrientationBehavior.MoveWithAsset)

@@ -435,7 +435,8 @@ namespace Autodesk.Map.IM.ImportExport
                         // updated in place with the new parent key instead of being created twice.
                         if (handledXmlIds.TryGetValue(xmlFeatureForeignId, out xmlForeignFeature))
                         {
-                            // A null entry means the child was declined by a callback; nothing to update.
+                            // A null entry is a child still being created further up the recursion (a
+                            // circular relation) or one a callback declined; nothing to update.
                             if (null != xmlForeignFeature)
                             {
                                 AcData.Attribute foreignKeyAttribute = xmlForeignFeature.Attributes[foreignKeyName];

@@ -19,15 +19,10 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Tests
         [InlineData(1.5E-07, 10, "0.00000015")]
         [InlineData(-1.23456789E+3, 10, "-1234.56789")]
         [InlineData(0.1234567, 3, "0.123")]
+        [InlineData(-99.99999999999999, 25, "-100.")]
         public void ValuesAreShownWithoutExponentWithinThePrecision(double value, int precision, string shown)
         {
             Assert.Equal(shown, Call("GetNormalizedDoubleString", value, CultureInfo.InvariantCulture, 15, precision));
-        }
-
-        [Fact]
-        public void NegativeValueRoundedUpPastItsFirstDigitKeepsItsSignInFront()
-        {
-            Assert.Equal("-100.", Call("GetNormalizedDoubleString", -99.99999999999999, CultureInfo.InvariantCulture, 15, 25));
         }
 
         [Theory]

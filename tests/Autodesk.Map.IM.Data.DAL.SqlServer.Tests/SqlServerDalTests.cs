@@ -90,6 +90,11 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Tests
                 Assert.Equal("1.5", builder.GetSqlLiteral(1.5, DbDataType.Double, null));
                 Assert.Equal("convert(datetime2,'2020-01-02T03:04:05.5',126)",
                     builder.GetSqlLiteral(new DateTime(2020, 1, 2, 3, 4, 5, 500), DbDataType.DateTime, null));
+                Assert.Equal("N'2020-01-02'", builder.GetSqlLiteral("2020-01-02", DbDataType.DateTime, null));
+                // a plain datetime column takes at most three fraction digits
+                var plainDatetime = new SqlServerAttribute(null, 1, "D", "datetime", null, null, 8, true, false, null);
+                Assert.Equal("convert(datetime,'2020-01-02T03:04:05.123',126)",
+                    builder.GetSqlLiteral(new DateTime(2020, 1, 2, 3, 4, 5).AddTicks(1234567), DbDataType.DateTime, () => plainDatetime));
                 Assert.Equal("null", builder.GetSqlLiteral(null, DbDataType.Int32, null));
                 Assert.Throws<NotSupportedException>(() => builder.GetSqlLiteral(1, DbDataType.Other, null));
             }
@@ -139,6 +144,10 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Tests
             text.Clear();
             builder.AppendColumnRepresentation(text, new SqlServerAttribute("key", true, DataType.Blob, false, null, null, null, null, (object)null));
             Assert.Equal("[key] varbinary(max)", text.ToString());
+
+            text.Clear();
+            builder.AppendColumnRepresentation(text, new SqlServerAttribute("CREATED", true, DataType.TimeStamp, false, null, null, null, null, "sysdatetime()"));
+            Assert.EndsWith(" default sysdatetime()", text.ToString());
         }
 
         [Fact]
@@ -157,29 +166,6 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Tests
 
             var longName = new SqlServerTable(Unconnected, 6, new SqlServerObjectName.WithSchema("dbo", new string('T', 130)), SqlServerTable.ObjectType.Table);
             Assert.EndsWith(new string('T', 125) + "_II", builder.DropText(longName, SqlServerTriggerType.InsteadOfInsert));
-        }
-
-        [Fact]
-        public void TextForADateColumnIsWrittenAsAQuotedLiteral()
-        {
-            Assert.Equal("N'2020-01-02'", Builder().GetSqlLiteral("2020-01-02", DbDataType.DateTime, null));
-        }
-
-        [Fact]
-        public void PlainDatetimeColumnsGetAtMostThreeFractionDigits()
-        {
-            var column = new SqlServerAttribute(null, 1, "D", "datetime", null, null, 8, true, false, null);
-            var value = new DateTime(2020, 1, 2, 3, 4, 5).AddTicks(1234567);
-            Assert.Equal("convert(datetime,'2020-01-02T03:04:05.123',126)",
-                Builder().GetSqlLiteral(value, DbDataType.DateTime, () => column));
-        }
-
-        [Fact]
-        public void TemplateWithServerTimeDefaultGivesItsColumnDefinition()
-        {
-            var text = new StringBuilder();
-            Builder().AppendColumnRepresentation(text, new SqlServerAttribute("CREATED", true, DataType.TimeStamp, false, null, null, null, null, "sysdatetime()"));
-            Assert.EndsWith(" default sysdatetime()", text.ToString());
         }
 
         [Fact]

@@ -25,21 +25,6 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tests
         }
 
         [Fact]
-        public void ACancelledCollapseLeavesThePanelExpanded()
-        {
-            using (var form = new Form())
-            {
-                var panel = new ExpandablePanel.ExpandablePanel { Height = 120 };
-                form.Controls.Add(panel);
-                form.Show();
-                panel.BeforeCollapse += (s, e) => e.Cancel = true;
-
-                panel.Expanded = false;
-                Assert.True(panel.Expanded);
-            }
-        }
-
-        [Fact]
         public void HomeOnAnEmptyDropDownListSelectsNothing()
         {
             using (var form = new Form())

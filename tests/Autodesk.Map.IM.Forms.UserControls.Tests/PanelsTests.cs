@@ -20,6 +20,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tests
                 panel.BeforeCollapse += Cancel;
                 panel.Expanded = false;
                 Assert.True(panel.PanelContent.Visible);
+                Assert.True(panel.Expanded);
                 Assert.Equal(0, collapsed);
 
                 panel.BeforeCollapse -= Cancel;

@@ -14,27 +14,15 @@ namespace Autodesk.Map.IM.LRS.API.Tests
 {
     public class AxisAndSegmentTests
     {
-        private static readonly Tolerance Tol = Tolerance.Create(0.001);
-
-        private static Segment NewSegment(long id, double? measureStart, double? measureEnd, params double[] xy)
-        {
-            var points = Enumerable.Range(0, xy.Length / 2).Select(i => new LinePoint(xy[2 * i], xy[2 * i + 1]));
-            var segment = new Segment(id, new LineString(points), Tol, 2);
-            if (measureStart.HasValue)
-            {
-                segment.MeasureStart = new DoubleWithTolerance(measureStart.Value, Tol);
-                segment.MeasureEnd = new DoubleWithTolerance(measureEnd.Value, Tol);
-            }
-            return segment;
-        }
+        private static readonly Tolerance Tol = LinearReferenceTests.Tol;
 
         // a monitored route, optionally with a first segment without measures ahead of the measured one
         private static Axis NewMonitoredRoute(bool unmeasuredAhead, out Segment measured)
         {
             var axis = new Axis(true);
             if (unmeasuredAhead)
-                axis.Segments.Add(NewSegment(1, null, null, -50, 0, 0, 0));
-            measured = NewSegment(2, 0, 100, 0, 0, 100, 0);
+                axis.Segments.Add(new Segment(1, new LineString(new[] { new LinePoint(-50, 0), new LinePoint(0, 0) }), Tol, 2));
+            measured = LinearReferenceTests.NewSegment(2, 0, 100, 0, 0, 100, 0);
             axis.Segments.Add(measured);
             return axis;
         }
@@ -89,7 +77,7 @@ namespace Autodesk.Map.IM.LRS.API.Tests
         public void ASegmentLeftToACalculationServiceIsHandedOnWhole()
         {
             var service = new TaggedCalculationService();
-            var segment = NewSegment(3, 0, 100, 0, 0, 50, 0, 100, 0);
+            var segment = LinearReferenceTests.NewSegment(3, 0, 100, 0, 0, 50, 0, 100, 0);
             segment.Tags[TaggedCalculationService.Tag] = true;
             ServiceRegistry.GlobalServices.RegisterService(service, false, true);
             try

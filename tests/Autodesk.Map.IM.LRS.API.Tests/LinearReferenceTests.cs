@@ -9,9 +9,9 @@ namespace Autodesk.Map.IM.LRS.API.Tests
 {
     public class LinearReferenceTests
     {
-        private static readonly Tolerance Tol = Tolerance.Create(0.001);
+        internal static readonly Tolerance Tol = Tolerance.Create(0.001);
 
-        private static Segment NewSegment(long id, double measureStart, double measureEnd, params double[] xy)
+        internal static Segment NewSegment(long id, double measureStart, double measureEnd, params double[] xy)
         {
             var points = Enumerable.Range(0, xy.Length / 2).Select(i => new LinePoint(xy[2 * i], xy[2 * i + 1]));
             return new Segment(id, new LineString(points), Tol, 2)

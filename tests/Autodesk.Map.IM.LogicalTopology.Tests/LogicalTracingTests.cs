@@ -18,6 +18,16 @@ namespace Autodesk.Map.IM.LogicalTopology.Tests
         /// <summary>Reads features and links from the in-memory table, as the database reader does.</summary>
         private sealed class MemoryReader : IDbReader
         {
+            private readonly long[][] rows;
+            private readonly long lineFid;
+
+            // the given links (Links if none), with lineFid of class 2 and every other feature of class 1
+            public MemoryReader(long[][] rows = null, long lineFid = 0)
+            {
+                this.rows = rows ?? Links;
+                this.lineFid = lineFid;
+            }
+
             public int BestReadingSize => 2;
             public Data.Doc.Topologies.LogicalTopology Topology => null;
             public readonly List<long> Reads = new List<long>();
@@ -28,7 +38,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Tests
                 {
                     Reads.Add(fid);
                     var links = new List<ITracingLink>();
-                    foreach (long[] row in Links.Where(r => r[1] == fid || r[2] == fid))
+                    foreach (long[] row in rows.Where(r => r[1] == fid || r[2] == fid))
                     {
                         if (!data.TryGetCachedTracingLink(row[0], out TracingLink link))
                         {
@@ -37,7 +47,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Tests
                         }
                         links.Add(link);
                     }
-                    data.Add(fid, new BaseFeature(fid, 1, 1.0, false, links, data));
+                    data.Add(fid, new BaseFeature(fid, fid == lineFid ? 2 : 1, 1.0, false, links, data));
                 }
             }
 
@@ -110,35 +120,11 @@ namespace Autodesk.Map.IM.LogicalTopology.Tests
             Assert.Equal("1 = 1", args[2]);
         }
 
-        /// <summary>Point 1 (class 1) - line 5 (class 2) - point 2 (class 1), joined by links 20 and 21.</summary>
-        private sealed class PointLineReader : IDbReader
-        {
-            private static readonly long[][] Rows = { new long[] { 20, 1, 5 }, new long[] { 21, 5, 2 } };
-            public int BestReadingSize => 1;
-            public Data.Doc.Topologies.LogicalTopology Topology => null;
-
-            public void ReadAndAddBaseFeaturesWithTracingLinks(ICollection<long> fids, TopologyData data)
-            {
-                foreach (long fid in fids)
-                {
-                    var links = new List<ITracingLink>();
-                    foreach (long[] row in Rows.Where(r => r[1] == fid || r[2] == fid))
-                    {
-                        if (!data.TryGetCachedTracingLink(row[0], out TracingLink link))
-                            data.Add(link = new TracingLink(row[0], row[1], row[2], data));
-                        links.Add(link);
-                    }
-                    data.Add(fid, new BaseFeature(fid, fid == 5 ? 2 : 1, 1.0, false, links, data));
-                }
-            }
-
-            public void Dispose() { }
-        }
-
         [Fact]
         public void SpanningTreeLeavesOutStopPointsUnlessAskedFor()
         {
-            var data = new TopologyData(new PointLineReader());
+            // point 1 (class 1) - line 5 (class 2) - point 2 (class 1), joined by links 20 and 21
+            var data = new TopologyData(new MemoryReader(new[] { new long[] { 20, 1, 5 }, new long[] { 21, 5, 2 } }, 5));
             data.TemporaryStopIdStates.Add(2, TemporaryStopType.IsStopItem);
             var comparer = Collections.Generic.EqualityComparers.Int64EqualityComparer.Instance;
             var points = new Collections.Generic.HashSet<long>(comparer) { 1 };

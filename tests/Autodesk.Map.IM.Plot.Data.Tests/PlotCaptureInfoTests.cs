@@ -54,14 +54,6 @@ namespace Autodesk.Map.IM.Plot.Data.Tests
             Assert.False(capture.IsCaptureDefined(CaptureDefinitions.WorldInsertionPoint));
             // The scale then falls back to the plot's own width on the paper: 100 m on 200 mm.
             Assert.Equal(500.0, capture.VirtualScale.NormalizedDenominator, 6);
-        }
-
-        [Fact]
-        public void WithoutAWorldInsertionNoWorldScaleIsDerivedFromThePlotSize()
-        {
-            var plotOnly = new PlotCaptureInsertionPoint(null, 0.0, new Autodesk.Map.IM.Graphic.Point(0, 0, 0), 0.0, MeasuringUnit.RadianCounterClockwise);
-            var capture = new PlotCaptureInfo(plotOnly, 100, 50, double.NaN, double.NaN, MeasuringUnit.Meter, 200, 100, 0.001, null, false);
-
             Assert.False(capture.IsCaptureDefined(CaptureDefinitions.Scale));
             Assert.True(double.IsNaN(capture.WorldModelWidth));
         }

@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.Plot.Data.Tests
         {
             using (var document = new NewDocument())
             {
-                var importer = new XmlPlotLibraryImporter(PlotDataExtensionsTests.Entity<IPlotConnection>.Make(document.Connection));
+                var importer = new XmlPlotLibraryImporter(PlotDataExtensionsTests.Entity<IPlotConnection>(document.Connection));
                 importer.ReadIn(Export(1), false);
                 Assert.Equal(1, importer.PlotBaseCount);
 

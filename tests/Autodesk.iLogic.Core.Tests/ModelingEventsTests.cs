@@ -106,19 +106,7 @@ namespace Autodesk.iLogic.Core.Tests
             var glue = new RecordingGlue();
             iLogicCentral.Instance.UiBuilderGlue = glue;
 
-            RaiseParameterChange(EventTimingEnum.kBefore, Context("Name", "Breadth"));
-
-            RuleInDocument rule = new DocumentRuleList(_part).GetRuleByName("Double");
-            Assert.Equal("Breadth = Breadth * 2 ' Width\r\nMsgBox(\"Width\")\r\nWidthX = 1\r\n", rule.RuleText);
-            Assert.Equal("Width>Breadth", glue.Renamed);
-        }
-
-        [Fact]
-        public void RenameTakesTheNewNameFromTheNameEntryWhereverItStands()
-        {
-            Add("Double", "Width = Width * 2\r\n");
-            var glue = new RecordingGlue();
-            iLogicCentral.Instance.UiBuilderGlue = glue;
+            // the new name stands in the second entry, after the value
             var entries = new[] { "Value", "Name" };
             var names = HostObject.Create<NameValueMapNames>((name, args) => name == "get_Item" ? entries[(int)args[0] - 1] : throw new NotSupportedException(name));
             var context = HostObject.Create<NameValueMap>((name, args) =>
@@ -127,7 +115,8 @@ namespace Autodesk.iLogic.Core.Tests
 
             RaiseParameterChange(EventTimingEnum.kBefore, context);
 
-            Assert.Equal("Breadth = Breadth * 2\r\n", new DocumentRuleList(_part).GetRuleByName("Double").RuleText);
+            RuleInDocument rule = new DocumentRuleList(_part).GetRuleByName("Double");
+            Assert.Equal("Breadth = Breadth * 2 ' Width\r\nMsgBox(\"Width\")\r\nWidthX = 1\r\n", rule.RuleText);
             Assert.Equal("Width>Breadth", glue.Renamed);
         }
 

@@ -50,8 +50,9 @@ namespace Autodesk.iLogic.Core.Tests
         {
         }
 
-        [Fact]
-        public void ThreeFlushesBetweenTheSameCoordinateSystemsAreCapturedAsOnePlacement()
+        // plate is placed by Flush:1-3 between its Ucs1 XY, XZ and YZ planes and the origin planes;
+        // Flush:4 joins an ordinary work plane to the origin XY plane
+        private static UcsToUcsConstraintCapture NewCapture(out AssemblyConstraint[] constraints)
         {
             WorkPlane[] origin = { Plane("YZ Plane"), Plane("XZ Plane"), Plane("XY Plane") };
             WorkPlane ucsXy = Plane("Ucs1:XY Plane"), ucsXz = Plane("Ucs1:XZ Plane"), ucsYz = Plane("Ucs1:YZ Plane");
@@ -68,7 +69,7 @@ namespace Autodesk.iLogic.Core.Tests
             WorkPlane other = HostObject.Create<WorkPlane>((name, args) =>
                 name == "get_Name" ? "Work Plane1" : name == "get_IsCoordinateSystemElement" ? (object)false : throw new NotSupportedException(name));
 
-            AssemblyConstraint[] constraints =
+            AssemblyConstraint[] list =
             {
                 Flush("Flush:1", ProxyOf(ucsXy, () => plate), origin[2]),
                 Flush("Flush:2", ProxyOf(ucsXz, () => plate), origin[1]),
@@ -78,8 +79,8 @@ namespace Autodesk.iLogic.Core.Tests
             var workPlanes = HostObject.Create<WorkPlanes>((name, args) =>
                 name == "get_Item" ? origin[(int)args[0] - 1] : throw new NotSupportedException(name));
             var constraintList = HostObject.Create<AssemblyConstraints>((name, args) =>
-                name == "GetEnumerator" ? constraints.GetEnumerator()
-                : name == "get_Item" ? (object)constraints.First(c => c.Name == (string)args[0]) : throw new NotSupportedException(name));
+                name == "GetEnumerator" ? list.GetEnumerator()
+                : name == "get_Item" ? (object)list.First(c => c.Name == (string)args[0]) : throw new NotSupportedException(name));
             var noJoints = HostObject.Create<AssemblyJoints>((name, args) =>
                 name == "GetEnumerator" ? new object[0].GetEnumerator() : throw new NotSupportedException(name));
             var definition = HostObject.Create<AssemblyComponentDefinition>((name, args) =>
@@ -88,7 +89,14 @@ namespace Autodesk.iLogic.Core.Tests
             var assembly = HostObject.Create<AssemblyDocument>((name, args) =>
                 name == "get_ComponentDefinition" ? definition : throw new NotSupportedException(name));
 
-            var capture = new UcsToUcsConstraintCapture(assembly);
+            constraints = list;
+            return new UcsToUcsConstraintCapture(assembly);
+        }
+
+        [Fact]
+        public void ThreeFlushesBetweenTheSameCoordinateSystemsAreCapturedAsOnePlacement()
+        {
+            var capture = NewCapture(out AssemblyConstraint[] constraints);
             PossibleUcsToUcsConstraint group = capture.ConstraintToCapture(constraints[0]);
 
             Assert.True(group.IsUcsToUcs);
@@ -105,36 +113,7 @@ namespace Autodesk.iLogic.Core.Tests
         [Fact]
         public void GroupMetFirstThroughItsXzFlushIsNotCapturedAgainThroughItsXyFlush()
         {
-            WorkPlane[] origin = { Plane("YZ Plane"), Plane("XZ Plane"), Plane("XY Plane") };
-            WorkPlane ucsXy = Plane("Ucs1:XY Plane"), ucsXz = Plane("Ucs1:XZ Plane"), ucsYz = Plane("Ucs1:YZ Plane");
-            var ucs = HostObject.Create<UserCoordinateSystem>((name, args) =>
-                name == "get_Name" ? "Ucs1" : name == "get_XYPlane" ? ucsXy : name == "get_XZPlane" ? ucsXz
-                : name == "get_YZPlane" ? (object)ucsYz : throw new NotSupportedException(name));
-            var ucsList = HostObject.Create<UserCoordinateSystems>((name, args) =>
-                name == "GetEnumerator" ? new[] { ucs }.GetEnumerator() : throw new NotSupportedException(name));
-            var partDefinition = HostObject.Create<PartComponentDefinition>((name, args) =>
-                name == "get_UserCoordinateSystems" ? ucsList : throw new NotSupportedException(name));
-            ComponentOccurrence plate = HostObject.Create<ComponentOccurrence>((name, args) =>
-                name == "get_Definition" ? partDefinition : throw new NotSupportedException(name));
-            AssemblyConstraint[] constraints =
-            {
-                Flush("Flush:1", ProxyOf(ucsXy, () => plate), origin[2]),
-                Flush("Flush:2", ProxyOf(ucsXz, () => plate), origin[1]),
-                Flush("Flush:3", ProxyOf(ucsYz, () => plate), origin[0]),
-            };
-            var workPlanes = HostObject.Create<WorkPlanes>((name, args) =>
-                name == "get_Item" ? origin[(int)args[0] - 1] : throw new NotSupportedException(name));
-            var constraintList = HostObject.Create<AssemblyConstraints>((name, args) =>
-                name == "GetEnumerator" ? constraints.GetEnumerator()
-                : name == "get_Item" ? (object)constraints.First(c => c.Name == (string)args[0]) : throw new NotSupportedException(name));
-            var noJoints = HostObject.Create<AssemblyJoints>((name, args) =>
-                name == "GetEnumerator" ? new object[0].GetEnumerator() : throw new NotSupportedException(name));
-            var definition = HostObject.Create<AssemblyComponentDefinition>((name, args) =>
-                name == "get_WorkPlanes" ? workPlanes : name == "get_Constraints" ? constraintList
-                : name == "get_Joints" ? (object)noJoints : throw new NotSupportedException(name));
-            var assembly = HostObject.Create<AssemblyDocument>((name, args) =>
-                name == "get_ComponentDefinition" ? definition : throw new NotSupportedException(name));
-            var capture = new UcsToUcsConstraintCapture(assembly);
+            var capture = NewCapture(out AssemblyConstraint[] constraints);
 
             Assert.True(capture.ConstraintToCapture(constraints[1]).IsUcsToUcs);
             Assert.Null(capture.ConstraintToCapture(constraints[2]));

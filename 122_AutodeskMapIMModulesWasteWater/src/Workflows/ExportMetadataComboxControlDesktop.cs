@@ -258,8 +258,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
                 {
                     comboBoxMetadata.Items.RemoveAt(0);
                 }
-                // This assumes LoadExportFeatures has already run. That happens when the control
-                // loads, before any record event handler is attached.
+                // This assumes LoadExportFeatures has already run. That happens in the control's
+                // Load handler, right after the record event handlers are attached.
                 newFeatures.Add(createdFeature);
                 exportFeatures.Add(createdFeature);
                 comboBoxMetadata.Items.Insert(0, createdFeature);

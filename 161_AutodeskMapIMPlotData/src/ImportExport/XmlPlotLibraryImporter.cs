@@ -1418,7 +1418,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			{
 				throw new InvalidAttributeValueException("PLT_PLOT", "SCALE_DENOMINATOR");
 			}
-			// The index on PLT_PLOT_MAP is built once per importer. Whether the table exists is
+			// The index on PLT_PLOT_MAP is built once per file read in. Whether the table exists is
 			// cached at the same time.
 			if (!indexOnPlotMapCreated)
 			{

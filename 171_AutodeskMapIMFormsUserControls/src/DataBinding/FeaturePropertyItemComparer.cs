@@ -54,8 +54,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
 
             foreach (PropertySortInfo propertySort in this.PropertySortInfos)
             {
-                // A row from a left outer join with no match sorts before matched rows, and two
-                // such rows compare as equal.
+                // A row from a left outer join with no match sorts before matched rows (after them
+                // when Descending), and two such rows compare as equal.
                 if (firstItem.Feature.FID == Int64.MinValue || secondItem.Feature.FID == Int64.MinValue) //Left outer join with no matching row.
                 {
                     result = firstItem.Feature.FID == secondItem.Feature.FID ? 0 : (firstItem.Feature.FID == Int64.MinValue ? -1 : 1);

@@ -190,9 +190,8 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
                     // link from the axis asset table, Delete removes it, and None leaves it as it
                     // is.
                     UpdateRelation(currentOperation, lrs.AxisAssetTableName,ATTRIBUTE_FID_ASSET,out relation);
-                    // Written through the base property and the backing field, so the check in this
-                    // class that rejects a stored Update does not apply here.
-                    base.Operation = SyncOperation.None;
+                    // Written to the backing field, so the setter's check that rejects a stored
+                    // Update does not apply here.
                     operation = SyncOperation.None;
                     // The return is always null, even after an insert.
                     return null;

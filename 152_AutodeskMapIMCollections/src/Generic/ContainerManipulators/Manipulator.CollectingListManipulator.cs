@@ -72,8 +72,8 @@ namespace Autodesk.Map.IM.Collections.Generic.ContainerManipulators
         /// </returns>
         public List<T> CreateContainer(IEqualityComparer<T> comparer, IEnumerable<T> values)
         {
-            // Keeps input order and duplicates. The comparer is ignored here, unlike the array
-            // manipulator, which builds through a set.
+            // Keeps input order and duplicates. The comparer is ignored here, as in the array
+            // manipulator.
             return new List<T>(values);
         }
 

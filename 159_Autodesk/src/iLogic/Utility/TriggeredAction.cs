@@ -10,8 +10,8 @@ namespace iLogic.Utility
 		private const string OperationName = "TriggeredAction";
 
 		/// <summary>
-		/// Handles every client operation but runs the stored action only for the matching client
-		/// and operation, and only before it executes.
+		/// Reports every client operation as not handled, and runs the stored action only for the
+		/// matching client and operation, and only before it executes.
 		/// </summary>
 		void OperationEvents_OnClientOperation(string clientId, string operationName, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode)
 		{

@@ -77,8 +77,8 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.Common
                     continue; //Move on to the next feature class
                 }
 
-                // Only feature classes that reach this point are used to build the obsolete FID
-                // query.
+                // Feature classes that reach this point, and those whose validity check threw a
+                // DatabaseException, are used to build the obsolete FID query.
                 validFcList.Add(fc);
                 
                 var sqlBuilder = Factory.GetInstance(fc.Connection).CreateSqlBuilder(fc.Connection);
