@@ -45,7 +45,7 @@ namespace Autodesk.MisaLor.Studio.UI.Tests
         [Fact]
         public void UndoingAnAddTakesTheSymbolsOutOfTheDrawingLibraryToo()
         {
-            string image = Path.Combine(Path.GetTempPath(), "Issue64b_" + Guid.NewGuid().ToString("N") + ".png");
+            string image = Path.Combine(Path.GetTempPath(), "UndoneAdd_" + Guid.NewGuid().ToString("N") + ".png");
             using (var bitmap = new Bitmap(4, 4))
                 bitmap.Save(image);
             DwfSymbol drawing = DwfSymbol.FromImage(image);
