@@ -108,8 +108,7 @@ namespace Autodesk.Map.IM.Report.CrystalReports10
                     filename = Dialog.ApplicationObject.ReportDirectory + filename;
                     if (!File.Exists(filename))
                     {
-                        var format = string.Format(Resources.errorFileNotFound, filename);
-                        Interaction.MsgBox(format, MsgBoxStyle.Exclamation, string.Format(Resources.errorFileNotFound, Path.GetFileName(filename)));
+                        Interaction.MsgBox(string.Format(Resources.errorFileNotFound, filename), MsgBoxStyle.Exclamation, string.Format(Resources.errorFileNotFound, Path.GetFileName(filename)));
                         return;
                     }
 
@@ -154,22 +153,19 @@ namespace Autodesk.Map.IM.Report.CrystalReports10
             catch (TypeInitializationException e)
             {
                 ProjectData.SetProjectError(e);
-                System.TypeInitializationException ex0 = e;
                 Dialog.ApplicationObject.MessageBox(Resources.errorSAPCrystalEngineNotInstalled);
                 ProjectData.ClearProjectError();
             }
             catch (FileNotFoundException e)
             {
                 ProjectData.SetProjectError(e);
-                System.IO.FileNotFoundException ex = e;
                 Dialog.ApplicationObject.MessageBox(Resources.errorSAPCrystalEngineNotInstalled);
                 ProjectData.ClearProjectError();
             }
             catch (System.Exception e)
             {
                 ProjectData.SetProjectError(e);
-                System.Exception ex = e;
-                Dialog.ApplicationObject.MessageBox(Resources.errorTopobaseReportCrystalReports10 + "\r\n\r\n" + ex.Message);
+                Dialog.ApplicationObject.MessageBox(Resources.errorTopobaseReportCrystalReports10 + "\r\n\r\n" + e.Message);
                 ProjectData.ClearProjectError();
             }
         }
@@ -232,8 +228,7 @@ namespace Autodesk.Map.IM.Report.CrystalReports10
             // User has clicked to create a new report in the Reporting Dialog
             form.Init(Dialog);
             form.LabelRootDirectory.Text = Dialog.ApplicationObject.ReportDirectory;
-            var val = form.ShowDialog();
-            if (val == DialogResult.OK)
+            if (form.ShowDialog() == DialogResult.OK)
             {
                 // Check for a Report with the same Name
                 if (Dialog.ConnectionTools.LngValue("select count(*) from TB_GN_REPORT where upper(name)='" + form.TextTitle.Text.ToUpper().Trim().Replace("'", "''") + "'") > 0L)

@@ -322,8 +322,7 @@ namespace Autodesk.Map.IM.Report.CrystalReports10
             catch (LogOnException exLogOn)
             {
                 ProjectData.SetProjectError(exLogOn);
-                LogOnException exLo = exLogOn;
-                Interaction.MsgBox(exLo.Message, MsgBoxStyle.Critical, null);
+                Interaction.MsgBox(exLogOn.Message, MsgBoxStyle.Critical, null);
                 ProjectData.ClearProjectError();
             }
             catch (System.Exception ex)
