@@ -38,18 +38,18 @@ public class TracingResult
   /// </summary>
   public int RecursiveCount()
   {
-    int num = 0;
+    int count = 0;
     Stack<TracingResult> tracingResultStack = new Stack<TracingResult>();
     tracingResultStack.Push(this);
     while (tracingResultStack.Count > 0)
     {
-      ++num;
+      ++count;
       TracingResult tracingResult = tracingResultStack.Pop();
       TracingResult[] children = tracingResult.Children;
       for (int index = 0; index < children.Length; ++index)
         tracingResultStack.Push(children[index]);
     }
 
-    return num;
+    return count;
   }
 }
