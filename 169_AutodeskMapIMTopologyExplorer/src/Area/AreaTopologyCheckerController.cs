@@ -180,7 +180,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
                 // deletes nothing.
                 if (CanBeDeleted(pairsToDelete, out message))
                 {
-                    ConfirmDelete(Selected, pairsToDelete, delegate (INodeInformation selectedNode, IList<FcFidPair> list1)
+                    ConfirmDelete(Selected, pairsToDelete, delegate (INodeInformation selectedNode, IList<FcFidPair> confirmedPairs)
                     {
                         try
                         {
@@ -378,8 +378,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             if (success)
             {
                 // The handled category is assumed fixed and is dropped without a rescan.
-                INodeInformation node1 = Selected;
-                RemoveNodeFromNodes(node1);
+                RemoveNodeFromNodes(Selected);
                 if (Nodes.Count == 0)
                 {
                     Nodes.Add(new CategoryNodeInformation(Resources.NoErrors, "Topic"));
@@ -424,7 +423,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             // ever lacks "{0}", IndexOf returns -1 and Substring throws.
             notFound = notFound.Substring(0, notFound.IndexOf("{0}", StringComparison.Ordinal));
 
-            INodeInformation notFoundNode1 = null;
+            INodeInformation oldHeading = null;
             // The loop keeps the last match, so at most one old heading is removed. That heading
             // is either an earlier interacting-lines result or the "no errors" placeholder; both
             // are replaced by the new result.
@@ -432,19 +431,19 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             {
                 if (head.Text.StartsWith(notFound, StringComparison.Ordinal) || head.Text.Equals(Resources.NoErrors))
                 {
-                    notFoundNode1 = head;
+                    oldHeading = head;
                 }
             }
 
-            if (notFoundNode1 != null)
+            if (oldHeading != null)
             {
-                RemoveNodeFromNodes(notFoundNode1);
+                RemoveNodeFromNodes(oldHeading);
             }
 
             int oldCount = Nodes.Count;
-            foreach (string description2 in newData.GetDescriptions())
+            foreach (string description in newData.GetDescriptions())
             {
-                Nodes.Add(new AreaTopologyCategoryInformation(newData, description2));
+                Nodes.Add(new AreaTopologyCategoryInformation(newData, description));
             }
 
             if (Nodes.Count == 0)
@@ -478,8 +477,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             else
                 bigData = AreaTopologyCheckerData.GetAreaTopologyExplorerData(data.Topology);
 
-            AreaTopologyCheckerData data2 = bigData.FindInteractingLines(status);
-            result.O = data2;
+            result.O = bigData.FindInteractingLines(status);
         }
 
         #region Internal type AreaTopologyCategoryInformation

@@ -1166,9 +1166,9 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
                     var feature = this.Topology.PolygonClass.GetFeature(this.fidPolygon);
                     if (feature != null)
                     {
-                        var flist2 = new FeatureList(feature);
+                        var polygonFeatures = new FeatureList(feature);
 
-                        this.AddData(UnknownError, flist2, new PolygonInfoGetter(this.Topology, flist2));
+                        this.AddData(UnknownError, polygonFeatures, new PolygonInfoGetter(this.Topology, polygonFeatures));
                     }
                 }
 

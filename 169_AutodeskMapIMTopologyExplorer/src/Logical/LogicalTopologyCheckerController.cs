@@ -68,13 +68,13 @@ namespace Autodesk.Map.IM.TopologyExplorer.Logical {
                         try {
                             Delete(pairsToDelete); // list and pairsToDelete are equals
                         } catch(Exception e) {
-                            string msg2;
+                            string errorMessage;
 
                             // A data-model failure is shown and followed by a full rescan, because
                             // the tree may no longer match the database; any other exception is
                             // rethrown.
-                            if(IsDeleteExceptionCausedByDataModel(e, out msg2)) {
-                                ShowErrorMessage(Properties.Delete, msg2);
+                            if(IsDeleteExceptionCausedByDataModel(e, out errorMessage)) {
+                                ShowErrorMessage(Properties.Delete, errorMessage);
                                 rescan();
                                 return;
                             } else {
