@@ -66,16 +66,16 @@ namespace Autodesk.Map.IM.OracleDataImport
                         // A single unlinked column is enough to make the whole table report not
                         // linked.
                         result = false;
-                        bool flag = true;
+                        bool isUsed = true;
                         // Columns are checked for content only when asked. Otherwise an unlinked
                         // column counts as used and is shown red rather than violet.
                         // AutoNullEmptyColumns only finds EmptyNotLinked items when this check
                         // ran.
                         if (markEmptyColumns)
                         {
-                            flag = _AnalyseTables.IsColumnUsed(tablename, text);
+                            isUsed = _AnalyseTables.IsColumnUsed(tablename, text);
                         }
-                        if (flag)
+                        if (isUsed)
                         {
                             coloredColumnListItem2.Color = MigrationManager.UseColor(System.Drawing.Color.Red);
                             coloredColumnListItem2.State = ItemState.NotLinked;
@@ -142,14 +142,14 @@ namespace Autodesk.Map.IM.OracleDataImport
             // Held true while the lists are cleared and refilled, and reset before the last linked
             // row and the earlier selections are selected again below.
             _LoadingState = true;
-            ArrayList arrayList = new ArrayList();
-            ArrayList arrayList2 = new ArrayList();
+            ArrayList sourceTableNames = new ArrayList();
+            ArrayList targetTableNames = new ArrayList();
             // Selections are remembered by position, not by item. With no selection the position
             // is 0, which is the NULL row after refill.
-            int selectedItem = GetSelectedItem(listViewTargetTable);
-            int selectedItem2 = GetSelectedItem(listViewSourceTable);
-            arrayList.Clear();
-            arrayList2.Clear();
+            int selectedTargetIndex = GetSelectedItem(listViewTargetTable);
+            int selectedSourceIndex = GetSelectedItem(listViewSourceTable);
+            sourceTableNames.Clear();
+            targetTableNames.Clear();
             listViewTargetTable.Items.Clear();
             listViewSourceTable.Items.Clear();
             RecordReader recordReader = new RecordReader(TargetConnectionTools.Connection);
@@ -159,22 +159,22 @@ namespace Autodesk.Map.IM.OracleDataImport
             while (recordReader.Read())
             {
                 string item = recordReader.StrValue("SOURCE_TABLE_NAME").ToUpper();
-                if (!(arrayList.Contains(item)))
+                if (!(sourceTableNames.Contains(item)))
                 {
-                    arrayList.Add(item);
+                    sourceTableNames.Add(item);
                 }
                 item = recordReader.StrValue("TARGET_TABLE_NAME").ToUpper();
-                if (!(arrayList2.Contains(item)))
+                if (!(targetTableNames.Contains(item)))
                 {
-                    arrayList2.Add(item);
+                    targetTableNames.Add(item);
                 }
             }
             recordReader.Close();
-            bool flag = FillTableData(listViewTargetTable, arrayList2, TargetConnectionTools.Connection, false);
-            bool flag2 = FillTableData(listViewSourceTable, arrayList, SourceConnectionTools.Connection, true);
+            bool targetTablesLinked = FillTableData(listViewTargetTable, targetTableNames, TargetConnectionTools.Connection, false);
+            bool sourceTablesLinked = FillTableData(listViewSourceTable, sourceTableNames, SourceConnectionTools.Connection, true);
             // Both fills have already run. The label shows linked only when every table on both
             // sides is linked.
-            if (flag & flag2)
+            if (targetTablesLinked & sourceTablesLinked)
             {
                 labelStatusFeatureClasses.Text = Properties.Resources.StatusLinked;
             }
@@ -185,17 +185,17 @@ namespace Autodesk.Map.IM.OracleDataImport
             // Views are offered on the source side only, after the tables, and without the
             // NULL/linked state scheme. A linked view is grey and an unlinked one light pink.
             // Names starting with TB_ are excluded.
-            List<ITable> list = new List<ITable>(SourceConnectionTools.Connection.GetSchemaInfo().GetAllViews());
-            list.Sort();
-            foreach (ITable item2 in list)
+            List<ITable> views = new List<ITable>(SourceConnectionTools.Connection.GetSchemaInfo().GetAllViews());
+            views.Sort();
+            foreach (ITable view in views)
             {
-                string text = item2.Name.ToUpper();
-                if (!(text.StartsWith("TB_", StringComparison.Ordinal)))
+                string viewName = view.Name.ToUpper();
+                if (!(viewName.StartsWith("TB_", StringComparison.Ordinal)))
                 {
                     ColoredListItem coloredListItem = new ColoredListItem();
-                    coloredListItem.Value = text;
+                    coloredListItem.Value = viewName;
                     listViewSourceTable.Items.Add(coloredListItem);
-                    if (!(arrayList.Contains(text)))
+                    if (!(sourceTableNames.Contains(viewName)))
                     {
                         coloredListItem.Color = MigrationManager.UseColor(System.Drawing.Color.LightPink);
                     }
@@ -209,7 +209,7 @@ namespace Autodesk.Map.IM.OracleDataImport
             recordReader.Close();
             listLinkedTables.Items.Clear();
             _configItem.LinkedTables.Refresh();
-            bool flag3 = true;
+            bool allLinksComplete = true;
             foreach (Config.LinkedTablesItem linkedTablesItem in _configItem.LinkedTables)
             {
                 ListViewItem item3 = listLinkedTables.Items.Add("");
@@ -223,14 +223,14 @@ namespace Autodesk.Map.IM.OracleDataImport
                 // The attribute status is linked only if every table link is completely defined.
                 if (!linkedTablesItem.CompleteDefined)
                 {
-                    flag3 = false;
+                    allLinksComplete = false;
                 }
             }
             // With no table links, the attribute status is also not linked and both button panels
             // are disabled.
             if (_configItem.LinkedTables.Count == 0)
             {
-                flag3 = false;
+                allLinksComplete = false;
                 panelButtonsLinkFeatureClasses.Enabled = false;
             }
             else
@@ -238,7 +238,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                 panelButtonsLinkFeatureClasses.Enabled = true;
             }
             panelButtonsLinkFeatureAttributes.Enabled = _configItem.LinkedTables.Count > 0;
-            if (flag3)
+            if (allLinksComplete)
             {
                 labelStatusAttributes.Text = Properties.Resources.StatusLinked;
             }
@@ -255,8 +255,8 @@ namespace Autodesk.Map.IM.OracleDataImport
                 listLinkedTables.Items[listLinkedTables.Items.Count - 1].EnsureVisible();
             }
             listLinkedTables.Refresh();
-            SetSelectedItem(listViewTargetTable, selectedItem);
-            SetSelectedItem(listViewSourceTable, selectedItem2);
+            SetSelectedItem(listViewTargetTable, selectedTargetIndex);
+            SetSelectedItem(listViewSourceTable, selectedSourceIndex);
         }
 
         private int GetSelectedItem(ListView listview)
@@ -361,14 +361,14 @@ namespace Autodesk.Map.IM.OracleDataImport
             {
                 Config.LinkedTablesItem linkedTablesItem = (Config.LinkedTablesItem)listLinkedTables.Items[idx1].Tag;
                 Config.LinkedTablesItem linkedTablesItem2 = (Config.LinkedTablesItem)listLinkedTables.Items[idx2].Tag;
-                string text = linkedTablesItem.Id.ToString();
-                string text2 = linkedTablesItem2.Id.ToString();
+                string id1 = linkedTablesItem.Id.ToString();
+                string id2 = linkedTablesItem2.Id.ToString();
                 // The two rows exchange their stored SEQ values. Because RefreshTables orders by
                 // SEQ, the moved row lands at idx2 and is selected there.
-                string text3 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_TABLE where id=" + text);
-                string text4 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_TABLE where id=" + text2);
-                TargetConnectionTools.Execute("update TB_MIG_MAPPING_TABLE set seq=" + text4 + " where id=" + text);
-                TargetConnectionTools.Execute("update TB_MIG_MAPPING_TABLE set seq=" + text3 + " where id=" + text2);
+                string seq1 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_TABLE where id=" + id1);
+                string seq2 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_TABLE where id=" + id2);
+                TargetConnectionTools.Execute("update TB_MIG_MAPPING_TABLE set seq=" + seq2 + " where id=" + id1);
+                TargetConnectionTools.Execute("update TB_MIG_MAPPING_TABLE set seq=" + seq1 + " where id=" + id2);
                 RefreshTables();
                 listLinkedTables.Items[idx2].Selected = true;
                 listLinkedTables.Items[idx2].EnsureVisible();
@@ -391,14 +391,14 @@ namespace Autodesk.Map.IM.OracleDataImport
         {
             if (idx1 >= 0 & idx1 < listLinkedColumns.Items.Count & idx2 >= 0 & idx2 < listLinkedColumns.Items.Count)
             {
-                string text = listLinkedColumns.Items[idx1].Tag.ToString();
-                string text2 = listLinkedColumns.Items[idx2].Tag.ToString();
+                string id1 = listLinkedColumns.Items[idx1].Tag.ToString();
+                string id2 = listLinkedColumns.Items[idx2].Tag.ToString();
                 // Same SEQ exchange as for tables, applied to TB_MIG_MAPPING_COLUMN, with the id
                 // taken from the row Tag.
-                string text3 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_COLUMN where id=" + text);
-                string text4 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_COLUMN where id=" + text2);
-                TargetConnectionTools.Execute("update TB_MIG_MAPPING_COLUMN set seq=" + text4 + " where id=" + text);
-                TargetConnectionTools.Execute("update TB_MIG_MAPPING_COLUMN set seq=" + text3 + " where id=" + text2);
+                string seq1 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_COLUMN where id=" + id1);
+                string seq2 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_COLUMN where id=" + id2);
+                TargetConnectionTools.Execute("update TB_MIG_MAPPING_COLUMN set seq=" + seq2 + " where id=" + id1);
+                TargetConnectionTools.Execute("update TB_MIG_MAPPING_COLUMN set seq=" + seq1 + " where id=" + id2);
                 RefreshColumns();
                 listLinkedColumns.Items[idx2].Selected = true;
                 listLinkedColumns.Items[idx2].EnsureVisible();
@@ -517,7 +517,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                 ColumnPropertiesForm columnPropertiesForm = new ColumnPropertiesForm(base.Application);
                 int index = listLinkedColumns.SelectedItems[0].Index;
                 string text = listLinkedColumns.Items[index].Tag.ToString();
-                long num = 0L;
+                long domainMappingId = 0L;
                 RecordReader recordReader = new RecordReader(TargetConnectionTools.Connection);
                 recordReader.Open("select * from TB_MIG_MAPPING_COLUMN where id=" + text);
                 if (recordReader.Read())
@@ -525,7 +525,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                     columnPropertiesForm.textBoxCommentary.Text = recordReader.StrValue("COMMENTARY");
                     columnPropertiesForm.textBoxSourceValue.Text = recordReader.StrValue("SOURCE_COLUMN_VALUE");
                     columnPropertiesForm.checkBoxActive.Checked = recordReader.BoolValue("ACTIVE");
-                    num = recordReader.LngValue("DOMAIN_MAPPING_ID");
+                    domainMappingId = recordReader.LngValue("DOMAIN_MAPPING_ID");
                     columnPropertiesForm.textBoxPostSql.Text = recordReader.StrValue("POST_SQL");
                     columnPropertiesForm.textBoxTargetTmpColumn.Text = recordReader.StrValue("TARGET_TMP_COLUMN_NAME");
                     columnPropertiesForm.textBoxTargetColumn.Text = recordReader.StrValue("TARGET_COLUMN_NAME");
@@ -539,7 +539,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                 foreach (KeyValueItem domainMapping in _DomainMappingList)
                 {
                     columnPropertiesForm.listDomainMapping.Items.Add(domainMapping);
-                    if (domainMapping.Key == num.ToString())
+                    if (domainMapping.Key == domainMappingId.ToString())
                     {
                         columnPropertiesForm.listDomainMapping.SelectedIndex = columnPropertiesForm.listDomainMapping.Items.Count - 1;
                     }
@@ -573,7 +573,7 @@ namespace Autodesk.Map.IM.OracleDataImport
             {
                 return;
             }
-            bool flag = false;
+            bool isExpression = false;
             string label = e.Label;
             RecordWriter recordWriter = new RecordWriter(TargetConnectionTools.Connection, "TB_MIG_MAPPING_COLUMN");
             recordWriter.WriteKey("ID", long.Parse(text));
@@ -584,10 +584,10 @@ namespace Autodesk.Map.IM.OracleDataImport
             if ((label.Contains(" ") | label.Contains(Environment.NewLine)) || label.Contains("("))
             {
                 recordWriter.Write("TARGET_TMP_COLUMN_NAME", "");
-                flag = true;
+                isExpression = true;
             }
             recordWriter.Update();
-            if (flag)
+            if (isExpression)
             {
                 RefreshColumns();
             }
@@ -650,7 +650,7 @@ namespace Autodesk.Map.IM.OracleDataImport
 
         /// <summary>
         /// Links each target table to the source table of the same name, then links its same-named
-        /// columns. num counts candidate tables including those with no source match, while count
+        /// columns. candidateCount counts candidate tables including those with no source match, while count
         /// includes filtered tables, so progress may stop below count.
         /// </summary>
         private void AutoLinkTables(bool linkDomains, bool useTopobaseApi)
@@ -658,31 +658,31 @@ namespace Autodesk.Map.IM.OracleDataImport
             ISchemaInfo schemaInfo = SourceConnectionTools.Connection.GetSchemaInfo();
             ISchemaInfo schemaInfo2 = TargetConnectionTools.Connection.GetSchemaInfo();
             List<ITable> list = new List<ITable>(schemaInfo2.GetAllTables());
-            int num = 0;
+            int candidateCount = 0;
             int count = list.Count;
             foreach (ITable item in list)
             {
                 if (!(item.IsView) & !(item.IsSynonym) && !(item.Name.Contains("$")) & !(item.Name.ToUpper().StartsWith("TB_", StringComparison.Ordinal)) & !(item.Name.ToUpper() == "JOB_SWITCH"))
                 {
-                    bool flag = true;
+                    bool shouldLink = true;
                     // Tables ending in _TBD are skipped unless the linkDomains option was ticked.
                     if (!linkDomains && item.Name.ToUpper().EndsWith("_TBD", StringComparison.Ordinal))
                     {
-                        flag = false;
+                        shouldLink = false;
                     }
-                    if (flag)
+                    if (shouldLink)
                     {
                         tabControlMain.SelectedTab = tabPageTables;
                         // DoEvents lets the tab switch and status bar update paint during the long
                         // loop.
                         System.Windows.Forms.Application.DoEvents();
-                        num++;
+                        candidateCount++;
                         string text = item.Name.ToUpper();
                         ITable table;
                         if (schemaInfo.TryGetTable(text, out table))
                         {
                             string sourceTableName = text;
-                            UpdateStatusbar(text, num, count);
+                            UpdateStatusbar(text, candidateCount, count);
                             LinkTables(sourceTableName, text, true, useTopobaseApi);
                             RefreshTables();
                             // The new link is taken to be the last row after refresh, and
@@ -727,9 +727,9 @@ namespace Autodesk.Map.IM.OracleDataImport
 
         private void AutoLinkColumnsSameName(bool linkDomanValues)
         {
-            ArrayList arrayList = new ArrayList();
+            ArrayList pairs = new ArrayList();
             Config.LinkedTablesItem selectedLinkedTableItem = SelectedLinkedTableItem;
-            string text = selectedLinkedTableItem.Id.ToString();
+            string tableId = selectedLinkedTableItem.Id.ToString();
             foreach (ColoredColumnListItem item in listViewTargetColumn.Items)
             {
                 foreach (ColoredColumnListItem item2 in listViewSourceColumn.Items)
@@ -742,8 +742,8 @@ namespace Autodesk.Map.IM.OracleDataImport
                     {
                         // Single quotes are doubled so that a name containing a quote stays inside
                         // the SQL literal.
-                        string text2 = "select count(*) from TB_MIG_MAPPING_COLUMN where upper(SOURCE_COLUMN_VALUE)='" + item2.ColumnName.Replace("'", "''") + "' and TABLE_ID=" + text;
-                        if (TargetConnectionTools.LngValue(text2) != 0L)
+                        string countSql = "select count(*) from TB_MIG_MAPPING_COLUMN where upper(SOURCE_COLUMN_VALUE)='" + item2.ColumnName.Replace("'", "''") + "' and TABLE_ID=" + tableId;
+                        if (TargetConnectionTools.LngValue(countSql) != 0L)
                         {
                             break;
                         }
@@ -753,14 +753,14 @@ namespace Autodesk.Map.IM.OracleDataImport
                         DictionaryEntry value = default(DictionaryEntry);
                         value.Key = item;
                         value.Value = item2;
-                        arrayList.Add(value);
+                        pairs.Add(value);
                         break;
                     }
                 }
             }
             // Each pair is linked by selecting exactly one target item and one source item, then
             // calling LinkColumns without closing.
-            foreach (DictionaryEntry item3 in arrayList)
+            foreach (DictionaryEntry item3 in pairs)
             {
                 listViewTargetColumn.SelectedItems.Clear();
                 ColoredColumnListItem coloredColumnListItem3 = (ColoredColumnListItem)item3.Key;
