@@ -1345,10 +1345,10 @@ namespace Autodesk.Map.IM.LRS.API
         {
             if (lineSegment == null) throw new ArgumentNullException(nameof(lineSegment));
 
-            bool gotIt = lineSegment.Tags.TryGetValue(UntouchedSegmentKeyName, out object obj);
+            bool gotIt = lineSegment.Tags.TryGetValue(UntouchedSegmentKeyName, out object storedSegment);
             if (gotIt)
             {
-                oldSegment = (ISegment)obj;
+                oldSegment = (ISegment)storedSegment;
             }
             else
             {
@@ -1357,7 +1357,7 @@ namespace Autodesk.Map.IM.LRS.API
 
             // The result reflects whether the stored value is non-null, not just whether the key
             // exists.
-            return obj != null;
+            return storedSegment != null;
         }
 
         /// <summary>

@@ -65,26 +65,26 @@ namespace Autodesk.Map.IM.LRS.API {
 				throw new ArgumentNullException(nameof(y));
 			}
 			// An empty list throws here from the indexer, before the null-item checks.
-			var seg = x[0];
-			if (seg == null) {
+			var firstInX = x[0];
+			if (firstInX == null) {
 				throw new ArgumentException("First item of collection is null");
 			}
-			var seg2 = x[x.Count - 1];
-			if (seg2 == null) {
+			var lastInX = x[x.Count - 1];
+			if (lastInX == null) {
 				throw new ArgumentException("Last item of collection is null");
 			}
 			// A run spans from its first segment's start measure to its last segment's end
 			// measure.
-			var measureStartEndsInX = new[] { seg.MeasureStart, seg2.MeasureEnd };
-			var seg3 = y[0];
-			if (seg3 == null) {
+			var measureStartEndsInX = new[] { firstInX.MeasureStart, lastInX.MeasureEnd };
+			var firstInY = y[0];
+			if (firstInY == null) {
 				throw new ArgumentException("First item of collection is null");
 			}
-			var seg4 = y[y.Count - 1];
-			if (seg4 == null) {
+			var lastInY = y[y.Count - 1];
+			if (lastInY == null) {
 				throw new ArgumentException("Last item of collection is null");
 			}
-			var measureStartEndsInY = new[] { seg3.MeasureStart, seg4.MeasureEnd };
+			var measureStartEndsInY = new[] { firstInY.MeasureStart, lastInY.MeasureEnd };
 			double? diffStart = null;
 			double? diffEnd = null;
 			if (measureStartEndsInX[0] != null && measureStartEndsInY[0] != null) {

@@ -101,7 +101,7 @@ namespace Autodesk.Map.IM.LRS.API {
 				lastEndMeasure = end.Value.Value;
 				prevSegment = segment;
 			}
-			int count2 = 0;
+			int modifiedCount = 0;
 			// Only segments whose measures changed are written back, and the return value counts
 			// them.
 			foreach (var item in newMeasures) {
@@ -109,10 +109,10 @@ namespace Autodesk.Map.IM.LRS.API {
 					var seg = item.Segment;
 					seg.MeasureStart = item.MeasureStart;
 					seg.MeasureEnd = item.MeasureEnd;
-					count2++;
+					modifiedCount++;
 				}
 			}
-			return count2;
+			return modifiedCount;
 		}
 
 		/// <summary>
