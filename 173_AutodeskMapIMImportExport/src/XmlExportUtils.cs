@@ -318,13 +318,13 @@ namespace Autodesk.Map.IM.ImportExport
                     string version = moduleRegistryEntry.Value;
                     // Parsing happens before the lookup, so a malformed version string is reported
                     // even for a module the target database lacks.
-                    VersionNumber version1 = new VersionNumber(version);
+                    VersionNumber fileVersion = new VersionNumber(version);
 
                     DMCodeNumber dmCode = new DMCodeNumber(moduleCode);
                     // Null means the module is not installed in the target database.
-                    Data.Version version2 = connectionVersions[dmCode];
+                    Data.Version targetVersion = connectionVersions[dmCode];
 
-                    if (version2 == null)
+                    if (targetVersion == null)
                     {
                         // A module code that appears twice among the mismatching entries makes the
                         // meta information ambiguous, so the whole comparison is rejected instead
@@ -337,7 +337,7 @@ namespace Autodesk.Map.IM.ImportExport
                         // target's version.
                         result.Add(dmCode, null);
                     }
-                    else if (!version1.Equals(version2.VersionNumber))
+                    else if (!fileVersion.Equals(targetVersion.VersionNumber))
                     {
                         if (result.ContainsKey(dmCode))
                         {
@@ -345,7 +345,7 @@ namespace Autodesk.Map.IM.ImportExport
                         }
                         // The stored value is the target database's version, not the file's. For
                         // example, file 2.1 against database 2.0 stores 2.0.
-                        result.Add(dmCode, version2.VersionNumber);
+                        result.Add(dmCode, targetVersion.VersionNumber);
                     }
                 }
             }
