@@ -234,11 +234,11 @@ namespace Autodesk.Map.IM.Validators.DAL {
 						return curr_msg;
 					if(mid.Interpretation != Interpretations.ArcMidpoint)
 						return Resources.LinePointInterpretationsNotConsistent;
-					LinePoint end2 = line[i + 2];
-					curr_msg = ValidatePoint(end2, tolerance, dimensions);
+					LinePoint arcEnd = line[i + 2];
+					curr_msg = ValidatePoint(arcEnd, tolerance, dimensions);
 					if(!string.IsNullOrEmpty(curr_msg))
 						return curr_msg;
-					if(end2.Interpretation != Interpretations.ArcEnd && end2.Interpretation != Interpretations.ArcBegin)
+					if(arcEnd.Interpretation != Interpretations.ArcEnd && arcEnd.Interpretation != Interpretations.ArcBegin)
 						return Resources.LinePointInterpretationsNotConsistent;
 					// In 3D the arc shape is not checked; only the point interpretations and
 					// coordinates are.
@@ -247,7 +247,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 						ArcSegment2D arc;
 						// TryCreate fails when the three points give no circle, for example when
 						// they are collinear, and such an arc is reported as linear.
-						if(!ArcSegment2D.TryCreate(((Point) curr).ToPoint2D(), ((Point) mid).ToPoint2D(), ((Point) end2).ToPoint2D(), out arc))
+						if(!ArcSegment2D.TryCreate(((Point) curr).ToPoint2D(), ((Point) mid).ToPoint2D(), ((Point) arcEnd).ToPoint2D(), out arc))
 							return Resources.ArcLinear;
 						Straight2D line2D = new Straight2D(arc.Start, arc.End);
 						// An arc is also treated as linear when its mid point lies on the chord
@@ -258,7 +258,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 					// Skips the mid and end points already checked. curr becomes the end point so
 					// that the while test can see whether it starts another arc.
 					i += 2;
-					curr = end2;
+					curr = arcEnd;
 				}
 				// Reached after any arc chain, so curr is a vertex or the last arc end. An ArcEnd
 				// is accepted as a plain point only when it does not stand at index 0; an ArcMid
