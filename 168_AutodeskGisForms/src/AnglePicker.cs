@@ -72,8 +72,8 @@ public class AnglePicker : Form
     protected override void OnPaint(PaintEventArgs e)
     {
         SolidBrush solidBrush = new SolidBrush(Color.White);
-        Pen pen1 = new Pen(Color.Black, 1f);
-        Pen pen2 = new Pen(Color.Red, 1f);
+        Pen framePen = new Pen(Color.Black, 1f);
+        Pen linePen = new Pen(Color.Red, 1f);
         e.Graphics.FillRectangle(solidBrush, 0, rcInner.Top, rcInner.Width, rcInner.Height);
         var matrix = new Matrix();
         var pointF = new PointF((float)(rcPreview.Left + rcPreview.Width / 2),
@@ -85,22 +85,22 @@ public class AnglePicker : Form
         // preview cannot paint over the slider or buttons.
         e.Graphics.Clip = new Region(rcInner);
         e.Graphics.Transform = matrix;
-        e.Graphics.DrawLine(pen2, pointF.X, pointF.Y, (float)(rcPreview.Right - 1), pointF.Y);
-        e.Graphics.DrawRectangle(pen1, rcPreview);
+        e.Graphics.DrawLine(linePen, pointF.X, pointF.Y, (float)(rcPreview.Right - 1), pointF.Y);
+        e.Graphics.DrawRectangle(framePen, rcPreview);
         solidBrush.Dispose();
-        pen1.Dispose();
-        pen2.Dispose();
+        framePen.Dispose();
+        linePen.Dispose();
     }
 
     private void OnLoad(object sender, EventArgs e)
     {
         // The preview band runs from 2 px below the slider to 4 px above OK. The square's side is
         // 60% of the height below the slider, e.g. 300 - 100 gives 120.
-        int num1 = slider.Location.Y + slider.Bounds.Height + 2;
-        int num2 = okButton.Location.Y - 4;
-        rcInner = new Rectangle(0, num1, Width, num2 - num1);
-        int num3 = (int)((Height - num1) * 0.6);
-        rcPreview = new Rectangle((Width - num3) / 2, rcInner.Top + (rcInner.Height - num3) / 2, num3, num3);
+        int previewTop = slider.Location.Y + slider.Bounds.Height + 2;
+        int previewBottom = okButton.Location.Y - 4;
+        rcInner = new Rectangle(0, previewTop, Width, previewBottom - previewTop);
+        int previewSide = (int)((Height - previewTop) * 0.6);
+        rcPreview = new Rectangle((Width - previewSide) / 2, rcInner.Top + (rcInner.Height - previewSide) / 2, previewSide, previewSide);
     }
 
     private void OnSliderChanged(object sender, EventArgs e)

@@ -46,8 +46,8 @@ public class AutoSizingTabControl : TabControl
         var control = e.Control as TabPage;
         control.ControlAdded += ControlAddedToPage;
         control.ControlRemoved += ControlRemovedFromPage;
-        foreach (Control control2 in control.Controls)
-            control2.Resize += control_Resize;
+        foreach (Control child in control.Controls)
+            child.Resize += control_Resize;
         SetHeightForCurrentTab();
     }
 
@@ -80,8 +80,8 @@ public class AutoSizingTabControl : TabControl
         var control = e.Control as TabPage;
         control.ControlAdded -= ControlAddedToPage;
         control.ControlRemoved -= ControlRemovedFromPage;
-        foreach (Control control2 in control.Controls)
-            control2.Resize -= control_Resize;
+        foreach (Control child in control.Controls)
+            child.Resize -= control_Resize;
     }
 
     protected override void Dispose(bool disposing)

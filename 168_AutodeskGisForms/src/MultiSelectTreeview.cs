@@ -701,8 +701,7 @@ namespace Autodesk.Gis.Forms
 
 						else
 						{
-							TreeViewCancelEventArgs e2 = new TreeViewCancelEventArgs( node, false, TreeViewAction.ByMouse );
-							OnBeforeSelect( e2 );
+							OnBeforeSelect( new TreeViewCancelEventArgs( node, false, TreeViewAction.ByMouse ) );
 						}
 					}
 				}
@@ -723,8 +722,7 @@ namespace Autodesk.Gis.Forms
 			{
 				// Dragging an unselected node first selects it as a click would, so the drag
 				// covers it.
-				TreeViewCancelEventArgs e2 = new TreeViewCancelEventArgs( node, false, TreeViewAction.ByMouse );
-				OnBeforeSelect( e2 );
+				OnBeforeSelect( new TreeViewCancelEventArgs( node, false, TreeViewAction.ByMouse ) );
 			}
 
 			base.OnItemDrag( e );
@@ -753,14 +751,14 @@ namespace Autodesk.Gis.Forms
 				{
 					// Auto-scroll zone: within half a row of the top or bottom edge the
 					// neighbouring row is scrolled into view.
-					int h2 = node.Bounds.Height / 2;
+					int halfRowHeight = node.Bounds.Height / 2;
 
-					if( pt.Y > this.ClientRectangle.Top && pt.Y < this.ClientRectangle.Top + h2 && node.PrevVisibleNode != null )
+					if( pt.Y > this.ClientRectangle.Top && pt.Y < this.ClientRectangle.Top + halfRowHeight && node.PrevVisibleNode != null )
 					{
 						node.PrevVisibleNode.EnsureVisible();
 					}
 
-					else if( pt.Y < this.ClientRectangle.Bottom && pt.Y > this.ClientRectangle.Bottom - h2 && node.NextVisibleNode != null )
+					else if( pt.Y < this.ClientRectangle.Bottom && pt.Y > this.ClientRectangle.Bottom - halfRowHeight && node.NextVisibleNode != null )
 					{
 						node.NextVisibleNode.EnsureVisible();
 					}

@@ -17,8 +17,8 @@ namespace Autodesk.Gis.Forms
         private static Color HSLtoRGB(double h, double s, double l)
         {
             double r = 0, g = 0, b = 0;
-            double temp1, temp2;
-            double[] temp3 = new double[3];
+            double lower, upper;
+            double[] channels = new double[3];
 
             // Hue arrives in degrees (0 to 360) from Color.GetHue and is scaled to 0 to 1.
             h = h / 360.0;
@@ -35,33 +35,33 @@ namespace Autodesk.Gis.Forms
                 }
                 else
                 {
-                    temp2 = ((l <= 0.5) ? l * (1.0 + s) : l + s - (l * s));
-                    temp1 = 2.0 * l - temp2;
-                    temp3[0] = h + 1.0 / 3.0;
-                    temp3[1] = h;
-                    temp3[2] = h - 1.0 / 3.0;
+                    upper = ((l <= 0.5) ? l * (1.0 + s) : l + s - (l * s));
+                    lower = 2.0 * l - upper;
+                    channels[0] = h + 1.0 / 3.0;
+                    channels[1] = h;
+                    channels[2] = h - 1.0 / 3.0;
 
                     for (int i = 0; i < 3; i++)
                     {
                         // Wraps each channel's shifted hue back into 0 to 1 before picking the
                         // segment of the piecewise curve.
-                        if (temp3[i] < 0) { temp3[i] += 1.0; }
-                        if (temp3[i] > 1) { temp3[i] -= 1.0; }
+                        if (channels[i] < 0) { channels[i] += 1.0; }
+                        if (channels[i] > 1) { channels[i] -= 1.0; }
 
-                        if (6.0 * temp3[i] < 1)
-                            temp3[i] = temp1 + (temp2 - temp1) * temp3[i] * 6.0;
+                        if (6.0 * channels[i] < 1)
+                            channels[i] = lower + (upper - lower) * channels[i] * 6.0;
                         else
-                            if (2.0 * temp3[i] < 1)
-                            temp3[i] = temp2;
+                            if (2.0 * channels[i] < 1)
+                            channels[i] = upper;
                         else
-                            if (3.0 * temp3[i] < 2.0)
-                            temp3[i] = (temp1 + (temp2 - temp1) * ((2.0 / 3.0) - temp3[i]) * 6.0);
+                            if (3.0 * channels[i] < 2.0)
+                            channels[i] = (lower + (upper - lower) * ((2.0 / 3.0) - channels[i]) * 6.0);
                         else
-                            temp3[i] = temp1;
+                            channels[i] = lower;
                     }
-                    r = temp3[0];
-                    g = temp3[1];
-                    b = temp3[2];
+                    r = channels[0];
+                    g = channels[1];
+                    b = channels[2];
                 }
             }
             // Clamps only the upper bound; inputs here come from GetBrightness and GetSaturation,
