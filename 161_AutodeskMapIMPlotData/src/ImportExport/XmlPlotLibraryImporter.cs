@@ -446,16 +446,16 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 						return result;
 					}
 				}
-				bool flag = plotTemplateGroup != null;
+				bool hasTemplateGroup = plotTemplateGroup != null;
 				// Orphaned template groups and sub groups have no plot folder in the export, so
 				// they go under the destination's template group. That group is fetched or created
 				// lazily, only when at least one orphan exists.
 				foreach (long orphanedTemplateGroup in orphanedTemplateGroups)
 				{
-					if (!flag)
+					if (!hasTemplateGroup)
 					{
 						plotTemplateGroup = plotGroup.GetTemplateGroup() ?? plotGroup.CreateTemplateGroup();
-						flag = true;
+						hasTemplateGroup = true;
 					}
 					ICollection<IPlotTemplate> importedTemplates2 = null;
 					try
@@ -479,10 +479,10 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				}
 				foreach (long orphanedTemplateSubGroup in orphanedTemplateSubGroups)
 				{
-					if (!flag)
+					if (!hasTemplateGroup)
 					{
 						plotTemplateGroup = plotGroup.GetTemplateGroup() ?? plotGroup.CreateTemplateGroup();
-						flag = true;
+						hasTemplateGroup = true;
 					}
 					HashMap<long, IPlotLibraryGroup> importedGroups2 = new HashMap<long, IPlotLibraryGroup>();
 					try
@@ -779,37 +779,37 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			}
 			RowNode rowNode = plotGroups[xmlGroupId];
 			FeatureClassHandler fctHandler = readerInstance.GetFeatureClassHandler();
-			string text = fctHandler.GetRequiredRowAttribute(rowNode, "GROUP_NAME", true, string.Empty);
-			if (string.IsNullOrEmpty(text))
+			string groupName = fctHandler.GetRequiredRowAttribute(rowNode, "GROUP_NAME", true, string.Empty);
+			if (string.IsNullOrEmpty(groupName))
 			{
 				throw new InvalidAttributeValueException("PLT_PLOT_GROUP", "GROUP_NAME");
 			}
 			IPlotGroup plotGroup;
 			// This fixed GROUP_NAME marks the export's root folder. It is not recreated as a child
 			// folder; its contents merge straight into the destination group.
-			if (text == "8CBD951E-A6CE-4CE7-86DB-C89D4005EB28")
+			if (groupName == "8CBD951E-A6CE-4CE7-86DB-C89D4005EB28")
 			{
 				importedGroups.Add(xmlGroupId, importDestinationGroup);
 				plotGroup = importDestinationGroup;
 			}
 			else
 			{
-				bool flag = importDestinationGroup.ChildGroupExists(text);
-				string text2 = null;
-				if (flag)
+				bool nameExists = importDestinationGroup.ChildGroupExists(groupName);
+				string originalName = null;
+				if (nameExists)
 				{
-					text2 = text;
+					originalName = groupName;
 					// Renamed by appending "(2)", "(3)" and so on until the name is free. For
 					// example "Maps" becomes "Maps(2)" when "Maps" exists.
-					text = CreateNonExistingGroupName(text2, importDestinationGroup);
+					groupName = CreateNonExistingGroupName(originalName, importDestinationGroup);
 				}
-				IPlotGroup plotGroup2 = importDestinationGroup.CreateChildGroup(text);
-				importedGroups.Add(xmlGroupId, plotGroup2);
-				if (flag)
+				IPlotGroup childGroup = importDestinationGroup.CreateChildGroup(groupName);
+				importedGroups.Add(xmlGroupId, childGroup);
+				if (nameExists)
 				{
-					OnPlotFolderRenamed(new PlotFolderRenamedEventArgs(text2, text));
+					OnPlotFolderRenamed(new PlotFolderRenamedEventArgs(originalName, groupName));
 				}
-				plotGroup = plotGroup2;
+				plotGroup = childGroup;
 			}
 			long childTemplateGroup = GetChildTemplateGroup(xmlGroupId);
 			if (childTemplateGroup != -1)
@@ -925,15 +925,15 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			// Members are ordered by the PRIORITY of their PLT_PLOT_GROUP_PLOT link row. Equal
 			// priorities keep link-row order.
 			AVLTree<long, List<long>> orderedPlotBasesInGroup = new AVLTree<long, List<long>>(Int64Comparer.Instance);
-			foreach (RowNode row2 in classHandler.GetRows("PLT_PLOT_GROUP_PLOT", "FID_PLOT_GROUP", xmlGroupId))
+			foreach (RowNode linkRow in classHandler.GetRows("PLT_PLOT_GROUP_PLOT", "FID_PLOT_GROUP", xmlGroupId))
 			{
-				long cellAsKey = classHandler.GetCellAsKey(row2, "FID_PLOT");
-				long requiredRowAttribute = classHandler.GetRequiredRowAttribute(row2, "PRIORITY", true, 0);
-				if (!orderedPlotBasesInGroup.ContainsKey(requiredRowAttribute))
+				long cellAsKey = classHandler.GetCellAsKey(linkRow, "FID_PLOT");
+				long priority = classHandler.GetRequiredRowAttribute(linkRow, "PRIORITY", true, 0);
+				if (!orderedPlotBasesInGroup.ContainsKey(priority))
 				{
-					orderedPlotBasesInGroup.Add(requiredRowAttribute, new List<long>());
+					orderedPlotBasesInGroup.Add(priority, new List<long>());
 				}
-				orderedPlotBasesInGroup[requiredRowAttribute].Add(cellAsKey);
+				orderedPlotBasesInGroup[priority].Add(cellAsKey);
 			}
 			foreach (KeyValuePair<long, List<long>> item in orderedPlotBasesInGroup)
 			{
@@ -1031,25 +1031,25 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				FeatureClassHandler fctHandler = readerInstance.GetFeatureClassHandler();
 				fctHandler.CreateIndex("PLT_PLOT", "FID");
 				RowNode row = fctHandler.GetRow("PLT_PLOT", "FID", xmlPlotId);
-				long requiredRowAttribute = fctHandler.GetRequiredRowAttribute(row, "FID_PARENT_TEMPLATE", false, 0);
+				long parentTemplateId = fctHandler.GetRequiredRowAttribute(row, "FID_PARENT_TEMPLATE", false, 0);
 				// A parent template id of 0 or less means the plot has no template. A link to a
 				// template missing from the export is left as the insert callback set it, cleared
 				// to null.
-				if (requiredRowAttribute > 0)
+				if (parentTemplateId > 0)
 				{
-					RowNode row2 = fctHandler.GetRow("PLT_PLOT", "FID", requiredRowAttribute);
-					if (row2 != null)
+					RowNode templateRow = fctHandler.GetRow("PLT_PLOT", "FID", parentTemplateId);
+					if (templateRow != null)
 					{
-						string requiredRowAttribute2 = fctHandler.GetRequiredRowAttribute(row2, "PLOT_NAME", true, string.Empty);
+						string templateName = fctHandler.GetRequiredRowAttribute(templateRow, "PLOT_NAME", true, string.Empty);
 						IPlotTemplate plotTemplate = null;
-						bool flag = false;
-						bool flag2 = false;
+						bool parentMatched = false;
+						bool nameMatched = false;
 						IPlotGroup plotGroup = (IPlotGroup)importedPlot.Parent;
 						// Relinks only to templates imported in this run. If the xml template
 						// produced several copies, the loop chooses among them by whether their
 						// parent matches the plot's group or their name matches the exported name,
 						// and the chosen copy is written to FID_PARENT_TEMPLATE.
-						if (importedTemplates.TryGetValue(requiredRowAttribute, out ICollection<IPlotTemplate> value))
+						if (importedTemplates.TryGetValue(parentTemplateId, out ICollection<IPlotTemplate> value))
 						{
 							foreach (IPlotTemplate item in value)
 							{
@@ -1058,18 +1058,18 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 									plotTemplate = item;
 									continue;
 								}
-								if (!flag && plotTemplate.Parent.Equals(plotGroup))
+								if (!parentMatched && plotTemplate.Parent.Equals(plotGroup))
 								{
-									flag = true;
+									parentMatched = true;
 									plotTemplate = item;
-									if (flag2)
+									if (nameMatched)
 									{
 										break;
 									}
 								}
-								else if (!flag && !flag2 && plotTemplate.Name.Equals(requiredRowAttribute2, StringComparison.InvariantCultureIgnoreCase))
+								else if (!parentMatched && !nameMatched && plotTemplate.Name.Equals(templateName, StringComparison.InvariantCultureIgnoreCase))
 								{
-									flag2 = true;
+									nameMatched = true;
 									plotTemplate = item;
 								}
 							}
@@ -1100,23 +1100,23 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			VerifyReadIn(verifyOpenConnection: true);
 			RowNode rowNode = templateSubGroups[templateSubGroupId];
 			FeatureClassHandler fctHandler = readerInstance.GetFeatureClassHandler();
-			string text = fctHandler.GetRequiredRowAttribute(rowNode, "GROUP_NAME", true, string.Empty);
-			if (string.IsNullOrEmpty(text))
+			string groupName = fctHandler.GetRequiredRowAttribute(rowNode, "GROUP_NAME", true, string.Empty);
+			if (string.IsNullOrEmpty(groupName))
 			{
 				throw new InvalidAttributeValueException("PLT_PLOT_GROUP", "GROUP_NAME");
 			}
-			bool flag = destTemplateGroup.TemplateSubGroupExists(text);
-			string text2 = null;
-			if (flag)
+			bool nameExists = destTemplateGroup.TemplateSubGroupExists(groupName);
+			string originalName = null;
+			if (nameExists)
 			{
-				text2 = text;
-				text = CreateNonExistingGroupName(text2, destTemplateGroup);
+				originalName = groupName;
+				groupName = CreateNonExistingGroupName(originalName, destTemplateGroup);
 			}
-			IPlotTemplateSubGroup plotTemplateSubGroup = destTemplateGroup.CreateTemplateSubGroup(text);
+			IPlotTemplateSubGroup plotTemplateSubGroup = destTemplateGroup.CreateTemplateSubGroup(groupName);
 			importedGroups.Add(templateSubGroupId, plotTemplateSubGroup);
-			if (flag)
+			if (nameExists)
 			{
-				OnPlotFolderRenamed(new PlotFolderRenamedEventArgs(text2, text));
+				OnPlotFolderRenamed(new PlotFolderRenamedEventArgs(originalName, groupName));
 			}
 			ICollection<IPlotTemplate> importedTemplates;
 			bool result = ImportTemplates(templateSubGroupId, plotTemplateSubGroup, out importedTemplates);
@@ -1150,8 +1150,8 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			{
 				throw new ArgumentException($"The XML content doesn't contain a template with the FID '{xmlPlotBaseId}'", "xmlPlotBaseId");
 			}
-			string text = readerInstance.GetFeatureClassHandler().GetRequiredRowAttribute(row, "PLOT_NAME", true, string.Empty);
-			PlotBaseImportingEventArgs plotBaseImportingEventArgs = new PlotBaseImportingEventArgs(xmlPlotBaseId, text);
+			string plotName = readerInstance.GetFeatureClassHandler().GetRequiredRowAttribute(row, "PLOT_NAME", true, string.Empty);
+			PlotBaseImportingEventArgs plotBaseImportingEventArgs = new PlotBaseImportingEventArgs(xmlPlotBaseId, plotName);
 			OnPlotBaseImporting(plotBaseImportingEventArgs);
 			if (plotBaseImportingEventArgs.Cancel)
 			{
@@ -1166,13 +1166,13 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				if (importedTemplates.TryGetValue(xmlPlotBaseId, out ICollection<IPlotTemplate> value))
 				{
 					IPlotTemplate plotTemplate = null;
-					bool flag = false;
+					bool firstTemplateTaken = false;
 					foreach (IPlotTemplate item in value)
 					{
-						if (!flag)
+						if (!firstTemplateTaken)
 						{
 							plotTemplate = item;
-							flag = true;
+							firstTemplateTaken = true;
 						}
 						if (((IPlotLibraryGroup)item.Parent).Equals(destGroup))
 						{
@@ -1193,7 +1193,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 							importedPlotBase = plotTemplate.Duplicate(newPlotBaseName, (IPlotTemplateGroup)destGroup);
 							plotBasesToXml.Add(importedPlotBase.Feature.FID, xmlPlotBaseId);
 							importedTemplates.AddValue(xmlPlotBaseId, (IPlotTemplate)importedPlotBase);
-							PlotBaseImportedEventArgs plotBaseImportedEventArgs = new PlotBaseImportedEventArgs(xmlPlotBaseId, text, importedPlotBase);
+							PlotBaseImportedEventArgs plotBaseImportedEventArgs = new PlotBaseImportedEventArgs(xmlPlotBaseId, plotName, importedPlotBase);
 							OnPlotBaseImported(plotBaseImportedEventArgs);
 							if (plotBaseImportedEventArgs.Cancel)
 							{
@@ -1209,13 +1209,13 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			else if (importedPlots.TryGetValue(xmlPlotBaseId, out ICollection<IPlot> value2))
 			{
 				IPlot plot = null;
-				bool flag2 = false;
+				bool firstPlotTaken = false;
 				foreach (IPlot item2 in value2)
 				{
-					if (!flag2)
+					if (!firstPlotTaken)
 					{
 						plot = item2;
-						flag2 = true;
+						firstPlotTaken = true;
 					}
 					if (((IPlotLibraryGroup)item2.Parent).Equals(destGroup))
 					{
@@ -1232,7 +1232,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					else
 					{
 						importedPlotBase = AddPlotBaseToGroup(xmlPlotBaseId, plot, destGroup, null);
-						PlotBaseImportedEventArgs plotBaseImportedEventArgs2 = new PlotBaseImportedEventArgs(xmlPlotBaseId, text, importedPlotBase);
+						PlotBaseImportedEventArgs plotBaseImportedEventArgs2 = new PlotBaseImportedEventArgs(xmlPlotBaseId, plotName, importedPlotBase);
 						OnPlotBaseImported(plotBaseImportedEventArgs2);
 						if (plotBaseImportedEventArgs2.Cancel)
 						{
@@ -1244,11 +1244,11 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				importedPlotBase = null;
 				return false;
 			}
-			bool flag3 = destGroup is IPlotTemplateGroup;
-			bool requiredRowAttribute = readerInstance.GetFeatureClassHandler().GetRequiredRowAttribute(row, "IS_TEMPLATE", true, false);
+			bool isTemplateGroup = destGroup is IPlotTemplateGroup;
+			bool isTemplate = readerInstance.GetFeatureClassHandler().GetRequiredRowAttribute(row, "IS_TEMPLATE", true, false);
 			// The IS_TEMPLATE flag must match the kind of destination group: a template cannot go
 			// into a plot group, or a plot into a template group.
-			if ((flag3 && !requiredRowAttribute) || (!flag3 && requiredRowAttribute))
+			if ((isTemplateGroup && !isTemplate) || (!isTemplateGroup && isTemplate))
 			{
 				throw new InvalidAttributeValueException("PLT_PLOT", "IS_TEMPLATE");
 			}
@@ -1284,12 +1284,12 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					return true;
 				}
 				string name = featureClass.Name;
-				bool flag4 = !DMConst.DoNotDuplicateForPlots(name) && DMConst.IsPlotTopicFeatureClass(name, plotConnection.Connection);
-				if (flag4)
+				bool copyRow = !DMConst.DoNotDuplicateForPlots(name) && DMConst.IsPlotTopicFeatureClass(name, plotConnection.Connection);
+				if (copyRow)
 				{
 					OnRowNodeImporting(rowNodeImportingEventArgs);
 				}
-				return flag4;
+				return copyRow;
 			};
 			FeatureInsertingCallback featureInsertingCallback = delegate (Feature forParentFeature, Feature toBeInserted)
 			{
@@ -1342,16 +1342,16 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			// Recording the new FID here is what keeps the item in the returned lists; the finally
 			// filters drop any plot base missing from plotBasesToXml.
 			plotBasesToXml.Add(plotFid, xmlPlotBaseId);
-			PlotBaseImportedEventArgs plotBaseImportedEventArgs3 = new PlotBaseImportedEventArgs(xmlPlotBaseId, text, importedPlotBase);
+			PlotBaseImportedEventArgs plotBaseImportedEventArgs3 = new PlotBaseImportedEventArgs(xmlPlotBaseId, plotName, importedPlotBase);
 			OnPlotBaseImported(plotBaseImportedEventArgs3);
 			return !plotBaseImportedEventArgs3.Cancel;
 		}
 
 		private IPlotBase AddPlotBaseToGroup(long xmlPlotBaseId, IPlotBase importedPlotBase, IPlotLibraryGroup destGroup, Autodesk.Map.IM.Data.Provider.Transaction openTransaction)
 		{
-			bool flag = importedPlotBase is IPlotTemplate;
+			bool isTemplate = importedPlotBase is IPlotTemplate;
 			IPlotBase plotBase;
-			if (flag)
+			if (isTemplate)
 			{
 				PlotBase plotBase2 = (PlotBase)importedPlotBase;
 				plotBase = plotBase2.AttachToGroup((PlotLibraryGroup)destGroup, true);
@@ -1403,18 +1403,18 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 		private bool VerifyPlotBaseNotExist(IPlotLibraryGroup destGroup, RowNode xmlRowNode, out string newPlotBaseName)
 		{
 			FeatureClassHandler fctHandler = readerInstance.GetFeatureClassHandler();
-			string requiredRowAttribute = fctHandler.GetRequiredRowAttribute(xmlRowNode, "PLOT_NAME", true, (string)null);
-			double requiredRowAttribute2 = fctHandler.GetRequiredRowAttribute(xmlRowNode, "SCALE_NUMERATOR", true, 0.0);
-			double requiredRowAttribute3 = fctHandler.GetRequiredRowAttribute(xmlRowNode, "SCALE_DENOMINATOR", true, 0.0);
-			if (string.IsNullOrEmpty(requiredRowAttribute))
+			string plotName = fctHandler.GetRequiredRowAttribute(xmlRowNode, "PLOT_NAME", true, (string)null);
+			double scaleNumerator = fctHandler.GetRequiredRowAttribute(xmlRowNode, "SCALE_NUMERATOR", true, 0.0);
+			double scaleDenominator = fctHandler.GetRequiredRowAttribute(xmlRowNode, "SCALE_DENOMINATOR", true, 0.0);
+			if (string.IsNullOrEmpty(plotName))
 			{
 				throw new InvalidAttributeValueException("PLT_PLOT", "PLOT_NAME");
 			}
-			if (double.IsNaN(requiredRowAttribute2) || double.IsInfinity(requiredRowAttribute2) || requiredRowAttribute2 <= 0.0)
+			if (double.IsNaN(scaleNumerator) || double.IsInfinity(scaleNumerator) || scaleNumerator <= 0.0)
 			{
 				throw new InvalidAttributeValueException("PLT_PLOT", "SCALE_NUMERATOR");
 			}
-			if (double.IsNaN(requiredRowAttribute3) || double.IsInfinity(requiredRowAttribute3) || requiredRowAttribute3 <= 0.0)
+			if (double.IsNaN(scaleDenominator) || double.IsInfinity(scaleDenominator) || scaleDenominator <= 0.0)
 			{
 				throw new InvalidAttributeValueException("PLT_PLOT", "SCALE_DENOMINATOR");
 			}
@@ -1430,22 +1430,22 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				indexOnPlotMapCreated = true;
 			}
 			long cellAsKey = fctHandler.GetCellAsKey(xmlRowNode, "FID");
-			Scale scale = new Scale(requiredRowAttribute2, requiredRowAttribute3);
+			Scale scale = new Scale(scaleNumerator, scaleDenominator);
 			// The number of map placeholders is the count of PLT_PLOT_MAP rows whose
 			// FID_PARENT_PLOT is this plot. It is 0 when the export has no PLT_PLOT_MAP table.
-			long num = (containsPlotMapFeatureClass ? fctHandler.GetRowCount("PLT_PLOT_MAP", "FID_PARENT_PLOT", cellAsKey) : 0);
+			long mapPlaceholderCount = (containsPlotMapFeatureClass ? fctHandler.GetRowCount("PLT_PLOT_MAP", "FID_PARENT_PLOT", cellAsKey) : 0);
 			// The count is later cast to int, so a value above int.MaxValue is refused instead of
 			// overflowing.
-			if (num > int.MaxValue)
+			if (mapPlaceholderCount > int.MaxValue)
 			{
 				throw new NotImplementedException("Too many map place holders");
 			}
 			ConflictHandlerArgs conflictInfoArgs = new ConflictHandlerArgs
 			{
 				TargetGroup = destGroup,
-				Name = requiredRowAttribute,
+				Name = plotName,
 				Scale = scale,
-				NumberOfMapPlaceholders = (int)num
+				NumberOfMapPlaceholders = (int)mapPlaceholderCount
 			};
 			return VerifyPlotBaseNotExist(conflictInfoArgs, out newPlotBaseName);
 		}
@@ -1469,7 +1469,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			// NewName is a free name offered to the handler, for example "Plan(2)". It is used
 			// only when Rename is chosen.
 			conflictInfoArgs.NewName = CreateNonExistingPlotBaseName(name, targetGroup);
-			bool flag = targetGroup is IPlotTemplateGroup;
+			bool isTemplateGroup = targetGroup is IPlotTemplateGroup;
 			newPlotBaseName = null;
 			ConflictHandling conflictHandling = ConflictHandler(conflictInfoArgs);
 			switch (conflictHandling)
@@ -1486,7 +1486,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				long fID = plotBase.Feature.FID;
 				// A template is deleted outright. A plot is removed from the group with the flag
 				// set to true.
-				if (flag)
+				if (isTemplateGroup)
 				{
 					((IPlotTemplate)plotBase).Delete();
 				}
@@ -1682,37 +1682,37 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 		{
 			// Suffixes start at 2, so the first alternative to "A" is "A(2)". The formatting uses
 			// the invariant culture so the digits do not depend on the current culture.
-			int num = 2;
-			string text = plotBaseName;
-			while (destGroup.ContainsPlotBase(text))
+			int suffix = 2;
+			string candidateName = plotBaseName;
+			while (destGroup.ContainsPlotBase(candidateName))
 			{
-				text = string.Format(CultureInfo.InvariantCulture, "{0}({1})", plotBaseName, num++);
+				candidateName = string.Format(CultureInfo.InvariantCulture, "{0}({1})", plotBaseName, suffix++);
 			}
-			return text;
+			return candidateName;
 		}
 
 		private string CreateNonExistingGroupName(string oriGroupName, IPlotLibraryGroup destGroup)
 		{
-			int num = 2;
-			string text = oriGroupName;
+			int suffix = 2;
+			string candidateName = oriGroupName;
 			// Other group kinds are not checked, so the original name is returned unchanged.
 			if (destGroup is IPlotGroup)
 			{
 				IPlotGroup plotGroup = destGroup as IPlotGroup;
-				while (plotGroup.ChildGroupExists(text))
+				while (plotGroup.ChildGroupExists(candidateName))
 				{
-					text = string.Format(CultureInfo.InvariantCulture, "{0}({1})", oriGroupName, num++);
+					candidateName = string.Format(CultureInfo.InvariantCulture, "{0}({1})", oriGroupName, suffix++);
 				}
 			}
 			else if (destGroup is IPlotTemplateGroup)
 			{
 				IPlotTemplateGroup plotTemplateGroup = destGroup as IPlotTemplateGroup;
-				while (plotTemplateGroup.TemplateSubGroupExists(text))
+				while (plotTemplateGroup.TemplateSubGroupExists(candidateName))
 				{
-					text = string.Format(CultureInfo.InvariantCulture, "{0}({1})", oriGroupName, num++);
+					candidateName = string.Format(CultureInfo.InvariantCulture, "{0}({1})", oriGroupName, suffix++);
 				}
 			}
-			return text;
+			return candidateName;
 		}
 	}
 }
