@@ -123,29 +123,29 @@ namespace iLogic
 			// Clearing after cleanup makes each run start with empty tracking sets, so the next
 			// cleanup only keeps what that run adds.
 			this._addedManagedConstraints.Clear();
-			HashSet<OccurrencePattern> hashSet = new HashSet<OccurrencePattern>();
-			int num;
+			HashSet<OccurrencePattern> checkedPatterns = new HashSet<OccurrencePattern>();
+			int deletedCount;
 			// Deleting a pattern can change the pattern collection mid-scan, so the scan repeats
-			// until a full pass deletes nothing; hashSet makes sure each pattern is checked only
+			// until a full pass deletes nothing; checkedPatterns makes sure each pattern is checked only
 			// once across passes.
 			do
 			{
-				num = 0;
+				deletedCount = 0;
 				foreach (OccurrencePattern occurrencePattern in document.ComponentDefinition.OccurrencePatterns)
 				{
-					if (!hashSet.Contains(occurrencePattern))
+					if (!checkedPatterns.Contains(occurrencePattern))
 					{
-						hashSet.Add(occurrencePattern);
+						checkedPatterns.Add(occurrencePattern);
 						if (!this._addedManagedPatterns.Contains(occurrencePattern) && ShouldBeDeleted(ManagedComponentsUtil.GetManageAttributeSet(occurrencePattern, false)))
 						{
 							ManagedComponentsUtil.DeleteManageAttributes(occurrencePattern);
 							occurrencePattern.Delete();
-							num++;
+							deletedCount++;
 						}
 					}
 				}
 			}
-			while (num > 0);
+			while (deletedCount > 0);
 			this._addedManagedPatterns.Clear();
 			foreach (ComponentOccurrence componentOccurrence in document.ComponentDefinition.Occurrences)
 			{

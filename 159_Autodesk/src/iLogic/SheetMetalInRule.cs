@@ -150,13 +150,13 @@ namespace iLogic
 
         private static int NumberOfSolidBodies(SheetMetalComponentDefinition def) 
         {
-            int b = 0;
+            int solidCount = 0;
             foreach (SurfaceBody sb in def.SurfaceBodies)
             {
                 if (sb.IsSolid)
-                    b++;
+                    solidCount++;
             }
-            return b;
+            return solidCount;
         }
 
         private SheetMetalComponentDefinition GetSheetMetalDef()

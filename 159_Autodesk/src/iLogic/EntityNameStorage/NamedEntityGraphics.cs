@@ -348,8 +348,8 @@ namespace iLogic.EntityNameStorage
             Inventor.Vector vector = m_app.TransientGeometry.CreateVector(numArray[0], numArray[1], numArray[2]);
             vector.Normalize();
 
-            double num = AddDeviation(vector, pickedPoint, surfaceBody, faceDirection);
-            return new Tuple<Inventor.Vector, double>(vector, num);
+            double rangeDiagonal = AddDeviation(vector, pickedPoint, surfaceBody, faceDirection);
+            return new Tuple<Inventor.Vector, double>(vector, rangeDiagonal);
         }
 
         private double[] GetFaceNormal(Face face, Inventor.Point pickedPoint)
@@ -401,7 +401,7 @@ namespace iLogic.EntityNameStorage
             var offset = dia * (faceDirection == null ? 0.25 : 0.18);
 
             Inventor.Point copy2 = pickedPoint.Copy();
-            bool flag = false;
+            bool endInside = false;
             do
             {
                 int index;
@@ -420,7 +420,7 @@ namespace iLogic.EntityNameStorage
                         vec1[1] += max * 0.5 * (vec1[1] < 0 ? -1 : 1);
                 }
 
-                // Only solid bodies are tested. For open bodies flag stays false, so the loop runs
+                // Only solid bodies are tested. For open bodies endInside stays false, so the loop runs
                 // once.
                 if (isSolid)
                 {
@@ -428,15 +428,15 @@ namespace iLogic.EntityNameStorage
                     // With no faceDirection, the offset grows 1.5 times per pass while the leader
                     // end is inside or on the solid.
                     if (faceDirection == null)
-                        flag = surfaceBody.get_IsPointInside(ref pointData, false) != ContainmentEnum.kOutsideContainment;
+                        endInside = surfaceBody.get_IsPointInside(ref pointData, false) != ContainmentEnum.kOutsideContainment;
                     else
                     {
                         // With a faceDirection, the end point is tried on both sides. The offset
                         // grows only while both points fall inside the range box, and the last
                         // tried, negated direction is kept.
                         copy2.PutPointData(ref pointData);
-                        flag = rangeBox.Contains(copy2);
-                        if (flag)
+                        endInside = rangeBox.Contains(copy2);
+                        if (endInside)
                         {
                             for (int i = 0; i < vec1.Length; i++)
                             {
@@ -445,17 +445,16 @@ namespace iLogic.EntityNameStorage
                             }
 
                             copy2.PutPointData(ref pointData);
-                            flag = rangeBox.Contains(copy2);
+                            endInside = rangeBox.Contains(copy2);
                         }
                     }
                 }
                 offset *= 1.5;// clockwise swapping the direction of the text. 
             }
-            while (flag);
+            while (endInside);
 
-            Inventor.Vector vector1 = vector;
             double[] vecData = vec1;
-            vector1.PutVectorData(ref vecData);
+            vector.PutVectorData(ref vecData);
             return dia;
         }
 

@@ -162,37 +162,37 @@ namespace iLogic.Utility
 			{
 				return;
 			}
-			string text = "SILogicRunRuleCounts";
-			string text2 = "";
-			string text3 = "";
+			string waypointSubType = "SILogicRunRuleCounts";
+			string waypointType = "";
+			string waypointAttr = "";
 			RuleIdentifier ruleIdentifier = new RuleIdentifier(rule);
 			// With no listening context, the run is counted as an explicit invoke.
 			if (Context.Count > 0)
 			{
 				ContextData contextData = Context.Peek();
 				// Both ContextData fields can be null for a default struct; such a run leaves
-				// text2 empty and is not counted.
+				// waypointType empty and is not counted.
 				if (contextData.GlobalEventAndDoc != null)
 				{
-					InventorEventCode item = contextData.GlobalEventAndDoc.Item1;
-					InventorDocumentTypes item2 = contextData.GlobalEventAndDoc.Item2;
-					text2 = _GetTypeByEvent(item);
-					text3 = _GetAttrByDoc(item2, ruleIdentifier.IsExternal);
+					InventorEventCode eventCode = contextData.GlobalEventAndDoc.Item1;
+					InventorDocumentTypes docType = contextData.GlobalEventAndDoc.Item2;
+					waypointType = _GetTypeByEvent(eventCode);
+					waypointAttr = _GetAttrByDoc(docType, ruleIdentifier.IsExternal);
 				}
 				else if (contextData.ChangingParam != null)
 				{
-					text2 = "WOnParamChange";
+					waypointType = "WOnParamChange";
 					// Parameter-driven runs carry no document type, so they are counted under the
 					// this-document attribute, internal or external.
-					text3 = _GetAttrByDoc(InventorDocumentTypes.None, ruleIdentifier.IsExternal);
+					waypointAttr = _GetAttrByDoc(InventorDocumentTypes.None, ruleIdentifier.IsExternal);
 				}
 			}
 			else
 			{
-				text2 = "WExplInvoke";
-				text3 = _GetAttrByDoc(InventorDocumentTypes.None, ruleIdentifier.IsExternal);
+				waypointType = "WExplInvoke";
+				waypointAttr = _GetAttrByDoc(InventorDocumentTypes.None, ruleIdentifier.IsExternal);
 			}
-			_AddWaypointData(text2, text, text3);
+			_AddWaypointData(waypointType, waypointSubType, waypointAttr);
 		}
 
 		internal void SendCIP()

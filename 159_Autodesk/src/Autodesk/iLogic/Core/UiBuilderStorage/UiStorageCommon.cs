@@ -42,28 +42,28 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
 			// Find number to start search from.
 			int length = usedNames.Count;
 			string name = baseName;
-			int num = 0;
+			int number = 0;
 			if(!tryWithoutNumber)
 			{
-				num = length;
-				if(num == 0)
-					++num;
-				name = AddNumberToName( baseName, num );
+				number = length;
+				if(number == 0)
+					++number;
+				name = AddNumberToName( baseName, number );
 			}
 
 			while(usedNames.Contains( name ))
 			{
-				++num;
-				name = AddNumberToName( baseName, num );
+				++number;
+				name = AddNumberToName( baseName, number );
 			}
 
 			return name;
 		} // GetAvailableName
 
 
-		internal static string AddNumberToName( string baseName, int num )
+		internal static string AddNumberToName( string baseName, int number )
 		{
-			return baseName + " " + num.ToString();
+			return baseName + " " + number.ToString();
 		} // AddNumberToName
 
 
