@@ -1209,7 +1209,7 @@ namespace Autodesk.Map.IM.AreaTopology
 					// database. Open versions are written directly with no database update, so
 					// they do not alter the state the next job reads.
 					IDbWriter jobWriter = new Initialization.JobInitializationWriter(db, writer);
-					int num = 0;
+					int jobsInitialized = 0;
 					foreach (long jobId in pendingJobs)
 					{
 						try
@@ -1222,7 +1222,7 @@ namespace Autodesk.Map.IM.AreaTopology
 							logger.Error(string.Format(CultureInfo.CurrentCulture, "Error while initializing pending job {0}.", jobId));
 							throw;
 						}
-						if (!subProgress.Progress(++num))
+						if (!subProgress.Progress(++jobsInitialized))
 						{
 							logger.Info(string.Format(CultureInfo.CurrentCulture, "Initialization of topology '{0}' aborted by user.", topology.Name));
 							return null;
@@ -1240,7 +1240,7 @@ namespace Autodesk.Map.IM.AreaTopology
 							logger.Error(string.Format(CultureInfo.CurrentCulture, "Error while initializing open job {0}.", jobId));
 							throw;
 						}
-						if (!subProgress.Progress(++num))
+						if (!subProgress.Progress(++jobsInitialized))
 						{
 							logger.Info(string.Format(CultureInfo.CurrentCulture, "Initialization of topology '{0}' aborted by user.", topology.Name));
 							return null;

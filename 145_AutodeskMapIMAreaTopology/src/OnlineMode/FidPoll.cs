@@ -57,9 +57,9 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
         internal void Vote(long oldFid, long newFid)
         {
             FidPair pair = new FidPair(oldFid, newFid);
-            if (_ballot.TryGetValue(pair, out int num))
+            if (_ballot.TryGetValue(pair, out int votes))
             {
-                _ballot[pair] = num + 1;
+                _ballot[pair] = votes + 1;
             }
             else
             {
