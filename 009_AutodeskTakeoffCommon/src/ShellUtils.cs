@@ -35,29 +35,29 @@ namespace Autodesk.Takeoff.Common
                     }
                     if (!string.IsNullOrEmpty(fileExtensionDescription))
                     {
-                        using (RegistryKey key3 = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(name))
+                        using (RegistryKey descriptionKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(name))
                         {
-                            key3.SetValue(null, fileExtensionDescription);
+                            descriptionKey.SetValue(null, fileExtensionDescription);
                         }
                     }
                     if (!string.IsNullOrEmpty(iconResourceIndex))
                     {
                         string subkey = name + @"\DefaultIcon";
-                        using (RegistryKey key5 = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(subkey))
+                        using (RegistryKey iconKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(subkey))
                         {
                             // The shell reads the icon as "path,index", for example
                             // "C:\app.exe,0".
-                            key5.SetValue(null, executablePath + "," + iconResourceIndex);
+                            iconKey.SetValue(null, executablePath + "," + iconResourceIndex);
                         }
                     }
                     if (!string.IsNullOrEmpty(openCommand))
                     {
-                        string str3 = name + @"\shell\open\command";
-                        using (RegistryKey key7 = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(str3))
+                        string commandSubkey = name + @"\shell\open\command";
+                        using (RegistryKey commandKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(commandSubkey))
                         {
                             // The command string is stored exactly as given, so any quoting or
                             // "%1" argument must be supplied by the caller.
-                            key7.SetValue(null, openCommand);
+                            commandKey.SetValue(null, openCommand);
                         }
                     }
                 }
@@ -68,9 +68,9 @@ namespace Autodesk.Takeoff.Common
                 // exception reaches the caller, and keys already written stay in place.
                 MessageBox.Show(exception.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
-            catch (UnauthorizedAccessException exception2)
+            catch (UnauthorizedAccessException exception)
             {
-                MessageBox.Show(exception2.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(exception.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
     }

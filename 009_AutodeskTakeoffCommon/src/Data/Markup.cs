@@ -136,11 +136,11 @@ namespace Autodesk.Takeoff.Common.Data
 
             // The streaming context must carry an ICopyPasteStreamContext, because the code below
             // dereferences it without a check.
-            ICopyPasteStreamContext context2 = context.Context as ICopyPasteStreamContext;
+            ICopyPasteStreamContext copyPasteContext = context.Context as ICopyPasteStreamContext;
 
-            ITakeoffInstance instance = context2.TakeoffInstance;
+            ITakeoffInstance instance = copyPasteContext.TakeoffInstance;
 
-            bool isSectionOperation = context2.IsSectionOperation;
+            bool isSectionOperation = copyPasteContext.IsSectionOperation;
 
             // The parent is resolved only for object-backed markups during section operations.
             // Otherwise the parent stays null for the caller to set.
@@ -153,9 +153,7 @@ namespace Autodesk.Takeoff.Common.Data
                     // if it was missing.
                     int parent = (int)info.GetValue(IdentifyParent, typeof(int));
 
-                    ITakeoffObject obj2 = (ITakeoffObject)instance.ActiveProject.EntityProcessor.GetTakeoffEntity(parent);
-
-                    mParentObject = obj2;
+                    mParentObject = (ITakeoffObject)instance.ActiveProject.EntityProcessor.GetTakeoffEntity(parent);
                 }
             }
         }
