@@ -859,16 +859,16 @@ end";
             {
                 foreach (KeyValuePair<string, IList<IAttribute>> pair in uniqueConstraints)
                 {
-                    string name2 = pair.Key;
-                    ICollection<IAttribute> attributes2 = pair.Value;
+                    string constraintName = pair.Key;
+                    ICollection<IAttribute> constraintColumns = pair.Value;
                     // Every unique constraint must list at least one column. The name is optional,
                     // as for the primary key.
-                    if (attributes2 == null || attributes2.Count == 0)
+                    if (constraintColumns == null || constraintColumns.Count == 0)
                         throw new ArgumentOutOfRangeException("uniqueConstraints");
-                    if (!String.IsNullOrEmpty(name2))
+                    if (!String.IsNullOrEmpty(constraintName))
                     {
                         cmdText.Append("constraint ");
-                        SqlServerObjectName.AppendIdentifier(name2, cmdText);
+                        SqlServerObjectName.AppendIdentifier(constraintName, cmdText);
                         cmdText.Append(' ');
                     }
                     cmdText.Append("unique ");

@@ -87,18 +87,18 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
           }
           else
             bytes = (byte[])value;
-          StringBuilder stringBuilder1 = new StringBuilder();
-          stringBuilder1.Append("0x");
-          foreach (byte num in bytes)
+          StringBuilder hexLiteral = new StringBuilder();
+          hexLiteral.Append("0x");
+          foreach (byte byteValue in bytes)
           {
             // Each byte becomes two lowercase hex digits, high nibble first; an empty array yields
             // just "0x".
-            int index = (int)num >> 4 & 15;
-            stringBuilder1.Append("0123456789abcdef"[index]);
-            index = (int)num & 15;
-            stringBuilder1.Append("0123456789abcdef"[index]);
+            int index = (int)byteValue >> 4 & 15;
+            hexLiteral.Append("0123456789abcdef"[index]);
+            index = (int)byteValue & 15;
+            hexLiteral.Append("0123456789abcdef"[index]);
           }
-          return stringBuilder1.ToString();
+          return hexLiteral.ToString();
         case DbDataType.Boolean:
           if (value == null || DBNull.Value == value)
             return "null";
@@ -129,18 +129,18 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
           // The N prefix makes the literal Unicode; each single quote is doubled so the value
           // cannot end the literal early.
           string str = value as string ?? string.Format((IFormatProvider)CultureInfo.InvariantCulture, "{0}", value);
-          StringBuilder stringBuilder2 = new StringBuilder();
-          stringBuilder2.Append('N');
-          stringBuilder2.Append('\'');
+          StringBuilder unicodeLiteral = new StringBuilder();
+          unicodeLiteral.Append('N');
+          unicodeLiteral.Append('\'');
           foreach (char ch in str)
           {
             if (ch == '\'')
-              stringBuilder2.Append("''");
+              unicodeLiteral.Append("''");
             else
-              stringBuilder2.Append(ch);
+              unicodeLiteral.Append(ch);
           }
-          stringBuilder2.Append('\'');
-          return stringBuilder2.ToString();
+          unicodeLiteral.Append('\'');
+          return unicodeLiteral.ToString();
         case DbDataType.DateTime:
           if (value == null || DBNull.Value == value)
             return "null";
@@ -414,24 +414,24 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
         // On collision a numeric suffix starting at 2 is appended, truncating the base so the
         // total stays within 30. For example a 29-character base plus "2" fits, but plus "10" the
         // base is cut to 28 characters.
-        int length1 = sqlLanguageIdentifier.Length;
-        int num = 2;
+        int baseLength = sqlLanguageIdentifier.Length;
+        int suffix = 2;
         while (true)
         {
-          string str = num.ToString((IFormatProvider)CultureInfo.InvariantCulture);
-          if (length1 + str.Length > 30)
+          string suffixText = suffix.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+          if (baseLength + suffixText.Length > 30)
           {
-            length1 = 30 - str.Length;
-            sqlLanguageIdentifier.Length = length1;
+            baseLength = 30 - suffixText.Length;
+            sqlLanguageIdentifier.Length = baseLength;
           }
-          sqlLanguageIdentifier.Append(str);
+          sqlLanguageIdentifier.Append(suffixText);
           parameterName = sqlLanguageIdentifier.ToString();
           // Suffixed names that are keywords are skipped as well as names already used. Length is
           // reset to the possibly shortened base before trying the next number.
           if (SqlServerSqlParser.IsKeyword(parameterName) || !usedNames.Put(parameterName))
           {
-            ++num;
-            sqlLanguageIdentifier.Length = length1;
+            ++suffix;
+            sqlLanguageIdentifier.Length = baseLength;
           }
           else
             break;

@@ -321,9 +321,9 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
 
                         if (FC.Type != FeatureClassType.CadFeatureClass)
                         {
-                            Attribute geometryAttribute1 = FC.Attributes.Geometry;
+                            Attribute classGeometry = FC.Attributes.Geometry;
 
-                            if (geometryAttribute1 != null && attribute.Name.Equals(geometryAttribute1.Name, StringComparison.OrdinalIgnoreCase))
+                            if (classGeometry != null && attribute.Name.Equals(classGeometry.Name, StringComparison.OrdinalIgnoreCase))
                             {
                                 featureClassType = FC.Type;
                             }
@@ -390,29 +390,29 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
                     // column.
                     if (isAttrAndFAttrGeoTypeSame == isCarthesian)
                     {
-                        StringBuilder command1 = new StringBuilder();
+                        StringBuilder sridUpdate = new StringBuilder();
 
-                        command1.Append("update ");
-                        sqlBuilder.AppendTableName(command1, featureTable);
+                        sridUpdate.Append("update ");
+                        sqlBuilder.AppendTableName(sridUpdate, featureTable);
 
-                        command1.Append(" set ");
+                        sridUpdate.Append(" set ");
 
-                        sqlBuilder.AppendAttributeName(command1, attribute);
+                        sqlBuilder.AppendAttributeName(sridUpdate, attribute);
 
-                        command1.Append(".STSrid = ");
+                        sridUpdate.Append(".STSrid = ");
 
-                        command1.Append((srid.GetValueOrDefault()).ToString(CultureInfo.InvariantCulture));
+                        sridUpdate.Append((srid.GetValueOrDefault()).ToString(CultureInfo.InvariantCulture));
 
-                        command1.Append(" where ");
+                        sridUpdate.Append(" where ");
 
-                        sqlBuilder.AppendAttributeName(command1, attribute);
+                        sqlBuilder.AppendAttributeName(sridUpdate, attribute);
 
-                        command1.Append(" is not null");
+                        sridUpdate.Append(" is not null");
 
-                        using (Command command2 =
-                          new Command(command1.ToString(), Connection))
+                        using (Command sridCommand =
+                          new Command(sridUpdate.ToString(), Connection))
                         {
-                            command2.ExecuteNonQuery();
+                            sridCommand.ExecuteNonQuery();
                         }
 
                         // The relabel is not wrapped in a transaction of its own, unlike the
@@ -501,10 +501,10 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
                             command.Append(" geography");
                         }
 
-                        using (Command command1 =
+                        using (Command addCommand =
                                new Command(command.ToString(), Connection))
                         {
-                            command1.ExecuteNonQuery();
+                            addCommand.ExecuteNonQuery();
                         }
 
                         command = new StringBuilder();

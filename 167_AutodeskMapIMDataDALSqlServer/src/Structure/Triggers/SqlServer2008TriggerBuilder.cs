@@ -65,13 +65,13 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
 
             AppendIndention(sb, indentionLevel + 1);
             sb.Append("exec ");
-            var procName2 = SqlServerObjectName.Create(
+            var incrementByProcName = SqlServerObjectName.Create(
                 table.ObjectName.Server
                 , table.ObjectName.Database
                 , table.ObjectName.Schema
                 , "TB_UFID_S_INCREMENT_BY_AND_RETURN"
                 );
-            AppendNameWithSchema(sb, procName2);
+            AppendNameWithSchema(sb, incrementByProcName);
             // Reserves a block of count values in one call; the procedure returns the first value,
             // and the loop then hands out consecutive ids.
             sb.AppendLine(" @serverSideFidCount, @ufidSequenceValue out");
