@@ -1292,8 +1292,8 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                 using (var command = new Command(string.Format(sqlTemplate, condLondPair.Key), fcFrom.Connection))
                 {
                     command.Parameters.AddRange(condLondPair.Value);
-                    long num = Convert.ToInt64(command.ExecuteScalar());
-                    if (num != 0)
+                    long rowCount = Convert.ToInt64(command.ExecuteScalar());
+                    if (rowCount != 0)
                     {
                         return true;
                     }
@@ -1393,8 +1393,8 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                 using (var command = new Command(string.Format(sqlTemplate, condLondPair.Key), fcFrom.Connection))
                 {
                     command.Parameters.AddRange(condLondPair.Value);
-                    long num = Convert.ToInt64(command.ExecuteScalar());
-                    if (num != 0)
+                    long rowCount = Convert.ToInt64(command.ExecuteScalar());
+                    if (rowCount != 0)
                     {
                         return true;
                     }
