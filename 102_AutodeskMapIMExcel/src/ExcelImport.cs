@@ -46,20 +46,19 @@ internal class ExcelImport
     {
         try
         {
-            // num is the selected row count, num2 the column count, num3 the current sheet row and
-            // num4 the current column. num3 and num4 are declared here so the error message can
-            // report where a write failed.
-            var num = 0;
-            var num2 = 0;
-            var num3 = 0;
-            int num4 = 0;
+            // row and column (the current sheet row and column) are declared here so the error
+            // message can report where a write failed.
+            var rowCount = 0;
+            var columnCount = 0;
+            var row = 0;
+            int column = 0;
 
             // Set when any GEOM.X, GEOM.Y or GEOM.Z column is present. When it is set, each record
             // gets a point geometry.
-            bool flag = false;
+            bool hasCoordinates = false;
             // Holds the accepted header names in sheet column order, so list position n matches
             // sheet column n in the import loop.
-            ArrayList arrayList = new ArrayList();
+            ArrayList headerNames = new ArrayList();
 
             ExcelApiInfo.KillAnyDeadExcel();
 
@@ -77,38 +76,37 @@ internal class ExcelImport
                     
                     // A multi-area selection is rejected because rows and columns are read as one
                     // contiguous block.
-                    int num5 = excelReader.Areas;
-                    if (num5 > 1)
+                    if (excelReader.Areas > 1)
                     {
                         statusBar.Done();
                         application.MessageBox(Autodesk.Map.IM.Excel.Properties.Resources.DiscontinuousRowSelectionIsNotSupported);
                         return;
                     }
 
-                    num = excelReader.Rows;
-                    num2 = excelReader.Cols;
+                    rowCount = excelReader.Rows;
+                    columnCount = excelReader.Cols;
 
                     //Check if only one cell is selected.
                     //Select all content area if only do selection in one cell.
-                    if (num == 1 && num2 == 1)
+                    if (rowCount == 1 && columnCount == 1)
                     {
                         excelReader.AutoSelection();
                     }
                     // Rows and columns are read again because AutoSelection may have widened the
                     // selection.
-                    num = excelReader.Rows;
-                    num2 = excelReader.Cols;
+                    rowCount = excelReader.Rows;
+                    columnCount = excelReader.Cols;
 
-                    arrayList.Clear();
-                    for (num4 = 1; num4 <= num2; num4++)
+                    headerNames.Clear();
+                    for (column = 1; column <= columnCount; column++)
                     {
-                        string text = excelReader.CellValue(1, num4);
+                        string text = excelReader.CellValue(1, column);
                         // Headers are trimmed and upper-cased before the attribute lookup, so
                         // matching ignores case and surrounding blanks.
                         text = text.Trim().ToUpper();
                         if (dialog.TableDefinition.Attributes.Contains(text))
                         {
-                            arrayList.Add(text);
+                            headerNames.Add(text);
                         }
                         else
                         {
@@ -119,18 +117,18 @@ internal class ExcelImport
                                     // Coordinate headers are allowed even though they are not
                                     // table attributes. Both the '.' and '#' spellings are
                                     // accepted.
-                                    arrayList.Add(text);
-                                    flag = true;
+                                    headerNames.Add(text);
+                                    hasCoordinates = true;
                                     break;
                                 case "GEOM.Y":
                                 case "GEOM#Y":
-                                    arrayList.Add(text);
-                                    flag = true;
+                                    headerNames.Add(text);
+                                    hasCoordinates = true;
                                     break;
                                 case "GEOM.Z":
                                 case "GEOM#Z":
-                                    arrayList.Add(text);
-                                    flag = true;
+                                    headerNames.Add(text);
+                                    hasCoordinates = true;
                                     break;
                                 default:
                                     // One unknown header aborts the whole import before the
@@ -146,10 +144,10 @@ internal class ExcelImport
                 {
                     log.Value.Error("Failure occured during reading data from Excel.", ex);
                     statusBar.Done();
-                    string text2 = ex.Message.ToUpper();
+                    string upperMessage = ex.Message.ToUpper();
                     // The type-library message is matched in English and German, so the hint to
                     // install the language pack appears for both.
-                    if (text2.Contains("Old format or invalid type library".ToUpper()) || text2.Contains("Altes Format".ToUpper()))
+                    if (upperMessage.Contains("Old format or invalid type library".ToUpper()) || upperMessage.Contains("Altes Format".ToUpper()))
                     {
                         application.MessageBox(ex.Message + Environment.NewLine + Environment.NewLine + Autodesk.Map.IM.Excel.Properties.Resources.InstallMultiPack, Autodesk.Map.IM.Excel.Properties.Resources.ErrorOccured);
                     }
@@ -165,12 +163,12 @@ internal class ExcelImport
                 {
                     try
                     {
-                        int num6 = 0;
-                        string text3 = null;
-                        int num7 = 0;
-                        double num8 = 0.0;
+                        int firstDataRow = 0;
+                        string cellValue = null;
+                        int rowsSinceProgress = 0;
+                        double numericValue = 0.0;
                         statusBar.Status = Autodesk.Map.IM.Excel.Properties.Resources.ExcelImport;
-                        statusBar.Max = num;
+                        statusBar.Max = rowCount;
                         DataSource dataSource = new DataSource(dialog.Document, dialog.TableName);
                         dataSource.Begin();
                         // Alle Objekte löschen
@@ -179,27 +177,27 @@ internal class ExcelImport
                             dataSource.DeleteAll();
                         }
 
-                        num6 = 2;
-                        num7 = 0;
+                        firstDataRow = 2;
+                        rowsSinceProgress = 0;
                         Autodesk.Map.IM.Graphic.Point point = null;
                         // Starts at row 2 to skip the header row. Rows already inserted before a
                         // cancel are still committed.
-                        for (num3 = num6; num3 <= num; num3++)
+                        for (row = firstDataRow; row <= rowCount; row++)
                         {
-                            num7++;
+                            rowsSinceProgress++;
                             // The progress value and the cancel flag are only checked every 21
                             // rows, which keeps UI updates cheap.
-                            if (num7 > 20)
+                            if (rowsSinceProgress > 20)
                             {
-                                num7 = 0;
-                                statusBar.Value = num3;
+                                rowsSinceProgress = 0;
+                                statusBar.Value = row;
                                 if (statusBar.Cancel)
                                 {
                                     break;
                                 }
                             }
                             dataSource.NewRow();
-                            if (flag)
+                            if (hasCoordinates)
                             {
                                 // A fresh point is created for each row at X=0, Y=0, so a blank
                                 // coordinate cell leaves that axis at 0 instead of carrying over
@@ -208,14 +206,14 @@ internal class ExcelImport
                                 point.X = 0.0;
                                 point.Y = 0.0;
                             }
-                            num4 = 0;
-                            foreach (string item in arrayList)
+                            column = 0;
+                            foreach (string item in headerNames)
                             {
-                                num4++;
-                                text3 = excelReader.CellValue(num3, num4);
+                                column++;
+                                cellValue = excelReader.CellValue(row, column);
                                 // An empty cell leaves the new row's attribute unset rather than
                                 // writing an empty string.
-                                if (string.IsNullOrEmpty(text3))
+                                if (string.IsNullOrEmpty(cellValue))
                                 {
                                     continue;
                                 }
@@ -226,15 +224,15 @@ internal class ExcelImport
                                         // Commas become dots so that Val reads "12,5" as 12.5. Val
                                         // stops at the first character it cannot parse, so "12.5m"
                                         // gives 12.5.
-                                        point.X = Conversion.Val(text3.Replace(",", "."));
+                                        point.X = Conversion.Val(cellValue.Replace(",", "."));
                                         continue;
                                     case "GEOM.Y":
                                     case "GEOM#Y":
-                                        point.Y = Conversion.Val(text3.Replace(",", "."));
+                                        point.Y = Conversion.Val(cellValue.Replace(",", "."));
                                         continue;
                                     case "GEOM.Z":
                                     case "GEOM#Z":
-                                        point.Z = Conversion.Val(text3.Replace(",", "."));
+                                        point.Z = Conversion.Val(cellValue.Replace(",", "."));
                                         continue;
                                 }
 
@@ -243,7 +241,7 @@ internal class ExcelImport
                                 switch (attribute.Type)
                                 {
                                     case DataType.DateTime:
-                                        attribute.Value = Convert.ToDateTime(text3);
+                                        attribute.Value = Convert.ToDateTime(cellValue);
                                         continue;
                                     case DataType.Long:
                                         // Long attributes stored as Real columns are parsed as
@@ -251,20 +249,20 @@ internal class ExcelImport
                                         // assigned as double.
                                         if (attribute.DbDataType == Autodesk.Map.IM.Data.Provider.DbDataType.Double)
                                         {
-                                            num8 = double.Parse(text3);
-                                            attribute.Value = num8;
+                                            numericValue = double.Parse(cellValue);
+                                            attribute.Value = numericValue;
                                         }
                                         else
                                         {
-                                            num8 = long.Parse(text3);
-                                            attribute.Value = num8;
+                                            numericValue = long.Parse(cellValue);
+                                            attribute.Value = numericValue;
                                         }
                                         continue;
                                 }
                                 // Any other attribute type receives the cell text unchanged.
-                                attribute.Value = text3;
+                                attribute.Value = cellValue;
                             }
-                            if (flag)
+                            if (hasCoordinates)
                             {
                                 dataSource.Geometry = point;
                             }
@@ -296,16 +294,16 @@ internal class ExcelImport
                         // Rollback covers the optional delete-all and every row inserted so far.
                         transaction.Rollback();
                         statusBar.Done();
-                        string text4 = ex2.Message.ToUpper();
-                        if (text4.Contains("Old format or invalid type library".ToUpper()) || text4.Contains("Altes Format".ToUpper()))
+                        string upperMessage = ex2.Message.ToUpper();
+                        if (upperMessage.Contains("Old format or invalid type library".ToUpper()) || upperMessage.Contains("Altes Format".ToUpper()))
                         {
                             application.MessageBox(ex2.Message + Environment.NewLine + Environment.NewLine + Autodesk.Map.IM.Excel.Properties.Resources.InstallMultiPack, Autodesk.Map.IM.Excel.Properties.Resources.ErrorOccured);
                         }
                         else
                         {
-                            // num3 and num4 give the sheet row and the 1-based column that were
+                            // row and column give the sheet row and the 1-based column that were
                             // being processed when the failure occurred.
-                            application.MessageBox(ex2.Message + Environment.NewLine + string.Format(Autodesk.Map.IM.Excel.Properties.Resources.RowColumn, num3, num4), Autodesk.Map.IM.Excel.Properties.Resources.ErrorOccured);
+                            application.MessageBox(ex2.Message + Environment.NewLine + string.Format(Autodesk.Map.IM.Excel.Properties.Resources.RowColumn, row, column), Autodesk.Map.IM.Excel.Properties.Resources.ErrorOccured);
                         }
                     }
                 }

@@ -51,19 +51,18 @@ internal class ExcelUpdate
     {
         try
         {
-            // hashMap maps column numbers to the fields to write. hashMap2 maps column numbers to
-            // selector fields (headers with a leading '#', prefix removed).
-            HashMap<int, string> hashMap = new HashMap<int, string>();
-            HashMap<int, string> hashMap2 = new HashMap<int, string>();
-            int num;
-            int num2;
+            // fieldColumns maps column numbers to the fields to write. selectorColumns maps column
+            // numbers to selector fields (headers with a leading '#', prefix removed).
+            HashMap<int, string> fieldColumns = new HashMap<int, string>();
+            HashMap<int, string> selectorColumns = new HashMap<int, string>();
+            int rowCount;
+            int columnCount;
             using (ExcelApiReader excelReader = new ExcelApiReader())
             {
-                KeyValuePair<int, string>? keyValuePair = null;
-                // num3 is the header row and num4 the first data row. Both move down by one when
-                // cell A1 starts with '-'.
-                int num3 = 1;
-                int num4 = 2;
+                KeyValuePair<int, string>? keyColumn = null;
+                // headerRow and firstDataRow both move down by one when cell A1 starts with '-'.
+                int headerRow = 1;
+                int firstDataRow = 2;
                 try
                 {
                     // Excel starten
@@ -74,20 +73,19 @@ internal class ExcelUpdate
                         return;
                     }
                     
-                    int num5 = excelReader.Areas;
-                    if (num5 > 1)
+                    if (excelReader.Areas > 1)
                     {
                         statusBar.Done();
                         application.MessageBox(Autodesk.Map.IM.Excel.Properties.Resources.DiscontinuousRowSelectionIsNotSupported);
                         return;
                     }
 
-                    num = excelReader.Rows;
-                    num2 = excelReader.Cols;
+                    rowCount = excelReader.Rows;
+                    columnCount = excelReader.Cols;
 
                     // Sollte selten auftreten, da Fieldnames hier wirklich eingegeben werden müssen.
-                    string text = excelReader.CellValue(1, 1);
-                    if (string.IsNullOrEmpty(text))
+                    string firstCell = excelReader.CellValue(1, 1);
+                    if (string.IsNullOrEmpty(firstCell))
                     {
                         statusBar.Done();
                         application.MessageBox(Autodesk.Map.IM.Excel.Properties.Resources.msgColumnNoFieldname);
@@ -95,20 +93,20 @@ internal class ExcelUpdate
                     }
                     // A leading '-' in A1 marks row 1 as a caption row, so headers are read from
                     // row 2 and data from row 3.
-                    if (text.StartsWith("-", StringComparison.Ordinal))
+                    if (firstCell.StartsWith("-", StringComparison.Ordinal))
                     {
-                        num3++;
-                        num4++;
+                        headerRow++;
+                        firstDataRow++;
                     }
                     string colName = dialog.TableDefinition.Attributes.PrimaryKey.Name.ToUpper();
 
-                    for (int j = 1; j <= num2; j++)
+                    for (int j = 1; j <= columnCount; j++)
                     {
-                        string text2 = excelReader.CellValue(num3, j);
-                        text2 = text2.Trim().ToUpper();
+                        string header = excelReader.CellValue(headerRow, j);
+                        header = header.Trim().ToUpper();
                         // A header that is blank or a lone '#' stops the update, because such a
                         // column has no field to write or select by.
-                        if (string.IsNullOrEmpty(text2) || text2.Equals("#", StringComparison.OrdinalIgnoreCase))
+                        if (string.IsNullOrEmpty(header) || header.Equals("#", StringComparison.OrdinalIgnoreCase))
                         {
                             statusBar.Done();
                             application.MessageBox(Autodesk.Map.IM.Excel.Properties.Resources.msgColumnNoFieldname);
@@ -117,53 +115,53 @@ internal class ExcelUpdate
 
                         // ALL other columns with '#' at the begin are the key.
                         // Otherwise we catch the case '#' alone, also when the column is missing.
-                        if (text2.StartsWith("#", StringComparison.Ordinal))
+                        if (header.StartsWith("#", StringComparison.Ordinal))
                         {
                             // The '#' is removed before the field check, so a selector must also
                             // name a field known to the dialog. Because of this, "GEOM#X" as a
                             // header is read as a selector on "GEOM X"-style names rather than as
                             // a coordinate.
-                            text2 = text2.Substring(1).Trim();
-                            hashMap2.Add(j, text2);
+                            header = header.Substring(1).Trim();
+                            selectorColumns.Add(j, header);
                         }
                         else
                         {
-                            hashMap.Add(j, text2);
+                            fieldColumns.Add(j, header);
                         }
 
                         // Field names are checked against the dialog's controls rather than the
                         // table definition. Only coordinate headers are allowed without a matching
                         // control.
-                        if (!dialog.Controls.Contains(text2) && text2 != "GEOM.X" && text2 != "GEOM.Y" && text2 != "GEOM.Z" && text2 != "GEOM#X" && text2 != "GEOM#Y" && text2 != "GEOM#Z")
+                        if (!dialog.Controls.Contains(header) && header != "GEOM.X" && header != "GEOM.Y" && header != "GEOM.Z" && header != "GEOM#X" && header != "GEOM#Y" && header != "GEOM#Z")
                         {
                             statusBar.Done();
-                            application.MessageBox(string.Format(Autodesk.Map.IM.Excel.Properties.Resources.msgFieldNotFound1, text2));
+                            application.MessageBox(string.Format(Autodesk.Map.IM.Excel.Properties.Resources.msgFieldNotFound1, header));
                             return;
                         }
                     }
 
                     // Auf Key Spalte testen.
-                    foreach (KeyValuePair<int, string> current in hashMap)
+                    foreach (KeyValuePair<int, string> fieldColumn in fieldColumns)
                     {
-                        if (current.Value.Equals(colName))
+                        if (fieldColumn.Value.Equals(colName))
                         {
-                            keyValuePair = current;
+                            keyColumn = fieldColumn;
                             // Removing the entry while iterating is only acceptable because the
                             // loop breaks immediately afterwards.
-                            hashMap.Remove(current);
+                            fieldColumns.Remove(fieldColumn);
                             break;
                         }
                     }
                     // Keys without columnname is possible.
                     // Key without Columnname is only valid, when there are selectors.
-                    if (!keyValuePair.HasValue && hashMap2.Count > 0)
+                    if (!keyColumn.HasValue && selectorColumns.Count > 0)
                     {
                         // Column -1 stands for a key that is not in the sheet. This is only
                         // allowed when selectors exist, because then rows are found by condition
                         // rather than by key.
-                        keyValuePair = new KeyValuePair<int, string>(-1, colName);
+                        keyColumn = new KeyValuePair<int, string>(-1, colName);
                     }
-                    if (!keyValuePair.HasValue)
+                    if (!keyColumn.HasValue)
                     {
                         statusBar.Done();
                         application.MessageBox(Autodesk.Map.IM.Excel.Properties.Resources.NoKeyColumnsDefined);
@@ -174,8 +172,8 @@ internal class ExcelUpdate
                 {
                     log.Value.Error("Failure occured during reading data from Excel.", ex);
                     statusBar.Done();
-                    string text3 = ex.Message.ToUpper();
-                    if (text3.Contains("Old format or invalid type library".ToUpper()) || text3.Contains("Altes Format".ToUpper()))
+                    string upperMessage = ex.Message.ToUpper();
+                    if (upperMessage.Contains("Old format or invalid type library".ToUpper()) || upperMessage.Contains("Altes Format".ToUpper()))
                     {
                         application.MessageBox(ex.Message + Environment.NewLine + Environment.NewLine + Autodesk.Map.IM.Excel.Properties.Resources.InstallMultiPack, Autodesk.Map.IM.Excel.Properties.Resources.ErrorOccured);
                     }
@@ -186,8 +184,8 @@ internal class ExcelUpdate
                     return;
                 }
 
-                int num6 = 0;
-                int num7 = 0;
+                int sheetRow = 0;
+                int sheetColumn = 0;
                 try
                 {
                     using (Autodesk.Map.IM.Data.Provider.Transaction transaction = dialog.Connection.BeginTransaction())
@@ -207,17 +205,17 @@ internal class ExcelUpdate
                             table = new DBTable(dialog.Connection, dialog.TableName);
                         }
                         statusBar.Status = Autodesk.Map.IM.Excel.Properties.Resources.ExcelUpdate;
-                        statusBar.Max = num;
-                        int num8 = 0;
+                        statusBar.Max = rowCount;
+                        int rowsSinceProgress = 0;
                         // Starts at the first data row. Rows already processed before a cancel are
                         // still committed.
-                        for (num6 = num4; num6 <= num; num6++)
+                        for (sheetRow = firstDataRow; sheetRow <= rowCount; sheetRow++)
                         {
-                            num8++;
-                            if (num8 > 20)
+                            rowsSinceProgress++;
+                            if (rowsSinceProgress > 20)
                             {
-                                num8 = 0;
-                                statusBar.Value = num6;
+                                rowsSinceProgress = 0;
+                                statusBar.Value = sheetRow;
                                 if (statusBar.Cancel)
                                 {
                                     break;
@@ -227,16 +225,16 @@ internal class ExcelUpdate
                             Row row = null;
                             // Key mode: the record is looked up directly by the value in the
                             // primary key column. A blank key cell skips that row.
-                            if (hashMap2.Count == 0)
+                            if (selectorColumns.Count == 0)
                             {
                                 // alter Modus: selector is Key
-                                string text4 = excelReader.CellValue(num6, keyValuePair.Value.Key);
-                                if (!string.IsNullOrEmpty(text4))
+                                string keyValue = excelReader.CellValue(sheetRow, keyColumn.Value.Key);
+                                if (!string.IsNullOrEmpty(keyValue))
                                 {
                                     if (featureClass != null)
                                     {
                                         // prepare for unsigned 32 fid
-                                        if (long.TryParse(text4, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out long result))
+                                        if (long.TryParse(keyValue, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out long result))
                                         {
                                             feature = featureClass.GetFeature(result);
                                             if (feature != null)
@@ -247,49 +245,49 @@ internal class ExcelUpdate
                                     }
                                     else
                                     {
-                                        row = table.GetRow(text4);
+                                        row = table.GetRow(keyValue);
                                     }
                                 }
                             }
                             else
                             {
                                 // neuer Modus: alle '#' Spalten sind Selektoren, der Key ist egal in Excel
-                                Table table2 = featureClass;
+                                Table queryTable = featureClass;
                                 if (featureClass == null)
                                 {
-                                    table2 = table;
+                                    queryTable = table;
                                 }
-                                QTable tables = new QTable(table2);
+                                QTable tables = new QTable(queryTable);
                                 Condition condition = null;
                                 // The selector conditions are joined with AND. A blank selector
                                 // cell matches records where that field is NULL.
-                                foreach (KeyValuePair<int, string> current2 in hashMap2)
+                                foreach (KeyValuePair<int, string> selectorColumn in selectorColumns)
                                 {
                                     // Each selector must be a real table attribute. A name that
                                     // only exists as a dialog control stops the update.
-                                    table.Attributes.TryGet(current2.Value, out Attribute attribute);
+                                    table.Attributes.TryGet(selectorColumn.Value, out Attribute attribute);
                                     if (attribute == null)
                                     {
                                         statusBar.Done();
-                                        application.MessageBox(string.Format(Autodesk.Map.IM.Excel.Properties.Resources.msgColumnNotFound1, current2.Value));
+                                        application.MessageBox(string.Format(Autodesk.Map.IM.Excel.Properties.Resources.msgColumnNotFound1, selectorColumn.Value));
                                         return;
                                     }
-                                    string text5 = excelReader.CellValue(num6, current2.Key);
+                                    string selectorValue = excelReader.CellValue(sheetRow, selectorColumn.Key);
                                     object value = null;
-                                    if (!string.IsNullOrWhiteSpace(text5))
+                                    if (!string.IsNullOrWhiteSpace(selectorValue))
                                     {
                                         switch (attribute.Type)
                                         {
                                             case DataType.DateTime:
-                                                value = Convert.ToDateTime(text5);
+                                                value = Convert.ToDateTime(selectorValue);
                                                 break;
                                             case DataType.Long:
                                                 // Long selectors are compared as text with the comma
                                                 // turned into a dot, so "3,0" is matched as "3.0".
-                                                value = text5.Replace(",", ".");
+                                                value = selectorValue.Replace(",", ".");
                                                 break;
                                             case DataType.String:
-                                                value = text5;
+                                                value = selectorValue;
                                                 break;
                                             // Only DateTime, Long and String types may be used as
                                             // selectors. Any other type aborts the whole update.
@@ -299,45 +297,45 @@ internal class ExcelUpdate
                                                 return;
                                         }
                                     }
-                                    QField qField = new QField(tables, current2.Value);
-                                    Condition condition2 = (value != null) ? Condition.Equals(qField, value) : qField.IsNull;
-                                    condition = ((condition == null) ? condition2 : Condition.And(condition, condition2));
+                                    QField qField = new QField(tables, selectorColumn.Value);
+                                    Condition fieldCondition = (value != null) ? Condition.Equals(qField, value) : qField.IsNull;
+                                    condition = ((condition == null) ? fieldCondition : Condition.And(condition, fieldCondition));
                                 }
-                                bool flag = true;
+                                bool isUnique = true;
                                 if (featureClass != null)
                                 {
                                     // A selector condition must match at most one record. If a
-                                    // second match appears, flag is cleared. Zero matches leaves
+                                    // second match appears, isUnique is cleared. Zero matches leaves
                                     // row null and the sheet row is skipped.
                                     IEnumerable<Feature> features = featureClass.GetFeatures(condition);
-                                    foreach (Feature current3 in features)
+                                    foreach (Feature match in features)
                                     {
                                         if (feature != null)
                                         {
-                                            flag = false;
+                                            isUnique = false;
                                             break;
                                         }
-                                        feature = current3;
+                                        feature = match;
                                     }
                                     row = feature;
                                 }
                                 else if (table is DBTable dBTable)
                                 {
                                     IEnumerable<Row> rows = dBTable.GetRows(condition);
-                                    foreach (Row current4 in rows)
+                                    foreach (Row matchRow in rows)
                                     {
                                         if (row != null)
                                         {
-                                            flag = false;
+                                            isUnique = false;
                                             break;
                                         }
-                                        row = current4;
+                                        row = matchRow;
                                     }
                                 }
                                 // An ambiguous match aborts the run without committing. Because
                                 // the transaction is disposed without a commit, earlier updates
                                 // are not kept either.
-                                if (!flag)
+                                if (!isUnique)
                                 {
                                     statusBar.Done();
                                     application.MessageBox(Autodesk.Map.IM.Excel.Properties.Resources.OnlyUniqueConditionsSupported);
@@ -347,52 +345,52 @@ internal class ExcelUpdate
 
                             if (row != null)
                             {
-                                string text7 = null;
-                                string text8 = null;
-                                string text9 = null;
-                                bool flag2 = false;
-                                for (num7 = 1; num7 <= num2; num7++)
+                                string xText = null;
+                                string yText = null;
+                                string zText = null;
+                                bool geometryChanged = false;
+                                for (sheetColumn = 1; sheetColumn <= columnCount; sheetColumn++)
                                 {
                                     // Key and selector columns are only used for matching and are
                                     // never written.
-                                    if (num7 != keyValuePair.Value.Key && !hashMap2.ContainsKey(num7))
+                                    if (sheetColumn != keyColumn.Value.Key && !selectorColumns.ContainsKey(sheetColumn))
                                     {
-                                        string text10 = excelReader.CellValue(num6, num7);
+                                        string cellValue = excelReader.CellValue(sheetRow, sheetColumn);
                                         // tricky: an empty value is interpreted as null. if is is an string, empty strings are not null, the attributes
                                         // are defined as non nullable
-                                        string text11 = null;
-                                        string dataFieldname = hashMap[num7];
-                                        if (row.Attributes.TryGet(dataFieldname, out Attribute attribute2))
+                                        string convertedValue = null;
+                                        string dataFieldname = fieldColumns[sheetColumn];
+                                        if (row.Attributes.TryGet(dataFieldname, out Attribute targetAttribute))
                                         {
-                                            object value2 = null;
-                                            switch (attribute2.Type)
+                                            object newValue = null;
+                                            switch (targetAttribute.Type)
                                             {
                                                 case DataType.DateTime:
-                                                    if (!string.IsNullOrEmpty(text10))
+                                                    if (!string.IsNullOrEmpty(cellValue))
                                                     {
-                                                        value2 = Convert.ToDateTime(text10);
+                                                        newValue = Convert.ToDateTime(cellValue);
                                                     }
                                                     break;
                                                 case DataType.Long:
-                                                    text11 = text10.Replace(",", ".");
-                                                    if (!string.IsNullOrEmpty(text11))
+                                                    convertedValue = cellValue.Replace(",", ".");
+                                                    if (!string.IsNullOrEmpty(convertedValue))
                                                     {
-                                                        value2 = text11;
+                                                        newValue = convertedValue;
                                                     }
                                                     break;
                                                 default:
-                                                    text11 = text10.ToSQLValue();
-                                                    if (!string.IsNullOrEmpty(text11))
+                                                    convertedValue = cellValue.ToSQLValue();
+                                                    if (!string.IsNullOrEmpty(convertedValue))
                                                     {
-                                                        value2 = text11;
+                                                        newValue = convertedValue;
                                                     }
                                                     break;
                                             }
                                             // The value is only assigned when it differs, which
                                             // avoids marking unchanged attributes as modified.
-                                            if (!Equals(attribute2.Value, value2))
+                                            if (!Equals(targetAttribute.Value, newValue))
                                             {
-                                                attribute2.Value = value2;
+                                                targetAttribute.Value = newValue;
                                             }
                                             continue;
                                         }
@@ -401,15 +399,15 @@ internal class ExcelUpdate
                                         {
                                             case "GEOM.X":
                                             case "GEOM#X":
-                                                text7 = text10.Replace(",", ".");
+                                                xText = cellValue.Replace(",", ".");
                                                 continue;
                                             case "GEOM.Y":
                                             case "GEOM#Y":
-                                                text8 = text10.Replace(",", ".");
+                                                yText = cellValue.Replace(",", ".");
                                                 continue;
                                             case "GEOM.Z":
                                             case "GEOM#Z":
-                                                text9 = text10.Replace(",", ".");
+                                                zText = cellValue.Replace(",", ".");
                                                 // Coordinates are collected here and applied
                                                 // together once the whole row has been read.
                                                 break;
@@ -419,26 +417,26 @@ internal class ExcelUpdate
                                 // The point is only replaced when both X and Y parse. Z is
                                 // optional. The values are parsed with the invariant culture
                                 // after the comma has been replaced.
-                                if (!string.IsNullOrEmpty(text7) && !string.IsNullOrEmpty(text8) && double.TryParse(text7, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var result3) && double.TryParse(text8, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var result4))
+                                if (!string.IsNullOrEmpty(xText) && !string.IsNullOrEmpty(yText) && double.TryParse(xText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var x) && double.TryParse(yText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var y))
                                 {
-                                    Autodesk.Map.IM.Graphic.Point point = new Autodesk.Map.IM.Graphic.Point(result3, result4);
-                                    if (!string.IsNullOrEmpty(text9) && double.TryParse(text9, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var result5))
+                                    Autodesk.Map.IM.Graphic.Point point = new Autodesk.Map.IM.Graphic.Point(x, y);
+                                    if (!string.IsNullOrEmpty(zText) && double.TryParse(zText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var z))
                                     {
-                                        point.Z = result5;
+                                        point.Z = z;
                                     }
                                     Autodesk.Map.IM.Graphic.Geometry geometry = row.Geometry;
                                     // The geometry is only replaced when the record already has
-                                    // one and it differs from the new point. flag2 then makes
+                                    // one and it differs from the new point. geometryChanged then makes
                                     // UpdateFeature handle the geometry change.
                                     if (geometry != null && !geometry.Equals(point))
                                     {
-                                        flag2 = true;
+                                        geometryChanged = true;
                                         row.Geometry = point;
                                     }
                                 }
                                 if (featureClass != null && feature != null)
                                 {
-                                    dialog.FeatureClass.UpdateFeature(ref feature, flag2, flag2, true);
+                                    dialog.FeatureClass.UpdateFeature(ref feature, geometryChanged, geometryChanged, true);
                                 }
                                 else
                                 {
@@ -466,16 +464,16 @@ internal class ExcelUpdate
                 {
                     log.Value.Error("Failure occured during writing Excel data to industry model.", ex2);
                     statusBar.Done();
-                    string text12 = ex2.Message.ToUpper();
-                    if (text12.Contains("Old format or invalid type library".ToUpper()) || text12.Contains("Altes Format".ToUpper()))
+                    string upperMessage = ex2.Message.ToUpper();
+                    if (upperMessage.Contains("Old format or invalid type library".ToUpper()) || upperMessage.Contains("Altes Format".ToUpper()))
                     {
                         application.MessageBox(ex2.Message + Environment.NewLine + Environment.NewLine + Autodesk.Map.IM.Excel.Properties.Resources.InstallMultiPack, Autodesk.Map.IM.Excel.Properties.Resources.ErrorOccured);
                     }
                     else
                     {
-                        // num6 is the sheet row and num7 the sheet column being processed when the
-                        // failure occurred.
-                        application.MessageBox(ex2.Message + Environment.NewLine + string.Format(Autodesk.Map.IM.Excel.Properties.Resources.RowColumn, num6, num7), Autodesk.Map.IM.Excel.Properties.Resources.ErrorOccured);
+                        // sheetRow and sheetColumn are the sheet row and column being processed when
+                        // the failure occurred.
+                        application.MessageBox(ex2.Message + Environment.NewLine + string.Format(Autodesk.Map.IM.Excel.Properties.Resources.RowColumn, sheetRow, sheetColumn), Autodesk.Map.IM.Excel.Properties.Resources.ErrorOccured);
                     }
                     return;
                 }
