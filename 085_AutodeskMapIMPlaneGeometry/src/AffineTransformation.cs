@@ -70,16 +70,16 @@ namespace Autodesk.Map.IM.PlaneGeometry
 			{
 				throw new ArgumentOutOfRangeException("alpha");
 			}
-			double num = Math.Cos(alpha);
-			double num2 = Math.Sin(alpha);
-			double a = num * a11 - num2 * a21;
-			a21 = num2 * a11 + num * a21;
+			double cos = Math.Cos(alpha);
+			double sin = Math.Sin(alpha);
+			double a = cos * a11 - sin * a21;
+			a21 = sin * a11 + cos * a21;
 			a11 = a;
-			double a2 = num * a12 - num2 * a22;
-			a22 = num2 * a12 + num * a22;
+			double a2 = cos * a12 - sin * a22;
+			a22 = sin * a12 + cos * a22;
 			a12 = a2;
-			double a3 = num * vx - num2 * vy;
-			vy = num2 * vx + num * vy;
+			double a3 = cos * vx - sin * vy;
+			vy = sin * vx + cos * vy;
 			vx = a3;
 		}
 
@@ -97,18 +97,18 @@ namespace Autodesk.Map.IM.PlaneGeometry
 			{
 				throw new ArgumentOutOfRangeException("alpha");
 			}
-			double num = Math.Cos(alpha);
-			double num2 = Math.Sin(alpha);
-			double a = num * a11 - num2 * a21;
-			a21 = num2 * a11 + num * a21;
+			double cos = Math.Cos(alpha);
+			double sin = Math.Sin(alpha);
+			double a = cos * a11 - sin * a21;
+			a21 = sin * a11 + cos * a21;
 			a11 = a;
-			double a2 = num * a12 - num2 * a22;
-			a22 = num2 * a12 + num * a22;
+			double a2 = cos * a12 - sin * a22;
+			a22 = sin * a12 + cos * a22;
 			a12 = a2;
-			double num3 = vx - p.X;
-			double num4 = vy - p.Y;
-			vx = num * num3 - num2 * num4 + p.X;
-			vy = num2 * num3 + num * num4 + p.Y;
+			double dx = vx - p.X;
+			double dy = vy - p.Y;
+			vx = cos * dx - sin * dy + p.X;
+			vy = sin * dx + cos * dy + p.Y;
 		}
 
 		/// <summary>
@@ -122,14 +122,14 @@ namespace Autodesk.Map.IM.PlaneGeometry
 			{
 				throw new InvalidOperationException();
 			}
-			double num = 1.0 / d;
-			double a = (a12 * vy - vx * a22) * num;
-			vy = (vx * a21 - a11 * vy) * num;
+			double inverseDeterminant = 1.0 / d;
+			double a = (a12 * vy - vx * a22) * inverseDeterminant;
+			vy = (vx * a21 - a11 * vy) * inverseDeterminant;
 			vx = a;
-			double a2 = a22 * num;
-			a12 = (0.0 - a12) * num;
-			a21 = (0.0 - a21) * num;
-			a22 = a11 * num;
+			double a2 = a22 * inverseDeterminant;
+			a12 = (0.0 - a12) * inverseDeterminant;
+			a21 = (0.0 - a21) * inverseDeterminant;
+			a22 = a11 * inverseDeterminant;
 			a11 = a2;
 		}
 
@@ -200,10 +200,9 @@ namespace Autodesk.Map.IM.PlaneGeometry
 		/// </summary>
 		public double CalculateScale()
 		{
-			double num = a11;
-			double num2 = a21;
-			double result = Math.Sqrt(num * num + num2 * num2);
-			return result;
+			double imageX = a11;
+			double imageY = a21;
+			return Math.Sqrt(imageX * imageX + imageY * imageY);
 		}
 
 		/// <summary>
@@ -411,9 +410,9 @@ namespace Autodesk.Map.IM.PlaneGeometry
 			{
 				throw new ArgumentOutOfRangeException("alpha");
 			}
-			double num = Math.Cos(alpha);
-			double num2 = Math.Sin(alpha);
-			return new AffineTransformation(num, 0.0 - num2, num2, num, 0.0, 0.0);
+			double cos = Math.Cos(alpha);
+			double sin = Math.Sin(alpha);
+			return new AffineTransformation(cos, 0.0 - sin, sin, cos, 0.0, 0.0);
 		}
 
 		public static AffineTransformation CreateRotation(Point2D p, double alpha)
@@ -426,12 +425,12 @@ namespace Autodesk.Map.IM.PlaneGeometry
 			{
 				throw new ArgumentOutOfRangeException("alpha");
 			}
-			double num = Math.Cos(alpha);
-			double num2 = Math.Sin(alpha);
+			double cos = Math.Cos(alpha);
+			double sin = Math.Sin(alpha);
 			// The translation is p - R*p, which keeps p fixed under the rotation.
-			double x = (0.0 - num) * p.X + num2 * p.Y + p.X;
-			double y = (0.0 - num2) * p.X - num * p.Y + p.Y;
-			return new AffineTransformation(num, 0.0 - num2, num2, num, x, y);
+			double x = (0.0 - cos) * p.X + sin * p.Y + p.X;
+			double y = (0.0 - sin) * p.X - cos * p.Y + p.Y;
+			return new AffineTransformation(cos, 0.0 - sin, sin, cos, x, y);
 		}
 
 		public static AffineTransformation CreateScaling(double factor)

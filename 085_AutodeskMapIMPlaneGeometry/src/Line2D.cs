@@ -3086,20 +3086,20 @@ namespace Autodesk.Map.IM.PlaneGeometry
             var result = new LineSegment2D[lineOne._segments.Length + joinedSegments.Length + lineTwo._segments.Length - 2];
 
             int k = 0;
-            int num = lineOne._segments.Length - 1;
-            for (int i = 0; i < num; ++i)
+            int count = lineOne._segments.Length - 1;
+            for (int i = 0; i < count; ++i)
             {
                 result[k++] = lineOne._segments[i];
             }
 
-            num = joinedSegments.Length;
-            for (int i = 0; i < num; ++i)
+            count = joinedSegments.Length;
+            for (int i = 0; i < count; ++i)
             {
                 result[k++] = joinedSegments[i];
             }
 
-            num = lineTwo._segments.Length;
-            for (int i = 1; i < num; ++i)
+            count = lineTwo._segments.Length;
+            for (int i = 1; i < count; ++i)
             {
                 result[k++] = lineTwo._segments[i];
             }

@@ -953,8 +953,8 @@ namespace Autodesk.Map.IM.PlaneGeometry
         {
             // The end hash is rotated right by 8 bits before combining, so swapping start and end
             // usually changes the hash. The cast binds before the shift.
-            uint num = (uint)this._end.GetHashCode();
-            return this._start.GetHashCode() ^ (int)(num >> 8) ^ (int)num << 24;
+            uint endHash = (uint)this._end.GetHashCode();
+            return this._start.GetHashCode() ^ (int)(endHash >> 8) ^ (int)endHash << 24;
         }
 
         /// <summary>
