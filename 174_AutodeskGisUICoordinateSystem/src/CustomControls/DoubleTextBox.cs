@@ -175,16 +175,16 @@ namespace Autodesk.Gis.UI.CoordinateSystem.CustomControls
         /// <param name="e"></param>
         private void DoubleTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Empty text maps to NaN. Text that fails to parse leaves num at 0, so Value becomes 0
-            // for that text.
+            // Empty text maps to NaN. Text that fails to parse leaves parsedValue at 0, so Value
+            // becomes 0 for that text.
             isValuePropertyInternalSet = true;
             if (string.IsNullOrEmpty(this.Text))
                 Value = double.NaN;
             else
             {
-                double num;
-                double.TryParse(this.Text, out num);
-                Value = num;
+                double parsedValue;
+                double.TryParse(this.Text, out parsedValue);
+                Value = parsedValue;
             }
             isValuePropertyInternalSet = false;
         }

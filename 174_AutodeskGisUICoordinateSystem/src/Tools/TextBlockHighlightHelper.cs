@@ -81,16 +81,15 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Tools
             // Offsets count text symbols; inside a plain Run, each character is one symbol.
             position = position.GetPositionAtOffset(index, LogicalDirection.Forward);
 
-            // r is the leading edge of the first matched character, and r2 is the trailing edge of
-            // the last one.
-            Rect r = position.GetCharacterRect(LogicalDirection.Forward);
+            // firstEdge is the leading edge of the first matched character, and lastEdge is the
+            // trailing edge of the last one.
+            Rect firstEdge = position.GetCharacterRect(LogicalDirection.Forward);
             position = position.GetPositionAtOffset(length, LogicalDirection.Forward);
-            Rect r2 = position.GetCharacterRect(LogicalDirection.Backward);
+            Rect lastEdge = position.GetCharacterRect(LogicalDirection.Backward);
 
             // A match that wraps onto a second line gives a single rectangle from the first line's
             // top-left to the last line's bottom-right.
-            Rect result = new Rect(r.TopLeft, r2.BottomRight);
-            return result;
+            return new Rect(firstEdge.TopLeft, lastEdge.BottomRight);
         }
 
         private void ApplyHighlighting()

@@ -50,9 +50,9 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Tools
                 int childNum = VisualTreeHelper.GetChildrenCount(ancestorElement);
                 for (int i = 0; i < childNum; i++)
                 {
-                    DependencyObject obj = FindVisualDescendant(VisualTreeHelper.GetChild(ancestorElement, i), condition);
-                    if (obj != null)
-                        return obj;
+                    DependencyObject match = FindVisualDescendant(VisualTreeHelper.GetChild(ancestorElement, i), condition);
+                    if (match != null)
+                        return match;
                 }
             }
             return null;

@@ -75,9 +75,9 @@ public partial class CSOverview : BaseDefinitionPage
 		SpatialReference.DatumDefinition datumDefinition = CoordinateSystemLibrary.SelectLibraryEntity<SpatialReference.DatumDefinition>(DefinitionType.Datum, showAll: false, window, window.Icon);
 		if (datumDefinition != null)
 		{
-			ViewModel.DatumDefinition datumDefinition2 = ViewModel.DatumDefinition.CreateDatumDefinition();
-			datumDefinition2.InitValue(datumDefinition);
-			Data.ReferenceDatum = datumDefinition2;
+			ViewModel.DatumDefinition referenceDatum = ViewModel.DatumDefinition.CreateDatumDefinition();
+			referenceDatum.InitValue(datumDefinition);
+			Data.ReferenceDatum = referenceDatum;
 			tbSelectedDatum.Text = datumDefinition.Id + " (" + datumDefinition.Description + ")";
 			// This reads Data.ReferenceEllipsoid right after the datum is assigned, so that
 			// property must be non-null at this point or this line throws.
@@ -91,9 +91,9 @@ public partial class CSOverview : BaseDefinitionPage
 		SpatialReference.EllipsoidDefinition ellipsoidDefinition = CoordinateSystemLibrary.SelectLibraryEntity<SpatialReference.EllipsoidDefinition>(DefinitionType.Ellipsoid, showAll: false, window, window.Icon);
 		if (ellipsoidDefinition != null)
 		{
-			ViewModel.EllipsoidDefinition ellipsoidDefinition2 = ViewModel.EllipsoidDefinition.CreateEllipsoidDefinition();
-			ellipsoidDefinition2.InitValue(ellipsoidDefinition);
-			Data.ReferenceEllipsoid = ellipsoidDefinition2;
+			ViewModel.EllipsoidDefinition referenceEllipsoid = ViewModel.EllipsoidDefinition.CreateEllipsoidDefinition();
+			referenceEllipsoid.InitValue(ellipsoidDefinition);
+			Data.ReferenceEllipsoid = referenceEllipsoid;
 			tbSelectedEllipsoid.Text = ellipsoidDefinition.Id + " (" + ellipsoidDefinition.Description + ")";
 			// An ellipsoid chosen directly has no datum, so any datum text shown earlier is
 			// cleared.
