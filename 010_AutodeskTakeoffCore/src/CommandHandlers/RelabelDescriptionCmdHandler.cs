@@ -59,9 +59,9 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 
                 case RelabelDescriptionType.NumbersOnly:
                     // No dialog and no label; only numbers are applied, so the prefix is null.
-                    RelabelDescriptionCommand cmd2 = new RelabelDescriptionCommand(TakeoffInstance, selectedEntities[0],
+                    RelabelDescriptionCommand numbersOnlyCmd = new RelabelDescriptionCommand(TakeoffInstance, selectedEntities[0],
                               null, false, true);
-                    PushCommand(cmd2);
+                    PushCommand(numbersOnlyCmd);
                     break;
 
                 default:

@@ -426,12 +426,12 @@ namespace Autodesk.Takeoff.Core.Document
 
                     // Sections missing from DeletingSections are deleted by default. A listener
                     // can keep a single section by setting its entry to false.
-                    bool flag = true;
+                    bool shouldDelete = true;
                     if (section != null && e.DeletingSections.ContainsKey(section))
                     {
-                        flag = e.DeletingSections[section];
+                        shouldDelete = e.DeletingSections[section];
                     }
-                    if (flag)
+                    if (shouldDelete)
                     {
                         // A null Parent marks a top-level element. AddElement sets it to null for
                         // root items.

@@ -992,10 +992,10 @@ namespace Autodesk.Takeoff.Core.Export
                         }
                     }
 
-                    foreach (KeyValuePair<string, Collection<InstanceDwfProperty>> item2 in categoryMap)
+                    foreach (KeyValuePair<string, Collection<InstanceDwfProperty>> category in categoryMap)
                     {
-                        exporter.BeginNode(item2.Key, TakeoffExporterNodeType.EntityDwfProperty);
-                        foreach (InstanceDwfProperty prop in item2.Value)
+                        exporter.BeginNode(category.Key, TakeoffExporterNodeType.EntityDwfProperty);
+                        foreach (InstanceDwfProperty prop in category.Value)
                         {
                             exporter.BeginNode(prop.Name, TakeoffExporterNodeType.EntityDwfPropertyValue);
 

@@ -1560,51 +1560,51 @@ namespace  Autodesk.Takeoff.Core.PropertiesPalette.Common.Control
         private string BuildSelectedText(TreeList treeList)
         {
             StringBuilder builder = new StringBuilder();
-            Collection<int> list = new Collection<int>();
+            Collection<int> columnWidths = new Collection<int>();
             foreach (TreeListColumn column in treeList.VisibleColumns)
             {
-                int num = column.Name.Length;
+                int width = column.Name.Length;
                 foreach (TreeListNode node in treeList.Selection)
                 {
                     string displayText = node.GetDisplayText(column);
-                    num = Math.Max(num, displayText.Length);
+                    width = Math.Max(width, displayText.Length);
                 }
-                list.Add(num + 1);
+                columnWidths.Add(width + 1);
             }
-            int val = -1;
-            foreach (TreeListNode node2 in treeList.Selection)
+            int deepestLevel = -1;
+            foreach (TreeListNode node in treeList.Selection)
             {
-                val = Math.Max(val, node2.Level);
+                deepestLevel = Math.Max(deepestLevel, node.Level);
             }
-            // The indent is based on the deepest selected level. With an empty selection val stays
+            // The indent is based on the deepest selected level. With an empty selection deepestLevel stays
             // -1, and a negative count makes Append throw.
-            builder.Append(' ', val * 2);
+            builder.Append(' ', deepestLevel * 2);
             if (treeList.VisibleColumns.Count > 0)
             {
                 int index = 0;
-                foreach (TreeListColumn column2 in treeList.VisibleColumns)
+                foreach (TreeListColumn column in treeList.VisibleColumns)
                 {
-                    builder.Append(column2.Name.PadRight(list[index]));
+                    builder.Append(column.Name.PadRight(columnWidths[index]));
                     index++;
                 }
                 builder.Append(Environment.NewLine);
             }
-            foreach (TreeListNode node3 in treeList.Selection)
+            foreach (TreeListNode node in treeList.Selection)
             {
-                string str2 = string.Empty;
-                if (node3.Level != 0)
+                string indent = string.Empty;
+                if (node.Level != 0)
                 {
-                    str2 = new string(' ', (node3.Level - 1) * 2);
-                    str2 = str2 + "|-";
+                    indent = new string(' ', (node.Level - 1) * 2);
+                    indent = indent + "|-";
                 }
                 // Deeper rows show "|-" after two spaces per level, and the rest is filled with
                 // dashes up to the shared indent width.
-                builder.Append(str2.PadRight((int)(val * 2), '-'));
-                int num4 = 0;
-                foreach (TreeListColumn column3 in treeList.VisibleColumns)
+                builder.Append(indent.PadRight(deepestLevel * 2, '-'));
+                int columnIndex = 0;
+                foreach (TreeListColumn column in treeList.VisibleColumns)
                 {
-                    builder.Append(node3.GetDisplayText(column3).PadRight(list[num4]));
-                    num4++;
+                    builder.Append(node.GetDisplayText(column).PadRight(columnWidths[columnIndex]));
+                    columnIndex++;
                 }
                 builder.Append(Environment.NewLine);
             }
