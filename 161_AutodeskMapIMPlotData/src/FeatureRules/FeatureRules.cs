@@ -1710,7 +1710,7 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 				}
 
 				PlotBase plot = PlotBase.Create(feature, plotConnection);
-				bool b = plot.ResetPlotCover();
+				bool coverReset = plot.ResetPlotCover();
 			}
 		}
 

@@ -1532,46 +1532,46 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 
 		private void ReadGroupInformation()
 		{
-			HashMap<long, RowNode> hashMap = new HashMap<long, RowNode>();
-			HashMap<long, RowNode> hashMap2 = new HashMap<long, RowNode>();
-			HashMap<long, RowNode> hashMap3 = new HashMap<long, RowNode>();
-			HashMap<long, RowNode> hashMap4 = new HashMap<long, RowNode>();
+			HashMap<long, RowNode> newRootGroups = new HashMap<long, RowNode>();
+			HashMap<long, RowNode> newPlotGroups = new HashMap<long, RowNode>();
+			HashMap<long, RowNode> newTemplateGroups = new HashMap<long, RowNode>();
+			HashMap<long, RowNode> newTemplateSubGroups = new HashMap<long, RowNode>();
 			HashMap<long, ICollection<KeyValuePair<long, long>>> hashOfSortedToBeImportedChildGroups = new HashMap<long, ICollection<KeyValuePair<long, long>>>();
-			HashMap<long, long> hashMap5 = new HashMap<long, long>();
-			Autodesk.Map.IM.Collections.Generic.HashSet<long> hashSet = new Autodesk.Map.IM.Collections.Generic.HashSet<long>();
-			Autodesk.Map.IM.Collections.Generic.HashSet<long> hashSet2 = new Autodesk.Map.IM.Collections.Generic.HashSet<long>();
+			HashMap<long, long> newParentGroupsToTemplateGroups = new HashMap<long, long>();
+			Autodesk.Map.IM.Collections.Generic.HashSet<long> newOrphanedTemplateGroups = new Autodesk.Map.IM.Collections.Generic.HashSet<long>();
+			Autodesk.Map.IM.Collections.Generic.HashSet<long> newOrphanedTemplateSubGroups = new Autodesk.Map.IM.Collections.Generic.HashSet<long>();
 			// Turns a parent -> (child, priority) list into a parent -> child list ordered by
 			// ascending priority. Children with equal priority keep their read order, so
 			// priorities (5,a),(1,b),(5,c) give b,a,c.
-			Func<HashMap<long, ICollection<KeyValuePair<long, long>>>, IDictionary<long, ICollection<long>>> func = delegate (HashMap<long, ICollection<KeyValuePair<long, long>>> currentChildGroups)
+			Func<HashMap<long, ICollection<KeyValuePair<long, long>>>, IDictionary<long, ICollection<long>>> sortChildGroups = delegate (HashMap<long, ICollection<KeyValuePair<long, long>>> currentChildGroups)
 			{
-				Dictionary<long, ICollection<long>> dictionary = new Dictionary<long, ICollection<long>>();
+				Dictionary<long, ICollection<long>> childIdsByParent = new Dictionary<long, ICollection<long>>();
 				foreach (KeyValuePair<long, ICollection<KeyValuePair<long, long>>> currentChildGroup in currentChildGroups)
 				{
-					long key = currentChildGroup.Key;
-					SortedDictionary<long, ICollection<long>> sortedDictionary = new SortedDictionary<long, ICollection<long>>();
+					long parentId = currentChildGroup.Key;
+					SortedDictionary<long, ICollection<long>> childIdsByPriority = new SortedDictionary<long, ICollection<long>>();
 					foreach (KeyValuePair<long, long> item in currentChildGroup.Value)
 					{
-						long key2 = item.Key;
-						long value = item.Value;
-						if (!sortedDictionary.TryGetValue(value, out ICollection<long> value2))
+						long childId = item.Key;
+						long priority = item.Value;
+						if (!childIdsByPriority.TryGetValue(priority, out ICollection<long> childIds))
 						{
-							value2 = new List<long>();
-							sortedDictionary.Add(value, value2);
+							childIds = new List<long>();
+							childIdsByPriority.Add(priority, childIds);
 						}
-						value2.Add(key2);
+						childIds.Add(childId);
 					}
-					ICollection<long> value3 = new List<long>();
-					foreach (KeyValuePair<long, ICollection<long>> item2 in sortedDictionary)
+					ICollection<long> sortedChildIds = new List<long>();
+					foreach (KeyValuePair<long, ICollection<long>> item2 in childIdsByPriority)
 					{
 						foreach (long item3 in item2.Value)
 						{
-							value3.Add(item3);
+							sortedChildIds.Add(item3);
 						}
 					}
-					dictionary.Add(key, value3);
+					childIdsByParent.Add(parentId, sortedChildIds);
 				}
-				return dictionary;
+				return childIdsByParent;
 			};
 			FeatureClassHandler featureClassHandler = readerInstance.GetFeatureClassHandler();
 			featureClassHandler.CreateIndex("PLT_PLOT_GROUP", "FID");
@@ -1579,103 +1579,103 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			foreach (RowNode row in featureClassHandler.GetRows("PLT_PLOT_GROUP"))
 			{
 				long cellAsKey = featureClassHandler.GetCellAsKey(row, "FID");
-				int requiredRowAttribute = featureClassHandler.GetRequiredRowAttribute(row, "IS_TEMPLATE_GROUP", true, 0);
-				HashMap<long, RowNode> hashMap6 = requiredRowAttribute switch
+				int groupKind = featureClassHandler.GetRequiredRowAttribute(row, "IS_TEMPLATE_GROUP", true, 0);
+				HashMap<long, RowNode> groupsOfKind = groupKind switch
 				{
-					1 => hashMap3, 
-					0 => hashMap2, 
-					_ => hashMap4, 
+					1 => newTemplateGroups, 
+					0 => newPlotGroups, 
+					_ => newTemplateSubGroups, 
 				};
 				// Put returns false when the FID is already in that map. A repeated group FID
 				// therefore fails the whole read instead of letting the later row silently replace
 				// the earlier one.
-				if (!hashMap6.Put(cellAsKey, row))
+				if (!groupsOfKind.Put(cellAsKey, row))
 				{
 					throw new DuplicateRowException("PLT_PLOT_GROUP");
 				}
 			}
-			foreach (KeyValuePair<long, RowNode> item4 in hashMap2)
+			foreach (KeyValuePair<long, RowNode> item4 in newPlotGroups)
 			{
-				long key2 = item4.Key;
-				RowNode value = item4.Value;
-				long requiredRowAttribute2 = featureClassHandler.GetRequiredRowAttribute(value, "FID_PARENT_GROUP", false, 0);
+				long groupId = item4.Key;
+				RowNode groupRow = item4.Value;
+				long parentId = featureClassHandler.GetRequiredRowAttribute(groupRow, "FID_PARENT_GROUP", false, 0);
 				// A parent FID of 0, or one with no PLT_PLOT_GROUP row in the export, makes the
 				// plot group a root group. Root groups are listed under id 0 by GetPlotGroups.
-				RowNode value2 = ((requiredRowAttribute2 != 0) ? featureClassHandler.GetRow("PLT_PLOT_GROUP", "FID", requiredRowAttribute2) : null);
-				if (value2 != null)
+				RowNode parentRow = ((parentId != 0) ? featureClassHandler.GetRow("PLT_PLOT_GROUP", "FID", parentId) : null);
+				if (parentRow != null)
 				{
-					if (!hashOfSortedToBeImportedChildGroups.TryGetValue(requiredRowAttribute2, out ICollection<KeyValuePair<long, long>> value3))
+					if (!hashOfSortedToBeImportedChildGroups.TryGetValue(parentId, out ICollection<KeyValuePair<long, long>> childGroups))
 					{
-						value3 = new List<KeyValuePair<long, long>>();
-						hashOfSortedToBeImportedChildGroups.Add(requiredRowAttribute2, value3);
+						childGroups = new List<KeyValuePair<long, long>>();
+						hashOfSortedToBeImportedChildGroups.Add(parentId, childGroups);
 					}
-					long requiredRowAttribute3 = featureClassHandler.GetRequiredRowAttribute(value, "PRIORITY", false, 0L);
-					value3.Add(new KeyValuePair<long, long>(key2, requiredRowAttribute3));
+					long priority = featureClassHandler.GetRequiredRowAttribute(groupRow, "PRIORITY", false, 0L);
+					childGroups.Add(new KeyValuePair<long, long>(groupId, priority));
 				}
 				else
 				{
-					hashMap.Add(key2, value);
+					newRootGroups.Add(groupId, groupRow);
 				}
 			}
-			xmlGroupToChildGroup = func(hashOfSortedToBeImportedChildGroups);
-			foreach (KeyValuePair<long, RowNode> item5 in hashMap3)
+			xmlGroupToChildGroup = sortChildGroups(hashOfSortedToBeImportedChildGroups);
+			foreach (KeyValuePair<long, RowNode> item5 in newTemplateGroups)
 			{
-				RowNode value4 = item5.Value;
-				long requiredRowAttribute4 = featureClassHandler.GetRequiredRowAttribute(value4, "FID_PARENT_GROUP", true, 0L);
+				RowNode templateGroupRow = item5.Value;
+				long parentId = featureClassHandler.GetRequiredRowAttribute(templateGroupRow, "FID_PARENT_GROUP", true, 0L);
 				// Only a template group whose parent is a plot group in the export gets linked to
 				// that parent. A template group whose parent is missing or not a plot group is
 				// orphaned, and ImportAll puts it under the destination's own template group.
-				if (hashMap2.ContainsKey(requiredRowAttribute4))
+				if (newPlotGroups.ContainsKey(parentId))
 				{
 					// A plot group can own at most one template group. A second one pointing at
 					// the same parent is reported as a duplicate row.
-					if (hashMap5.ContainsKey(requiredRowAttribute4))
+					if (newParentGroupsToTemplateGroups.ContainsKey(parentId))
 					{
 						throw new DuplicateRowException("PLT_PLOT_GROUP");
 					}
-					hashMap5.Add(requiredRowAttribute4, item5.Key);
+					newParentGroupsToTemplateGroups.Add(parentId, item5.Key);
 				}
 				else
 				{
-					hashSet.Add(item5.Key);
+					newOrphanedTemplateGroups.Add(item5.Key);
 				}
 			}
 			// This map is reused for the sub group pass. It has already been turned into
 			// xmlGroupToChildGroup, so clearing it cannot lose plot group links.
 			hashOfSortedToBeImportedChildGroups.Clear();
-			foreach (KeyValuePair<long, RowNode> item6 in hashMap4)
+			foreach (KeyValuePair<long, RowNode> item6 in newTemplateSubGroups)
 			{
-				long key3 = item6.Key;
-				RowNode value5 = item6.Value;
+				long subGroupId = item6.Key;
+				RowNode subGroupRow = item6.Value;
 				// Sub groups may hang off a template group or another sub group. Only a parent id
 				// with no PLT_PLOT_GROUP row makes a sub group orphaned.
-				long requiredRowAttribute5 = featureClassHandler.GetRequiredRowAttribute(value5, "FID_PARENT_GROUP", true, 0);
-				RowNode value6 = ((requiredRowAttribute5 != 0) ? featureClassHandler.GetRow("PLT_PLOT_GROUP", "FID", requiredRowAttribute5) : null);
-				if (value6 != null)
+				long parentId = featureClassHandler.GetRequiredRowAttribute(subGroupRow, "FID_PARENT_GROUP", true, 0);
+				RowNode parentRow = ((parentId != 0) ? featureClassHandler.GetRow("PLT_PLOT_GROUP", "FID", parentId) : null);
+				if (parentRow != null)
 				{
-					if (!hashOfSortedToBeImportedChildGroups.TryGetValue(requiredRowAttribute5, out ICollection<KeyValuePair<long, long>> value7))
+					if (!hashOfSortedToBeImportedChildGroups.TryGetValue(parentId, out ICollection<KeyValuePair<long, long>> childGroups))
 					{
-						value7 = new List<KeyValuePair<long, long>>();
-						hashOfSortedToBeImportedChildGroups.Add(requiredRowAttribute5, value7);
+						childGroups = new List<KeyValuePair<long, long>>();
+						hashOfSortedToBeImportedChildGroups.Add(parentId, childGroups);
 					}
-					long requiredRowAttribute6 = featureClassHandler.GetRequiredRowAttribute(value5, "PRIORITY", false, 0L);
-					value7.Add(new KeyValuePair<long, long>(key3, requiredRowAttribute6));
+					long priority = featureClassHandler.GetRequiredRowAttribute(subGroupRow, "PRIORITY", false, 0L);
+					childGroups.Add(new KeyValuePair<long, long>(subGroupId, priority));
 				}
 				else
 				{
-					hashSet2.Add(key3);
+					newOrphanedTemplateSubGroups.Add(subGroupId);
 				}
 			}
-			xmlTemplateGroupToTemplateSubGroups = func(hashOfSortedToBeImportedChildGroups);
+			xmlTemplateGroupToTemplateSubGroups = sortChildGroups(hashOfSortedToBeImportedChildGroups);
 			// Every field is assigned only at the end. An exception above leaves plotGroups null,
 			// so the next caller tries the read again instead of using half-built maps.
-			plotGroups = hashMap2;
-			templateGroups = hashMap3;
-			templateSubGroups = hashMap4;
-			parentGroupsToTemplateGroups = hashMap5;
-			orphanedTemplateGroups = hashSet;
-			orphanedTemplateSubGroups = hashSet2;
-			rootGroups = hashMap;
+			plotGroups = newPlotGroups;
+			templateGroups = newTemplateGroups;
+			templateSubGroups = newTemplateSubGroups;
+			parentGroupsToTemplateGroups = newParentGroupsToTemplateGroups;
+			orphanedTemplateGroups = newOrphanedTemplateGroups;
+			orphanedTemplateSubGroups = newOrphanedTemplateSubGroups;
+			rootGroups = newRootGroups;
 		}
 
 		private string CreateNonExistingPlotBaseName(string plotBaseName, IPlotLibraryGroup destGroup)

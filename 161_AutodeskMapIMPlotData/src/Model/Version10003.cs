@@ -44,8 +44,7 @@ public class Version10003 : DocumentStructureUpdateVersionBase
       // Equals throws if the stored caption is null.
       if (featureClass.Caption.Equals(keyValuePair2.Value))
       {
-        string str = VersionUtils.GetString(keyValuePair2.Key);
-        featureClass.Caption = str;
+        featureClass.Caption = VersionUtils.GetString(keyValuePair2.Key);
         featureClass.Update();
       }
     }

@@ -54,12 +54,12 @@ public class Version30007 : DocumentStructureUpdateVersionBase
       foreach (KeyValuePair<KeyValuePair<int, int>, string> keyValuePair in source)
       {
         string aName = keyValuePair.Value;
-        int num = 2;
+        int suffix = 2;
         // While the name is taken, a number is added, counting up from 2, until the name is free.
         while (referenceRows.ExistsReferenceRow((Table) featureClass, aName))
         {
-          aName = Resources.TextStyleIndexRowNameFormat((object) keyValuePair.Value, (object) num);
-          ++num;
+          aName = Resources.TextStyleIndexRowNameFormat((object) keyValuePair.Value, (object) suffix);
+          ++suffix;
         }
         ReferenceRow referenceRow = new ReferenceRow((Table) featureClass)
         {
