@@ -166,25 +166,25 @@ public class MenuItems : IEnumerable, IDisposable
     public MenuItem Item(NamedMenuItemType menuItemType)
     {
         MenuItem result;
-        string text = "Autodesk.Map.IM.Forms.NamedMenuItemType." + menuItemType.ToString();
-        MenuItem itemByName = GetItemByName(text);
+        string itemName = "Autodesk.Map.IM.Forms.NamedMenuItemType." + menuItemType.ToString();
+        MenuItem itemByName = GetItemByName(itemName);
         if (itemByName == null)
         {
-            string text2;
+            string caption;
             NamedMenuItemType namedMenuItemType = menuItemType;
             if (namedMenuItemType != NamedMenuItemType.Configuration)
             {
                 // Known types get a caption from the resources. Any other value uses the enum name
                 // itself as its caption.
-                text2 = ((namedMenuItemType == NamedMenuItemType.Exports) ? My.Resources.Resources.SpecialMenuExports : ((namedMenuItemType != NamedMenuItemType.Imports) ? ((namedMenuItemType != NamedMenuItemType.Samples) ? ((namedMenuItemType != NamedMenuItemType.ToolBarsAndFlyIns) ? menuItemType.ToString() : My.Resources.Resources.SpecialMenuToolBarsAndFlyIns) : My.Resources.Resources.SpecialMenuSamples) : My.Resources.Resources.SpecialMenuImports));
+                caption = ((namedMenuItemType == NamedMenuItemType.Exports) ? My.Resources.Resources.SpecialMenuExports : ((namedMenuItemType != NamedMenuItemType.Imports) ? ((namedMenuItemType != NamedMenuItemType.Samples) ? ((namedMenuItemType != NamedMenuItemType.ToolBarsAndFlyIns) ? menuItemType.ToString() : My.Resources.Resources.SpecialMenuToolBarsAndFlyIns) : My.Resources.Resources.SpecialMenuSamples) : My.Resources.Resources.SpecialMenuImports));
             }
             else
             {
-                text2 = My.Resources.Resources.SpecialMenuConfiguration;
+                caption = My.Resources.Resources.SpecialMenuConfiguration;
             }
             itemByName = new MenuItem();
-            itemByName._Internal.Name = text;
-            Add(itemByName, text2);
+            itemByName._Internal.Name = itemName;
+            Add(itemByName, caption);
         }
         result = itemByName;
         return result;
@@ -355,8 +355,8 @@ public class MenuItems : IEnumerable, IDisposable
         else
         {
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-            int num = 0;
-            bool flag = false;
+            int itemNumber = 0;
+            bool previousWasSeparator = false;
             stringBuilder.AppendLine("{");
             IEnumerator enumerator = default;
             try
@@ -371,28 +371,28 @@ public class MenuItems : IEnumerable, IDisposable
                     }
                     // MenuItemN numbers count emitted items only, so filtered items leave no gaps.
                     // Example: 3 items with the middle one filtered give MenuItem0 and MenuItem1.
-                    if (num == 0)
+                    if (itemNumber == 0)
                     {
-                        stringBuilder.AppendFormat("\"MenuItem{0}\":", num);
+                        stringBuilder.AppendFormat("\"MenuItem{0}\":", itemNumber);
                     }
                     else
                     {
-                        stringBuilder.AppendFormat(",\"MenuItem{0}\":", num);
+                        stringBuilder.AppendFormat(",\"MenuItem{0}\":", itemNumber);
                     }
                     stringBuilder.AppendLine("{");
                     // For consecutive "-" items, only the first writes Text. Later ones still take
                     // a MenuItemN number but emit an object without Text.
                     if (Operators.CompareString(menuItem.Text, "-", false) == 0)
                     {
-                        if (!flag)
+                        if (!previousWasSeparator)
                         {
                             stringBuilder.AppendFormat("\"Text\":\"{0}\"", menuItem.Text.ToString());
                         }
-                        flag = true;
+                        previousWasSeparator = true;
                     }
                     else
                     {
-                        flag = false;
+                        previousWasSeparator = false;
                         stringBuilder.AppendFormat("\"Text\":\"{0}\"", Menu.JsonEscape(menuItem.Text.ToString()));
                         // An empty OnClickCode falls back to Fire or FireDirect with the item's
                         // Guid, chosen by ExecutionMode. A non-empty value is emitted as is.
@@ -427,7 +427,7 @@ public class MenuItems : IEnumerable, IDisposable
                     // applies to the size sums in the HTML renderers.
                     checked
                     {
-                        num++;
+                        itemNumber++;
                     }
                 }
             }
@@ -478,9 +478,9 @@ public class MenuItems : IEnumerable, IDisposable
     private string GetHtmlContextMenuSafari(string parentGuid, string menuName, Hashtable menuFilter)
     {
         string result;
-        string text = "";
+        string html = "";
         int width = default(int);
-        int num = 0;
+        int height = 0;
         // The 1x1 bitmap only provides a Graphics to measure text with. It and the Graphics are
         // disposed after the measuring pass.
         Bitmap image = new Bitmap(1, 1, PixelFormat.Format32bppArgb);
@@ -494,16 +494,16 @@ public class MenuItems : IEnumerable, IDisposable
             while (enumerator.MoveNext())
             {
                 MenuItem menuItem = (MenuItem)enumerator.Current;
-                bool flag = true;
+                bool isShown = true;
                 if (menuFilter != null)
                 {
                     // The HTML renderers only check the plain concatenation menuName + name, with
                     // no "|" and no per-segment keys, so a filter key can hide an item in JSON but
                     // not here. This test is repeated in all three passes and must match in each,
                     // or the size, rows and child menus disagree.
-                    flag = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
+                    isShown = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
                 }
-                if (flag)
+                if (isShown)
                 {
                     checked
                     {
@@ -511,7 +511,7 @@ public class MenuItems : IEnumerable, IDisposable
                         // repeated separators are collapsed in the output. Width is the widest
                         // Verdana 8pt measurement of two spaces plus the text, rounded, plus 40.
                         // Example: 3 items, widest 87.6 → width 128px, height 60px.
-                        num += 20;
+                        height += 20;
                         sizeF = graphics.MeasureString("  " + menuItem.Text, font);
                         if (sizeF.Width > (float)width)
                         {
@@ -533,54 +533,54 @@ public class MenuItems : IEnumerable, IDisposable
         checked
         {
             width += 40;
-            text += "<script type='text/javascript' >\r\n";
-            text += "<!--\r\n";
+            html += "<script type='text/javascript' >\r\n";
+            html += "<!--\r\n";
             // parentGuid is spliced into JavaScript identifiers and element ids, so its text must
             // be valid in both places.
-            text = text + "var mnu_" + parentGuid + "_x=0;\r\n";
-            text = text + "var mnu_" + parentGuid + "_y=0;\r\n";
-            text = text + "function mnu_" + parentGuid + "_Show(obj,ev,menuType,x,y) {\r\n";
+            html = html + "var mnu_" + parentGuid + "_x=0;\r\n";
+            html = html + "var mnu_" + parentGuid + "_y=0;\r\n";
+            html = html + "function mnu_" + parentGuid + "_Show(obj,ev,menuType,x,y) {\r\n";
             // Safari: 'MenuContext' opens the root menu and clears checkcontextMenuFlag. Type 2,
             // which submenu rows pass, opens a submenu and sets the flag. Any other type closes
             // open menus.
-            text += "  if(menuType=='MenuContext') {\r\n";
-            text = text + "    mnu_" + parentGuid + "_x=x-4;\r\n";
-            text = text + "    mnu_" + parentGuid + "_y=y-4;\r\n";
-            text = text + "    cssdropdown.dropit(obj,ev,'mdf_" + parentGuid + "',x-4,y-4);\r\n";
-            text += "    if(typeof(checkcontextMenuFlag)!='undefined' && checkcontextMenuFlag!=null)\r\n";
-            text += "      checkcontextMenuFlag='';\r\n";
-            text += "  } else {\r\n";
-            text += "    if (menuType != 2){\r\n";
-            text += "      cssdropdown.clearmenu();\r\n";
-            text += "    } else {\r\n";
-            text = text + "      mnu_" + parentGuid + "_x=x-4;\r\n";
-            text = text + "      mnu_" + parentGuid + "_y=y-4;\r\n";
-            text = text + "      cssdropdown.dropit(obj,ev,'mdf_" + parentGuid + "',x-4,y-4);\r\n";
-            text += "      if(typeof(checkcontextMenuFlag)!='undefined' && checkcontextMenuFlag!=null)\r\n";
-            text += "        checkcontextMenuFlag='ContextMenuShowed';\r\n";
-            text += "    }\r\n";
-            text += "  }\r\n";
-            text += "}\r\n";
-            text += "//-->\r\n";
-            text += "</script>\r\n";
-            string text2 = "#d4d0c8";
-            text = text + "<div id='mdf_" + parentGuid + "' class='dropmenudiv' style='" + " height:" + Conversions.ToString(num) + "px;width:" + Conversions.ToString(width) + "px;z-index:60000;visibility:hidden;";
-            text += " '";
-            text += ">\r\n";
-            bool flag2 = false;
-            IEnumerator enumerator2 = default;
+            html += "  if(menuType=='MenuContext') {\r\n";
+            html = html + "    mnu_" + parentGuid + "_x=x-4;\r\n";
+            html = html + "    mnu_" + parentGuid + "_y=y-4;\r\n";
+            html = html + "    cssdropdown.dropit(obj,ev,'mdf_" + parentGuid + "',x-4,y-4);\r\n";
+            html += "    if(typeof(checkcontextMenuFlag)!='undefined' && checkcontextMenuFlag!=null)\r\n";
+            html += "      checkcontextMenuFlag='';\r\n";
+            html += "  } else {\r\n";
+            html += "    if (menuType != 2){\r\n";
+            html += "      cssdropdown.clearmenu();\r\n";
+            html += "    } else {\r\n";
+            html = html + "      mnu_" + parentGuid + "_x=x-4;\r\n";
+            html = html + "      mnu_" + parentGuid + "_y=y-4;\r\n";
+            html = html + "      cssdropdown.dropit(obj,ev,'mdf_" + parentGuid + "',x-4,y-4);\r\n";
+            html += "      if(typeof(checkcontextMenuFlag)!='undefined' && checkcontextMenuFlag!=null)\r\n";
+            html += "        checkcontextMenuFlag='ContextMenuShowed';\r\n";
+            html += "    }\r\n";
+            html += "  }\r\n";
+            html += "}\r\n";
+            html += "//-->\r\n";
+            html += "</script>\r\n";
+            string backColor = "#d4d0c8";
+            html = html + "<div id='mdf_" + parentGuid + "' class='dropmenudiv' style='" + " height:" + Conversions.ToString(height) + "px;width:" + Conversions.ToString(width) + "px;z-index:60000;visibility:hidden;";
+            html += " '";
+            html += ">\r\n";
+            bool previousWasSeparator = false;
+            IEnumerator rowEnumerator = default;
             try
             {
-                enumerator2 = mItems.GetEnumerator();
-                while (enumerator2.MoveNext())
+                rowEnumerator = mItems.GetEnumerator();
+                while (rowEnumerator.MoveNext())
                 {
-                    MenuItem menuItem = (MenuItem)enumerator2.Current;
-                    bool flag = true;
+                    MenuItem menuItem = (MenuItem)rowEnumerator.Current;
+                    bool isShown = true;
                     if (menuFilter != null)
                     {
-                        flag = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
+                        isShown = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
                     }
-                    if (!flag)
+                    if (!isShown)
                     {
                         continue;
                     }
@@ -588,101 +588,101 @@ public class MenuItems : IEnumerable, IDisposable
                     // any real item, so a leading separator is still drawn.
                     if (Operators.CompareString(menuItem.Text, "-", false) == 0)
                     {
-                        if (!flag2)
+                        if (!previousWasSeparator)
                         {
-                            text += "<div class='sm3'>\r\n";
-                            text += "<hr />\r\n";
-                            text += "</div>\r\n";
+                            html += "<div class='sm3'>\r\n";
+                            html += "<hr />\r\n";
+                            html += "</div>\r\n";
                         }
-                        flag2 = true;
+                        previousWasSeparator = true;
                         continue;
                     }
-                    flag2 = false;
+                    previousWasSeparator = false;
                     if (menuItem.MenuItems.Count > 0)
                     {
                         if (menuItem.Enabled)
                         {
-                            text = text + "<div id='mni_" + menuItem.Guid + "' class='sm1' onmouseover=\"this.style.background='#0a246a';this.style.color='#ffffff'\"\r\n";
-                            text = text + "     style='white-space:nowrap;background: " + text2 + ";cursor: hand;font-family:Verdana; font-size:8pt; position:relative; top: 0px; height: 20px'\r\n";
-                            text = text + "     onclick=\"self.parent.mnu_" + menuItem.Guid + "_Show(this,event,2,event.clientX,event.clientY);\"\r\n";
-                            text = text + "     onmouseout=\"this.style.background='" + text2 + "';this.style.color='#000000'\"";
+                            html = html + "<div id='mni_" + menuItem.Guid + "' class='sm1' onmouseover=\"this.style.background='#0a246a';this.style.color='#ffffff'\"\r\n";
+                            html = html + "     style='white-space:nowrap;background: " + backColor + ";cursor: hand;font-family:Verdana; font-size:8pt; position:relative; top: 0px; height: 20px'\r\n";
+                            html = html + "     onclick=\"self.parent.mnu_" + menuItem.Guid + "_Show(this,event,2,event.clientX,event.clientY);\"\r\n";
+                            html = html + "     onmouseout=\"this.style.background='" + backColor + "';this.style.color='#000000'\"";
                         }
                         else
                         {
-                            text = text + "<div id='mni_" + menuItem.Guid + "' class='sm1' \"\r\n";
-                            text = text + "     style='color: silver;white-space:nowrap;background: " + text2 + ";cursor: hand;font-family:Verdana; font-size:8pt; position:relative; top: 0px; height: 20px'\r\n";
+                            html = html + "<div id='mni_" + menuItem.Guid + "' class='sm1' \"\r\n";
+                            html = html + "     style='color: silver;white-space:nowrap;background: " + backColor + ";cursor: hand;font-family:Verdana; font-size:8pt; position:relative; top: 0px; height: 20px'\r\n";
                         }
                         // Every "&" is removed before HTML encoding, so access-key markers don't
                         // show, but a literal ampersand is lost as well. This applies in all
                         // renderers.
-                        text = text + ">&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "&nbsp;";
-                        text += "<span style='font-family:Webdings;font-size:8pt;'>&#9654 </span>\r\n";
-                        text += "</div>\r\n";
+                        html = html + ">&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "&nbsp;";
+                        html += "<span style='font-family:Webdings;font-size:8pt;'>&#9654 </span>\r\n";
+                        html += "</div>\r\n";
                         continue;
                     }
-                    string text3 = menuItem.Web.OnClickCode;
-                    if (Operators.CompareString(text3, "", false) == 0)
+                    string onClickCode = menuItem.Web.OnClickCode;
+                    if (Operators.CompareString(onClickCode, "", false) == 0)
                     {
                         if (menuItem.Web.ExecutionMode == Web.WebExecutionMode.Direct)
                         {
-                            text3 = "FireDirect('" + menuItem.Guid + "')";
+                            onClickCode = "FireDirect('" + menuItem.Guid + "')";
                         }
                         else
                         {
-                            text3 = "Fire('" + menuItem.Guid + "')";
+                            onClickCode = "Fire('" + menuItem.Guid + "')";
                         }
                     }
-                    text += "<a\r\n";
+                    html += "<a\r\n";
                     if (menuItem.Enabled)
                     {
-                        text += "style='border:hidden;cursor:pointer;font-family:Verdana; font-size:8pt;' \r\n";
-                        text = text + "     onclick=\"" + text3 + "\"\r\n";
+                        html += "style='border:hidden;cursor:pointer;font-family:Verdana; font-size:8pt;' \r\n";
+                        html = html + "     onclick=\"" + onClickCode + "\"\r\n";
                     }
                     else
                     {
-                        text += "style='border:hidden;color: silver;font-family:Verdana; font-size:8pt;' \r\n";
+                        html += "style='border:hidden;color: silver;font-family:Verdana; font-size:8pt;' \r\n";
                     }
-                    text = text + "     >&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "\r\n";
-                    text += "</a>\r\n";
+                    html = html + "     >&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "\r\n";
+                    html += "</a>\r\n";
                 }
             }
             finally
             {
-                if (enumerator2 is IDisposable disposable)
+                if (rowEnumerator is IDisposable disposable)
                 {
                     disposable.Dispose();
                 }
             }
-            text += "</div>\r\n";
-            IEnumerator enumerator3 = default;
+            html += "</div>\r\n";
+            IEnumerator childMenuEnumerator = default;
             try
             {
-                enumerator3 = mItems.GetEnumerator();
-                while (enumerator3.MoveNext())
+                childMenuEnumerator = mItems.GetEnumerator();
+                while (childMenuEnumerator.MoveNext())
                 {
-                    MenuItem menuItem = (MenuItem)enumerator3.Current;
-                    bool flag = true;
+                    MenuItem menuItem = (MenuItem)childMenuEnumerator.Current;
+                    bool isShown = true;
                     if (menuFilter != null)
                     {
-                        flag = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
+                        isShown = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
                     }
-                    if (flag && menuItem.MenuItems.Count > 0)
+                    if (isShown && menuItem.MenuItems.Count > 0)
                     {
                         // Child menus are emitted after this menu's closing div. Each one defines
                         // the mnu_<childGuid>_Show function that the submenu row's onclick calls.
                         // Hidden parents get no child menu.
-                        text = text + menuItem.MenuItems.GetHtmlContextMenu(menuItem.Guid, menuName, menuFilter) + "\r\n";
+                        html = html + menuItem.MenuItems.GetHtmlContextMenu(menuItem.Guid, menuName, menuFilter) + "\r\n";
                     }
                 }
             }
             finally
             {
-                if (enumerator3 is IDisposable disposable2)
+                if (childMenuEnumerator is IDisposable disposable2)
                 {
                     disposable2.Dispose();
                 }
             }
-            result = text;
+            result = html;
         }
         return result;
     }
@@ -690,9 +690,9 @@ public class MenuItems : IEnumerable, IDisposable
     private string GetHtmlContextMenuFireFox(string parentGuid, string menuName, Hashtable menuFilter)
     {
         string result;
-        string text = "";
+        string html = "";
         int width = default(int);
-        int num = 0;
+        int height = 0;
         Bitmap image = new Bitmap(1, 1, PixelFormat.Format32bppArgb);
         SizeF sizeF = default(SizeF);
         Font font = new Font("verdana", 8f);
@@ -704,16 +704,16 @@ public class MenuItems : IEnumerable, IDisposable
             while (enumerator.MoveNext())
             {
                 MenuItem menuItem = (MenuItem)enumerator.Current;
-                bool flag = true;
+                bool isShown = true;
                 if (menuFilter != null)
                 {
-                    flag = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
+                    isShown = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
                 }
-                if (flag)
+                if (isShown)
                 {
                     checked
                     {
-                        num += 20;
+                        height += 20;
                         sizeF = graphics.MeasureString("  " + menuItem.Text, font);
                         if (sizeF.Width > (float)width)
                         {
@@ -735,135 +735,135 @@ public class MenuItems : IEnumerable, IDisposable
         checked
         {
             width += 40;
-            text += "<script type='text/javascript' >\r\n";
-            text += "<!--\r\n";
-            text = text + "var mnu_" + parentGuid + "_x=0;\r\n";
-            text = text + "var mnu_" + parentGuid + "_y=0;\r\n";
-            text = text + "function mnu_" + parentGuid + "_Show(obj,ev,button,x,y) {\r\n";
+            html += "<script type='text/javascript' >\r\n";
+            html += "<!--\r\n";
+            html = html + "var mnu_" + parentGuid + "_x=0;\r\n";
+            html = html + "var mnu_" + parentGuid + "_y=0;\r\n";
+            html = html + "function mnu_" + parentGuid + "_Show(obj,ev,button,x,y) {\r\n";
             // Button 0 closes open menus. Any other value, including the 2 passed by submenu rows,
             // opens this menu 4px up and left of the point.
-            text += "  if (button==0){\r\n";
-            text += "    cssdropdown.clearmenu();\r\n";
-            text += "  } else {\r\n";
-            text = text + "    mnu_" + parentGuid + "_x=x-4;\r\n";
-            text = text + "    mnu_" + parentGuid + "_y=y-4;\r\n";
-            text = text + "    cssdropdown.dropit(obj,ev,'mdf_" + parentGuid + "',x-4,y-4);\r\n";
-            text += "  }\r\n";
-            text += "}\r\n";
-            text += "//-->\r\n";
-            text += "</script>\r\n";
-            string text2 = "#d4d0c8";
-            text = text + "<div id='mdf_" + parentGuid + "' class='dropmenudiv' style='" + " height:" + Conversions.ToString(num) + "px;width:" + Conversions.ToString(width) + "px;z-index:60000;visibility:hidden;";
-            text += " '";
-            text += ">\r\n";
-            bool flag2 = false;
-            IEnumerator enumerator2 = default;
+            html += "  if (button==0){\r\n";
+            html += "    cssdropdown.clearmenu();\r\n";
+            html += "  } else {\r\n";
+            html = html + "    mnu_" + parentGuid + "_x=x-4;\r\n";
+            html = html + "    mnu_" + parentGuid + "_y=y-4;\r\n";
+            html = html + "    cssdropdown.dropit(obj,ev,'mdf_" + parentGuid + "',x-4,y-4);\r\n";
+            html += "  }\r\n";
+            html += "}\r\n";
+            html += "//-->\r\n";
+            html += "</script>\r\n";
+            string backColor = "#d4d0c8";
+            html = html + "<div id='mdf_" + parentGuid + "' class='dropmenudiv' style='" + " height:" + Conversions.ToString(height) + "px;width:" + Conversions.ToString(width) + "px;z-index:60000;visibility:hidden;";
+            html += " '";
+            html += ">\r\n";
+            bool previousWasSeparator = false;
+            IEnumerator rowEnumerator = default;
             try
             {
-                enumerator2 = mItems.GetEnumerator();
-                while (enumerator2.MoveNext())
+                rowEnumerator = mItems.GetEnumerator();
+                while (rowEnumerator.MoveNext())
                 {
-                    MenuItem menuItem = (MenuItem)enumerator2.Current;
-                    bool flag = true;
+                    MenuItem menuItem = (MenuItem)rowEnumerator.Current;
+                    bool isShown = true;
                     if (menuFilter != null)
                     {
-                        flag = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
+                        isShown = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
                     }
-                    if (!flag)
+                    if (!isShown)
                     {
                         continue;
                     }
                     if (Operators.CompareString(menuItem.Text, "-", false) == 0)
                     {
-                        if (!flag2)
+                        if (!previousWasSeparator)
                         {
-                            text += "<div class='sm3'>\r\n";
-                            text += "<hr />\r\n";
-                            text += "</div>\r\n";
+                            html += "<div class='sm3'>\r\n";
+                            html += "<hr />\r\n";
+                            html += "</div>\r\n";
                         }
-                        flag2 = true;
+                        previousWasSeparator = true;
                         continue;
                     }
-                    flag2 = false;
+                    previousWasSeparator = false;
                     if (menuItem.MenuItems.Count > 0)
                     {
                         if (menuItem.Enabled)
                         {
-                            text = text + "<div id='mni_" + menuItem.Guid + "' class='sm1' onmouseover=\"this.style.background='#0a246a';this.style.color='#ffffff'\"\r\n";
-                            text = text + "     style='white-space:nowrap;background: " + text2 + ";cursor: hand;font-family:Verdana; font-size:8pt; position:relative; top: 0px; height: 20px'\r\n";
-                            text = text + "     onclick=\"self.parent.mnu_" + menuItem.Guid + "_Show(this,event,2,event.clientX,event.clientY);\"\r\n";
-                            text = text + "     onmouseout=\"this.style.background='" + text2 + "';this.style.color='#000000'\"";
+                            html = html + "<div id='mni_" + menuItem.Guid + "' class='sm1' onmouseover=\"this.style.background='#0a246a';this.style.color='#ffffff'\"\r\n";
+                            html = html + "     style='white-space:nowrap;background: " + backColor + ";cursor: hand;font-family:Verdana; font-size:8pt; position:relative; top: 0px; height: 20px'\r\n";
+                            html = html + "     onclick=\"self.parent.mnu_" + menuItem.Guid + "_Show(this,event,2,event.clientX,event.clientY);\"\r\n";
+                            html = html + "     onmouseout=\"this.style.background='" + backColor + "';this.style.color='#000000'\"";
                         }
                         else
                         {
-                            text = text + "<div id='mni_" + menuItem.Guid + "' class='sm1' \"\r\n";
-                            text = text + "     style='color: silver;white-space:nowrap;background: " + text2 + ";cursor: hand;font-family:Verdana; font-size:8pt; position:relative; top: 0px; height: 20px'\r\n";
+                            html = html + "<div id='mni_" + menuItem.Guid + "' class='sm1' \"\r\n";
+                            html = html + "     style='color: silver;white-space:nowrap;background: " + backColor + ";cursor: hand;font-family:Verdana; font-size:8pt; position:relative; top: 0px; height: 20px'\r\n";
                         }
-                        text = text + ">&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "&nbsp;";
-                        text += "<span style='font-family:Webdings;font-size:8pt;'>&#9654 </span>\r\n";
-                        text += "</div>\r\n";
+                        html = html + ">&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "&nbsp;";
+                        html += "<span style='font-family:Webdings;font-size:8pt;'>&#9654 </span>\r\n";
+                        html += "</div>\r\n";
                         continue;
                     }
-                    string text3 = menuItem.Web.OnClickCode;
-                    if (Operators.CompareString(text3, "", false) == 0)
+                    string onClickCode = menuItem.Web.OnClickCode;
+                    if (Operators.CompareString(onClickCode, "", false) == 0)
                     {
                         if (menuItem.Web.ExecutionMode == Web.WebExecutionMode.Direct)
                         {
-                            text3 = "FireDirect('" + menuItem.Guid + "')";
+                            onClickCode = "FireDirect('" + menuItem.Guid + "')";
                         }
                         else
                         {
-                            text3 = "Fire('" + menuItem.Guid + "')";
+                            onClickCode = "Fire('" + menuItem.Guid + "')";
                         }
                     }
-                    text += "<a\r\n";
+                    html += "<a\r\n";
                     if (menuItem.Enabled)
                     {
-                        text += "style='border:hidden;cursor:pointer;font-family:Verdana; font-size:8pt;' \r\n";
-                        text = text + "     onclick=\"" + text3 + "\"\r\n";
+                        html += "style='border:hidden;cursor:pointer;font-family:Verdana; font-size:8pt;' \r\n";
+                        html = html + "     onclick=\"" + onClickCode + "\"\r\n";
                     }
                     else
                     {
-                        text += "style='border:hidden;color: silver;font-family:Verdana; font-size:8pt;' \r\n";
+                        html += "style='border:hidden;color: silver;font-family:Verdana; font-size:8pt;' \r\n";
                     }
-                    text = text + "     >&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "\r\n";
-                    text += "</a>\r\n";
+                    html = html + "     >&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "\r\n";
+                    html += "</a>\r\n";
                 }
             }
             finally
             {
-                if (enumerator2 is IDisposable disposable)
+                if (rowEnumerator is IDisposable disposable)
                 {
                     disposable.Dispose();
                 }
             }
-            text += "</div>\r\n";
-            IEnumerator enumerator3 = default;
+            html += "</div>\r\n";
+            IEnumerator childMenuEnumerator = default;
             try
             {
-                enumerator3 = mItems.GetEnumerator();
-                while (enumerator3.MoveNext())
+                childMenuEnumerator = mItems.GetEnumerator();
+                while (childMenuEnumerator.MoveNext())
                 {
-                    MenuItem menuItem = (MenuItem)enumerator3.Current;
-                    bool flag = true;
+                    MenuItem menuItem = (MenuItem)childMenuEnumerator.Current;
+                    bool isShown = true;
                     if (menuFilter != null)
                     {
-                        flag = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
+                        isShown = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
                     }
-                    if (flag && menuItem.MenuItems.Count > 0)
+                    if (isShown && menuItem.MenuItems.Count > 0)
                     {
-                        text = text + menuItem.MenuItems.GetHtmlContextMenu(menuItem.Guid, menuName, menuFilter) + "\r\n";
+                        html = html + menuItem.MenuItems.GetHtmlContextMenu(menuItem.Guid, menuName, menuFilter) + "\r\n";
                     }
                 }
             }
             finally
             {
-                if (enumerator3 is IDisposable disposable2)
+                if (childMenuEnumerator is IDisposable disposable2)
                 {
                     disposable2.Dispose();
                 }
             }
-            result = text;
+            result = html;
         }
         return result;
     }
@@ -902,9 +902,9 @@ public class MenuItems : IEnumerable, IDisposable
     private string GetHtmlContextMenuIE(string parentGuid, string menuName, Hashtable menuFilter)
     {
         string result;
-        string text = "";
+        string html = "";
         int width = default(int);
-        int num = 0;
+        int height = 0;
         Bitmap image = new Bitmap(1, 1, PixelFormat.Format32bppArgb);
         SizeF sizeF = default(SizeF);
         Font font = new Font("verdana", 8f);
@@ -916,16 +916,16 @@ public class MenuItems : IEnumerable, IDisposable
             while (enumerator.MoveNext())
             {
                 MenuItem menuItem = (MenuItem)enumerator.Current;
-                bool flag = true;
+                bool isShown = true;
                 if (menuFilter != null)
                 {
-                    flag = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
+                    isShown = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
                 }
-                if (flag)
+                if (isShown)
                 {
                     checked
                     {
-                        num += 20;
+                        height += 20;
                         sizeF = graphics.MeasureString("  " + menuItem.Text, font);
                         if (sizeF.Width > (float)width)
                         {
@@ -947,139 +947,139 @@ public class MenuItems : IEnumerable, IDisposable
         checked
         {
             width += 40;
-            text += "<script type='text/javascript' >\r\n";
-            text += "<!--\r\n";
-            text = text + "var mnu_" + parentGuid + "_x=0;\r\n";
-            text = text + "var mnu_" + parentGuid + "_y=0;\r\n";
-            text = text + "function mnu_" + parentGuid + "_Show(obj,ev,Button,x,y) {\r\n";
-            // Only buttons 2 and 3 open the menu. The popup height is num + 5, so it is 5px taller
+            html += "<script type='text/javascript' >\r\n";
+            html += "<!--\r\n";
+            html = html + "var mnu_" + parentGuid + "_x=0;\r\n";
+            html = html + "var mnu_" + parentGuid + "_y=0;\r\n";
+            html = html + "function mnu_" + parentGuid + "_Show(obj,ev,Button,x,y) {\r\n";
+            // Only buttons 2 and 3 open the menu. The popup height is height + 5, so it is 5px taller
             // than the content div.
-            text += "    if (Button==2 || Button==3){\r\n";
-            text = text + "    mnu_" + parentGuid + "_x=x-4;\r\n";
-            text = text + "    mnu_" + parentGuid + "_y=y-4;\r\n";
-            text = text + "    mnu_" + parentGuid + ".document.createStyleSheet('Styles/ie.css');\r\n";
+            html += "    if (Button==2 || Button==3){\r\n";
+            html = html + "    mnu_" + parentGuid + "_x=x-4;\r\n";
+            html = html + "    mnu_" + parentGuid + "_y=y-4;\r\n";
+            html = html + "    mnu_" + parentGuid + ".document.createStyleSheet('Styles/ie.css');\r\n";
             // The popup body is copied from the hidden div "mdf" + parentGuid (no underscore,
             // unlike the other renderers' "mdf_" ids), so the two ids must stay in step.
-            text = text + "    mnu_" + parentGuid + ".document.body.innerHTML = mdf" + parentGuid + ".innerHTML;\r\n";
-            text = text + "    mnu_" + parentGuid + ".show(x-4, y-4, " + Conversions.ToString(width) + ", " + Conversions.ToString(num + 5) + ", document.body);\r\n";
-            text += "    } else {\r\n";
-            text += "    }\r\n";
-            text += "}\r\n";
-            text = text + "var mnu_" + parentGuid + " = window.createPopup()\r\n";
-            text += "//-->\r\n";
-            text += "</script>\r\n";
-            text = text + "<div id='mdf" + parentGuid + "' style='display:none'>\r\n";
-            string text2 = "#d4d0c8";
-            text = text + "<div class='sm2' style='width:" + Conversions.ToString(width) + "px;height:" + Conversions.ToString(num) + "px'>\r\n";
-            bool flag2 = false;
-            IEnumerator enumerator2 = default;
+            html = html + "    mnu_" + parentGuid + ".document.body.innerHTML = mdf" + parentGuid + ".innerHTML;\r\n";
+            html = html + "    mnu_" + parentGuid + ".show(x-4, y-4, " + Conversions.ToString(width) + ", " + Conversions.ToString(height + 5) + ", document.body);\r\n";
+            html += "    } else {\r\n";
+            html += "    }\r\n";
+            html += "}\r\n";
+            html = html + "var mnu_" + parentGuid + " = window.createPopup()\r\n";
+            html += "//-->\r\n";
+            html += "</script>\r\n";
+            html = html + "<div id='mdf" + parentGuid + "' style='display:none'>\r\n";
+            string backColor = "#d4d0c8";
+            html = html + "<div class='sm2' style='width:" + Conversions.ToString(width) + "px;height:" + Conversions.ToString(height) + "px'>\r\n";
+            bool previousWasSeparator = false;
+            IEnumerator rowEnumerator = default;
             try
             {
-                enumerator2 = mItems.GetEnumerator();
-                while (enumerator2.MoveNext())
+                rowEnumerator = mItems.GetEnumerator();
+                while (rowEnumerator.MoveNext())
                 {
-                    MenuItem menuItem = (MenuItem)enumerator2.Current;
-                    bool flag = true;
+                    MenuItem menuItem = (MenuItem)rowEnumerator.Current;
+                    bool isShown = true;
                     if (menuFilter != null)
                     {
-                        flag = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
+                        isShown = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
                     }
-                    if (!flag)
+                    if (!isShown)
                     {
                         continue;
                     }
                     if (Operators.CompareString(menuItem.Text, "-", false) == 0)
                     {
-                        if (!flag2)
+                        if (!previousWasSeparator)
                         {
-                            text += "<div class='sm1'>\r\n";
-                            text += "<hr />\r\n";
-                            text += "</div>\r\n";
+                            html += "<div class='sm1'>\r\n";
+                            html += "<hr />\r\n";
+                            html += "</div>\r\n";
                         }
-                        flag2 = true;
+                        previousWasSeparator = true;
                         continue;
                     }
-                    flag2 = false;
+                    previousWasSeparator = false;
                     if (menuItem.MenuItems.Count > 0)
                     {
-                        text = text + "<div id='mni_" + menuItem.Guid + "' class='sm1' onmouseover=\"this.style.background='#0a246a';this.style.color='#ffffff'\"\r\n";
+                        html = html + "<div id='mni_" + menuItem.Guid + "' class='sm1' onmouseover=\"this.style.background='#0a246a';this.style.color='#ffffff'\"\r\n";
                         // Click coordinates inside an IE popup are relative to that popup, so the
                         // parent's stored origin (mnu_<parent>_x/_y) is added, with a -20/+5
                         // offset, to place the submenu.
-                        text = text + "     onclick=\"self.parent.mnu_" + menuItem.Guid + "_Show(this,event,2,event.clientX+self.parent.mnu_" + parentGuid + "_x-20,event.clientY+self.parent.mnu_" + parentGuid + "_y+5);\"\r\n";
-                        text = text + "     onmouseout=\"this.style.background='" + text2 + "';this.style.color='#000000'\"";
+                        html = html + "     onclick=\"self.parent.mnu_" + menuItem.Guid + "_Show(this,event,2,event.clientX+self.parent.mnu_" + parentGuid + "_x-20,event.clientY+self.parent.mnu_" + parentGuid + "_y+5);\"\r\n";
+                        html = html + "     onmouseout=\"this.style.background='" + backColor + "';this.style.color='#000000'\"";
                         // IE marks disabled rows with the disabled attribute. The other renderers
                         // use silver text and omit the onclick instead.
                         if (!menuItem.Enabled)
                         {
-                            text += " disabled='disabled' ";
+                            html += " disabled='disabled' ";
                         }
-                        text = text + ">&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "&nbsp;";
-                        text += "<span style='font-family:Webdings;font-size:8pt;'>4</span>\r\n";
-                        text += "</div>\r\n";
+                        html = html + ">&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "&nbsp;";
+                        html += "<span style='font-family:Webdings;font-size:8pt;'>4</span>\r\n";
+                        html += "</div>\r\n";
                         continue;
                     }
-                    string text3 = menuItem.Web.OnClickCode;
-                    if (Operators.CompareString(text3, "", false) == 0)
+                    string onClickCode = menuItem.Web.OnClickCode;
+                    if (Operators.CompareString(onClickCode, "", false) == 0)
                     {
                         if (menuItem.Web.ExecutionMode == Web.WebExecutionMode.Direct)
                         {
-                            text3 = "javaScript:self.parent.FireDirect('" + menuItem.Guid + "')";
+                            onClickCode = "javaScript:self.parent.FireDirect('" + menuItem.Guid + "')";
                         }
                         else
                         {
-                            text3 = "javascript:self.parent.Fire('" + menuItem.Guid + "')";
+                            onClickCode = "javascript:self.parent.Fire('" + menuItem.Guid + "')";
                         }
                     }
-                    text = text + "<div id='mni_" + menuItem.Guid + "' class='sm1' onmouseover=\"this.style.background='#0a246a';this.style.color='#ffffff'\"\r\n";
+                    html = html + "<div id='mni_" + menuItem.Guid + "' class='sm1' onmouseover=\"this.style.background='#0a246a';this.style.color='#ffffff'\"\r\n";
                     // The popup is hidden before the click code runs. Handlers call
                     // Fire/FireDirect through self.parent because the code runs in the popup's
                     // document.
-                    text = text + "     onclick=\"self.parent.mnu_" + parentGuid + ".hide();" + text3 + "\"\r\n";
-                    text = text + "     onmouseout=\"this.style.background='" + text2 + "';this.style.color='#000000'\"";
+                    html = html + "     onclick=\"self.parent.mnu_" + parentGuid + ".hide();" + onClickCode + "\"\r\n";
+                    html = html + "     onmouseout=\"this.style.background='" + backColor + "';this.style.color='#000000'\"";
                     if (!menuItem.Enabled)
                     {
-                        text += " disabled='disabled'";
+                        html += " disabled='disabled'";
                     }
-                    text = text + ">&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "\r\n";
-                    text += "</div>\r\n";
+                    html = html + ">&nbsp;&nbsp;" + Tools.ToHtml(menuItem.Text.Replace("&", "")) + "\r\n";
+                    html += "</div>\r\n";
                 }
             }
             finally
             {
-                if (enumerator2 is IDisposable disposable)
+                if (rowEnumerator is IDisposable disposable)
                 {
                     disposable.Dispose();
                 }
             }
-            text += "</div>\r\n";
-            text += "</div>\r\n";
-            IEnumerator enumerator3 = default;
+            html += "</div>\r\n";
+            html += "</div>\r\n";
+            IEnumerator childMenuEnumerator = default;
             try
             {
-                enumerator3 = mItems.GetEnumerator();
-                while (enumerator3.MoveNext())
+                childMenuEnumerator = mItems.GetEnumerator();
+                while (childMenuEnumerator.MoveNext())
                 {
-                    MenuItem menuItem = (MenuItem)enumerator3.Current;
-                    bool flag = true;
+                    MenuItem menuItem = (MenuItem)childMenuEnumerator.Current;
+                    bool isShown = true;
                     if (menuFilter != null)
                     {
-                        flag = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
+                        isShown = !menuFilter.ContainsKey(menuName + menuItem._Internal.Name);
                     }
-                    if (flag && menuItem.MenuItems.Count > 0)
+                    if (isShown && menuItem.MenuItems.Count > 0)
                     {
-                        text = text + menuItem.MenuItems.GetHtmlContextMenu(menuItem.Guid, menuName, menuFilter) + "\r\n";
+                        html = html + menuItem.MenuItems.GetHtmlContextMenu(menuItem.Guid, menuName, menuFilter) + "\r\n";
                     }
                 }
             }
             finally
             {
-                if (enumerator3 is IDisposable disposable2)
+                if (childMenuEnumerator is IDisposable disposable2)
                 {
                     disposable2.Dispose();
                 }
             }
-            result = text;
+            result = html;
         }
         return result;
     }

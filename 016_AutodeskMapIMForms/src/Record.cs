@@ -277,8 +277,8 @@ namespace Autodesk.Map.IM.Forms
 		private void RecordChecking()
 		{
 			IEnumerator enumerator = default(IEnumerator);
-			IEnumerator enumerator3 = default(IEnumerator);
-			IEnumerator enumerator5 = default(IEnumerator);
+			IEnumerator warningEnumerator = default(IEnumerator);
+			IEnumerator restoreEnumerator = default(IEnumerator);
 			Guid reference = Guid.Empty;
 			ILog log = LogManager.GetLogger(PerformanceStrings.PerformanceLoggerName);
 			try
@@ -315,17 +315,17 @@ namespace Autodesk.Map.IM.Forms
 					mClearWarnings = true;
 					try
 					{
-						enumerator3 = Dialog.Controls.GetEnumerator();
-						while (enumerator3.MoveNext())
+						warningEnumerator = Dialog.Controls.GetEnumerator();
+						while (warningEnumerator.MoveNext())
 						{
-							((Autodesk.Map.IM.Forms.DialogControls.Control)enumerator3.Current).SetWarningColor();
+							((Autodesk.Map.IM.Forms.DialogControls.Control)warningEnumerator.Current).SetWarningColor();
 						}
 					}
 					finally
 					{
-						if (enumerator3 is IDisposable)
+						if (warningEnumerator is IDisposable)
 						{
-							(enumerator3 as IDisposable).Dispose();
+							(warningEnumerator as IDisposable).Dispose();
 						}
 					}
 				}
@@ -334,17 +334,17 @@ namespace Autodesk.Map.IM.Forms
 					mClearWarnings = false;
 					try
 					{
-						enumerator5 = Dialog.Controls.GetEnumerator();
-						while (enumerator5.MoveNext())
+						restoreEnumerator = Dialog.Controls.GetEnumerator();
+						while (restoreEnumerator.MoveNext())
 						{
-							((Autodesk.Map.IM.Forms.DialogControls.Control)enumerator5.Current).SetWarningColor();
+							((Autodesk.Map.IM.Forms.DialogControls.Control)restoreEnumerator.Current).SetWarningColor();
 						}
 					}
 					finally
 					{
-						if (enumerator5 is IDisposable)
+						if (restoreEnumerator is IDisposable)
 						{
-							(enumerator5 as IDisposable).Dispose();
+							(restoreEnumerator as IDisposable).Dispose();
 						}
 					}
 				}
@@ -427,22 +427,22 @@ namespace Autodesk.Map.IM.Forms
 					Dialog.OnRecordDeletingCanceled(mEventArgsModify);
 					return false;
 				}
-				bool flag3 = false;
+				bool deleteFailed = false;
 				try
 				{
-					string text2;
+					string whereClause;
 					if (mIsKeyColumnNumeric)
 					{
-						text2 = mKeyColumnName + "=" + @string;
+						whereClause = mKeyColumnName + "=" + @string;
 					}
 					else
 					{
-						text2 = mKeyColumnName + "='" + Tools.ToSQLValue(@string) + "'";
+						whereClause = mKeyColumnName + "='" + Tools.ToSQLValue(@string) + "'";
 					}
 					switch (mTableType)
 					{
 					case 0:
-						mDbTable.DeleteRow(text2);
+						mDbTable.DeleteRow(whereClause);
 						break;
 					case 1:
 					{
@@ -458,11 +458,11 @@ namespace Autodesk.Map.IM.Forms
 				{
 					ProjectData.SetProjectError(ex5);
 					System.Exception exception12 = ex5;
-					flag3 = true;
+					deleteFailed = true;
 					Dialog.ApplicationObject.MessageBox(exception12.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					ProjectData.ClearProjectError();
 				}
-				if (!flag3)
+				if (!deleteFailed)
 				{
 					mRecordCount = checked(mRecordCount - 1);
 					if (mRecordCount < 0L)
@@ -598,7 +598,7 @@ namespace Autodesk.Map.IM.Forms
 				Autodesk.Map.IM.Map.MapDrawBurst DRAW_BURST = Dialog.Document.Map.InitiateDrawBurst();
 				try
 				{
-					bool flag2 = false;
+					bool updateFailed = false;
 					try
 					{
 						switch (mTableType)
@@ -609,9 +609,9 @@ namespace Autodesk.Map.IM.Forms
 						case 1:
 						{
 							mAllowFeatureClassEvent = false;
-							FeatureClass obj = Dialog.FeatureClass;
+							FeatureClass featureClass = Dialog.FeatureClass;
 							Feature feature = (Feature)mRowBuffer;
-							obj.UpdateFeature(ref feature, true, mForceGeometryUpdate);
+							featureClass.UpdateFeature(ref feature, true, mForceGeometryUpdate);
 							mRowBuffer = feature;
 							mAllowFeatureClassEvent = true;
 							break;
@@ -622,7 +622,7 @@ namespace Autodesk.Map.IM.Forms
 					{
 						ProjectData.SetProjectError(ex4);
 						System.Exception exception6 = ex4;
-						flag2 = true;
+						updateFailed = true;
 						if (exception6.Message.StartsWith("ORA-01438", StringComparison.Ordinal))
 						{
 							Dialog.ApplicationObject.MessageBox(Autodesk.Map.IM.Forms.My.Resources.Resources.msgValueLargerThanAllowed, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
@@ -635,10 +635,10 @@ namespace Autodesk.Map.IM.Forms
 					}
 					if (mRowBuffer == null)
 					{
-						flag2 = true;
+						updateFailed = true;
 						Dialog.ApplicationObject.MessageBox("Fatal Error: Row is empty after Table.UpdateRow", ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					}
-					if (!flag2)
+					if (!updateFailed)
 					{
 						GridBlocking(value: false);
 						mUpdateKeyValue = "";
@@ -703,7 +703,7 @@ namespace Autodesk.Map.IM.Forms
 				}
 				bool autoRegenerate = Dialog.Document.Map.AutoRegenerate;
 				Dialog.Document.Map.AutoRegenerate = false;
-				bool flag2 = false;
+				bool insertFailed = false;
 				try
 				{
 					switch (mTableType)
@@ -713,9 +713,9 @@ namespace Autodesk.Map.IM.Forms
 						break;
 					case 1:
 					{
-						FeatureClass obj = Dialog.FeatureClass;
+						FeatureClass featureClass = Dialog.FeatureClass;
 						Feature feature = (Feature)mRowBuffer;
-						obj.InsertFeature(ref feature);
+						featureClass.InsertFeature(ref feature);
 						mRowBuffer = feature;
 						break;
 					}
@@ -725,7 +725,7 @@ namespace Autodesk.Map.IM.Forms
 				{
 					ProjectData.SetProjectError(ex4);
 					System.Exception exception6 = ex4;
-					flag2 = true;
+					insertFailed = true;
 					Dialog.ApplicationObject.MessageBox(exception6.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					ProjectData.ClearProjectError();
 				}
@@ -736,10 +736,10 @@ namespace Autodesk.Map.IM.Forms
 				}
 				if (mRowBuffer == null)
 				{
-					flag2 = true;
+					insertFailed = true;
 					Dialog.ApplicationObject.MessageBox("Fatal Error: Row is empty after Table.InsertRow", ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 				}
-				if (!flag2)
+				if (!insertFailed)
 				{
 					mUpdateKeyValue = Conversions.ToString(0);
 					mAddNewMode = false;
@@ -1038,7 +1038,7 @@ namespace Autodesk.Map.IM.Forms
 		private string QualifyWhereClause(string tableName, string tableAlias, string oriWhereClause)
 		{
 			IEnumerator enumerator = default(IEnumerator);
-			List<string>.Enumerator enumerator3 = default(List<string>.Enumerator);
+			List<string>.Enumerator subSelectEnumerator = default(List<string>.Enumerator);
 			string result = oriWhereClause.Trim();
 			if (result.StartsWith("where", StringComparison.CurrentCultureIgnoreCase))
 			{
@@ -1047,7 +1047,7 @@ namespace Autodesk.Map.IM.Forms
 			List<string> listSubSelect = new List<string>();
 			int subSelectStartNumer = 0;
 			string outStringTemp = result;
-			bool flag4 = true;
+			bool subSelectsBalanced = true;
 			while (outStringTemp.Contains("select", StringComparison.CurrentCultureIgnoreCase))
 			{
 				subSelectStartNumer = checked(subSelectStartNumer + 1);
@@ -1056,7 +1056,7 @@ namespace Autodesk.Map.IM.Forms
 				int idxParentheses = outStringTemp.LastIndexOf("(", idxSelect, StringComparison.Ordinal);
 				if (idxParentheses == -1)
 				{
-					flag4 = false;
+					subSelectsBalanced = false;
 					break;
 				}
 				int subSelectLength = 0;
@@ -1074,7 +1074,7 @@ namespace Autodesk.Map.IM.Forms
 					{
 						if (parenthesesRec.Count == 0)
 						{
-							flag4 = false;
+							subSelectsBalanced = false;
 							break;
 						}
 						parenthesesRec.Pop();
@@ -1084,45 +1084,45 @@ namespace Autodesk.Map.IM.Forms
 						break;
 					}
 				}
-				if (!flag4)
+				if (!subSelectsBalanced)
 				{
 					break;
 				}
 				if (parenthesesRec.Count > 0)
 				{
-					flag4 = false;
+					subSelectsBalanced = false;
 					break;
 				}
 				subSelectOri = outStringTemp.Substring(idxParentheses, subSelectLength);
 				listSubSelect.Add(subSelectOri);
 				outStringTemp = outStringTemp.Replace(subSelectOri, "SUBQUERY-XXXX" + Conversions.ToString(subSelectStartNumer));
 			}
-			if (flag4)
+			if (subSelectsBalanced)
 			{
 				result = outStringTemp;
 			}
 			enumerator = GetTableCols(tableName).GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				string col2 = Conversions.ToString(enumerator.Current);
-				result = ReplaceToken(result, col2, tableAlias + "." + col2);
+				string column = Conversions.ToString(enumerator.Current);
+				result = ReplaceToken(result, column, tableAlias + "." + column);
 			}
 			if (listSubSelect.Count > 0)
 			{
 				subSelectStartNumer = 0;
 				try
 				{
-					enumerator3 = listSubSelect.GetEnumerator();
-					while (enumerator3.MoveNext())
+					subSelectEnumerator = listSubSelect.GetEnumerator();
+					while (subSelectEnumerator.MoveNext())
 					{
-						string subSelectRestore = enumerator3.Current;
+						string subSelectRestore = subSelectEnumerator.Current;
 						subSelectStartNumer = checked(subSelectStartNumer + 1);
 						result = result.Replace("SUBQUERY-XXXX" + Conversions.ToString(subSelectStartNumer), subSelectRestore);
 					}
 				}
 				finally
 				{
-					enumerator3.Dispose();
+					subSelectEnumerator.Dispose();
 				}
 			}
 			result = " " + result + " ";
@@ -1591,22 +1591,22 @@ namespace Autodesk.Map.IM.Forms
 				{
 				case 0:
 				{
-					IEnumerator enumerator5 = default(IEnumerator);
+					IEnumerator rowEnumerator = default(IEnumerator);
 					try
 					{
-						enumerator5 = mDbTable.GetRows(true, limitSql).GetEnumerator();
-						while (enumerator5.MoveNext())
+						rowEnumerator = mDbTable.GetRows(true, limitSql).GetEnumerator();
+						while (rowEnumerator.MoveNext())
 						{
-							Row row4 = (Row)enumerator5.Current;
-							string key3 = Conversions.ToString(row4.Attributes.PrimaryKey.Value);
-							mListKeyRow.Add(key3, row4);
+							Row row = (Row)rowEnumerator.Current;
+							string rowKey = Conversions.ToString(row.Attributes.PrimaryKey.Value);
+							mListKeyRow.Add(rowKey, row);
 						}
 					}
 					finally
 					{
-						if (enumerator5 is IDisposable)
+						if (rowEnumerator is IDisposable)
 						{
-							(enumerator5 as IDisposable).Dispose();
+							(rowEnumerator as IDisposable).Dispose();
 						}
 					}
 					break;
@@ -1617,11 +1617,11 @@ namespace Autodesk.Map.IM.Forms
 					{
 						Dialog.Connection.Jobs.ShowDeletedRows = true;
 					}
-					bool keepRowLock2 = Dialog.FeatureClassType != FeatureClassType.View;
-					foreach (Feature row3 in Dialog.FeatureClass.GetFeatures(keepRowLock2, limitSql))
+					bool keepRowLock = Dialog.FeatureClassType != FeatureClassType.View;
+					foreach (Feature feature in Dialog.FeatureClass.GetFeatures(keepRowLock, limitSql))
 					{
-						string key2 = Conversions.ToString(row3.Attributes.PrimaryKey.Value);
-						mListKeyRow.Add(key2, row3);
+						string featureKey = Conversions.ToString(feature.Attributes.PrimaryKey.Value);
+						mListKeyRow.Add(featureKey, feature);
 					}
 					if (Dialog.DisplayDeletedInJob)
 					{
@@ -1789,22 +1789,22 @@ namespace Autodesk.Map.IM.Forms
 					Monitor.Enter(syncObject, ref lockTaken2);
 					string[] keys = new string[checked((int)(Count - 1) + 1)];
 					long i = 0L;
-					IEnumerator enumerator2 = default(IEnumerator);
+					IEnumerator keyEnumerator = default(IEnumerator);
 					try
 					{
-						enumerator2 = mListIndexKey.Values.GetEnumerator();
-						while (enumerator2.MoveNext())
+						keyEnumerator = mListIndexKey.Values.GetEnumerator();
+						while (keyEnumerator.MoveNext())
 						{
-							string key = Conversions.ToString(enumerator2.Current);
+							string key = Conversions.ToString(keyEnumerator.Current);
 							keys[checked((int)i)] = key;
 							i = checked(i + 1);
 						}
 					}
 					finally
 					{
-						if (enumerator2 is IDisposable)
+						if (keyEnumerator is IDisposable)
 						{
-							(enumerator2 as IDisposable).Dispose();
+							(keyEnumerator as IDisposable).Dispose();
 						}
 					}
 					return keys;
@@ -1835,22 +1835,22 @@ namespace Autodesk.Map.IM.Forms
 					Monitor.Enter(syncObject, ref lockTaken2);
 					long[] fids = new long[checked((int)(Count - 1) + 1)];
 					long i = 0L;
-					IEnumerator enumerator2 = default(IEnumerator);
+					IEnumerator keyEnumerator = default(IEnumerator);
 					try
 					{
-						enumerator2 = mListIndexKey.Values.GetEnumerator();
-						while (enumerator2.MoveNext())
+						keyEnumerator = mListIndexKey.Values.GetEnumerator();
+						while (keyEnumerator.MoveNext())
 						{
-							long fid = Conversions.ToLong(enumerator2.Current);
+							long fid = Conversions.ToLong(keyEnumerator.Current);
 							fids[checked((int)i)] = fid;
 							i = checked(i + 1);
 						}
 					}
 					finally
 					{
-						if (enumerator2 is IDisposable)
+						if (keyEnumerator is IDisposable)
 						{
-							(enumerator2 as IDisposable).Dispose();
+							(keyEnumerator as IDisposable).Dispose();
 						}
 					}
 					return fids;
@@ -2084,10 +2084,10 @@ namespace Autodesk.Map.IM.Forms
 						{
 							continue;
 						}
-						IDictionaryEnumerator enumerator2 = mListIndexKey.GetEnumerator();
-						while (enumerator2.MoveNext())
+						IDictionaryEnumerator entryEnumerator = mListIndexKey.GetEnumerator();
+						while (entryEnumerator.MoveNext())
 						{
-							object de = enumerator2.Current;
+							object de = entryEnumerator.Current;
 							DictionaryEntry entry = ((de == null) ? default(DictionaryEntry) : ((DictionaryEntry)de));
 							if (Operators.ConditionalCompareObjectEqual(RuntimeHelpers.GetObjectValue(entry.Value), key, TextCompare: false))
 							{
@@ -2631,65 +2631,65 @@ namespace Autodesk.Map.IM.Forms
 				enumerator = rows.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
-					Autodesk.Map.IM.Data.Feature feature2 = enumerator.Current;
-					foreach (KeyValuePair<string, object> kvp3 in list)
+					Autodesk.Map.IM.Data.Feature feature = enumerator.Current;
+					foreach (KeyValuePair<string, object> kvp in list)
 					{
-						Autodesk.Map.IM.Data.Attribute dataColumn3 = ((Row)feature2).Attributes[kvp3.Key];
-						if (dataColumn3 == null)
+						Autodesk.Map.IM.Data.Attribute attribute = ((Row)feature).Attributes[kvp.Key];
+						if (attribute == null)
 						{
 							continue;
 						}
-						if (kvp3.Value == null)
+						if (kvp.Value == null)
 						{
-							dataColumn3.Value = null;
+							attribute.Value = null;
 							continue;
 						}
-						if (kvp3.Value is string)
+						if (kvp.Value is string)
 						{
-							string text = Conversions.ToString(kvp3.Value);
-							if (text.StartsWith("=", StringComparison.Ordinal))
+							string textValue = Conversions.ToString(kvp.Value);
+							if (textValue.StartsWith("=", StringComparison.Ordinal))
 							{
-								text = "select " + text.Substring(1) + " from " + Dialog.TableName + " where fid=" + Conversions.ToString(feature2.FID);
-								if (text.Contains(";") | text.Contains("\\") | text.Contains("--"))
+								textValue = "select " + textValue.Substring(1) + " from " + Dialog.TableName + " where fid=" + Conversions.ToString(feature.FID);
+								if (textValue.Contains(";") | textValue.Contains("\\") | textValue.Contains("--"))
 								{
 									throw new System.Exception("Invalid Value");
 								}
-								switch (dataColumn3.Type)
+								switch (attribute.Type)
 								{
 								case DataType.Char:
 								case DataType.Clob:
 								case DataType.LongVarChar:
 								case DataType.NVarchar2:
-									dataColumn3.Value = Dialog.ConnectionTools.StrValue(text);
+									attribute.Value = Dialog.ConnectionTools.StrValue(textValue);
 									break;
 								case DataType.Number:
-									dataColumn3.Value = Dialog.ConnectionTools.DblValue(text);
+									attribute.Value = Dialog.ConnectionTools.DblValue(textValue);
 									break;
 								case DataType.TimeStamp:
 								{
-									RecordReader rdr2 = new RecordReader(Dialog.Connection);
-									rdr2.Open(text);
-									if (rdr2.Read())
+									RecordReader reader = new RecordReader(Dialog.Connection);
+									reader.Open(textValue);
+									if (reader.Read())
 									{
-										dataColumn3.Value = rdr2.DateValue(0);
+										attribute.Value = reader.DateValue(0);
 									}
 									else
 									{
-										dataColumn3.Value = null;
+										attribute.Value = null;
 									}
-									rdr2.Close();
+									reader.Close();
 									break;
 								}
 								}
 							}
 							else
 							{
-								dataColumn3.Value = text;
+								attribute.Value = textValue;
 							}
 						}
 						else
 						{
-							dataColumn3.Value = RuntimeHelpers.GetObjectValue(kvp3.Value);
+							attribute.Value = RuntimeHelpers.GetObjectValue(kvp.Value);
 						}
 					}
 				}

@@ -164,8 +164,7 @@ namespace Autodesk.Map.IM.Forms
 
 		internal static bool IsDesktop()
 		{
-			bool flag = !IsWeb();
-			return flag;
+			return !IsWeb();
 		}
 
 		private static bool _checkedIsWeb;
@@ -183,20 +182,20 @@ namespace Autodesk.Map.IM.Forms
 
 		internal static string BinDirectory()
 		{
-			string str;
+			string binDirectory;
 
 			// A BinDirectory option on the command line wins and is used exactly as given. The
 			// installed path gets a trailing backslash.
-			string str1 = GetCommandLineOption("BinDirectory");
-			if (Operators.CompareString(str1, "", false) != 0)
+			string optionValue = GetCommandLineOption("BinDirectory");
+			if (Operators.CompareString(optionValue, "", false) != 0)
 			{
-				str = str1;
+				binDirectory = optionValue;
 			}
 			else
 			{
-				str = InstallationInfo.BinDirectory.FullName + "\\";
+				binDirectory = InstallationInfo.BinDirectory.FullName + "\\";
 			}
-			return str;
+			return binDirectory;
 		}
 
 		internal static string RootDirectory()
@@ -207,25 +206,23 @@ namespace Autodesk.Map.IM.Forms
 		internal static string DesignTimeRootDirectory()
 		{
 			var visualStudio = new VisualStudio();
-			string str;
-			string str1 = visualStudio.ReferencePath();
+			string referencePath = visualStudio.ReferencePath();
 			// An empty reference path gives "". A single path gives its parent directory. A list
 			// separated by semicolons gives "".
-			if (Operators.CompareString(str1, "", false) > 0)
+			if (Operators.CompareString(referencePath, "", false) > 0)
 			{
-				if (Strings.InStr(str1, ";", CompareMethod.Binary) == 0)
+				if (Strings.InStr(referencePath, ";", CompareMethod.Binary) == 0)
 				{
-					var directoryInfo = new DirectoryInfo(str1);
-					str1 = directoryInfo.Parent.FullName;
+					var directoryInfo = new DirectoryInfo(referencePath);
+					referencePath = directoryInfo.Parent.FullName;
 				}
 				else
 				{
-					str1 = "";
+					referencePath = "";
 				}
 			}
 
-			str = str1;
-			return str;
+			return referencePath;
 		}
 
 		#region Events
@@ -262,24 +259,22 @@ namespace Autodesk.Map.IM.Forms
 
 		public static string AddEvent(object sender)
 		{
-			string str;
-			string str1 = Guid.NewGuid().ToString();
+			string eventGuid = Guid.NewGuid().ToString();
 
 			// The key is "C" followed by the 32 hex digits of a new Guid, so it is 33 characters
 			// long and has no hyphens.
-			str1 = "C" + str1.Replace("-", "");
-			if (_mEventSender.ContainsKey(str1))
+			eventGuid = "C" + eventGuid.Replace("-", "");
+			if (_mEventSender.ContainsKey(eventGuid))
 			{
-				_mEventSender.Remove(str1);
+				_mEventSender.Remove(eventGuid);
 			}
-			if (_mApplicationEventGuid.ContainsKey(str1))
+			if (_mApplicationEventGuid.ContainsKey(eventGuid))
 			{
-				_mApplicationEventGuid.Remove(str1);
+				_mApplicationEventGuid.Remove(eventGuid);
 			}
-			_mEventSender.Add(str1, RuntimeHelpers.GetObjectValue(sender));
-			_mApplicationEventGuid.Add(str1, Application.Active);
-			str = str1;
-			return str;
+			_mEventSender.Add(eventGuid, RuntimeHelpers.GetObjectValue(sender));
+			_mApplicationEventGuid.Add(eventGuid, Application.Active);
+			return eventGuid;
 		}
 
 		public static void RemoveEvent(string guid)
@@ -428,17 +423,17 @@ namespace Autodesk.Map.IM.Forms
 				{
 					var ev = new WebEventArgs();
 					ev.Value = value;
-					WebEvent item1 = (WebEvent)objectValue;
+					WebEvent webEvent = (WebEvent)objectValue;
 					Debug.WriteLine("Fire Event WebEvent.Execute(" + guid + "," + value + ")");
-					item1.OnExecute(RuntimeHelpers.GetObjectValue(objectValue), ev);
+					webEvent.OnExecute(RuntimeHelpers.GetObjectValue(objectValue), ev);
 				}
 				else if (objectValue is WebInteraction)
 				{
 					var ev = new WebEventArgs();
 					ev.Value = value;
-					WebInteraction item1 = (WebInteraction)objectValue;
+					WebInteraction webInteraction = (WebInteraction)objectValue;
 					Debug.WriteLine("Fire WebInteraction (" + guid + "," + value + ")");
-					item1.OnExecute(RuntimeHelpers.GetObjectValue(objectValue), ev);
+					webInteraction.OnExecute(RuntimeHelpers.GetObjectValue(objectValue), ev);
 				}
 				else if (objectValue is InputBoxEvent)
 				{
@@ -526,20 +521,20 @@ namespace Autodesk.Map.IM.Forms
 
 		internal static bool SuspendInteractionThread()
 		{
-			bool flag;
+			bool suspended;
 			if (ActiveInteractionThread == null)
 			{
-				flag = false;
+				suspended = false;
 			}
 			else
 			{
-				flag = true;
+				suspended = true;
 				// The flag is cleared before suspending, so the waiting loop sees "Suspended and
 				// not running" and returns.
 				ActiveInteractionRunning = false;
 				NewLateBinding.LateCall(ActiveInteractionThread, null, "Suspend", new object[0], null, null, null, true);
 			}
-			return flag;
+			return suspended;
 		}
 
 		internal static void ResumeInteractionThread()
@@ -813,32 +808,31 @@ namespace Autodesk.Map.IM.Forms
 					string filenextensionUpperCase = Strings.Right(filename, 4).ToUpper();
 					if (Operators.CompareString(filenextensionUpperCase, ".CHM", false) == 0)
 					{
-						int num;
+						int helpProcessId;
 						// An empty context opens the file. A numeric context is passed as a map
 						// id. Any other context is treated as a topic path inside the .chm.
 						if (Operators.CompareString(helpContext, "", false) == 0)
 						{
-							num = Microsoft.VisualBasic.Interaction.Shell("hh.exe " + filename, AppWinStyle.NormalFocus);
+							helpProcessId = Microsoft.VisualBasic.Interaction.Shell("hh.exe " + filename, AppWinStyle.NormalFocus);
 						}
 						else if (Versioned.IsNumeric(helpContext))
 						{
-							num = Microsoft.VisualBasic.Interaction.Shell("hh.exe -mapid " + helpContext + " " + filename, AppWinStyle.NormalFocus);
+							helpProcessId = Microsoft.VisualBasic.Interaction.Shell("hh.exe -mapid " + helpContext + " " + filename, AppWinStyle.NormalFocus);
 						}
 						else
 						{
-							num = Microsoft.VisualBasic.Interaction.Shell("hh.exe \"" + filename + "::/" + helpContext + "\"", AppWinStyle.NormalFocus);
+							helpProcessId = Microsoft.VisualBasic.Interaction.Shell("hh.exe \"" + filename + "::/" + helpContext + "\"", AppWinStyle.NormalFocus);
 						}
 						// A help viewer started earlier is closed only when it is a different
 						// process that is still running and named "hh". Lookup fails when that
 						// process is gone, and that error is ignored. A value of -1 means no
 						// earlier viewer.
-						if (lastHelpProcessId > -1 & num != lastHelpProcessId)
+						if (lastHelpProcessId > -1 & helpProcessId != lastHelpProcessId)
 						{
 							Process process = null;
 							try
 							{
-								int num1 = lastHelpProcessId;
-								process = Process.GetProcessById(num1);
+								process = Process.GetProcessById(lastHelpProcessId);
 								if (process != null && !process.HasExited && process.ProcessName.Equals("hh", StringComparison.Ordinal))
 								{
 									process.Kill();
@@ -851,7 +845,7 @@ namespace Autodesk.Map.IM.Forms
 								ProjectData.ClearProjectError();
 							}
 						}
-						lastHelpProcessId = num;
+						lastHelpProcessId = helpProcessId;
 					}
 					else
 					{
@@ -868,39 +862,39 @@ namespace Autodesk.Map.IM.Forms
 		public static bool StaticShowDocument(string filename)
 		{
 			string[] logicalDrives;
-			int num;
+			int shellResult;
 
 			// The prefix check ignores case. The volume label match is ordinal and case-sensitive,
 			// and only drives that are ready, CD-ROM or removable, are searched.
 			if (filename.ToUpper().StartsWith("CDROM:\\\\", StringComparison.Ordinal))
 			{
-				bool flag1 = false;
+				bool driveFound = false;
 				string pfad = filename.Substring("CDROM:\\\\".Length);
 				string tmp = "";
 				Tools.StrSplit(ref pfad, ref tmp, "\\");
 				filename = tmp;
 				while (true)
 				{
-					flag1 = false;
+					driveFound = false;
 					logicalDrives = Environment.GetLogicalDrives();
 
 					for (int i = 0; i < logicalDrives.Length; i = checked(i + 1))
 					{
-						string dummy2 = logicalDrives[i];
-						var drive = new DriveInfo(dummy2);
+						string driveName = logicalDrives[i];
+						var drive = new DriveInfo(driveName);
 						if (drive.DriveType == DriveType.CDRom || drive.DriveType == DriveType.Removable)
 						{
 							if (drive.IsReady && string.CompareOrdinal(drive.VolumeLabel, pfad) == 0)
 							{
-								filename = dummy2 + tmp;
-								flag1 = true;
+								filename = driveName + tmp;
+								driveFound = true;
 								break;
 							}
 						}
 					}
 					// The loop runs until the file is found on a matching disc or the user
 					// cancels. Cancel returns false without opening anything.
-					if (flag1)
+					if (driveFound)
 					{
 						if (File.Exists(filename))
 						{
@@ -920,20 +914,20 @@ namespace Autodesk.Map.IM.Forms
 				}
 			}
 
-			var str2 = Environment.CurrentDirectory;
-			string str1 = Environment.CurrentDirectory;
+			var previousDirectory = Environment.CurrentDirectory;
+			string driveRoot = Environment.CurrentDirectory;
 			// InStr is 1-based, so the substring keeps the drive root with its backslash;
 			// "C:\work\x" becomes "C:\". The previous directory is restored after the shell call.
-			str1 = str1.Substring(0, Strings.InStr(str1, "\\", CompareMethod.Binary));
-			Environment.CurrentDirectory = str1;
+			driveRoot = driveRoot.Substring(0, Strings.InStr(driveRoot, "\\", CompareMethod.Binary));
+			Environment.CurrentDirectory = driveRoot;
 			int parentwindow = 0;
 			string operation = "OPEN";
 			string directory = Conversions.ToString(0);
 			string parameters = Conversions.ToString(0);
-			num = ShellExecute(parentwindow, ref operation, ref filename, ref directory, ref parameters, 0x1);
-			Environment.CurrentDirectory = str2;
+			shellResult = ShellExecute(parentwindow, ref operation, ref filename, ref directory, ref parameters, 0x1);
+			Environment.CurrentDirectory = previousDirectory;
 			// ShellExecute returns a value above 32 on success.
-			return num > 32;
+			return shellResult > 32;
 		}
 
 		#endregion
