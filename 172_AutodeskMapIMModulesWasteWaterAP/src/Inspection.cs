@@ -416,15 +416,15 @@ WHERE fid_inspection = :FidInspection", (Connection)connection))
 			// The set keeps each FID once, even if several imported feature rows name the same
 			// feature.
 			Autodesk.Map.IM.Collections.Generic.HashSet<long> fids = new Autodesk.Map.IM.Collections.Generic.HashSet<long>();
-			foreach (ImportedFeature if1 in ImportedFeatures)
+			foreach (ImportedFeature importedFeature in ImportedFeatures)
 			{
 				// Rows with no class id or no feature FID are skipped. Only rows of the requested
 				// class contribute.
-				if (if1.FClassId != null
-				    && if1.FeatureFID != null
-				    && (fc.ID == if1.FClassId.GetValueOrDefault()))
+				if (importedFeature.FClassId != null
+				    && importedFeature.FeatureFID != null
+				    && (fc.ID == importedFeature.FClassId.GetValueOrDefault()))
 				{
-					fids.Put(if1.FeatureFID.Value);
+					fids.Put(importedFeature.FeatureFID.Value);
 				}
 			}
 			return fids;

@@ -340,7 +340,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
             {
                 // True only when every section has a geometry; it does not check that the sections
                 // can be concatenated, so ConcatLineLength may still throw.
-                get { return Sections.All(as1 => as1.Geometry != null); }
+                get { return Sections.All(section => section.Geometry != null); }
             }
 
             #endregion
@@ -502,7 +502,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
             /// </summary>
             public override bool GeomAvailable
             {
-                get { return Sections.All(as1 => as1.Geometry != null); }
+                get { return Sections.All(section => section.Geometry != null); }
             }
 
             #endregion

@@ -4144,22 +4144,22 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// </summary>
         private void RetrieveStartEndNodeFeatures()
         {
-            UtilityPoint up1;
-            UtilityPoint up2;
+            UtilityPoint startPoint;
+            UtilityPoint endPoint;
             // Either out point can come back null, for example on an incomplete chain. In that
             // case the matching manhole stays null and the getter returns null.
-            SoftSplitUtilityLine.GetExteriorPointsOfLine(out up1, out up2);
+            SoftSplitUtilityLine.GetExteriorPointsOfLine(out startPoint, out endPoint);
             // This guard keeps a start manhole that was already resolved. Without it, a call made
             // for the end manhole would also rebuild the start.
-            if (_startManhole == null && up1 != null)
+            if (_startManhole == null && startPoint != null)
             {
-                _startManhole = NodeFeature.Create(up1);
+                _startManhole = NodeFeature.Create(startPoint);
             }
             // There is no null check on _endManhole here, so a repeat call replaces the cached end
             // manhole with a new instance.
-            if (up2 != null)
+            if (endPoint != null)
             {
-                _endManhole = NodeFeature.Create(up2);
+                _endManhole = NodeFeature.Create(endPoint);
             }
         }
 
@@ -4183,48 +4183,48 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
             {
                 return;
             }
-            UtilityLine ul1 = uls[0];
-            UtilityLine ul2 = uls[uls.Count - 1];
+            UtilityLine firstLine = uls[0];
+            UtilityLine lastLine = uls[uls.Count - 1];
             // The start intermediate point is the end of the first line, and the end intermediate
             // point is the start of the last line. With lines A, B and C, these are A's end point
             // and C's start point.
-            UtilityPoint up1 = ul1.GetEndPoint();
-            UtilityPoint up2 = ul2.GetStartPoint();
+            UtilityPoint startIntermediate = firstLine.GetEndPoint();
+            UtilityPoint endIntermediate = lastLine.GetStartPoint();
             // Only points of WW_INTERMEDIATE_POINT count, and the name is compared ignoring case.
             // Any other node type, such as a manhole, is discarded.
-            if (up1 != null && !string.Equals(up1.UtilityFeatureClass.AttrFeatureClass.Name, "WW_INTERMEDIATE_POINT", StringComparison.InvariantCultureIgnoreCase))
+            if (startIntermediate != null && !string.Equals(startIntermediate.UtilityFeatureClass.AttrFeatureClass.Name, "WW_INTERMEDIATE_POINT", StringComparison.InvariantCultureIgnoreCase))
             {
-                up1 = null;
+                startIntermediate = null;
             }
-            if (up2 != null && !string.Equals(up2.UtilityFeatureClass.AttrFeatureClass.Name, "WW_INTERMEDIATE_POINT", StringComparison.InvariantCultureIgnoreCase))
+            if (endIntermediate != null && !string.Equals(endIntermediate.UtilityFeatureClass.AttrFeatureClass.Name, "WW_INTERMEDIATE_POINT", StringComparison.InvariantCultureIgnoreCase))
             {
-                up2 = null;
+                endIntermediate = null;
             }
             // With exactly two lines joined by one intermediate point, that one point is found at
             // both inner ends. It must be assigned to only one side.
-            if (up1 != null && up2 != null && FeatureIdEqualityComparer.Instance.Equals(up1.AttrFeature, up2.AttrFeature))
+            if (startIntermediate != null && endIntermediate != null && FeatureIdEqualityComparer.Instance.Equals(startIntermediate.AttrFeature, endIntermediate.AttrFeature))
             {
                 // If a line lacks geometry, its length cannot be compared. The point then goes to
                 // the side whose line has geometry.
-                if (ul2.GeomFeature == null || ul2.Line == null)
+                if (lastLine.GeomFeature == null || lastLine.Line == null)
                 {
-                    up2 = null;
+                    endIntermediate = null;
                 }
-                else if (ul1.GeomFeature == null || ul1.Line == null)
+                else if (firstLine.GeomFeature == null || firstLine.Line == null)
                 {
-                    up1 = null;
+                    startIntermediate = null;
                 }
-                else if (ul1.Line.Length <= ul2.Line.Length)
+                else if (firstLine.Line.Length <= lastLine.Line.Length)
                 {
-                    up2 = null;
+                    endIntermediate = null;
                 }
                 else
                 {
-                    up1 = null;
+                    startIntermediate = null;
                 }
             }
-            _startIntermediatePoint = up1;
-            _endIntermediatePoint = up2;
+            _startIntermediatePoint = startIntermediate;
+            _endIntermediatePoint = endIntermediate;
         }
 
         [ClearFeatureCacheField]

@@ -93,9 +93,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 foreach (IFeatureItem item in InspectionCollection.Films)
                 {
                     Film candidateFilm = (Film)item;
-                    foreach (IFeatureItem item2 in candidateFilm.FilmFeatures)
+                    foreach (IFeatureItem filmItem in candidateFilm.FilmFeatures)
                     {
-                        FilmFeature filmFeature = (FilmFeature)item2;
+                        FilmFeature filmFeature = (FilmFeature)filmItem;
                         if (filmFeature.FeatureFID.HasValue && sectionsFIDs.Contains(filmFeature.FeatureFID.Value))
                         {
                             // direction is specified, must exactly match it
@@ -222,8 +222,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                             return 1;
                         }
 
-                        double d1 = o1.Position.Value;
-                        return d1.CompareTo(o2.Position.Value);
+                        return o1.Position.Value.CompareTo(o2.Position.Value);
                     });
                 }
 
