@@ -2343,38 +2343,38 @@ public partial class BasisDialog : DialogPlugIn
 	/// </summary>
 	private void tbb_RelatedHighlight_Click(object sender, EventArgs e)
 	{
-		List<long> list = new List<long>();
+		List<long> fids = new List<long>();
 		if (Operators.CompareString(base.Dialog.Record.Key(), "", TextCompare: false) == 0)
 		{
 			return;
 		}
 		// Requires the record key to be numeric. A non-numeric key makes Convert.ToInt64 throw.
-		list.Add(Convert.ToInt64(base.Dialog.Record.Key()));
+		fids.Add(Convert.ToInt64(base.Dialog.Record.Key()));
 		foreach (DialogHighlight dialogHighlight in base.Dialog.Definition.DialogHighlights)
 		{
 			string highlightFeatureClass = dialogHighlight.HighlightFeatureClass;
-			string text = dialogHighlight.HighlightFilter;
-			string text2;
-			if (!string.IsNullOrEmpty(text))
+			string filter = dialogHighlight.HighlightFilter;
+			string whereClause;
+			if (!string.IsNullOrEmpty(filter))
 			{
 				// Dialog parameters in the stored filter are substituted before it is appended as
 				// the WHERE clause. An empty filter selects every fid in the class.
-				text2 = " where " + base.Dialog.ReplaceParameters(text);
+				whereClause = " where " + base.Dialog.ReplaceParameters(filter);
 			}
 			else
 			{
-				text2 = string.Empty;
+				whereClause = string.Empty;
 			}
 			// The feature class name and filter are inserted into the SQL as text, so they must
 			// already be valid SQL for the connection.
-			string text3 = "select fid from " + highlightFeatureClass + text2;
+			string sql = "select fid from " + highlightFeatureClass + whereClause;
 			try
 			{
-				using Autodesk.Map.IM.Data.Provider.Command command = new Autodesk.Map.IM.Data.Provider.Command(text3, base.Dialog.Connection);
+				using Autodesk.Map.IM.Data.Provider.Command command = new Autodesk.Map.IM.Data.Provider.Command(sql, base.Dialog.Connection);
 				using Autodesk.Map.IM.Data.Provider.DataReader dataReader = command.ExecuteReader();
 				while (dataReader.Read())
 				{
-					list.Add(dataReader.GetInt64(0));
+					fids.Add(dataReader.GetInt64(0));
 				}
 			}
 			catch (System.Exception ex)
@@ -2382,12 +2382,11 @@ public partial class BasisDialog : DialogPlugIn
 				// A failing query shows the error together with its SQL text and continues with
 				// the next highlight definition. Fids gathered so far are kept.
 				ProjectData.SetProjectError(ex);
-				System.Exception ex2 = ex;
-				base.Application.MessageBox(ex2.Message + "\r\n" + text3, Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.ErrorInBoundedHighlight);
+				base.Application.MessageBox(ex.Message + "\r\n" + sql, Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.ErrorInBoundedHighlight);
 				ProjectData.ClearProjectError();
 			}
 		}
-		FeatureList features = new FeatureList(base.Dialog.Connection, list, true);
+		FeatureList features = new FeatureList(base.Dialog.Connection, fids, true);
 		// Keeps the current zoom while highlighting. Zooming happens only below, when the
 		// auto-zoom toggle is pushed.
 		base.Document.Map.HighlightFeatures(features, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, false);

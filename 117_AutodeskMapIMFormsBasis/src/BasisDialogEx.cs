@@ -28,17 +28,17 @@ namespace Autodesk.Map.IM.Forms.Basis
 			{
 				// The setter moves the Click handler from the old button to the new one, so a
 				// replaced button stays wired exactly once.
-				System.EventHandler obj = this.tbb_ContextMenu_Click;
+				System.EventHandler handler = this.tbb_ContextMenu_Click;
 				Autodesk.Map.IM.Forms.ToolBarButton tempTemp_tbb_ContextMenu = this._tbb_ContextMenu;
 				if (tempTemp_tbb_ContextMenu != null)
 				{
-					tempTemp_tbb_ContextMenu.Click -= obj;
+					tempTemp_tbb_ContextMenu.Click -= handler;
 				}
 				this._tbb_ContextMenu = value;
 				tempTemp_tbb_ContextMenu = this._tbb_ContextMenu;
 				if (tempTemp_tbb_ContextMenu != null)
 				{
-					tempTemp_tbb_ContextMenu.Click += obj;
+					tempTemp_tbb_ContextMenu.Click += handler;
 				}
 			}
 		}

@@ -72,17 +72,17 @@ namespace Autodesk.Map.IM.Forms.Basis
 			{
 				// The setter moves the Click handler from the old item to the new one, so
 				// replacing the item never leaves two items wired or none.
-				Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler obj = this.mnu_MyMenu3_Click;
+				Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler handler = this.mnu_MyMenu3_Click;
 				Autodesk.Map.IM.Forms.MenuItem tempTemp_mnu_MyMenu3 = this._mnu_MyMenu3;
 				if (tempTemp_mnu_MyMenu3 != null)
 				{
-					tempTemp_mnu_MyMenu3.Click -= obj;
+					tempTemp_mnu_MyMenu3.Click -= handler;
 				}
 				this._mnu_MyMenu3 = value;
 				tempTemp_mnu_MyMenu3 = this._mnu_MyMenu3;
 				if (tempTemp_mnu_MyMenu3 != null)
 				{
-					tempTemp_mnu_MyMenu3.Click += obj;
+					tempTemp_mnu_MyMenu3.Click += handler;
 				}
 			}
 		}
@@ -137,17 +137,17 @@ namespace Autodesk.Map.IM.Forms.Basis
 			{
 				// Same rewiring as mnu_MyMenu3, so the Click handler follows whichever item is
 				// currently assigned.
-				Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler obj = this.mnuProperies_Click;
+				Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler handler = this.mnuProperies_Click;
 				Autodesk.Map.IM.Forms.MenuItem tempTemp_mnuProperies = this._mnuProperies;
 				if (tempTemp_mnuProperies != null)
 				{
-					tempTemp_mnuProperies.Click -= obj;
+					tempTemp_mnuProperies.Click -= handler;
 				}
 				this._mnuProperies = value;
 				tempTemp_mnuProperies = this._mnuProperies;
 				if (tempTemp_mnuProperies != null)
 				{
-					tempTemp_mnuProperies.Click += obj;
+					tempTemp_mnuProperies.Click += handler;
 				}
 			}
 		}

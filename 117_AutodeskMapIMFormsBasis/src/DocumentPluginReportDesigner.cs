@@ -151,8 +151,8 @@ namespace Autodesk.Map.IM.Forms.Basis
 			// Each pair becomes "Key=Value;". For example, Server=a and User=b give
 			// "Server=a;User=b;" with a trailing semicolon. No pairs give an empty argument.
 			var keyValues = ((Autodesk.Map.IM.Data.Provider.Connection)Document.Connection).Identifier.ConvertToKeysValues();
-			int num2 = keyValues.Length - 1;
-			for (int k = 0; k <= num2; k++)
+			int lastIndex = keyValues.Length - 1;
+			for (int k = 0; k <= lastIndex; k++)
 			{
                 var pair = keyValues[k];
                 builder.Append(pair.Key);

@@ -358,29 +358,29 @@ namespace Autodesk.Map.IM.Forms.Basis
 
 		private void mMultiInputBox_Executed(object sender, CancelEventArgs e)
 		{
-			ArrayList arrayList = new ArrayList();
-			Tools.GetInputParameters(mFilterValue, arrayList);
-			foreach (object item in arrayList)
+			ArrayList parameterNames = new ArrayList();
+			Tools.GetInputParameters(mFilterValue, parameterNames);
+			foreach (object item in parameterNames)
 			{
-				string text = Conversions.ToString(item);
-				string text2 = mMultiInputBox.Item(text);
-				switch (text.Substring(0, 1))
+				string parameterName = Conversions.ToString(item);
+				string value = mMultiInputBox.Item(parameterName);
+				switch (parameterName.Substring(0, 1))
 				{
 				case "#":
-					if (Operators.CompareString(text2, "", false) == 0)
+					if (Operators.CompareString(value, "", false) == 0)
 					{
-						text2 = "0";
+						value = "0";
 					}
 					else
 					{
-						text2 = text2.Replace(",", ".");
+						value = value.Replace(",", ".");
 					}
 					break;
 				case "$":
-					text2 = Tools.ToSQLValue(text2);
+					value = Tools.ToSQLValue(value);
 					break;
 				}
-				mFilterValue = mFilterValue.Replace("{" + text + "}", text2);
+				mFilterValue = mFilterValue.Replace("{" + parameterName + "}", value);
 			}
 			TestSql();
 		}

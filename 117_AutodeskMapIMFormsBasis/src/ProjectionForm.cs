@@ -454,29 +454,29 @@ namespace Autodesk.Map.IM.Forms.Basis
 		private void FillNamedProjections()
 		{
 			string value;
-			string text = base.Dialog.Filter ?? "";
+			string filter = base.Dialog.Filter ?? "";
 			// An empty filter becomes "(1=1)", which keeps the substituted text a valid condition,
 			// for example "ID in (select X from T where {FILTER})" still parses.
-			if (Operators.CompareString(text.Trim(), "", false) == 0)
+			if (Operators.CompareString(filter.Trim(), "", false) == 0)
 			{
-				text = "(1=1)";
+				filter = "(1=1)";
 			}
 			this.Lst_Named.Items.Clear();
 			foreach (DialogProjection item in base.Dialog.Definition.DialogProjections)
 			{
-				string text2 = item.ProjectionName;
+				string projectionName = item.ProjectionName;
 				value = item.ProjectionDialogName + "| " + item.ProjectionFilter;
 				// The search is on the upper-cased text but the splice uses the same positions in
 				// the original, which works because both are the same length. Only the first
 				// {FILTER} is replaced.
-				int num = Strings.InStr(value.ToUpper(), "{FILTER}", CompareMethod.Binary);
-				if (num > 0)
+				int placeholderPos = Strings.InStr(value.ToUpper(), "{FILTER}", CompareMethod.Binary);
+				if (placeholderPos > 0)
 				{
 					// InStr and Mid are 1-based: with {FILTER} found at 11, Left keeps the first
 					// 10 characters and Mid resumes at 11 + 8 = 19, just after the placeholder.
-					value = Strings.Left(value, num - 1) + text + Strings.Mid(value, num + Strings.Len("{FILTER}"));
+					value = Strings.Left(value, placeholderPos - 1) + filter + Strings.Mid(value, placeholderPos + Strings.Len("{FILTER}"));
 				}
-				this.Lst_Named.Items.Add(value, text2, item);
+				this.Lst_Named.Items.Add(value, projectionName, item);
 			}
 			// With no named projections the All tab is selected and edit and remove are disabled,
 			// since they act on the selected named entry.
@@ -538,17 +538,17 @@ namespace Autodesk.Map.IM.Forms.Basis
 			// is the filter, including the space written after the bar.
 			if (Operators.CompareString(pszKey, "", false) > 0)
 			{
-				string text = Strings.Left(pszKey, Strings.InStr(pszKey, "|", CompareMethod.Binary) - 1);
-				string text2 = Strings.Mid(pszKey, Strings.InStr(pszKey, "|", CompareMethod.Binary) + 1);
+				string dialogName = Strings.Left(pszKey, Strings.InStr(pszKey, "|", CompareMethod.Binary) - 1);
+				string filter = Strings.Mid(pszKey, Strings.InStr(pszKey, "|", CompareMethod.Binary) + 1);
 				// A name that exists as a database object is resolved among this model's forms,
 				// otherwise among the application's forms.
-				Dialog item = base.Document.ConnectionTools.ObjectExists(text) ? base.Document.Dialogs.Item(text) : base.Application.Dialogs.Item(text);
+				Dialog item = base.Document.ConnectionTools.ObjectExists(dialogName) ? base.Document.Dialogs.Item(dialogName) : base.Application.Dialogs.Item(dialogName);
 				if (item != null)
 				{
 					// The form is shown before its filter is set, so the filter applies to the
 					// form once it is open.
 					item.Show();
-					item.Filter = text2;
+					item.Filter = filter;
 				}
 			}
 			// The window closes even when no key was selected or no form was found.

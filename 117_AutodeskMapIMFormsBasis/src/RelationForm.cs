@@ -164,12 +164,12 @@ namespace Autodesk.Map.IM.Forms.Basis
 		private void FillAllProjections()
 		{
 			string key;
-			string str2 = " from " + this.Dialog.TableName;
+			string fromClause = " from " + this.Dialog.TableName;
 			// Operators.CompareString treats null as empty, so a null or empty Filter adds no
 			// where clause. The literal text {Filter} is written here, not the filter's value.
 			if (Operators.CompareString(this.Dialog.Filter, "", false) > 0)
 			{
-				str2 = str2 + " where {Filter}";
+				fromClause = fromClause + " where {Filter}";
 			}
 			this.ListRel.Items.Clear();
 			Autodesk.Map.IM.Data.Relation relation = null;
@@ -187,10 +187,10 @@ namespace Autodesk.Map.IM.Forms.Basis
 						// The key is "table|filter", and ButtonOK_Click splits it on the bar.
 						// Example: parent A.ID, child B.A_ID and table A with no filter give
 						// "B|A_ID in (select ID  from A)".
-						key = relation.ChildTableName + "|" + relation.ChildColumnName + " in (select " + relation.ParentColumnName + " " + str2 + ")";
-						string str3 = relation.ParentTableName + "." + relation.ParentColumnName + " -> " + relation.ChildTableName + "." + relation.ChildColumnName;
+						key = relation.ChildTableName + "|" + relation.ChildColumnName + " in (select " + relation.ParentColumnName + " " + fromClause + ")";
+						string caption = relation.ParentTableName + "." + relation.ParentColumnName + " -> " + relation.ChildTableName + "." + relation.ChildColumnName;
 						// Only the display text is lower-cased; the key keeps its original case.
-						this.ListRel.Items.Add(key, str3.ToLower());
+						this.ListRel.Items.Add(key, caption.ToLower());
 					}
 				}
 			}
@@ -210,9 +210,9 @@ namespace Autodesk.Map.IM.Forms.Basis
 					// table to itself shows up in both directions.
 					if (Operators.CompareString(relation.ChildTableName.ToUpper(), this.Dialog.TableName, false) == 0)
 					{
-						key = relation.ParentTableName + "|" + relation.ParentColumnName + " in (select " + relation.ChildColumnName + " " + str2 + ")";
-						string str4 = relation.ChildTableName + "." + relation.ChildColumnName + " -> " + relation.ParentTableName + "." + relation.ParentColumnName;
-						this.ListRel.Items.Add(key, str4.ToLower());
+						key = relation.ParentTableName + "|" + relation.ParentColumnName + " in (select " + relation.ChildColumnName + " " + fromClause + ")";
+						string caption = relation.ChildTableName + "." + relation.ChildColumnName + " -> " + relation.ParentTableName + "." + relation.ParentColumnName;
+						this.ListRel.Items.Add(key, caption.ToLower());
 					}
 				}
 			}

@@ -205,17 +205,17 @@ namespace Autodesk.Map.IM.Forms.Basis
     /// </summary>
     private bool HandleTbException(IMException ex)
     {
-      string text = null;
+      string message = null;
       if (ex is Autodesk.Map.IM.Exception.DbException.ValueTooLargeException)
       {
-        text = Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.MsgUnableToUpdateReport + "\r\n" + Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.MsgStringLiteralTooLong;
+        message = Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.MsgUnableToUpdateReport + "\r\n" + Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.MsgStringLiteralTooLong;
       }
-      var flag = !string.IsNullOrEmpty(text);
-      if (flag)
+      var isHandled = !string.IsNullOrEmpty(message);
+      if (isHandled)
       {
-        MessageBox.Show(text, ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        MessageBox.Show(message, ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
       }
-      return flag;
+      return isHandled;
     }
 
     public override string Text()
