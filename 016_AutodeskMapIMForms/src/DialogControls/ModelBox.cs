@@ -159,23 +159,23 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         protected override void OnTBDesignTimeInit(EventArgs e)
         {
             base.OnTBDesignTimeInit(e);
-            var button1 = new System.Windows.Forms.Button();
-            DesignTimeControl.Controls.Add(button1);
-            button1.Dock = DockStyle.Right;
+            var dropDownButton = new System.Windows.Forms.Button();
+            DesignTimeControl.Controls.Add(dropDownButton);
+            dropDownButton.Dock = DockStyle.Right;
             // The design-time view mimics the runtime layout with two disabled buttons docked
             // right.
-            button1.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(22);
-            button1.BackColor = SystemColors.Control;
-            button1.Image = IconAsImage.DropDown;
-            button1.Enabled = false;
-            var button2 = new System.Windows.Forms.Button();
-            DesignTimeControl.Controls.Add(button2);
-            button2.Dock = DockStyle.Right;
-            button2.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(22);
-            button2.BackColor = SystemColors.Control;
-            button2.Enabled = false;
-            button2.Text = "";
-            button2.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Icons.GetIcon(IconNames.OpenInBrowser).ToBitmap());
+            dropDownButton.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(22);
+            dropDownButton.BackColor = SystemColors.Control;
+            dropDownButton.Image = IconAsImage.DropDown;
+            dropDownButton.Enabled = false;
+            var openModelTableButton = new System.Windows.Forms.Button();
+            DesignTimeControl.Controls.Add(openModelTableButton);
+            openModelTableButton.Dock = DockStyle.Right;
+            openModelTableButton.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(22);
+            openModelTableButton.BackColor = SystemColors.Control;
+            openModelTableButton.Enabled = false;
+            openModelTableButton.Text = "";
+            openModelTableButton.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Icons.GetIcon(IconNames.OpenInBrowser).ToBitmap());
         }
 
         protected override void OnTBInitSupport(EventArgs e)
@@ -497,11 +497,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             // Records the value as rendered, so OnTBPreRender can tell whether the browser posted
             // a change.
             mOldWebValue = Value;
-            int num1 = Width;
             // 30 px of the width are reserved for the open-model-table button drawn after the
             // field. With Width 200 the select is 170 px wide and the button spans 170 to 200.
-            int num2 = num1 - 30;
-            string str1;
+            int fieldWidth = Width - 30;
+            string style;
             if (!Dialog.GridMode)
             {
                 stream.Append("<p \r\n");
@@ -512,12 +511,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                               "px; font-family:arial; font-size:xx-small; text-align:right; z-index:900'>\r\n");
                 stream.Append(Forms.Tools.ToHtml(Caption) + "\r\n");
                 stream.Append("</p>\r\n");
-                str1 = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" +
-                       Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(num2) + "px; height:" +
+                style = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" +
+                       Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(fieldWidth) + "px; height:" +
                        Conversions.ToString(Height) + "px;";
             }
             else
-                str1 = "width:100%;";
+                style = "width:100%;";
 
             // View and NoRecord render a read-only text input. Every other mode renders a select
             // list.
@@ -527,7 +526,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 case DialogMode.NoRecord:
                     stream.Append("<input type    = \"text\" \r\n");
                     stream.Append(" readonly = \"readonly\" \r\n");
-                    stream.Append("       style   = '" + str1 +
+                    stream.Append("       style   = '" + style +
                                   " font-family:arial; font-size:xx-small;z-index:1000;");
                     if (Dialog.Mode == DialogMode.NoRecord)
                         stream.Append("background: #d4d0c8;");
@@ -545,11 +544,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     stream.Append("/>\r\n");
                     break;
                 default:
-                    string s1 = DisplayValue;
-                    string str2 = Value;
+                    string displayValue = DisplayValue;
+                    string currentValue = Value;
                     stream.Append("<select name='" + Guid + "'\r\n");
                     stream.Append("       size=1\r\n");
-                    stream.Append("       style   = '" + str1 +
+                    stream.Append("       style   = '" + style +
                                   " font-family:arial; font-size:xx-small;z-index:1000;\r\n");
                     switch (Dialog.Mode)
                     {
@@ -603,49 +602,49 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     // The flag records whether some option written so far carries "selected". If
                     // none does, the current value is added below as its own selected option, so
                     // the browser still shows it.
-                    bool flag = false;
-                    string str3;
-                    if (Operators.CompareString(str2, "", false) == 0)
-                        str3 = "selected";
+                    bool optionSelected = false;
+                    string selectedAttribute;
+                    if (Operators.CompareString(currentValue, "", false) == 0)
+                        selectedAttribute = "selected";
                     else
-                        str3 = "";
-                    if (Operators.CompareString(str3, "", false) > 0)
-                        flag = true;
+                        selectedAttribute = "";
+                    if (Operators.CompareString(selectedAttribute, "", false) > 0)
+                        optionSelected = true;
                     switch (Dialog.Mode)
                     {
                         case DialogMode.Filter:
                             // Filter mode offers an empty entry plus IS NULL and IS NOT NULL. Each
                             // one is marked selected when it equals the current value.
-                            stream.Append("<option " + str3 + " value=''>\r\n");
-                            if (Operators.CompareString(str2, "IS NULL", false) == 0)
-                                str3 = "selected";
+                            stream.Append("<option " + selectedAttribute + " value=''>\r\n");
+                            if (Operators.CompareString(currentValue, "IS NULL", false) == 0)
+                                selectedAttribute = "selected";
                             else
-                                str3 = "";
-                            if (Operators.CompareString(str3, "", false) > 0)
-                                flag = true;
-                            stream.Append("<option " + str3 + " value='IS NULL'>Is Null\r\n");
-                            if (Operators.CompareString(str2, "IS NOT NULL", false) == 0)
-                                str3 = "selected";
+                                selectedAttribute = "";
+                            if (Operators.CompareString(selectedAttribute, "", false) > 0)
+                                optionSelected = true;
+                            stream.Append("<option " + selectedAttribute + " value='IS NULL'>Is Null\r\n");
+                            if (Operators.CompareString(currentValue, "IS NOT NULL", false) == 0)
+                                selectedAttribute = "selected";
                             else
-                                str3 = "";
-                            if (Operators.CompareString(str3, "", false) > 0)
-                                flag = true;
-                            stream.Append("<option " + str3 + " value='IS NOT NULL'>Is Not Null\r\n");
+                                selectedAttribute = "";
+                            if (Operators.CompareString(selectedAttribute, "", false) > 0)
+                                optionSelected = true;
+                            stream.Append("<option " + selectedAttribute + " value='IS NOT NULL'>Is Not Null\r\n");
                             break;
                         case DialogMode.GlobalUpdate:
                             // GlobalUpdate offers the empty and NULL entries only when unlocked. A
                             // matching value still sets the flag.
                             if (!IsLocked)
-                                stream.Append("<option " + str3 + " value=''>\r\n");
-                            if (Operators.CompareString(str2, "NULL", false) == 0)
-                                str3 = "selected";
+                                stream.Append("<option " + selectedAttribute + " value=''>\r\n");
+                            if (Operators.CompareString(currentValue, "NULL", false) == 0)
+                                selectedAttribute = "selected";
                             else
-                                str3 = "";
-                            if (Operators.CompareString(str3, "", false) > 0)
-                                flag = true;
+                                selectedAttribute = "";
+                            if (Operators.CompareString(selectedAttribute, "", false) > 0)
+                                optionSelected = true;
                             if (!IsLocked)
                             {
-                                stream.Append("<option " + str3 + " value='NULL'>Null\r\n");
+                                stream.Append("<option " + selectedAttribute + " value='NULL'>Null\r\n");
                                 break;
                             }
 
@@ -653,21 +652,21 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         default:
                             if (!IsLocked)
                             {
-                                stream.Append("<option " + str3 + " value=''>\r\n");
+                                stream.Append("<option " + selectedAttribute + " value=''>\r\n");
                                 break;
                             }
 
                             break;
                     }
 
-                    if (!flag)
+                    if (!optionSelected)
                     {
-                        stream.Append("<option selected value='" + Forms.Tools.ToHtml(str2) + "'>" + Forms.Tools.ToHtml(s1) + "\r\n");
+                        stream.Append("<option selected value='" + Forms.Tools.ToHtml(currentValue) + "'>" + Forms.Tools.ToHtml(displayValue) + "\r\n");
                     }
 
                     // In Edit, Filter and GlobalUpdate a locked control loads no model rows. Only
                     // the current value is offered.
-                    bool flag2 = true;
+                    bool loadModelRows = true;
                     switch (Dialog.Mode)
                     {
                         case DialogMode.Edit:
@@ -675,14 +674,14 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         case DialogMode.GlobalUpdate:
                             if (IsLocked)
                             {
-                                flag2 = false;
+                                loadModelRows = false;
                                 break;
                             }
 
                             break;
                     }
 
-                    if (flag2)
+                    if (loadModelRows)
                     {
                         var recordReader =
                             new RecordReader((Autodesk.Map.IM.Data.Provider.Connection)Dialog.Connection);
@@ -695,23 +694,23 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         try
                         {
                             recordReader.Open(queryDefinition);
-                            int num3 = 0;
+                            int rowCount = 0;
                             while (recordReader.Read())
                             {
-                                ++num3;
+                                ++rowCount;
                                 // At most 500 model rows are written. Reading a 501st row adds a
                                 // '!MORE!' option instead and stops. On Oracle, rownum<502 lets
                                 // rows 1 to 501 through, so exactly one extra row is available to
                                 // trigger that option.
-                                if (num3 > 500)
+                                if (rowCount > 500)
                                 {
                                     stream.Append("<option value='!MORE!'>...more...\r\n");
                                     break;
                                 }
 
-                                string s2 = recordReader.StrValue(0);
-                                string s3 = recordReader.StrValue(1);
-                                stream.Append("<option value='" + Forms.Tools.ToHtml(s2) + "'>" + Forms.Tools.ToHtml(s3) + "\r\n");
+                                string modelFid = recordReader.StrValue(0);
+                                string modelName = recordReader.StrValue(1);
+                                stream.Append("<option value='" + Forms.Tools.ToHtml(modelFid) + "'>" + Forms.Tools.ToHtml(modelName) + "\r\n");
                             }
 
                             recordReader.Close();
@@ -732,11 +731,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 return;
             // The open-model-table button fills the 30 px reserved to the right of the field. It
             // is not drawn in grid mode.
-            str1 = "position:absolute; background:url(Pics/selectModel.gif) no-repeat; background-position:center; left:" +
-                   Conversions.ToString(Left + e.x + num2) + "px; top:" + Conversions.ToString(Top + e.y) +
+            style = "position:absolute; background:url(Pics/selectModel.gif) no-repeat; background-position:center; left:" +
+                   Conversions.ToString(Left + e.x + fieldWidth) + "px; top:" + Conversions.ToString(Top + e.y) +
                    "px; width:" + Conversions.ToString(30) + "px; height:" + Conversions.ToString(Height) + "px;";
             stream.Append("<input type    = 'button' \r\n");
-            stream.Append("     style   = '" + str1 + "'\r\n");
+            stream.Append("     style   = '" + style + "'\r\n");
             stream.Append("       name    = '" + WebOpenModelTableButton.Guid + "'\r\n");
             stream.Append("       onclick = \"javascript:Fire('" + WebOpenModelTableButton.Guid + "')\"\r\n");
             stream.Append(">\r\n");

@@ -321,18 +321,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 return;
             }
 
-            var tocolumn1 = "";
+            var toColumn = "";
             var toTable = "";
-            var val2 = "";
+            var sqlValue = "";
             var htSql = new Hashtable();
             var htRelationSets = new Hashtable();
-            string[] array = Strings.Split(DetailRelations, ",");
-            foreach (var text in array)
+            string[] relations = Strings.Split(DetailRelations, ",");
+            foreach (var relation in relations)
             {
-                var left = text;
+                var left = relation;
                 Forms.Tools.StrSplit(ref left, ref toTable, "->");
-                Forms.Tools.StrSplit(ref toTable, ref tocolumn1, ".");
-                val2 = Dialog.Controls.Item(left).Value;
+                Forms.Tools.StrSplit(ref toTable, ref toColumn, ".");
+                sqlValue = Dialog.Controls.Item(left).Value;
                 switch (Dialog.Controls.Item(left).ColumnDefinition.Type)
                 {
                     case DataType.Clob:
@@ -341,26 +341,26 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     case DataType.Date:
                     case DataType.Time:
                     case DataType.COORDREF:
-                        val2 = "'" + Forms.Tools.ToSQLValue(val2) + "'";
+                        sqlValue = "'" + Forms.Tools.ToSQLValue(sqlValue) + "'";
                         break;
                 }
 
-                if (Operators.CompareString(val2, "", TextCompare: false) == 0)
+                if (Operators.CompareString(sqlValue, "", TextCompare: false) == 0)
                 {
                     return;
                 }
 
                 if (htSql.ContainsKey(toTable))
                 {
-                    htSql[toTable] = Operators.AddObject(htSql[toTable], " OR " + tocolumn1 + "=" + val2);
-                    Hashtable obj = (Hashtable)htRelationSets[toTable];
-                    obj.Add(tocolumn1, left);
+                    htSql[toTable] = Operators.AddObject(htSql[toTable], " OR " + toColumn + "=" + sqlValue);
+                    Hashtable relationSet = (Hashtable)htRelationSets[toTable];
+                    relationSet.Add(toColumn, left);
                 }
                 else
                 {
-                    htSql.Add(toTable, tocolumn1 + "=" + val2);
+                    htSql.Add(toTable, toColumn + "=" + sqlValue);
                     var hashtable = new Hashtable();
-                    hashtable.Add(tocolumn1, left);
+                    hashtable.Add(toColumn, left);
                     htRelationSets.Add(toTable, hashtable);
                 }
             }
@@ -368,10 +368,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             foreach (DictionaryEntry entry in htSql)
             {
                 var ht = entry;
-                var sql2 = "select count(*) from " + ht.Key + " where " + ht.Value;
+                var countSql = "select count(*) from " + ht.Key + " where " + ht.Value;
                 try
                 {
-                    if (Dialog.Document.ConnectionTools.LngValue(sql2) > 0L)
+                    if (Dialog.Document.ConnectionTools.LngValue(countSql) > 0L)
                     {
                         object[] args = { ht.Key, ht.Value };
                         object[] array2 = args;
@@ -393,10 +393,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             continue;
                         }
 
-                        var enumerator2 = ((IEnumerable)htRelationSets[ht.Key]).GetEnumerator();
-                        while (enumerator2.MoveNext())
+                        var relationEnumerator = ((IEnumerable)htRelationSets[ht.Key]).GetEnumerator();
+                        while (relationEnumerator.MoveNext())
                         {
-                            DictionaryEntry dictionaryEntry = (DictionaryEntry)enumerator2.Current;
+                            DictionaryEntry dictionaryEntry = (DictionaryEntry)relationEnumerator.Current;
                             if (jumpDialog.Controls.Contains(Conversions.ToString(dictionaryEntry.Key)))
                             {
                                 jumpDialog.Controls.Item(Conversions.ToString(dictionaryEntry.Key)).ValueReference = Dialog.Controls.Item(Conversions.ToString(dictionaryEntry.Value)).Value;
@@ -404,9 +404,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         }
                     }
                 }
-                catch (System.Exception ex2)
+                catch (System.Exception ex)
                 {
-                    ProjectData.SetProjectError(ex2);
+                    ProjectData.SetProjectError(ex);
                     ProjectData.ClearProjectError();
                 }
             }
@@ -469,14 +469,14 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 int buttonWidth;
                 buttonWidth = ProjectionButton ? checked(Width - 20) : Width;
-                var text2 = "position:absolute; left:" + checked(Left + e.x) + "px; top:" + checked(Top + e.y) + "px; height:" + Height + "px; width:" + buttonWidth + "px;";
+                var referenceStyle = "position:absolute; left:" + checked(Left + e.x) + "px; top:" + checked(Top + e.y) + "px; height:" + Height + "px; width:" + buttonWidth + "px;";
                 if (Dialog.GridMode)
                 {
-                    text2 = ProjectionButton ? "width:40%;" : "width:100%;";
+                    referenceStyle = ProjectionButton ? "width:40%;" : "width:100%;";
                 }
 
                 stream.Append("<input type    = 'button' \r\n");
-                stream.Append("       style   = '" + text2 + "font-family:arial; font-size:xx-small;z-index:1000;'\r\n");
+                stream.Append("       style   = '" + referenceStyle + "font-family:arial; font-size:xx-small;z-index:1000;'\r\n");
                 stream.Append("       name    = '" + Guid + "'\r\n");
                 stream.Append("       value   = '...'\r\n");
                 stream.Append("       onclick = \"javascript:Fire('" + WebJumpTo.Guid + "')\"\r\n");
@@ -488,27 +488,27 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 return;
             }
 
-            int num;
-            int num2;
+            int projectionLeft;
+            int projectionWidth;
             if (ReferenceButton)
             {
-                num = checked(Left + e.x + Width - 20);
-                num2 = 20;
+                projectionLeft = checked(Left + e.x + Width - 20);
+                projectionWidth = 20;
             }
             else
             {
-                num = checked(Left + e.x);
-                num2 = Width;
+                projectionLeft = checked(Left + e.x);
+                projectionWidth = Width;
             }
 
-            var text3 = "position:absolute; left:" + Conversions.ToString(num) + "px; top:" + Conversions.ToString(checked(Top + e.y)) + "px; height:" + Conversions.ToString(Height) + "px; width:" + Conversions.ToString(num2) + "px;";
+            var projectionStyle = "position:absolute; left:" + Conversions.ToString(projectionLeft) + "px; top:" + Conversions.ToString(checked(Top + e.y)) + "px; height:" + Conversions.ToString(Height) + "px; width:" + Conversions.ToString(projectionWidth) + "px;";
             if (Dialog.GridMode)
             {
-                text3 = ReferenceButton ? "width:40%;" : "width:100%;";
+                projectionStyle = ReferenceButton ? "width:40%;" : "width:100%;";
             }
 
             stream.Append("<input type    = 'button' \r\n");
-            stream.Append("       style   = '" + text3 + "font-family:arial; font-size:xx-small;z-index:1000;'\r\n");
+            stream.Append("       style   = '" + projectionStyle + "font-family:arial; font-size:xx-small;z-index:1000;'\r\n");
             stream.Append("       name    = '" + WebProjection.Guid + "'\r\n");
             stream.Append("       value   = '>'\r\n");
             stream.Append("       onclick = \"javascript:Fire('" + WebProjection.Guid + "')\"\r\n");

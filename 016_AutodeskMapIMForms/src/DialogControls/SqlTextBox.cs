@@ -315,19 +315,19 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 		{
 			return;
 		}
-		string text = Value ?? "";
-		text = text.Trim();
+		string sqlValue = Value ?? "";
+		sqlValue = sqlValue.Trim();
 		// Blank or whitespace-only input is written as SQL NULL, not as an empty string.
-		if (Operators.ConditionalCompareObjectEqual(text, "", TextCompare: false))
+		if (Operators.ConditionalCompareObjectEqual(sqlValue, "", TextCompare: false))
 		{
-			text = "NULL";
+			sqlValue = "NULL";
 		}
 		else
 		{
 			switch (DetailFieldType)
 			{
 			case Autodesk.Map.IM.Data.DataType.Date:
-				text = Dialog.ConnectionTools.ToSqlDateValue(text);
+				sqlValue = Dialog.ConnectionTools.ToSqlDateValue(sqlValue);
 				break;
 			case Autodesk.Map.IM.Data.DataType.NVarchar2:
 			case Autodesk.Map.IM.Data.DataType.Varchar2:
@@ -336,42 +336,42 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 			case Autodesk.Map.IM.Data.DataType.Clob:
 			case Autodesk.Map.IM.Data.DataType.NClob:
 				// Text-like types, Currency included, are written as quoted literals.
-				text = "'" + Forms.Tools.ToSQLValue(text) + "'";
+				sqlValue = "'" + Forms.Tools.ToSQLValue(sqlValue) + "'";
 				break;
 			default:
 				// Numeric input takes a comma as the decimal point, so "1,5" becomes "1.5". It
 				// must then look like an optional sign, word characters or dots, and an optional
 				// exponent, such as "-1.5e3". Anything else is reported and nothing is written.
-				text = text.Replace(",", ".");
-				if (!Regex.IsMatch(text, "^[+-]?[\\w.]+([eE][+-]?\\d+)?$"))
+				sqlValue = sqlValue.Replace(",", ".");
+				if (!Regex.IsMatch(sqlValue, "^[+-]?[\\w.]+([eE][+-]?\\d+)?$"))
 				{
-					Dialog.ApplicationObject.MessageBox(string.Format(Resources.msgControlNotUpdatedWithValue2, Caption, text));
+					Dialog.ApplicationObject.MessageBox(string.Format(Resources.msgControlNotUpdatedWithValue2, Caption, sqlValue));
 					return;
 				}
 				break;
 			}
 		}
-		string text2 = DetailFilter;
-		text2 = Forms.Tools.ReplaceSqlParameter(text2, Dialog.Record.Row);
-		text2 = text2.TrimEnd();
+		string filter = DetailFilter;
+		filter = Forms.Tools.ReplaceSqlParameter(filter, Dialog.Record.Row);
+		filter = filter.TrimEnd();
 		// Writes only when the filter, with the current row's values filled in, resolved without
 		// "#Error#" and matches the data source's filter after trimming.
-		if (!Operators.ConditionalCompareObjectEqual(text2, "#Error#", TextCompare: false) && mDataSource != null && Operators.ConditionalCompareObjectEqual(text2.Trim(), mDataSource.FilterValue.Trim(), TextCompare: false))
+		if (!Operators.ConditionalCompareObjectEqual(filter, "#Error#", TextCompare: false) && mDataSource != null && Operators.ConditionalCompareObjectEqual(filter.Trim(), mDataSource.FilterValue.Trim(), TextCompare: false))
 		{
 			// Unless multi-row updates are allowed, a filter that matches more than one row blocks
 			// the write. Zero or one matching row goes ahead.
 			if (!AllowMultiRowUpdate)
 			{
-				string sql = unchecked("select count(*) from " + DetailTable + " where " + text2);
+				string sql = unchecked("select count(*) from " + DetailTable + " where " + filter);
 				if (Dialog.ConnectionTools.LngValue(sql) > 1)
 				{
-					Dialog.ApplicationObject.MessageBox(string.Format(Resources.msgControlNotUpdatedWithValue2, Caption, text));
+					Dialog.ApplicationObject.MessageBox(string.Format(Resources.msgControlNotUpdatedWithValue2, Caption, sqlValue));
 					return;
 				}
 			}
 			unchecked
 			{
-				string sql = "Update " + DetailTable + " set " + DetailFieldName + "=" + text + " where " + text2;
+				string sql = "Update " + DetailTable + " set " + DetailFieldName + "=" + sqlValue + " where " + filter;
 				try
 				{
 					Dialog.ConnectionTools.Execute(sql);
@@ -394,8 +394,7 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 		// OnTBRender.
 		if (Dialog.Mode != DialogMode.NoRecord && Dialog.Mode != 0)
 		{
-			string text = e.Page.get_Form(Guid) ?? "";
-			Value = text;
+			Value = e.Page.get_Form(Guid) ?? "";
 		}
 	}
 
@@ -416,16 +415,16 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 		{
 			arg = "";
 		}
-		bool flag = false;
+		bool isReadOnly = false;
 		stream.Append("<input type    = \"text\" \r\n");
 		// Filter mode stays editable even when the control is locked.
 		if (Dialog.Mode != DialogMode.Filter && (Dialog.Mode == DialogMode.NoRecord || Dialog.Mode == DialogMode.View || IsLocked || Dialog.Mode == DialogMode.GlobalUpdate))
 		{
-			flag = true;
+			isReadOnly = true;
 			stream.Append(" readonly = \"readonly\" \r\n");
 		}
 		stream.Append("       style   = '" + arg + "font-family:arial; font-size:xx-small;z-index:1000;");
-		if (flag)
+		if (isReadOnly)
 		{
 			stream.Append(" background:buttonface;");
 		}
@@ -483,12 +482,12 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 		if (Dialog.Mode == 0)
 		{
 			int selectionStart = mTextBox.SelectionStart;
-			string text2 = mTextBox.Text;
+			string typedText = mTextBox.Text;
 			// Typing while the dialog mode is 0 switches to the default mode. That mode change can
 			// clear the box, so the typed text and caret position are saved first and restored
 			// after.
 			Dialog.Mode = (DialogMode)Dialog.DefaultMode;
-			mTextBox.Text = text2;
+			mTextBox.Text = typedText;
 			mTextBox.SelectionStart = selectionStart;
 		}
 	}
@@ -524,18 +523,18 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 
 	internal string GetFilterValue(string value)
 	{
-		string text = value ?? "";
-		text = text.Trim();
-		if (Operators.ConditionalCompareObjectEqual(text, "", TextCompare: false))
+		string condition = value ?? "";
+		condition = condition.Trim();
+		if (Operators.ConditionalCompareObjectEqual(condition, "", TextCompare: false))
 		{
 			return "";
 		}
-		text = Autodesk.Map.IM.Forms.DialogControls.Tools.GetFilterValue(Dialog.ConnectionTools, DetailFieldName, text, DetailFieldType);
-		string text2 = Autodesk.Map.IM.Forms.Tools.ReplaceParameterWithTableName(DetailFilter, "a");
+		condition = Autodesk.Map.IM.Forms.DialogControls.Tools.GetFilterValue(Dialog.ConnectionTools, DetailFieldName, condition, DetailFieldType);
+		string filter = Autodesk.Map.IM.Forms.Tools.ReplaceParameterWithTableName(DetailFilter, "a");
 		// Builds an existence test, e.g. " AND (0<(select count(*) FROM T where <filter>
 		// <condition>))", with the filter's parameters replaced by the alias "a". An empty value
 		// gives "", which adds no condition.
-		return unchecked(" AND (0<(select count(*) FROM " + DetailTable + " where " + text2 + " " + text + "))");
+		return unchecked(" AND (0<(select count(*) FROM " + DetailTable + " where " + filter + " " + condition + "))");
 	}
 
 	private string TextValue

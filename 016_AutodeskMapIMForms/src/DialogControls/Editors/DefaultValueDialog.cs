@@ -247,21 +247,21 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
         // Ordinal sort orders the localised names by code unit, not by culture rules.
         list.Sort((DefaultValueComboBoxItem x, DefaultValueComboBoxItem y) => string.Compare(x.Name, y.Name, StringComparison.Ordinal));
         string valueDefault = mCtrlItem.ValueDefault;
-        bool flag = string.IsNullOrEmpty(valueDefault);
+        bool noStoredDefault = string.IsNullOrEmpty(valueDefault);
         // A non-empty stored default that matches no adorned key is kept as a user-defined item at
         // the top of the list. Its DefaultTypeReference is the type parsed from that text.
         // TryFormClosing treats None there as plain text.
-        bool flag2 = !flag && !knownKeyNamesToItems.ContainsKey(valueDefault);
-        if (flag2)
+        bool isUserDefinedDefault = !noStoredDefault && !knownKeyNamesToItems.ContainsKey(valueDefault);
+        if (isUserDefinedDefault)
         {
-            DefaultValueComboBoxItem defaultValueComboBoxItem2 = new DefaultValueComboBoxItem();
-            defaultValueComboBoxItem2.Name = valueDefault;
-            defaultValueComboBoxItem2.Type = AttributeDefaultValueType.UserDefined;
+            DefaultValueComboBoxItem userDefinedItem = new DefaultValueComboBoxItem();
+            userDefinedItem.Name = valueDefault;
+            userDefinedItem.Type = AttributeDefaultValueType.UserDefined;
             AttributeDefaultValue attributeDefaultValue = new AttributeDefaultValue(valueDefault);
             AttributeDefaultValueType type = attributeDefaultValue.Type;
-            defaultValueComboBoxItem2.DefaultTypeReference = type;
-            list.Insert(0, defaultValueComboBoxItem2);
-            knownKeyNamesToItems.Add(valueDefault, defaultValueComboBoxItem2);
+            userDefinedItem.DefaultTypeReference = type;
+            list.Insert(0, userDefinedItem);
+            knownKeyNamesToItems.Add(valueDefault, userDefinedItem);
         }
         ComboBoxDefaultValue.DataSource = list;
         ComboBoxDefaultValue.DisplayMember = "Name";
@@ -269,16 +269,16 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
         // Clears the first-item selection that data binding makes, so an empty stored default
         // shows nothing selected.
         ComboBoxDefaultValue.SelectedIndex = -1;
-        DefaultValueComboBoxItem defaultValueComboBoxItem3 = null;
-        if (flag2)
+        DefaultValueComboBoxItem storedItem = null;
+        if (isUserDefinedDefault)
         {
             // The inserted item sits at index 0, so it is the first entry whose value is
             // UserDefined.
             ComboBoxDefaultValue.SelectedValue = AttributeDefaultValueType.UserDefined;
         }
-        else if (!flag && knownKeyNamesToItems.TryGetValue(valueDefault, out defaultValueComboBoxItem3) && defaultValueComboBoxItem3 != null)
+        else if (!noStoredDefault && knownKeyNamesToItems.TryGetValue(valueDefault, out storedItem) && storedItem != null)
         {
-            ComboBoxDefaultValue.SelectedItem = defaultValueComboBoxItem3;
+            ComboBoxDefaultValue.SelectedItem = storedItem;
         }
     }
 
@@ -313,8 +313,8 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
     /// </summary>
     private bool TryFormClosing()
     {
-        string text = ComboBoxDefaultValue.Text.Trim();
-        if (text.Length == 0)
+        string enteredText = ComboBoxDefaultValue.Text.Trim();
+        if (enteredText.Length == 0)
         {
             mCtrlItem.ValueDefault = string.Empty;
             return true;
@@ -322,10 +322,10 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
         DefaultValueComboBoxItem defaultValueComboBoxItem = null;
         // Matches the displayed Name exactly and case-sensitively. Typing a name in full therefore
         // has the same effect as picking it.
-        object[] array = ComboBoxDefaultValue.Items.Cast<object>().Where(cbEntry => cbEntry is DefaultValueComboBoxItem item && item.Name == text).Select(cbEntry => cbEntry).ToArray();
-        if (array.Length != 0)
+        object[] matches = ComboBoxDefaultValue.Items.Cast<object>().Where(cbEntry => cbEntry is DefaultValueComboBoxItem item && item.Name == enteredText).Select(cbEntry => cbEntry).ToArray();
+        if (matches.Length != 0)
         {
-            defaultValueComboBoxItem = (DefaultValueComboBoxItem)array[0];
+            defaultValueComboBoxItem = (DefaultValueComboBoxItem)matches[0];
         }
         // A user item whose text parsed to no known type falls through to the literal path, so
         // numeric columns still validate it.
@@ -333,42 +333,42 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
         {
             if (defaultValueComboBoxItem.Type == AttributeDefaultValueType.UserDefined)
             {
-                mCtrlItem.ValueDefault = text;
+                mCtrlItem.ValueDefault = enteredText;
                 return true;
             }
             string userDefinedValuePattern = defaultValueComboBoxItem.UserDefinedValuePattern;
-            string text2;
+            string valueDefault;
             // The pattern is a placeholder in the key, and every occurrence is replaced by the
             // user's input. For example, key "A<n>B" with pattern "<n>" and input "7" gives "A7B".
             if (!string.IsNullOrEmpty(userDefinedValuePattern))
             {
                 InputBox inputBox = new InputBox();
-                string text3 = null;
+                string prompt = null;
                 if (!string.IsNullOrEmpty(defaultValueComboBoxItem.UserDefinedValueNameResourceKey))
                 {
                     // ResourceManager.GetString returns null for an unknown key, which falls back
                     // to the generic prompt below.
-                    text3 = Resources.ResourceManager.GetString(defaultValueComboBoxItem.UserDefinedValueNameResourceKey, Resources.Culture);
+                    prompt = Resources.ResourceManager.GetString(defaultValueComboBoxItem.UserDefinedValueNameResourceKey, Resources.Culture);
                 }
-                if (string.IsNullOrEmpty(text3))
+                if (string.IsNullOrEmpty(prompt))
                 {
-                    text3 = Resources.SpecifyUserDefinedDefaultValue;
+                    prompt = Resources.SpecifyUserDefinedDefaultValue;
                 }
-                string text4 = inputBox.ShowSynchronous(text3, ProductInfo.CurrentProductName, -1);
+                string userInput = inputBox.ShowSynchronous(prompt, ProductInfo.CurrentProductName, -1);
                 // Empty or cancelled input keeps the dialog open rather than storing a key with
                 // the placeholder still in it.
-                if (string.IsNullOrEmpty(text4))
+                if (string.IsNullOrEmpty(userInput))
                 {
                     TaskDialog.Show(this, Resources.MsgUserDefinedValueRequiredForDefaultValueType, ProductInfo.CurrentProductName, TaskDialogButtons.Ok, TaskDialogIcons.Information, string.Empty, false);
                     return false;
                 }
-                text2 = defaultValueComboBoxItem.Key.Replace(userDefinedValuePattern, text4);
+                valueDefault = defaultValueComboBoxItem.Key.Replace(userDefinedValuePattern, userInput);
             }
             else
             {
-                text2 = defaultValueComboBoxItem.Key;
+                valueDefault = defaultValueComboBoxItem.Key;
             }
-            mCtrlItem.ValueDefault = text2;
+            mCtrlItem.ValueDefault = valueDefault;
             string formatSpecifier = defaultValueComboBoxItem.FormatSpecifier;
             // Only a TextBox receives the item's format specifier. Other controls keep their own
             // format.
@@ -382,7 +382,7 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
         {
             // double.TryParse uses the current culture, so the decimal separator follows the
             // user's locale.
-            if (!double.TryParse(text, out var number))
+            if (!double.TryParse(enteredText, out var number))
             {
                 TaskDialog.Show(this, Resources.DefaultValueNumberMessage, ProductInfo.CurrentProductName, TaskDialogButtons.Ok, TaskDialogIcons.Error, string.Empty, false);
                 return false;
@@ -397,7 +397,7 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
                 return false;
             }
         }
-        mCtrlItem.ValueDefault = text;
+        mCtrlItem.ValueDefault = enteredText;
         return true;
     }
 
@@ -415,11 +415,11 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
     {
         // No selected item clears the tooltip.
         DefaultValueComboBoxItem defaultValueComboBoxItem = (DefaultValueComboBoxItem)ComboBoxDefaultValue.SelectedItem;
-        string text = string.Empty;
+        string toolTip = string.Empty;
         if (defaultValueComboBoxItem != null)
         {
-            text = defaultValueComboBoxItem.Description;
+            toolTip = defaultValueComboBoxItem.Description;
         }
-        tpFormDefault.SetToolTip(ComboBoxDefaultValue, text);
+        tpFormDefault.SetToolTip(ComboBoxDefaultValue, toolTip);
     }
 }
