@@ -73,7 +73,7 @@ namespace Autodesk.Map.IM.Forms.UserControls
         window.Owner = owner;
       }
 
-      bool flag = false;
+      bool shown = false;
       IntPtr windowHandle = window.Owner.Handle;
 
       // If the owner handle no longer names a window, nothing is shown and false is returned.
@@ -90,7 +90,7 @@ namespace Autodesk.Map.IM.Forms.UserControls
       DispatcherFrame frame = null;
       try
       {
-        flag = true;
+        shown = true;
         window.Show();
 
         frame = new DispatcherFrame();
@@ -101,7 +101,7 @@ namespace Autodesk.Map.IM.Forms.UserControls
       }
       catch
       {
-        flag = false;
+        shown = false;
         throw;
       }
       finally
@@ -123,7 +123,7 @@ namespace Autodesk.Map.IM.Forms.UserControls
       owner.Focus();
 
       // This is true after a normal close. No dialog result is reported.
-      return flag;
+      return shown;
     }
 
     /// <summary>

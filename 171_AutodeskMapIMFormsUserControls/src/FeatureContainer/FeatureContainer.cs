@@ -1885,11 +1885,11 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
       List<DynamicPropertyItem> selectedClone = new List<DynamicPropertyItem>(this.SelectedItems);
       List<Feature> selectedFeatures = new List<Feature>(selectedClone.Count);
 
-      foreach (var obj in selectedClone)
+      foreach (var selectedItem in selectedClone)
       {
-        if (obj is FeaturePropertyItem)
+        if (selectedItem is FeaturePropertyItem)
         {
-          selectedFeatures.Add(((FeaturePropertyItem)obj).Feature);
+          selectedFeatures.Add(((FeaturePropertyItem)selectedItem).Feature);
         }
       }
       // Layout: [0] is always this container. The selected items array follows only when something

@@ -35,15 +35,15 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             string theme = ThemePrefix + profileName;
             foreach (IFeatureContainer container in containers)
             {
-                bool flag;
+                bool storedState;
                 int number;
-                if (bool.TryParse(settings.ReadString(theme, container.Name + ".Visible", Dependency.CurrentUser, null), out flag))
+                if (bool.TryParse(settings.ReadString(theme, container.Name + ".Visible", Dependency.CurrentUser, null), out storedState))
                 {
-                    container.Visible = flag;
+                    container.Visible = storedState;
                 }
-                if (bool.TryParse(settings.ReadString(theme, container.Name + ".Expanded", Dependency.CurrentUser, null), out flag))
+                if (bool.TryParse(settings.ReadString(theme, container.Name + ".Expanded", Dependency.CurrentUser, null), out storedState))
                 {
-                    container.Expanded = flag;
+                    container.Expanded = storedState;
                 }
                 if (int.TryParse(settings.ReadString(theme, container.Name + ".Height", Dependency.CurrentUser, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
                 {

@@ -146,25 +146,25 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection
                         // they are not dropped silently.
                         if (list.Count != keyValuePair.Value.Count)
                         {
-                            List<Feature> list2 = new List<Feature>(keyValuePair.Value);
-                            foreach (UtilityFeature utilityFeature2 in list)
+                            List<Feature> leftOut = new List<Feature>(keyValuePair.Value);
+                            foreach (UtilityFeature utilityFeature in list)
                             {
-                                list2.Remove(utilityFeature2.GeomFeature);
+                                leftOut.Remove(utilityFeature.GeomFeature);
                             }
-                            foreach (Feature feature in list2)
+                            foreach (Feature feature in leftOut)
                             {
                                 invalidUtilityFeatures.AddValue(feature.FeatureClass, feature);
                             }
                         }
-                        foreach (UtilityFeature utilityFeature3 in list)
+                        foreach (UtilityFeature utilityFeature in list)
                         {
-                            if (utilityFeature3.AttrFeature != null)
+                            if (utilityFeature.AttrFeature != null)
                             {
-                                multiHashMap.AddValue(utilityFeature3.UtilityFeatureClass, utilityFeature3);
+                                multiHashMap.AddValue(utilityFeature.UtilityFeatureClass, utilityFeature);
                             }
                             else
                             {
-                                invalidUtilityFeatures.AddValue(utilityFeature3.UtilityFeatureClass.AttrFeatureClass, utilityFeature3.GeomFeature);
+                                invalidUtilityFeatures.AddValue(utilityFeature.UtilityFeatureClass.AttrFeatureClass, utilityFeature.GeomFeature);
                             }
                         }
                     }
@@ -200,42 +200,42 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection
         {
             // The keys to remove are collected first and removed afterwards, so that no map is
             // changed while its keys are being enumerated.
-            List<FeatureClass> list = new List<FeatureClass>();
+            List<FeatureClass> classesToRemove = new List<FeatureClass>();
             foreach (FeatureClass item in selectedFeatures.Keys)
             {
                 if (!featureSelectionLayer.IsInFeatureClassFilter(item))
                 {
-                    list.Add(item);
+                    classesToRemove.Add(item);
                 }
             }
-            foreach (FeatureClass key in list)
+            foreach (FeatureClass key in classesToRemove)
             {
                 selectedFeatures.Remove(key);
             }
-            List<UtilityFeatureClass> list2 = new List<UtilityFeatureClass>();
+            List<UtilityFeatureClass> utilityClassesToRemove = new List<UtilityFeatureClass>();
             // Network features are filtered by their attribute class, not by their geometry class.
-            foreach (UtilityFeatureClass item2 in selectedUtilityFeatures.Keys)
+            foreach (UtilityFeatureClass utilityClass in selectedUtilityFeatures.Keys)
             {
-                if (!featureSelectionLayer.IsInFeatureClassFilter(item2.AttrFeatureClass))
+                if (!featureSelectionLayer.IsInFeatureClassFilter(utilityClass.AttrFeatureClass))
                 {
-                    list2.Add(item2);
+                    utilityClassesToRemove.Add(utilityClass);
                 }
             }
-            foreach (UtilityFeatureClass key2 in list2)
+            foreach (UtilityFeatureClass utilityClass in utilityClassesToRemove)
             {
-                selectedUtilityFeatures.Remove(key2);
+                selectedUtilityFeatures.Remove(utilityClass);
             }
-            List<FeatureClass> list3 = new List<FeatureClass>();
+            List<FeatureClass> invalidClassesToRemove = new List<FeatureClass>();
             foreach (FeatureClass featureClass in invalidUtilityFeatures.Keys)
             {
                 // Only attribute-table keys are filtered here. Invalid features stored under a
                 // geometry class (the unpaired leftovers) are kept whatever the filter says.
                 if (featureClass.IsAttributeTable && !featureSelectionLayer.IsInFeatureClassFilter(featureClass))
                 {
-                    list3.Add(featureClass);
+                    invalidClassesToRemove.Add(featureClass);
                 }
             }
-            foreach (FeatureClass featureClass in list3)
+            foreach (FeatureClass featureClass in invalidClassesToRemove)
             {
                 invalidUtilityFeatures.Remove(featureClass);
             }

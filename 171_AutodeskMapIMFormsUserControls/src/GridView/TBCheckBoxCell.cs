@@ -21,10 +21,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView {
             set {
                 // Values that parse as a bool, or as the numbers 0 and 1, are stored as bool; any
                 // other value is passed through unchanged.
-                bool? value2 = this.ParseValue(value);
-                bool? flag = value2;
-                if (flag.HasValue) {
-                    base.EditingCellFormattedValue = flag.GetValueOrDefault();
+                bool? parsedValue = this.ParseValue(value);
+                if (parsedValue.HasValue) {
+                    base.EditingCellFormattedValue = parsedValue.GetValueOrDefault();
                     return;
                 }
                 base.EditingCellFormattedValue = value;

@@ -177,8 +177,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                             }
                             else if (PropertyDescriptor is IDynamicChoice)
                             {
-                                IDynamicChoice descriptor2 = (IDynamicChoice)PropertyDescriptor;
-                                var choice = descriptor2.GetChoices(item);
+                                IDynamicChoice dynamicChoice = (IDynamicChoice)PropertyDescriptor;
+                                var choice = dynamicChoice.GetChoices(item);
                                 // With no list of choices there is nothing to pick, so the cell
                                 // is read-only.
                                 isReadOnly = choice == null;

@@ -243,8 +243,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
           object curObj = selectedPath[i];
           for (int j = 0; j < curList.Count; j++)
           {
-            object obj2 = ((INodeInformation)curList[j].Tag).Key;
-            if (curObj == null ? obj2 == null : curObj.Equals(obj2))
+            object nodeKey = ((INodeInformation)curList[j].Tag).Key;
+            if (curObj == null ? nodeKey == null : curObj.Equals(nodeKey))
             {
               selectedPathIndexes[i] = j;
               curList = curList[j].Nodes;
@@ -587,9 +587,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
         object curObj = path[i];
         for (int j = 0; j < curList.Count; j++)
         {
-          object obj2 = ((INodeInformation)curList[j].Tag).Key;
+          object nodeKey = ((INodeInformation)curList[j].Tag).Key;
           // Null keys match only null, so categories without a caption can still be followed.
-          if (obj2 == null ? curObj == null : obj2.Equals(curObj))
+          if (nodeKey == null ? curObj == null : nodeKey.Equals(curObj))
           {
             nextList = curList[j];
             break;

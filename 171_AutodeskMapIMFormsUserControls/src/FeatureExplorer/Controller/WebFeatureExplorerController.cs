@@ -60,9 +60,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
             // Nothing is deleted here. The delegate runs only after the dialog confirms; it groups
             // the features by feature class so each class deletes its FIDs in one call, and then
             // it drops the node.
-            ConfirmDelete(info, features, delegate(INodeInformation node, IList<FcFidPair> features1)
+            ConfirmDelete(info, features, delegate(INodeInformation node, IList<FcFidPair> confirmedFeatures)
             {
-                IDictionary<FeatureClass, ICollection<Int64>> map = features1.ToFcFidMap();
+                IDictionary<FeatureClass, ICollection<Int64>> map = confirmedFeatures.ToFcFidMap();
                 foreach (KeyValuePair<FeatureClass, ICollection<Int64>> entry in map)
                 {
                     entry.Key.DeleteFeatures(entry.Value);

@@ -172,8 +172,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
                 {
                     throw new StopConditionParseException();
                 }
-                string value1;
-                if (!nameValues.TryGetValue("Values", out value1))
+                string valuesText;
+                if (!nameValues.TryGetValue("Values", out valuesText))
                 {
                     throw new StopConditionParseException();
                 }
@@ -200,7 +200,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
                     // the value that's up to the first comma - and if we only get 1 value and there's
                     // everything else, we've got it all wrong, but let's not go checking further, as 
                     // we may be missing something still
-                    if (string.IsNullOrEmpty(value1))
+                    if (string.IsNullOrEmpty(valuesText))
                     {
                         attrCondition = String.Empty;
                     }
@@ -208,12 +208,12 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
                     {
                         // Only the text before the first comma is kept. For example "12,abc" gives
                         // "12".
-                        string[] splitted1 = value1.Split(new[] { ',' }, 2);
-                        if (splitted1.Length == 0)
+                        string[] valueParts = valuesText.Split(new[] { ',' }, 2);
+                        if (valueParts.Length == 0)
                         {
                             throw new StopConditionParseException();
                         }
-                        attrCondition = splitted1[0];
+                        attrCondition = valueParts[0];
                     }
                 }
                 else
@@ -228,12 +228,12 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 
                     // Make a new domain entries list
                     domainEntries = new List<DomainEntry>();
-                    if (!string.IsNullOrEmpty(value1))
+                    if (!string.IsNullOrEmpty(valuesText))
                     {
                         // Now split the code value into the values, removing values with 
                         // commas which usually end up at the end of the value as the VBA 
                         // version of this app tacked them on to separate values
-                        foreach (string codeValue in value1.Split(new[] { ';', ',' }))
+                        foreach (string codeValue in valuesText.Split(new[] { ';', ',' }))
                         {
                             if (string.IsNullOrEmpty(codeValue))
                             {
