@@ -330,7 +330,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
 
 				Condition clause = Condition.SpatialRelates(new QField(lineClass.Attributes.Geometry), graphPolygon, mask);
 
-				// Issue 1579 - Support the topology zone filter definitions at the loop detection step
+				// Support the topology zone filter definitions at the loop detection step
 				string filter = Topology.LineFilterExpression.Trim();
 
 				if (!string.IsNullOrEmpty(filter))
@@ -450,7 +450,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
 
 			if (lineClass.Dimensions == 2)
 			{
-				// Issue 1579 - Support the topology zone filter definitions at the loop detection step
+				// Support the topology zone filter definitions at the loop detection step
 				Condition whereClause = Condition.SpatialRelates(new QField(lineClass.Attributes.Geometry), graphPolygon, mask);
 
 				if (!string.IsNullOrEmpty(filter))

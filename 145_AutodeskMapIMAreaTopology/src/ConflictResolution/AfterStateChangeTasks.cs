@@ -200,7 +200,7 @@ namespace Autodesk.Map.IM.AreaTopology.ConflictResolution
                 {
                     if (historyObject.JobOperation == JobOperation.Deleted)
                     {
-                        // on successfull job "delete" (see IM-120), an object can be removed
+                        // on successfull job "delete", an object can be removed
                         // from all supporting feature classes. There is no entry in topology
                         // to onsert it, so we cannot do anything here.
                         // To avoid that row is inserted again on a check-out, you need more
