@@ -296,47 +296,47 @@ namespace Autodesk.Map.IM.GroupAdmin
 			recordReader.Open("select ID, CAPTION, DIALOGNAME  from TB_GN_DIALOG where id in (select dialog_id from TB_GN_REPORT ) order by CAPTION");
 			while (recordReader.Read())
 			{
-				long num = recordReader.LngValue("id");
-				string text = recordReader.StrValue("caption");
-				TreeNode treeNode = TreeShow.Nodes.Add(text);
+				long dialogId = recordReader.LngValue("id");
+				string caption = recordReader.StrValue("caption");
+				TreeNode dialogNode = TreeShow.Nodes.Add(caption);
 				// Tag layout is the dialog id zero-padded to ten digits, then "#", then either
 				// ROOT or the report name. Id 42 gives "0000000042#ROOT". Tree_AfterCheck slices
 				// this by fixed position, so the width and separator must stay in step with it.
-				treeNode.Tag = Strings.Format(num, "0000000000") + "#ROOT";
-				treeNode.ImageIndex = ImageListProvider.GetImageIndex("Attribute.ico");
-				treeNode.SelectedImageIndex = treeNode.ImageIndex;
-				treeNode.Checked = false;
-				ArrayList arrayList = new ArrayList();
+				dialogNode.Tag = Strings.Format(dialogId, "0000000000") + "#ROOT";
+				dialogNode.ImageIndex = ImageListProvider.GetImageIndex("Attribute.ico");
+				dialogNode.SelectedImageIndex = dialogNode.ImageIndex;
+				dialogNode.Checked = false;
+				ArrayList excludedNames = new ArrayList();
 				// These are the reports excluded for the current group. Duplicate names are
 				// collapsed, so repeated rows count as a single exclusion.
-				recordReader2.Open("select NAME from TB_GN_REPORT_FILTER where DIALOG_ID=" + Conversions.ToString(num) + " and usergroup_id='" + (actualUserGroupId ?? "").Replace("'", "''") + "'");
+				recordReader2.Open("select NAME from TB_GN_REPORT_FILTER where DIALOG_ID=" + Conversions.ToString(dialogId) + " and usergroup_id='" + (actualUserGroupId ?? "").Replace("'", "''") + "'");
 				while (recordReader2.Read())
 				{
-					string text2 = recordReader2.StrValue("name");
-					if (!arrayList.Contains(text2))
+					string excludedName = recordReader2.StrValue("name");
+					if (!excludedNames.Contains(excludedName))
 					{
-						arrayList.Add(text2);
+						excludedNames.Add(excludedName);
 					}
 				}
 				recordReader2.Close();
-				recordReader2.Open("select NAME from TB_GN_REPORT where DIALOG_ID=" + Conversions.ToString(num) + " order by name");
+				recordReader2.Open("select NAME from TB_GN_REPORT where DIALOG_ID=" + Conversions.ToString(dialogId) + " order by name");
 				while (recordReader2.Read())
 				{
-					string text3 = recordReader2.StrValue("name");
-					TreeNode treeNode2 = treeNode.Nodes.Add(text3);
-					treeNode2.Tag = Strings.Format(num, "0000000000") + "#" + text3;
-					treeNode2.ImageIndex = ImageListProvider.GetImageIndex("Attribute.ico");
-					treeNode2.SelectedImageIndex = treeNode2.ImageIndex;
+					string reportName = recordReader2.StrValue("name");
+					TreeNode reportNode = dialogNode.Nodes.Add(reportName);
+					reportNode.Tag = Strings.Format(dialogId, "0000000000") + "#" + reportName;
+					reportNode.ImageIndex = ImageListProvider.GetImageIndex("Attribute.ico");
+					reportNode.SelectedImageIndex = reportNode.ImageIndex;
 					// An excluded report starts unchecked. The dialog node ends up checked if at
 					// least one of its reports is visible, and stays unchecked if every report is
 					// excluded.
-					if (arrayList.Contains(text3))
+					if (excludedNames.Contains(reportName))
 					{
-						treeNode2.Checked = false;
+						reportNode.Checked = false;
 						continue;
 					}
-					treeNode2.Checked = true;
-					treeNode.Checked = true;
+					reportNode.Checked = true;
+					dialogNode.Checked = true;
 				}
 				recordReader2.Close();
 			}
@@ -358,28 +358,28 @@ namespace Autodesk.Map.IM.GroupAdmin
 			{
 				// The first ten characters hold the padded dialog id. Mid from position 12 skips
 				// the "#" at position 11 and yields the report name or ROOT.
-				long num = checked((long)Math.Round(Conversion.Val(Strings.Left(Conversions.ToString(e.Node.Tag), 10))));
-				string text = Strings.Mid(Conversions.ToString(e.Node.Tag), 12);
+				long dialogId = checked((long)Math.Round(Conversion.Val(Strings.Left(Conversions.ToString(e.Node.Tag), 10))));
+				string reportName = Strings.Mid(Conversions.ToString(e.Node.Tag), 12);
 				// Checking a dialog node only pushes its state to the children. Each child's
 				// AfterCheck then writes its own filter row, so the dialog node itself never
 				// stores anything.
-				if (Operators.CompareString(text, "ROOT", TextCompare: false) == 0)
+				if (Operators.CompareString(reportName, "ROOT", TextCompare: false) == 0)
 				{
 					CheckChildren(e.Node);
 					return;
 				}
 				// The row is always deleted first, so checking simply removes the exclusion and
 				// unchecking never creates a duplicate row for the same dialog, group and name.
-				base.Document.ConnectionTools.Execute("delete from TB_GN_REPORT_FILTER where DIALOG_ID=" + Conversions.ToString(num) + " and usergroup_id='" + (actualUserGroupId ?? "").Replace("'", "''") + "' and NAME='" + (text ?? "").Replace("'", "''") + "'");
+				base.Document.ConnectionTools.Execute("delete from TB_GN_REPORT_FILTER where DIALOG_ID=" + Conversions.ToString(dialogId) + " and usergroup_id='" + (actualUserGroupId ?? "").Replace("'", "''") + "' and NAME='" + (reportName ?? "").Replace("'", "''") + "'");
 				// An unchecked report is stored as an exclusion row. A checked report has no row.
 				if (!e.Node.Checked)
 				{
 					RecordWriter recordWriter = new RecordWriter(base.Document.Connection, "TB_GN_REPORT_FILTER");
 					recordWriter.Clear();
 					recordWriter.WriteNext("id");
-					recordWriter.Write("DIALOG_ID", num);
+					recordWriter.Write("DIALOG_ID", dialogId);
 					recordWriter.Write("USERGROUP_ID", actualUserGroupId);
-					recordWriter.Write("NAME", text);
+					recordWriter.Write("NAME", reportName);
 					recordWriter.Insert();
 				}
 			}

@@ -605,9 +605,9 @@ public class FlatSearchEditor : UserControl, IPositionFinderClosed
         // 5 + 1 gives six slots, indices 0 to 5. Every slot is filled with "???" so the statement
         // runs with placeholder input.
         string[] strArray = new string[5 + 1];
-        int num2 = strArray.Length - 1;
+        int lastIndex = strArray.Length - 1;
         int index = 0;
-        while (index <= num2)
+        while (index <= lastIndex)
         {
           strArray[index] = "???";
           checked { ++index; }
