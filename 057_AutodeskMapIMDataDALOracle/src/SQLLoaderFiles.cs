@@ -445,8 +445,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
         var name = table.Name;
         var asciiEncoding = new ASCIIEncoding();
         var byteArray = asciiEncoding.GetBytes (name);
-        var str2 = asciiEncoding.GetString (byteArray);
-        if (!name.Equals (str2))
+        var asciiName = asciiEncoding.GetString (byteArray);
+        if (!name.Equals (asciiName))
           name = string.Format ("NonAscii_{0}", Path.GetRandomFileName());
 
         sb.Append (name);
