@@ -125,7 +125,7 @@ namespace Autodesk.Map.IM.FeatureRules
             FeatureRuleDef[] featureRuleDefArray2;
             if (featureRuleDefArray1 == null)
             {
-                FeatureRulePlugIn.Log.DebugFormat("Collect all feature rules declared by FeatureRuleDefAttribute for {0}", (object) this.ClassName);
+                FeatureRulePlugIn.Log.DebugFormat("Collect all feature rules declared by FeatureRuleDefAttribute for {0}", this.ClassName);
                 System.Collections.Generic.List<Autodesk.Map.IM.Data.FeatureRules.FeatureRuleDef> list = new System.Collections.Generic.List<Autodesk.Map.IM.Data.FeatureRules.FeatureRuleDef>();
                 // Inherited public methods are included too, but non-public ones declared on base
                 // classes are not.
@@ -265,13 +265,13 @@ namespace Autodesk.Map.IM.FeatureRules
             }
             // Reserves room for the eight hex digits appended below.
             stringBuilder.EnsureCapacity(stringBuilder.Length + 8);
-            uint hashCode = (uint) RuntimeHelpers.GetHashCode((object) this);
+            uint hashCode = (uint) RuntimeHelpers.GetHashCode(this);
             // Emits the 32-bit identity hash as eight lower-case hex digits, from the highest
             // nibble down; 87 plus 10 gives 'a'.
             for (int index = 28; index >= 0; index -= 4)
             {
-                ushort num2 = (ushort) (15U & hashCode >> index);
-                char c = num2 < (ushort) 10 ? (char) (48U + (uint) num2) : (char) (87 + (int) num2);
+                ushort nibble = (ushort) (15U & hashCode >> index);
+                char c = nibble < 10 ? (char) (48U + nibble) : (char) (87 + nibble);
                 stringBuilder.Append(c);
             }
             return new RecursionContext(stringBuilder.ToString());
@@ -287,8 +287,8 @@ namespace Autodesk.Map.IM.FeatureRules
             EventHandler<EventArgs> load = this.Load;
             if (load == null)
                 return;
-            FeatureRulePlugIn.Log.Debug((object) "Invoke delegates for Load event.");
-            load((object) this, e);
+            FeatureRulePlugIn.Log.Debug("Invoke delegates for Load event.");
+            load(this, e);
         }
 
         /// <summary>
@@ -301,8 +301,8 @@ namespace Autodesk.Map.IM.FeatureRules
             EventHandler<EventArgs> unload = this.Unload;
             if (unload == null)
                 return;
-            FeatureRulePlugIn.Log.Debug((object) "Invoke delegates for Unload event.");
-            unload((object) this, e);
+            FeatureRulePlugIn.Log.Debug("Invoke delegates for Unload event.");
+            unload(this, e);
         }
 
         /// <summary>
