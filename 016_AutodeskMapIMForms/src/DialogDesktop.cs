@@ -1146,7 +1146,7 @@ namespace Autodesk.Map.IM.Forms
 		{
 			// The fly-in container height is the sum of all licensed fly-ins: two of 40 and 60 px
 			// give 100. The container stays hidden when none are licensed.
-			int num = 0;
+			int flyInsHeight = 0;
 			foreach (PlugIn plugIn in Dialog.PlugIns)
 			{
 				if (plugIn.PlugInType != Autodesk.Map.IM.TbpReader.PlugInType.DialogFlyIn)
@@ -1163,7 +1163,7 @@ namespace Autodesk.Map.IM.Forms
 						// first added ending up lowest.
 						dialogFlyIn.Dock = System.Windows.Forms.DockStyle.Top;
 						dialogFlyIn.Desktop.BringToFront();
-						num = checked(num + dialogFlyIn.Height);
+						flyInsHeight = checked(flyInsHeight + dialogFlyIn.Height);
 					}
 				}
 				if (plugIn.PlugInObject is Autodesk.Map.IM.Forms.Desktop.DialogFlyIn)
@@ -1174,14 +1174,14 @@ namespace Autodesk.Map.IM.Forms
 						ctl_MainFlyInContainer.Controls.Add(dialogFlyIn2);
 						dialogFlyIn2.Dock = System.Windows.Forms.DockStyle.Top;
 						dialogFlyIn2.BringToFront();
-						num = checked(num + dialogFlyIn2.Height);
+						flyInsHeight = checked(flyInsHeight + dialogFlyIn2.Height);
 					}
 				}
 			}
-			if (num > 0)
+			if (flyInsHeight > 0)
 			{
 				ctl_MainFlyInContainer.Visible = true;
-				ctl_MainFlyInContainer.Height = num;
+				ctl_MainFlyInContainer.Height = flyInsHeight;
 			}
 		}
 
@@ -1189,7 +1189,7 @@ namespace Autodesk.Map.IM.Forms
 		{
 			// Heights are summed again for all licensed fly-ins already placed by InitFlyIns. The
 			// container is shown only if the total is positive.
-			int num = 0;
+			int flyInsHeight = 0;
 			foreach (PlugIn plugIn in Dialog.PlugIns)
 			{
 				if (plugIn.PlugInType != Autodesk.Map.IM.TbpReader.PlugInType.DialogFlyIn)
@@ -1201,7 +1201,7 @@ namespace Autodesk.Map.IM.Forms
 					Autodesk.Map.IM.Forms.FlyIns.DialogFlyIn dialogFlyIn = (Autodesk.Map.IM.Forms.FlyIns.DialogFlyIn)plugIn.PlugInObject;
 					if (dialogFlyIn.LicenseAvailable())
 					{
-						num = checked(num + dialogFlyIn.Height);
+						flyInsHeight = checked(flyInsHeight + dialogFlyIn.Height);
 					}
 				}
 				if (plugIn.PlugInObject is Autodesk.Map.IM.Forms.Desktop.DialogFlyIn)
@@ -1209,14 +1209,14 @@ namespace Autodesk.Map.IM.Forms
 					Autodesk.Map.IM.Forms.Desktop.DialogFlyIn dialogFlyIn2 = (Autodesk.Map.IM.Forms.Desktop.DialogFlyIn)plugIn.PlugInObject;
 					if (dialogFlyIn2.LicenseAvailable())
 					{
-						num = checked(num + dialogFlyIn2.Height);
+						flyInsHeight = checked(flyInsHeight + dialogFlyIn2.Height);
 					}
 				}
 			}
-			if (num > 0)
+			if (flyInsHeight > 0)
 			{
 				ctl_MainFlyInContainer.Visible = true;
-				ctl_MainFlyInContainer.Height = num;
+				ctl_MainFlyInContainer.Height = flyInsHeight;
 			}
 		}
 
@@ -1309,12 +1309,12 @@ namespace Autodesk.Map.IM.Forms
 			{
 				// The stored height is parsed with Val, and anything below 10 falls back to 100.
 				// "250" gives 250, while "5" or "abc" (Val gives 0) give 100.
-				int num = checked((int)Math.Round(Conversion.Val(mDialog.DetailHeight)));
-				if (num < 10)
+				int detailHeight = checked((int)Math.Round(Conversion.Val(mDialog.DetailHeight)));
+				if (detailHeight < 10)
 				{
-					num = 100;
+					detailHeight = 100;
 				}
-				ctl_DetailContainer.Height = num;
+				ctl_DetailContainer.Height = detailHeight;
 			}
 			ctl_MainTab.Dock = System.Windows.Forms.DockStyle.Fill;
 			if (!Dialog.TabPages.Visible)
@@ -1453,19 +1453,19 @@ namespace Autodesk.Map.IM.Forms
 
 		private void SetIcon()
 		{
-			string text = Autodesk.Map.IM.ImageResources.Desktop.IconNames.Dialog.ToString();
+			string iconName = Autodesk.Map.IM.ImageResources.Desktop.IconNames.Dialog.ToString();
 			// The feature class type name is used as the icon name when an icon with that name
 			// exists. Otherwise the generic dialog icon is used.
 			if (Dialog.Connection.FeatureClasses.Contains(Dialog.Name))
 			{
-				text = Dialog.Connection.FeatureClasses[Dialog.Name].Type.ToString();
-				if (!Autodesk.Map.IM.ImageResources.Desktop.Icons.IconExists(text))
+				iconName = Dialog.Connection.FeatureClasses[Dialog.Name].Type.ToString();
+				if (!Autodesk.Map.IM.ImageResources.Desktop.Icons.IconExists(iconName))
 				{
-					text = Autodesk.Map.IM.ImageResources.Desktop.IconNames.Dialog.ToString();
+					iconName = Autodesk.Map.IM.ImageResources.Desktop.IconNames.Dialog.ToString();
 				}
 			}
 			System.Drawing.Icon icon = null;
-			icon = Autodesk.Map.IM.ImageResources.Desktop.Icons.GetIcon(text);
+			icon = Autodesk.Map.IM.ImageResources.Desktop.Icons.GetIcon(iconName);
 			Window.Icon = icon;
 		}
 
@@ -1529,13 +1529,13 @@ namespace Autodesk.Map.IM.Forms
 			ToolTips.RemoveAll();
 			if (Dialog != null && Dialog.Record != null && Dialog.Record.Filter != null && Dialog.Record.OrderBy != null)
 			{
-				string text = "Table: " + Dialog.TableName + "\r\nFilter: " + Dialog.Record.Filter;
+				string toolTip = "Table: " + Dialog.TableName + "\r\nFilter: " + Dialog.Record.Filter;
 				// An ordinal compare greater than "" means the order-by is not empty.
 				if (Operators.CompareString(Dialog.Record.OrderBy, "", TextCompare: false) > 0)
 				{
-					text = text + " order by " + Dialog.Record.OrderBy;
+					toolTip = toolTip + " order by " + Dialog.Record.OrderBy;
 				}
-				ToolTips.SetToolTip(ctl_MainInfo, text);
+				ToolTips.SetToolTip(ctl_MainInfo, toolTip);
 			}
 		}
 
@@ -1660,10 +1660,10 @@ namespace Autodesk.Map.IM.Forms
 				Application.MessageBox(Forms.My.Resources.Resources.WriteDisallowed);
 				ProjectData.ClearProjectError();
 			}
-			catch (System.Exception ex2)
+			catch (System.Exception exception)
 			{
-				ProjectData.SetProjectError(ex2);
-				HandleDialogException(ex2);
+				ProjectData.SetProjectError(exception);
+				HandleDialogException(exception);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -1680,10 +1680,10 @@ namespace Autodesk.Map.IM.Forms
 				Application.MessageBox(Forms.My.Resources.Resources.WriteDisallowed);
 				ProjectData.ClearProjectError();
 			}
-			catch (System.Exception ex2)
+			catch (System.Exception exception)
 			{
-				ProjectData.SetProjectError(ex2);
-				HandleDialogException(ex2);
+				ProjectData.SetProjectError(exception);
+				HandleDialogException(exception);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -1806,8 +1806,8 @@ namespace Autodesk.Map.IM.Forms
 		/// </summary>
 		internal void RefreshRegisterControls()
 		{
-			int num = checked(ctl_MainTab.SelectedIndex + 1);
-			if (num >= mDialog.TabPages.Count || ctl_MainTab.SelectedTab == null)
+			int selectedTabId = checked(ctl_MainTab.SelectedIndex + 1);
+			if (selectedTabId >= mDialog.TabPages.Count || ctl_MainTab.SelectedTab == null)
 			{
 				return;
 			}
@@ -1829,7 +1829,7 @@ namespace Autodesk.Map.IM.Forms
 			{
 				// A TabId of 0 puts a control on every tab page. Any other value puts it only on
 				// the page with that one-based number.
-				if (control.TabId != num && control.TabId != 0)
+				if (control.TabId != selectedTabId && control.TabId != 0)
 				{
 					continue;
 				}

@@ -130,44 +130,44 @@ public class Menus : IEnumerable, IDisposable
 	{
 		// Input is already upper-cased by Add; an unmatched name comes back as that upper-cased
 		// key.
-		string text = value.ToUpper();
-		if (Operators.CompareString(text, "Autodesk.Map.IM.Data.Table".ToUpper(), TextCompare: false) == 0)
+		string upperValue = value.ToUpper();
+		if (Operators.CompareString(upperValue, "Autodesk.Map.IM.Data.Table".ToUpper(), TextCompare: false) == 0)
 		{
 			return My.Resources.Resources.MITTable;
 		}
-		if (Operators.CompareString(text, "Autodesk.Map.IM.Data.Workflow".ToUpper(), TextCompare: false) == 0)
+		if (Operators.CompareString(upperValue, "Autodesk.Map.IM.Data.Workflow".ToUpper(), TextCompare: false) == 0)
 		{
 			return My.Resources.Resources.MITWorkflow;
 		}
-		if (Operators.CompareString(text, "Autodesk.Map.IM.Forms.DocumentContextMenuType.AllFeatureclassesWithLabels".ToUpper(), TextCompare: false) == 0)
+		if (Operators.CompareString(upperValue, "Autodesk.Map.IM.Forms.DocumentContextMenuType.AllFeatureclassesWithLabels".ToUpper(), TextCompare: false) == 0)
 		{
 			return My.Resources.Resources.MITAllFeatureclassesWithLabels;
 		}
-		if (Operators.CompareString(text, "Autodesk.Map.IM.Data.TopologyType.Logical".ToUpper(), TextCompare: false) == 0)
+		if (Operators.CompareString(upperValue, "Autodesk.Map.IM.Data.TopologyType.Logical".ToUpper(), TextCompare: false) == 0)
 		{
 			return My.Resources.Resources.MITTopologyTypeLogical;
 		}
-		if (Operators.CompareString(text, "Autodesk.Map.IM.Data.TopologyType.Area".ToUpper(), TextCompare: false) == 0)
+		if (Operators.CompareString(upperValue, "Autodesk.Map.IM.Data.TopologyType.Area".ToUpper(), TextCompare: false) == 0)
 		{
 			return My.Resources.Resources.MITTopologyTypeArea;
 		}
-		if (Operators.CompareString(text, "Autodesk.Map.IM.Data.IntersectionType.PolygonPoint".ToUpper(), TextCompare: false) == 0)
+		if (Operators.CompareString(upperValue, "Autodesk.Map.IM.Data.IntersectionType.PolygonPoint".ToUpper(), TextCompare: false) == 0)
 		{
 			return My.Resources.Resources.MITIntersectionTypePolygonPoint;
 		}
-		if (Operators.CompareString(text, "Autodesk.Map.IM.Data.IntersectionType.LinePoint".ToUpper(), TextCompare: false) == 0)
+		if (Operators.CompareString(upperValue, "Autodesk.Map.IM.Data.IntersectionType.LinePoint".ToUpper(), TextCompare: false) == 0)
 		{
 			return My.Resources.Resources.MITIntersectionTypeLinePoint;
 		}
-		if (Operators.CompareString(text, "Autodesk.Map.IM.Data.IntersectionType.PolygonLine".ToUpper(), TextCompare: false) == 0)
+		if (Operators.CompareString(upperValue, "Autodesk.Map.IM.Data.IntersectionType.PolygonLine".ToUpper(), TextCompare: false) == 0)
 		{
 			return My.Resources.Resources.MITIntersectionTypePolygonLine;
 		}
-		if (Operators.CompareString(text, "Autodesk.Map.IM.Data.IntersectionType.PolygonPolygon".ToUpper(), TextCompare: false) == 0)
+		if (Operators.CompareString(upperValue, "Autodesk.Map.IM.Data.IntersectionType.PolygonPolygon".ToUpper(), TextCompare: false) == 0)
 		{
 			return My.Resources.Resources.MITAllIntersectionTypePolygonPolygon;
 		}
-		if (Operators.CompareString(text, "Autodesk.Map.IM.Data.IntersectionType.LineLine".ToUpper(), TextCompare: false) == 0)
+		if (Operators.CompareString(upperValue, "Autodesk.Map.IM.Data.IntersectionType.LineLine".ToUpper(), TextCompare: false) == 0)
 		{
 			return My.Resources.Resources.MITIntersectionTypeLineLine;
 		}
@@ -323,27 +323,27 @@ public class Menus : IEnumerable, IDisposable
 
 	public void HideMenuItem(FeatureClass featureClass, string menuItemName, Data.Sys.UserGroup userGroup)
 	{
-		string text = "select nodetypes from TB_EXPLORER_ITEM where name='" + (featureClass.Name ?? "").Replace("'", "''") + "' and stmt_id=3";
-		string text2 = mDocument.ConnectionTools.StrValue(text);
+		string nodeTypesSql = "select nodetypes from TB_EXPLORER_ITEM where name='" + (featureClass.Name ?? "").Replace("'", "''") + "' and stmt_id=3";
+		string nodeName = mDocument.ConnectionTools.StrValue(nodeTypesSql);
 		// Null or empty nodetypes means there is no explorer entry to filter, so nothing is
 		// written.
-		if (Operators.CompareString(text2, "", TextCompare: false) <= 0)
+		if (Operators.CompareString(nodeName, "", TextCompare: false) <= 0)
 		{
 			return;
 		}
 		// The last character of nodetypes is dropped, e.g. name "Pipe" with "ab;" gives node_name
 		// "Pipe|ab".
-		text2 = featureClass.Name + "|" + text2.Substring(0, checked(text2.Length - 1));
+		nodeName = featureClass.Name + "|" + nodeName.Substring(0, checked(nodeName.Length - 1));
 		// The existence check covers all groups of the current user, while the insert below
 		// records the userGroup argument.
 		string sql = "select count(*) from TB_GN_MENU_NODE_FILTER where node_name=:p1 and MENU_ITEM_NAME=:p2 and USERGROUP_ID in (" + mDocument.ApplicationObject.User.UserGroups.GetIds() + ")";
 		// A row is inserted only when none exists, so repeated calls add no duplicates.
-		if (mDocument.ConnectionTools.LngValue(sql, 0L, text2, menuItemName) == 0L)
+		if (mDocument.ConnectionTools.LngValue(sql, 0L, nodeName, menuItemName) == 0L)
 		{
 			Data.Tools.RecordWriter recordWriter = new Data.Tools.RecordWriter(mDocument.Connection, "TB_GN_MENU_NODE_FILTER");
 			recordWriter.Clear();
 			recordWriter.Write("ID", Guid.NewGuid().ToString());
-			recordWriter.Write("node_name", text2);
+			recordWriter.Write("node_name", nodeName);
 			recordWriter.Write("USERGROUP_ID", userGroup.ID.ToString());
 			recordWriter.Write("MENU_ITEM_NAME", menuItemName);
 			recordWriter.Insert();

@@ -55,12 +55,12 @@ public class ToolBar : GuidBase, IDisposable
 	internal void InitFilterApplication(ConnectionTools connectionTools, Hashtable allBarItems, Hashtable allBarFilters, Autodesk.Map.IM.Data.Sys.Forms.ToolBarList toolBarList)
 	{
 		// The bar ID stays 0 when no list entry matches the name, compared case-sensitively.
-		long num = 0L;
+		long barId = 0L;
 		foreach (Autodesk.Map.IM.Data.Sys.Forms.ToolBar item in toolBarList)
 		{
 			if (Operators.CompareString(item.Name, Name, TextCompare: false) == 0)
 			{
-				num = item.ID;
+				barId = item.ID;
 				break;
 			}
 		}
@@ -82,13 +82,13 @@ public class ToolBar : GuidBase, IDisposable
 			// name skip the bar insert.
 			hashtable2 = new Hashtable();
 			allBarFilters.Add(Name, hashtable2);
-			if (num == 0L)
+			if (barId == 0L)
 			{
 				Autodesk.Map.IM.Data.Sys.Forms.ToolBar toolBar = new Autodesk.Map.IM.Data.Sys.Forms.ToolBar();
 				toolBar.Name = Name;
 				toolBar.Caption = Text;
 				toolBarList.Add(toolBar);
-				num = toolBar.ID;
+				barId = toolBar.ID;
 			}
 		}
 		// A "ROOT" filter entry makes the whole bar unavailable.
@@ -108,7 +108,7 @@ public class ToolBar : GuidBase, IDisposable
 				Autodesk.Map.IM.Data.Sys.Forms.ToolBarItem toolBarItem = new Autodesk.Map.IM.Data.Sys.Forms.ToolBarItem();
 				Autodesk.Map.IM.Data.Sys.Forms.ToolBarItemList toolBarItemList = new Autodesk.Map.IM.Data.Sys.Forms.ToolBarItemList(connectionTools.Connection);
 				// Uses the ID found above, or the ID of a bar just added to toolBarList.
-				toolBarItem.BarId = num;
+				toolBarItem.BarId = barId;
 				toolBarItem.Name = button._Internal.Name;
 				toolBarItem.Caption = button.Description;
 				// Drop-down children are also written with an empty parent name, so all items of a
@@ -121,7 +121,7 @@ public class ToolBar : GuidBase, IDisposable
 			button._Internal.Visible = !hashtable2.ContainsKey(button._Internal.Name);
 			if (button.DropDownButtons.Count > 0)
 			{
-				InitChildFilterApplication(button, connectionTools, hashtable, num, hashtable2);
+				InitChildFilterApplication(button, connectionTools, hashtable, barId, hashtable2);
 			}
 		}
 	}
@@ -129,7 +129,7 @@ public class ToolBar : GuidBase, IDisposable
 	internal void InitFilterDocument(ConnectionTools connectionTools, string tableName, Hashtable allBarItems, Hashtable allBarFilters)
 	{
 		// tableName is concatenated into the SQL text; item rows go to tableName + "_ITEM".
-		long num = connectionTools.LngValue("select id from " + tableName + " where name=:p1", 0L, Name);
+		long barId = connectionTools.LngValue("select id from " + tableName + " where name=:p1", 0L, Name);
 		Hashtable hashtable = (Hashtable)allBarItems[Name];
 		if (hashtable == null)
 		{
@@ -147,12 +147,12 @@ public class ToolBar : GuidBase, IDisposable
 			allBarFilters.Add(Name, hashtable2);
 			// A missing bar gets the next ID and is inserted first, so the item rows below can
 			// reference it.
-			if (num == 0L)
+			if (barId == 0L)
 			{
-				num = connectionTools.NextValue(tableName, "ID");
+				barId = connectionTools.NextValue(tableName, "ID");
 				RecordWriter recordWriter = new RecordWriter(connectionTools.Connection, tableName);
 				recordWriter.Clear();
-				recordWriter.Write("id", num);
+				recordWriter.Write("id", barId);
 				recordWriter.Write("name", Name);
 				recordWriter.Write("caption", Text);
 				recordWriter.Insert();
@@ -176,7 +176,7 @@ public class ToolBar : GuidBase, IDisposable
 					RecordWriter recordWriter2 = new RecordWriter(connectionTools.Connection, tableName + "_ITEM");
 					recordWriter2.Clear();
 					recordWriter2.Write("id", System.Guid.NewGuid().ToString());
-					recordWriter2.Write("bar_id", num);
+					recordWriter2.Write("bar_id", barId);
 					recordWriter2.Write("name", toolBarButton._Internal.Name);
 					recordWriter2.Write("caption", toolBarButton.Description);
 					recordWriter2.Write("parent_name", "");
@@ -186,7 +186,7 @@ public class ToolBar : GuidBase, IDisposable
 				toolBarButton._Internal.Visible = !hashtable2.ContainsKey(toolBarButton._Internal.Name);
 				if (toolBarButton.DropDownButtons.Count > 0)
 				{
-					InitChildFilterDocument(toolBarButton, tableName, connectionTools, hashtable, num, hashtable2);
+					InitChildFilterDocument(toolBarButton, tableName, connectionTools, hashtable, barId, hashtable2);
 				}
 			}
 		}

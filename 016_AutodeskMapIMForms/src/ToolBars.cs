@@ -76,8 +76,8 @@ namespace Autodesk.Map.IM.Forms
         {
             // A caption containing "Topobase." is cut to the text after its last dot. For example,
             // "Topobase.Tools.Edit" becomes "Edit".
-            bool flag = Strings.InStr(caption, "Topobase.", Microsoft.VisualBasic.CompareMethod.Binary) > 0;
-            if (flag)
+            bool isTopobaseCaption = Strings.InStr(caption, "Topobase.", Microsoft.VisualBasic.CompareMethod.Binary) > 0;
+            if (isTopobaseCaption)
             {
                 caption = Strings.Mid(caption, checked(Strings.InStrRev(caption, ".", -1, Microsoft.VisualBasic.CompareMethod.Binary) + 1));
             }
@@ -140,10 +140,10 @@ namespace Autodesk.Map.IM.Forms
             // returns null.
             name = name.Trim().ToUpper();
             name = this.TestName(name);
-            bool flag = !this.mItems.ContainsKey(name);
+            bool isNewName = !this.mItems.ContainsKey(name);
             checked
             {
-                if (flag)
+                if (isNewName)
                 {
                     this.Add(name, name);
                 }
@@ -158,10 +158,10 @@ namespace Autodesk.Map.IM.Forms
             // "[MAIN]" resolves to Main of the current context. The other context's Main name is
             // mapped across, so both spellings reach one toolbar. Names are already upper-cased,
             // so the constants are upper-cased too.
-            bool flag = Operators.CompareString(name, "[MAIN]", false) == 0;
+            bool isMainAlias = Operators.CompareString(name, "[MAIN]", false) == 0;
             checked
             {
-                if (flag)
+                if (isMainAlias)
                 {
                     if (this.mIsApplication)
                     {
@@ -175,26 +175,24 @@ namespace Autodesk.Map.IM.Forms
                     name = name.ToUpper();
                 }
 
-                bool flag2 = this.mIsApplication;
-                if (flag2)
+                if (this.mIsApplication)
                 {
-                    bool flag3 = Operators.CompareString(name, "Autodesk.Map.IM.Forms.DocumentToolbarType.Main".ToUpper(), false) == 0;
-                    if (flag3)
+                    bool isDocumentMain = Operators.CompareString(name, "Autodesk.Map.IM.Forms.DocumentToolbarType.Main".ToUpper(), false) == 0;
+                    if (isDocumentMain)
                     {
                         name = "Autodesk.Map.IM.Forms.ApplicationToolbarType.Main".ToUpper();
                     }
                 }
                 else
                 {
-                    bool flag4 = Operators.CompareString(name, "Autodesk.Map.IM.Forms.ApplicationToolbarType.Main".ToUpper(), false) == 0;
-                    if (flag4)
+                    bool isApplicationMain = Operators.CompareString(name, "Autodesk.Map.IM.Forms.ApplicationToolbarType.Main".ToUpper(), false) == 0;
+                    if (isApplicationMain)
                     {
                         name = "Autodesk.Map.IM.Forms.DocumentToolbarType.Main".ToUpper();
                     }
                 }
 
-                string result = name;
-                return result;
+                return name;
             }
         }
 

@@ -249,11 +249,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             // therefore never counts as a user edit and never changes the mode.
             if (this.mAllowTextChangedEvent && (this.Dialog.Mode == DialogMode.View))
             {
-                int num = this.mTextBox.SelectionStart;
-                string text = this.mTextBox.Text;
+                int selectionStart = this.mTextBox.SelectionStart;
+                string typedText = this.mTextBox.Text;
                 this.Dialog.Mode = (DialogMode)this.Dialog.DefaultMode;
-                this.mTextBox.Text = text;
-                this.mTextBox.SelectionStart = num;
+                this.mTextBox.Text = typedText;
+                this.mTextBox.SelectionStart = selectionStart;
             }
         }
 
@@ -340,15 +340,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     // that prefix with its value. With key "C:\MAPS\" mapped to "/maps/", the path
                     // "c:\maps\a.png" becomes "/maps/A.PNG". If no alias matches, the upper-cased
                     // path is kept.
-                    IEnumerator enumerator1 = this.Dialog.Document.DirectoryAliases.GetEnumerator();
-                    while (enumerator1.MoveNext())
+                    IEnumerator aliasEnumerator = this.Dialog.Document.DirectoryAliases.GetEnumerator();
+                    while (aliasEnumerator.MoveNext())
                     {
-                        var current = RuntimeHelpers.GetObjectValue(enumerator1.Current);
-                        DictionaryEntry entry1 = (current != null) ? ((DictionaryEntry)current) : default(DictionaryEntry);
-                        string text1 = entry1.Key.ToString().ToUpper();
-                        if (Operators.CompareString(Strings.Left(filename, text1.Length), text1, false) == 0)
+                        var current = RuntimeHelpers.GetObjectValue(aliasEnumerator.Current);
+                        DictionaryEntry alias = (current != null) ? ((DictionaryEntry)current) : default(DictionaryEntry);
+                        string aliasKey = alias.Key.ToString().ToUpper();
+                        if (Operators.CompareString(Strings.Left(filename, aliasKey.Length), aliasKey, false) == 0)
                         {
-                            str = Conversions.ToString(Operators.ConcatenateObject(entry1.Value, Strings.Mid(filename, text1.Length + 1)));
+                            str = Conversions.ToString(Operators.ConcatenateObject(alias.Value, Strings.Mid(filename, aliasKey.Length + 1)));
                             break;
                         }
                     }
@@ -385,17 +385,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         protected override void OnTBRender(RenderEventArgs e)
         {
             base.OnTBRender(e);
-            Autodesk.Map.IM.Forms.Web.Stream stream1 = null;
+            Autodesk.Map.IM.Forms.Web.Stream stream = null;
             int buttonWidth = Autodesk.Map.IM.Forms.ControlHiPPIHelper.ReCalcValueUnderHiPPI(30);
-            stream1 = e.Stream;
+            stream = e.Stream;
             if (!this.Dialog.GridMode)
             {
-                stream1.AppendLine("<p ");
+                stream.AppendLine("<p ");
                 // The caption paragraph spans from the page's left edge to 5px left of the control
                 // and is right-aligned. This puts the caption text just beside the control.
-                stream1.AppendLine("       style   = 'position:absolute; left:0px; top:" + Conversions.ToString((int)(this.Top + e.y)) + "px; width:" + Conversions.ToString((int)((this.Left + e.x) - 5)) + "px; font-family:arial; font-size:xx-small; text-align:right; z-index:900'>");
-                stream1.AppendLine(Autodesk.Map.IM.Forms.Tools.ToHtml(this.Caption));
-                stream1.AppendLine("</p>");
+                stream.AppendLine("       style   = 'position:absolute; left:0px; top:" + Conversions.ToString(this.Top + e.y) + "px; width:" + Conversions.ToString((this.Left + e.x) - 5) + "px; font-family:arial; font-size:xx-small; text-align:right; z-index:900'>");
+                stream.AppendLine(Autodesk.Map.IM.Forms.Tools.ToHtml(this.Caption));
+                stream.AppendLine("</p>");
             }
             // The image is shown only in View mode outside grid mode. Every other case renders a
             // text input instead.
@@ -404,26 +404,26 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 if (Operators.CompareString(this.TextValue, "", false) > 0)
                 {
                     // The generated URL is HTML-encoded before it is placed in the attribute.
-                    stream1.Append(("<IMG SRC='" + System.Net.WebUtility.HtmlEncode(this.GetWebFileName(this.TextValue)) + "'\r\n"));
-                    stream1.Append((("       style   = 'position:absolute; left:" + Conversions.ToString((int)(this.Left + e.x)) + "px; top:" + Conversions.ToString((int)(this.Top + e.y)) + "px;")));
+                    stream.Append(("<IMG SRC='" + System.Net.WebUtility.HtmlEncode(this.GetWebFileName(this.TextValue)) + "'\r\n"));
+                    stream.Append((("       style   = 'position:absolute; left:" + Conversions.ToString(this.Left + e.x) + "px; top:" + Conversions.ToString(this.Top + e.y) + "px;")));
                     if (this.StretchImage)
                     {
                         // Explicit width and height are written only when stretching. Otherwise
                         // the browser shows the image at its natural size.
-                        stream1.Append((" width:" + Conversions.ToString(this.Width) + "px; height:" + Conversions.ToString(this.Height) + "px;"));
+                        stream.Append((" width:" + Conversions.ToString(this.Width) + "px; height:" + Conversions.ToString(this.Height) + "px;"));
                     }
-                    stream1.Append(" z-index:100;'\r\n");
-                    stream1.Append(" border=0>\r\n");
+                    stream.Append(" z-index:100;'\r\n");
+                    stream.Append(" border=0>\r\n");
                 }
             }
             else
             {
-                stream1.Append("<input type    = \"text\" \r\n");
+                stream.Append("<input type    = \"text\" \r\n");
                 switch (this.Dialog.Mode)
                 {
                     case DialogMode.View:
                     case DialogMode.NoRecord:
-                        stream1.Append("readonly = \"readonly\" \r\n");
+                        stream.Append("readonly = \"readonly\" \r\n");
                         break;
 
                     case DialogMode.Edit:
@@ -431,43 +431,43 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     case DialogMode.GlobalUpdate:
                         if (this.IsLocked)
                         {
-                            stream1.Append(" readonly = \"readonly\" \r\n");
+                            stream.Append(" readonly = \"readonly\" \r\n");
                         }
                         break;
                 }
                 if (Operators.CompareString(this.WebToolTipText, "", false) > 0)
                 {
-                    stream1.AppendLine("   title='" + this.WebToolTipText + "'");
+                    stream.AppendLine("   title='" + this.WebToolTipText + "'");
                 }
                 if (!this.Dialog.GridMode)
                 {
                     // The text input is narrowed by buttonWidth to leave room for the file button.
                     // That button is placed at Left + x + Width - buttonWidth.
-                    stream1.Append((("       style   = 'position:absolute; left:" + Conversions.ToString((int)(this.Left + e.x)) + "px; top:" + Conversions.ToString((int)(this.Top + e.y)) + "px; width:" + Conversions.ToString((int)(this.Width - buttonWidth)) + "px; height:" + Conversions.ToString(this.Height) + "px; font-family:arial; font-size:xx-small;" + "z-index:1000;")));
+                    stream.Append((("       style   = 'position:absolute; left:" + Conversions.ToString(this.Left + e.x) + "px; top:" + Conversions.ToString(this.Top + e.y) + "px; width:" + Conversions.ToString(this.Width - buttonWidth) + "px; height:" + Conversions.ToString(this.Height) + "px; font-family:arial; font-size:xx-small;" + "z-index:1000;")));
                 }
                 else
                 {
-                    stream1.Append("       style   = 'width:100%;font-family:arial; font-size:xx-small;");
+                    stream.Append("       style   = 'width:100%;font-family:arial; font-size:xx-small;");
                 }
                 if (this.AlignRight)
                 {
-                    stream1.Append(" text-align: right;");
+                    stream.Append(" text-align: right;");
                 }
                 switch (this.Dialog.Mode)
                 {
                     case DialogMode.Filter:
-                        stream1.Append(" background: #99ff00;");
+                        stream.Append(" background: #99ff00;");
                         break;
 
                     case DialogMode.NoRecord:
-                        stream1.Append(" background: #d4d0c8;");
+                        stream.Append(" background: #d4d0c8;");
                         break;
 
                     case DialogMode.View:
                         {
                             if (this.IsLocked)
                             {
-                                stream1.Append(" background:buttonface;");
+                                stream.Append(" background:buttonface;");
                             }
                             break;
                         }
@@ -476,53 +476,53 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         {
                             if (this.IsLocked)
                             {
-                                stream1.Append(" background:buttonface;");
+                                stream.Append(" background:buttonface;");
                                 break;
                             }
-                            stream1.Append(" background: #ffff66;");
+                            stream.Append(" background: #ffff66;");
                             break;
                         }
                     case DialogMode.GlobalUpdate:
                         {
                             if (this.IsLocked)
                             {
-                                stream1.Append(" background:buttonface;");
+                                stream.Append(" background:buttonface;");
                             }
                             else
                             {
-                                stream1.Append(" background: #ffccff;");
+                                stream.Append(" background: #ffccff;");
                             }
                             break;
                         }
                 }
-                stream1.Append("'\r\n");
-                stream1.Append("       name    = '" + this.Guid + "'\r\n");
+                stream.Append("'\r\n");
+                stream.Append("       name    = '" + this.Guid + "'\r\n");
                 // The path value is HTML-encoded before it is placed in the value attribute.
-                stream1.Append("       value   = '" + System.Net.WebUtility.HtmlEncode(this.DisplayValue) + "'\r\n");
+                stream.Append("       value   = '" + System.Net.WebUtility.HtmlEncode(this.DisplayValue) + "'\r\n");
                 // For MSIE the context menu is positioned with clientX/clientY, and for other
                 // browsers with pageX/pageY.
                 if (this.Application.Web.Browser == BrowserType.InternetExplorer)
                 {
-                    stream1.Append("       onmousedown=\"mnu_" + this.ContextMenu.Guid + "_Show(this,event,event.button,event.clientX,event.clientY);\"\r\n");
+                    stream.Append("       onmousedown=\"mnu_" + this.ContextMenu.Guid + "_Show(this,event,event.button,event.clientX,event.clientY);\"\r\n");
                 }
                 else
                 {
-                    stream1.Append("       onmousedown=\"mnu_" + this.ContextMenu.Guid + "_Show(this,event,event.button,event.pageX,event.pageY);\"\r\n");
+                    stream.Append("       onmousedown=\"mnu_" + this.ContextMenu.Guid + "_Show(this,event,event.button,event.pageX,event.pageY);\"\r\n");
                 }
-                stream1.Append("/>\r\n");
+                stream.Append("/>\r\n");
                 // The web file button is emitted only when the control is unlocked and the mode is
                 // neither View nor NoRecord.
                 if (!this.IsLocked)
                 {
                     if ((this.Dialog.Mode != DialogMode.View) && (this.Dialog.Mode != DialogMode.NoRecord))
                     {
-                        string text1 = "position:absolute; left:" + Conversions.ToString((int)((this.Left + e.x) + (this.Width - buttonWidth))) + "px; top:" + Conversions.ToString((int)(this.Top + e.y)) + "px; width:" + Conversions.ToString(buttonWidth) + "px; height:" + Conversions.ToString(this.Height) + "px;";
-                        stream1.Append("<input type    = 'button' \r\n");
-                        stream1.Append("     style   = '" + text1 + "'\r\n");
-                        stream1.Append("       name    = '" + this.WebSelectPictureButton.Guid + "'\r\n");
-                        stream1.Append("       value   = 'F'\r\n");
-                        stream1.Append("       onclick = \"javascript:Fire('" + this.WebSelectPictureButton.Guid + "')\"\r\n");
-                        stream1.Append(">\r\n");
+                        string buttonStyle = "position:absolute; left:" + Conversions.ToString((this.Left + e.x) + (this.Width - buttonWidth)) + "px; top:" + Conversions.ToString(this.Top + e.y) + "px; width:" + Conversions.ToString(buttonWidth) + "px; height:" + Conversions.ToString(this.Height) + "px;";
+                        stream.Append("<input type    = 'button' \r\n");
+                        stream.Append("     style   = '" + buttonStyle + "'\r\n");
+                        stream.Append("       name    = '" + this.WebSelectPictureButton.Guid + "'\r\n");
+                        stream.Append("       value   = 'F'\r\n");
+                        stream.Append("       onclick = \"javascript:Fire('" + this.WebSelectPictureButton.Guid + "')\"\r\n");
+                        stream.Append(">\r\n");
                     }
                 }
             }
