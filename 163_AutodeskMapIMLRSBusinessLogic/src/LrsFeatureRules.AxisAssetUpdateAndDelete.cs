@@ -138,7 +138,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
                 else if (previousAsset is LineStringAsset lineAsset)
                 {
-                    // GEO-8738 - It is possible to have an invalid geometry (i.e. outside of axis bounds). We need to check for this and update geometry/measurement properly
+                    // It is possible to have an invalid geometry (i.e. outside of axis bounds). We need to check for this and update geometry/measurement properly
                     var isReGeometryFromed = lineAsset.HasGeometry && lineAsset.AsPointAsset;
                     // A line asset whose geometry is already set and which is flagged to be
                     // treated as a point is re-formed from its edited geometry. All other line
@@ -167,7 +167,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                     }
                     else
                     {
-                        // handling for GEO-8554 - measurement-line assets, and also, and or, invalid assets. The edited geometry
+                        // handling for measurement-line assets, and also, and or, invalid assets. The edited geometry
                         // is in the right direction, but sub-segement measurements need to be updated
 
                         // Get the point's orientation for update
@@ -247,7 +247,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
         /// <summary>
         /// Ensure all asset values are rounded
-        /// GEO-8820 - Measure should always be truncated as we don't need them to be as super precise as offset and other values
+        /// Measure should always be truncated as we don't need them to be as super precise as offset and other values
         /// </summary>
         /// <param name="eventArgs"></param>
         /// <param name="parameters"></param>
