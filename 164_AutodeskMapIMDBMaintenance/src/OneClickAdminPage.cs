@@ -492,10 +492,10 @@ namespace Autodesk.Map.IM.DBMaintenance
                         for (int j = 0; j < result.Values.Length; j++)
                         {
                             if (j >= tmpIndex) break;
-                            object obj = result.Values[j];
-                            if (obj != null)
+                            object cellValue = result.Values[j];
+                            if (cellValue != null)
                             {
-                                item.SubItems.Add(obj.ToString());
+                                item.SubItems.Add(cellValue.ToString());
                             }
                             else
                             {
