@@ -15,11 +15,11 @@ namespace Autodesk.Pelvotor.Api {
     public override string ToString() {
       if (IsDisposed)
         return "Disposed";
-      string str = string.Format(Thread.CurrentThread.CurrentCulture, "Min({0}), Max({1})", GetMin().ToString(), GetMax().ToString());
+      string text = string.Format(Thread.CurrentThread.CurrentCulture, "Min({0}), Max({1})", GetMin().ToString(), GetMax().ToString());
       // Keeps this wrapper reachable until both native reads have finished, so a finalizer cannot
       // free the box during formatting.
       GC.KeepAlive(this);
-      return str;
+      return text;
     }
     /// <summary>
     /// A disposed box hashes to 0, and Equals treats it as unequal to everything. Live boxes

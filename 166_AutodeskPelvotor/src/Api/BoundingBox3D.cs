@@ -15,10 +15,10 @@ namespace Autodesk.Pelvotor.Api {
     public override string ToString() {
       if (IsDisposed)
         return "Disposed";
-      string str = string.Format(Thread.CurrentThread.CurrentCulture, "Min({0}), Max({1})", GetMin().ToString(), GetMax().ToString());
+      string text = string.Format(Thread.CurrentThread.CurrentCulture, "Min({0}), Max({1})", GetMin().ToString(), GetMax().ToString());
       // Keeps this wrapper alive until both corner reads complete.
       GC.KeepAlive(this);
-      return str;
+      return text;
     }
     /// <summary>
     /// A disposed box hashes to 0. Live boxes XOR the corner hashes, so a box with Min and Max

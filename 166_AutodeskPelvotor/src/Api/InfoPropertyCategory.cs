@@ -82,8 +82,7 @@ public class InfoPropertyCategory : NativeHandle
     }
     // The handle is zeroed on every path, including external ownership and unknown ownership
     // values, so later calls see a null handle.
-    IntPtr num = new IntPtr((void*) null);
-    NativeHandleImpl.SetHandle((NativeHandle) this, num);
+    NativeHandleImpl.SetHandle((NativeHandle) this, new IntPtr((void*) null));
     GC.KeepAlive((object) this);
   }
 
@@ -151,9 +150,9 @@ public class InfoPropertyCategory : NativeHandle
     if ((nint) this.GetNativePtr() == (nint) p)
       return true;
     // Both pointers are cast to the base attribute type for the comparison.
-    bool flag = NativeMethods.PropertyAttributesEqual((LcOaPropertyAttribute*) this.GetNativePtr(), (LcOaPropertyAttribute*) p);
+    bool equal = NativeMethods.PropertyAttributesEqual((LcOaPropertyAttribute*) this.GetNativePtr(), (LcOaPropertyAttribute*) p);
     GC.KeepAlive((object) this);
-    return flag;
+    return equal;
   }
 
   internal unsafe LcOaExPropertyAttribute* GetNativePtr()
@@ -188,9 +187,9 @@ public class InfoPropertyCategory : NativeHandle
     GC.KeepAlive((object) this);
     // Copies the native character buffer into a managed string while this wrapper is still alive,
     // so the text does not outlive its owner.
-    string str = new string((char*) NativeMethods.GetCategoryDisplayName((LcOaExPropertyAttribute*) p));
+    string displayName = new string((char*) NativeMethods.GetCategoryDisplayName((LcOaExPropertyAttribute*) p));
     GC.KeepAlive((object) this);
-    return str;
+    return displayName;
   }
 
   public string DisplayName 

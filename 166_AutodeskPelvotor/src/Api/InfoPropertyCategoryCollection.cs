@@ -108,8 +108,7 @@ public partial class InfoPropertyCategoryCollection : NativeHandle, IEnumerable<
       }
     }
     // The handle is always reset to null so the wrapper reads as empty after cleanup.
-    IntPtr num = new IntPtr((void*) null);
-    NativeHandleImpl.SetHandle((NativeHandle) this, num);
+    NativeHandleImpl.SetHandle((NativeHandle) this, new IntPtr((void*) null));
     GC.KeepAlive((object) this);
   }
 

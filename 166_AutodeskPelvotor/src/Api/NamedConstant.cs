@@ -258,10 +258,10 @@ namespace Autodesk.Pelvotor.Api
 
         internal static unsafe string StandardInternalName(Interop.LcUNameStandardNameEnum name)
         {
-            sbyte* str = NativeFunctions.LcUName_ApiWrapperHandle_StandardInternalName((global::LcUName.StandardNameEnum)name);
+            sbyte* utf8Name = NativeFunctions.LcUName_ApiWrapperHandle_StandardInternalName((global::LcUName.StandardNameEnum)name);
             GC.KeepAlive(name);
             // The native name comes back as UTF-8 bytes and is decoded into a managed string.
-            return Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.MarshalFromUtf8(str);
+            return Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.MarshalFromUtf8(utf8Name);
         }
         #endregion
 

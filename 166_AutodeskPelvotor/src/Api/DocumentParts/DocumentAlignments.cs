@@ -42,9 +42,9 @@ public class DocumentAlignments
   [return: MarshalAs(UnmanagedType.U1)]
   public bool Any()
   {
-    bool flag = LcOpCivilAlignmentElement.HasAlignments();
+    bool hasAlignments = LcOpCivilAlignmentElement.HasAlignments();
     GC.KeepAlive((object) this);
-    return flag;
+    return hasAlignments;
   }
 
   [SuppressMessage("Microsoft.Design", "CA1024", Justification = "This is heavy weight enough, so don't look like a simple value")]

@@ -114,22 +114,22 @@ namespace Autodesk.Pelvotor.Api.Interop
         [EditorBrowsable(EditorBrowsableState.Never)]
         public new static unsafe LcNvCamera InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent)
         {
-            global::LcNvCamera* num;
+            global::LcNvCamera* nativePtr;
             // A null native pointer yields a null wrapper instead of an object with an empty
             // handle.
-            if ((num = (global::LcNvCamera*)handleIn.ToPointer()) == null)
+            if ((nativePtr = (global::LcNvCamera*)handleIn.ToPointer()) == null)
             {
                 return null;
             }
             
             NativeHandleInit init;
-            init.NativePtr = num;
+            init.NativePtr = nativePtr;
             init.Ownership = ownership;
             init.Source = parent;
 
-            LcNvCamera cAM_3 = new LcNvCamera(ref init);
-            NativeHandleImpl.GetOwnership(cAM_3);
-            return cAM_3;
+            LcNvCamera camera = new LcNvCamera(ref init);
+            NativeHandleImpl.GetOwnership(camera);
+            return camera;
         }
 
         internal unsafe global::LcNvCamera* GetNativePtr() { return (global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this); }

@@ -35,17 +35,17 @@ namespace Autodesk.Pelvotor.Api.Interop
                         // and only when the pointer is non-null.
                         if (queue)
                         {
-                            void* a2 = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
-                            global::LcNvViewer* a3 = (global::LcNvViewer*)a2;
-                            NativeFunctions.sux(a3);
+                            void* handle = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
+                            global::LcNvViewer* nativePtr = (global::LcNvViewer*)handle;
+                            NativeFunctions.sux(nativePtr);
                         }
                         else
                         {
-                            global::LcNvViewer* num2 = (global::LcNvViewer*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
+                            global::LcNvViewer* nativePtr = (global::LcNvViewer*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 
-                            if (num2 != null)
+                            if (nativePtr != null)
                             {
-                                NativeFunctions.suw(num2, 1u);
+                                NativeFunctions.suw(nativePtr, 1u);
                             }
                         }
 
@@ -54,13 +54,13 @@ namespace Autodesk.Pelvotor.Api.Interop
                         {
                             if (queue)
                             {
-                                var num3 = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-                                if (num3 != null)
+                                var weakReference = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
+                                if (weakReference != null)
                                 {
                                     // The weak reference slot is zeroed before release so a second
                                     // cleanup cannot free it again.
                                     NativeHandleImpl.SetWeakRef(this, 0);
-                                    NativeFunctions.ssz(num3);
+                                    NativeFunctions.ssz(weakReference);
                                 }
                             }
                             else
@@ -107,14 +107,14 @@ namespace Autodesk.Pelvotor.Api.Interop
         [EditorBrowsable(EditorBrowsableState.Never)]
         public new static unsafe LcNvViewer InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent)
         {
-            global::LcNvViewer* num;
+            global::LcNvViewer* nativePtr;
             // A null native pointer produces a null wrapper.
-            if ((num = (global::LcNvViewer*)handleIn.ToPointer()) == null)
+            if ((nativePtr = (global::LcNvViewer*)handleIn.ToPointer()) == null)
             {
                 return null;
             }
             NativeHandleInit init;
-            init.NativePtr = num;
+            init.NativePtr = nativePtr;
             init.Ownership = ownership;
             init.Source = parent;
 

@@ -15,23 +15,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // Queued cleanup of eEXTERNAL geometry info is an internal error, since it is not owned
       // here.
-      bool flag = queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this);
-      if (flag)
+      if (queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this))
       {
         throw new InvalidOperationException("Internal error: !Api::Interop::LcOpDiffInfoGeometry should be supressed for eEXTERNAL");
       }
       // For a null pointer, no native call is made; only the handle reset runs.
-      bool flag2 = this.GetNativePtr() != null;
-      if (flag2)
+      if (this.GetNativePtr() != null)
       {
         NativeHandleOwnership ownership = NativeHandleImpl.GetOwnership(this);
-        bool flag3 = ownership == NativeHandleOwnership.eWRAPPER || ownership == NativeHandleOwnership.eREF_COUNTED;
         // Referencing ownerships free the native object, either through the native queue or
         // immediately.
-        if (flag3)
+        if (ownership == NativeHandleOwnership.eWRAPPER || ownership == NativeHandleOwnership.eREF_COUNTED)
         {
-          bool flag4 = queue;
-          if (flag4)
+          if (queue)
           {
             NativeMethods.QueueReleaseDiffInfoGeometry(this.GetNativePtr());
           }
@@ -47,17 +43,14 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
         else
         {
-          bool flag5 = ownership == NativeHandleOwnership.eWEAK_REFERENCE;
-          if (flag5)
+          if (ownership == NativeHandleOwnership.eWEAK_REFERENCE)
           {
-            bool flag6 = queue;
-            if (flag6)
+            if (queue)
             {
               // The stored weak reference is cleared before being dropped, so it is never dropped
               // twice.
               LcUWeakReferenceHandle* weakReference = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-              bool flag7 = weakReference != null;
-              if (flag7)
+              if (weakReference != null)
               {
                 NativeHandleImpl.SetWeakRef(this, 0L);
                 NativeMethods.DropWeakReference(weakReference);
@@ -105,9 +98,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // A zero handle yields null, so callers must handle a null wrapper.
       global::LcOpDiffInfoGeometry* ptr = (global::LcOpDiffInfoGeometry*)((void*)handleIn);
-      bool flag = ptr == null;
       LcOpDiffInfoGeometry result;
-      if (flag)
+      if (ptr == null)
       {
         result = null;
       }

@@ -15,26 +15,22 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // Queued cleanup of an eEXTERNAL wrapper is rejected outright. Such a wrapper does not own
       // its native object, so reaching the queue path for it is treated as an internal error.
-      bool flag = queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this);
-      if (flag)
+      if (queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this))
       {
         throw new InvalidOperationException("Internal error: !Api::Interop::LcOpDiffResult should be supressed for eEXTERNAL");
       }
       // With a null native pointer there is nothing to release, and only the handle reset at the
       // end runs. This also makes a second cleanup a no-op.
-      bool flag2 = this.GetNativePtr() != null;
-      if (flag2)
+      if (this.GetNativePtr() != null)
       {
         NativeHandleOwnership ownership = NativeHandleImpl.GetOwnership(this);
         // Only eWRAPPER and eREF_COUNTED wrappers hold a reference they must give back. Any other
         // ownership except eWEAK_REFERENCE leaves the native object untouched.
-        bool flag3 = ownership == NativeHandleOwnership.eWRAPPER || ownership == NativeHandleOwnership.eREF_COUNTED;
-        if (flag3)
+        if (ownership == NativeHandleOwnership.eWRAPPER || ownership == NativeHandleOwnership.eREF_COUNTED)
         {
           // When queue is true, the release is handed to the native queue instead of being done
           // inline.
-          bool flag4 = queue;
-          if (flag4)
+          if (queue)
           {
             NativeMethods.QueueReleaseDiffResult(this.GetNativePtr());
           }
@@ -49,17 +45,14 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
         else
         {
-          bool flag5 = ownership == NativeHandleOwnership.eWEAK_REFERENCE;
-          if (flag5)
+          if (ownership == NativeHandleOwnership.eWEAK_REFERENCE)
           {
-            bool flag6 = queue;
-            if (flag6)
+            if (queue)
             {
               // The weak-reference slot is cleared before the reference is dropped, so no later
               // pass sees a stale pointer.
               LcUWeakReferenceHandle* weakReference = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-              bool flag7 = weakReference != null;
-              if (flag7)
+              if (weakReference != null)
               {
                 NativeHandleImpl.SetWeakRef(this, 0L);
                 NativeMethods.DropWeakReference(weakReference);
@@ -109,9 +102,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // A zero handle produces null rather than an empty wrapper.
       global::LcOpDiffResult* ptr = (global::LcOpDiffResult*)((void*)handleIn);
-      bool flag = ptr == null;
       LcOpDiffResult result;
-      if (flag)
+      if (ptr == null)
       {
         result = null;
       }

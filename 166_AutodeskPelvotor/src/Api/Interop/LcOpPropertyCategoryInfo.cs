@@ -14,23 +14,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     protected override unsafe void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool queue)
     {
       // Queued cleanup is never valid for eEXTERNAL category info, which is owned elsewhere.
-      bool flag = queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this);
-      if (flag)
+      if (queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this))
       {
         throw new InvalidOperationException("Internal error: !Api::Interop::LcOpPropertyCategoryInfo should be supressed for eEXTERNAL");
       }
       // A null native pointer means nothing is released.
-      bool flag2 = this.GetNativePtr() != null;
-      if (flag2)
+      if (this.GetNativePtr() != null)
       {
         NativeHandleOwnership ownership = NativeHandleImpl.GetOwnership(this);
-        bool flag3 = ownership == NativeHandleOwnership.eWRAPPER || ownership == NativeHandleOwnership.eREF_COUNTED;
         // Referencing ownerships release, either through the queue or immediately, depending on
         // queue.
-        if (flag3)
+        if (ownership == NativeHandleOwnership.eWRAPPER || ownership == NativeHandleOwnership.eREF_COUNTED)
         {
-          bool flag4 = queue;
-          if (flag4)
+          if (queue)
           {
             NativeMethods.QueueReleasePropertyCategoryInfo(this.GetNativePtr());
           }
@@ -45,17 +41,14 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
         else
         {
-          bool flag5 = ownership == NativeHandleOwnership.eWEAK_REFERENCE;
-          if (flag5)
+          if (ownership == NativeHandleOwnership.eWEAK_REFERENCE)
           {
-            bool flag6 = queue;
-            if (flag6)
+            if (queue)
             {
               // The weak reference is detached from this wrapper before it is dropped, so it is
               // never dropped twice.
               LcUWeakReferenceHandle* weakReference = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-              bool flag7 = weakReference != null;
-              if (flag7)
+              if (weakReference != null)
               {
                 NativeHandleImpl.SetWeakRef(this, 0L);
                 NativeMethods.DropWeakReference(weakReference);
@@ -103,9 +96,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // A null handle yields null.
       global::LcOpPropertyCategoryInfo* ptr = (global::LcOpPropertyCategoryInfo*)((void*)handleIn);
-      bool flag = ptr == null;
       LcOpPropertyCategoryInfo result;
-      if (flag)
+      if (ptr == null)
       {
         result = null;
       }

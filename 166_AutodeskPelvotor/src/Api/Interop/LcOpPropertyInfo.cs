@@ -15,23 +15,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // Queued cleanup of an eEXTERNAL wrapper is an internal error, because the native object
       // belongs to someone else.
-      bool flag = queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this);
-      if (flag)
+      if (queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this))
       {
         throw new InvalidOperationException("Internal error: !Api::Interop::LcOpPropertyInfo should be supressed for eEXTERNAL");
       }
       // A null pointer skips all release work; only the handle reset runs.
-      bool flag2 = this.GetNativePtr() != null;
-      if (flag2)
+      if (this.GetNativePtr() != null)
       {
         NativeHandleOwnership ownership = NativeHandleImpl.GetOwnership(this);
-        bool flag3 = ownership == NativeHandleOwnership.eWRAPPER || ownership == NativeHandleOwnership.eREF_COUNTED;
         // Referencing ownerships must release. Queued cleanup defers to the native queue, while
         // direct cleanup releases immediately.
-        if (flag3)
+        if (ownership == NativeHandleOwnership.eWRAPPER || ownership == NativeHandleOwnership.eREF_COUNTED)
         {
-          bool flag4 = queue;
-          if (flag4)
+          if (queue)
           {
             NativeMethods.QueueReleasePropertyInfo(this.GetNativePtr());
           }
@@ -46,17 +42,14 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
         else
         {
-          bool flag5 = ownership == NativeHandleOwnership.eWEAK_REFERENCE;
-          if (flag5)
+          if (ownership == NativeHandleOwnership.eWEAK_REFERENCE)
           {
-            bool flag6 = queue;
-            if (flag6)
+            if (queue)
             {
               // The stored weak reference is cleared before it is dropped, so it is never dropped
               // twice.
               LcUWeakReferenceHandle* weakReference = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-              bool flag7 = weakReference != null;
-              if (flag7)
+              if (weakReference != null)
               {
                 NativeHandleImpl.SetWeakRef(this, 0L);
                 NativeMethods.DropWeakReference(weakReference);
@@ -104,9 +97,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // A null handle yields a null wrapper, so callers must check for null.
       global::LcOpPropertyInfo* ptr = (global::LcOpPropertyInfo*)((void*)handleIn);
-      bool flag = ptr == null;
       LcOpPropertyInfo result;
-      if (flag)
+      if (ptr == null)
       {
         result = null;
       }

@@ -18,23 +18,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     protected override unsafe void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool queue)
     {
       // Queued cleanup of an eEXTERNAL vector is an internal error, since its owner frees it.
-      bool flag = queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this);
-      if (flag)
+      if (queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this))
       {
         throw new InvalidOperationException("Internal error: !Api::Interop::LcOpPropertyInfoVector should be supressed for eEXTERNAL");
       }
       // For a null pointer, only the handle reset below runs.
-      bool flag2 = this.GetNativePtr() != null;
-      if (flag2)
+      if (this.GetNativePtr() != null)
       {
         NativeHandleOwnership ownership = NativeHandleImpl.GetOwnership(this);
         // Only eWRAPPER and eREF_COUNTED wrappers give their reference back. The queued path
         // defers the release, and the direct path releases at once.
-        bool flag3 = ownership == NativeHandleOwnership.eWRAPPER || ownership == NativeHandleOwnership.eREF_COUNTED;
-        if (flag3)
+        if (ownership == NativeHandleOwnership.eWRAPPER || ownership == NativeHandleOwnership.eREF_COUNTED)
         {
-          bool flag4 = queue;
-          if (flag4)
+          if (queue)
           {
             NativeMethods.QueueReleasePropertyInfoVector(this.GetNativePtr());
           }
@@ -49,17 +45,14 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
         else
         {
-          bool flag5 = ownership == NativeHandleOwnership.eWEAK_REFERENCE;
-          if (flag5)
+          if (ownership == NativeHandleOwnership.eWEAK_REFERENCE)
           {
-            bool flag6 = queue;
-            if (flag6)
+            if (queue)
             {
               // The weak-reference slot is cleared first, so a later cleanup finds nothing to
               // drop.
               LcUWeakReferenceHandle* weakReference = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-              bool flag7 = weakReference != null;
-              if (flag7)
+              if (weakReference != null)
               {
                 NativeHandleImpl.SetWeakRef(this, 0L);
                 NativeMethods.DropWeakReference(weakReference);
@@ -109,9 +102,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // A zero handle maps to null rather than to a wrapper.
       global::PropertyInfoVectorNative* ptr = (global::PropertyInfoVectorNative*)((void*)handleIn);
-      bool flag = ptr == null;
       LcOpPropertyInfoVector result;
-      if (flag)
+      if (ptr == null)
       {
         result = null;
       }

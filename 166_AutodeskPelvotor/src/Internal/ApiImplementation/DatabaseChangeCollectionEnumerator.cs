@@ -32,11 +32,11 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     public virtual bool MoveNext()
     {
       // Only a step that yields a row counts as a move; any other status ends the enumeration.
-      bool flag3 = LcUSQLiteStatus.eROW == m_changeQuery.Step();
+      bool hasRow = LcUSQLiteStatus.eROW == m_changeQuery.Step();
       // Keeps this object reachable until the native step returns, so finalization cannot run
       // mid-call.
       GC.KeepAlive(this);
-      return flag3;
+      return hasRow;
     }
 
     public virtual void Reset()

@@ -95,18 +95,18 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     private DatabaseEventStateWatcher(Document doc, LcOpElementClass elemclass)
     {
       m_doc = doc;
-      bool flag = false;
+      bool started = false;
       try
       {
         // If watching fails to start, the finally block releases the base watcher so no
         // half-registered watch is left behind.
         base.BeginWatch(doc.State, LcOpStatePart.ePART_NONE);
         base.AddWatch(elemclass);
-        flag = true;
+        started = true;
       }
       finally
       {
-        if (!flag)
+        if (!started)
         {
           base.Dispose(true);
         }

@@ -110,18 +110,18 @@ public class EventStateWatcher : LcOpSwigStateWatcher
   private EventStateWatcher(Document doc, LcOpStateEvent state_event)
   {
     this.m_doc = doc;
-    // The flag records whether setup finished; if BeginWatch or AddWatch throws, the finally block
+    // The started records whether setup finished; if BeginWatch or AddWatch throws, the finally block
     // disposes the half-built native watcher before the exception leaves the constructor.
-    bool flag = false;
+    bool started = false;
     try
     {
       this.BeginWatch(doc.State, LcOpStatePart.ePART_NONE);
       this.AddWatch(state_event);
-      flag = true;
+      started = true;
     }
     finally
     {
-      if (!flag)
+      if (!started)
         this.Dispose(true);
     }
   }
@@ -129,24 +129,24 @@ public class EventStateWatcher : LcOpSwigStateWatcher
   private EventStateWatcher(Document doc, LcOpElementClass elemclass, bool pre_write)
   {
     this.m_doc = doc;
-    bool flag = false;
+    bool started = false;
     try
     {
       this.BeginWatch(doc.State, LcOpStatePart.ePART_NONE);
       if (pre_write)
       {
         this.AddPreWriteWatch(elemclass);
-        flag = true;
+        started = true;
       }
       else
       {
         this.AddWatch(elemclass);
-        flag = true;
+        started = true;
       }
     }
     finally
     {
-      if (!flag)
+      if (!started)
         this.Dispose(true);
     }
   }
@@ -154,7 +154,7 @@ public class EventStateWatcher : LcOpSwigStateWatcher
   private EventStateWatcher(Document doc, LcOpStatePart part, bool pre_write)
   {
     this.m_doc = doc;
-    bool flag = false;
+    bool started = false;
     try
     {
       // For pre-write, the watch begins on no parts and the part is added as a pre-write watch;
@@ -167,11 +167,11 @@ public class EventStateWatcher : LcOpSwigStateWatcher
       else
         this.BeginWatch(doc.State, part);
       GC.KeepAlive((object) this);
-      flag = true;
+      started = true;
     }
     finally
     {
-      if (!flag)
+      if (!started)
         this.Dispose(true);
     }
   }

@@ -71,8 +71,8 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     {
       // A download flag is reported to handlers only when resolving for opening; a store-only
       // resolution never counts as a download here.
-      bool flag = resolving_to_open && resolver.IsDownloadFile();
-      Autodesk.Pelvotor.Api.FileResolvingEventArgs e = new Autodesk.Pelvotor.Api.FileResolvingEventArgs(resolver, file, flag);
+      bool isDownload = resolving_to_open && resolver.IsDownloadFile();
+      Autodesk.Pelvotor.Api.FileResolvingEventArgs e = new Autodesk.Pelvotor.Api.FileResolvingEventArgs(resolver, file, isDownload);
       Autodesk.Pelvotor.Api.Application.RaiseFileResolving(e);
       // Returning false with empty outputs tells the native caller that no add-in resolved the
       // file, so its own resolution continues.

@@ -1081,18 +1081,18 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         /// </summary>
         public virtual Boolean MoveNext()
         {
-            var num = m_index + 1;
-            m_index = num;
-            if (num < m_num)
+            var nextIndex = m_index + 1;
+            m_index = nextIndex;
+            if (nextIndex < m_num)
             {
-                // The loop recomputes num from m_index so the hidden test always checks the index
-                // just stored; it stops at m_num so IsAttribHidden is never asked about an index
-                // past the end.
-                while (m_categories.IsAttribHidden(num))
+                // The loop recomputes nextIndex from m_index so the hidden test always checks the
+                // index just stored; it stops at m_num so IsAttribHidden is never asked about an
+                // index past the end.
+                while (m_categories.IsAttribHidden(nextIndex))
                 {
-                    num = m_index + 1;
-                    m_index = num;
-                    if (num >= m_num)
+                    nextIndex = m_index + 1;
+                    m_index = nextIndex;
+                    if (nextIndex >= m_num)
                         break;
                 }
             }
