@@ -613,8 +613,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			catch (System.Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				System.Exception ex2 = ex;
-				mDialog.ApplicationObject.MessageBox(ex2.Message, Autodesk.Map.IM.Forms.My.Resources.Resources.Information, true);
+				mDialog.ApplicationObject.MessageBox(ex.Message, Autodesk.Map.IM.Forms.My.Resources.Resources.Information, true);
 				ProjectData.ClearProjectError();
 				return;
 			}
@@ -650,22 +649,22 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		{
 			RecordReader recordReader = new RecordReader(mDialog.Connection);
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-			string text = "select distinct(" + mTextbox.ColumnName + ") from " + mTextbox.Dialog.TableName + " order by " + mTextbox.ColumnName;
+			string sql = "select distinct(" + mTextbox.ColumnName + ") from " + mTextbox.Dialog.TableName + " order by " + mTextbox.ColumnName;
 			checked
 			{
-				long num = Row + 500;
-				long num2 = 0L;
-				recordReader.Open(text);
+				long lastRow = Row + 500;
+				long rowNumber = 0L;
+				recordReader.Open(sql);
 				while (recordReader.Read())
 				{
-					num2++;
-					if (num2 > num)
+					rowNumber++;
+					if (rowNumber > lastRow)
 					{
 						break;
 					}
-					if (!mKeys.ContainsKey(num2))
+					if (!mKeys.ContainsKey(rowNumber))
 					{
-						mKeys.Add(num2, recordReader.StrValue(0));
+						mKeys.Add(rowNumber, recordReader.StrValue(0));
 					}
 				}
 				recordReader.Close();

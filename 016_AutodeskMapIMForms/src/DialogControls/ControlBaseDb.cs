@@ -192,8 +192,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 // The trimmed, uppercased copy is used only for the blank and null-keyword tests.
                 // Text and binary columns store the untrimmed Value as typed.
-                var str = this.Value.Trim().ToUpper();
-                if (str.CompareTo("") == 0)
+                var upperValue = this.Value.Trim().ToUpper();
+                if (upperValue.CompareTo("") == 0)
                 {
                     this.DBValue = null;
                 }
@@ -211,23 +211,23 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             break;
                         case Autodesk.Map.IM.Data.DataType.Date:
                         case Autodesk.Map.IM.Data.DataType.DateTime:
-                            object obj1;
+                            object dateValue;
                             // If the converter returns null, DBValue is left as it was rather than
                             // cleared.
-                            if (!((obj1 = this.ValueConverter.ConvertBack(this.Value, typeof(DateTime), (object)null, (CultureInfo)null)) == null))
-                                this.DBValue = obj1;
+                            if (!((dateValue = this.ValueConverter.ConvertBack(this.Value, typeof(DateTime), (object)null, (CultureInfo)null)) == null))
+                                this.DBValue = dateValue;
                             else
                                 break;
                             break;
                         default:
-                            // Because str is trimmed and uppercased, typing "null", " Null " or
+                            // Because upperValue is trimmed and uppercased, typing "null", " Null " or
                             // "is null" stores null instead of a number.
-                            if (str.CompareTo("NULL") != 0 && str.CompareTo("IS NULL") != 0)
+                            if (upperValue.CompareTo("NULL") != 0 && upperValue.CompareTo("IS NULL") != 0)
                             {
-                                this.DBValue = (object)this.ValueNumeric;
+                                this.DBValue = this.ValueNumeric;
                                 break;
                             }
-                            this.DBValue = (object)null;
+                            this.DBValue = null;
                             break;
                     }
                 }

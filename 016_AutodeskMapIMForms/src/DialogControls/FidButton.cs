@@ -335,14 +335,14 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 // Only the spellings {Fid}, {FID} and {fid} are replaced. With FID 1234, "...
                 // where FID={fid}" becomes "... where FID=1234", and the query result replaces the
                 // FID.
-                string text2 = DetailFilter.Replace("{Fid}", mSelectedValue);
-                text2 = text2.Replace("{FID}", mSelectedValue);
-                text2 = text2.Replace("{fid}", mSelectedValue);
+                string lookupSql = DetailFilter.Replace("{Fid}", mSelectedValue);
+                lookupSql = lookupSql.Replace("{FID}", mSelectedValue);
+                lookupSql = lookupSql.Replace("{fid}", mSelectedValue);
                 try
                 {
                     // If the lookup throws, the message is shown and mSelectedValue still holds
                     // the plain FID, which the synchronize step then writes.
-                    mSelectedValue = Dialog.ConnectionTools.StrValue(text2);
+                    mSelectedValue = Dialog.ConnectionTools.StrValue(lookupSql);
                 }
                 catch (System.Exception ex)
                 {
@@ -375,16 +375,16 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             stream.Append("</p>\r\n");
                         }
 
-                        int num = Width;
-                        string str = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; height:" + Conversions.ToString(Height) + "px;";
+                        int buttonWidth = Width;
+                        string style = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; height:" + Conversions.ToString(Height) + "px;";
                         // In grid mode the cell positions the button, so the absolute placement is
                         // dropped.
                         if (Dialog.GridMode)
                         {
-                            str = "";
+                            style = "";
                         }
                         stream.Append("<input type    = 'button' \r\n");
-                        stream.Append("     style   = '" + str + " Width:" + Conversions.ToString(num) + ";font-family:arial; font-size:xx-small;z-index:1000;'\r\n");
+                        stream.Append("     style   = '" + style + " Width:" + Conversions.ToString(buttonWidth) + ";font-family:arial; font-size:xx-small;z-index:1000;'\r\n");
                         stream.Append("       name    = '" + Guid + "'\r\n");
                         stream.Append("       value   = 'F'\r\n");
                         // The browser click sends the guid of WebButtonFid, whose Execute is wired

@@ -215,16 +215,16 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             }
                             // Val and rounding turn "4711" into 4711 and "12.6" into 13. The
                             // checked cast throws when the number does not fit a long.
-                            long num = checked((long)Math.Round(Conversion.Val(text)));
+                            long fid = checked((long)Math.Round(Conversion.Val(text)));
                             // Looks up the class name of the FID through TB_UFID and
                             // TB_DICTIONARY, with the FID bound as :p1.
-                            string text2 = Dialog.Document.ConnectionTools.StrValue("Select TB_DICTIONARY.F_CLASS_NAME from TB_UFID, TB_DICTIONARY where  TB_UFID.f_class_id=TB_DICTIONARY.f_class_id and TB_UFID.fid=:p1", "", new object[]
+                            string featureClassName = Dialog.Document.ConnectionTools.StrValue("Select TB_DICTIONARY.F_CLASS_NAME from TB_UFID, TB_DICTIONARY where  TB_UFID.f_class_id=TB_DICTIONARY.f_class_id and TB_UFID.fid=:p1", "", new object[]
                             {
-                                num
+                                fid
                             });
                             // Opens that class's dialog filtered on the FID text. "4711" gives the
                             // filter "FID=4711".
-                            Dialog.Document.OpenDialog(text2, "FID=" + text);
+                            Dialog.Document.OpenDialog(featureClassName, "FID=" + text);
                         }
 
                         break;
@@ -253,16 +253,16 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             stream.Append("</p>\r\n");
                         }
 
-                        int num = Width;
-                        string str = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; height:" + Conversions.ToString(Height) + "px;";
+                        int buttonWidth = Width;
+                        string style = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; height:" + Conversions.ToString(Height) + "px;";
                         // In grid mode the cell positions the button, so the absolute placement is
                         // dropped.
                         if (Dialog.GridMode)
                         {
-                            str = "";
+                            style = "";
                         }
                         stream.Append("<input type    = 'button' \r\n");
-                        stream.Append("     style   = '" + str + " width:" + Conversions.ToString(num) + "px;font-family:arial; font-size:xx-small;z-index:1000;'\r\n");
+                        stream.Append("     style   = '" + style + " width:" + Conversions.ToString(buttonWidth) + "px;font-family:arial; font-size:xx-small;z-index:1000;'\r\n");
                         stream.Append("       name    = '" + Guid + "'\r\n");
                         stream.Append("       value   = '...'\r\n");
                         // The browser click sends the guid of WebJumpTo, whose Execute is wired to

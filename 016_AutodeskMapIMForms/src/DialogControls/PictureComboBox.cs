@@ -798,15 +798,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				{
 					stream.Append("<option selected value='" + Forms.Tools.ToHtml(value) + "'>" + Forms.Tools.ToHtml(textValue) + "\r\n");
 				}
-				bool flag = true;
+				bool listAllPictures = true;
 				mode2 = base.Dialog.Mode;
 				// A locked control in Edit, Filter or NoRecord mode offers only the current value.
 				// AddNew and GlobalUpdate still list every picture.
 				if ((mode2 == DialogMode.Edit || mode2 == DialogMode.Filter || mode2 == DialogMode.NoRecord) && IsLocked)
 				{
-					flag = false;
+					listAllPictures = false;
 				}
-				if (flag)
+				if (listAllPictures)
 				{
 					IEnumerator enumerator = default(IEnumerator);
 					try

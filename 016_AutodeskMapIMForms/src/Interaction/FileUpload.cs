@@ -50,17 +50,17 @@ public class FileUpload : GuidBase
     {
         // The target file name includes the Guid, so each instance gets its own file: Guid "ab"
         // gives tmpab.dat in the temp directory.
-        string text2 = Path.Combine(InstallationInfo.TempDirectory, "tmp" + Guid + ".dat");
+        string serverFileName = Path.Combine(InstallationInfo.TempDirectory, "tmp" + Guid + ".dat");
         // Escaped because the path is placed inside a single-quoted script string.
-        text2 = Tools.ToJava(text2);
+        serverFileName = Tools.ToJava(serverFileName);
         Application active = Application.Active;
         // With no active application, nothing opens and FileUploaded never fires.
         if (active != null)
         {
             // The window name "w" + Guid ties the popup to this instance, so a second Show reuses
             // the same browser window.
-            string text = "window.open('UploadFileToSvr.aspx?TBSID=" + active.SessionId + "&Guid=" + Guid + "&ServerFileName=" + text2 + "','w" + Guid + "','toolbar=no,location=no,directories=no,status=no,menubar=no,scrollbars=no,resizable=yes,copyhistory=no, Left=10,Top=10,Height=150,Width=550');\r\n";
-            active.Web.AddJavaScriptCode(text);
+            string script = "window.open('UploadFileToSvr.aspx?TBSID=" + active.SessionId + "&Guid=" + Guid + "&ServerFileName=" + serverFileName + "','w" + Guid + "','toolbar=no,location=no,directories=no,status=no,menubar=no,scrollbars=no,resizable=yes,copyhistory=no, Left=10,Top=10,Height=150,Width=550');\r\n";
+            active.Web.AddJavaScriptCode(script);
         }
     }
 

@@ -45,7 +45,7 @@ public class DirectoryNameEditor : UITypeEditor
         folderBrowserDialog.SelectedPath = text;
         if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
         {
-            string text2;
+            string folder;
             // Greater than "" means a base is set. This compare treats null as empty.
             if (Operators.CompareString(text, "", false) > 0)
             {
@@ -59,14 +59,14 @@ public class DirectoryNameEditor : UITypeEditor
                 {
                     // Strings.Mid is 1-based, so Len + 1 starts just after the base. For example,
                     // base "C:\Data" and selection "C:\Data\Maps" store "\Maps".
-                    text2 = Strings.Mid(folderBrowserDialog.SelectedPath, checked(Strings.Len(text) + 1));
-                    NewLateBinding.LateSet(RuntimeHelpers.GetObjectValue(context.Instance), null, context.PropertyDescriptor.Name, new object[1] { text2 }, null, null);
+                    folder = Strings.Mid(folderBrowserDialog.SelectedPath, checked(Strings.Len(text) + 1));
+                    NewLateBinding.LateSet(RuntimeHelpers.GetObjectValue(context.Instance), null, context.PropertyDescriptor.Name, new object[1] { folder }, null, null);
                 }
             }
             else
             {
-                text2 = folderBrowserDialog.SelectedPath;
-                NewLateBinding.LateSet(RuntimeHelpers.GetObjectValue(context.Instance), null, context.PropertyDescriptor.Name, new object[1] { text2 }, null, null);
+                folder = folderBrowserDialog.SelectedPath;
+                NewLateBinding.LateSet(RuntimeHelpers.GetObjectValue(context.Instance), null, context.PropertyDescriptor.Name, new object[1] { folder }, null, null);
             }
         }
         object result = null;

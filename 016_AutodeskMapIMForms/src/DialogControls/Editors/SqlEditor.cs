@@ -26,19 +26,19 @@ public class SqlEditor : UITypeEditor
 		string text = "";
 		mCtrlItem = (Control)context.Instance;
 		text = Conversions.ToString(Operators.ConcatenateObject(NewLateBinding.LateGet(mCtrlItem, null, context.PropertyDescriptor.Name, new object[0], null, null, null), ""));
-		string text2 = text;
+		string originalSql = text;
 		while (true)
 		{
-			string text3 = (!(mCtrlItem is ISqlControl)) ? Autodesk.Map.IM.Forms.DialogControls.Tools.SqlDialog(mCtrlItem.Dialog, text, false) : ((ISqlControl)mCtrlItem).ShowSqlDialog(text);
+			string editedSql = (!(mCtrlItem is ISqlControl)) ? Autodesk.Map.IM.Forms.DialogControls.Tools.SqlDialog(mCtrlItem.Dialog, text, false) : ((ISqlControl)mCtrlItem).ShowSqlDialog(text);
 			// The text "NULL" from the dialog means cancel and restores the original value. A
 			// statement that is exactly NULL therefore can never be saved.
-			if (Operators.CompareString(text3, "NULL", TextCompare: false) != 0)
+			if (Operators.CompareString(editedSql, "NULL", TextCompare: false) != 0)
 			{
-				text = text3;
+				text = editedSql;
 			}
 			else
 			{
-				text = text2;
+				text = originalSql;
 				break;
 			}
 			if (!(mCtrlItem is IValidatableControl))
