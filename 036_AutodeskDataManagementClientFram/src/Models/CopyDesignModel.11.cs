@@ -1,6 +1,0 @@
-namespace Autodesk.DataManagement.Client.Framework.Vault.Models
-{
-    public sealed partial class CopyDesignModel
-    {
-    }
-}
