@@ -515,10 +515,10 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration.WebConfigEngine
                             {
                                 var responseXml = reader.ReadToEnd();
                                 bool result;
-                                var flag = bool.TryParse(responseXml, out result);
+                                var isBoolean = bool.TryParse(responseXml, out result);
                                 // e.g. "True" gives true, "False" gives false, and "error" gives
                                 // true.
-                                return result || !flag;
+                                return result || !isBoolean;
                             }
                         }
                     }
