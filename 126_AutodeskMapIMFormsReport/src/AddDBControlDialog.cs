@@ -141,54 +141,54 @@ namespace Autodesk.Map.IM.Forms.Report
             {
                 string text = value;
                 text = text.Replace("}", "{");
-                string[] array = Strings.Split(" " + text, "{");
-                int count = array.Length;
+                string[] parts = Strings.Split(" " + text, "{");
+                int count = parts.Length;
                 text = "";
-                int num = 0;
+                int index = 0;
                 while (true)
                 {
-                    if (num == count)
+                    if (index == count)
                     {
                         break;
                     }
 
-                    text += array[num];
-                    num++;
-                    if (num == count)
+                    text += parts[index];
+                    index++;
+                    if (index == count)
                     {
                         break;
                     }
 
-                    string text2 = array[num].ToUpper().Trim();
+                    string replacement = parts[index].ToUpper().Trim();
                     // A placeholder without a dot, such as {X}, is always replaced by "0".
-                    if (Strings.InStr(text2, ".") > 0)
+                    if (Strings.InStr(replacement, ".") > 0)
                     {
-                        string[] array2 = Strings.Split(text2, ".");
-                        string text3 = array2[0];
-                        if (Operators.CompareString(text3, "PARAMETER", TextCompare: false) == 0)
+                        string[] nameParts = Strings.Split(replacement, ".");
+                        string prefix = nameParts[0];
+                        if (Operators.CompareString(prefix, "PARAMETER", TextCompare: false) == 0)
                         {
-                            Autodesk.Map.IM.Forms.Report.Definition.Parameter parameter = mZone.Report.Parameters.Item(array2[1]);
+                            Autodesk.Map.IM.Forms.Report.Definition.Parameter parameter = mZone.Report.Parameters.Item(nameParts[1]);
                             if (parameter == null)
                             {
-                                text2 = "0";
+                                replacement = "0";
                             }
                             else
                             {
-                                text2 = parameter.Value;
+                                replacement = parameter.Value;
                             }
                         }
                         else
                         {
-                            text2 = "0";
+                            replacement = "0";
                         }
                     }
                     else
                     {
-                        text2 = "0";
+                        replacement = "0";
                     }
 
-                    text += text2;
-                    num++;
+                    text += replacement;
+                    index++;
                 }
 
                 return text;

@@ -102,10 +102,10 @@ namespace Autodesk.Map.IM.Forms.Report
                     bool? existsRef = AssemblyGenerator.ExistsRef(list, r);
                     // The reference is added only when ExistsRef returns false. A null result
                     // counts as already present.
-                    bool? flag2 =existsRef.HasValue ? new bool?(!existsRef.GetValueOrDefault())
+                    bool? isMissing =existsRef.HasValue ? new bool?(!existsRef.GetValueOrDefault())
                         : existsRef;
-                    bool? flag3 =(bool?)(flag2.HasValue ? flag2 : (bool?)false);
-                    if (flag3.GetValueOrDefault())
+                    bool? shouldAdd =isMissing.HasValue ? isMissing : (bool?)false;
+                    if (shouldAdd.GetValueOrDefault())
                     {plist.Add(r); }
                 }
                 catch (System.Exception exception2)
@@ -231,9 +231,9 @@ namespace Autodesk.Map.IM.Forms.Report
 
                     var rN = AssemblyGenerator.GetPortableRef(path);
                     bool? existsRef = AssemblyGenerator.ExistsRef(compilerParams, rN);
-                    bool? flag = existsRef.HasValue ? new bool?(!existsRef.GetValueOrDefault()) : existsRef;
-                    bool? flag2 = (bool?)(flag.HasValue ? flag : (bool?)false);
-                    if (flag2.GetValueOrDefault())
+                    bool? isMissing = existsRef.HasValue ? new bool?(!existsRef.GetValueOrDefault()) : existsRef;
+                    bool? shouldAdd = isMissing.HasValue ? isMissing : (bool?)false;
+                    if (shouldAdd.GetValueOrDefault())
                     {
                         compilerParams.Add(rN);
                     }

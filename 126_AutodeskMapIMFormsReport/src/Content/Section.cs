@@ -70,8 +70,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         {
             get
             {
-                Autodesk.Map.IM.Forms.Report.Definition.Section result = mDefinition;
-                return result;
+                return mDefinition;
             }
         }
 
@@ -79,8 +78,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         {
             get
             {
-                Group result = mParentGroup;
-                return result;
+                return mParentGroup;
             }
         }
 
@@ -88,8 +86,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         {
             get
             {
-                Records result = mRecords;
-                return result;
+                return mRecords;
             }
         }
 
@@ -118,9 +115,9 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             Definition.Zones.RefreshControlsMaxHeight();
             string beforeQuery = Definition.Group.BeforeQuery;
             string outD = "";
-            bool flag = false;
+            bool beforeSqlExpression = false;
             bool rc = false;
-            InsertParameters(null, beforeQuery, outD, flag, ref rc);
+            InsertParameters(null, beforeQuery, outD, beforeSqlExpression, ref rc);
             // A StrCmp greater than 0 against "" means the SQL text is not empty.
             if (Definition.SectionType == Autodesk.Map.IM.Forms.Report.Definition.SectionType.Body && StringType.StrCmp(Definition.Group.Sql, "", false) > 0)
             {
@@ -173,7 +170,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                 // The reader is stored on the group so that child sections can reach it through
                 // PARENT placeholders and the two-level parent lookup.
                 ParentGroup.RecordReader = recordReader;
-                Autodesk.Map.IM.Data.Tools.IRecordReader recordReader2 = null;
+                Autodesk.Map.IM.Data.Tools.IRecordReader parentReader = null;
                 // Values of the enclosing record come from the group two levels up. The chain
                 // appears to alternate between groups and their intermediate holders.
                 Group parentGroup = ParentGroup;
@@ -185,7 +182,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                         parentGroup = parentGroup.ParentGroup;
                         if (parentGroup != null)
                         {
-                            recordReader2 = parentGroup.RecordReader;
+                            parentReader = parentGroup.RecordReader;
                         }
                     }
                 }
@@ -193,13 +190,12 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                 {
                     // The group's SQL is expanded in SQL mode against the enclosing reader, so
                     // parent field values are inserted as literals.
-                    Records.Sql = InsertParameters(recordReader2, ParentGroup.Definition.Sql, "", true, ref parameterExpression);
+                    Records.Sql = InsertParameters(parentReader, ParentGroup.Definition.Sql, "", true, ref parameterExpression);
                     recordReader.Open(Records.Sql);
                 }
-                catch (System.Exception ex2)
+                catch (System.Exception ex)
                 {
-                    ProjectData.SetProjectError(ex2);
-                    System.Exception ex = ex2;
+                    ProjectData.SetProjectError(ex);
                     Definition.Report.AddError("Sql:" + Records.Sql + "\r\nError:" + ex.Message);
                     ProjectData.ClearProjectError();
                     return;
@@ -248,12 +244,12 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                         }
                         if (!suppressZone)
                         {
-                            Zone zone2 = new Zone(record, zone);
-                            bool flag2 = false;
+                            Zone zoneContent = new Zone(record, zone);
+                            bool hasElements = false;
                             // This starts from the designed height. Dynamic multi-line text can
                             // only grow the zone, never shrink it below this value.
-                            int num = zone.TextAreaHeight;
-                            record.Zones.Add(zone2);
+                            int areaHeight = zone.TextAreaHeight;
+                            record.Zones.Add(zoneContent);
                             foreach (Autodesk.Map.IM.Forms.Report.Definition.Control control in zone.Controls)
                             {
                                 bool suppressControl;
@@ -271,39 +267,39 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                 if (!suppressControl)
                                 {
                                     Element element = new Element(control);
-                                    zone2.Elements.Add(element);
-                                    flag2 = true;
+                                    zoneContent.Elements.Add(element);
+                                    hasElements = true;
                                     switch (control.ContentType)
                                     {
                                         case Autodesk.Map.IM.Forms.Report.Definition.ContentType.Text:
                                             {
-                                                Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text text3 = (Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text)control;
-                                                left = text3.Content;
-                                                left = InsertParameters(recordReader, left, text3.Format, false, ref parameterExpression);
-                                                if (StringType.StrCmp(text3.ForeColor, "Black", false) != 0)
+                                                Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text textControl = (Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text)control;
+                                                left = textControl.Content;
+                                                left = InsertParameters(recordReader, left, textControl.Format, false, ref parameterExpression);
+                                                if (StringType.StrCmp(textControl.ForeColor, "Black", false) != 0)
                                                 {
-                                                    element.ForeColor = InsertParameters(recordReader, text3.ForeColor, "", false, ref parameterExpression2);
+                                                    element.ForeColor = InsertParameters(recordReader, textControl.ForeColor, "", false, ref parameterExpression2);
                                                 }
-                                                if (StringType.StrCmp(text3.FillColor, "", false) != 0)
+                                                if (StringType.StrCmp(textControl.FillColor, "", false) != 0)
                                                 {
-                                                    element.FillColor = InsertParameters(recordReader, text3.FillColor, "", false, ref parameterExpression2);
+                                                    element.FillColor = InsertParameters(recordReader, textControl.FillColor, "", false, ref parameterExpression2);
                                                 }
-                                                if (text3.WordWrap)
+                                                if (textControl.WordWrap)
                                                 {
-                                                    left = CreateWordWrap(left, text3);
+                                                    left = CreateWordWrap(left, textControl);
                                                 }
                                                 element.Text = left;
                                                 element.Parameter = parameterExpression;
                                                 // The height is re-measured only when the text
                                                 // actually contains line breaks, including those
                                                 // added by word wrapping.
-                                                if (text3.DynamicMultiLine && (Strings.InStr(left, "\n", CompareMethod.Binary) > 0 || Strings.InStr(left, "\r", CompareMethod.Binary) > 0))
+                                                if (textControl.DynamicMultiLine && (Strings.InStr(left, "\n", CompareMethod.Binary) > 0 || Strings.InStr(left, "\r", CompareMethod.Binary) > 0))
                                                 {
-                                                    element.Height = GetTextHeight(left, text3);
-                                                    int num2 = checked(element.Height + text3.Top);
-                                                    if (num2 > num)
+                                                    element.Height = GetTextHeight(left, textControl);
+                                                    int elementBottom = checked(element.Height + textControl.Top);
+                                                    if (elementBottom > areaHeight)
                                                     {
-                                                        num = checked(element.Height + text3.Top);
+                                                        areaHeight = checked(element.Height + textControl.Top);
                                                     }
                                                 }
                                                 break;
@@ -321,36 +317,33 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                                 left = InsertParameters(recordReader, left, "", false, ref parameterExpression);
                                                 element.Text = left;
                                                 element.Parameter = parameterExpression;
-                                                Autodesk.Map.IM.Chart.Chart chart2 = new Autodesk.Map.IM.Chart.Chart();
+                                                Autodesk.Map.IM.Chart.Chart chartControl = new Autodesk.Map.IM.Chart.Chart();
                                                 try
                                                 {
-                                                    chart2.InitializeWithDefaultSettings();
-                                                    chart2.LoadTemplateXML(chart.TemplateDataValue);
-                                                    chart2.LoadData(chart.Zone.Report.Connection, element.Text);
-                                                    chart.RunScript(chart2, element.Text, this);
+                                                    chartControl.InitializeWithDefaultSettings();
+                                                    chartControl.LoadTemplateXML(chart.TemplateDataValue);
+                                                    chartControl.LoadData(chart.Zone.Report.Connection, element.Text);
+                                                    chart.RunScript(chartControl, element.Text, this);
                                                 }
                                                 catch (Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex3)
                                                 {
                                                     ProjectData.SetProjectError(ex3);
-                                                    Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex6 = ex3;
-                                                    chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidSql + "\r\n\r\n" + element.Text + "\r\n" + ex6.Message);
+                                                    chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidSql + "\r\n\r\n" + element.Text + "\r\n" + ex3.Message);
                                                     ProjectData.ClearProjectError();
                                                 }
                                                 catch (Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex4)
                                                 {
                                                     ProjectData.SetProjectError(ex4);
-                                                    Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex7 = ex4;
-                                                    chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidData + "\r\n\r\n" + element.Text + "\r\n" + ex7.Message);
+                                                    chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidData + "\r\n\r\n" + element.Text + "\r\n" + ex4.Message);
                                                     ProjectData.ClearProjectError();
                                                 }
                                                 catch (System.Exception ex5)
                                                 {
                                                     ProjectData.SetProjectError(ex5);
-                                                    System.Exception ex8 = ex5;
-                                                    chart.Zone.Report.AddError(ex8.Message + "\r\n\r\n" + element.Text);
+                                                    chart.Zone.Report.AddError(ex5.Message + "\r\n\r\n" + element.Text);
                                                     ProjectData.ClearProjectError();
                                                 }
-                                                element.ChartControl = chart2;
+                                                element.ChartControl = chartControl;
                                                 break;
                                             }
                                     }
@@ -359,9 +352,9 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                             // The extra height is applied only when at least one control survived
                             // suppression. In the single-record branch the designed height is
                             // always used.
-                            if (flag2)
+                            if (hasElements)
                             {
-                                zone2.AreaHeight = num;
+                                zoneContent.AreaHeight = areaHeight;
                             }
                         }
                     }
@@ -372,9 +365,9 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             }
             else
             {
-                var record2 = new Record(Records);
-                Records.Add(record2);
-                Autodesk.Map.IM.Data.Tools.IRecordReader recordReader3 = null;
+                var record = new Record(Records);
+                Records.Add(record);
+                Autodesk.Map.IM.Data.Tools.IRecordReader parentReader = null;
                 Group parentGroup = ParentGroup;
                 if (parentGroup != null)
                 {
@@ -384,18 +377,18 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                         parentGroup = parentGroup.ParentGroup;
                         if (parentGroup != null)
                         {
-                            recordReader3 = parentGroup.RecordReader;
+                            parentReader = parentGroup.RecordReader;
                         }
                     }
                 }
-                foreach (Autodesk.Map.IM.Forms.Report.Definition.Zone zone3 in Definition.Zones)
+                foreach (Autodesk.Map.IM.Forms.Report.Definition.Zone zone in Definition.Zones)
                 {
                     string left;
                     bool suppressZone;
-                    if (StringType.StrCmp(zone3.Suppress, "", false) > 0)
+                    if (StringType.StrCmp(zone.Suppress, "", false) > 0)
                     {
-                        left = InsertParameters(recordReader3, zone3.Suppress, "", false, ref parameterExpression);
-                        left = InsertParameters2(record2, left, ref parameterExpression);
+                        left = InsertParameters(parentReader, zone.Suppress, "", false, ref parameterExpression);
+                        left = InsertParameters2(record, left, ref parameterExpression);
                         left = left.Trim().ToUpper();
                         suppressZone = StringType.StrCmp(left, "TRUE", false) == 0 || StringType.StrCmp(left, "-1", false) == 0 || StringType.StrCmp(left, "1", false) == 0 || StringType.StrCmp(left, "", false) == 0;
                     }
@@ -405,15 +398,15 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                     }
                     if (!suppressZone)
                     {
-                        Zone zone4 = new Zone(record2, zone3);
-                        record2.Zones.Add(zone4);
-                        foreach (Autodesk.Map.IM.Forms.Report.Definition.Control control2 in zone3.Controls)
+                        Zone zoneContent = new Zone(record, zone);
+                        record.Zones.Add(zoneContent);
+                        foreach (Autodesk.Map.IM.Forms.Report.Definition.Control control in zone.Controls)
                         {
                             bool suppressControl;
-                            if (StringType.StrCmp(control2.Suppress, "", false) > 0)
+                            if (StringType.StrCmp(control.Suppress, "", false) > 0)
                             {
-                                left = InsertParameters(recordReader3, control2.Suppress, "", false, ref parameterExpression);
-                                left = InsertParameters2(record2, left, ref parameterExpression);
+                                left = InsertParameters(parentReader, control.Suppress, "", false, ref parameterExpression);
+                                left = InsertParameters2(record, left, ref parameterExpression);
                                 left = left.Trim().ToUpper();
                                 suppressControl = StringType.StrCmp(left, "TRUE", false) == 0 || StringType.StrCmp(left, "-1", false) == 0 || StringType.StrCmp(left, "1", false) == 0;
                             }
@@ -423,89 +416,86 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                             }
                             if (!suppressControl)
                             {
-                                Element element2 = new Element(control2);
-                                zone4.Elements.Add(element2);
-                                switch (control2.ContentType)
+                                Element element = new Element(control);
+                                zoneContent.Elements.Add(element);
+                                switch (control.ContentType)
                                 {
                                     case Autodesk.Map.IM.Forms.Report.Definition.ContentType.Text:
                                         {
-                                            Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text text3 = (Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text)control2;
-                                            left = text3.Content;
-                                            left = InsertParameters(recordReader3, left, text3.Format, false, ref parameterExpression);
-                                            if (StringType.StrCmp(text3.ForeColor, "Black", false) != 0)
+                                            Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text textControl = (Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text)control;
+                                            left = textControl.Content;
+                                            left = InsertParameters(parentReader, left, textControl.Format, false, ref parameterExpression);
+                                            if (StringType.StrCmp(textControl.ForeColor, "Black", false) != 0)
                                             {
-                                                element2.ForeColor = InsertParameters(recordReader3, text3.ForeColor, "", false, ref parameterExpression2);
+                                                element.ForeColor = InsertParameters(parentReader, textControl.ForeColor, "", false, ref parameterExpression2);
                                             }
-                                            if (StringType.StrCmp(text3.FillColor, "", false) != 0)
+                                            if (StringType.StrCmp(textControl.FillColor, "", false) != 0)
                                             {
-                                                element2.FillColor = InsertParameters(recordReader3, text3.FillColor, "", false, ref parameterExpression2);
+                                                element.FillColor = InsertParameters(parentReader, textControl.FillColor, "", false, ref parameterExpression2);
                                             }
-                                            element2.Text = left;
-                                            element2.Parameter = parameterExpression;
+                                            element.Text = left;
+                                            element.Parameter = parameterExpression;
                                             break;
                                         }
                                     case Autodesk.Map.IM.Forms.Report.Definition.ContentType.Picture:
-                                        left = ((Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Picture)control2).PictureFile;
-                                        left = InsertParameters(recordReader3, left, "", false, ref parameterExpression);
-                                        element2.Text = left;
-                                        element2.Parameter = parameterExpression;
+                                        left = ((Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Picture)control).PictureFile;
+                                        left = InsertParameters(parentReader, left, "", false, ref parameterExpression);
+                                        element.Text = left;
+                                        element.Parameter = parameterExpression;
                                         break;
                                     case Autodesk.Map.IM.Forms.Report.Definition.ContentType.Chart:
                                         {
-                                            Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Chart chart3 = (Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Chart)control2;
-                                            left = chart3.Sql;
-                                            left = InsertParameters(recordReader3, left, "", false, ref parameterExpression);
-                                            element2.Text = left;
-                                            element2.Parameter = parameterExpression;
-                                            Autodesk.Map.IM.Chart.Chart chart4 = new Autodesk.Map.IM.Chart.Chart();
+                                            Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Chart chart = (Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Chart)control;
+                                            left = chart.Sql;
+                                            left = InsertParameters(parentReader, left, "", false, ref parameterExpression);
+                                            element.Text = left;
+                                            element.Parameter = parameterExpression;
+                                            Autodesk.Map.IM.Chart.Chart chartControl = new Autodesk.Map.IM.Chart.Chart();
                                             try
                                             {
-                                                chart4.InitializeWithDefaultSettings();
-                                                chart4.LoadTemplateXML(chart3.TemplateDataValue);
-                                                chart4.LoadData(chart3.Zone.Report.Connection, element2.Text);
-                                                chart3.RunScript(chart4, element2.Text, this);
+                                                chartControl.InitializeWithDefaultSettings();
+                                                chartControl.LoadTemplateXML(chart.TemplateDataValue);
+                                                chartControl.LoadData(chart.Zone.Report.Connection, element.Text);
+                                                chart.RunScript(chartControl, element.Text, this);
                                             }
                                             catch (Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex3)
                                             {
                                                 ProjectData.SetProjectError(ex3);
-                                                Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex9 = ex3;
-                                                chart3.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidSql + "\r\n\r\n" + element2.Text + "\r\n" + ex9.Message);
+                                                chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidSql + "\r\n\r\n" + element.Text + "\r\n" + ex3.Message);
                                                 ProjectData.ClearProjectError();
                                             }
                                             catch (Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex3)
                                             {
                                                 ProjectData.SetProjectError(ex3);
-                                                Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex10 = ex3;
-                                                chart3.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidData + "\r\n\r\n" + element2.Text + "\r\n" + ex10.Message);
+                                                chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidData + "\r\n\r\n" + element.Text + "\r\n" + ex3.Message);
                                                 ProjectData.ClearProjectError();
                                             }
                                             catch (System.Exception ex3)
                                             {
                                                 ProjectData.SetProjectError(ex3);
-                                                System.Exception ex11 = ex3;
-                                                chart3.Zone.Report.AddError(ex11.Message + "\r\n\r\n" + element2.Text);
+                                                chart.Zone.Report.AddError(ex3.Message + "\r\n\r\n" + element.Text);
                                                 ProjectData.ClearProjectError();
                                             }
-                                            element2.ChartControl = chart4;
+                                            element.ChartControl = chartControl;
                                             break;
                                         }
                                 }
                             }
                         }
-                        zone4.AreaHeight = zone3.TextAreaHeight;
+                        zoneContent.AreaHeight = zone.TextAreaHeight;
                     }
                 }
                 // Only a Body section descends into child groups. Head and foot sections never do.
                 if (Definition.SectionType == Autodesk.Map.IM.Forms.Report.Definition.SectionType.Body)
                 {
-                    record2.Groups.ReadContent();
+                    record.Groups.ReadContent();
                 }
             }
             string afterQuery = Definition.Group.AfterQuery;
             string outD2 = "";
-            bool flag3 = false;
+            bool afterSqlExpression = false;
             rc = false;
-            InsertParameters(null, afterQuery, outD2, flag3, ref rc);
+            InsertParameters(null, afterQuery, outD2, afterSqlExpression, ref rc);
         }
 
         /// <summary>
@@ -514,17 +504,15 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         /// </summary>
         private int GetTextHeight(string @out, Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text textControl)
         {
-            int result;
             using Bitmap dummyImage = new Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             var size = default(SizeF);
             Font font = new Font(textControl.FontName, (float)textControl.FontSize);
             Graphics dummyGraphics = Graphics.FromImage(dummyImage);
             size = dummyGraphics.MeasureString(@out, font);
-            int num = PrinterUnitConvert.Convert(checked((int)Math.Round(size.Height)), PrinterUnit.Display, PrinterUnit.TenthsOfAMillimeter);
+            int height = PrinterUnitConvert.Convert(checked((int)Math.Round(size.Height)), PrinterUnit.Display, PrinterUnit.TenthsOfAMillimeter);
             dummyGraphics.Dispose();
             dummyImage.Dispose();
-            result = num;
-            return result;
+            return height;
         }
 
         /// <summary>
@@ -534,40 +522,36 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         /// </summary>
         private string CreateWordWrap(string @out, Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text textControl)
         {
-            string result;
-
             using Bitmap bitmap = new Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             var size = default(SizeF);
             Font font = new Font(textControl.FontName, (float)textControl.FontSize);
             Graphics graphics = Graphics.FromImage(bitmap);
-            string[] array = @out.Split(" ", StringSplitOptions.None);
-            StringBuilder stringBuilder = new StringBuilder();
-            StringBuilder stringBuilder2 = new StringBuilder();
+            string[] words = @out.Split(" ", StringSplitOptions.None);
+            StringBuilder wrapped = new StringBuilder();
+            StringBuilder line = new StringBuilder();
             string text;
             // The control width is stored in tenths of a millimetre, while MeasureString returns
             // display units.
-            double num = PrinterUnitConvert.Convert(textControl.Width, PrinterUnit.TenthsOfAMillimeter, PrinterUnit.Display);
-            string[] array2 = array;
-            foreach (string text2 in array2)
+            double maxWidth = PrinterUnitConvert.Convert(textControl.Width, PrinterUnit.TenthsOfAMillimeter, PrinterUnit.Display);
+            foreach (string word in words)
             {
-                text = text2;
-                string text3 = stringBuilder2.ToString() + text;
-                size = graphics.MeasureString(text3, font);
-                if (checked((int)Math.Round(size.Width)) > num && stringBuilder2.Length > 0)
+                text = word;
+                string candidate = line.ToString() + text;
+                size = graphics.MeasureString(candidate, font);
+                if (checked((int)Math.Round(size.Width)) > maxWidth && line.Length > 0)
                 {
-                    stringBuilder.Append(stringBuilder2.ToString());
-                    stringBuilder.Append("\r\n");
-                    stringBuilder2 = new StringBuilder();
+                    wrapped.Append(line.ToString());
+                    wrapped.Append("\r\n");
+                    line = new StringBuilder();
                 }
-                stringBuilder2.Append(text);
-                stringBuilder2.Append(" ");
+                line.Append(text);
+                line.Append(" ");
             }
 
-            stringBuilder.Append(stringBuilder2.ToString());
+            wrapped.Append(line.ToString());
             graphics.Dispose();
             bitmap.Dispose();
-            result = stringBuilder.ToString();
-            return result;
+            return wrapped.ToString();
         }
 
         /// <summary>
@@ -614,7 +598,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             if (recordItem.Zones.Count <= 0) return;
             // Child groups are placed after the last zone, so they follow the record's full
             // content.
-            Zone element = recordItem.Zones.Item(checked(recordItem.Zones.Count - 1));
+            Zone lastZone = recordItem.Zones.Item(checked(recordItem.Zones.Count - 1));
             foreach (Zone zone in recordItem.Zones)
             {
                 // PageBreakBefore is skipped when the page holds only its body elements, so the
@@ -634,14 +618,14 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                     if (Definition.SectionType == Autodesk.Map.IM.Forms.Report.Definition.SectionType.Body)
                     {
                         var collection = new ArrayList();
-                        var parentGroup2 = ParentGroup;
-                        while (parentGroup2 != null)
+                        var ancestor = ParentGroup;
+                        while (ancestor != null)
                         {
-                            if (parentGroup2.Definition.RepeatHeadOnNewPage)
+                            if (ancestor.Definition.RepeatHeadOnNewPage)
                             {
-                                collection.Add(parentGroup2);
+                                collection.Add(ancestor);
                             }
-                            parentGroup2 = parentGroup2.ParentGroup;
+                            ancestor = ancestor.ParentGroup;
                         }
                         for (int j = collection.Count - 1; j >= 0; j--)
                         {
@@ -651,41 +635,41 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                     }
                 }
 
-                foreach (Element element2 in zone.Elements)
+                foreach (Element source in zone.Elements)
                 {
-                    var element3 = new Element(element2.Definition);
+                    var placed = new Element(source.Definition);
                     // Element positions are relative to the zone and become absolute when offset
                     // by the page's running CurrentTop.
-                    element3.Top = checked(element2.Definition.Top + page.CurrentTop);
-                    element3.Left = element2.Definition.Left;
-                    element3.Height = element2.Height;
-                    element3.Text = element2.Text;
-                    element3.Parameter = element2.Parameter;
-                    element3.ForeColor = element2.ForeColor;
-                    element3.FillColor = element2.FillColor;
-                    element3.ChartControl = element2.ChartControl;
+                    placed.Top = checked(source.Definition.Top + page.CurrentTop);
+                    placed.Left = source.Definition.Left;
+                    placed.Height = source.Height;
+                    placed.Text = source.Text;
+                    placed.Parameter = source.Parameter;
+                    placed.ForeColor = source.ForeColor;
+                    placed.FillColor = source.FillColor;
+                    placed.ChartControl = source.ChartControl;
                     // The REPORT.* values that depend on layout are resolved only now, once the
                     // page index is known.
-                    if (element3.Parameter)
+                    if (placed.Parameter)
                     {
-                        bool parameter = element3.Parameter;
-                        string text = InsertParameters2(recordItem, element3.Text, ref parameter);
-                        element3.Parameter = parameter;
-                        element3.Text = text;
+                        bool parameter = placed.Parameter;
+                        string text = InsertParameters2(recordItem, placed.Text, ref parameter);
+                        placed.Parameter = parameter;
+                        placed.Text = text;
                     }
 
-                    page.Elements.Add(element3);
+                    page.Elements.Add(placed);
                     // Subscribers are notified once the element is on the page, so they can
                     // compare it with the elements placed before it.
-                    if (element3.Definition is Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text && ((Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text)element3.Definition).SuppressDuplicates)
+                    if (placed.Definition is Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text && ((Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text)placed.Definition).SuppressDuplicates)
                     {
                         SuppressDuplicatesReportItemCreatedEventHandler suppressDuplicatesReportItemCreatedEvent = SuppressDuplicatesReportItemCreatedEvent;
-                        suppressDuplicatesReportItemCreatedEvent?.Invoke(element3);
+                        suppressDuplicatesReportItemCreatedEvent?.Invoke(placed);
                     }
                 }
 
                 page.CurrentTop = checked(page.CurrentTop + zone.AreaHeight);
-                if (!page.BodyMode && zone == element)
+                if (!page.BodyMode && zone == lastZone)
                 {
                     recordItem.Groups.CreatePages();
                     // Child groups may have started new pages, so the current page is fetched
@@ -711,63 +695,62 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             else
             {
                 @out = @out.Replace("}", "{");
-                string[] array = Strings.Split(@out, "{", -1, CompareMethod.Binary);
+                string[] parts = Strings.Split(@out, "{", -1, CompareMethod.Binary);
                 @out = "";
-                bool flag = false;
-                string[] array2 = array;
-                foreach (string text2 in array2)
+                bool isLiteral = false;
+                foreach (string part in parts)
                 {
-                    string text = text2;
-                    flag = !flag;
-                    if (flag)
+                    string text = part;
+                    isLiteral = !isLiteral;
+                    if (isLiteral)
                     {
                         @out += text;
                         continue;
                     }
 
-                    string out2 = text.Trim();
-                    string outD = "";
-                    string out3 = "";
-                    ToolsEx.StrSplit(ref out2, ref outD, ".");
+                    string objectName = text.Trim();
+                    string itemName = "";
+                    string argument = "";
+                    ToolsEx.StrSplit(ref objectName, ref itemName, ".");
                     // Unlike InsertParameters, the dot is split before the argument here. Only the
                     // part after the dot is searched for "(".
-                    var ifondition = StringType.StrCmp(outD, "", false) == 0;
-                    if (ifondition)
+                    var hasNoDot = StringType.StrCmp(itemName, "", false) == 0;
+                    if (hasNoDot)
                     {
-                        outD = out2;
-                        out2 = "";
+                        itemName = objectName;
+                        objectName = "";
                     }
                     else
                     {
-                        ToolsEx.StrSplit(ref outD, ref out3, "(");
-                        if (StringType.StrCmp(out3, "", false) > 0)
+                        ToolsEx.StrSplit(ref itemName, ref argument, "(");
+                        if (StringType.StrCmp(argument, "", false) > 0)
                         {
-                            out3 = out3.Trim();
-                            if (StringType.StrCmp(Strings.Right(out3, 1), ")", false) == 0)
+                            argument = argument.Trim();
+                            if (StringType.StrCmp(Strings.Right(argument, 1), ")", false) == 0)
                             {
-                                out3 = Strings.Left(out3, checked(Strings.Len(out3) - 1));
-                                out3 = out3.Trim();
+                                argument = Strings.Left(argument, checked(Strings.Len(argument) - 1));
+                                argument = argument.Trim();
                             }
                         }
                     }
 
-                    out2 = out2.Trim().ToUpper();
-                    outD = outD.Trim().ToUpper();
-                    if (StringType.StrCmp(out2, "REPORT", false) == 0)
+                    objectName = objectName.Trim().ToUpper();
+                    itemName = itemName.Trim().ToUpper();
+                    if (StringType.StrCmp(objectName, "REPORT", false) == 0)
                     {
-                        if (StringType.StrCmp(outD, "PAGEINDEX", false) != 0)
+                        if (StringType.StrCmp(itemName, "PAGEINDEX", false) != 0)
                         {
-                            if (StringType.StrCmp(outD, "RECORDCOUNT", false) != 0)
+                            if (StringType.StrCmp(itemName, "RECORDCOUNT", false) != 0)
                             {
-                                if (StringType.StrCmp(outD, "RECORDINDEX", false) != 0)
+                                if (StringType.StrCmp(itemName, "RECORDINDEX", false) != 0)
                                 {
-                                    if (StringType.StrCmp(outD, "RECORDNOTFIRST", false) != 0)
+                                    if (StringType.StrCmp(itemName, "RECORDNOTFIRST", false) != 0)
                                     {
-                                        if (StringType.StrCmp(outD, "PRINTDATE", false) != 0)
+                                        if (StringType.StrCmp(itemName, "PRINTDATE", false) != 0)
                                         {
-                                            if (StringType.StrCmp(outD, "PRINTTIME", false) != 0)
+                                            if (StringType.StrCmp(itemName, "PRINTTIME", false) != 0)
                                             {
-                                                @out = @out + "{" + out2 + "." + outD + "}";
+                                                @out = @out + "{" + objectName + "." + itemName + "}";
                                                 rc = true;
                                             }
                                             else
@@ -832,12 +815,12 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         private DataTable GetPlugInTable()
         {
             DataTable result;
-            string out2 = Definition.Group.Sql;
-            string out3 = "";
-            ToolsEx.StrSplit(ref out2, ref out3, ".");
-            out2 = out2.Trim();
-            out3 = out3.Trim();
-            Autodesk.Map.IM.Forms.Report.Definition.PlugInFunction plugInFunction = Definition.Report.PlugInFunctions.Item(out2);
+            string plugInName = Definition.Group.Sql;
+            string functionName = "";
+            ToolsEx.StrSplit(ref plugInName, ref functionName, ".");
+            plugInName = plugInName.Trim();
+            functionName = functionName.Trim();
+            Autodesk.Map.IM.Forms.Report.Definition.PlugInFunction plugInFunction = Definition.Report.PlugInFunctions.Item(plugInName);
             if (plugInFunction == null)
             {
                 result = null;
@@ -845,12 +828,12 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             }
             else
             {
-                if (StringType.StrCmp(out3, "", false) == 0)
+                if (StringType.StrCmp(functionName, "", false) == 0)
                 {
-                    out3 = plugInFunction.FunctionName;
+                    functionName = plugInFunction.FunctionName;
                 }
 
-                result = plugInFunction.GetDataTable(this, out3);
+                result = plugInFunction.GetDataTable(this, functionName);
             }
 
             return result;
@@ -870,57 +853,56 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             if (Strings.InStr(sql, "{", CompareMethod.Binary) != 0)
             {
                 // Turning every "}" into "{" makes Split alternate between literal text at even
-                // positions and placeholder bodies at odd positions. flag tracks the parity. For
+                // positions and placeholder bodies at odd positions. isLiteral tracks the parity. For
                 // example, "a{X}b" becomes "a", "X", "b". Nested braces are not supported.
                 sql = sql.Replace("}", "{");
-                string[] array = Strings.Split(sql, "{", -1, CompareMethod.Binary);
+                string[] parts = Strings.Split(sql, "{", -1, CompareMethod.Binary);
                 sql = "";
-                bool flag = false;
-                string[] array2 = array;
-                foreach (string text3 in array2)
+                bool isLiteral = false;
+                foreach (string part in parts)
                 {
-                    string text = text3;
-                    flag = !flag;
-                    if (flag)
+                    string text = part;
+                    isLiteral = !isLiteral;
+                    if (isLiteral)
                     {
                         sql += text;
                         continue;
                     }
 
-                    string text2 = text.Trim();
-                    string out3 = "";
-                    string out2 = "";
+                    string prefix = text.Trim();
+                    string itemName = "";
+                    string argument = "";
                     // The argument is split off before the prefix, so a dot inside the parentheses
                     // does not split the prefix. For example, "UNIT.ATTRIBUTE(a.b,c)" gives the
                     // argument "a.b,c" and the body "UNIT.ATTRIBUTE".
-                    ToolsEx.StrSplit(ref text2, ref out2, "(");
-                    if (StringType.StrCmp(out2, "", false) > 0)
+                    ToolsEx.StrSplit(ref prefix, ref argument, "(");
+                    if (StringType.StrCmp(argument, "", false) > 0)
                     {
-                        out2 = out2.Trim();
-                        if (StringType.StrCmp(Strings.Right(out2, 1), ")", false) == 0)
+                        argument = argument.Trim();
+                        if (StringType.StrCmp(Strings.Right(argument, 1), ")", false) == 0)
                         {
-                            out2 = Strings.Left(out2, checked(Strings.Len(out2) - 1));
-                            out2 = out2.Trim();
+                            argument = Strings.Left(argument, checked(Strings.Len(argument) - 1));
+                            argument = argument.Trim();
                         }
                     }
 
-                    ToolsEx.StrSplit(ref text2, ref out3, ".");
+                    ToolsEx.StrSplit(ref prefix, ref itemName, ".");
                     // With no dot the whole body is a field name and the prefix becomes empty,
                     // which is handled the same way as THIS.
-                    if (StringType.StrCmp(out3, "", false) == 0)
+                    if (StringType.StrCmp(itemName, "", false) == 0)
                     {
-                        out3 = text2;
-                        text2 = "";
+                        itemName = prefix;
+                        prefix = "";
                     }
 
-                    text2 = text2.Trim().ToUpper();
-                    out3 = out3.Trim().ToUpper();
-                    switch (text2)
+                    prefix = prefix.Trim().ToUpper();
+                    itemName = itemName.Trim().ToUpper();
+                    switch (prefix)
                     {
                         case "":
                         case "THIS":
                             {
-                                sql += GetRecordValue(recordreader, text, out3, out2, sformat, sqlExpression);
+                                sql += GetRecordValue(recordreader, text, itemName, argument, sformat, sqlExpression);
                                 continue;
                             }
                         case "GEOM":
@@ -928,18 +910,18 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                 // The cast needs a concrete RecordReader. A reader of another
                                 // type, such as DataTableReader, makes the cast throw here instead
                                 // of returning the braced text.
-                                sql += GetRecordGeomValue((Autodesk.Map.IM.Data.Tools.RecordReader)recordreader, text, out3, out2, sformat, sqlExpression);
+                                sql += GetRecordGeomValue((Autodesk.Map.IM.Data.Tools.RecordReader)recordreader, text, itemName, argument, sformat, sqlExpression);
                                 continue;
                             }
                         case "PARENT":
                             {
-                                out3 = out3.Trim().ToUpper();
+                                itemName = itemName.Trim().ToUpper();
                                 // Each extra "PARENT." in the name moves one more level up. For
                                 // example, {PARENT.PARENT.ID} splits into two parts, so the loop
                                 // below climbs two levels. Each level skips two groups, following
                                 // the chain RecordReaderParentGroup walks.
-                                string[] parents = Strings.Split(out3, "PARENT.", -1, CompareMethod.Binary);
-                                out3 = parents[Information.UBound(parents, 1)];
+                                string[] parents = Strings.Split(itemName, "PARENT.", -1, CompareMethod.Binary);
+                                itemName = parents[Information.UBound(parents, 1)];
                                 Group readerGroup = ParentGroup;
                                 int upperBound = Information.UBound(parents, 1);
                                 for (int i = 0; i <= upperBound; i = checked(i + 1))
@@ -953,18 +935,18 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                     continue;
                                 }
                                 Autodesk.Map.IM.Data.Tools.IRecordReader parentReader = readerGroup.RecordReader;
-                                sql += GetRecordValue(parentReader, text, out3, out2, sformat, sqlExpression);
+                                sql += GetRecordValue(parentReader, text, itemName, argument, sformat, sqlExpression);
                                 continue;
                             }
                         case "REPORT":
                             {
-                                if (StringType.StrCmp(out3, "SUM", false) == 0)
+                                if (StringType.StrCmp(itemName, "SUM", false) == 0)
                                 {
-                                    sql += FunSum(out2, text, sformat);
+                                    sql += FunSum(argument, text, sformat);
                                 }
-                                else if (StringType.StrCmp(out3, "AVG", false) == 0)
+                                else if (StringType.StrCmp(itemName, "AVG", false) == 0)
                                 {
-                                    sql += FunAvg(out2, text, sformat);
+                                    sql += FunAvg(argument, text, sformat);
                                 }
                                 else
                                 {
@@ -975,10 +957,10 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                             }
                         case "PARAMETER":
                             {
-                                Autodesk.Map.IM.Forms.Report.Definition.Parameter parameter = Definition.Report.Parameters.Item(out3);
+                                Autodesk.Map.IM.Forms.Report.Definition.Parameter parameter = Definition.Report.Parameters.Item(itemName);
                                 if (parameter == null)
                                 {
-                                    Definition.Report.AddError("Undefined Parameter '" + out3 + "'");
+                                    Definition.Report.AddError("Undefined Parameter '" + itemName + "'");
                                 }
                                 else if (sqlExpression)
                                 {
@@ -999,7 +981,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                             {
                                 // An unknown function name stays in braces. Only known names reach
                                 // the reflection call below.
-                                if (Definition.Report.FunctionCodes.Item(out3) == null)
+                                if (Definition.Report.FunctionCodes.Item(itemName) == null)
                                 {
                                     sql = sql + "{" + text + "}";
                                     continue;
@@ -1015,45 +997,43 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                     Definition.Report.FunctionCodes.ScriptClass.SetSection = this;
                                     System.Collections.ArrayList functionParameters = Definition.Report.FunctionCodes.ScriptClass.FunctionParameters;
                                     functionParameters.Clear();
-                                    AddParameters(functionParameters, out2);
+                                    AddParameters(functionParameters, argument);
                                     try
                                     {
-                                        string text6 = Conversions.ToString(Definition.Report.FunctionCodes.ScriptClass.GetType().GetMethod(out3).Invoke(Definition.Report.FunctionCodes.ScriptClass, null));
+                                        string functionResult = Conversions.ToString(Definition.Report.FunctionCodes.ScriptClass.GetType().GetMethod(itemName).Invoke(Definition.Report.FunctionCodes.ScriptClass, null));
                                         if (StringType.StrCmp(sformat, "", false) > 0)
                                         {
                                             // Numeric results are formatted as numbers, so a
                                             // format such as "0.00" applies. Other results get a
                                             // string format.
-                                            if (Versioned.IsNumeric(text6))
+                                            if (Versioned.IsNumeric(functionResult))
                                             {
-                                                text6 = Strings.Format(Conversion.Val(text6), sformat);
+                                                functionResult = Strings.Format(Conversion.Val(functionResult), sformat);
                                             }
                                             else
                                             {
-                                                text6 = Strings.Format(text6, sformat);
+                                                functionResult = Strings.Format(functionResult, sformat);
                                             }
                                         }
 
-                                        sql += text6;
+                                        sql += functionResult;
                                     }
                                     catch (TargetInvocationException ex)
                                     {
                                         ProjectData.SetProjectError(ex);
-                                        TargetInvocationException ex9 = ex;
-                                        LogManager.GetLogger(GetType()).Error(string.Format("Error occurred in custom method '{0}'.", out3), ex9);
+                                        LogManager.GetLogger(GetType()).Error(string.Format("Error occurred in custom method '{0}'.", itemName), ex);
                                         // TargetInvocationException wraps the script's own
                                         // exception, so the inner message is the one worth showing
                                         // to the user.
-                                        Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorInFunction, out3) + " " + ex9.InnerException.Message);
+                                        Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorInFunction, itemName) + " " + ex.InnerException.Message);
                                         sql = sql + "{" + text + "}";
                                         ProjectData.ClearProjectError();
                                     }
                                     catch (System.Exception ex10)
                                     {
                                         ProjectData.SetProjectError(ex10);
-                                        System.Exception ex11 = ex10;
-                                        LogManager.GetLogger(GetType()).Error(string.Format("Error occurred when trying to call custom method '{0}'.", out3), ex11);
-                                        Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorInFunction, out3) + " " + ex11.Message);
+                                        LogManager.GetLogger(GetType()).Error(string.Format("Error occurred when trying to call custom method '{0}'.", itemName), ex10);
+                                        Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorInFunction, itemName) + " " + ex10.Message);
                                         sql = sql + "{" + text + "}";
                                         ProjectData.ClearProjectError();
                                     }
@@ -1071,12 +1051,12 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                 // item name in braces is written out.
                                 if (Definition.Report.Connection is Autodesk.Map.IM.Data.TBConnection connection)
                                 {
-                                    if (StringType.StrCmp(out3, "ATTRIBUTE", false) == 0)
+                                    if (StringType.StrCmp(itemName, "ATTRIBUTE", false) == 0)
                                     {
                                         string featureClassName = "";
                                         string attributeName = "";
                                         string unitTypeName = "";
-                                        featureClassName = out2;
+                                        featureClassName = argument;
                                         // The argument has the form
                                         // "featureClass,attribute,unitType", with optional quotes.
                                         // If the class or the attribute is missing, nothing is
@@ -1123,40 +1103,40 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                         continue;
                                     }
 
-                                    if (StringType.StrCmp(out3, "ITEM", false) == 0)
+                                    if (StringType.StrCmp(itemName, "ITEM", false) == 0)
                                     {
-                                        out2 = out2.Replace("\"", "");
-                                        out2 = out2.Trim();
-                                        if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), out2))
+                                        argument = argument.Replace("\"", "");
+                                        argument = argument.Trim();
+                                        if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), argument))
                                         {
-                                            Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition4 = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef((Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), out2, true)));
+                                            Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition4 = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef((Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), argument, true)));
                                             sql += unitDefinition4.DefaultSymbol;
                                         }
                                         else
                                         {
-                                            Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorMeasureItem, out2));
+                                            Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorMeasureItem, argument));
                                             sql = sql ?? "";
                                         }
 
                                         continue;
                                     }
 
-                                    if (StringType.StrCmp(out3, "FIELD", false) == 0)
+                                    if (StringType.StrCmp(itemName, "FIELD", false) == 0)
                                     {
-                                        string text7 = "";
-                                        text7 = out2;
-                                        text7 = text7.Replace("\"", "");
-                                        text7 = text7.Trim();
-                                        string text8 = "";
-                                        text8 = GetRecordValue(recordreader, text7, text7, "", sformat, sqlExpression);
-                                        if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), text8))
+                                        string fieldName = "";
+                                        fieldName = argument;
+                                        fieldName = fieldName.Replace("\"", "");
+                                        fieldName = fieldName.Trim();
+                                        string unitName = "";
+                                        unitName = GetRecordValue(recordreader, fieldName, fieldName, "", sformat, sqlExpression);
+                                        if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), unitName))
                                         {
-                                            Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition5 = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef((Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), text8, true)));
+                                            Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition5 = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef((Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), unitName, true)));
                                             sql += unitDefinition5.DefaultSymbol;
                                         }
                                         else
                                         {
-                                            Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorMeasureField, text8));
+                                            Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorMeasureField, unitName));
                                             sql = sql ?? "";
                                         }
 
@@ -1166,9 +1146,9 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                     Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType unitType;
                                     // A bare {UNIT.X} treats X as a unit type. An unknown type
                                     // falls back to type 0 without reporting an error.
-                                    if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType), out3))
+                                    if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType), itemName))
                                     {
-                                        unitType = (Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType), out3, true));
+                                        unitType = (Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType), itemName, true));
                                     }
                                     else
                                     {
@@ -1179,42 +1159,42 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                     continue;
                                 }
 
-                                sql = sql + "{" + out3 + "}";
+                                sql = sql + "{" + itemName + "}";
                                 continue;
                             }
                         case "PLUGIN":
                         case "PLG":
                             {
-                                string out4 = "";
+                                string functionName = "";
                                 // The name has the form "plugin.function". When the function part
                                 // is omitted, the plug-in's default FunctionName is used, the same
                                 // way GetPlugInTable resolves it.
-                                ToolsEx.StrSplit(ref out3, ref out4, ".");
-                                out3 = out3.Trim();
-                                out4 = out4.Trim();
-                                Autodesk.Map.IM.Forms.Report.Definition.PlugInFunction plugInFunction = Definition.Report.PlugInFunctions.Item(out3);
+                                ToolsEx.StrSplit(ref itemName, ref functionName, ".");
+                                itemName = itemName.Trim();
+                                functionName = functionName.Trim();
+                                Autodesk.Map.IM.Forms.Report.Definition.PlugInFunction plugInFunction = Definition.Report.PlugInFunctions.Item(itemName);
                                 if (plugInFunction == null)
                                 {
                                     sql = sql + "{" + text + "}";
                                 }
                                 else
                                 {
-                                    if (StringType.StrCmp(out4, "", false) == 0)
+                                    if (StringType.StrCmp(functionName, "", false) == 0)
                                     {
-                                        out4 = plugInFunction.FunctionName;
+                                        functionName = plugInFunction.FunctionName;
                                     }
 
-                                    sql += plugInFunction.GetValue(this, out4, text);
+                                    sql += plugInFunction.GetValue(this, functionName, text);
                                 }
 
                                 continue;
                             }
                         case "SQL":
                             {
-                                Autodesk.Map.IM.Forms.Report.Definition.SqlExpression sqlExpressionItem = Definition.Report.SqlExpressions.Item(out3);
+                                Autodesk.Map.IM.Forms.Report.Definition.SqlExpression sqlExpressionItem = Definition.Report.SqlExpressions.Item(itemName);
                                 if (sqlExpressionItem == null)
                                 {
-                                    Definition.Report.AddError("Undefined Sql '" + out3 + "'");
+                                    Definition.Report.AddError("Undefined Sql '" + itemName + "'");
                                     continue;
                                 }
                                 string statement = sqlExpressionItem.Text;
@@ -1319,9 +1299,9 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         /// </summary>
         private void AddParameters(System.Collections.ArrayList parameters, string value)
         {
-            bool flag = false;
-            string text = "";
-            string text2 = "";
+            bool inQuotes = false;
+            string character = "";
+            string token = "";
             // The trailing comma flushes the last token, so the loop needs no separate
             // end-of-input step.
             value += ",";
@@ -1332,47 +1312,46 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                     break;
                 }
 
-                text = Strings.Left(value, 1);
+                character = Strings.Left(value, 1);
                 value = Strings.Mid(value, 2);
-                if (StringType.StrCmp(text, "\"", false) == 0)
+                if (StringType.StrCmp(character, "\"", false) == 0)
                 {
-                    flag = !flag;
-                    text = "";
+                    inQuotes = !inQuotes;
+                    character = "";
                     continue;
                 }
 
-                if (StringType.StrCmp(text, ",", false) == 0)
+                if (StringType.StrCmp(character, ",", false) == 0)
                 {
-                    if (flag)
+                    if (inQuotes)
                     {
-                        text2 += text;
+                        token += character;
                         continue;
                     }
 
-                    if (Versioned.IsNumeric(text2))
+                    if (Versioned.IsNumeric(token))
                     {
-                        double value2 = ToolsEx.ToNumber(text2);
-                        parameters.Add(value2);
+                        parameters.Add(ToolsEx.ToNumber(token));
                     }
                     else
                     {
-                        if (StringType.StrCmp(Strings.Left(text2, 1), "\"", false) == 0)
+                        if (StringType.StrCmp(Strings.Left(token, 1), "\"", false) == 0)
                         {
-                            text2 = Strings.Mid(text2, 2);
-                            if (StringType.StrCmp(Strings.Right(text2, 1), "\"", false) == 0)
+                            token = Strings.Mid(token, 2);
+                            if (StringType.StrCmp(Strings.Right(token, 1), "\"", false) == 0)
                             {
-                                text2 = Strings.Left(text2, checked(text2.Length - 1));
+                                token = Strings.Left(token, checked(token.Length - 1));
                             }
                         }
 
-                        parameters.Add(text2);
+                        parameters.Add(token);
                     }
 
-                    text2 = "";
+                    token = "";
                     continue;
                 }
 
-                text2 += text;
+                token += character;
             }
         }
 
@@ -1391,14 +1370,14 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                 {
                     if (recordreader.Contains(itemName))
                     {
-                        string text;
+                        string format;
                         if (StringType.StrCmp(itemParameter, "", false) > 0)
                         {
-                            text = itemParameter;
+                            format = itemParameter;
                         }
                         else
                         {
-                            text = sformat;
+                            format = sformat;
                         }
 
                         // In SQL mode values are rendered as SQL literals. Numbers are never
@@ -1410,14 +1389,14 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                             var dataType = recordreader.DataType(itemName);
                             if (dataType == Autodesk.Map.IM.Data.DataType.Number)
                             {
-                                string text4 = recordreader.StrValue(itemName);
-                                if (StringType.StrCmp(text4, "", false) == 0)
+                                string value = recordreader.StrValue(itemName);
+                                if (StringType.StrCmp(value, "", false) == 0)
                                 {
-                                    text4 = "0";
+                                    value = "0";
                                 }
 
-                                text4 = text4.Replace(",", ".");
-                                result = text4;
+                                value = value.Replace(",", ".");
+                                result = value;
                             }
                             else
                             {
@@ -1433,9 +1412,9 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                     // The parameter inside the parentheses takes precedence over
                                     // the control's Format. For example, {AMOUNT(0.00)} formats
                                     // with "0.00" whatever the control says.
-                                    if (StringType.StrCmp(text, "", false) > 0)
+                                    if (StringType.StrCmp(format, "", false) > 0)
                                     {
-                                        result = Strings.Format(recordreader.DblValue(itemName), text);
+                                        result = Strings.Format(recordreader.DblValue(itemName), format);
                                     }
                                     else
                                     {
@@ -1453,9 +1432,9 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                     {
                                         result = "";
                                     }
-                                    else if (StringType.StrCmp(text, "", false) > 0)
+                                    else if (StringType.StrCmp(format, "", false) > 0)
                                     {
-                                        result = Strings.Format(recordreader.DateValue(itemName), text);
+                                        result = Strings.Format(recordreader.DateValue(itemName), format);
                                     }
                                     else
                                     {
@@ -1464,9 +1443,9 @@ namespace Autodesk.Map.IM.Forms.Report.Content
 
                                     break;
                                 default:
-                                    if (StringType.StrCmp(text, "", false) > 0)
+                                    if (StringType.StrCmp(format, "", false) > 0)
                                     {
-                                        result = Strings.Format(recordreader.StrValue(itemName), text);
+                                        result = Strings.Format(recordreader.StrValue(itemName), format);
                                     }
                                     else
                                     {
@@ -1490,9 +1469,8 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                System.Exception ex2 = ex;
                 result = "{" + item + "}";
-                Definition.Report.AddError("Sql:" + Records.Sql + "\r\nError:" + ex2.Message);
+                Definition.Report.AddError("Sql:" + Records.Sql + "\r\nError:" + ex.Message);
                 Definition.Report.Cancel = true;
                 ProjectData.ClearProjectError();
             }
@@ -1507,7 +1485,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         /// </summary>
         private string GetRecordGeomValue(Autodesk.Map.IM.Data.Tools.RecordReader recordreader, string item, string itemName, string itemParameter, string sformat, bool sqlExpression)
         {
-            double num = default(double);
+            double value = default(double);
             string result;
             string format;
             if (StringType.StrCmp(itemParameter, "", false) > 0)
@@ -1522,90 +1500,90 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             if (recordreader != null)
             {
                 Autodesk.Map.IM.Graphic.Geometry geometry = recordreader.GeometryValue("GEOM");
-                double num2;
-                double num3;
-                double num4;
-                double num5;
-                double num6;
-                double num7;
-                double num8;
-                double num9;
-                double num10;
+                double centerX;
+                double centerY;
+                double centerZ;
+                double width;
+                double height;
+                double minX;
+                double maxX;
+                double minY;
+                double maxY;
                 if (geometry == null)
                 {
-                    num2 = 0.0;
-                    num3 = 0.0;
-                    num4 = 0.0;
-                    num5 = 0.0;
-                    num6 = 0.0;
-                    num7 = 0.0;
-                    num8 = 0.0;
-                    num9 = 0.0;
-                    num10 = 0.0;
+                    centerX = 0.0;
+                    centerY = 0.0;
+                    centerZ = 0.0;
+                    width = 0.0;
+                    height = 0.0;
+                    minX = 0.0;
+                    maxX = 0.0;
+                    minY = 0.0;
+                    maxY = 0.0;
                 }
                 else
                 {
                     geometry = recordreader.GeometryValue("GEOM");
-                    num2 = (geometry.Bounds.MinX + geometry.Bounds.MaxX) / 2.0;
-                    num3 = (geometry.Bounds.MinY + geometry.Bounds.MaxY) / 2.0;
-                    num4 = (geometry.Bounds.MinZ + geometry.Bounds.MaxZ) / 2.0;
-                    num5 = geometry.Bounds.MaxX - geometry.Bounds.MinX;
-                    num6 = geometry.Bounds.MaxY - geometry.Bounds.MinY;
-                    num7 = geometry.Bounds.MinX;
-                    num8 = geometry.Bounds.MaxX;
-                    num9 = geometry.Bounds.MinY;
-                    num10 = geometry.Bounds.MaxY;
+                    centerX = (geometry.Bounds.MinX + geometry.Bounds.MaxX) / 2.0;
+                    centerY = (geometry.Bounds.MinY + geometry.Bounds.MaxY) / 2.0;
+                    centerZ = (geometry.Bounds.MinZ + geometry.Bounds.MaxZ) / 2.0;
+                    width = geometry.Bounds.MaxX - geometry.Bounds.MinX;
+                    height = geometry.Bounds.MaxY - geometry.Bounds.MinY;
+                    minX = geometry.Bounds.MinX;
+                    maxX = geometry.Bounds.MaxX;
+                    minY = geometry.Bounds.MinY;
+                    maxY = geometry.Bounds.MaxY;
                 }
 
-                string text = "";
+                string unresolved = "";
                 string left = itemName.ToUpper();
                 switch (left)
                 {
                     case "MINX":
-                        num = num7;
+                        value = minX;
                         break;
                     case "MAXX":
-                        num = num8;
+                        value = maxX;
                         break;
                     case "MINY":
-                        num = num9;
+                        value = minY;
                         break;
                     case "MAXY":
-                        num = num10;
+                        value = maxY;
                         break;
                     case "X":
-                        num = num2;
+                        value = centerX;
                         break;
                     case "Y":
-                        num = num3;
+                        value = centerY;
                         break;
                     case "Z":
-                        num = num4;
+                        value = centerZ;
                         break;
                     case "WIDTH":
-                        num = num5;
+                        value = width;
                         break;
                     case "HEIGHT":
-                        num = num6;
+                        value = height;
                         break;
                     default:
-                        text = "{" + item + "}";
+                        unresolved = "{" + item + "}";
                         break;
                 }
 
-                if (StringType.StrCmp(text, "", false) > 0)
+                if (StringType.StrCmp(unresolved, "", false) > 0)
                 {
-                    result = text;
+                    result = unresolved;
                 }
                 else if (StringType.StrCmp(format, "", false) > 0)
                 {
                     // A decimal comma becomes a point, so the value can be used in SQL whatever
                     // the culture.
-                    result = Strings.Format(num, format).Replace(",", ".");
+                    result = Strings.Format(value, format).Replace(",", ".");
                 }
                 else
                 {
-                    result = Conversions.ToString(num).Replace(",", ".");
+                    result = Conversions.ToString(value).Replace(",", ".");
                 }
             }
             else
@@ -1621,7 +1599,6 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         /// </summary>
         private Group RecordReaderParentGroup(Group group)
         {
-            Group result;
             Group group2 = group;
             if (group2 != null)
             {
@@ -1629,8 +1606,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                 group2 = parentGroup?.ParentGroup;
             }
 
-            result = group2;
-            return result;
+            return group2;
         }
 
         /// <summary>
@@ -1649,12 +1625,12 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                 DictionaryEntry dictionaryEntry = (current == null) ? default(DictionaryEntry) : (DictionaryEntry)current;
                 if (reader.Contains(Conversions.ToString(dictionaryEntry.Key)))
                 {
-                    double num = Conversions.ToDouble(dictionaryEntry.Value);
+                    double sum = Conversions.ToDouble(dictionaryEntry.Value);
                     var dataType = reader.DataType(dictionaryEntry.Key.ToString());
                     if (dataType == Autodesk.Map.IM.Data.DataType.Number)
                     {
-                        num += reader.DblValue(dictionaryEntry.Key.ToString());
-                        hashtable.Add(RuntimeHelpers.GetObjectValue(dictionaryEntry.Key), num);
+                        sum += reader.DblValue(dictionaryEntry.Key.ToString());
+                        hashtable.Add(RuntimeHelpers.GetObjectValue(dictionaryEntry.Key), sum);
                     }
                     else
                     {
@@ -1700,55 +1676,53 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             if (Strings.InStr(text, "{", CompareMethod.Binary) != 0)
             {
                 text = text.Replace("}", "{");
-                string[] array = Strings.Split(text, "{", -1, CompareMethod.Binary);
+                string[] parts = Strings.Split(text, "{", -1, CompareMethod.Binary);
                 text = "";
-                bool flag = false;
-                string[] array2 = array;
-                foreach (string text3 in array2)
+                bool isLiteral = false;
+                foreach (string part in parts)
                 {
-                    string text2 = text3;
-                    flag = !flag;
-                    if (!flag)
+                    string segment = part;
+                    isLiteral = !isLiteral;
+                    if (!isLiteral)
                     {
-                        string function = text2.Trim();
-                        string out2 = "";
-                        string out3 = "";
-                        ToolsEx.StrSplit(ref function, ref out2, ".");
-                        if (StringType.StrCmp(out2, "", false) == 0)
+                        string function = segment.Trim();
+                        string itemName = "";
+                        string argument = "";
+                        ToolsEx.StrSplit(ref function, ref itemName, ".");
+                        if (StringType.StrCmp(itemName, "", false) == 0)
                         {
-                            out2 = function;
+                            itemName = function;
                             function = "";
                         }
                         else
                         {
-                            ToolsEx.StrSplit(ref out2, ref out3, "(");
-                            if (StringType.StrCmp(out3, "", false) > 0)
+                            ToolsEx.StrSplit(ref itemName, ref argument, "(");
+                            if (StringType.StrCmp(argument, "", false) > 0)
                             {
-                                out3 = out3.Trim();
-                                if (StringType.StrCmp(Strings.Right(out3, 1), ")", false) == 0)
+                                argument = argument.Trim();
+                                if (StringType.StrCmp(Strings.Right(argument, 1), ")", false) == 0)
                                 {
-                                    out3 = Strings.Left(out3, checked(Strings.Len(out3) - 1));
-                                    out3 = out3.Trim();
+                                    argument = Strings.Left(argument, checked(Strings.Len(argument) - 1));
+                                    argument = argument.Trim();
                                 }
                             }
                         }
 
                         function = function.Trim().ToUpper();
-                        out2 = out2.Trim().ToUpper();
-                        if (StringType.StrCmp(function, "REPORT", false) == 0 && (StringType.StrCmp(out2, "SUM", false) == 0 || StringType.StrCmp(out2, "AVG", false) == 0))
+                        itemName = itemName.Trim().ToUpper();
+                        if (StringType.StrCmp(function, "REPORT", false) == 0 && (StringType.StrCmp(itemName, "SUM", false) == 0 || StringType.StrCmp(itemName, "AVG", false) == 0))
                         {
                             // Keys are uppercased, matching the lookups in FunSum and FunAvg.
-                            out3 = out3.ToUpper();
-                            if (mParentGroup != null && !mParentGroup.Sum.ContainsKey(out3))
+                            argument = argument.ToUpper();
+                            if (mParentGroup != null && !mParentGroup.Sum.ContainsKey(argument))
                             {
-                                double num = 0.0;
-                                mParentGroup.Sum.Add(out3, num);
+                                mParentGroup.Sum.Add(argument, 0.0);
                             }
                         }
                     }
                     else
                     {
-                        text += text2;
+                        text += segment;
                     }
                 }
             }
@@ -1757,7 +1731,6 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         private string FunSum(string itemParameter, string item, string sformat)
         {
             itemParameter = itemParameter.ToUpper();
-            string result;
             string text = item;
             // An unknown column leaves the placeholder text as it was instead of producing 0.
             if (mParentGroup != null && mParentGroup.Sum.ContainsKey(itemParameter))
@@ -1769,8 +1742,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                 }
             }
 
-            result = text;
-            return result;
+            return text;
         }
 
         /// <summary>
@@ -1781,37 +1753,34 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         private string FunAvg(string itemParameter, string item, string sformat)
         {
             itemParameter = itemParameter.ToUpper();
-            string result;
             string text = item;
             if (mParentGroup != null && mParentGroup.Sum.ContainsKey(itemParameter))
             {
-                double num = Conversions.ToDouble(mParentGroup.Sum[itemParameter]);
+                double average = Conversions.ToDouble(mParentGroup.Sum[itemParameter]);
                 if (mParentGroup.BodySection.Records.Count == 0)
                 {
-                    num = 0.0;
+                    average = 0.0;
                 }
                 else
                 {
-                    num /= mParentGroup.BodySection.Records.Count;
+                    average /= mParentGroup.BodySection.Records.Count;
                 }
 
-                text = Conversions.ToString(num);
+                text = Conversions.ToString(average);
                 if (StringType.StrCmp(sformat, "", false) > 0)
                 {
                     text = Strings.Format(Conversion.Val(text), sformat);
                 }
             }
 
-            result = text;
-            return result;
+            return text;
         }
 
         public int AreaHeight
         {
             get
             {
-                int result = Records.AreaHeight;
-                return result;
+                return Records.AreaHeight;
             }
         }
 

@@ -107,18 +107,18 @@ public class SqlExpressions : IEnumerable
 		{
 			// The main row holds the first 1000 characters. The rest is appended from
 			// tb_rpt_sql_code in order_index order.
-			string text2 = recordReader.StrValue("SQL");
-			string text3 = recordReader.StrValue("SQL_ID");
-			if (text3.Length > 0)
+			string sql = recordReader.StrValue("SQL");
+			string sqlId = recordReader.StrValue("SQL_ID");
+			if (sqlId.Length > 0)
 			{
-				recordReader2.Open("select * from tb_rpt_sql_code where report_id=:p1 and SQL_ID=:p2 order by order_index", new object[2] { mReport.Id, text3 });
+				recordReader2.Open("select * from tb_rpt_sql_code where report_id=:p1 and SQL_ID=:p2 order by order_index", new object[2] { mReport.Id, sqlId });
 				while (recordReader2.Read())
 				{
-					text2 += recordReader2.StrValue("SQL");
+					sql += recordReader2.StrValue("SQL");
 				}
 				recordReader2.Close();
 			}
-			Add(recordReader.StrValue("NAME"), text2, text3);
+			Add(recordReader.StrValue("NAME"), sql, sqlId);
 		}
 		recordReader.Close();
 	}
@@ -134,51 +134,51 @@ public class SqlExpressions : IEnumerable
 			recordWriter.Clear();
 			recordWriter.WriteNext("ID");
 			recordWriter.Write("NAME", value.Name);
-			string text = value.Text;
+			string sqlText = value.Text;
 			// The old chunks are removed before new ones are written under the same SqlId.
 			if (value.SqlId.Length > 0)
 			{
 				Report.ConnectionTools.ExecuteNonQuery("delete from tb_rpt_sql_code where report_id=:p1 and SQL_ID=:p2", new object[2] { Report.Id, value.SqlId });
 			}
-			string text2;
+			string sqlId;
 			// For example, 2500 characters are stored as 1000 in the main row, then chunks 1 and 2
 			// holding 1000 and 500. Strings.Mid is 1-based, so position 1001 starts the rest.
-			if (text.Length > 1000)
+			if (sqlText.Length > 1000)
 			{
 				// An existing SqlId is reused. Otherwise a new GUID links the chunks.
-				text2 = ((value.SqlId.Length != 0) ? value.SqlId : Guid.NewGuid().ToString());
-				recordWriter.Write("SQL", Strings.Left(text, 1000));
-				text = Strings.Mid(text, 1001);
+				sqlId = ((value.SqlId.Length != 0) ? value.SqlId : Guid.NewGuid().ToString());
+				recordWriter.Write("SQL", Strings.Left(sqlText, 1000));
+				sqlText = Strings.Mid(sqlText, 1001);
 			}
 			else
 			{
 				// Text of at most 1000 characters needs no chunks, so SqlId is cleared.
-				text2 = "";
-				recordWriter.Write("SQL", text);
-				text = "";
+				sqlId = "";
+				recordWriter.Write("SQL", sqlText);
+				sqlText = "";
 			}
-			value.SqlId = text2;
-			recordWriter.Write("SQL_ID", text2);
+			value.SqlId = sqlId;
+			recordWriter.Write("SQL_ID", sqlId);
 			recordWriter.Write("REPORT_ID", Report.Id);
 			recordWriter.Insert();
-			if (text.Length <= 0)
+			if (sqlText.Length <= 0)
 			{
 				continue;
 			}
-			int num = 0;
+			int orderIndex = 0;
 			do
 			{
-				checked { num++; }
+				checked { orderIndex++; }
 				recordWriter2.Clear();
 				recordWriter2.WriteNext("ID");
 				recordWriter2.Write("REPORT_ID", Report.Id);
-				recordWriter2.Write("SQL_ID", text2);
-				recordWriter2.Write("ORDER_INDEX", num);
-				recordWriter2.Write("SQL", Strings.Left(text, 1000));
+				recordWriter2.Write("SQL_ID", sqlId);
+				recordWriter2.Write("ORDER_INDEX", orderIndex);
+				recordWriter2.Write("SQL", Strings.Left(sqlText, 1000));
 				recordWriter2.Insert();
-				text = Strings.Mid(text, 1001);
+				sqlText = Strings.Mid(sqlText, 1001);
 			}
-			while (text.Length != 0);
+			while (sqlText.Length != 0);
 		}
 	}
 }

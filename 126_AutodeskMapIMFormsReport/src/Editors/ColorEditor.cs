@@ -63,7 +63,7 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 			if (colorDialog.ShowDialog() == DialogResult.OK)
 			{
 				// HTML color form, e.g. RGB(18,52,86) gives "#123456".
-				var text3 = ColorTranslator.ToHtml(colorDialog.Color);
+				var htmlColor = ColorTranslator.ToHtml(colorDialog.Color);
 				if (context.Instance is Array)
 				{
 					var array = (Array)context.Instance;
@@ -76,7 +76,7 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 							text = (Text)enumerator.Current;
 							// Every selected Text gets the same color through the property with
 							// the edited name.
-							Versioned.CallByName(text, name, CallType.Let, text3);
+							Versioned.CallByName(text, name, CallType.Let, htmlColor);
 						}
 					}
 					finally
@@ -89,10 +89,10 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 				}
 				else
 				{
-					Versioned.CallByName(RuntimeHelpers.GetObjectValue(context.Instance), name, CallType.Let, text3);
+					Versioned.CallByName(RuntimeHelpers.GetObjectValue(context.Instance), name, CallType.Let, htmlColor);
 				}
 
-				result = text3;
+				result = htmlColor;
 			}
 			else if (context.Instance is Array)
 			{
@@ -111,11 +111,11 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 			{
 				if (colorDialog.CustomColors != null)
 				{
-					var num2 = 0;
-					foreach (var num3 in colorDialog.CustomColors)
+					var slot = 0;
+					foreach (var customColor in colorDialog.CustomColors)
 					{
-						defaultSettings.Write("Color", "Color" + Conversions.ToString(num2), Dependency.CurrentUser, num3);
-						num2 = checked(num2 + 1);
+						defaultSettings.Write("Color", "Color" + Conversions.ToString(slot), Dependency.CurrentUser, customColor);
+						slot = checked(slot + 1);
 					}
 				}
 			}

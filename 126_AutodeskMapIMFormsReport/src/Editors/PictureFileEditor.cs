@@ -29,38 +29,38 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 			// Handles a single Picture only. A multi-selection fails this cast.
 			picture = (Picture)context.Instance;
 			var pictureFile = picture.PictureFile;
-			var text2 = pictureFile;
-			string text;
+			var originalFile = pictureFile;
+			string picDirectory;
 			try
 			{
 				// If the property is missing or reading it fails, the directory stays empty and
 				// paths are kept absolute.
-				text = Conversions.ToString(context.Instance.GetType().GetProperty("PicDirectory").GetValue(RuntimeHelpers.GetObjectValue(context.Instance)));
+				picDirectory = Conversions.ToString(context.Instance.GetType().GetProperty("PicDirectory").GetValue(RuntimeHelpers.GetObjectValue(context.Instance)));
 			}
 			catch (System.Exception ex)
 			{
-				text = "";
+				picDirectory = "";
 			}
 
-			if (Operators.CompareString(text, "", false) > 0)
+			if (Operators.CompareString(picDirectory, "", false) > 0)
 			{
-				openFileDialog.InitialDirectory = text;
+				openFileDialog.InitialDirectory = picDirectory;
 			}
 
 			openFileDialog.Filter = "JPG|*.jpg|JPEG|*.jpeg|PNG|*.png|GIF|*.gif|ICO|*.ico";
 			while (openFileDialog.ShowDialog() == DialogResult.OK)
 			{
-				if (Operators.CompareString(text, "", false) > 0)
+				if (Operators.CompareString(picDirectory, "", false) > 0)
 				{
 					// Files under PicDirectory are stored relative to it, ignoring case, e.g.
 					// "C:\Pics\" with "C:\PICS\a.png" gives "a.png".
-					if (Operators.CompareString(Strings.Left(openFileDialog.FileName.ToUpper(), Strings.Len(text)), text.ToUpper(), false) != 0)
+					if (Operators.CompareString(Strings.Left(openFileDialog.FileName.ToUpper(), Strings.Len(picDirectory)), picDirectory.ToUpper(), false) != 0)
 					{
 						pictureFile = openFileDialog.FileName;
 					}
 					else
 					{
-						pictureFile = Strings.Mid(openFileDialog.FileName, checked(Strings.Len(text) + 1));
+						pictureFile = Strings.Mid(openFileDialog.FileName, checked(Strings.Len(picDirectory) + 1));
 					}
 				}
 				else
@@ -85,8 +85,8 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 			}
 
 			// Cancel returns the file name held when the editor opened.
-			pictureFile = text2;
-			picture.PictureFile = text2;
+			pictureFile = originalFile;
+			picture.PictureFile = originalFile;
 			return pictureFile;
 		}
 	}
