@@ -771,9 +771,9 @@ namespace Autodesk.MisaLor.Studio.Load
 					ats.AreaRules.Add(ar);
 					vsr.FeatureTypeStyles.Add(ats);
 				}
-				string text = lLayerDef.Serialize(true);
+				string serializedLayer = lLayerDef.Serialize(true);
 				tempFile = CreateTmpFile();
-				File.WriteAllText(tempFile, text);
+				File.WriteAllText(tempFile, serializedLayer);
 
 				String parentPath = ResourcePath.Combine(ResourcePath.GetFolderPath(
 					resourceId
