@@ -47,10 +47,10 @@ namespace Autodesk.Pelvotor.Api
         /// </summary>
         internal unsafe LcOpCutView* GetNativePtr()
         {
-            LcOpCutView* __result0 = default(LcOpCutView*);
-            __result0 = ((LcOpCutView*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
+            LcOpCutView* result = default(LcOpCutView*);
+            result = ((LcOpCutView*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            return __result0;
+            return result;
         }
 
         /// <summary>

@@ -282,9 +282,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			#pragma warning restore 0162
 
-			bool __result0 = NativeFunctions.tmk((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			bool result = NativeFunctions.tmk((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
-			return __result0;
+			return result;
 		}
 	}
 	#pragma warning restore 1591 // resume missing documentation warnings

@@ -32,29 +32,29 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// <summary>
     /// Always reports a writable kernel, which the override and reset operations below rely on.
     /// </summary>
-    public override bool IsReadOnly  { [return: MarshalAs(UnmanagedType.U1)] get {return (bool) false;} }
+    public override bool IsReadOnly  { [return: MarshalAs(UnmanagedType.U1)] get {return false;} }
     
     internal unsafe global::LcOpKernelEx* GetNativePtr() {
-      global::LcOpKernelEx*  __result0;
+      global::LcOpKernelEx*  result;
       {void *ptr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       // GC.KeepAlive keeps this wrapper reachable until the raw handle has been read, so a
       // finalizer cannot release the native object while its pointer is being taken.
       GC.KeepAlive(this);
-      __result0 = (global::LcOpKernelEx*) ptr; }
-      return __result0;
+      result = (global::LcOpKernelEx*) ptr; }
+      return result;
     }
     
     public unsafe Autodesk.Pelvotor.Api.SavedItem GetCurrentSavedView() {
       // This is the only call in the class that passes true to RuntimeChecks; every other member
       // passes false.
       NativeHandleImpl.RuntimeChecks(this, true);
-      Autodesk.Pelvotor.Api.SavedItem  __result0;
+      Autodesk.Pelvotor.Api.SavedItem  result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       // The returned saved item is wrapped with external ownership and this kernel as its parent,
       // so disposing the wrapper does not free the native saved item.
-      __result0 = Autodesk.Pelvotor.Api.SavedItem.InternalCreator((System.IntPtr)(NativeFunctions.uqt((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eEXTERNAL, this); }
-      return __result0;
+      result = Autodesk.Pelvotor.Api.SavedItem.InternalCreator((System.IntPtr)(NativeFunctions.uqt((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eEXTERNAL, this); }
+      return result;
     }
     
     public unsafe void SetCurrentSavedView(Autodesk.Pelvotor.Api.SavedItem view) {
@@ -554,7 +554,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public unsafe double GetCurrentTransparency(Autodesk.Pelvotor.Api.ModelItemCollection selection) {
       NativeHandleImpl.RuntimeChecks(this, false);
-      double __result0;
+      double result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       
@@ -566,16 +566,16 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _selection = default(global::LcOpSelection*);
       
       if(selection!=(NativeHandle)null) {_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(selection));}
-      __result0 = NativeFunctions.uqb((global::LcOpKernelEx*)intPtr, _selection);
+      result = NativeFunctions.uqb((global::LcOpKernelEx*)intPtr, _selection);
       GC.KeepAlive(selection);
       GC.KeepAlive(this); }
-      return __result0;
+      return result;
     }
     
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool GetCurrentColor(Autodesk.Pelvotor.Api.ModelItemCollection selection, Autodesk.Pelvotor.Api.Color color) {
       NativeHandleImpl.RuntimeChecks(this, false);
-      bool __result0;
+      bool result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       
@@ -597,11 +597,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcLColor3f* _color = default(global::LcLColor3f*);
       
       if(color!=(NativeHandle)null) {_color = (global::LcLColor3f*)((System.IntPtr) NativeHandleImpl.GetHandle(color));}
-      __result0 = NativeFunctions.uqa((global::LcOpKernelEx*)intPtr, _selection, _color);
+      result = NativeFunctions.uqa((global::LcOpKernelEx*)intPtr, _selection, _color);
       GC.KeepAlive(selection);
       GC.KeepAlive(color);
       GC.KeepAlive(this); }
-      return __result0;
+      return result;
     }
     
     /// <summary>
@@ -737,7 +737,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool IsSelectionHidden(Autodesk.Pelvotor.Api.ModelItemCollection p_selection) {
       NativeHandleImpl.RuntimeChecks(this, false);
-      bool __result0;
+      bool result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       
@@ -749,10 +749,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      __result0 = NativeFunctions.upu((global::LcOpKernelEx*)intPtr, _p_selection);
+      result = NativeFunctions.upu((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
-      return __result0;
+      return result;
     }
     
     /// <summary>
@@ -854,7 +854,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool IsSelectionRequired(Autodesk.Pelvotor.Api.ModelItemCollection p_selection) {
       NativeHandleImpl.RuntimeChecks(this, false);
-      bool __result0;
+      bool result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       
@@ -866,10 +866,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      __result0 = NativeFunctions.upo((global::LcOpKernelEx*)intPtr, _p_selection);
+      result = NativeFunctions.upo((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
-      return __result0;
+      return result;
     }
     
     /// <summary>
@@ -908,7 +908,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool IsSelectionIgnorePick(Autodesk.Pelvotor.Api.ModelItemCollection p_selection) {
       NativeHandleImpl.RuntimeChecks(this, false);
-      bool __result0;
+      bool result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       
@@ -920,10 +920,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      __result0 = NativeFunctions.upl((global::LcOpKernelEx*)intPtr, _p_selection);
+      result = NativeFunctions.upl((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
-      return __result0;
+      return result;
     }
     
     /// <summary>
@@ -962,7 +962,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public unsafe uint FindModelItemsById(int scene_index, ulong id, Autodesk.Pelvotor.Api.ModelItemCollection results) {
       NativeHandleImpl.RuntimeChecks(this, false);
-      uint __result0;
+      uint result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       
@@ -974,17 +974,17 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _results = default(global::LcOpSelection*);
       
       if(results!=(NativeHandle)null) {_results = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(results));}
-      __result0 = NativeFunctions.upa((global::LcOpKernelEx*)intPtr, scene_index, id, _results);
+      result = NativeFunctions.upa((global::LcOpKernelEx*)intPtr, scene_index, id, _results);
       GC.KeepAlive(scene_index);
       GC.KeepAlive(id);
       GC.KeepAlive(results);
       GC.KeepAlive(this); }
-      return __result0;
+      return result;
     }
     
     public unsafe Autodesk.Pelvotor.Api.Interop.SceneItemIdType GetSceneItemIdType(int scene_index) {
       NativeHandleImpl.RuntimeChecks(this, false);
-      Autodesk.Pelvotor.Api.Interop.SceneItemIdType __result0;
+      Autodesk.Pelvotor.Api.Interop.SceneItemIdType result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       // The native enum is cast straight to the managed SceneItemIdType, so both enums must keep
@@ -992,8 +992,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSceneConstants.SceneItemIdType ret = NativeFunctions.uoy((global::LcOpKernelEx*)intPtr, scene_index);
       GC.KeepAlive(scene_index);
       GC.KeepAlive(this);
-      __result0 = (Autodesk.Pelvotor.Api.Interop.SceneItemIdType)(ret); }
-      return __result0;
+      result = (Autodesk.Pelvotor.Api.Interop.SceneItemIdType)(ret); }
+      return result;
     }
     
     /// <summary>
@@ -1032,7 +1032,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool IsSelectAll(Autodesk.Pelvotor.Api.ModelItemCollection sel) {
       NativeHandleImpl.RuntimeChecks(this, false);
-      bool __result0;
+      bool result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       
@@ -1044,10 +1044,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _sel = default(global::LcOpSelection*);
       
       if(sel!=(NativeHandle)null) {_sel = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(sel));}
-      __result0 = NativeFunctions.uow((global::LcOpKernelEx*)intPtr, _sel);
+      result = NativeFunctions.uow((global::LcOpKernelEx*)intPtr, _sel);
       GC.KeepAlive(sel);
       GC.KeepAlive(this); }
-      return __result0;
+      return result;
     }
     
     public unsafe void SelectNone() {
@@ -1091,7 +1091,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool IsUnselectedHidden(Autodesk.Pelvotor.Api.ModelItemCollection sel) {
       NativeHandleImpl.RuntimeChecks(this, false);
-      bool __result0;
+      bool result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       
@@ -1103,10 +1103,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _sel = default(global::LcOpSelection*);
       
       if(sel!=(NativeHandle)null) {_sel = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(sel));}
-      __result0 = NativeFunctions.uot((global::LcOpKernelEx*)intPtr, _sel);
+      result = NativeFunctions.uot((global::LcOpKernelEx*)intPtr, _sel);
       GC.KeepAlive(sel);
       GC.KeepAlive(this); }
-      return __result0;
+      return result;
     }
     
     /// <summary>
@@ -1132,13 +1132,13 @@ namespace Autodesk.Pelvotor.Api.Interop
     
     public unsafe Autodesk.Pelvotor.Api.SavedViewpoint CreateViewRuntimeExAttributes() {
       NativeHandleImpl.RuntimeChecks(this, false);
-      Autodesk.Pelvotor.Api.SavedViewpoint  __result0;
+      Autodesk.Pelvotor.Api.SavedViewpoint  result;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       // The new viewpoint is wrapped with wrapper ownership, so the returned object owns the
       // native viewpoint and is responsible for releasing it.
-      __result0 = Autodesk.Pelvotor.Api.SavedViewpoint.InternalCreator((System.IntPtr)(NativeFunctions.uor((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eWRAPPER, this); }
-      return __result0;
+      result = Autodesk.Pelvotor.Api.SavedViewpoint.InternalCreator((System.IntPtr)(NativeFunctions.uor((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eWRAPPER, this); }
+      return result;
     }
     
     /// <summary>

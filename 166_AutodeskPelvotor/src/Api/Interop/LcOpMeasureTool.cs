@@ -49,11 +49,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			#pragma warning restore 0162
 
-			global::LcOpMeasureTool.ValueType __result0 = NativeFunctions.tmy((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			global::LcOpMeasureTool.ValueType result = NativeFunctions.tmy((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
 			// The native value type is cast straight to the managed enum, so both enums must keep
 			// the same numeric values.
-			return (MeasurementType)__result0;
+			return (MeasurementType)result;
 		}
 
 		[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -63,9 +63,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			#pragma warning restore 0162
 
-			bool __result0 = NativeFunctions.tmx((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			bool result = NativeFunctions.tmx((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
-			return __result0;
+			return result;
 		}
 
 		[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -75,9 +75,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			#pragma warning restore 0162
 
-			bool __result0 = NativeFunctions.tmw((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			bool result = NativeFunctions.tmw((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
-			return __result0;
+			return result;
 		}
 
 		public unsafe void SetLockMode(LcOpMeasureToolMeasureAlong @lock)

@@ -24,7 +24,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     IsReadOnly {
       [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
       get {
-        return (bool)false;
+        return false;
       }
     }
 
@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     IsReadOnly {
       [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
       get {
-        return (bool)false;
+        return false;
       }
     }
 
@@ -96,7 +96,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     IsReadOnly {
       [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
       get {
-        return (bool)false;
+        return false;
       }
     }
 
@@ -132,7 +132,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     IsReadOnly {
       [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
       get {
-        return (bool)false;
+        return false;
       }
     }
 
@@ -168,7 +168,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     IsReadOnly {
       [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
       get {
-        return (bool)false;
+        return false;
       }
     }
 
@@ -204,7 +204,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     IsReadOnly {
       [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
       get {
-        return (bool)false;
+        return false;
       }
     }
 
@@ -240,7 +240,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     IsReadOnly {
       [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
       get {
-        return (bool)false;
+        return false;
       }
     }
 

@@ -44,10 +44,10 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         internal unsafe global::LcOpPathDictElement* GetNativePtr()
         {
-            global::LcOpPathDictElement* __result0 = default(global::LcOpPathDictElement*);
-            __result0 = ((global::LcOpPathDictElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
+            global::LcOpPathDictElement* result = default(global::LcOpPathDictElement*);
+            result = ((global::LcOpPathDictElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            return __result0;
+            return result;
         }
 
     }

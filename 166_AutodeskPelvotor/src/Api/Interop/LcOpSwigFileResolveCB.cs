@@ -24,7 +24,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     IsReadOnly {
       [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
       get {
-        return (bool)false;
+        return false;
       }
     }
 

@@ -27,12 +27,12 @@ namespace Autodesk.Pelvotor.Api.Interop
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {
-            LcVwView __result0 = new LcVwView(ref reserved);
+            LcVwView result = new LcVwView(ref reserved);
             // The wrapper takes ownership of the native object here, so disposing or finalizing
             // this instance is what releases it; the instance must not be handed to a second
             // owner.
-            NativeHandleImpl.GetOwnership(__result0);
-            return __result0;
+            NativeHandleImpl.GetOwnership(result);
+            return result;
         }
 
         /// <summary>
@@ -55,12 +55,12 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         internal unsafe global::LcVwView* GetNativePtr()
         {
-            global::LcVwView* __result0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* result = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             // Keeps this wrapper reachable until the handle has been read, so a finalizer cannot
             // release the native view between the lookup and the cast. The returned pointer itself
             // is not protected afterwards; callers must keep this object alive while they use it.
             GC.KeepAlive(this);
-            return __result0;
+            return result;
         }
         /// <summary>Native C# wrapper for method LcVwView.ZoomBox</summary>
         /// <exclude/>
