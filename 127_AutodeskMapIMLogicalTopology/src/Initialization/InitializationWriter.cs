@@ -636,7 +636,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
 
                     // if the worker tread crashed, Wait() will never come to 
                     // an end, so we have to check whether the worker thread is 
-                    // still alive. (TicketID=701)
+                    // still alive.
                     if (buffer.IsDisposed)
                     {
                         if (workerThreadException != null)
@@ -683,7 +683,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
             {
                 try
                 {
-                    // BUGFIX TSDbConnectionScope allows the execution of arbitrary commands after TBConnection.Dispose() (TicketID = 628696)
+                    // TSDbConnectionScope allows the execution of arbitrary commands after TBConnection.Dispose()
                     AddRequest(new DisposeRequest());
                     // This blocks until the worker has flushed, closed its connection and disposed
                     // the buffer. After that, no command runs on a disposed connection.
@@ -772,7 +772,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
 
                             // if the worker tread crashed, Wait() will never come to 
                             // an end, so we have to check whether the worker thread is 
-                            // still alive. (TicketID=701)
+                            // still alive.
                             try
                             {
                                 // A disposed buffer means the worker ended without running the
