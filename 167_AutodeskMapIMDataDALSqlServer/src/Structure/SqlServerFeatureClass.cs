@@ -369,7 +369,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
             SqlServerStructureSupport structureSupport = new SqlServerStructureSupport(Connection);
             global::Autodesk.Map.IM.Graphic.ICsDescription crs = structureSupport.GetCoordinateSystem(srid.GetValueOrDefault());
 
-            // Issue 292112: Updating geometries without looking at the coordinate system type (carthesian/geodetic)
+            // Updating geometries without looking at the coordinate system type (carthesian/geodetic)
             // causes problems. For example, 'New out of the box study' in topo editor (with NTS template)
             // causes a crash.
             // Need to check the coordinate system type (compare crs type with geometry type).
