@@ -2127,8 +2127,8 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
                                     }
                                     else if (string.CompareOrdinal(t.PropertyType.FullName, "System.String") == 0)
                                     {
-                                        string s1 = Conversions.ToString(Versioned.CallByName(this, pi.Name, CallType.Get));
-                                        t.SetValue(DataDocFormsControl, s1, null);
+                                        string stringValue = Conversions.ToString(Versioned.CallByName(this, pi.Name, CallType.Get));
+                                        t.SetValue(DataDocFormsControl, stringValue, null);
                                     }
                                     else
                                     {
@@ -2225,9 +2225,9 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
                         var x = s;
                         // alten String neu aufbauen !!! ... oh böse
                         s = "";
-                        foreach (var s2 in x)
+                        foreach (var ch in x)
                         {
-                            switch (s2)
+                            switch (ch)
                             {
                                 case '|':
                                     // | durch # und 0 ersetzen
@@ -2247,7 +2247,7 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
                                     continue;
                                 default:
                                 {
-                                    s += s2;
+                                    s += ch;
                                     continue;
                                 }
                             }
@@ -2381,18 +2381,18 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
                 // Reservierte Zeichen zurueckwandeln
                 if (Strings.InStr(s, "#") > 0)
                 {
-                    string s1 = s;
+                    string rest = s;
                     s = "";
                     while (true)
                     {
-                        if (string.CompareOrdinal(s1, "") == 0)
+                        if (string.CompareOrdinal(rest, "") == 0)
                             break;
                         // A hash always consumes itself and the following character, which is why
                         // Mid starts at 3. A hash followed by anything other than 0 to 3 is
                         // dropped along with that character.
-                        if (string.CompareOrdinal(s1[0] + "", "#") == 0)
+                        if (string.CompareOrdinal(rest[0] + "", "#") == 0)
                         {
-                            switch (s1[1])
+                            switch (rest[1])
                             {
                                 case '0':
                                     // | einsetzen
@@ -2413,12 +2413,12 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
                             }
 
                             // 2 Zeichen weg ...
-                            s1 = Strings.Mid(s1, 3);
+                            rest = Strings.Mid(rest, 3);
                         }
                         else
                         {
-                            s += s1[0] + "";
-                            s1 = Strings.Mid(s1, 2); // 1 Zeichen weg..
+                            s += rest[0] + "";
+                            rest = Strings.Mid(rest, 2); // 1 Zeichen weg..
                         }
                     }
                 }

@@ -253,9 +253,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                                     }
                                 } while (true);
                                 tmp = " AND";
-                                var num = numitems;
+                                var itemCount = numitems;
                                 i = 1L;
-                                while (i<=num)
+                                while (i<=itemCount)
                                 {
                                     switch (kind[checked((int) i)])
                                     {
@@ -367,9 +367,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                 returnValue = tmp;
             }
-            catch (System.Exception ex4)
+            catch (System.Exception ex)
             {
-                ProjectData.SetProjectError(ex4);
+                ProjectData.SetProjectError(ex);
                 var err = Information.Err().Description;
                 ProjectData.ClearProjectError();
             }
@@ -641,8 +641,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             sourceCode = sourceCode + "\n";
             string[] tmpLines = sourceCode.Split('\n');
 
-            int num2 = tmpLines.Length;
-            for (int i = 0; i < num2; i++)
+            int lineCount = tmpLines.Length;
+            for (int i = 0; i < lineCount; i++)
             {
                 oldline = tmpLines[i];
 
@@ -711,8 +711,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             sourceCode = sourceCode + "\n";
             string[] tmpLines = sourceCode.Split('\n');
 
-            int num2 = tmpLines.Length;
-            for (int i = 0; i < num2; i++)
+            int lineCount = tmpLines.Length;
+            for (int i = 0; i < lineCount; i++)
             {
                 oldline = tmpLines[i];
 

@@ -971,8 +971,8 @@ internal partial class Grid : UserControl
             int x = e.X + vmob_GridColumns[vmin_FirstVisibleCol - 1].Left;
 
             int var_Index = vmin_FirstVisibleCol;
-            int num1 = vmob_GridColumns.Count;
-            for (int i = var_Index; i <= num1; i++)
+            int columnCount = vmob_GridColumns.Count;
+            for (int i = var_Index; i <= columnCount; i++)
             {
                 if (((x >= vmob_GridColumns[i - 1].Left) & (x <= (vmob_GridColumns[i - 1].Left + vmob_GridColumns[i - 1].Width))))
                 {
@@ -1119,12 +1119,12 @@ internal partial class Grid : UserControl
         ctl_Controls.Top = topSpace;
         // RowChanging fires before the editors get the new row's values. RowChanged fires after
         // both they and the scroll bar are updated.
-        var handler1 = RowChanging;
-        if (handler1 != null) handler1.Invoke(calculatedRow);
+        var rowChangingHandler = RowChanging;
+        if (rowChangingHandler != null) rowChangingHandler.Invoke(calculatedRow);
         FillControls();
         ctl_VScrollBar.Value = calculatedRow;
-        var handler2 = RowChanged;
-        if (handler2 != null) handler2.Invoke(calculatedRow);
+        var rowChangedHandler = RowChanged;
+        if (rowChangedHandler != null) rowChangedHandler.Invoke(calculatedRow);
     }
 
     private void FillControls()
@@ -1143,8 +1143,8 @@ internal partial class Grid : UserControl
                     var handler = BeginReadData;
                     if (handler != null) handler.Invoke();
                     objDataRow = FillBufferData(vmlo_Row);
-                    var handler2 = EndReadData;
-                    if (handler2 != null) handler2.Invoke();
+                    var endReadDataHandler = EndReadData;
+                    if (endReadDataHandler != null) endReadDataHandler.Invoke();
                 }
                 fieldNum = 1;
                 foreach (GridColumn column in vmob_GridColumns)
@@ -1191,8 +1191,8 @@ internal partial class Grid : UserControl
         int column_Index;
         int width = ctl_GridDraw.Width;
         int left = vmob_GridColumns[vmin_FirstVisibleCol - 1].Left;
-        int num2 = vmob_GridColumns.Count;
-        for (column_Index = 1; column_Index <= num2; column_Index++)
+        int columnCount = vmob_GridColumns.Count;
+        for (column_Index = 1; column_Index <= columnCount; column_Index++)
         {
             // The name match is case-sensitive. An unknown name leaves the view unchanged.
             if (Operators.CompareString(Name, vmob_GridColumns[column_Index - 1].Name, false) == 0)
@@ -1229,8 +1229,8 @@ internal partial class Grid : UserControl
         {
             SelectedRows.Clear();
             long var_Index = 1L;
-            long num2 = Rows;
-            for (long i = var_Index; i <= num2; i++)
+            long rowCount = Rows;
+            for (long i = var_Index; i <= rowCount; i++)
             {
                 // Keys are longs, the same type MarkerClick uses, so both paths see the same
                 // entries.
@@ -1242,18 +1242,18 @@ internal partial class Grid : UserControl
 
     private void MarkerClick(object sender, EventArgs e)
     {
-        long num = checked((long)System.Math.Round(Conversion.Val(((Button)sender).Tag)));
-        num = vmlo_FirstVisibleRow + num - 1L;
+        long row = checked((long)System.Math.Round(Conversion.Val(((Button)sender).Tag)));
+        row = vmlo_FirstVisibleRow + row - 1L;
         // Markers below the last row are ignored.
-        if (((num <= Rows) & (Rows != 0L) & (num >= 1L)))
+        if (((row <= Rows) & (Rows != 0L) & (row >= 1L)))
         {
-            if (SelectedRows.ContainsKey(num))
+            if (SelectedRows.ContainsKey(row))
             {
-                SelectedRows.Remove(num);
+                SelectedRows.Remove(row);
             }
             else
             {
-                SelectedRows.Add(num, num);
+                SelectedRows.Add(row, row);
             }
             DrawGrid();
         }
@@ -1267,7 +1267,7 @@ internal partial class Grid : UserControl
             int pointer1 = 0;
             DataRow objDataRow;
             int pointer;
-            string text;
+            string cellText;
             Graphics formGraphics = CreateGraphics();
             SizeF stringSize;
             int width;
@@ -1291,8 +1291,8 @@ internal partial class Grid : UserControl
                     // Only the first 100 buffered rows are measured, in buffer order rather than
                     // screen order.
                     if (pointer1 > 100) { break; }
-                    text = Conversions.ToString(Operators.ConcatenateObject(objDataRow[pointer], ""));
-                    stringSize = formGraphics.MeasureString(text, Font);
+                    cellText = Conversions.ToString(Operators.ConcatenateObject(objDataRow[pointer], ""));
+                    stringSize = formGraphics.MeasureString(cellText, Font);
                     // An empty cell still asks for 60 pixels, scaled for DPI.
                     if (stringSize.Width == 0f)
                     {
