@@ -10,7 +10,7 @@ using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Tools.Extensions;
-//TMP using Autodesk.Map.IM.Tools.Helpers;
+// using Autodesk.Map.IM.Tools.Helpers; (no part holds it; nothing here uses it)
 using JetBrains.Annotations;
 using log4net;
 using System;

@@ -3,18 +3,18 @@ using Autodesk.Map.IM.Data.Doc.Lrs;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Graphic;
 using static Autodesk.Map.IM.Graphic.Extensions;
-//TMP using Autodesk.Map.IM.Interfaces;
+// using Autodesk.Map.IM.Interfaces; (no part holds it; nothing here uses it)
 using Autodesk.Map.IM.LRS.API;
 using Autodesk.Map.IM.LRS.API.Tracing;
 using Autodesk.Map.IM.LRS.BusinessLogic.Properties;
-//TMP using Autodesk.Map.IM.LRS.BusinessLogic.Tracing;
+// using Autodesk.Map.IM.LRS.BusinessLogic.Tracing; (no part holds it; nothing here uses it)
 using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
-//TMP using Autodesk.Map.IM.LRS.DataModel.Versioning;
+// using Autodesk.Map.IM.LRS.DataModel.Versioning; (no part holds it; nothing here uses it)
 using Autodesk.Map.IM.Modules.Common.API;
-//TMP using Autodesk.Map.IM.Modules.Common.Exceptions;
-//TMP using Autodesk.Map.IM.Modules.Common.Settings;
-//TMP using Autodesk.Map.IM.Modules.Common.Utilities.Mapscript;
+// using Autodesk.Map.IM.Modules.Common.Exceptions; (no part holds it; nothing here uses it)
+// using Autodesk.Map.IM.Modules.Common.Settings; (no part holds it; nothing here uses it)
+// using Autodesk.Map.IM.Modules.Common.Utilities.Mapscript; (no part holds it; nothing here uses it)
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.Utilities;

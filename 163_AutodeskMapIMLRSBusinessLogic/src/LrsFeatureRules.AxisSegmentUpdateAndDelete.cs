@@ -14,7 +14,7 @@ using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Tools.Extensions;
-//TMP using Autodesk.Map.IM.Tools.Extensions.Logging;
+// using Autodesk.Map.IM.Tools.Extensions.Logging; (no part holds it; nothing here uses it)
 using DoubleWithTolerance = Autodesk.Map.IM.PlaneGeometry.DoubleWithTolerance;
 using Axis = Autodesk.Map.IM.LRS.DataModel.DataAccess.Axis;
 using log4net;

@@ -18,7 +18,7 @@ using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Tools.Extensions;
 using JetBrains.Annotations;
 using log4net;
-//TMP using UnitConverterExtensionMethods = Autodesk.Map.IM.Graphic.UnitConverterExtensionMethods;
+// using UnitConverterExtensionMethods = Autodesk.Map.IM.Graphic.UnitConverterExtensionMethods; (no part holds it; nothing here uses it)
 using Axis = Autodesk.Map.IM.LRS.DataModel.DataAccess.Axis;
 
 using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;

@@ -2,27 +2,27 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Map.IM.Data;
-//TMP using Autodesk.Map.IM.Data.UnitSupport.API;
-//TMP using Autodesk.Map.IM.Data.UnitSupport.ValueTypes;
-//TMP using Autodesk.Map.IM.Data.Utilities.API;
+// using Autodesk.Map.IM.Data.UnitSupport.API; (no part holds it; nothing here uses it)
+// using Autodesk.Map.IM.Data.UnitSupport.ValueTypes; (no part holds it; nothing here uses it)
+// using Autodesk.Map.IM.Data.Utilities.API; (no part holds it; nothing here uses it)
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.LRS.API;
 using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
-//TMP using Autodesk.Map.IM.LRS.BusinessLogic.Framework;
-//TMP using Autodesk.Map.IM.LRS.BusinessLogic.MeasureFeatureRules;
+// using Autodesk.Map.IM.LRS.BusinessLogic.Framework; (no part holds it; nothing here uses it)
+// using Autodesk.Map.IM.LRS.BusinessLogic.MeasureFeatureRules; (no part holds it; nothing here uses it)
 using Autodesk.Map.IM.Modules.Common.API;
-//TMP using Autodesk.Map.IM.Modules.Common.API.Events;
+// using Autodesk.Map.IM.Modules.Common.API.Events; (no part holds it; nothing here uses it)
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.SpaceGeometry;
-//TMP using Autodesk.Map.IM.SpaceGeometry.Algorithms.TransformationComponentBased;
-//TMP using Autodesk.Map.IM.Tools.Utilities.API;
+// using Autodesk.Map.IM.SpaceGeometry.Algorithms.TransformationComponentBased; (no part holds it; nothing here uses it)
+// using Autodesk.Map.IM.Tools.Utilities.API; (no part holds it; nothing here uses it)
 using JetBrains.Annotations;
 using DataAccess = Autodesk.Map.IM.LRS.DataModel.DataAccess;
-//TMP using Display = Autodesk.Map.IM.Graphic.API.Display;
+// using Display = Autodesk.Map.IM.Graphic.API.Display; (no part holds it; nothing here uses it)
 
 using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;
 using Segment = Autodesk.Map.IM.LRS.DataModel.DataAccess.Segment;

@@ -5,22 +5,22 @@ using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
-//TMP using Autodesk.Map.IM.Genuine.Diagnostics;
+// using Autodesk.Map.IM.Genuine.Diagnostics; (no part holds it; nothing here uses it)
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.LRS.API;
-//TMP using Autodesk.Map.IM.LRS.API.AxisAssets;
+// using Autodesk.Map.IM.LRS.API.AxisAssets; (no part holds it; nothing here uses it)
 using Autodesk.Map.IM.LRS.API.Tracing;
 using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
-//TMP using Autodesk.Map.IM.LRS.DataModel.DataAccess.Events;
+// using Autodesk.Map.IM.LRS.DataModel.DataAccess.Events; (no part holds it; nothing here uses it)
 using Autodesk.Map.IM.LRS.DataModel.Properties;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.Tools.Extensions;
 using Autodesk.Map.IM.Utilities;
-//TMP using Autodesk.Map.IM.Utilities.Extensions;
-//TMP using Autodesk.Map.IM.Utilities.Pooling;
+// using Autodesk.Map.IM.Utilities.Extensions; (no part holds it; nothing here uses it)
+// using Autodesk.Map.IM.Utilities.Pooling; (no part holds it; nothing here uses it)
 using JetBrains.Annotations;
 using log4net;
 using Axis = Autodesk.Map.IM.LRS.API.Axis;
