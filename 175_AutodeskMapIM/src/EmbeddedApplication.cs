@@ -219,12 +219,12 @@ namespace Autodesk.Map.IM
                         workspaces.Remove(workspace);
                     }
 
-                    Autodesk.Map.IM.Data.Sys.Documents documents2 = Connection.Documents;
-                    if (documents2 != null)
+                    Autodesk.Map.IM.Data.Sys.Documents connectionDocuments = Connection.Documents;
+                    if (connectionDocuments != null)
                     {
                         foreach (string doc in documentsToRemove)
                         {
-                            documents2.Remove(doc);
+                            connectionDocuments.Remove(doc);
                         }
                     }
                 }
