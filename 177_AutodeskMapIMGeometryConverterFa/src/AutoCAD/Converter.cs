@@ -57,9 +57,9 @@ namespace Autodesk.Map.IM.GeometryConverter.AutoCAD
         {
             // The angle at the midpoint between the chords to both ends is pi minus half the arc's
             // included angle.
-            double a1 = Math.Atan2(start.Y - mid.Y, start.X - mid.X);
-            double a2 = Math.Atan2(end.Y - mid.Y, end.X - mid.X);
-            double angleAtMid = Math.Abs(NormalizeAngle(a2 - a1));
+            double startDirection = Math.Atan2(start.Y - mid.Y, start.X - mid.X);
+            double endDirection = Math.Atan2(end.Y - mid.Y, end.X - mid.X);
+            double angleAtMid = Math.Abs(NormalizeAngle(endDirection - startDirection));
             double included = 2 * (Math.PI - angleAtMid);
             double cross = (mid.X - start.X) * (end.Y - start.Y) - (mid.Y - start.Y) * (end.X - start.X);
             return Math.Tan(included / 4) * (cross < 0 ? -1 : 1);
