@@ -1095,12 +1095,12 @@ and exists (
             }
 
             // Check for existence of v_$session
-            string sql2 = "select 1 from all_objects where object_name = 'V_$SESSION' and owner = 'SYS'";
+            string query = "select 1 from all_objects where object_name = 'V_$SESSION' and owner = 'SYS'";
             try
             {
                 using (var command = adminConnection.CreateCommand())
                 {
-                    command.CommandText = sql2;
+                    command.CommandText = query;
                     var vSessionExists = command.ExecuteScalar();
                     if (vSessionExists == null)
                     {
@@ -1117,17 +1117,17 @@ and exists (
             }
 
             // Check for select privileges on v_$session
-            sql2 = "select 1 from user_tab_privs where table_name = 'V_$SESSION' and owner = 'SYS' and grantee = USER and privilege = 'SELECT' and grantable = 'YES'";
+            query = "select 1 from user_tab_privs where table_name = 'V_$SESSION' and owner = 'SYS' and grantee = USER and privilege = 'SELECT' and grantable = 'YES'";
             try
             {
                 using (var command = adminConnection.CreateCommand())
                 {
-                    command.CommandText = sql2;
+                    command.CommandText = query;
                     var selectVSession = command.ExecuteScalar();
                     if (selectVSession == null)
                     {
-                        sql2 = "select 1 from role_tab_privs a, user_role_privs b where a.table_name = 'V_$SESSION' and a.owner = 'SYS' and a.privilege = 'SELECT' and a.grantable = 'YES' and a.role = b.granted_role";
-                        command.CommandText = sql2;
+                        query = "select 1 from role_tab_privs a, user_role_privs b where a.table_name = 'V_$SESSION' and a.owner = 'SYS' and a.privilege = 'SELECT' and a.grantable = 'YES' and a.role = b.granted_role";
+                        command.CommandText = query;
                         selectVSession = command.ExecuteScalar();
                         if (selectVSession == null)
                         {
@@ -1145,12 +1145,12 @@ and exists (
             }
 
             // Check for the public synonym
-            sql2 = "select owner from all_objects where object_name = 'V$SESSION' and object_type = 'SYNONYM' and owner = 'PUBLIC'";
+            query = "select owner from all_objects where object_name = 'V$SESSION' and object_type = 'SYNONYM' and owner = 'PUBLIC'";
             try
             {
                 using (var command = adminConnection.CreateCommand())
                 {
-                    command.CommandText = sql2;
+                    command.CommandText = query;
                     var publicSynonymExists = command.ExecuteScalar();
                     if (publicSynonymExists == null)
                     {
@@ -1167,17 +1167,17 @@ and exists (
             }
 
             // The user needs privileges to select from dba_users for queries inside the guest user creation proc
-            sql2 = "select 1 from all_tab_privs a, user_role_privs b where a.privilege = 'SELECT' and a.table_name = 'DBA_USERS' and (a.grantor = user or a.grantee = user or (a.grantee = b.granted_role and b.username = user))";
+            query = "select 1 from all_tab_privs a, user_role_privs b where a.privilege = 'SELECT' and a.table_name = 'DBA_USERS' and (a.grantor = user or a.grantee = user or (a.grantee = b.granted_role and b.username = user))";
             try
             {
                 using (var command = adminConnection.CreateCommand())
                 {
-                    command.CommandText = sql2;
+                    command.CommandText = query;
                     var selectExecute = command.ExecuteScalar();
                     if (selectExecute == null)
                     {
-                        sql2 = "select 1 from dba_users";
-                        command.CommandText = sql2;
+                        query = "select 1 from dba_users";
+                        command.CommandText = query;
                         selectExecute = command.ExecuteScalar();
                         if (selectExecute == null)
                         {
@@ -1195,17 +1195,17 @@ and exists (
             }
             
             // The user needs privileges to grant roles
-            sql2 = "select 1 from all_tab_privs a, user_role_privs b where a.table_name = 'DBA_ROLES' and (a.grantor = user or a.grantee = user or (a.grantee = b.granted_role and b.username = user))";
+            query = "select 1 from all_tab_privs a, user_role_privs b where a.table_name = 'DBA_ROLES' and (a.grantor = user or a.grantee = user or (a.grantee = b.granted_role and b.username = user))";
             try
             {
                 using (var command = adminConnection.CreateCommand())
                 {
-                    command.CommandText = sql2;
+                    command.CommandText = query;
                     var selectExecute = command.ExecuteScalar();
                     if (selectExecute == null)
                     {
-                        sql2 = "select 1 from dba_roles";
-                        command.CommandText = sql2;
+                        query = "select 1 from dba_roles";
+                        command.CommandText = query;
                         selectExecute = command.ExecuteScalar();
                         if (selectExecute == null)
                         {

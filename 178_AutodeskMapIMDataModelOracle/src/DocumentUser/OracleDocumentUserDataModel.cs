@@ -621,12 +621,12 @@ where trim(NAME) = '' or NAME is null";
                 cmd.ExecuteNonQuery();
             }
 
-            using (Command cmd1 = TBConnection.CreateCommand())
+            using (Command cmd = TBConnection.CreateCommand())
             {
                 // The column list is extended only while it is still exactly GEOM, which keeps
                 // this step repeatable.
-                cmd1.CommandText = "update tb_rule_def d set d.EXECUTE_COLUMN = 'GEOM,ORIENTATION' where d.ID = 141 and d.EXECUTE_COLUMN = 'GEOM'";
-                cmd1.ExecuteNonQuery();
+                cmd.CommandText = "update tb_rule_def d set d.EXECUTE_COLUMN = 'GEOM,ORIENTATION' where d.ID = 141 and d.EXECUTE_COLUMN = 'GEOM'";
+                cmd.ExecuteNonQuery();
             }
 
             // The triggers are rebuilt after the definition change, so they use the new column
