@@ -975,38 +975,38 @@ namespace Autodesk.Map.IM.Profile.API
 					attributesField = new List<Definition.Attribute>();
 					if (!dataRowField.Attributes[FirstAttributeNameColumnName].IsDBNull)
 					{
-						Definition.Attribute item = default(Definition.Attribute);
-						item.Name = dataRowField.Attributes[FirstAttributeNameColumnName].ValueString;
-						item.Value = dataRowField.Attributes[FirstAttributeValueColumnName].ValueString;
-						attributesField.Add(item);
+						Definition.Attribute firstAttribute = default(Definition.Attribute);
+						firstAttribute.Name = dataRowField.Attributes[FirstAttributeNameColumnName].ValueString;
+						firstAttribute.Value = dataRowField.Attributes[FirstAttributeValueColumnName].ValueString;
+						attributesField.Add(firstAttribute);
 					}
 					if (!dataRowField.Attributes[SecondAttributeNameColumnName].IsDBNull)
 					{
-						Definition.Attribute item2 = default(Definition.Attribute);
-						item2.Name = dataRowField.Attributes[SecondAttributeNameColumnName].ValueString;
-						item2.Value = dataRowField.Attributes[SecondAttributeValueColumnName].ValueString;
-						attributesField.Add(item2);
+						Definition.Attribute secondAttribute = default(Definition.Attribute);
+						secondAttribute.Name = dataRowField.Attributes[SecondAttributeNameColumnName].ValueString;
+						secondAttribute.Value = dataRowField.Attributes[SecondAttributeValueColumnName].ValueString;
+						attributesField.Add(secondAttribute);
 					}
 					if (!dataRowField.Attributes[ThirdAttributeNameColumnName].IsDBNull)
 					{
-						Definition.Attribute item3 = default(Definition.Attribute);
-						item3.Name = dataRowField.Attributes[ThirdAttributeNameColumnName].ValueString;
-						item3.Value = dataRowField.Attributes[ThirdAttributeValueColumnName].ValueString;
-						attributesField.Add(item3);
+						Definition.Attribute thirdAttribute = default(Definition.Attribute);
+						thirdAttribute.Name = dataRowField.Attributes[ThirdAttributeNameColumnName].ValueString;
+						thirdAttribute.Value = dataRowField.Attributes[ThirdAttributeValueColumnName].ValueString;
+						attributesField.Add(thirdAttribute);
 					}
 					if (!dataRowField.Attributes[FourthAttributeNameColumnName].IsDBNull)
 					{
-						Definition.Attribute item4 = default(Definition.Attribute);
-						item4.Name = dataRowField.Attributes[FourthAttributeNameColumnName].ValueString;
-						item4.Value = dataRowField.Attributes[FourthAttributeValueColumnName].ValueString;
-						attributesField.Add(item4);
+						Definition.Attribute fourthAttribute = default(Definition.Attribute);
+						fourthAttribute.Name = dataRowField.Attributes[FourthAttributeNameColumnName].ValueString;
+						fourthAttribute.Value = dataRowField.Attributes[FourthAttributeValueColumnName].ValueString;
+						attributesField.Add(fourthAttribute);
 					}
 					if (!dataRowField.Attributes[FifthAttributeNameColumnName].IsDBNull)
 					{
-						Definition.Attribute item5 = default(Definition.Attribute);
-						item5.Name = dataRowField.Attributes[FifthAttributeNameColumnName].ValueString;
-						item5.Value = dataRowField.Attributes[FifthAttributeValueColumnName].ValueString;
-						attributesField.Add(item5);
+						Definition.Attribute fifthAttribute = default(Definition.Attribute);
+						fifthAttribute.Name = dataRowField.Attributes[FifthAttributeNameColumnName].ValueString;
+						fifthAttribute.Value = dataRowField.Attributes[FifthAttributeValueColumnName].ValueString;
+						attributesField.Add(fifthAttribute);
 					}
 				}
 				return attributesField;
