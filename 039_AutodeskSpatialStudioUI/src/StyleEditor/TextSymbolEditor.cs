@@ -174,7 +174,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 // Silence the change handlers while the controls are loaded from the symbol, so
                 // setting them neither writes back into it nor opens the expression editor.
                 reactToChanges = false;
-                 // Bug 4741: This function should set the choice for line labeling based on the value of ScaleLimit.
+                 // This function should set the choice for line labeling based on the value of ScaleLimit.
                  // If the value is uninitialized or set to 0, then Regular;
                  // If the value is greater than 0, then Advanced;
                  // 0 the default value for line text scale limit
