@@ -576,7 +576,7 @@ namespace Autodesk.Takeoff.Core.Entities.Loader
                 mk.DataBaseId = item.DatabaseID;
                 mk.IsAutoTakeoff = takeoffObject.IsAutoTakeoff;
 
-                //Issue#26:Take off items are visible after binding,Reason:when Markup items are added when Object/item visiblity is false it wont get reflected
+                //Take off items are visible after binding,Reason:when Markup items are added when Object/item visiblity is false it wont get reflected
                 //Fix: Assigning Object/item visiblity by order of load mark ups
                 mk.Property.Locked = takeoffObject.Locked;
                 mk.Property.Visible = takeoffObject.Visible;

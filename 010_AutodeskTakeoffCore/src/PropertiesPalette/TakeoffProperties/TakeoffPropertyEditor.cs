@@ -972,7 +972,7 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.TakeoffProperties
 
         void TakeoffEventManager_OnWBSModify(object sender, WBSModifyEventArgs e)
         {
-            //Bug 484 only children wbsValue is changed, no need to refresh all.
+            //only children wbsValue is changed, no need to refresh all.
             string wbsCol = PropertiesPaletteResources.STR_WBSCOLUMN;
             // WBS rows are found the same way, and their cells receive the concatenated WBS text.
             string wbsKey = this.IsSingleObjectProperty ? PropertiesPaletteResources.STR_NAMECOLUMN : wbsCol;
@@ -992,7 +992,7 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.TakeoffProperties
                 // An item has no row of its own, so each of its children is refreshed instead.
                 if (pair.Key is ITakeoffItem)
                 {
-                    //Bug 484 Before only first child get refreshed, fix it.
+                    //Before only first child get refreshed, fix it.
                     foreach (ITakeoffEntity childenEntity in pair.Key.Children)
                     {
                         this.ModifyQuantity(pair.Value, childenEntity as ITakeoffObject);
