@@ -231,22 +231,22 @@ namespace Autodesk.Map.IM.JobManager.Administrator
       }
       else
       {
-        bool flag = false;
+        bool nameExists = false;
         foreach (JobTemplate jobTemplate in (MetaDataList<JobTemplate>) this.Document.Connection.JobTemplates)
         {
           // The comparison is case-sensitive, and the template being edited is skipped. For a new
           // template, JobTemplate is null, so every existing name counts.
           if (jobTemplate.Name.Equals(this.textBox1.Text) && !jobTemplate.Equals((object) this.JobTemplate))
           {
-            flag = true;
+            nameExists = true;
             break;
           }
         }
-        if (flag)
+        if (nameExists)
           this.SetErrorProviderForTextBox(this.textBox1, Properties.Resources.nameExists);
         else
           this.ClearErrorProviderForTextBox(this.textBox1);
-        this.btnOK.Enabled = !flag;
+        this.btnOK.Enabled = !nameExists;
       }
     }
 
@@ -259,7 +259,7 @@ namespace Autodesk.Map.IM.JobManager.Administrator
         box.Width -= 14;
         this.changedSize = true;
       }
-      this.errorProvider.SetError((Control) box, name);
+      this.errorProvider.SetError(box, name);
     }
 
     private void ClearErrorProviderForTextBox(TextBox box)

@@ -116,20 +116,20 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 				// not.
 				if (attribute.Type == DataType.Geometry)
 				{
-					bool flag = false;
+					bool geometryChanged = false;
 					if (newFeature.Geometry != null)
 					{
 						if (!newFeature.Geometry.Equals(oldFeature.Geometry))
 						{
-							flag = true;
+							geometryChanged = true;
 						}
 					}
 					else if (oldFeature.Geometry != null)
 					{
-						flag = true;
+						geometryChanged = true;
 					}
 
-					if (flag)
+					if (geometryChanged)
 					{
 						strList.Add(Resources.JEToolTipFeatUpdGeomChanged);
 					}
@@ -139,21 +139,21 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 					// Only reached for attributes the old feature also has, so attributes present
 					// only in the new feature are never listed. DBNull on both sides counts as
 					// unchanged.
-					bool flag1 = false;
-					Attribute item = oldFeature.Attributes[attribute.Name];
+					bool valueChanged = false;
+					Attribute oldAttribute = oldFeature.Attributes[attribute.Name];
 					if (!attribute.IsDBNull)
 					{
-						if (!attribute.Value.Equals(item.Value))
+						if (!attribute.Value.Equals(oldAttribute.Value))
 						{
-							flag1 = true;
+							valueChanged = true;
 						}
 					}
-					else if (!item.IsDBNull)
+					else if (!oldAttribute.IsDBNull)
 					{
-						flag1 = true;
+						valueChanged = true;
 					}
 
-					if (flag1)
+					if (valueChanged)
 					{
 						// The old value comes before the new one, and DBNull is shown as the
 						// "undefined" resource text.
@@ -161,7 +161,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 							CultureInfo.CurrentCulture,
 							Resources.JEToolTipFeatUpdAttrChanged,
 							attribute.Name,
-							(item.IsDBNull ? Resources.JEToolTipFeatUpdValueUndefined : item.Value.ToString()),
+							(oldAttribute.IsDBNull ? Resources.JEToolTipFeatUpdValueUndefined : oldAttribute.Value.ToString()),
 							(attribute.IsDBNull ? Resources.JEToolTipFeatUpdValueUndefined : attribute.Value.ToString()));
 						strList.Add(str);
 					}
