@@ -118,9 +118,9 @@ namespace Autodesk.Map.IM.Construct
 
                 // i is also advanced inside the expression, so each pass consumes one whole
                 // coordinate tuple.
-                for(int num = 0, i = 0; i < offsetArray.Length; num++, i++)
+                for(int pointIndex = 0, i = 0; i < offsetArray.Length; pointIndex++, i++)
                 {
-                    offsetPoints[num] = DimensionFeatureClass.Dimensions == 2
+                    offsetPoints[pointIndex] = DimensionFeatureClass.Dimensions == 2
                       ? new Point(offsetArray[i], offsetArray[++i])
                       : new Point(offsetArray[i], offsetArray[++i], offsetArray[++i]);
                 }

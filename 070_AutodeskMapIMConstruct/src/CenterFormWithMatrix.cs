@@ -124,43 +124,43 @@ namespace Autodesk.Map.IM.Construct {
 		/// makes the center's Z NaN.
 		/// </summary>
 		public override void CalculateAndDraw() {
-			bool flag = false;
+			bool wasAutoRegenerate = false;
 			double tolerance = Calculations.Tolerance;
 			bool safeModus = Calculations.SafeModus;
 			try {
 				// Auto-regenerate, tolerance and safe mode are switched off only for this call.
 				// The finally block restores them and regenerates once, and only if
 				// auto-regenerate was on before.
-				flag = MapOperations.MapLogic.AutoRegenerate;
+				wasAutoRegenerate = MapOperations.MapLogic.AutoRegenerate;
 				MapOperations.MapLogic.AutoRegenerate = false;
 				Calculations.Tolerance = 0.0000000001;
 				Calculations.SafeModus = false;
 				string text = null;
-				double num = 0.0;
-				double num2 = 0.0;
-				double num3 = 0.0;
-				int num4 = 0;
+				double sumX = 0.0;
+				double sumY = 0.0;
+				double sumZ = 0.0;
+				int pointCount = 0;
 				foreach (PointBlock pointBlock in _pointBlocks) {
 					if (pointBlock.Point.IsDefined()) {
-						num += pointBlock.Point.X;
-						num2 += pointBlock.Point.Y;
-						num3 += pointBlock.Point.Z;
-						num4++;
+						sumX += pointBlock.Point.X;
+						sumY += pointBlock.Point.Y;
+						sumZ += pointBlock.Point.Z;
+						pointCount++;
 					}
 					pointBlock.Draw();
 				}
-				if (num4 == 0) {
+				if (pointCount == 0) {
 					text = Resources.UnableToCalculateCenterPoint;
 					_centerPoint = new Element.Undefined();
 				} else {
-					_centerPoint = new Element.Point(new Point3D(num / num4, num2 / num4, num3 / num4));
+					_centerPoint = new Element.Point(new Point3D(sumX / pointCount, sumY / pointCount, sumZ / pointCount));
 				}
 				SetInformationText(text ?? "");
 				string title = Resources.TitleCenter;
 				// The center is drawn under key 1 only when at least two points count. With a
 				// single point it is still calculated and shown in the grid, but its drawing is
 				// removed.
-				if (num4 > 1) {
+				if (pointCount > 1) {
 					MapOperations.DrawElementConditionally(_centerPoint, title, false, title, title, 1);
 				} else {
 					MapOperations.RemoveFeatures(1);
@@ -168,7 +168,7 @@ namespace Autodesk.Map.IM.Construct {
 			} finally {
 				Calculations.SafeModus = safeModus;
 				Calculations.Tolerance = tolerance;
-				if (flag) {
+				if (wasAutoRegenerate) {
 					MapOperations.MapLogic.AutoRegenerate = true;
 					MapOperations.MapLogic.RegenenerateFromModificationLog();
 				}
@@ -262,8 +262,8 @@ namespace Autodesk.Map.IM.Construct {
 			_centerPoint = new Element.Undefined();
 			// Removes from the end so that each Remove takes its InternalRemove last-row branch
 			// and no rows have to be shifted.
-			for (int num = _pointBlocks.Count - 1; num >= 0; num--) {
-				((PointBlock)_pointBlocks[num]).Remove();
+			for (int index = _pointBlocks.Count - 1; index >= 0; index--) {
+				((PointBlock)_pointBlocks[index]).Remove();
 			}
 			_nextHashtableKey = 1000;
 			UpdateMatrixFromMembers();
@@ -341,17 +341,17 @@ namespace Autodesk.Map.IM.Construct {
 				if (item.Geometry is Graphic.Point point) {
 					point3D = new Point3D(point.X, point.Y, point.Z);
 				}
-				ArrayList arrayList = new ArrayList();
-				ArrayList arrayList2 = new ArrayList();
-				ArrayList arrayList3 = new ArrayList();
+				ArrayList points = new ArrayList();
+				ArrayList pointFids = new ArrayList();
+				ArrayList pointFeatureClassNames = new ArrayList();
 				foreach (PointBlock pointBlock in _pointBlocks) {
 					if (pointBlock.Point.IsDefined()) {
-						arrayList.Add(pointBlock.Point);
-						arrayList2.Add(-1L);
-						arrayList3.Add(null);
+						points.Add(pointBlock.Point);
+						pointFids.Add(-1L);
+						pointFeatureClassNames.Add(null);
 					}
 				}
-				long num = Report.InsertTBReportCenter(Document, title, 0L, OmegaGui, item.FeatureClass.Caption, item.FID, point3D, arrayList, arrayList2, arrayList3, Clockwise ? "Clockwise" : "Counter-clockwise", GuiUnit.ToString(), Precision);
+				Report.InsertTBReportCenter(Document, title, 0L, OmegaGui, item.FeatureClass.Caption, item.FID, point3D, points, pointFids, pointFeatureClassNames, Clockwise ? "Clockwise" : "Counter-clockwise", GuiUnit.ToString(), Precision);
 			}
 		}
 

@@ -291,16 +291,16 @@ namespace Autodesk.Map.IM.Construct {
             // Each report row holds up to four points (P1..P4), so the row count is the point
             // count divided by four, rounded up. For example, 9 points give 2 with a remainder of
             // 1, so 3 rows.
-            int num = System.Math.DivRem(listOfPoints.Count, 4, out rest);
+            int rowCount = System.Math.DivRem(listOfPoints.Count, 4, out rest);
             if (rest > 0)
-                num += 1;
+                rowCount += 1;
             // The first row carries the header, and its ID is the one returned.
             // UpdateTBReportCenter addresses the continuation rows as ID+1, ID+2 and so on, so
             // these rows must be inserted back to back.
             ID = Report.InsertNewDataset(doc);
             // The loop starts at 1 because the header row was already inserted above. Only the
             // first ID is kept, and the later IDs are taken to follow it.
-            for (int i = 1; i < num; i++) {
+            for (int i = 1; i < rowCount; i++) {
                 long id = Report.InsertNewDataset(doc);
             }
             #endregion
@@ -508,11 +508,11 @@ namespace Autodesk.Map.IM.Construct {
             int rest;
             // The same four-points-per-row split is used as for centres. For example, 5
             // standpoints give 2 rows.
-            int num = System.Math.DivRem(listOfFreeStandpoints.Count, 4, out rest);
+            int rowCount = System.Math.DivRem(listOfFreeStandpoints.Count, 4, out rest);
             if (rest > 0)
-                num += 1;
+                rowCount += 1;
             ID = Report.InsertNewDataset(doc);
-            for (int i = 1; i < num; i++) {
+            for (int i = 1; i < rowCount; i++) {
                 long id = Report.InsertNewDataset(doc);
             }
             #endregion
@@ -1855,14 +1855,14 @@ namespace Autodesk.Map.IM.Construct {
             int rest;
             // Rows hold four course lines each. For example, 6 points give 1 with a remainder of
             // 2, so 2 rows.
-            int num = System.Math.DivRem(points.Count, 4, out rest);
+            int rowCount = System.Math.DivRem(points.Count, 4, out rest);
             if (rest != 0)
-                ++num;
+                ++rowCount;
 
             // Unlike the centre and standpoint reports, every row ID is kept here. Updates
             // therefore do not depend on the IDs being consecutive.
-            long[] ldataset = new long[num];
-            for (int i = 0; i < num; i++) {
+            long[] ldataset = new long[rowCount];
+            for (int i = 0; i < rowCount; i++) {
                 ldataset[i] = Report.InsertNewDataset(doc);
                 // Stops at the first failed insert. Rows already inserted remain without values,
                 // and the delete above has already run.
