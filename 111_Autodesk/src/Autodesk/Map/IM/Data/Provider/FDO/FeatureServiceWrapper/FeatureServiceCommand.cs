@@ -749,10 +749,10 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
             if (coll.Count == 1)
             {
                 MgProperty prop = coll[0];
-                MgInt32Property num = prop as MgInt32Property;
-                if (null != num)
+                MgInt32Property intProperty = prop as MgInt32Property;
+                if (null != intProperty)
                 {
-                    retVal = num.Value;
+                    retVal = intProperty.Value;
                 }
                 prop.Dispose();
             }
