@@ -362,23 +362,23 @@ namespace Autodesk.MisaLor.Studio.Site
                     string iconName = this.GetIconName();
                     if (iconName != null)
                     {
-                        Object obj = null;
+                        Object parsed = null;
 
                         // Not sure if the name coming back may be null, probably not
                         try
                         {
                             // Enum.Parse is case-sensitive here, so an icon name that differs only
                             // in case falls back to the type-based icon.
-                            obj = System.Enum.Parse(typeof(IconType), iconName);
+                            parsed = System.Enum.Parse(typeof(IconType), iconName);
                         }
                         catch (Exception)
                         {
-                            // Ignored if throws because obj will be caught next with a null check
+                            // Ignored if throws because parsed will be caught next with a null check
                         }
 
-                        if (obj != null && (obj is IconType))
+                        if (parsed != null && (parsed is IconType))
                         {
-                            iconType = (IconType)obj;
+                            iconType = (IconType)parsed;
                         }
                     }
                 }
@@ -387,10 +387,10 @@ namespace Autodesk.MisaLor.Studio.Site
                 // member. Otherwise Enum.Parse throws, and this one is not caught.
                 if (iconType == IconType.Unspecified)
                 {
-                    Object obj = System.Enum.Parse(typeof(IconType), this.ResourceType.ToString());
-                    if (obj != null && (obj is IconType))
+                    Object parsed = System.Enum.Parse(typeof(IconType), this.ResourceType.ToString());
+                    if (parsed != null && (parsed is IconType))
                     {
-                        iconType = (IconType)obj;
+                        iconType = (IconType)parsed;
                     }
                 }
 
