@@ -89,14 +89,14 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
                 // Arguments are parsed without a parent, so a quoted argument is a plain constant.
                 // LengthTotal covers the argument with its child chain. Only whitespace left ends
                 // the loop, so "()" yields no arguments.
-                TemplateTagElement obj = GetTemplateTagElement(parameter, currentIndex, null);
-                parameter = parameter.Substring(obj.LengthTotal);
-                currentIndex += obj.LengthTotal;
+                TemplateTagElement argument = GetTemplateTagElement(parameter, currentIndex, null);
+                parameter = parameter.Substring(argument.LengthTotal);
+                currentIndex += argument.LengthTotal;
                 // Counts the stripped ',' and ' ' characters so that currentIndex stays aligned
                 // with the source text.
                 int trimLength = parameter.Length - (parameter = parameter.TrimStart(new char[] { ',', ' ' })).Length;
                 currentIndex += trimLength;
-                tagElementsList.Add(obj);
+                tagElementsList.Add(argument);
             }
             this.properties = tagElementsList.ToArray();
         }

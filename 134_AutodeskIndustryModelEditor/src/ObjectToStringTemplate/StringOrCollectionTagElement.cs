@@ -40,10 +40,10 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
             }
             // Quoted text that parses as a "this" or "factory" path becomes a computed key.
             // Anything else is used as a literal key.
-            TemplateTagElement obj = GetTemplateTagElement(TagElement.Substring(1, TagElement.Length - 2), startIndex + 1, null);
-            if (obj is EntryTagElement)
+            TemplateTagElement contentElement = GetTemplateTagElement(TagElement.Substring(1, TagElement.Length - 2), startIndex + 1, null);
+            if (contentElement is EntryTagElement)
             {
-                this.stringContentTagElement = obj;
+                this.stringContentTagElement = contentElement;
                 string remaining = tagElements.Substring(this.Length);
                 if (!string.IsNullOrEmpty(remaining))
                 {
