@@ -99,9 +99,9 @@ namespace Autodesk.Pelvotor.Api
     public static NativeHandle
       InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)
     {
-      var obj = new SavedViewpoint(ref reserved);
-      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      var wrapper = new SavedViewpoint(ref reserved);
+      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     public override bool IsReadOnly => InternalIsReadOnlyByOwnership();

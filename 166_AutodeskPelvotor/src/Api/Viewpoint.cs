@@ -912,11 +912,11 @@ namespace Autodesk.Pelvotor.Api
       // ReSharper disable once UnusedMember.Global
       InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)
     {
-      var obj = new Viewpoint(ref reserved);
+      var wrapper = new Viewpoint(ref reserved);
       // Ownership must be resolved before the object is returned, because IsReadOnly is derived
       // from it.
-      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     /// <summary>

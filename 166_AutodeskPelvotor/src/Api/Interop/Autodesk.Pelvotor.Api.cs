@@ -22,11 +22,11 @@ public class LcOpDynamicSelectEvent : LcOpStateEvent
   [EditorBrowsable(EditorBrowsableState.Never)]
   public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
   {
-    LcOpDynamicSelectEvent obj = new LcOpDynamicSelectEvent(ref reserved);
+    LcOpDynamicSelectEvent wrapper = new LcOpDynamicSelectEvent(ref reserved);
     // The ownership result is discarded; the call only reads the state the base constructor set
     // from init.
-    NativeHandleImpl.GetOwnership(obj);
-    return obj;
+    NativeHandleImpl.GetOwnership(wrapper);
+    return wrapper;
   }
 
   /// <summary>

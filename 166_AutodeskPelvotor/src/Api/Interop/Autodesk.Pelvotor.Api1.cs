@@ -23,9 +23,9 @@ public class LcOpGridRenderHandler : NativeHandle
   [EditorBrowsable(EditorBrowsableState.Never)]
   public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
   {
-    LcOpGridRenderHandler obj = new LcOpGridRenderHandler(ref reserved);
-    NativeHandleImpl.GetOwnership(obj);
-    return obj;
+    LcOpGridRenderHandler wrapper = new LcOpGridRenderHandler(ref reserved);
+    NativeHandleImpl.GetOwnership(wrapper);
+    return wrapper;
   }
 
   public override bool IsReadOnly

@@ -15,7 +15,7 @@ public class LcOmWin32Kernel : LcOpKernelEx {
  protected LcOmWin32Kernel(ref NativeHandleInit init) : base(ref init) {}
  [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
  [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
- public static NativeHandle InternalFactory(ref NativeHandleInit reserved) { LcOmWin32Kernel obj = new LcOmWin32Kernel(ref reserved); NativeHandleImpl.GetOwnership(obj); return obj; }
+ public static NativeHandle InternalFactory(ref NativeHandleInit reserved) { LcOmWin32Kernel wrapper = new LcOmWin32Kernel(ref reserved); NativeHandleImpl.GetOwnership(wrapper); return wrapper; }
  public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
 
  	 /// <summary>

@@ -14,7 +14,7 @@ public class LcOmWin32KernelEx : LcOmWin32Kernel {
  protected LcOmWin32KernelEx(ref NativeHandleInit init) : base(ref init) {}
  [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
  [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
- public static NativeHandle InternalFactory(ref NativeHandleInit reserved) { LcOmWin32KernelEx obj = new LcOmWin32KernelEx(ref reserved); NativeHandleImpl.GetOwnership(obj); return obj; }
+ public static NativeHandle InternalFactory(ref NativeHandleInit reserved) { LcOmWin32KernelEx wrapper = new LcOmWin32KernelEx(ref reserved); NativeHandleImpl.GetOwnership(wrapper); return wrapper; }
  public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
 
  	 /// <summary>

@@ -15,7 +15,7 @@ public class LcOmWin32KernelViewer : LcOpKernelExViewer {
  protected LcOmWin32KernelViewer(ref NativeHandleInit init) : base(ref init) {}
  [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
  [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
- public static NativeHandle InternalFactory(ref NativeHandleInit reserved) { LcOmWin32KernelViewer obj = new LcOmWin32KernelViewer(ref reserved); NativeHandleImpl.GetOwnership(obj); return obj; }
+ public static NativeHandle InternalFactory(ref NativeHandleInit reserved) { LcOmWin32KernelViewer wrapper = new LcOmWin32KernelViewer(ref reserved); NativeHandleImpl.GetOwnership(wrapper); return wrapper; }
  public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
 
  	 /// <summary>

@@ -67,7 +67,7 @@ public class LcOpAppUI : NativeHandle {
  protected LcOpAppUI(ref NativeHandleInit init) : base(ref init) {}
  [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
  [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
- public static NativeHandle InternalFactory(ref NativeHandleInit reserved) { LcOpAppUI obj = new LcOpAppUI(ref reserved); NativeHandleImpl.GetOwnership(obj); return obj; }
+ public static NativeHandle InternalFactory(ref NativeHandleInit reserved) { LcOpAppUI wrapper = new LcOpAppUI(ref reserved); NativeHandleImpl.GetOwnership(wrapper); return wrapper; }
  public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
 
 

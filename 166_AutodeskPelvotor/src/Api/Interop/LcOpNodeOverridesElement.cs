@@ -39,9 +39,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static NativeHandle InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)
     {
       // Ownership is taken as soon as the wrapper exists so the native object is released with it.
-      var obj = new LcOpNodeOverridesElement(ref reserved);
-      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      var wrapper = new LcOpNodeOverridesElement(ref reserved);
+      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     #endregion Methods

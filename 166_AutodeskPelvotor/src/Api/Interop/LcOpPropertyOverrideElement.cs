@@ -19,7 +19,7 @@ public class LcOpPropertyOverrideElement : LcOpPathDictElement {
  /// </summary>
  [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
  [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
- public static NativeHandle InternalFactory(ref NativeHandleInit reserved) { LcOpPropertyOverrideElement obj = new LcOpPropertyOverrideElement(ref reserved); NativeHandleImpl.GetOwnership(obj); return obj; }
+ public static NativeHandle InternalFactory(ref NativeHandleInit reserved) { LcOpPropertyOverrideElement wrapper = new LcOpPropertyOverrideElement(ref reserved); NativeHandleImpl.GetOwnership(wrapper); return wrapper; }
  public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
 
  	 /// <summary>

@@ -33,9 +33,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static NativeHandle InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)
     {
       // The wrapper takes ownership of the native element immediately after it is built.
-      var obj = new LcOpRedlineElement(ref reserved);
-      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      var wrapper = new LcOpRedlineElement(ref reserved);
+      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     #endregion Methods

@@ -33,9 +33,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static NativeHandle InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)
     {
       // The wrapper takes ownership of its native object immediately after construction.
-      var obj = new LcOpSelectionElement(ref reserved);
-      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      var wrapper = new LcOpSelectionElement(ref reserved);
+      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     #endregion Methods

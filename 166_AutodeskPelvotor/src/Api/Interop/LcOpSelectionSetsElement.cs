@@ -33,9 +33,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static NativeHandle InternalFactory(ref Internal.ApiImplementation.NativeHandleInit reserved)
     {
       // Ownership is taken at construction so the native element is released with this wrapper.
-      var obj = new LcOpSelectionSetsElement(ref reserved);
-      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      var wrapper = new LcOpSelectionSetsElement(ref reserved);
+      Internal.ApiImplementation.NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     #endregion Methods

@@ -18,9 +18,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         return null;
       }
       NativeHandleInit init = new NativeHandleInit(pNative, ownership, parent);
-      LcRmFrameworkInterface obj = new LcRmFrameworkInterface(ref init);
-      NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      LcRmFrameworkInterface wrapper = new LcRmFrameworkInterface(ref init);
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
   }
 }

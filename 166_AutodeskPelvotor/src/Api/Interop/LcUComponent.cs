@@ -88,9 +88,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {
             // The ownership value read here is discarded.
-            LcUComponent obj = new LcUComponent(ref reserved);
-            NativeHandleImpl.GetOwnership(obj);
-            return obj;
+            LcUComponent wrapper = new LcUComponent(ref reserved);
+            NativeHandleImpl.GetOwnership(wrapper);
+            return wrapper;
         }
 
         public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
@@ -110,9 +110,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             init.Ownership = ownership;
             // Records the parent as the source of this wrapper.
             init.Source = parent;
-            LcUComponent obj = new LcUComponent(ref init);
-            NativeHandleImpl.GetOwnership(obj);
-            return obj;
+            LcUComponent wrapper = new LcUComponent(ref init);
+            NativeHandleImpl.GetOwnership(wrapper);
+            return wrapper;
         }
 
         internal global::LcUComponent* GetNativePtr()

@@ -44,9 +44,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		[SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		public static NativeHandle InternalFactory(ref NativeHandleInit reserved) {
-			NativeHandle obj = new LcUCsvWriter(ref reserved);
-			NativeHandleImpl.GetOwnership(obj);
-			return obj;
+			NativeHandle wrapper = new LcUCsvWriter(ref reserved);
+			NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 
 

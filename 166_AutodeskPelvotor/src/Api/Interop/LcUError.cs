@@ -83,9 +83,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
         public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {
-            LcUError obj = new LcUError(ref reserved);
-            NativeHandleImpl.GetOwnership(obj);
-            return obj;
+            LcUError wrapper = new LcUError(ref reserved);
+            NativeHandleImpl.GetOwnership(wrapper);
+            return wrapper;
         }
 
         public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
@@ -105,9 +105,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             init.Ownership = ownership;
             // The parent is stored as the source of the new wrapper.
             init.Source = parent;
-            LcUError obj = new LcUError(ref init);
-            NativeHandleImpl.GetOwnership(obj);
-            return obj;
+            LcUError wrapper = new LcUError(ref init);
+            NativeHandleImpl.GetOwnership(wrapper);
+            return wrapper;
         }
 
         internal global::LcUError* GetNativePtr()

@@ -101,9 +101,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		[SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		public static NativeHandle InternalFactory(ref NativeHandleInit reserved) {
-			NativeHandle obj = new LcUNWFileVersion(ref reserved);
-			NativeHandleImpl.GetOwnership(obj);
-			return obj;
+			NativeHandle wrapper = new LcUNWFileVersion(ref reserved);
+			NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 
 

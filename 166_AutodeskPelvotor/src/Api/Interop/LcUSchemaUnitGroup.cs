@@ -99,9 +99,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		[SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		public static NativeHandle InternalFactory(ref NativeHandleInit reserved) {
-			NativeHandle obj = new LcUSchemaUnitGroup(ref reserved);
-			NativeHandleImpl.GetOwnership(obj);
-			return obj;
+			NativeHandle wrapper = new LcUSchemaUnitGroup(ref reserved);
+			NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 
 

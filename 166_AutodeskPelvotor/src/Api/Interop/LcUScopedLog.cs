@@ -85,9 +85,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
         public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {
-            LcUScopedLog obj = new LcUScopedLog(ref reserved);
-            NativeHandleImpl.GetOwnership(obj);
-            return obj;
+            LcUScopedLog wrapper = new LcUScopedLog(ref reserved);
+            NativeHandleImpl.GetOwnership(wrapper);
+            return wrapper;
         }
 
         public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
@@ -106,9 +106,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             init.NativePtr = natPtrIn;
             init.Ownership = ownership;
             init.Source = parent;
-            LcUScopedLog obj = new LcUScopedLog(ref init);
-            NativeHandleImpl.GetOwnership(obj);
-            return obj;
+            LcUScopedLog wrapper = new LcUScopedLog(ref init);
+            NativeHandleImpl.GetOwnership(wrapper);
+            return wrapper;
         }
 
         internal global::LcUScopedLog* GetNativePtr()

@@ -107,9 +107,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 		public static NativeHandle InternalFactory(ref NativeHandleInit reserved) {
 			// The ownership lookup's result is unused; the call only touches the new wrapper's
 			// state after construction.
-			NativeHandle obj = new LcUSession(ref reserved);
-			NativeHandleImpl.GetOwnership(obj);
-			return obj;
+			NativeHandle wrapper = new LcUSession(ref reserved);
+			NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 
 

@@ -87,9 +87,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
         public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {
-            LcUString obj = new LcUString(ref reserved);
-            NativeHandleImpl.GetOwnership(obj);
-            return obj;
+            LcUString wrapper = new LcUString(ref reserved);
+            NativeHandleImpl.GetOwnership(wrapper);
+            return wrapper;
         }
 
         public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
@@ -108,9 +108,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             init.NativePtr = natPtrIn;
             init.Ownership = ownership;
             init.Source = parent;
-            LcUString obj = new LcUString(ref init);
-            NativeHandleImpl.GetOwnership(obj);
-            return obj;
+            LcUString wrapper = new LcUString(ref init);
+            NativeHandleImpl.GetOwnership(wrapper);
+            return wrapper;
         }
 
         internal global::LcUString* GetNativePtr()

@@ -86,9 +86,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
         public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
         {
-            LcUStringBufferFormat obj = new LcUStringBufferFormat(ref reserved);
-            NativeHandleImpl.GetOwnership(obj);
-            return obj;
+            LcUStringBufferFormat wrapper = new LcUStringBufferFormat(ref reserved);
+            NativeHandleImpl.GetOwnership(wrapper);
+            return wrapper;
         }
 
         public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
@@ -107,9 +107,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             init.NativePtr = natPtrIn;
             init.Ownership = ownership;
             init.Source = parent;
-            LcUStringBufferFormat obj = new LcUStringBufferFormat(ref init);
-            NativeHandleImpl.GetOwnership(obj);
-            return obj;
+            LcUStringBufferFormat wrapper = new LcUStringBufferFormat(ref init);
+            NativeHandleImpl.GetOwnership(wrapper);
+            return wrapper;
         }
 
         internal global::LcUStringBufferFormat* GetNativePtr()

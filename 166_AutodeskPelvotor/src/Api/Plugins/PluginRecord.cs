@@ -450,10 +450,10 @@ namespace Autodesk.Pelvotor.Api.Plugins
                 // not yet been disposed.
                 m_plugin.RaiseOnUnloading();
 
-                IDisposable obj = m_plugin as IDisposable;
-                if ( obj != null )
+                IDisposable disposable = m_plugin as IDisposable;
+                if ( disposable != null )
                 {
-                    obj.Dispose();
+                    disposable.Dispose();
                 }
 
                 // The link is cut in both directions after disposal, so IsLoaded reports false

@@ -52,9 +52,9 @@ internal class ActiveSheetEventStateWatcher : LcOpSwigStateWatcher
 		// Events of other phases are ignored, so separate watchers serve before and after changes.
 		if (sheet.GetPhase() == m_phase)
 		{
-			EventHandler<EventArgs> obj = m_event;
+			EventHandler<EventArgs> handler = m_event;
 			Autodesk.Pelvotor.Api.Document sender = m_doc;
-			obj(sender, EventArgs.Empty);
+			handler(sender, EventArgs.Empty);
 		}
 		global::System.GC.KeepAlive(this);
 	}
