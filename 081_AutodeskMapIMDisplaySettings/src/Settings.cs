@@ -134,7 +134,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        // 19557: also verify that the workspace name is the same as the workspace for which this data was cached.
+        // Also verify that the workspace name is the same as the workspace for which this data was cached.
         if (displayModelMapDefinitonMapping == null 
           || workspaceForWhichWeCachedMappings != Workspace.Name 
           || (displayModelMapDefinitonMapping != null 
@@ -184,7 +184,7 @@ namespace Autodesk.Map.IM.Display.Settings
           }
 
           displayModelMapDefinitonMapping = mapping;
-          // 19557: also verify that the workspace name is the same as the workspace for which this data was cached.
+          // Also verify that the workspace name is the same as the workspace for which this data was cached.
           workspaceForWhichWeCachedMappings = Workspace.Name;
         }
         return displayModelMapDefinitonMapping;
@@ -196,7 +196,7 @@ namespace Autodesk.Map.IM.Display.Settings
         // slots that may currently hold data.
         int oldNumberOfLastUsed = 0;
 
-        // 14984 - Ensure that we are not working on the original mapping within the underlying 
+        // Ensure that we are not working on the original mapping within the underlying 
         // settings machinery. Create a deep copy of the mapping, so that further changes
         // to the mapping within the consuming module are not saved in the settings.
         IDictionary<string, System.Collections.Generic.KeyValuePair<string, IDictionary<string, System.Collections.Generic.KeyValuePair<string, string>>>>
@@ -461,7 +461,7 @@ namespace Autodesk.Map.IM.Display.Settings
     }
 
     /// <summary>
-    /// Template name for line+point+polygon feature classes (517439)
+    /// Template name for line+point+polygon feature classes
     /// </summary>
     public string PathCollectionTemplate
     {
@@ -554,8 +554,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        bool flag = !Application.Settings.ReadBoolean(DisplayModelThema, CreateNewDocumentsKey, Dependency.CurrentUser, false);
-        return flag;
+        return !Application.Settings.ReadBoolean(DisplayModelThema, CreateNewDocumentsKey, Dependency.CurrentUser, false);
       }
 
     }
@@ -586,9 +585,8 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        // 15551: hard coded settings do not really belong here, but to a config file in installation dir.
-        bool flag = Application.Settings.ReadBoolean(DisplayModelThema, TimingKey, Dependency.CurrentUser, false);
-        return flag;
+        // hard coded settings do not really belong here, but to a config file in installation dir.
+        return Application.Settings.ReadBoolean(DisplayModelThema, TimingKey, Dependency.CurrentUser, false);
       }
 
     }
@@ -602,8 +600,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        bool flag = Application.Settings.ReadBoolean(DisplayModelThema, ForceHighlightKey, Dependency.CurrentUser, false);
-        return flag;
+        return Application.Settings.ReadBoolean(DisplayModelThema, ForceHighlightKey, Dependency.CurrentUser, false);
       }
 
     }
@@ -707,14 +704,13 @@ namespace Autodesk.Map.IM.Display.Settings
     }
 
     /// <summary>
-    /// Gets or sets whether DMM layers should always be referenced instead of copied into the document (519621).
+    /// Gets or sets whether DMM layers should always be referenced instead of copied into the document.
     /// </summary>
     public bool AlwaysReferenceLayers
     {
       get
       {
-        bool flag = Application.Settings.ReadBoolean(DisplayModelThema, AlwaysReferenceLayersKey, Dependency.CurrentUser, true);
-        return flag;
+        return Application.Settings.ReadBoolean(DisplayModelThema, AlwaysReferenceLayersKey, Dependency.CurrentUser, true);
       }
 
     }
