@@ -95,11 +95,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			}
 			// A non-null path must hold at least one entity, because First() throws on an empty
 			// sequence. The icon request starts with every path entity.
-			List<IEntity> list = new List<IEntity>(navigationPath);
+			List<IEntity> iconEntities = new List<IEntity>(navigationPath);
 			comboBox1.BeginUpdate();
-			IEntity obj = navigationPath.First();
-			bool flag = false;
-			List<PropertyDefinition> list2;
+			IEntity rootEntity = navigationPath.First();
+			bool rootIsTopLevel = false;
+			List<PropertyDefinition> iconPropDefs;
 			if (m_settings != null && m_settings.TopLevelEntities != null)
 			{
 				foreach (IEntity topLevelEntity in m_settings.TopLevelEntities)
@@ -107,21 +107,21 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 					// A top-level entity that is the path's root is replaced, at its position, by
 					// the whole hierarchy. The others are listed at level 0 and added to the icon
 					// request.
-					if (topLevelEntity.Equals(obj))
+					if (topLevelEntity.Equals(rootEntity))
 					{
 						addFolderHeirarchy(navigationPath, true);
-						flag = true;
+						rootIsTopLevel = true;
 					}
 					else
 					{
 						m_levels[topLevelEntity] = 0;
 						comboBox1.Items.Add(topLevelEntity);
-						list.Add(topLevelEntity);
+						iconEntities.Add(topLevelEntity);
 					}
 				}
 			}
 			// When no top-level entity is the root, the hierarchy goes after them.
-			if (!flag)
+			if (!rootIsTopLevel)
 			{
 				addFolderHeirarchy(navigationPath, true);
 			}
@@ -129,11 +129,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			// Each load tags its icon request with a new Guid; results carrying an older tag are
 			// ignored.
 			m_activePropertyRetrievalThread = Guid.NewGuid();
-			list2 = new List<PropertyDefinition>();
-			list2.Add(m_entityIconPropDef);
+			iconPropDefs = new List<PropertyDefinition>();
+			iconPropDefs.Add(m_entityIconPropDef);
 			m_conn.PropertyManager.GetPropertyValuesAsync(
-				list,
-				list2,
+				iconEntities,
+				iconPropDefs,
 				null,
 				m_activePropertyRetrievalThread,
 				entityIconPropertyRetrievalResults);
@@ -183,12 +183,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
 		private void addFolderHeirarchy(IEnumerable<IEntity> folders, bool selectLastFolder)
 		{
-			int num = 0;
+			int level = 0;
 			foreach (IEntity folder in folders)
 			{
 				// Depth counts from 0 at the root and drives the indent in the drop-down. The last
 				// entry, the deepest folder, gets selected.
-				m_levels[folder] = num++;
+				m_levels[folder] = level++;
 				comboBox1.Items.Add(folder);
 			}
 			if (selectLastFolder)
@@ -256,41 +256,41 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				return;
 			}
 			e.DrawBackground();
-			bool num = (e.State & DrawItemState.Selected) == DrawItemState.Selected;
-			bool flag = (e.State & DrawItemState.ComboBoxEdit) == DrawItemState.ComboBoxEdit;
+			bool isSelected = (e.State & DrawItemState.Selected) == DrawItemState.Selected;
+			bool isEditBox = (e.State & DrawItemState.ComboBoxEdit) == DrawItemState.ComboBoxEdit;
 			if (!(comboBox1.Items[e.Index] is IEntity entity))
 			{
 				return;
 			}
-			int value = 0;
-			m_levels.TryGetValue(entity, out value);
+			int level = 0;
+			m_levels.TryGetValue(entity, out level);
 			// List entries indent 8 pixels per level after a 5-pixel margin; the edit box shows no
 			// indent. For example, level 2 starts at Left + 5 + 16 = Left + 21.
-			float num2 = (float)e.Bounds.Left + 5f + (float)(flag ? 0 : (value * 8));
-			Image value2 = null;
-			if (m_images.TryGetValue(entity, out value2))
+			float left = (float)e.Bounds.Left + 5f + (float)(isEditBox ? 0 : (level * 8));
+			Image icon = null;
+			if (m_images.TryGetValue(entity, out icon))
 			{
 				float dpiScale = (float)WindowUtilities.GetDpiScale();
 				// The icon is drawn at its pixel size times the DPI scale and centred vertically.
 				// The link overlay sits at its bottom-left, and the text starts after the icon.
-				e.Graphics.DrawImage(value2, num2, (float)e.Bounds.Top + ((float)e.Bounds.Height - (float)value2.Height * dpiScale) / 2f, (float)value2.Width * dpiScale, (float)value2.Height * dpiScale);
+				e.Graphics.DrawImage(icon, left, (float)e.Bounds.Top + ((float)e.Bounds.Height - (float)icon.Height * dpiScale) / 2f, (float)icon.Width * dpiScale, (float)icon.Height * dpiScale);
 				if (entity.LinkInfo != null)
 				{
 					using (Image image = Resource.EntityLink_16)
 					{
-						e.Graphics.DrawImage(image, num2, (float)e.Bounds.Bottom - (float)image.Height * dpiScale, (float)image.Width * dpiScale, (float)image.Height * dpiScale);
+						e.Graphics.DrawImage(image, left, (float)e.Bounds.Bottom - (float)image.Height * dpiScale, (float)image.Width * dpiScale, (float)image.Height * dpiScale);
 					}
 				}
-				num2 += (float)value2.Width * dpiScale;
+				left += (float)icon.Width * dpiScale;
 			}
 			using (StringFormat format = new StringFormat
 			{
 				LineAlignment = StringAlignment.Center
 			})
 			{
-				Brush brush = ((!num) ? SystemBrushes.WindowText : SystemBrushes.HighlightText);
+				Brush brush = ((!isSelected) ? SystemBrushes.WindowText : SystemBrushes.HighlightText);
 				RectangleF rectangle2 = e.Bounds;
-				rectangle2.Offset(num2, 0f);
+				rectangle2.Offset(left, 0f);
 				e.Graphics.DrawString(entity.EntityName, Font, brush, rectangle2, format);
 			}
 		}

@@ -62,13 +62,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 					{
 						continue;
 					}
-					bool flag = false;
+					bool isNewRow = false;
 					DataRow dataRow;
 					// A row is created only once per entity. Both maps are filled together so that
 					// entity-to-row and row-to-entity lookups stay in agreement.
 					if (!m_entitiesToRow.ContainsKey(entity))
 					{
-						flag = true;
+						isNewRow = true;
 						dataRow = m_dataTable.NewRow();
 						m_entitiesToRow[entity] = dataRow;
 						m_rowToEntities[dataRow] = entity;
@@ -175,7 +175,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 						dataRow[item.Key.SystemName] = obj;
 					}
 					// A new row is added to the table only after all of its fields are set.
-					if (flag)
+					if (isNewRow)
 					{
 						m_dataTable.Rows.Add(dataRow);
 					}
@@ -193,8 +193,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 		/// </summary>
 		private void updateThumbnailIcons(IEnumerable<PropertyDefinition> propDefs)
 		{
-			List<PropertyDefinition> list = new List<PropertyDefinition>(propDefs);
-			List<IEntity> list2 = new List<IEntity>();
+			List<PropertyDefinition> propDefList = new List<PropertyDefinition>(propDefs);
+			List<IEntity> thumbnailEntities = new List<IEntity>();
 			foreach (IEntity key in m_entitiesToRow.Keys)
 			{
 				try
@@ -208,7 +208,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 					{
 						if ((ThumbnailInfo.ThumbnailType)dataRow[propDef.SystemName + "ImageType"] == ThumbnailInfo.ThumbnailType.Thumbnail)
 						{
-							list2.Add(key);
+							thumbnailEntities.Add(key);
 							break;
 						}
 					}
@@ -217,30 +217,30 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				{
 				}
 			}
-			getPropertyValues(list2, list, CancellationToken.None);
+			getPropertyValues(thumbnailEntities, propDefList, CancellationToken.None);
 		}
 
 		private static void drawCenteredImage(Graphics graphics, Rectangle bounds, Image image, bool maintainAspectRatio)
 		{
-			float num = bounds.Left;
-			float num2 = bounds.Width;
-			float num3 = bounds.Top;
-			float num4 = bounds.Height;
+			float left = bounds.Left;
+			float width = bounds.Width;
+			float top = bounds.Top;
+			float height = bounds.Height;
 			SizeF sizeF = new SizeF(image.Width, image.Height);
 			if (maintainAspectRatio)
 			{
 				// Image size is measured in inches, pixels divided by DPI. Example: a 100x50 image
 				// at 96 DPI is about 1.04x0.52 in. In 80x80 bounds the width ratio (76.8) is below
 				// the height ratio (153.6), so the drawn size becomes 80x40.
-				float num5 = (float)image.Height / image.VerticalResolution;
-				float num6 = (float)image.Width / image.HorizontalResolution;
-				float num7 = (float)bounds.Height / num5;
-				if ((float)bounds.Width / num6 <= num7)
+				float imageHeightInches = (float)image.Height / image.VerticalResolution;
+				float imageWidthInches = (float)image.Width / image.HorizontalResolution;
+				float heightRatio = (float)bounds.Height / imageHeightInches;
+				if ((float)bounds.Width / imageWidthInches <= heightRatio)
 				{
 					sizeF.Width = bounds.Width;
 					if (image.HorizontalResolution > 0f)
 					{
-						sizeF.Height = sizeF.Width * num5 / num6;
+						sizeF.Height = sizeF.Width * imageHeightInches / imageWidthInches;
 					}
 				}
 				else
@@ -248,24 +248,24 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 					sizeF.Height = bounds.Height;
 					if (image.VerticalResolution > 0f)
 					{
-						sizeF.Width = sizeF.Height * num6 / num5;
+						sizeF.Width = sizeF.Height * imageWidthInches / imageHeightInches;
 					}
 				}
 			}
 			// Offsets and the drawn rectangle are multiplied by the DPI scale, while the
 			// comparisons with the bounds use unscaled sizes.
 			float dpiScale = (float)WindowUtilities.GetDpiScale();
-			if (sizeF.Width < num2)
+			if (sizeF.Width < width)
 			{
-				num = bounds.Left + (bounds.Width - sizeF.Width * dpiScale) / 2f;
-				num2 = sizeF.Width;
+				left = bounds.Left + (bounds.Width - sizeF.Width * dpiScale) / 2f;
+				width = sizeF.Width;
 			}
-			if (sizeF.Height < num4)
+			if (sizeF.Height < height)
 			{
-				num3 = bounds.Top + (bounds.Height - sizeF.Height * dpiScale) / 2f;
-				num4 = sizeF.Height;
+				top = bounds.Top + (bounds.Height - sizeF.Height * dpiScale) / 2f;
+				height = sizeF.Height;
 			}
-			graphics.DrawImage(image, new RectangleF(num, num3, num2 * dpiScale, num4 * dpiScale));
+			graphics.DrawImage(image, new RectangleF(left, top, width * dpiScale, height * dpiScale));
 		}
 
 		private string getToolTip(GridColumn column, int rowHandle)
@@ -280,25 +280,25 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			{
 				text = rowCellValue.ToString();
 			}
-			string text2 = text;
+			string displayText = text;
 			// Overrides apply only when the row maps to an entity and the column to a known
 			// property. Column settings go first, then the custom handler, which receives the text
 			// the column settings produced.
-			if (detailGridView.GetDataRow(rowHandle) is DataRow key && m_availablePropDefs.TryGetValue(column.FieldName, out var value) && m_rowToEntities.TryGetValue(key, out var value2))
+			if (detailGridView.GetDataRow(rowHandle) is DataRow key && m_availablePropDefs.TryGetValue(column.FieldName, out var propDef) && m_rowToEntities.TryGetValue(key, out var entity))
 			{
-				ColumnSettings columnSettings = m_config.GetColumnSettings(value.SystemName);
+				ColumnSettings columnSettings = m_config.GetColumnSettings(propDef.SystemName);
 				if (columnSettings != null && columnSettings.GetToolTip != null)
 				{
-					text = columnSettings.GetToolTip(value2, rowCellValue, text);
+					text = columnSettings.GetToolTip(entity, rowCellValue, text);
 				}
 				if (OptionsCustomizations.GetCustomTooltipHandler != null)
 				{
-					text = OptionsCustomizations.GetCustomTooltipHandler(value2, value, rowCellValue, text);
+					text = OptionsCustomizations.GetCustomTooltipHandler(entity, propDef, rowCellValue, text);
 				}
 			}
 			// When the tooltip text equals the cell's display text, no tooltip is shown.
 			// Image-combo and check-edit columns are the exception.
-			if (text != null && text.Equals(text2, StringComparison.Ordinal) && !(column.ColumnEdit is RepositoryItemImageComboBox) && !(column.RealColumnEdit is RepositoryItemCheckEdit))
+			if (text != null && text.Equals(displayText, StringComparison.Ordinal) && !(column.ColumnEdit is RepositoryItemImageComboBox) && !(column.RealColumnEdit is RepositoryItemCheckEdit))
 			{
 				text = null;
 			}
@@ -332,14 +332,14 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 		{
 			// Row height starts at the font height plus 2 scaled pixels. It then grows to the
 			// widest visible picture column, capped at a scaled 150.
-			int num = (int)gridControl.Font.GetHeight() + WindowUtilities.ScaleLength(2);
+			int rowHeight = (int)gridControl.Font.GetHeight() + WindowUtilities.ScaleLength(2);
 			foreach (GridColumn item in detailGridView.VisibleColumns)
 			{
-				if (!(item.ColumnEdit is RepositoryItemPictureEdit) || item.VisibleWidth <= num)
+				if (!(item.ColumnEdit is RepositoryItemPictureEdit) || item.VisibleWidth <= rowHeight)
 				{
 					continue;
 				}
-				num = Math.Min(item.VisibleWidth, WindowUtilities.ScaleLength(150));
+				rowHeight = Math.Min(item.VisibleWidth, WindowUtilities.ScaleLength(150));
 			}
 			if (factor <= 0f)
 			{
@@ -347,7 +347,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			}
 			// The height is divided by the scale factor. ScaleControl passes the incoming factor
 			// here before the base class scales.
-			detailGridView.RowHeight = (int)((float)num / factor);
+			detailGridView.RowHeight = (int)((float)rowHeight / factor);
 			GridViewInfo gridViewInfo = detailGridView.GetViewInfo() as GridViewInfo;
 			if (gridViewInfo == null || !(detailGridView.TopRowIndex > 0))
 			{
@@ -355,16 +355,16 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			}
 			// The number of rows that fit, minus the rows now shown. When this is positive, the
 			// view scrolls up by that amount, stopping at the top.
-			int num2 = gridControl.Height / num - gridViewInfo.RowsInfo.Count;
-			if (num2 > 0)
+			int rowsToScroll = gridControl.Height / rowHeight - gridViewInfo.RowsInfo.Count;
+			if (rowsToScroll > 0)
 			{
-				if (num2 > detailGridView.TopRowIndex)
+				if (rowsToScroll > detailGridView.TopRowIndex)
 				{
 					detailGridView.TopRowIndex = 0;
 				}
 				else
 				{
-					detailGridView.TopRowIndex -= num2;
+					detailGridView.TopRowIndex -= rowsToScroll;
 				}
 			}
 		}
@@ -447,15 +447,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			if (m_entitiesToRow.ContainsKey(entity))
 			{
 				// int.MinValue means the entity's row is not currently visible.
-				int num = entityToRowHandle(entity);
-				if (num != int.MinValue)
+				int rowHandle = entityToRowHandle(entity);
+				if (rowHandle != int.MinValue)
 				{
-					columnView.FocusedRowHandle = num;
+					columnView.FocusedRowHandle = rowHandle;
 					if (OptionsBehavior.MultiSelect)
 					{
 						columnView.BeginSelection();
 						columnView.ClearSelection();
-						columnView.SelectRow(num);
+						columnView.SelectRow(rowHandle);
 						columnView.EndSelection();
 					}
 				}
@@ -470,17 +470,17 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			}
 			columnView.BeginSelection();
 			columnView.ClearSelection();
-			bool flag = false;
+			bool hiddenEntityFound = false;
 			if (focusedEntity != null && m_entitiesToRow.ContainsKey(focusedEntity))
 			{
-				int num = entityToRowHandle(focusedEntity);
-				if (num != int.MinValue)
+				int rowHandle = entityToRowHandle(focusedEntity);
+				if (rowHandle != int.MinValue)
 				{
-					columnView.FocusedRowHandle = num;
+					columnView.FocusedRowHandle = rowHandle;
 				}
 				else
 				{
-					flag = true;
+					hiddenEntityFound = true;
 				}
 			}
 			if (OptionsBehavior.MultiSelect && selectedEntities != null)
@@ -489,14 +489,14 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				{
 					if (selectedEntity != null && m_entitiesToRow.ContainsKey(selectedEntity))
 					{
-						int num2 = entityToRowHandle(selectedEntity);
-						if (num2 != int.MinValue)
+						int selectedRowHandle = entityToRowHandle(selectedEntity);
+						if (selectedRowHandle != int.MinValue)
 						{
-							columnView.SelectRow(num2);
+							columnView.SelectRow(selectedRowHandle);
 						}
 						else
 						{
-							flag = true;
+							hiddenEntityFound = true;
 						}
 					}
 				}
@@ -504,7 +504,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			// When a wanted entity was hidden by a filter or a collapsed group, the call retries
 			// once with filters cleared and groups expanded. The false argument stops further
 			// recursion.
-			if (flag & retryHiddenEntities)
+			if (hiddenEntityFound & retryHiddenEntities)
 			{
 				columnView.ClearColumnsFilter();
 				if (columnView.GroupedColumns.Count > 0)
@@ -572,24 +572,24 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				}
 			}
 			// Collects the properties the new view needs that the old view may not have loaded.
-			List<PropertyDefinition> list2 = new List<PropertyDefinition>();
+			List<PropertyDefinition> propDefsToFetch = new List<PropertyDefinition>();
 			if (viewStyle == BehaviorOptions.ViewStyle.DetailView)
 			{
 				gridControl.FocusedView = detailGridView;
 				gridControl.MainView = detailGridView;
 				foreach (GridColumn visibleColumn in detailGridView.VisibleColumns)
 				{
-					bool flag = false;
+					bool thumbnailRequested = false;
 					// The name column is never requested. Coming from list view, every visible
 					// column except the icon is requested. Coming from thumbnail view, every
 					// column except the thumbnail is requested. Otherwise only the icon and
 					// thumbnail columns are requested.
 					if (!visibleColumn.FieldName.Equals(m_config.NamePropertyId) && m_config.PropertyDefinitions.ContainsKey(visibleColumn.FieldName) && ((visibleColumn.FieldName.Equals(m_config.IconPropertyId) && columnView != listView) || (visibleColumn.FieldName.Equals(m_config.ThumbnailPropertyId) && columnView != thumbnailView) || (!visibleColumn.FieldName.Equals(m_config.IconPropertyId) && columnView == listView) || (!visibleColumn.FieldName.Equals(m_config.ThumbnailPropertyId) && columnView == thumbnailView)))
 					{
-						list2.Add(m_config.PropertyDefinitions[visibleColumn.FieldName]);
+						propDefsToFetch.Add(m_config.PropertyDefinitions[visibleColumn.FieldName]);
 						if (visibleColumn.FieldName.Equals(m_config.ThumbnailPropertyId))
 						{
-							flag = true;
+							thumbnailRequested = true;
 						}
 					}
 					if (visibleColumn.FieldName.Equals(m_config.ThumbnailPropertyId))
@@ -600,7 +600,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 							m_propertySettings.SetPropertyIconSize(m_config.ThumbnailPropertyId, iconSizeFromWidth);
 							// The thumbnail is refetched separately only when it is not already
 							// being requested above.
-							if (!flag)
+							if (!thumbnailRequested)
 							{
 								updateThumbnailIcons(new List<PropertyDefinition> { m_config.ThumbnailProperty });
 							}
@@ -619,18 +619,18 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 					{
 						if (m_config.IconProperty != null)
 						{
-							list2.Add(m_config.IconProperty);
+							propDefsToFetch.Add(m_config.IconProperty);
 						}
 					}
 					GridColumn gridColumn2 = detailGridView.Columns.ColumnByFieldName(m_config.NamePropertyId);
 					if ((gridColumn2 == null || !gridColumn2.Visible) && m_config.NameProperty != null)
 					{
-						list2.Add(m_config.NameProperty);
+						propDefsToFetch.Add(m_config.NameProperty);
 					}
 				}
 				else
 				{
-					list2.Add(m_config.IconProperty);
+					propDefsToFetch.Add(m_config.IconProperty);
 				}
 			}
 			else if (viewStyle == BehaviorOptions.ViewStyle.SmallThumbnailView || viewStyle == BehaviorOptions.ViewStyle.MediumThumbnailView || viewStyle == BehaviorOptions.ViewStyle.LargeThumbnailView)
@@ -644,13 +644,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 					{
 						if (m_config.ThumbnailProperty != null)
 						{
-							list2.Add(m_config.ThumbnailProperty);
+							propDefsToFetch.Add(m_config.ThumbnailProperty);
 						}
 					}
 					GridColumn gridColumn4 = detailGridView.Columns.ColumnByFieldName(m_config.NamePropertyId);
 					if ((gridColumn4 == null || !gridColumn4.Visible) && m_config.NameProperty != null)
 					{
-						list2.Add(m_config.NameProperty);
+						propDefsToFetch.Add(m_config.NameProperty);
 					}
 				}
 				else if (columnView == thumbnailView)
@@ -664,7 +664,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				}
 				else
 				{
-					list2.Add(m_config.ThumbnailProperty);
+					propDefsToFetch.Add(m_config.ThumbnailProperty);
 				}
 				// Thumbnail edge sizes are 48 for small, 96 for medium and 128 for large.
 				if (viewStyle == BehaviorOptions.ViewStyle.SmallThumbnailView)
@@ -690,10 +690,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			}
 			// All entities are refetched when the new view needs extra properties. Otherwise only
 			// the visible thumbnails are loaded.
-			if (list2.Count > 0)
+			if (propDefsToFetch.Count > 0)
 			{
-				List<IEntity> list3 = new List<IEntity>(m_entitiesToRow.Keys);
-				getPropertyValues(list3, list2, CancellationToken.None);
+				List<IEntity> entities = new List<IEntity>(m_entitiesToRow.Keys);
+				getPropertyValues(entities, propDefsToFetch, CancellationToken.None);
 			}
 			else
 			{

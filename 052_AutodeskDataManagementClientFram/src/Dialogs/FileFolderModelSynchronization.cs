@@ -160,9 +160,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
 			{
 				if (entities[i].EntityMasterId == focusedEntity.EntityMasterId)
 				{
-					int num = i + 1;
-					IEntity entity = entities[num];
-					if (TreeControl.FocusedTreeNode != null && !DoesNavigationNodeExist(entities, num))
+					int nextIndex = i + 1;
+					IEntity entity = entities[nextIndex];
+					if (TreeControl.FocusedTreeNode != null && !DoesNavigationNodeExist(entities, nextIndex))
 					{
 						VaultTreeModel.AddChild(TreeControl.FocusedTreeNode, entity);
 					}

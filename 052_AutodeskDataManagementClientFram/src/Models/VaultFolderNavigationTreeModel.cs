@@ -160,10 +160,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
 		{
 			return Task.Factory.StartNew<IVaultTreeNodeRelationshipReporter>(delegate()
 			{
-				Dictionary<Folder, List<Folder>> dictionary = new Dictionary<Folder, List<Folder>>();
-				Dictionary<Folder, List<Folder>> dictionary2 = new Dictionary<Folder, List<Folder>>();
-				HashSet<Folder> hashSet = new HashSet<Folder>();
-				List<Folder> list = new List<Folder>();
+				Dictionary<Folder, List<Folder>> childFoldersMap = new Dictionary<Folder, List<Folder>>();
+				Dictionary<Folder, List<Folder>> linkedFoldersMap = new Dictionary<Folder, List<Folder>>();
+				HashSet<Folder> visited = new HashSet<Folder>();
+				List<Folder> currentLevel = new List<Folder>();
 				// A null parent means the roots are loaded. If the constructor got no root
 				// folders, the vault root folder is used and kept for later calls.
 				if (parent == null)
@@ -183,8 +183,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
 						if (entity is Folder)
 						{
 							Folder folder = entity as Folder;
-							list.Add(folder);
-							hashSet.Add(VaultFolderNavigationTreeModel.getLinklessClone(folder));
+							currentLevel.Add(folder);
+							visited.Add(VaultFolderNavigationTreeModel.getLinklessClone(folder));
 						}
 					}
 				}
@@ -194,8 +194,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
 					if (entity2 is Folder)
 					{
 						Folder folder2 = entity2 as Folder;
-						list.Add(folder2);
-						hashSet.Add(VaultFolderNavigationTreeModel.getLinklessClone(folder2));
+						currentLevel.Add(folder2);
+						visited.Add(VaultFolderNavigationTreeModel.getLinklessClone(folder2));
 					}
 				}
 				// A negative depth means no limit. The loop still ends once a level finds no
@@ -204,38 +204,38 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
 				{
 					depth = 2147483647;
 				}
-				// Each pass fetches one level for every folder in list. With depth 2, the
+				// Each pass fetches one level for every folder in currentLevel. With depth 2, the
 				// requested folder's children and grandchildren are loaded.
 				for (int j = 0; j < depth; j++)
 				{
 					// Cancellation is checked once per level, before the server calls, and once
 					// more before the reporter is built.
 					ct.ThrowIfCancellationRequested();
-					if (list.Count == 0)
+					if (currentLevel.Count == 0)
 					{
 						break;
 					}
-					List<Folder> list2 = new List<Folder>();
-					foreach (KeyValuePair<Folder, IEnumerable<Folder>> current in this.VaultConnection.FolderManager.GetChildFolders(list, false, false))
+					List<Folder> nextLevel = new List<Folder>();
+					foreach (KeyValuePair<Folder, IEnumerable<Folder>> current in this.VaultConnection.FolderManager.GetChildFolders(currentLevel, false, false))
 					{
 						Folder linklessClone = VaultFolderNavigationTreeModel.getLinklessClone(current.Key);
 						foreach (Folder current2 in current.Value)
 						{
-							dictionary.Add(linklessClone, current2);
+							childFoldersMap.Add(linklessClone, current2);
 							Folder linklessClone2 = VaultFolderNavigationTreeModel.getLinklessClone(current2);
 							// The visited set holds the starting folders too. A folder is expanded
 							// at most once per call, which also stops a loop back to an ancestor
 							// during loading.
-							if (!hashSet.Contains(linklessClone2))
+							if (!visited.Contains(linklessClone2))
 							{
-								list2.Add(linklessClone2);
-								hashSet.Add(linklessClone2);
+								nextLevel.Add(linklessClone2);
+								visited.Add(linklessClone2);
 							}
 						}
 					}
 					if (this.m_includeLinks)
 					{
-						foreach (IEntity current3 in this.VaultConnection.LinkManager.GetLinkedChildren(list, new string[]
+						foreach (IEntity current3 in this.VaultConnection.LinkManager.GetLinkedChildren(currentLevel, new string[]
 						{
 							"FLDR"
 						}))
@@ -245,23 +245,23 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
 							{
 								// Linked folders are keyed by their link parent, so the reporter
 								// can merge them with the real children of that parent.
-								dictionary2.Add(VaultFolderNavigationTreeModel.getLinklessClone(folder3.LinkInfo.Parent as Folder), folder3);
+								linkedFoldersMap.Add(VaultFolderNavigationTreeModel.getLinklessClone(folder3.LinkInfo.Parent as Folder), folder3);
 								Folder linklessClone3 = VaultFolderNavigationTreeModel.getLinklessClone(folder3);
-								if (!hashSet.Contains(linklessClone3))
+								if (!visited.Contains(linklessClone3))
 								{
 									// For linked children, the folder itself is queued with its
 									// LinkInfo, while the visited set still gets the linkless
 									// copy.
-									list2.Add(folder3);
-									hashSet.Add(linklessClone3);
+									nextLevel.Add(folder3);
+									visited.Add(linklessClone3);
 								}
 							}
 						}
 					}
-					list = list2;
+					currentLevel = nextLevel;
 				}
 				ct.ThrowIfCancellationRequested();
-				return new VaultFolderNavigationTreeModel.VaultFolderNavigationTreeNodeRelationshipReporter(this.m_treeNodeManager, this.m_treeNodeDataRootNodes, dictionary, dictionary2, this.ModifyChildrenFunc);
+				return new VaultFolderNavigationTreeModel.VaultFolderNavigationTreeNodeRelationshipReporter(this.m_treeNodeManager, this.m_treeNodeDataRootNodes, childFoldersMap, linkedFoldersMap, this.ModifyChildrenFunc);
 			}, ct, TaskCreationOptions.None, TaskScheduler.Default);
 		}
 
@@ -336,22 +336,22 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
 						folderIdsFromParentToRoot.Add(vaultEntityTreeNodeData.Entity.EntityIterationId);
 						vaultEntityTreeNodeData = (vaultEntityTreeNodeData.ParentNodeData as VaultEntityTreeNodeData);
 					}
-					List<IEntity> list2 = new List<IEntity>();
+					List<IEntity> children = new List<IEntity>();
 					IEnumerable<IEntity> source;
 					if (folder != null)
 					{
 						List<Folder> collection = null;
 						if (this.m_folderToChildFoldersMap.TryGetValue(linklessClone, out collection))
 						{
-							list2.AddRange(collection);
+							children.AddRange(collection);
 						}
 						List<Folder> collection2 = null;
 						if (this.m_folderToLinkedFoldersMap.TryGetValue(linklessClone, out collection2))
 						{
-							list2.AddRange(collection2);
+							children.AddRange(collection2);
 						}
 					}
-					source = list2;
+					source = children;
 					// The hook sees the combined child and linked lists before ancestors are
 					// filtered out.
 					if (this.m_ModifyChildrenFunc != null)
