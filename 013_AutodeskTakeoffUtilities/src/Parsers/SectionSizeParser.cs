@@ -35,14 +35,14 @@ namespace Autodesk.Takeoff.Utilities.Parsers
 
             // A divider at position 0 counts as not found, so an input with no width, like "x6
             // in", returns NANSize.
-            int index1 = FindInArrays(sectionSizeString, dividers);
-            if (index1 < 0)
+            int dividerIndex = FindInArrays(sectionSizeString, dividers);
+            if (dividerIndex < 0)
             {
                 return SectionSizeProperties.NANSize;
             }
 
             // For "4x6 in" the divider is at 1, so the width text is "4" and it parses as 4.
-            string widthString = sectionSizeString.Substring(0, index1);
+            string widthString = sectionSizeString.Substring(0, dividerIndex);
             try
             {
                 properties.Width = double.Parse(widthString, CultureInfo.InvariantCulture);
@@ -62,31 +62,31 @@ namespace Autodesk.Takeoff.Utilities.Parsers
 
             // The inch units are checked before the millimetre units. A string that contains both
             // is read as inches.
-            int index2 = FindInArrays(sectionSizeString, inchesUnit);
-            if (index2 >= 0)
+            int unitIndex = FindInArrays(sectionSizeString, inchesUnit);
+            if (unitIndex >= 0)
             {
                 properties.UOM = UnitOfMeasurement.Inches;
             }
             else
             {
-                index2 = FindInArrays(sectionSizeString, milimiterUnit);
-                if (index2 >= 0)
+                unitIndex = FindInArrays(sectionSizeString, milimiterUnit);
+                if (unitIndex >= 0)
                 {
                     properties.UOM = UnitOfMeasurement.Millimeters;
                 }
             }
 
-            if (index2 < 0)
+            if (unitIndex < 0)
             {
                 return SectionSizeProperties.NANSize;
             }
 
-            // The height is the text between the divider and the unit. For "4x6 in" that is index1
-            // = 1 and index2 = 4, so Substring(2, 2) gives "6 ", and the trailing space is allowed
+            // The height is the text between the divider and the unit. For "4x6 in" that is dividerIndex
+            // = 1 and unitIndex = 4, so Substring(2, 2) gives "6 ", and the trailing space is allowed
             // by double.Parse. If the unit comes before the divider, the length is negative and
             // this throws ArgumentOutOfRangeException, which the ArgumentException handler below
             // turns into NANSize.
-            string heightString = sectionSizeString.Substring(index1 + 1, (index2 - index1) - 1);
+            string heightString = sectionSizeString.Substring(dividerIndex + 1, (unitIndex - dividerIndex) - 1);
             try
             {
                 properties.Height = double.Parse(heightString, CultureInfo.InvariantCulture);
