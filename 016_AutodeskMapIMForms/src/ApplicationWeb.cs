@@ -586,14 +586,14 @@ namespace Autodesk.Map.IM.Forms
             }
             else
             {
-                foreach (Document current2 in Application.Documents)
-                    if (Application.Documents.Active == current2)
+                foreach (Document document in Application.Documents)
+                    if (Application.Documents.Active == document)
                     {
-                        response.Write("<a style='text-decoration:none; font-family:Arial; font-size:8pt; font-weight: bold; height:10px; border-top: black 2px solid;border-left: black 2px solid;border-right: black 2px solid; cursor:hand;  text-decoration:none; color:Black;' href=\"javascript:OpenDocument('" + current2.Guid + "');\"><b>&nbsp;" + current2.Name + "&nbsp;</b></a>\r\n");
+                        response.Write("<a style='text-decoration:none; font-family:Arial; font-size:8pt; font-weight: bold; height:10px; border-top: black 2px solid;border-left: black 2px solid;border-right: black 2px solid; cursor:hand;  text-decoration:none; color:Black;' href=\"javascript:OpenDocument('" + document.Guid + "');\"><b>&nbsp;" + document.Name + "&nbsp;</b></a>\r\n");
                     }
                     else
                     {
-                        response.Write("<a style='text-decoration:none; font-family:Arial; font-size:8pt; height:10px; border-top: gray 1px solid;border-left: gray 1px solid;border-right: gray 1px solid; cursor:hand;  text-decoration:none; color:Black;' href=\"javascript:OpenDocument('" + current2.Guid + "');\">&nbsp;" + current2.Name + "&nbsp;</a>\r\n");
+                        response.Write("<a style='text-decoration:none; font-family:Arial; font-size:8pt; height:10px; border-top: gray 1px solid;border-left: gray 1px solid;border-right: gray 1px solid; cursor:hand;  text-decoration:none; color:Black;' href=\"javascript:OpenDocument('" + document.Guid + "');\">&nbsp;" + document.Name + "&nbsp;</a>\r\n");
                     }
             }
 			response.Write("</div>\r\n");

@@ -351,9 +351,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					// is ignored and the previous ForeColor stays.
 					ButtonDoc.ForeColor = System.Drawing.ColorTranslator.FromHtml(mCurrentColor);
 				}
-				catch (System.Exception ex2)
+				catch (System.Exception ex)
 				{
-					ProjectData.SetProjectError(ex2);
+					ProjectData.SetProjectError(ex);
 					ProjectData.ClearProjectError();
 				}
 			}

@@ -541,8 +541,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     catch (System.Exception ex)
                     {
                         ProjectData.SetProjectError(ex);
-                        System.Exception ex2 = ex;
-                        Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex2.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
+                        Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
                         ProjectData.ClearProjectError();
                         return;
                     }
@@ -569,8 +568,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                                 catch (System.Exception ex)
                                 {
                                     ProjectData.SetProjectError(ex);
-                                    System.Exception ex2 = ex;
-                                    Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex2.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
+                                    Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
                                     ProjectData.ClearProjectError();
                                     return;
                                 }
@@ -613,8 +611,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         catch (System.Exception ex)
                         {
                             ProjectData.SetProjectError(ex);
-                            System.Exception ex2 = ex;
-                            Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex2.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
+                            Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
                             ProjectData.ClearProjectError();
                             return;
                         }

@@ -289,9 +289,9 @@ public sealed class HighlightButton : DialogControls.Control
                 Dialog.ApplicationObject.MessageBox(My.Resources.Resources.msgDetailFieldNameNotExist);
             }
         }
-        catch (System.Exception ex2)
+        catch (System.Exception ex)
         {
-            ProjectData.SetProjectError(ex2);
+            ProjectData.SetProjectError(ex);
             Dialog.ApplicationObject.MessageBox(My.Resources.Resources.msgError + Information.Err().Description);
             ProjectData.ClearProjectError();
         }

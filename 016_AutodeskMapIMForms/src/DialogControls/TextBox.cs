@@ -1483,8 +1483,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                System.Exception ex2 = ex;
-                Application.MessageBox(ex2.Message + ".\r\n(" + e.ServerFilename + " -> " + destdir + mFilename);
+                Application.MessageBox(ex.Message + ".\r\n(" + e.ServerFilename + " -> " + destdir + mFilename);
                 ProjectData.ClearProjectError();
             }
             finally

@@ -27,8 +27,8 @@ public class ControlNameEditor : UITypeEditor
         {
             while (enumerator.MoveNext())
             {
-                Control control2 = (Control)enumerator.Current;
-                listDialog.List.Items.Add(control2.Name);
+                Control dialogControl = (Control)enumerator.Current;
+                listDialog.List.Items.Add(dialogControl.Name);
             }
         }
         finally

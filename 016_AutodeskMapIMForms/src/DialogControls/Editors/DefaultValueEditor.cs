@@ -51,21 +51,21 @@ public class DefaultValueEditor : UITypeEditor
         {
             return null;
         }
-        Control control2 = list[0];
+        Control editedControl = list[0];
         // Saved so that Cancel restores it. An earlier OK pass that failed control validation may
         // already have written a new value.
-        string text = control2.ValueDefault;
+        string savedDefault = editedControl.ValueDefault;
         while (true)
         {
-            defaultValueDialog.Init(control2);
+            defaultValueDialog.Init(editedControl);
             if (defaultValueDialog.ShowDialog() != DialogResult.OK)
             {
-                control2.ValueDefault = text;
+                editedControl.ValueDefault = savedDefault;
                 break;
             }
             // The dialog has already stored the value. If the control then reports itself invalid,
             // the error is shown and the dialog reopens with a fresh Init.
-            if (control2 is IValidatableControl validatableControl && !validatableControl.IsValidControl)
+            if (editedControl is IValidatableControl validatableControl && !validatableControl.IsValidControl)
             {
                 System.Windows.Forms.MessageBox.Show(validatableControl.FormattedErrorMessage, ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 continue;
@@ -76,9 +76,9 @@ public class DefaultValueEditor : UITypeEditor
         // Cancel.
         foreach (Control item in list)
         {
-            if (!Information.IsNothing(item) && !control2.Equals(item))
+            if (!Information.IsNothing(item) && !editedControl.Equals(item))
             {
-                item.ValueDefault = control2.ValueDefault;
+                item.ValueDefault = editedControl.ValueDefault;
             }
         }
         return null;

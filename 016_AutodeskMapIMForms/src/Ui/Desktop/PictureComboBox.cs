@@ -272,28 +272,28 @@ public partial class PictureComboBox : System.Windows.Forms.UserControl, IContro
         return;
       }
       PictureComboBoxItem pictureComboBoxItem = (PictureComboBoxItem) this.Items[e.Index];
-      Rectangle rect2 = e.Bounds;
-      rect2.Width = this.mItemWidth;
-      rect2.X += 2;
-      rect2.Y += 2;
-      rect2.Height -= 4;
-      RectangleF rect3 = (RectangleF) e.Bounds;
-      rect3.X = (float) (this.mItemWidth + 2);
-      rect3.Width -= (float) (this.mItemWidth + 2);
+      Rectangle imageBounds = e.Bounds;
+      imageBounds.Width = this.mItemWidth;
+      imageBounds.X += 2;
+      imageBounds.Y += 2;
+      imageBounds.Height -= 4;
+      RectangleF textBounds = (RectangleF) e.Bounds;
+      textBounds.X = (float) (this.mItemWidth + 2);
+      textBounds.Width -= (float) (this.mItemWidth + 2);
       if ((e.State & DrawItemState.Selected) != DrawItemState.None)
       {
         graphics.FillRectangle((System.Drawing.Brush) new SolidBrush(SystemColors.Highlight), e.Bounds);
         if (pictureComboBoxItem.Image != null)
-          graphics.DrawImage(pictureComboBoxItem.Image, rect2);
+          graphics.DrawImage(pictureComboBoxItem.Image, imageBounds);
         // Selected rows draw their text in BackColor over the highlight fill.
-        graphics.DrawString(pictureComboBoxItem.Text, this.Font, (System.Drawing.Brush) new SolidBrush(this.BackColor), rect3);
+        graphics.DrawString(pictureComboBoxItem.Text, this.Font, (System.Drawing.Brush) new SolidBrush(this.BackColor), textBounds);
       }
       else
       {
         graphics.FillRectangle((System.Drawing.Brush) new SolidBrush(this.BackColor), e.Bounds);
         if (pictureComboBoxItem.Image != null)
-          graphics.DrawImage(pictureComboBoxItem.Image, rect2);
-        graphics.DrawString(pictureComboBoxItem.Text, this.Font, (System.Drawing.Brush) new SolidBrush(this.ForeColor), rect3);
+          graphics.DrawImage(pictureComboBoxItem.Image, imageBounds);
+        graphics.DrawString(pictureComboBoxItem.Text, this.Font, (System.Drawing.Brush) new SolidBrush(this.ForeColor), textBounds);
       }
       base.OnDrawItem(e);
     }
