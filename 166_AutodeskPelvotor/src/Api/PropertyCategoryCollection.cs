@@ -189,13 +189,13 @@ namespace Autodesk.Pelvotor.Api
       // its handle would no longer be valid.
       if (!object.ReferenceEquals(ret,null) && ret.IsDisposed)
         throw new ArgumentException("Argument 'ret' has been Disposed", "ret");
-      LcOaPropertyVector* cmpp_1 = null;
+      LcOaPropertyVector* nativeRet = null;
       if (ret != null)
       {
-        cmpp_1 = (LcOaPropertyVector*)(void*)(IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle( ret);
+        nativeRet = (LcOaPropertyVector*)(void*)(IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle( ret);
       }
       // The property source is fixed at 15 for every call.
-      Boolean result = global::LcOpPropertyNode.GetAttribProps((LcOpPropertyNode*)pInt,index, cmpp_1,(LcOpPropertyNode.PropSource) 15);
+      Boolean result = global::LcOpPropertyNode.GetAttribProps((LcOpPropertyNode*)pInt,index, nativeRet,(LcOpPropertyNode.PropSource) 15);
       GC.KeepAlive(index);
       GC.KeepAlive(ret);
       GC.KeepAlive(this);

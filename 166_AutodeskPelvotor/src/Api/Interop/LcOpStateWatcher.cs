@@ -83,12 +83,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this);
       if (!object.ReferenceEquals(el_data,null) && el_data.IsDisposed)
         throw new ArgumentException("Argument 'el_data' has been Disposed", "el_data");
-      global::LcOpElementClass* cmpp_1 = null;
+      global::LcOpElementClass* nativeElementClass = null;
       if (el_data != null)
       {
-        cmpp_1 = (global::LcOpElementClass*)(void*)(IntPtr)NativeHandleImpl.GetHandle( el_data);
+        nativeElementClass = (global::LcOpElementClass*)(void*)(IntPtr)NativeHandleImpl.GetHandle( el_data);
       }
-      global::LcOpStateWatcher.AddPreWriteWatch((global::LcOpStateWatcher*)pInt, cmpp_1);
+      global::LcOpStateWatcher.AddPreWriteWatch((global::LcOpStateWatcher*)pInt, nativeElementClass);
       GC.KeepAlive(el_data);
       GC.KeepAlive(this);
     }
@@ -116,12 +116,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this);
       if (!object.ReferenceEquals(event_,null) && event_.IsDisposed)
         throw new ArgumentException("Argument 'event_' has been Disposed", "event_");
-      global::LcOpStateEvent* cmpp_1 = null;
+      global::LcOpStateEvent* nativeEvent = null;
       if (event_ != null)
       {
-        cmpp_1 = (global::LcOpStateEvent*)(void*)(IntPtr)NativeHandleImpl.GetHandle( event_);
+        nativeEvent = (global::LcOpStateEvent*)(void*)(IntPtr)NativeHandleImpl.GetHandle( event_);
       }
-      global::LcOpStateWatcher.AddWatch((global::LcOpStateWatcher*)pInt, cmpp_1);
+      global::LcOpStateWatcher.AddWatch((global::LcOpStateWatcher*)pInt, nativeEvent);
       GC.KeepAlive(event_);
       GC.KeepAlive(this);
     }
@@ -134,12 +134,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this);
       if (!object.ReferenceEquals(el_data,null) && el_data.IsDisposed)
         throw new ArgumentException("Argument 'el_data' has been Disposed", "el_data");
-      global::LcOpElementClass* cmpp_1 = null;
+      global::LcOpElementClass* nativeElementClass = null;
       if (el_data != null)
       {
-        cmpp_1 = (global::LcOpElementClass*)(void*)(IntPtr)NativeHandleImpl.GetHandle( el_data);
+        nativeElementClass = (global::LcOpElementClass*)(void*)(IntPtr)NativeHandleImpl.GetHandle( el_data);
       }
-      global::LcOpStateWatcher.AddWatch((global::LcOpStateWatcher*)pInt, cmpp_1);
+      global::LcOpStateWatcher.AddWatch((global::LcOpStateWatcher*)pInt, nativeElementClass);
       GC.KeepAlive(el_data);
       GC.KeepAlive(this);
     }

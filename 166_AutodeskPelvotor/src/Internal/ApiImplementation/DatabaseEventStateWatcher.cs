@@ -21,32 +21,31 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     /// </summary>
     public static void Add(ref DatabaseEventStateWatcher watcher, EventHandler<DatabaseChangedEventArgs> handler, Document doc, LcOpElementClass element_class)
     {
-      EventHandler<Autodesk.Pelvotor.Api.Data.DatabaseChangedEventArgs> local3;
+      EventHandler<Autodesk.Pelvotor.Api.Data.DatabaseChangedEventArgs> combined;
       if (watcher == null)
       {
         watcher = new DatabaseEventStateWatcher(doc, element_class);
       }
 
       EventHandler<DatabaseChangedEventArgs> changedEvent = watcher.m_changed_event;
-      local3 = (EventHandler<Autodesk.Pelvotor.Api.Data.DatabaseChangedEventArgs>) Delegate.Combine(changedEvent, handler);
-      watcher.m_changed_event = local3;
+      combined = (EventHandler<Autodesk.Pelvotor.Api.Data.DatabaseChangedEventArgs>) Delegate.Combine(changedEvent, handler);
+      watcher.m_changed_event = combined;
     }
 
     public static void Remove(ref DatabaseEventStateWatcher watcher, EventHandler<DatabaseChangedEventArgs> handler)
     {
-      EventHandler<Autodesk.Pelvotor.Api.Data.DatabaseChangedEventArgs> local1;
+      EventHandler<Autodesk.Pelvotor.Api.Data.DatabaseChangedEventArgs> remaining;
       if (watcher != null)
       {
         EventHandler<DatabaseChangedEventArgs> changedEvent = watcher.m_changed_event;
-        local1 = (EventHandler<Autodesk.Pelvotor.Api.Data.DatabaseChangedEventArgs>) Delegate.Remove(changedEvent, handler);
-        watcher.m_changed_event = local1;
+        remaining = (EventHandler<Autodesk.Pelvotor.Api.Data.DatabaseChangedEventArgs>) Delegate.Remove(changedEvent, handler);
+        watcher.m_changed_event = remaining;
         // When the last handler leaves, the watcher is disposed and the caller's reference
         // cleared, which stops watching until the next Add.
         if (watcher.m_changed_event == null)
         {
-          DatabaseEventStateWatcher local2 = watcher;
-          DatabaseEventStateWatcher instance = local2;
-          if (local2 != null)
+          DatabaseEventStateWatcher instance = watcher;
+          if (instance != null)
           {
             instance.Dispose();
           }
