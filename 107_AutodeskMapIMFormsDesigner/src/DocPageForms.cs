@@ -177,8 +177,8 @@ public partial class DocPageForms : DocumentAdminPage
 		recordReader.Close();
 		// This is 0 when no default row exists. LabelSign shows "." only when a stored default row
 		// exists.
-		long left = GetLongValue("select id from tb_gn_dialog where dialogname=:diagName and (DialogLayoutName is null or DialogLayoutName='')", CreateTextParameter(":diagName", selectedDialogName));
-		if (left == 0L)
+		long defaultDialogId = GetLongValue("select id from tb_gn_dialog where dialogname=:diagName and (DialogLayoutName is null or DialogLayoutName='')", CreateTextParameter(":diagName", selectedDialogName));
+		if (defaultDialogId == 0L)
 		{
 			LabelSign.Text = "";
 		}
@@ -188,44 +188,44 @@ public partial class DocPageForms : DocumentAdminPage
 		}
 		((Control)PanelUserGroups).Controls.Clear();
 		((Control)PanelUserGroups).SuspendLayout();
-		RecordReader recordReader2 = new RecordReader(base.Application.Connection);
-		recordReader2.Open("select id, NAME from TB_USERGROUP order by name");
-		while (recordReader2.Read())
+		RecordReader userGroupReader = new RecordReader(base.Application.Connection);
+		userGroupReader.Open("select id, NAME from TB_USERGROUP order by name");
+		while (userGroupReader.Read())
 		{
 			UserGroupLayout userGroupLayout = new UserGroupLayout();
 			ComboBox layoutComboBox = userGroupLayout.LayoutComboBox;
-			((Control)layoutComboBox).Tag = recordReader2.StrValue("ID");
-			userGroupLayout.UserGroupName = recordReader2.StrValue("NAME");
+			((Control)layoutComboBox).Tag = userGroupReader.StrValue("ID");
+			userGroupLayout.UserGroupName = userGroupReader.StrValue("NAME");
 			// The default entry's key is the id of the row with an empty layout name, or "0" when
 			// no such row exists. Its index is 0, which the selection code below relies on.
-			userGroupLayout.LayoutComboBox.Items.Add((object)new KeyValueItem(Conversions.ToString(left), My.Resources.Resources.DefaultLayout));
-			RecordReader recordReader3 = new RecordReader(base.Document.Connection);
-			recordReader3.Open("select id, DialogLayoutName from tb_gn_dialog where dialogname=:diagName order by DialogLayoutName", CreateTextParameter(":diagName", selectedDialogName));
-			while (recordReader3.Read())
+			userGroupLayout.LayoutComboBox.Items.Add((object)new KeyValueItem(Conversions.ToString(defaultDialogId), My.Resources.Resources.DefaultLayout));
+			RecordReader layoutReader = new RecordReader(base.Document.Connection);
+			layoutReader.Open("select id, DialogLayoutName from tb_gn_dialog where dialogname=:diagName order by DialogLayoutName", CreateTextParameter(":diagName", selectedDialogName));
+			while (layoutReader.Read())
 			{
-				if (Operators.CompareString(recordReader3.StrValue("DialogLayoutName"), "", false) > 0)
+				if (Operators.CompareString(layoutReader.StrValue("DialogLayoutName"), "", false) > 0)
 				{
-					userGroupLayout.LayoutComboBox.Items.Add((object)new KeyValueItem(recordReader3.StrValue("ID"), recordReader3.StrValue("DialogLayoutName")));
+					userGroupLayout.LayoutComboBox.Items.Add((object)new KeyValueItem(layoutReader.StrValue("ID"), layoutReader.StrValue("DialogLayoutName")));
 				}
 			}
-			recordReader3.Close();
+			layoutReader.Close();
 			// This is 0 when the group has no assignment for this dialog name, and then the
 			// default entry is selected.
-			long num = GetLongValue("select DIALOG_ID from TB_GN_USERGROUP_DIALOG where USERGROUP_ID=:groupId and dialog_id in (select id from tb_gn_dialog where dialogname=:diagName)", CreateTextParameter(":groupId", recordReader2.StrValue("ID")), CreateTextParameter(":diagName", selectedDialogName));
-			if (num == 0L)
+			long assignedDialogId = GetLongValue("select DIALOG_ID from TB_GN_USERGROUP_DIALOG where USERGROUP_ID=:groupId and dialog_id in (select id from tb_gn_dialog where dialogname=:diagName)", CreateTextParameter(":groupId", userGroupReader.StrValue("ID")), CreateTextParameter(":diagName", selectedDialogName));
+			if (assignedDialogId == 0L)
 			{
 				userGroupLayout.LayoutComboBox.SelectedIndex = 0;
 			}
 			else
 			{
 				int lastIndex = checked(userGroupLayout.LayoutComboBox.Items.Count - 1);
-				for (int num2 = 0; num2 <= lastIndex; num2 = checked(num2 + 1))
+				for (int itemIndex = 0; itemIndex <= lastIndex; itemIndex = checked(itemIndex + 1))
 				{
 					// Keys are stored as strings and parsed with Val. If no key matches the
 					// assigned id, the combo box is left with no selection.
-					if (Conversion.Val(((KeyValueItem)userGroupLayout.LayoutComboBox.Items[num2]).Key) == num)
+					if (Conversion.Val(((KeyValueItem)userGroupLayout.LayoutComboBox.Items[itemIndex]).Key) == assignedDialogId)
 					{
-						userGroupLayout.LayoutComboBox.SelectedIndex = num2;
+						userGroupLayout.LayoutComboBox.SelectedIndex = itemIndex;
 						break;
 					}
 				}
@@ -237,7 +237,7 @@ public partial class DocPageForms : DocumentAdminPage
 			((Control)userGroupLayout).Dock = DockStyle.Top;
 			((Control)userGroupLayout).BringToFront();
 		}
-		recordReader2.Close();
+		userGroupReader.Close();
 		((Control)PanelUserGroups).ResumeLayout(true);
 		((Control)ButtonEdit).Enabled = false;
 		((Control)ButtonPreView).Enabled = false;
@@ -372,22 +372,22 @@ public partial class DocPageForms : DocumentAdminPage
 		((Control)PanelLayoutSelection).Enabled = false;
 		try
 		{
-			int num = 0;
+			int suffixNumber = 0;
 			string selectedDialogName = GetSelectedDialogName();
 			EnsureDefaultDialogExists(selectedDialogName);
-			string text;
+			string layoutName;
 			while (true)
 			{
 				// This tries FormTypeXY1, FormTypeXY2, … until a name is unused for this dialog
 				// name.
-				num = checked(num + 1);
-				text = My.Resources.Resources.FormTypeXY + Conversions.ToString(num);
-				if (GetLongValue("select count(*) from tb_gn_dialog where dialogLayoutName =:diagLayoutName and dialogname=:diagName", CreateTextParameter(":diagLayoutName", text), CreateTextParameter(":diagName", selectedDialogName)) == 0L)
+				suffixNumber = checked(suffixNumber + 1);
+				layoutName = My.Resources.Resources.FormTypeXY + Conversions.ToString(suffixNumber);
+				if (GetLongValue("select count(*) from tb_gn_dialog where dialogLayoutName =:diagLayoutName and dialogname=:diagName", CreateTextParameter(":diagLayoutName", layoutName), CreateTextParameter(":diagName", selectedDialogName)) == 0L)
 				{
 					break;
 				}
 			}
-			Dialog dialog = base.Document.Dialogs.Item(selectedDialogName, text);
+			Dialog dialog = base.Document.Dialogs.Item(selectedDialogName, layoutName);
 			OpenDesigner(dialog);
 			RefreshList();
 		}
@@ -438,24 +438,24 @@ public partial class DocPageForms : DocumentAdminPage
 			{
 				return;
 			}
-			int num = 0;
-			string text;
+			int suffixNumber = 0;
+			string copySuffix;
 			string validFormTypeName;
 			while (true)
 			{
-				num = checked(num + 1);
-				text = string.Format("_{0}{1}", My.Resources.Resources.DialogCopy, num);
+				suffixNumber = checked(suffixNumber + 1);
+				copySuffix = string.Format("_{0}{1}", My.Resources.Resources.DialogCopy, suffixNumber);
 				// For a layout "A" this gives "A_<DialogCopy>1". For the default layout the
 				// DefaultLayout text takes the place of the empty name.
-				validFormTypeName = ((Operators.CompareString(dialogLayoutName, "", false) == 0) ? string.Format("{0}{1}", My.Resources.Resources.DefaultLayout, text) : string.Format("{0}{1}", dialogLayoutName, text));
-				validFormTypeName = GetValidFormTypeName(validFormTypeName, text);
+				validFormTypeName = ((Operators.CompareString(dialogLayoutName, "", false) == 0) ? string.Format("{0}{1}", My.Resources.Resources.DefaultLayout, copySuffix) : string.Format("{0}{1}", dialogLayoutName, copySuffix));
+				validFormTypeName = GetValidFormTypeName(validFormTypeName, copySuffix);
 				string commandText = "select count(*) from tb_gn_dialog where dialogLayoutName=:diagLayoutName and dialogname=:diagName";
 				RecordReader recordReader = new RecordReader(base.Document.Connection);
-				DataParameter dataParameter = new DataParameter(":diagLayoutName", DbDataType.String, ParameterDirection.Input);
-				DataParameter dataParameter2 = new DataParameter(":diagName", DbDataType.String, ParameterDirection.Input);
-				dataParameter.Value = validFormTypeName;
-				dataParameter2.Value = selectedDialogName;
-				recordReader.Open(commandText, dataParameter, dataParameter2);
+				DataParameter layoutNameParameter = new DataParameter(":diagLayoutName", DbDataType.String, ParameterDirection.Input);
+				DataParameter dialogNameParameter = new DataParameter(":diagName", DbDataType.String, ParameterDirection.Input);
+				layoutNameParameter.Value = validFormTypeName;
+				dialogNameParameter.Value = selectedDialogName;
+				recordReader.Open(commandText, layoutNameParameter, dialogNameParameter);
 				if (recordReader.Read() && recordReader.LngValue(0) == 0L)
 				{
 					break;
@@ -479,14 +479,14 @@ public partial class DocPageForms : DocumentAdminPage
 		Autodesk.Map.IM.Data.Attribute attribute = AttributeCache.GetAttribute(base.Document.Connection, "TB_GN_DIALOG", "DIALOGLAYOUTNAME");
 		if (attribute.IsValid(formTypeName) == AttributeValidationResult.LengthError)
 		{
-			int valueOrDefault = attribute.GetMaxLength().GetValueOrDefault(-1);
-			if (valueOrDefault != -1)
+			int maxLength = attribute.GetMaxLength().GetValueOrDefault(-1);
+			if (maxLength != -1)
 			{
 				// This trims the base name so base plus suffix fits the column. For example, a max
 				// of 30 and a 7-char suffix keep the first 23 chars. Max(0, …) covers a suffix
 				// longer than the limit.
-				string text = formTypeName.Substring(0, Math.Max(0, valueOrDefault - stringAddedToTheEnd.Length));
-				formTypeName = $"{text}{stringAddedToTheEnd}";
+				string trimmedName = formTypeName.Substring(0, Math.Max(0, maxLength - stringAddedToTheEnd.Length));
+				formTypeName = $"{trimmedName}{stringAddedToTheEnd}";
 			}
 		}
 		return formTypeName;

@@ -1395,22 +1395,22 @@ namespace Autodesk.Map.IM.Forms.Designer
 			if (!((MainTab.SelectedIndex == 0 & Dialog.TabPages.Count > 2)) && MainTab.SelectedIndex != checked(Dialog.TabPages.Count - 1) && MainTab.TabCount != 1) {
 				int index1;
 				int index2;
-				string text1;
-				string text2;
+				string firstTitle;
+				string secondTitle;
 				// Swaps the selected page with the next one. The dialog's pages are reached at
 				// designer index + 1, and the control TabIds are updated to follow the renamed
 				// pages.
 				index1 = checked(MainTab.SelectedIndex - 1);
 				index2 = checked(index1 + 1);
-				text1 = Dialog.TabPages.Item(checked(index1 + 1)).Text;
-				text2 = Dialog.TabPages.Item(checked(index2 + 1)).Text;
-				if (Interaction.MsgBox(string.Format(Forms.Designer.My.Resources.Resources.SwapTabpagePages, text1, text2), MsgBoxStyle.YesNo, Forms.Designer.My.Resources.Resources.SwapTabpage) != MsgBoxResult.No) {
-					Dialog.TabPages.Item(checked(index1 + 1)).Text = text2;
-					Dialog.TabPages.Item(checked(index2 + 1)).Text = text1;
-					MainTab.SelectedTab.Text = text2;
+				firstTitle = Dialog.TabPages.Item(checked(index1 + 1)).Text;
+				secondTitle = Dialog.TabPages.Item(checked(index2 + 1)).Text;
+				if (Interaction.MsgBox(string.Format(Forms.Designer.My.Resources.Resources.SwapTabpagePages, firstTitle, secondTitle), MsgBoxStyle.YesNo, Forms.Designer.My.Resources.Resources.SwapTabpage) != MsgBoxResult.No) {
+					Dialog.TabPages.Item(checked(index1 + 1)).Text = secondTitle;
+					Dialog.TabPages.Item(checked(index2 + 1)).Text = firstTitle;
+					MainTab.SelectedTab.Text = secondTitle;
 
 					MainTab.SelectedIndex = checked(MainTab.SelectedIndex + 1);
-					MainTab.SelectedTab.Text = text1;
+					MainTab.SelectedTab.Text = firstTitle;
 
 					index1 = checked(index1 + 1);
 					index2 = checked(index2 + 1);

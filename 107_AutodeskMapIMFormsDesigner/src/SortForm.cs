@@ -83,16 +83,16 @@ internal class SortForm : Form
             {
                 // The handler is detached from the old button before the new one is stored, so a
                 // replaced button stops raising it and the new one raises it once.
-                EventHandler obj = ButtonOK_Click;
+                EventHandler handler = ButtonOK_Click;
                 if (_ButtonOK != null)
                 {
-                    _ButtonOK.Click -= obj;
+                    _ButtonOK.Click -= handler;
                 }
 
                 _ButtonOK = value;
                 if (_ButtonOK != null)
                 {
-                    _ButtonOK.Click += obj;
+                    _ButtonOK.Click += handler;
                 }
             }
         }
@@ -107,16 +107,16 @@ internal class SortForm : Form
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = ButtonCancel_Click;
+                EventHandler handler = ButtonCancel_Click;
                 if (_ButtonCancel != null)
                 {
-                    _ButtonCancel.Click -= obj;
+                    _ButtonCancel.Click -= handler;
                 }
 
                 _ButtonCancel = value;
                 if (_ButtonCancel != null)
                 {
-                    _ButtonCancel.Click += obj;
+                    _ButtonCancel.Click += handler;
                 }
             }
         }
@@ -145,16 +145,16 @@ internal class SortForm : Form
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = ButtonDown_Click;
+                EventHandler handler = ButtonDown_Click;
                 if (_ButtonDown != null)
                 {
-                    _ButtonDown.Click -= obj;
+                    _ButtonDown.Click -= handler;
                 }
 
                 _ButtonDown = value;
                 if (_ButtonDown != null)
                 {
-                    _ButtonDown.Click += obj;
+                    _ButtonDown.Click += handler;
                 }
             }
         }
@@ -169,16 +169,16 @@ internal class SortForm : Form
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = ButtonUp_Click;
+                EventHandler handler = ButtonUp_Click;
                 if (_ButtonUp != null)
                 {
-                    _ButtonUp.Click -= obj;
+                    _ButtonUp.Click -= handler;
                 }
 
                 _ButtonUp = value;
                 if (_ButtonUp != null)
                 {
-                    _ButtonUp.Click += obj;
+                    _ButtonUp.Click += handler;
                 }
             }
         }
@@ -193,16 +193,16 @@ internal class SortForm : Form
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = ButtonToTop_Click;
+                EventHandler handler = ButtonToTop_Click;
                 if (_ButtonToTop != null)
                 {
-                    _ButtonToTop.Click -= obj;
+                    _ButtonToTop.Click -= handler;
                 }
 
                 _ButtonToTop = value;
                 if (_ButtonToTop != null)
                 {
-                    _ButtonToTop.Click += obj;
+                    _ButtonToTop.Click += handler;
                 }
             }
         }
@@ -217,16 +217,16 @@ internal class SortForm : Form
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = ButtonToBottom_Click;
+                EventHandler handler = ButtonToBottom_Click;
                 if (_ButtonToBottom != null)
                 {
-                    _ButtonToBottom.Click -= obj;
+                    _ButtonToBottom.Click -= handler;
                 }
 
                 _ButtonToBottom = value;
                 if (_ButtonToBottom != null)
                 {
-                    _ButtonToBottom.Click += obj;
+                    _ButtonToBottom.Click += handler;
                 }
             }
         }
@@ -241,16 +241,16 @@ internal class SortForm : Form
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = ButtonCheckAll_Click;
+                EventHandler handler = ButtonCheckAll_Click;
                 if (_ButtonCheckAll != null)
                 {
-                    _ButtonCheckAll.Click -= obj;
+                    _ButtonCheckAll.Click -= handler;
                 }
 
                 _ButtonCheckAll = value;
                 if (_ButtonCheckAll != null)
                 {
-                    _ButtonCheckAll.Click += obj;
+                    _ButtonCheckAll.Click += handler;
                 }
             }
         }
@@ -265,16 +265,16 @@ internal class SortForm : Form
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = ButtonUnCheckAll_Click;
+                EventHandler handler = ButtonUnCheckAll_Click;
                 if (_ButtonUnCheckAll != null)
                 {
-                    _ButtonUnCheckAll.Click -= obj;
+                    _ButtonUnCheckAll.Click -= handler;
                 }
 
                 _ButtonUnCheckAll = value;
                 if (_ButtonUnCheckAll != null)
                 {
-                    _ButtonUnCheckAll.Click += obj;
+                    _ButtonUnCheckAll.Click += handler;
                 }
             }
         }
@@ -289,16 +289,16 @@ internal class SortForm : Form
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = ButtonHelp_Click;
+                EventHandler handler = ButtonHelp_Click;
                 if (_ButtonHelp != null)
                 {
-                    _ButtonHelp.Click -= obj;
+                    _ButtonHelp.Click -= handler;
                 }
 
                 _ButtonHelp = value;
                 if (_ButtonHelp != null)
                 {
-                    _ButtonHelp.Click += obj;
+                    _ButtonHelp.Click += handler;
                 }
             }
         }
@@ -313,16 +313,16 @@ internal class SortForm : Form
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = ButtonDesc_Click;
+                EventHandler handler = ButtonDesc_Click;
                 if (_ButtonDesc != null)
                 {
-                    _ButtonDesc.Click -= obj;
+                    _ButtonDesc.Click -= handler;
                 }
 
                 _ButtonDesc = value;
                 if (_ButtonDesc != null)
                 {
-                    _ButtonDesc.Click += obj;
+                    _ButtonDesc.Click += handler;
                 }
             }
         }
@@ -552,8 +552,8 @@ while (enumerator.MoveNext())
                 // The suffix is stripped so the entry compares equal to the bare item key.
                 key = key.Replace(" DESC", "");
                 int pos = -1;
-                int num = checked(CheckedListBox1.Items.Count - 1);
-                for (int i = 0; i <= num; i++)
+                int lastIndex = checked(CheckedListBox1.Items.Count - 1);
+                for (int i = 0; i <= lastIndex; i++)
                 {
                     if (Operators.CompareString(CheckedListBox1.Items[i].Key.ToUpper(), key, false) == 0)
                     {
