@@ -620,17 +620,17 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
 
         public void WaitForCompletion()
         {
-            Object obj = new object();
+            Object pulseLock = new object();
             // The lock is held before the PulseRequest is queued. The worker's PulseAll needs this
             // lock, so it cannot happen before Wait releases it, and the pulse is not lost.
-            lock (obj)
+            lock (pulseLock)
             {
-                AddRequest(new PulseRequest(obj));
+                AddRequest(new PulseRequest(pulseLock));
                 while (true)
                 {
                     // The wait is limited to one second so that a dead worker is noticed instead
                     // of blocking forever.
-                    bool waitResult = Monitor.Wait(obj, 1000);
+                    bool waitResult = Monitor.Wait(pulseLock, 1000);
                     if (waitResult)
                         break;
 
