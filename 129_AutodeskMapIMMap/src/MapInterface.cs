@@ -233,12 +233,12 @@ namespace Autodesk.Map.IM.Map
 				{
 					throw new ArgumentException("NativeEntity.ctor: one of the object data parameters is null, but others not.", "dataValues");
 				}
-				int num = dataTypes.Length;
-				if (dataColumns.Length != num)
+				int fieldCount = dataTypes.Length;
+				if (dataColumns.Length != fieldCount)
 				{
 					throw new ArgumentOutOfRangeException("dataColumns", dataColumns.Length, "NativeEntity.ctor: object data field size does not match.");
 				}
-				if (dataValues.Length != num)
+				if (dataValues.Length != fieldCount)
 				{
 					throw new ArgumentOutOfRangeException("dataValues", dataValues.Length, "NativeEntity.ctor: object data field size does not match.");
 				}
