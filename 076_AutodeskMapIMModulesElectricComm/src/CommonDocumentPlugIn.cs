@@ -141,7 +141,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             RegisterConnectionEventHandlers(true);
 
 
-            // Add event to collect related map features (to highlight); bug 6418, 6792
+            // Add event to collect related map features (to highlight)
             FeatureClass ductFc = this.Document.Connection.FeatureClasses["EL_DUCT"];
             // A data model may lack any of these classes. Handlers are attached only to the
             // classes that exist, so a missing class causes no failure.
@@ -320,7 +320,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         /// <summary>
-        /// Collects segments / features related to duct FC in a map; bug 6418, 6792
+        /// Collects segments / features related to duct FC in a map
         /// </summary>
         private void ductFc_RelatedFeaturesCollected(object sender, RelatedFeaturesEventArgs e)
         {
@@ -336,7 +336,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         /// <summary>
-        /// Collects segments / features related to conductor FC in a map; bug 6418, 6792
+        /// Collects segments / features related to conductor FC in a map
         /// </summary>
         private void conductorFc_RelatedFeaturesCollected(object sender, RelatedFeaturesEventArgs e)
         {
@@ -348,7 +348,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         /// <summary>
-        /// Collects segments / features related to fiber FC in a map; bug 6418, 6792
+        /// Collects segments / features related to fiber FC in a map
         /// </summary>
         private void fiberFc_RelatedFeaturesCollected(object sender, RelatedFeaturesEventArgs e)
         {
@@ -360,7 +360,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         /// <summary>
-        /// Collects segments / features related to circuit FC in a map; bug 6418, 6792
+        /// Collects segments / features related to circuit FC in a map
         /// </summary>
         private void circuitFc_RelatedFeaturesCollected(object sender, RelatedFeaturesEventArgs e)
         {

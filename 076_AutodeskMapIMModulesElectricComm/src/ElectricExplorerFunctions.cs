@@ -634,10 +634,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             // segment counts. The break stops a segment from being added twice when it shows up
             // more than once in the second list. A duplicate in the first list is still added
             // again.
-            foreach (ISegment item in segmentsDuct1) {
-                foreach (ISegment item2 in segmentsDuct2) {
-                    if (item2.FID == item.FID) {
-                        commonSegments.Add(item);
+            foreach (ISegment duct1Segment in segmentsDuct1) {
+                foreach (ISegment duct2Segment in segmentsDuct2) {
+                    if (duct2Segment.FID == duct1Segment.FID) {
+                        commonSegments.Add(duct1Segment);
                         break;
                     }
                 }
@@ -662,22 +662,22 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                     foreach (ISegment segmentToProcess in segmentsToSwap) {
                         // The segment ducts are looked up again on each segment, because the
                         // records passed in belong only to the reference segment.
-                        SegmentDuct s1 = segmentToProcess.GetLogicalCrossSection().GetSegmentDuct(duct1);
-                        SegmentDuct s2 = segmentToProcess.GetLogicalCrossSection().GetSegmentDuct(duct2);
+                        SegmentDuct localSegmentDuct1 = segmentToProcess.GetLogicalCrossSection().GetSegmentDuct(duct1);
+                        SegmentDuct localSegmentDuct2 = segmentToProcess.GetLogicalCrossSection().GetSegmentDuct(duct2);
 
                         // A segment where either duct has no segment-duct record is skipped
                         // without a message. The ducts on the other segments are still swapped.
-                        if (s1 != null && s2 != null) {
+                        if (localSegmentDuct1 != null && localSegmentDuct2 != null) {
                             // Only the duct references are exchanged between the two segment-duct
                             // records. Both records stay in place on the segment and keep their
                             // other attributes. Both are updated before the outer ducts are
                             // swapped.
-                            long? oldFid = s1.DuctFID;
-                            s1.DuctFID = s2.DuctFID;
-                            s2.DuctFID = oldFid;
+                            long? oldFid = localSegmentDuct1.DuctFID;
+                            localSegmentDuct1.DuctFID = localSegmentDuct2.DuctFID;
+                            localSegmentDuct2.DuctFID = oldFid;
 
-                            s1.Update();
-                            s2.Update();
+                            localSegmentDuct1.Update();
+                            localSegmentDuct2.Update();
 
                             //Swap outer ducts as well
                             segmentToProcess.GetLogicalCrossSection().SwapCsDucts(duct1, duct2);

@@ -1176,8 +1176,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
     /// <summary>Finds a similar snappoint of the current crossection</summary>
     /// <param name="snappoint">The snappoint to be used to find a similar one</param>
     /// <returns>
-    ///   Returns the similar snappoint in the current crossection, or <code>null</code> if none exists using the logic
-    ///   stated in WCM-10423.
+    ///   Returns the similar snappoint in the current crossection, or <code>null</code> if none exists.
     /// </returns>
     [CanBeNull]
     internal Snappoint FindSimilarSnappoint([NotNull] Snappoint snappoint)

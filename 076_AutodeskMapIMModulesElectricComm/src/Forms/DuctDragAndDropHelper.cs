@@ -59,9 +59,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                             // items are looked up through the first target's connection.
                             var collection = new LineStringFeatureItemCollection<IDuct>(Container.Document.Connection,
                                                                                           e.TargetFeatures.Count);
-                            foreach (var item1 in e.TargetFeatures)
+                            foreach (var targetFeature in e.TargetFeatures)
                             {
-                                var duct = featureItemFetcher.GetFeatureItem<IDuct>(item1);
+                                var duct = featureItemFetcher.GetFeatureItem<IDuct>(targetFeature);
                                 if (duct != null)
                                 {
                                     collection.Add(duct);
@@ -107,9 +107,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                             var collection = new LineStringFeatureItemCollection<IDuct>(Container.Document.Connection,
                                                                                           e.TargetFeatures.Count);
                             // The targets are not sorted here, unlike in the conductor branch.
-                            foreach (var item1 in e.TargetFeatures)
+                            foreach (var targetFeature in e.TargetFeatures)
                             {
-                                var duct = featureItemFetcher.GetFeatureItem<IDuct>(item1);
+                                var duct = featureItemFetcher.GetFeatureItem<IDuct>(targetFeature);
                                 if (duct != null)
                                 {
                                     collection.Add(duct);

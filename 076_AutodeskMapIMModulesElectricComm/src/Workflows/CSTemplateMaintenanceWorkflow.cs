@@ -1001,18 +1001,18 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             List<Snappoint> results = GroupByAssign(snappoints, false);
             var sortedResults = SortByPositionNumber(results);
 
-            // The flag stays true while every unassigned snap point, taken in ascending position
+            // allFilledSoFar stays true while every unassigned snap point, taken in ascending position
             // order, already carries a cross-section duct. After the first empty snap point, any
             // later one that has a duct means the ducts are not packed into the lowest positions,
             // so the user is offered a reset. For example, ducts on positions 1 and 3 with 2 empty
             // trigger the reset, while ducts on 1 and 2 with 3 empty pass.
-            var flag = true;
+            var allFilledSoFar = true;
             foreach (var sortedResult in sortedResults)
             {
                 var csDuct = GetCrossSectionDuct(sortedResult);
                 if (csDuct != null)
                 {
-                    if (!flag)
+                    if (!allFilledSoFar)
                     {
                         msg = Properties.Resources.PromptNeedResetUnassingedDuct;
                         return ErrorStatus.ResetUnassignedDuct;
@@ -1020,7 +1020,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 }
                 else
                 {
-                    flag = false;
+                    allFilledSoFar = false;
                 }
             }
 

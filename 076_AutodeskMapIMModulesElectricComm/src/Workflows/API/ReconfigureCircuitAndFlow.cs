@@ -701,7 +701,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.API
         private void UpdateFlowOfFeaturesInCircuit(LogicalTracingResult theTracingResult, IsCancelRequested cancelChecker)
         {
             if (cancelChecker()) return;
-            // BUG-185256: if the tracing result contains stop features, we don't want that their flow direction gets updated
+            // If the tracing result contains stop features, we don't want that their flow direction gets updated
             var stopFids = new Autodesk.Map.IM.Collections.Generic.HashSet<long>(theTracingResult.StopFeatures.Count);
             foreach (var fid in theTracingResult.StopFeatures.Fids)
             {
