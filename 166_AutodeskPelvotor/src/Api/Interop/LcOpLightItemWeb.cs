@@ -43,9 +43,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The handle is read before KeepAlive so the wrapper cannot be collected, and its native
       // object freed, between reading and casting.
-      void *tempPtr0 = ( void * ) this.m_handle;
+      void *thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
-      return (global::LcOpLightItemWeb*) tempPtr0;
+      return (global::LcOpLightItemWeb*) thisPtr;
     }
   }
 }

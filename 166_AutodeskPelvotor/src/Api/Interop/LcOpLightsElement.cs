@@ -39,9 +39,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOpLightsElement* GetNativePtr()
     {
-      void *tempPtr0 = ( void * ) this.m_handle;
+      void *thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
-      return (global::LcOpLightsElement*) tempPtr0;
+      return (global::LcOpLightsElement*) thisPtr;
     }
 
     public unsafe static  LcOpElement Create( )
@@ -99,13 +99,13 @@ namespace Autodesk.Pelvotor.Api.Interop
       // which pass false.
       NativeHandleImpl.RuntimeChecks( this, true );
 
-      void* tempPtr0 = ( void * ) this.m_handle;
+      void* thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
 
 
       // Passing this as the parent keeps the returned list tied to this element; the list is
       // external and not freed by its wrapper.
-      GroupItem toReturn = GroupItem.InternalCreator( ( System.IntPtr ) NativeFunctions.too((global::LcOpLightsElement*)tempPtr0), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this );
+      GroupItem toReturn = GroupItem.InternalCreator( ( System.IntPtr ) NativeFunctions.too((global::LcOpLightsElement*)thisPtr), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this );
 
 
       return toReturn;

@@ -35,9 +35,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOpTextureSpace* GetNativePtr()
     {
-      void *tempPtr0 = ( void * ) this.m_handle;
+      void *thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
-      return (global::LcOpTextureSpace*) tempPtr0;
+      return (global::LcOpTextureSpace*) thisPtr;
     }
 
     /// <summary>

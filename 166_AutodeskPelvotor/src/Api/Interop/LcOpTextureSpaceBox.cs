@@ -38,9 +38,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOpTextureSpaceBox* GetNativePtr()
     {
-      void *tempPtr0 = ( void * ) this.m_handle;
+      void *thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
-      return (global::LcOpTextureSpaceBox*) tempPtr0;
+      return (global::LcOpTextureSpaceBox*) thisPtr;
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       NativeHandleImpl.RuntimeChecks( this, false );
 
-      void* tempPtr0 = ( void * ) this.m_handle;
+      void* thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
       if( ( NativeHandle )( null ) == ( NativeHandle )min )
         {
@@ -75,7 +75,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void *tempPtr2 = ( void * ) max.Handle;
 
 
-      NativeFunctions.tnw((global::LcOpTextureSpaceBox*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnw((global::LcOpTextureSpaceBox*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -89,7 +89,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       NativeHandleImpl.RuntimeChecks( this, true );
 
-      void* tempPtr0 = ( void * ) this.m_handle;
+      void* thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
       if( ( NativeHandle )( null ) == ( NativeHandle )min )
         {
@@ -112,7 +112,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void *tempPtr2 = ( void * ) max.Handle;
 
 
-      NativeFunctions.tnv((global::LcOpTextureSpaceBox*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnv((global::LcOpTextureSpaceBox*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -128,7 +128,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       NativeHandleImpl.RuntimeChecks( this, false );
 
-      void* tempPtr0 = ( void * ) this.m_handle;
+      void* thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
       // All three enums are cast straight to the native axis type, so the managed and native
       // values must match.
@@ -137,7 +137,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpTextureSpace.AxisDirection tempParam3 = (global::LcOpTextureSpace.AxisDirection)(vdir);
 
 
-      NativeFunctions.tnu((global::LcOpTextureSpaceBox*)tempPtr0 ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
+      NativeFunctions.tnu((global::LcOpTextureSpaceBox*)thisPtr ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
 
       GC.KeepAlive( surface );
       GC.KeepAlive( udir );

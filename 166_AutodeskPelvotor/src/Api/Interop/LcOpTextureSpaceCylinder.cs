@@ -39,9 +39,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOpTextureSpaceCylinder* GetNativePtr()
     {
-      void *tempPtr0 = ( void * ) this.m_handle;
+      void *thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
-      return (global::LcOpTextureSpaceCylinder*) tempPtr0;
+      return (global::LcOpTextureSpaceCylinder*) thisPtr;
     }
 
     /// <summary>
@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       NativeHandleImpl.RuntimeChecks( this, false );
 
-      void* tempPtr0 = ( void * ) this.m_handle;
+      void* thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
       if( ( NativeHandle )( null ) == ( NativeHandle )min )
         {
@@ -76,7 +76,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void *tempPtr2 = ( void * ) max.Handle;
 
 
-      NativeFunctions.tnr((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnr((global::LcOpTextureSpaceCylinder*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -91,7 +91,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       NativeHandleImpl.RuntimeChecks( this, true );
 
-      void* tempPtr0 = ( void * ) this.m_handle;
+      void* thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
       if( ( NativeHandle )( null ) == ( NativeHandle )min )
         {
@@ -114,7 +114,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void *tempPtr2 = ( void * ) max.Handle;
 
 
-      NativeFunctions.tnq((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnq((global::LcOpTextureSpaceCylinder*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -129,7 +129,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       NativeHandleImpl.RuntimeChecks( this, false );
 
-      void* tempPtr0 = ( void * ) this.m_handle;
+      void* thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
       global::LcOpTextureSpace.AxisDirection tempParam1 = (global::LcOpTextureSpace.AxisDirection)(cap);
       global::LcOpTextureSpace.AxisDirection tempParam2 = (global::LcOpTextureSpace.AxisDirection)(udir);
@@ -138,7 +138,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       // The wrapper is kept alive until after this call so its native object stays valid while it
       // is being written.
-      NativeFunctions.tnp((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
+      NativeFunctions.tnp((global::LcOpTextureSpaceCylinder*)thisPtr ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
 
       GC.KeepAlive( cap );
       GC.KeepAlive( udir );

@@ -38,9 +38,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOpTextureSpaceElement* GetNativePtr()
     {
-      void *tempPtr0 = ( void * ) this.m_handle;
+      void *thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
-      return (global::LcOpTextureSpaceElement*) tempPtr0;
+      return (global::LcOpTextureSpaceElement*) thisPtr;
     }
 
     public unsafe static  LcOpElement Create( )

@@ -40,9 +40,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOpTextureSpaceExplicit* GetNativePtr()
     {
-      void *tempPtr0 = ( void * ) this.m_handle;
+      void *thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
-      return (global::LcOpTextureSpaceExplicit*) tempPtr0;
+      return (global::LcOpTextureSpaceExplicit*) thisPtr;
     }
   }
 }

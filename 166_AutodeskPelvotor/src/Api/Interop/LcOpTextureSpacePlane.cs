@@ -38,9 +38,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOpTextureSpacePlane* GetNativePtr()
     {
-      void *tempPtr0 = ( void * ) this.m_handle;
+      void *thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
-      return (global::LcOpTextureSpacePlane*) tempPtr0;
+      return (global::LcOpTextureSpacePlane*) thisPtr;
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       NativeHandleImpl.RuntimeChecks( this, false );
 
-      void* tempPtr0 = ( void * ) this.m_handle;
+      void* thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
       // The cast to NativeHandle makes this a handle comparison, so a null vector is caught here
       // by name.
@@ -79,7 +79,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       // Native code reads the corners through the vectors' own handles, so the vectors must
       // outlive the call, hence the KeepAlive calls after it.
-      NativeFunctions.tnz((global::LcOpTextureSpacePlane*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnz((global::LcOpTextureSpacePlane*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -94,7 +94,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       NativeHandleImpl.RuntimeChecks( this, true );
 
-      void* tempPtr0 = ( void * ) this.m_handle;
+      void* thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
       if( ( NativeHandle )( null ) == ( NativeHandle )min )
         {
@@ -117,7 +117,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void *tempPtr2 = ( void * ) max.Handle;
 
 
-      NativeFunctions.tny((global::LcOpTextureSpacePlane*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tny((global::LcOpTextureSpacePlane*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );

@@ -41,9 +41,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOpTextureSpaceSphere* GetNativePtr()
     {
-      void *tempPtr0 = ( void * ) this.m_handle;
+      void *thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
-      return (global::LcOpTextureSpaceSphere*) tempPtr0;
+      return (global::LcOpTextureSpaceSphere*) thisPtr;
     }
   }
 }

@@ -67,10 +67,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       // Checks that this wrapper is still usable before its handle is read. The same check opens
       // every public method, ahead of any argument validation.
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wda(((global::LcVwGraphics*)__this_nat1));
+      NativeFunctions.wda(((global::LcVwGraphics*)thisPtr));
       // The second KeepAlive holds this wrapper reachable until the native call returns. Without
       // it the GC could collect the wrapper in the middle of the call, because no managed code
       // reads this after the handle is fetched.
@@ -83,10 +83,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void EndWorldContext()
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wcz(((global::LcVwGraphics*)__this_nat1));
+      NativeFunctions.wcz(((global::LcVwGraphics*)thisPtr));
       System.GC.KeepAlive(this);
     }
     
@@ -97,10 +97,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void BeginWindowContext()
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wcy(((global::LcVwGraphics*)__this_nat1));
+      NativeFunctions.wcy(((global::LcVwGraphics*)thisPtr));
       System.GC.KeepAlive(this);
     }
     
@@ -110,10 +110,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void EndWindowContext()
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wcx(((global::LcVwGraphics*)__this_nat1));
+      NativeFunctions.wcx(((global::LcVwGraphics*)thisPtr));
       System.GC.KeepAlive(this);
     }
 
@@ -124,10 +124,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe int GetWindowWidth()
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      int __result0 = NativeFunctions.wcw(((global::LcVwGraphics*)__this_nat1));
+      int __result0 = NativeFunctions.wcw(((global::LcVwGraphics*)thisPtr));
       System.GC.KeepAlive(this);
       return __result0;
     }
@@ -138,10 +138,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe int GetWindowHeight()
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      int __result0 = NativeFunctions.wcv(((global::LcVwGraphics*)__this_nat1));
+      int __result0 = NativeFunctions.wcv(((global::LcVwGraphics*)thisPtr));
       System.GC.KeepAlive(this);
       return __result0;
     }
@@ -153,10 +153,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Color(double r, double g, double b, double a)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wcu(((global::LcVwGraphics*)__this_nat1), r, g, b, a);
+      NativeFunctions.wcu(((global::LcVwGraphics*)thisPtr), r, g, b, a);
       // KeepAlive on value types such as doubles and bools has no effect on lifetime; it only
       // matches the pattern used for reference arguments.
       System.GC.KeepAlive(r);
@@ -173,10 +173,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void LineWidth(double width)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wct(((global::LcVwGraphics*)__this_nat1), width);
+      NativeFunctions.wct(((global::LcVwGraphics*)thisPtr), width);
       System.GC.KeepAlive(width);
       System.GC.KeepAlive(this);
     }
@@ -187,10 +187,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void PointSize(double size)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wcs(((global::LcVwGraphics*)__this_nat1), size);
+      NativeFunctions.wcs(((global::LcVwGraphics*)thisPtr), size);
       System.GC.KeepAlive(size);
       System.GC.KeepAlive(this);
     }
@@ -201,10 +201,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void SetTexture(int image_id)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wcr(((global::LcVwGraphics*)__this_nat1), image_id);
+      NativeFunctions.wcr(((global::LcVwGraphics*)thisPtr), image_id);
       System.GC.KeepAlive(image_id);
       System.GC.KeepAlive(this);
     }
@@ -215,10 +215,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void ScaleTexture(double u, double v)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wcq(((global::LcVwGraphics*)__this_nat1), u, v);
+      NativeFunctions.wcq(((global::LcVwGraphics*)thisPtr), u, v);
       System.GC.KeepAlive(u);
       System.GC.KeepAlive(v);
       System.GC.KeepAlive(this);
@@ -231,8 +231,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Bitmap2D(int index, LcVwData2f point, double alpha)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       // The null test is done on the NativeHandle cast, so it compares against the base type,
       // whatever LcVwData2f may define for ==.
@@ -248,7 +248,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       // before anything is drawn.
       System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
       void * __point_nat1 = __point_nat0.ToPointer();
-      NativeFunctions.wcp(((global::LcVwGraphics*)__this_nat1), index,  ((global::LcVwData2f*)__point_nat1), alpha);
+      NativeFunctions.wcp(((global::LcVwGraphics*)thisPtr), index,  ((global::LcVwData2f*)__point_nat1), alpha);
       System.GC.KeepAlive(index);
       // Holds the point wrapper alive until the native call returns, because its raw pointer is in
       // use during the call.
@@ -264,8 +264,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Line2D(LcVwData2f start, LcVwData2f end)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(start))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -287,7 +287,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void * __start_nat1 = __start_nat0.ToPointer();
       System.IntPtr __end_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(end)));
       void * __end_nat1 = __end_nat0.ToPointer();
-      NativeFunctions.wco(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__start_nat1),  ((global::LcVwData2f*)__end_nat1));
+      NativeFunctions.wco(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)__start_nat1),  ((global::LcVwData2f*)__end_nat1));
       System.GC.KeepAlive(start);
       System.GC.KeepAlive(end);
       System.GC.KeepAlive(this);
@@ -300,8 +300,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Triangle2D(LcVwData2f point1, LcVwData2f point2, LcVwData2f point3, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(point1))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -334,7 +334,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __point3_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point3)));
       void * __point3_nat1 = __point3_nat0.ToPointer();
       // filled is marshalled as a one-byte bool by the U1 attribute on the parameter.
-      NativeFunctions.wcn(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__point1_nat1),  ((global::LcVwData2f*)__point2_nat1),  ((global::LcVwData2f*)__point3_nat1), filled);
+      NativeFunctions.wcn(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)__point1_nat1),  ((global::LcVwData2f*)__point2_nat1),  ((global::LcVwData2f*)__point3_nat1), filled);
       System.GC.KeepAlive(point1);
       System.GC.KeepAlive(point2);
       System.GC.KeepAlive(point3);
@@ -349,8 +349,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Rectangle2D(LcVwData2f bottomLeft, LcVwData2f topRight, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(bottomLeft))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -372,7 +372,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void * __bottomLeft_nat1 = __bottomLeft_nat0.ToPointer();
       System.IntPtr __topRight_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(topRight)));
       void * __topRight_nat1 = __topRight_nat0.ToPointer();
-      NativeFunctions.wcm(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__bottomLeft_nat1),  ((global::LcVwData2f*)__topRight_nat1), filled);
+      NativeFunctions.wcm(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)__bottomLeft_nat1),  ((global::LcVwData2f*)__topRight_nat1), filled);
       System.GC.KeepAlive(bottomLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(filled);
@@ -386,8 +386,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Circle2D(LcVwData2f centre, double radius, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -399,7 +399,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
       void * __centre_nat1 = __centre_nat0.ToPointer();
-      NativeFunctions.wcl(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__centre_nat1), radius, filled);
+      NativeFunctions.wcl(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)__centre_nat1), radius, filled);
       System.GC.KeepAlive(centre);
       System.GC.KeepAlive(radius);
       System.GC.KeepAlive(filled);
@@ -412,8 +412,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Point2D(LcVwData2f point)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(point))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -425,7 +425,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
       void * __point_nat1 = __point_nat0.ToPointer();
-      NativeFunctions.wck(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__point_nat1));
+      NativeFunctions.wck(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)__point_nat1));
       System.GC.KeepAlive(point);
       System.GC.KeepAlive(this);
     }
@@ -436,8 +436,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Line3D(LcVwData3f start, LcVwData3f end)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(start))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -459,7 +459,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void * __start_nat1 = __start_nat0.ToPointer();
       System.IntPtr __end_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(end)));
       void * __end_nat1 = __end_nat0.ToPointer();
-      NativeFunctions.wcg(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__start_nat1),  ((global::LcVwData3f*)__end_nat1));
+      NativeFunctions.wcg(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__start_nat1),  ((global::LcVwData3f*)__end_nat1));
       System.GC.KeepAlive(start);
       System.GC.KeepAlive(end);
       System.GC.KeepAlive(this);
@@ -471,8 +471,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Triangle3D(LcVwData3f point1, LcVwData3f point2, LcVwData3f point3, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(point1))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -504,7 +504,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void * __point2_nat1 = __point2_nat0.ToPointer();
       System.IntPtr __point3_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point3)));
       void * __point3_nat1 = __point3_nat0.ToPointer();
-      NativeFunctions.wcf(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__point1_nat1),  ((global::LcVwData3f*)__point2_nat1),  ((global::LcVwData3f*)__point3_nat1), filled);
+      NativeFunctions.wcf(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__point1_nat1),  ((global::LcVwData3f*)__point2_nat1),  ((global::LcVwData3f*)__point3_nat1), filled);
       System.GC.KeepAlive(point1);
       System.GC.KeepAlive(point2);
       System.GC.KeepAlive(point3);
@@ -520,8 +520,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Rectangle3D(LcVwData3f origin, LcVwData3f xVector, LcVwData3f yVector, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(origin))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -553,7 +553,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void * __xVector_nat1 = __xVector_nat0.ToPointer();
       System.IntPtr __yVector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(yVector)));
       void * __yVector_nat1 = __yVector_nat0.ToPointer();
-      NativeFunctions.wce(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__xVector_nat1),  ((global::LcVwData3f*)__yVector_nat1), filled);
+      NativeFunctions.wce(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__xVector_nat1),  ((global::LcVwData3f*)__yVector_nat1), filled);
       System.GC.KeepAlive(origin);
       System.GC.KeepAlive(xVector);
       System.GC.KeepAlive(yVector);
@@ -568,8 +568,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Circle3D(LcVwData3f centre, LcVwData3f normal, double radius, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -591,7 +591,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void * __centre_nat1 = __centre_nat0.ToPointer();
       System.IntPtr __normal_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(normal)));
       void * __normal_nat1 = __normal_nat0.ToPointer();
-      NativeFunctions.wcd(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__centre_nat1),  ((global::LcVwData3f*)__normal_nat1), radius, filled);
+      NativeFunctions.wcd(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__centre_nat1),  ((global::LcVwData3f*)__normal_nat1), radius, filled);
       System.GC.KeepAlive(centre);
       System.GC.KeepAlive(normal);
       System.GC.KeepAlive(radius);
@@ -605,8 +605,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Point3D(LcVwData3f point)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(point))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -618,7 +618,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
       void * __point_nat1 = __point_nat0.ToPointer();
-      NativeFunctions.wcc(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__point_nat1));
+      NativeFunctions.wcc(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__point_nat1));
       System.GC.KeepAlive(point);
       System.GC.KeepAlive(this);
     }
@@ -631,8 +631,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Cuboid(LcVwData3f origin, LcVwData3f x_vector, LcVwData3f y_vector, LcVwData3f z_vector, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(origin))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -674,7 +674,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void * __y_vector_nat1 = __y_vector_nat0.ToPointer();
       System.IntPtr __z_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(z_vector)));
       void * __z_vector_nat1 = __z_vector_nat0.ToPointer();
-      NativeFunctions.wcb(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__x_vector_nat1),  ((global::LcVwData3f*)__y_vector_nat1),  ((global::LcVwData3f*)__z_vector_nat1), filled);
+      NativeFunctions.wcb(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__x_vector_nat1),  ((global::LcVwData3f*)__y_vector_nat1),  ((global::LcVwData3f*)__z_vector_nat1), filled);
       System.GC.KeepAlive(origin);
       System.GC.KeepAlive(x_vector);
       System.GC.KeepAlive(y_vector);
@@ -690,8 +690,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Cylinder(LcVwData3f top, LcVwData3f bottom, double radius)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(top))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -713,7 +713,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void * __top_nat1 = __top_nat0.ToPointer();
       System.IntPtr __bottom_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottom)));
       void * __bottom_nat1 = __bottom_nat0.ToPointer();
-      NativeFunctions.wca(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__top_nat1),  ((global::LcVwData3f*)__bottom_nat1), radius);
+      NativeFunctions.wca(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__top_nat1),  ((global::LcVwData3f*)__bottom_nat1), radius);
       System.GC.KeepAlive(top);
       System.GC.KeepAlive(bottom);
       System.GC.KeepAlive(radius);
@@ -728,8 +728,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Cone(LcVwData3f top, double top_radius, LcVwData3f bottom, double bottom_radius)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(top))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -751,7 +751,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void * __top_nat1 = __top_nat0.ToPointer();
       System.IntPtr __bottom_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottom)));
       void * __bottom_nat1 = __bottom_nat0.ToPointer();
-      NativeFunctions.wbz(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__top_nat1), top_radius,  ((global::LcVwData3f*)__bottom_nat1), bottom_radius);
+      NativeFunctions.wbz(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__top_nat1), top_radius,  ((global::LcVwData3f*)__bottom_nat1), bottom_radius);
       System.GC.KeepAlive(top);
       System.GC.KeepAlive(top_radius);
       System.GC.KeepAlive(bottom);
@@ -765,8 +765,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Sphere(LcVwData3f centre, double radius)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
       if ((((Autodesk.Pelvotor.Api.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
@@ -778,7 +778,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
       void * __centre_nat1 = __centre_nat0.ToPointer();
-      NativeFunctions.wby(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__centre_nat1), radius);
+      NativeFunctions.wby(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__centre_nat1), radius);
       System.GC.KeepAlive(centre);
       System.GC.KeepAlive(radius);
       System.GC.KeepAlive(this);
@@ -791,10 +791,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Lighting([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enabled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wbx(((global::LcVwGraphics*)__this_nat1), enabled);
+      NativeFunctions.wbx(((global::LcVwGraphics*)thisPtr), enabled);
       System.GC.KeepAlive(enabled);
       System.GC.KeepAlive(this);
     }
@@ -806,10 +806,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Blend([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enabled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wbw(((global::LcVwGraphics*)__this_nat1), enabled);
+      NativeFunctions.wbw(((global::LcVwGraphics*)thisPtr), enabled);
       System.GC.KeepAlive(enabled);
       System.GC.KeepAlive(this);
     }
@@ -821,10 +821,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void DepthTest([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enabled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wbv(((global::LcVwGraphics*)__this_nat1), enabled);
+      NativeFunctions.wbv(((global::LcVwGraphics*)thisPtr), enabled);
       System.GC.KeepAlive(enabled);
       System.GC.KeepAlive(this);
     }
@@ -836,10 +836,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void DepthMask([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enabled)
     {
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __this_nat1 = __this_nat0.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      NativeFunctions.wbu(((global::LcVwGraphics*)__this_nat1), enabled);
+      NativeFunctions.wbu(((global::LcVwGraphics*)thisPtr), enabled);
       System.GC.KeepAlive(enabled);
       System.GC.KeepAlive(this);
     }
