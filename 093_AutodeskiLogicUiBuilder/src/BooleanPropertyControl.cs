@@ -52,8 +52,8 @@ namespace Autodesk.iLogic.UiBuilder
                     var isTrueOrLocalizedEquivalent = property.Value;
                     var itemToSelect = new YesOrNo(false);
                     // Any non-boolean value shows as No.
-                    if (isTrueOrLocalizedEquivalent is bool flag)
-                        itemToSelect.Value= flag;
+                    if (isTrueOrLocalizedEquivalent is bool boolValue)
+                        itemToSelect.Value= boolValue;
                     editControl.SelectedItem = itemToSelect;
                 }
             }

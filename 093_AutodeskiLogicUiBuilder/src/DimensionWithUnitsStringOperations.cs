@@ -20,28 +20,28 @@ namespace Autodesk.iLogic.UiBuilder {
     public static DimensionWithUnits Parse(string s, UiDimensionUnits defaultUnits) {
       DimensionWithUnits dimensionWithUnits = new DimensionWithUnits(0d, defaultUnits);
       // An empty separator array splits on whitespace.
-      string[] array = s.Split(new char[0], StringSplitOptions.RemoveEmptyEntries);
+      string[] tokens = s.Split(new char[0], StringSplitOptions.RemoveEmptyEntries);
       // A single token like "12px" is split at its first letter into a number and a unit.
-      if (array.Length == 1) {
-        int num = FindLetter(array[0]);
-        if (num >= 0) {
-          array = new string[2]
+      if (tokens.Length == 1) {
+        int letterIndex = FindLetter(tokens[0]);
+        if (letterIndex >= 0) {
+          tokens = new string[2]
           {
-            array[0].Substring(0, num),
-            array[0].Substring(num)
+            tokens[0].Substring(0, letterIndex),
+            tokens[0].Substring(letterIndex)
           };
         }
       }
 
       // If the number does not parse, the result is 0 in the default units. Parsing uses the
       // current culture.
-      if (array.Length != 0 && double.TryParse(array[0], out var result)) {
+      if (tokens.Length != 0 && double.TryParse(tokens[0], out var result)) {
         dimensionWithUnits.Value = result;
-        if (array.Length > 1) {
-          if (unitsDictionary.TryGetValue(array[1], out var value)) {
+        if (tokens.Length > 1) {
+          if (unitsDictionary.TryGetValue(tokens[1], out var value)) {
             dimensionWithUnits.Units = value;
-          } else if (array[1].Length > 0 && unitsFirstLetterDictionary.Count > 0 &&
-                     unitsFirstLetterDictionary.TryGetValue(array[1].Substring(0, 1), out value)) {
+          } else if (tokens[1].Length > 0 && unitsFirstLetterDictionary.Count > 0 &&
+                     unitsFirstLetterDictionary.TryGetValue(tokens[1].Substring(0, 1), out value)) {
             dimensionWithUnits.Units = value;
           }
         }

@@ -151,25 +151,25 @@ namespace Autodesk.iLogic.UiBuilder
 			// Saved state is stored in device-independent units and converted with this form's DPI
 			// factors.
 			this.originalStatePersist = new FormStatePersistWrapper(storage.LoadFormState(formSpec.FormSpecification), this.dpiConverter.DipToPixelsConversionFactors);
-			bool num = this.originalStatePersist.IsValid;
+			bool hasValidSavedState = this.originalStatePersist.IsValid;
 			// With no valid saved state, a normal form is centered; a preview keeps the manual
 			// start position.
-			if (!num && !this.previewMode)
+			if (!hasValidSavedState && !this.previewMode)
 			{
 				base.StartPosition = FormStartPosition.CenterScreen;
 			}
 			// Size comes from the layout whenever there is no usable saved size, even if a saved
 			// location exists.
-			if (!num || !this.originalStatePersist.SizeIsValid)
+			if (!hasValidSavedState || !this.originalStatePersist.SizeIsValid)
 			{
 				base.ClientSize = this.m_layoutControl.GetRequiredClientSize(base.Padding);
 			}
-			if (num)
+			if (hasValidSavedState)
 			{
 				this.originalStatePersist.RestoreToForm(this, this.m_layoutControl, !this.previewMode);
 			}
 			// OnLayout restores splitters later only when this restore succeeded.
-			this._originalStatePersistRestoreOk = num;
+			this._originalStatePersistRestoreOk = hasValidSavedState;
 			
 			// Applied again after the saved state is restored.
 			StyleOrSkin.Apply(formSpec.StyleAndSkinName, this.LookAndFeel, m_InventorConnect);
@@ -196,18 +196,18 @@ namespace Autodesk.iLogic.UiBuilder
 			this.m_uiLayoutControl = new UiLayoutControl(layoutControl, this.m_formSpec, this.m_InventorConnect, null, false);
 			// Customization needs both the form's own setting and position and size saving, since
 			// the layout is kept in the same storage.
-			bool flag = this.m_formSpec.AllowCustomization && this.m_InventorConnect.EnablePositionAndSizeSaving;
-			this.m_layoutControl.AllowCustomization = flag;
+			bool allowCustomization = this.m_formSpec.AllowCustomization && this.m_InventorConnect.EnablePositionAndSizeSaving;
+			this.m_layoutControl.AllowCustomization = allowCustomization;
 			if (this.previewMode)
 			{
 				this.m_layoutControl.SetReadOnlyForPreview();
 				this.customizeLayoutToolStripMenuItem.Visible = false;
 			}
-			if (!flag)
+			if (!allowCustomization)
 			{
 				this.ContextMenuStrip = null;
 			}
-			if (flag)
+			if (allowCustomization)
 			{
 				// Turned off again once the custom customization form and the default layout are
 				// registered.
@@ -270,19 +270,19 @@ namespace Autodesk.iLogic.UiBuilder
 			System.Drawing.Size requiredClientSize = this.m_layoutControl.GetRequiredClientSize(base.Padding);
 			int width = requiredClientSize.Width;
 			int height = requiredClientSize.Height;
-			int num = 2;
+			int dimensionsOutOfRange = 2;
 			if (base.ClientSize.Width >= width && base.ClientSize.Width < width * 3 / 2)
 			{
 				width = base.ClientSize.Width;
-				num--;
+				dimensionsOutOfRange--;
 			}
 			if (base.ClientSize.Height >= height && base.ClientSize.Height < height * 5 / 4)
 			{
 				height = base.ClientSize.Height;
-				num--;
+				dimensionsOutOfRange--;
 			}
 			// Only resizes when at least one dimension was out of range.
-			if (num > 0)
+			if (dimensionsOutOfRange > 0)
 			{
 				base.ClientSize = new System.Drawing.Size(width, height);
 			}

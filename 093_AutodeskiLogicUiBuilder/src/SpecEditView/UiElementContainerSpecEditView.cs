@@ -25,9 +25,9 @@ internal class UiElementContainerSpecEditView : UiElementSpecEditViewWithEnabler
         {
             // Read before the assignment, because afterwards the two fonts would match. Children
             // are updated only for a non-null new font whose text changes or when the old font is null.
-            bool flag = base.Font == null || value == null || base.Font.ToString() != value.ToString();
+            bool fontChanged = base.Font == null || value == null || base.Font.ToString() != value.ToString();
             base.Font = value;
-            if (flag && value != null)
+            if (fontChanged && value != null)
             {
                 ContentsFont = value;
             }
