@@ -101,8 +101,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		array[5].AddParameter(new ParameterDef("MoveFeature", "POINT"));
 		array[5].AddParameter(new ParameterDef("AttributeFCs", string.Empty));
 		FeatureClassTypeDef item = new FeatureClassTypeDef(FeatureClassType.Point);
-		FeatureRuleDef[] array2 = array;
-		foreach (FeatureRuleDef featureRuleDef in array2)
+		foreach (FeatureRuleDef featureRuleDef in array)
 		{
 			featureRuleDef.AddFeatureClassType(item);
 		}
@@ -167,9 +166,9 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			if (collection2 == null)
 			{
 				collection2 = utilityPoint.GetConnectedEndingLines();
-				foreach (UtilityLine item2 in collection2)
+				foreach (UtilityLine endingLine in collection2)
 				{
-					if (!(item2.Line == null) && (item2.Line.Count == 2 || (item2.Line.Count == 3 && item2.Line.HasArcs)) && ((Geometry)item2.Line.StartPoint).Tolerance3DEquals((Geometry)utilityPoint.Point, ((Table)((UtilityFeature)item2).UtilityFeatureClass.GeomFeatureClass).Tolerance))
+					if (!(endingLine.Line == null) && (endingLine.Line.Count == 2 || (endingLine.Line.Count == 3 && endingLine.Line.HasArcs)) && ((Geometry)endingLine.Line.StartPoint).Tolerance3DEquals((Geometry)utilityPoint.Point, ((Table)((UtilityFeature)endingLine).UtilityFeatureClass.GeomFeatureClass).Tolerance))
 					{
 						((CancelEventArgs)e).Cancel = true;
 						break;
@@ -315,9 +314,9 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			{
 				using (base.Connection.StartTopologyBurst(UtilityFeatureClass.CollectFeatureClasses(collection)))
 				{
-					foreach (UtilityLine item2 in collection)
+					foreach (UtilityLine line in collection)
 					{
-						((UtilityFeature)item2).UtilityFeatureClass.DeleteFeature((UtilityFeature)item2);
+						((UtilityFeature)line).UtilityFeatureClass.DeleteFeature((UtilityFeature)line);
 					}
 				}
 			}
@@ -399,8 +398,8 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			double result;
 			// A parameter of "0.001" gives a radius of 0.001. An empty or non-numeric value falls
 			// back to 5E-4.
-			double num = (double.TryParse(parameters[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : _defaultRadius);
-			UtilityFeature[] interactingFeatures = utilityFeatureClass.GetInteractingFeatures(utilityPoint.Point, num);
+			double radius = (double.TryParse(parameters[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : _defaultRadius);
+			UtilityFeature[] interactingFeatures = utilityFeatureClass.GetInteractingFeatures(utilityPoint.Point, radius);
 			if (interactingFeatures.Length == 0)
 			{
 				continue;
@@ -412,7 +411,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 				connectedFids = new long[0];
 			}
 			Autodesk.Map.IM.Graphic.Point splitPoint = null;
-			UtilityLine utilityLine = ((featureClass.Connection.DefaultDimension == 2) ? FindPolylineToSplit(utilityPoint, num, interactingFeatures, connectedFids, out splitPoint) : FindPolylineToSplit3D(utilityPoint, num, interactingFeatures, connectedFids, out splitPoint));
+			UtilityLine utilityLine = ((featureClass.Connection.DefaultDimension == 2) ? FindPolylineToSplit(utilityPoint, radius, interactingFeatures, connectedFids, out splitPoint) : FindPolylineToSplit3D(utilityPoint, radius, interactingFeatures, connectedFids, out splitPoint));
 			if (utilityLine == null)
 			{
 				continue;
@@ -426,16 +425,16 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			}
 			// The flag is true for any mode other than "LINE", including the default "POINT", and
 			// it means the point is moved onto the line.
-			bool flag = _cmp.Compare((object)"LINE", (object)parameters[1]) != 0;
-			if (flag)
+			bool snapPoint = _cmp.Compare((object)"LINE", (object)parameters[1]) != 0;
+			if (snapPoint)
 			{
 				utilityPoint.Point = splitPoint;
 			}
 			dict[DictEntries.SplitLines] = (object)new UtilityLine[1] { utilityLine };
 			// The radius and the snap flag are kept so the After handler can repeat the search
 			// with the same settings.
-			dict[DictEntries.Radius] = num;
-			dict[DictEntries.SnapPoint] = flag;
+			dict[DictEntries.Radius] = radius;
+			dict[DictEntries.SnapPoint] = snapPoint;
 		}
 	}
 
@@ -501,15 +500,15 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			// Counts how many of the stored split lines still exist. If any has disappeared, for
 			// example because another rule split or deleted it in the meantime, the target line is
 			// searched for again.
-			long num = 0L;
+			long lineCount = 0L;
 			FeatureClass lineFeatureClass = ((UtilityFeature)utilityPoint).UtilityFeatureClass.Utility.LineFeatureClass;
 			// The FIDs are queried in chunks of IN conditions, and the counts are summed across
 			// the chunks.
 			foreach (KeyValuePair<string, IList<Autodesk.Map.IM.Data.Provider.DataParameter>> item2 in base.Connection.BuildMultipleInConditionsEnumerable((IEnumerable)list, ((Table)lineFeatureClass).Attributes.PrimaryKey))
 			{
-				num += lineFeatureClass.GetFeatureCount(item2.Key, item2.Value);
+				lineCount += lineFeatureClass.GetFeatureCount(item2.Key, item2.Value);
 			}
-			if (num != collection.Count)
+			if (lineCount != collection.Count)
 			{
 				double radius = (double)dict[DictEntries.Radius];
 				FeatureClass lineFeatureClass2 = ((UtilityFeature)utilityPoint).UtilityFeatureClass.Utility.LineFeatureClass;
@@ -531,12 +530,12 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					continue;
 				}
 				collection = (ICollection)(object)new UtilityLine[1] { utilityLine };
-				bool flag = (bool)dict[DictEntries.SnapPoint];
+				bool snapPoint = (bool)dict[DictEntries.SnapPoint];
 				Autodesk.Map.IM.Graphic.Point point = utilityPoint.Point;
 				// If the new target line is off the point's current XY, the point is moved onto it
 				// and saved. Its FID is put on the skip list for the duration of the save, so this
 				// handler does not run again for its own update.
-				if (flag && (splitPoint.X != point.X || splitPoint.Y != point.Y))
+				if (snapPoint && (splitPoint.X != point.X || splitPoint.Y != point.Y))
 				{
 					point.X = splitPoint.X;
 					point.Y = splitPoint.Y;
@@ -546,10 +545,10 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					{
 						DontAutoSoftSplitFids.Add(fID);
 					}
-					bool flag2;
+					bool pointUpdated;
 					try
 					{
-						flag2 = ((UtilityFeature)utilityPoint).UtilityFeatureClass.UpdateModified((UtilityFeature)utilityPoint);
+						pointUpdated = ((UtilityFeature)utilityPoint).UtilityFeatureClass.UpdateModified((UtilityFeature)utilityPoint);
 					}
 					finally
 					{
@@ -560,7 +559,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					}
 					// If the point update fails, the split is skipped, so the line is never split
 					// at a spot the point no longer occupies.
-					if (!flag2)
+					if (!pointUpdated)
 					{
 						continue;
 					}
@@ -569,18 +568,18 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			// Keyed by geometry FID so that the original line can be swapped for its two parts.
 			// Hashtable.Add throws if the connected lines contain the same FID twice.
 			Hashtable hashtable = new Hashtable();
-			foreach (UtilityLine item3 in connectedLines)
+			foreach (UtilityLine connectedLine in connectedLines)
 			{
-				hashtable.Add((object)((UtilityFeature)item3).GeomFeature.FID, (object)item3);
+				hashtable.Add((object)((UtilityFeature)connectedLine).GeomFeature.FID, (object)connectedLine);
 			}
 			using (base.Connection.StartTopologyBurst(UtilityFeatureClass.CollectFeatureClasses(collection)))
 			{
-				foreach (UtilityLine item4 in collection)
+				foreach (UtilityLine lineToSplit in collection)
 				{
 					Autodesk.Map.IM.Graphic.LineString firstPart = null;
 					Autodesk.Map.IM.Graphic.LineString secondPart = null;
-					Tolerance tolerance = Tolerance.CreateFromSDOTolerance(((UtilityFeature)item4).GeomFeature.FeatureClass.SDOTolerance);
-					Line2D line = item4.Line.ToLine2D();
+					Tolerance tolerance = Tolerance.CreateFromSDOTolerance(((UtilityFeature)lineToSplit).GeomFeature.FeatureClass.SDOTolerance);
+					Line2D line = lineToSplit.Line.ToLine2D();
 					// GetSplit is expected to return two parts. If either part cleans up to null
 					// or empty, the point lies at or too near a line end, and the line is left as
 					// it is.
@@ -593,7 +592,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					}
 					firstPart = GeomFactory.Default.BuildGeometry(split[0]);
 					secondPart = GeomFactory.Default.BuildGeometry(split[1]);
-					Feature geomFeature = ((UtilityFeature)item4).GeomFeature;
+					Feature geomFeature = ((UtilityFeature)lineToSplit).GeomFeature;
 					FeatureClass featureClass2 = geomFeature.FeatureClass;
 					Feature firstFeature = featureClass2.CreateFeature(geomFeature);
 					((Row)firstFeature).Geometry = (Geometry)firstPart;
@@ -623,10 +622,10 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 							instance.DontDeleteStartAndEndPointFids.Add(geomFeature.FID);
 						}
 					}
-					bool? flag3;
+					bool? splitSucceeded;
 					try
 					{
-						flag3 = geomFeature.FeatureClass.SplitFeature(geomFeature, ref firstFeature, ref secondFeature, false, false);
+						splitSucceeded = geomFeature.FeatureClass.SplitFeature(geomFeature, ref firstFeature, ref secondFeature, false, false);
 					}
 					finally
 					{
@@ -650,13 +649,13 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					}
 					// A null or false result from SplitFeature counts as failure. The cached set
 					// is only updated for lines that were connected to this point.
-					if (!flag3.GetValueOrDefault() || !hashtable.Contains((object)geomFeature.FID))
+					if (!splitSucceeded.GetValueOrDefault() || !hashtable.Contains((object)geomFeature.FID))
 					{
 						continue;
 					}
 					hashtable.Remove((object)geomFeature.FID);
-					hashtable.Add((object)fID2, (object)((UtilityFeature)item4).UtilityFeatureClass.GetUtilityFeature(firstFeature, ((UtilityFeature)item4).AttrFeature));
-					hashtable.Add((object)fID3, (object)((UtilityFeature)item4).UtilityFeatureClass.GetUtilityFeature(secondFeature, ((UtilityFeature)item4).AttrFeature));
+					hashtable.Add((object)fID2, (object)((UtilityFeature)lineToSplit).UtilityFeatureClass.GetUtilityFeature(firstFeature, ((UtilityFeature)lineToSplit).AttrFeature));
+					hashtable.Add((object)fID3, (object)((UtilityFeature)lineToSplit).UtilityFeatureClass.GetUtilityFeature(secondFeature, ((UtilityFeature)lineToSplit).AttrFeature));
 				}
 			}
 			// Clears the stored split lines so that the same split is never attempted twice for
@@ -712,13 +711,13 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		{
 			list.Add(((UtilityFeature)item).GeomFeature.FID);
 		}
-		long num = 0L;
+		long lineCount = 0L;
 		FeatureClass lineFeatureClass = ((UtilityFeature)utilityPoint).UtilityFeatureClass.Utility.LineFeatureClass;
 		foreach (KeyValuePair<string, IList<Autodesk.Map.IM.Data.Provider.DataParameter>> item2 in base.Connection.BuildMultipleInConditionsEnumerable((IEnumerable)list, ((Table)lineFeatureClass).Attributes.PrimaryKey))
 		{
-			num += lineFeatureClass.GetFeatureCount(item2.Key, item2.Value);
+			lineCount += lineFeatureClass.GetFeatureCount(item2.Key, item2.Value);
 		}
-		if (num != collection.Count)
+		if (lineCount != collection.Count)
 		{
 			double radius = (double)dict[DictEntries.Radius];
 			FeatureClass lineFeatureClass2 = ((UtilityFeature)utilityPoint).UtilityFeatureClass.Utility.LineFeatureClass;
@@ -740,9 +739,9 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 				return true;
 			}
 			collection = (ICollection)(object)new UtilityLine[1] { utilityLine };
-			bool flag = (bool)dict[DictEntries.SnapPoint];
+			bool snapPoint = (bool)dict[DictEntries.SnapPoint];
 			Autodesk.Map.IM.Graphic.Point point = utilityPoint.Point;
-			if (flag && (splitPoint.X != point.X || splitPoint.Y != point.Y))
+			if (snapPoint && (splitPoint.X != point.X || splitPoint.Y != point.Y))
 			{
 				point.X = splitPoint.X;
 				point.Y = splitPoint.Y;
@@ -752,10 +751,10 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 				{
 					DontAutoSoftSplitFids.Add(fID);
 				}
-				bool flag2;
+				bool pointUpdated;
 				try
 				{
-					flag2 = ((UtilityFeature)utilityPoint).UtilityFeatureClass.UpdateModified((UtilityFeature)utilityPoint);
+					pointUpdated = ((UtilityFeature)utilityPoint).UtilityFeatureClass.UpdateModified((UtilityFeature)utilityPoint);
 				}
 				finally
 				{
@@ -764,25 +763,25 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 						DontAutoSoftSplitFids.Remove(fID);
 					}
 				}
-				if (!flag2)
+				if (!pointUpdated)
 				{
 					return true;
 				}
 			}
 		}
 		Hashtable hashtable = new Hashtable();
-		foreach (UtilityLine item3 in connectedLines)
+		foreach (UtilityLine connectedLine in connectedLines)
 		{
-			hashtable.Add((object)((UtilityFeature)item3).GeomFeature.FID, (object)item3);
+			hashtable.Add((object)((UtilityFeature)connectedLine).GeomFeature.FID, (object)connectedLine);
 		}
 		using (base.Connection.StartTopologyBurst(UtilityFeatureClass.CollectFeatureClasses(collection)))
 		{
-			foreach (UtilityLine item4 in collection)
+			foreach (UtilityLine lineToSplit in collection)
 			{
 				Autodesk.Map.IM.Graphic.LineString firstPart = null;
 				Autodesk.Map.IM.Graphic.LineString secondPart = null;
-				Tolerance tolerance = Tolerance.CreateFromSDOTolerance(((UtilityFeature)item4).GeomFeature.FeatureClass.SDOTolerance);
-				Line3D line = item4.Line.ToLine3D();
+				Tolerance tolerance = Tolerance.CreateFromSDOTolerance(((UtilityFeature)lineToSplit).GeomFeature.FeatureClass.SDOTolerance);
+				Line3D line = lineToSplit.Line.ToLine3D();
 				Line3D[] split = line.GetSplit(utilityPoint.Point.ToPoint3D(), tolerance);
 				split[0] = split[0].GetCleanedUp(tolerance);
 				split[1] = split[1].GetCleanedUp(tolerance);
@@ -792,7 +791,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 				}
 				firstPart = GeomFactory.Default.BuildGeometry(split[0]);
 				secondPart = GeomFactory.Default.BuildGeometry(split[1]);
-				Feature geomFeature = ((UtilityFeature)item4).GeomFeature;
+				Feature geomFeature = ((UtilityFeature)lineToSplit).GeomFeature;
 				FeatureClass featureClass = geomFeature.FeatureClass;
 				Feature firstFeature = featureClass.CreateFeature(geomFeature);
 				((Row)firstFeature).Geometry = (Geometry)firstPart;
@@ -818,10 +817,10 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 						instance.DontDeleteStartAndEndPointFids.Add(geomFeature.FID);
 					}
 				}
-				bool? flag3;
+				bool? splitSucceeded;
 				try
 				{
-					flag3 = geomFeature.FeatureClass.SplitFeature(geomFeature, ref firstFeature, ref secondFeature, false, false);
+					splitSucceeded = geomFeature.FeatureClass.SplitFeature(geomFeature, ref firstFeature, ref secondFeature, false, false);
 				}
 				finally
 				{
@@ -843,13 +842,13 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 						}
 					}
 				}
-				if (!flag3.GetValueOrDefault() || !hashtable.Contains((object)geomFeature.FID))
+				if (!splitSucceeded.GetValueOrDefault() || !hashtable.Contains((object)geomFeature.FID))
 				{
 					continue;
 				}
 				hashtable.Remove((object)geomFeature.FID);
-				hashtable.Add((object)fID2, (object)((UtilityFeature)item4).UtilityFeatureClass.GetUtilityFeature(firstFeature, ((UtilityFeature)item4).AttrFeature));
-				hashtable.Add((object)fID3, (object)((UtilityFeature)item4).UtilityFeatureClass.GetUtilityFeature(secondFeature, ((UtilityFeature)item4).AttrFeature));
+				hashtable.Add((object)fID2, (object)((UtilityFeature)lineToSplit).UtilityFeatureClass.GetUtilityFeature(firstFeature, ((UtilityFeature)lineToSplit).AttrFeature));
+				hashtable.Add((object)fID3, (object)((UtilityFeature)lineToSplit).UtilityFeatureClass.GetUtilityFeature(secondFeature, ((UtilityFeature)lineToSplit).AttrFeature));
 			}
 			dict[DictEntries.SplitLines] = null;
 			dict[DictEntries.ConnectedLines] = hashtable.Values;
@@ -867,17 +866,17 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 	{
 		splitPoint = null;
 		Autodesk.Map.IM.Collections.Generic.HashSet<long> hashSet = new Autodesk.Map.IM.Collections.Generic.HashSet<long>();
-		foreach (long item2 in connectedFids)
+		foreach (long fid in connectedFids)
 		{
-			hashSet.Put(item2);
+			hashSet.Put(fid);
 		}
 		UtilityLine result = null;
 		Line2D bestLine = null;
-		double num = double.MaxValue;
+		double minSquaredDistance = double.MaxValue;
 		Point2D p = up.Point.ToPoint2D();
 		// Squared distances are compared against radius squared, which avoids square roots. A
 		// radius of 0.001 gives a limit of 1E-6.
-		double num2 = radius * radius;
+		double squaredRadius = radius * radius;
 		foreach (UtilityLine candidate in candidates)
 		{
 			if (hashSet.Contains(((UtilityFeature)candidate).GeomFeature.FID))
@@ -895,15 +894,15 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 				// not cause an error.
 				continue;
 			}
-			if (!(p.SquaredDistanceTo(candidateLine.Start) <= num2) && !(p.SquaredDistanceTo(candidateLine.End) <= num2))
+			if (!(p.SquaredDistanceTo(candidateLine.Start) <= squaredRadius) && !(p.SquaredDistanceTo(candidateLine.End) <= squaredRadius))
 			{
 				Point2D closestPoint = candidateLine.CalculateClosestPoint(p);
-				double num3 = closestPoint.SquaredDistanceTo(p);
-				if (num3 < num)
+				double squaredDistance = closestPoint.SquaredDistanceTo(p);
+				if (squaredDistance < minSquaredDistance)
 				{
 					result = candidate;
 					bestLine = candidateLine;
-					num = num3;
+					minSquaredDistance = squaredDistance;
 				}
 			}
 		}
@@ -923,15 +922,15 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 	{
 		splitPoint = null;
 		Autodesk.Map.IM.Collections.Generic.HashSet<long> hashSet = new Autodesk.Map.IM.Collections.Generic.HashSet<long>();
-		foreach (long item2 in connectedFids)
+		foreach (long fid in connectedFids)
 		{
-			hashSet.Put(item2);
+			hashSet.Put(fid);
 		}
 		UtilityLine result = null;
 		Line3D bestLine = null;
-		double num = double.MaxValue;
+		double minSquaredDistance = double.MaxValue;
 		Point3D p = up.Point.ToPoint3D();
-		double num2 = radius * radius;
+		double squaredRadius = radius * radius;
 		foreach (UtilityLine candidate in candidates)
 		{
 			if (hashSet.Contains(((UtilityFeature)candidate).GeomFeature.FID))
@@ -939,15 +938,15 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 				continue;
 			}
 			Line3D candidateLine = candidate.Line.ToLine3D();
-			if (!(p.SquaredDistanceTo(candidateLine.Start) <= num2) && !(p.SquaredDistanceTo(candidateLine.End) <= num2))
+			if (!(p.SquaredDistanceTo(candidateLine.Start) <= squaredRadius) && !(p.SquaredDistanceTo(candidateLine.End) <= squaredRadius))
 			{
 				Point3D closestPoint = candidateLine.CalculateClosestPoint(p);
-				double num3 = closestPoint.SquaredDistanceTo(p);
-				if (num3 < num)
+				double squaredDistance = closestPoint.SquaredDistanceTo(p);
+				if (squaredDistance < minSquaredDistance)
 				{
 					result = candidate;
 					bestLine = candidateLine;
-					num = num3;
+					minSquaredDistance = squaredDistance;
 				}
 			}
 		}
@@ -1193,10 +1192,10 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					lineRules.DontDeleteStartAndEndPointFids.Add(geomFeature2.FID);
 				}
 			}
-			bool? flag;
+			bool? joined;
 			try
 			{
-				flag = joinedFeature.FeatureClass.JoinFeatures(geomFeature, geomFeature2, ref joinedFeature, false, false);
+				joined = joinedFeature.FeatureClass.JoinFeatures(geomFeature, geomFeature2, ref joinedFeature, false, false);
 			}
 			finally
 			{
@@ -1213,7 +1212,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					}
 				}
 			}
-			if (!flag.GetValueOrDefault())
+			if (!joined.GetValueOrDefault())
 			{
 				return false;
 			}
@@ -1460,8 +1459,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		FeatureList features = lineFeatureClass.GetFeatures(true, (IEnumerable<long>)array);
 		MultiHash multiHash = new MultiHash();
 		Autodesk.Map.IM.Collections.HashSet multiHash2 = new Autodesk.Map.IM.Collections.HashSet(array.Length);
-		long[] array2 = array;
-		foreach (long item in array2)
+		foreach (long item in array)
 		{
 			multiHash2.Add((object)item);
 		}
