@@ -104,11 +104,11 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
                         {
                             // The high nibble is written first, then the low nibble; for example
                             // 0xA3 gives 'a' and then '3'.
-                            int num = (int)(current >> 4) & 15;
-                            builder.Append("0123456789abcdef"[num]);
+                            int nibble = (current >> 4) & 15;
+                            builder.Append("0123456789abcdef"[nibble]);
 
-                            num = (int)current & 15;
-                            builder.Append("0123456789abcdef"[num]);
+                            nibble = current & 15;
+                            builder.Append("0123456789abcdef"[nibble]);
                         }
 
                         builder.Append('\'');

@@ -118,24 +118,24 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
             {
                 CommandRewriter.SelectFragment fragment;
                 var fce = select[i];
-                var text1 = fce.Text;
+                var expressionText = fce.Text;
                 ICollection<Placeholder> placeholders = fce.Placeholders;
 
                 if ((placeholders != null) && (placeholders.Count != 0))
                 {
-                    text1 = ReplacePlaceholders(omppc, text1, placeholders, ref parameters);
+                    expressionText = ReplacePlaceholders(omppc, expressionText, placeholders, ref parameters);
                 }
 
                 // An expression can translate to no SQL text; it still gets a fragment slot but
                 // adds nothing to the column list.
-                if (String.IsNullOrEmpty(text1))
+                if (String.IsNullOrEmpty(expressionText))
                 {
                     fragment = CommandRewriter.SelectFragment.Nothing;
                 }
                 else
                 {
                     fragment =
-                        commandRewriter.RewriteSelect(text1, fce.DotNetType,
+                        commandRewriter.RewriteSelect(expressionText, fce.DotNetType,
                             CommandRewriter.OptimizationLevel.Safe);
 
                     sqlBuilder.Append(' ');
@@ -202,15 +202,15 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
                 }
 
                 sqlBuilder.Append(" on ");
-                var text1 = pair.Value.Text;
+                var conditionText = pair.Value.Text;
                 ICollection<Placeholder> placeholders = pair.Value.Placeholders;
 
                 if ((placeholders != null) && (placeholders.Count != 0))
                 {
-                    text1 = ReplacePlaceholders(omppc, text1, placeholders, ref parameters);
+                    conditionText = ReplacePlaceholders(omppc, conditionText, placeholders, ref parameters);
                 }
 
-                sqlBuilder.Append(text1);
+                sqlBuilder.Append(conditionText);
             }
 
             #endregion
