@@ -322,36 +322,36 @@ public class WorkflowSupport
         // The missing file's name selects the message. A file listed in the dictionary gets a
         // "module not installed" text, and any other file the generic reference-not-found text
         // naming it. If no file name can be read, assemblyName is named instead.
-        string str1;
+        string missingFileName;
         try
         {
-          str1 = Path.GetFileName(ex.FileName) ?? string.Empty;
+          missingFileName = Path.GetFileName(ex.FileName) ?? string.Empty;
         }
         catch (ArgumentException)
         {
-          str1 = string.Empty;
+          missingFileName = string.Empty;
         }
-        string str2 = null;
-        if (str1.Length > 0)
+        string message = null;
+        if (missingFileName.Length > 0)
         {
-          Dictionary<string, string> dictionary = new Dictionary<string, string>((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase)
+          Dictionary<string, string> outsourcedModules = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
           {
             {
               "Autodesk.Map.IM.Modules.LandCH.dll",
               Autodesk.Map.IM.Workflows.Properties.Resources.OutsourcedModuleNameSwissLandManagement
             }
           };
-          string str3;
-          if (dictionary.TryGetValue(str1, out str3))
-            str2 = string.Format(Autodesk.Map.IM.Workflows.Properties.Resources.OutsourcedModuleNotInstalled, (object) str3);
+          string moduleName;
+          if (outsourcedModules.TryGetValue(missingFileName, out moduleName))
+            message = string.Format(Autodesk.Map.IM.Workflows.Properties.Resources.OutsourcedModuleNotInstalled, moduleName);
         }
-        if (str2 == null)
+        if (message == null)
         {
-          if (str1.Length == 0)
-            str1 = assemblyName;
-          str2 = string.Format(Autodesk.Map.IM.Workflows.Properties.Resources.ErrorTextWorkflowFileReferenceNotFound, (object) str1);
+          if (missingFileName.Length == 0)
+            missingFileName = assemblyName;
+          message = string.Format(Autodesk.Map.IM.Workflows.Properties.Resources.ErrorTextWorkflowFileReferenceNotFound, missingFileName);
         }
-        this.Application.MessageBox(str2, Autodesk.Map.IM.Workflows.Properties.Resources.ErrorMessageTitleExecuteWorkflowFileNotFound);
+        this.Application.MessageBox(message, Autodesk.Map.IM.Workflows.Properties.Resources.ErrorMessageTitleExecuteWorkflowFileNotFound);
         return;
       }
       catch (System.Exception ex)
@@ -379,7 +379,7 @@ public class WorkflowSupport
         }
       }
     }
-    System.Type type1 = instance.GetType();
+    System.Type instanceType = instance.GetType();
     try
     {
       if (string.IsNullOrEmpty(functionName))
@@ -410,7 +410,7 @@ public class WorkflowSupport
           }
           types = typeList.ToArray();
         }
-        MethodInfo method = type1.GetMethod(functionName, BindingFlags.InvokeMethod | BindingFlags.Instance | BindingFlags.Public, (Binder) null, types, (ParameterModifier[]) null);
+        MethodInfo method = instanceType.GetMethod(functionName, BindingFlags.InvokeMethod | BindingFlags.Instance | BindingFlags.Public, (Binder) null, types, (ParameterModifier[]) null);
         if ((MethodInfo) null == method)
         {
           ((IWorkflowExplorerFlyIn) this.WorkflowExplorerFlyIn).HideUserControls();
@@ -462,8 +462,7 @@ public class WorkflowSupport
 
       // Exceptions from classes in assemblies marked with GenuineAssemblyAttribute are rethrown to
       // the caller. All others end in a message about fixing the workflow in the administrator.
-      bool flag = type1.Assembly.GetCustomAttributes(typeof (GenuineAssemblyAttribute), false).Length != 0;
-      if (flag)
+      if (instanceType.Assembly.GetCustomAttributes(typeof (GenuineAssemblyAttribute), false).Length != 0)
         throw;
       this.Application.MessageBox(Autodesk.Map.IM.Workflows.Properties.Resources.CompileFailedFixInAdminInfo, Autodesk.Map.IM.Workflows.Properties.Resources.MessageBoxTitle);
     }
