@@ -558,10 +558,10 @@ namespace Autodesk.DataManagement.Client.Framework.Internal.ExtensionMethods {
 
             var str = coll.Get(key);
             if (!string.IsNullOrEmpty(str)) {
-                int num;
+                int parsedValue;
                 // Negative numbers are rejected and fall back to the default.
-                if (int.TryParse(str, out num) && num >= 0) {
-                    result = num;
+                if (int.TryParse(str, out parsedValue) && parsedValue >= 0) {
+                    result = parsedValue;
                 }
             }
 

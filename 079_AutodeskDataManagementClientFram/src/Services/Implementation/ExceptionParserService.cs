@@ -33,20 +33,20 @@ namespace Autodesk.DataManagement.Client.Framework.Services.Implementation
         #region IExceptionParserService Members
         public IExceptionParserProvider GetParser(Exception ex)
         {
-            Exception ex2 = ex;
+            Exception unwrappedException = ex;
             // Unwraps one level of TargetInvocationException so the parser is chosen by the inner
             // error's type. Without an inner exception, the wrapper itself is used.
-            if (ex2 is TargetInvocationException)
+            if (unwrappedException is TargetInvocationException)
             {
                 if (ex.InnerException != null)
                 {
-                    ex2 = ex.InnerException;
+                    unwrappedException = ex.InnerException;
                 }
             }
 
             IExceptionParserProvider result = null;
             // A null exception yields no parser, so every Get method returns its empty value.
-            Type type = ex2 == null ? null : ex2.GetType();
+            Type type = unwrappedException == null ? null : unwrappedException.GetType();
             // Walks up base types until one is registered. For example, ArgumentNullException goes
             // to ArgumentException, then SystemException, then Exception.
             while (type != null && result == null)
