@@ -135,38 +135,29 @@ namespace Autodesk.MisaLor.Studio.Fdo
         {
             get
             {
-                string[] param1 = new string[5];
-                string sValue6;
-                string sValue7;
-                string sValue8;
-                string sValue9;
+                string[] fields = new string[5];
 
-                string str2 = this.doubleToString(this.x);
-                param1[0] = str2;
-                sValue9 = this.doubleToString(this.y);
-                param1[1] = sValue9;
-                sValue8 = this.doubleToString(this.xScale);
-                param1[2] = sValue8;
-                sValue7 = this.doubleToString(this.yScale);
-                param1[3] = sValue7;
-                sValue6 = this.doubleToString(this.rotation);
-                param1[4] = sValue6;
+                fields[0] = this.doubleToString(this.x);
+                fields[1] = this.doubleToString(this.y);
+                fields[2] = this.doubleToString(this.xScale);
+                fields[3] = this.doubleToString(this.yScale);
+                fields[4] = this.doubleToString(this.rotation);
 
                 // Fields are written space-separated as x, y, x scale, y scale, rotation; e.g.
                 // x=10.5, y=-3, scales 1 and 2, rotation 90 gives "10.5 -3 1 2 90".
-                string geoRefString = string.Format("{0} {1} {2} {3} {4}", param1);
+                string geoRefString = string.Format("{0} {1} {2} {3} {4}", fields);
                 GC.KeepAlive(this);
                 return geoRefString;
             }
             set
             {
                 string[] data;
-                string str2 = " ";
+                string separator = " ";
 
                 // The count of 5 makes the last field take the rest of the string, so "1 2 3 4 5
                 // 6" gives rotation "5 6", which fails to parse and becomes 0. Repeated spaces
                 // give empty fields that also become 0. A null value throws here.
-                data = value.Split(str2.ToCharArray(), 5);
+                data = value.Split(separator.ToCharArray(), 5);
                 // With fewer than five fields nothing is assigned and the current values stay.
                 if (5 == data.Length)
                 {
@@ -181,12 +172,11 @@ namespace Autodesk.MisaLor.Studio.Fdo
 
         private string doubleToString(double value)
         {
-            double param1 = value;
             // Invariant culture keeps '.' as the decimal separator, so the string reads back the
             // same under any locale.
-            string strValue2 = param1.ToString(System.Globalization.NumberFormatInfo.InvariantInfo);
+            string text = value.ToString(System.Globalization.NumberFormatInfo.InvariantInfo);
             GC.KeepAlive(this);
-            return strValue2;
+            return text;
         }
 
         private double stringToDouble(string value)
