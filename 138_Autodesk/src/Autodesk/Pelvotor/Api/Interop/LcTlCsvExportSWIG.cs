@@ -20,9 +20,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       public static Autodesk.Pelvotor.Api.NativeHandle
          InternalFactory(ref NativeHandleInit reserved)
       {
-         var obj = new LcTlCsvExportSWIG(ref reserved);
-         NativeHandleImpl.GetOwnership(obj);
-         return obj;
+         var wrapper = new LcTlCsvExportSWIG(ref reserved);
+         NativeHandleImpl.GetOwnership(wrapper);
+         return wrapper;
       }
 
       public override bool IsReadOnly

@@ -134,9 +134,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static int GetEntryCount()
         {
-            int num;
-            num = NativeMethods.LcTlDataSourceProviderV8_GetEntryCount();
-            return num;
+            int entryCount;
+            entryCount = NativeMethods.LcTlDataSourceProviderV8_GetEntryCount();
+            return entryCount;
         }
 
         public static LcTlDataSourceProviderV8 GetEntry(int ndx)

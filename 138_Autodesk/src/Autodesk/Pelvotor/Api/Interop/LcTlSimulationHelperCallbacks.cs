@@ -18,9 +18,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
-      LcTlSimulationHelperCallbacks obj = new LcTlSimulationHelperCallbacks(ref reserved);
-      NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      LcTlSimulationHelperCallbacks wrapper = new LcTlSimulationHelperCallbacks(ref reserved);
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     public override bool IsReadOnly

@@ -17,9 +17,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
-      LcTlTimelinerElement obj = new LcTlTimelinerElement(ref reserved);
-      NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      LcTlTimelinerElement wrapper = new LcTlTimelinerElement(ref reserved);
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     public override bool IsReadOnly

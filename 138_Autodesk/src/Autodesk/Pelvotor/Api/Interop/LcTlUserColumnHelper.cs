@@ -22,9 +22,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       public static Autodesk.Pelvotor.Api.NativeHandle
          InternalFactory(ref NativeHandleInit reserved)
       {
-         var obj = new LcTlUserColumnHelper(ref reserved);
-         NativeHandleImpl.GetOwnership(obj);
-         return obj;
+         var wrapper = new LcTlUserColumnHelper(ref reserved);
+         NativeHandleImpl.GetOwnership(wrapper);
+         return wrapper;
       }
 
 
@@ -86,9 +86,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             throw new System.ArgumentException("Argument 'pDelegate' has been Disposed", "pDelegate"); 
           }
         }
-        var arg0 = default(global::LcTlUserColumnHelperCallback*);
-        if (pDelegate != null) { arg0 = (global::LcTlUserColumnHelperCallback*) NativeHandleImpl.GetHandle(pDelegate).ToPointer(); }
-        global::Module1.ads(self, arg0);
+        var pCallback = default(global::LcTlUserColumnHelperCallback*);
+        if (pDelegate != null) { pCallback = (global::LcTlUserColumnHelperCallback*) NativeHandleImpl.GetHandle(pDelegate).ToPointer(); }
+        global::Module1.ads(self, pCallback);
         // Both objects must stay alive until the native call returns. The callback must also stay
         // referenced by the caller for as long as it is registered, since native code keeps only
         // the pointer.
@@ -113,9 +113,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             throw new System.ArgumentException("Argument 'pDelegate' has been Disposed", "pDelegate"); 
           }
         }
-        var arg0 = default(global::LcTlUserColumnHelperCallback*);
-        if (pDelegate != null) { arg0 = (global::LcTlUserColumnHelperCallback*) NativeHandleImpl.GetHandle(pDelegate).ToPointer(); }
-        global::Module1.adr(self, arg0);
+        var pCallback = default(global::LcTlUserColumnHelperCallback*);
+        if (pDelegate != null) { pCallback = (global::LcTlUserColumnHelperCallback*) NativeHandleImpl.GetHandle(pDelegate).ToPointer(); }
+        global::Module1.adr(self, pCallback);
         GC.KeepAlive(pDelegate);
         GC.KeepAlive(this);
     }

@@ -26,9 +26,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
          // The factory takes ownership of the native handle it wraps, so the wrapper is
          // responsible for that native object's lifetime.
-         var obj = new LcTlUserColumnHelperCallback(ref reserved);
-         NativeHandleImpl.GetOwnership(obj);
-         return obj;
+         var wrapper = new LcTlUserColumnHelperCallback(ref reserved);
+         NativeHandleImpl.GetOwnership(wrapper);
+         return wrapper;
       }
 
 

@@ -20,9 +20,9 @@ namespace Autodesk.Pelvotor.Api.Timeliner
     {
       // Wraps the native handle carried in the init block; GetOwnership then applies the ownership
       // that block requests.
-      SimulationAppearance obj = new SimulationAppearance(ref reserved);
-      NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      SimulationAppearance wrapper = new SimulationAppearance(ref reserved);
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     public override bool IsReadOnly

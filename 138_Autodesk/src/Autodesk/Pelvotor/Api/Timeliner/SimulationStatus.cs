@@ -25,10 +25,10 @@ namespace Autodesk.Pelvotor.Api.Timeliner
 		NativeHandleInit reserved) {
 			// Constructs through the protected constructor so the wrapper takes the handle and
 			// ownership carried in the init record.
-			SimulationStatus obj = new SimulationStatus(ref reserved);
+			SimulationStatus wrapper = new SimulationStatus(ref reserved);
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.
-			GetOwnership(obj);
-			return obj;
+			GetOwnership(wrapper);
+			return wrapper;
 		}
 
 		public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get {

@@ -49,9 +49,9 @@ namespace Autodesk.Pelvotor.Api.Timeliner
     public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
       // Ownership is taken as the init block requests before the wrapper is returned.
-      TimelinerData obj = new TimelinerData(ref reserved);
-      NativeHandleImpl.GetOwnership(obj);
-      return obj;
+      TimelinerData wrapper = new TimelinerData(ref reserved);
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     public override bool IsReadOnly

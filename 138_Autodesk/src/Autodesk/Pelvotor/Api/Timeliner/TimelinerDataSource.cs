@@ -476,11 +476,11 @@ namespace Autodesk.Pelvotor.Api.Timeliner
     /// The value is passed to native code without any check here. Zero or negative counts are
     /// accepted or rejected only by the native side.
     /// </summary>
-    private unsafe void SetCsvNumRows(Int32 num) 
+    private unsafe void SetCsvNumRows(Int32 rowCount) 
     { 
       NativeHandleImpl.RuntimeChecks(this, false);
-      Module1.zo( GetNativePtr(),num );
-      GC.KeepAlive( num ); GC.KeepAlive( this );
+      Module1.zo( GetNativePtr(),rowCount );
+      GC.KeepAlive( rowCount ); GC.KeepAlive( this );
     }
 
     /// <summary>

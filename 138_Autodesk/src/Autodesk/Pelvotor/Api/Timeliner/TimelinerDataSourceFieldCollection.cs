@@ -143,10 +143,10 @@ namespace Autodesk.Pelvotor.Api.Timeliner
 		public static NativeHandle InternalFactory(ref 
 			Autodesk.Pelvotor.Internal.ApiImplementation.
 		NativeHandleInit reserved) {
-			TimelinerDataSourceFieldCollection obj = new TimelinerDataSourceFieldCollection(ref reserved);
+			TimelinerDataSourceFieldCollection wrapper = new TimelinerDataSourceFieldCollection(ref reserved);
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.
-			GetOwnership(obj);
-			return obj;
+			GetOwnership(wrapper);
+			return wrapper;
 		}
 
 		public override bool IsReadOnly { [return: MarshalAs(UnmanagedType.U1)] get {
