@@ -816,10 +816,10 @@ namespace Autodesk.Takeoff.DataModel.Processor
             {
                 foreach (ati.ITakeoffEntity child in entity.Children)
                 {
-                    string str = GetTimberlineDatabasePath(child);
+                    string childPath = GetTimberlineDatabasePath(child);
 
-                    if (!string.IsNullOrEmpty(str))
-                        return str;
+                    if (!string.IsNullOrEmpty(childPath))
+                        return childPath;
                 }
             }
             return string.Empty;
