@@ -452,13 +452,13 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 				User u = null;
 				if (info is FolderInfo)
 				{
-					FolderInfo info1 = (FolderInfo) info;
-					u = info1.Owner;
+					FolderInfo folderInfo = (FolderInfo) info;
+					u = folderInfo.Owner;
 				}
 				else
 				{
-					ResourceInfo info2 = (ResourceInfo) info;
-					u = info2.Owner;
+					ResourceInfo resourceInfo = (ResourceInfo) info;
+					u = resourceInfo.Owner;
 				}
 				if (u != null)
 				{
