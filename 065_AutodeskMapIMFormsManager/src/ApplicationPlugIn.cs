@@ -341,22 +341,22 @@ public class ApplicationPlugIn : Autodesk.Map.IM.Forms.ApplicationPlugIn
             recentWorkspaceMenuItems.Add(mnuRecentWorkspaceItem2);
             recentWorkspaceMenuItems.Add(mnuRecentWorkspaceItem3);
             recentWorkspaceMenuItems.Add(mnuRecentWorkspaceItem4);
-            int num = 0;
+            int index = 0;
             // The loop covers indexes 0 to 4, the separator plus four workspace items; only
             // workspace items get the click handler.
             do
             {
-                if (num == 0)
+                if (index == 0)
                 {
-                    mnuWorkspace.MenuItems.AddDynamic(recentWorkspaceMenuItems[num], "-");
+                    mnuWorkspace.MenuItems.AddDynamic(recentWorkspaceMenuItems[index], "-");
                 }
                 else
                 {
-                    mnuWorkspace.MenuItems.AddDynamic(recentWorkspaceMenuItems[num], num.ToString());
-                    recentWorkspaceMenuItems[num].Click += OpenRecentWorkspace_Click;
+                    mnuWorkspace.MenuItems.AddDynamic(recentWorkspaceMenuItems[index], index.ToString());
+                    recentWorkspaceMenuItems[index].Click += OpenRecentWorkspace_Click;
                 }
             }
-            while (num++ != 4);
+            while (index++ != 4);
             if (base.Application.User.IsAdmin)
             {
                 // Administrators see the same MenuItem objects in the Administrator menu as well,
@@ -417,40 +417,40 @@ public class ApplicationPlugIn : Autodesk.Map.IM.Forms.ApplicationPlugIn
 
     private void ReadRecentList()
     {
-        string text = default;
+        string workspaceName = default;
         // Keys RECENT_1 to RECENT_4 are read in order, so the first key becomes the most recent
         // entry.
-        int num = 1;
+        int slot = 1;
         do
         {
-            text = ((SettingsBase)base.Application.Settings).ReadString("MANAGEMENT", "RECENT_" + Conversions.ToString(num), Dependency.CurrentUser);
+            workspaceName = ((SettingsBase)base.Application.Settings).ReadString("MANAGEMENT", "RECENT_" + Conversions.ToString(slot), Dependency.CurrentUser);
             // Only non-empty settings values are added, so blank slots written by SaveRecentList
             // do not become empty menu entries.
-            if (Operators.CompareString(text, "", TextCompare: false) > 0)
+            if (Operators.CompareString(workspaceName, "", TextCompare: false) > 0)
             {
-                mRecentList.Add(text);
+                mRecentList.Add(workspaceName);
             }
         }
-        while (num++ != 4);
+        while (slot++ != 4);
     }
 
     private void SaveRecentList()
     {
-        string text = default;
-        int num = 0;
+        string workspaceName = default;
+        int slot = 0;
         // Names are written to RECENT_1, RECENT_2, ... in list order; if the list holds more than
         // four names, keys beyond RECENT_4 are also written.
         foreach (object mRecent in mRecentList)
         {
-            text = Conversions.ToString(mRecent);
-            num++;
-            base.Application.Settings.Write("MANAGEMENT", "RECENT_" + Conversions.ToString(num), Dependency.CurrentUser, text);
+            workspaceName = Conversions.ToString(mRecent);
+            slot++;
+            base.Application.Settings.Write("MANAGEMENT", "RECENT_" + Conversions.ToString(slot), Dependency.CurrentUser, workspaceName);
         }
 
-        // num now points past the last written key; the remaining keys up to RECENT_4 are blanked
+        // slot now points past the last written key; the remaining keys up to RECENT_4 are blanked
         // so entries from an earlier, longer list do not come back on the next read.
-        num++;
-        for (int i = num; i <= 4; i++)
+        slot++;
+        for (int i = slot; i <= 4; i++)
         {
             base.Application.Settings.Write("MANAGEMENT", "RECENT_" + Conversions.ToString(i), Dependency.CurrentUser, "");
         }
@@ -460,12 +460,12 @@ public class ApplicationPlugIn : Autodesk.Map.IM.Forms.ApplicationPlugIn
     {
         if (Config.Product.FDU != ProductInfo.CurrentlyRunning)
         {
-            int num = mRecentList.Count;
+            int shownCount = mRecentList.Count;
             // Slot 0 of recentWorkspaceMenuItems is the separator, so at most Count - 1 (four)
             // workspaces can be shown; extra names in mRecentList stay stored but hidden.
-            if (num > recentWorkspaceMenuItems.Count - 1)
+            if (shownCount > recentWorkspaceMenuItems.Count - 1)
             {
-                num = recentWorkspaceMenuItems.Count - 1;
+                shownCount = recentWorkspaceMenuItems.Count - 1;
             }
 
             // Every item is hidden first so entries beyond the current count, and the separator
@@ -475,12 +475,11 @@ public class ApplicationPlugIn : Autodesk.Map.IM.Forms.ApplicationPlugIn
                 recentWorkspaceMenuItem.Desktop.Visible = false;
             }
 
-            if (num > 0)
+            if (shownCount > 0)
             {
-                int num2 = num;
-                // The loop runs to num inclusive because index 0 is the separator and indexes
-                // 1..num are workspace items; with three names, items 0 to 3 become visible.
-                for (int i = 0; i <= num2; i++)
+                // The loop runs to shownCount inclusive because index 0 is the separator and indexes
+                // 1..shownCount are workspace items; with three names, items 0 to 3 become visible.
+                for (int i = 0; i <= shownCount; i++)
                 {
                     MenuItem menuItem = recentWorkspaceMenuItems[i];
                     menuItem.Desktop.Visible = true;

@@ -1404,10 +1404,10 @@ namespace Autodesk.Map.IM.Forms.Manager
 			{
 				return;
 			}
-			string text2 = "";
+			string openWorkspaceName = "";
 			if (Application.Workspace != null)
 			{
-				text2 = Application.Workspace.Name;
+				openWorkspaceName = Application.Workspace.Name;
 			}
 			try
 			{
@@ -1418,7 +1418,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 					if (checkedListBoxItem2.Checked)
 					{
 						// The workspace that is open is closed before it is removed.
-						if (text2 == checkedListBoxItem2.Key)
+						if (openWorkspaceName == checkedListBoxItem2.Key)
 						{
 							Application.CloseWorkspace();
 						}
@@ -2182,11 +2182,11 @@ namespace Autodesk.Map.IM.Forms.Manager
 		private bool FileClose(bool force)
 		{
 			bool result;
-			bool flag = false;
+			bool saveDrawing = false;
 			if (!force)
 			{
 				bool isModified = false;
-				bool flag2;
+				bool workspaceRefusesClose;
 				// While CanCloseWorkspace runs, IsModified reads false. The finally block restores
 				// the saved value even if that call throws, so the save prompt below still sees
 				// the real flag.
@@ -2199,7 +2199,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 					}
 					// True when an open workspace refuses to close. Close is then aborted before
 					// any save prompt appears.
-					flag2 = (mApplication != null && mApplication.Workspace != null && !mApplication.CanCloseWorkspace());
+					workspaceRefusesClose = (mApplication != null && mApplication.Workspace != null && !mApplication.CanCloseWorkspace());
 				}
 				finally
 				{
@@ -2208,7 +2208,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 						mOpenFileInfo.IsModified = isModified;
 					}
 				}
-				if (flag2)
+				if (workspaceRefusesClose)
 				{
 					result = false;
 					return result;
@@ -2222,7 +2222,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 					result = false;
 					return result;
 				}
-				flag = (dialogResult == DialogResult.Yes);
+				saveDrawing = (dialogResult == DialogResult.Yes);
 			}
 			if (mApplication != null)
 			{
@@ -2236,7 +2236,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 				}
 				// Only a drawing needs an explicit save here. An opened .idm file is the user's
 				// own file and already holds its changes.
-				if (flag && mOpenFileInfo.FileType == FileType.DWGFile)
+				if (saveDrawing && mOpenFileInfo.FileType == FileType.DWGFile)
 				{
 					FileSave(true);
 				}
@@ -2316,14 +2316,14 @@ namespace Autodesk.Map.IM.Forms.Manager
 
 		private void RefreshTitle()
 		{
-			bool flag = mOpenFileInfo != null && mOpenFileInfo.IsModified;
+			bool isModified = mOpenFileInfo != null && mOpenFileInfo.IsModified;
 			// The marker " *" is added and removed by its two characters, so the title never gets
 			// two markers.
-			if (flag && !initialForm.Title.EndsWith(" *", StringComparison.Ordinal))
+			if (isModified && !initialForm.Title.EndsWith(" *", StringComparison.Ordinal))
 			{
 				initialForm.Title = initialForm.Title + " *";
 			}
-			if (!flag && initialForm.Title.EndsWith(" *", StringComparison.Ordinal))
+			if (!isModified && initialForm.Title.EndsWith(" *", StringComparison.Ordinal))
 			{
 				initialForm.Title = initialForm.Title.Substring(0, checked(initialForm.Title.Length - 2));
 			}
@@ -2416,14 +2416,14 @@ namespace Autodesk.Map.IM.Forms.Manager
 
 		private void SaveRecentFilesList()
 		{
-			int num = 0;
+			int fileNumber = 0;
 			foreach (ToolStripMenuItem toolStripMenuItem in mRecentList)
 			{
-				num = checked(num + 1);
+				fileNumber = checked(fileNumber + 1);
 				// Settings keys look like "AdminRecentFile1" to "AdminRecentFile4", with a
 				// separate set for Standalone.
 				string prefix = ProductInfo.CurrentlyRunning == Product.Admin ? "Admin" : "Standalone";
-				mDiskSettings.Write(TOPOBASE_THEME, prefix + "RecentFile" + num.ToString(), Dependency.CurrentUser, toolStripMenuItem.Tag.ToString());
+				mDiskSettings.Write(TOPOBASE_THEME, prefix + "RecentFile" + fileNumber.ToString(), Dependency.CurrentUser, toolStripMenuItem.Tag.ToString());
 			}
 		}
 
@@ -2434,8 +2434,8 @@ namespace Autodesk.Map.IM.Forms.Manager
 			mRecentList.Add(menuFileRecent2);
 			mRecentList.Add(menuFileRecent3);
 			mRecentList.Add(menuFileRecent4);
-			int num = 0;
-			bool flag = true;
+			int fileNumber = 0;
+			bool isEmptySlot = true;
 			IEnumerator enumerator = default(IEnumerator);
 			try
 			{
@@ -2443,14 +2443,14 @@ namespace Autodesk.Map.IM.Forms.Manager
 				while (enumerator.MoveNext())
 				{
 					ToolStripMenuItem toolStripMenuItem = (ToolStripMenuItem)enumerator.Current;
-					num = checked(num + 1);
+					fileNumber = checked(fileNumber + 1);
 					string prefix = ProductInfo.CurrentlyRunning == Product.Admin ? "Admin" : "Standalone";
-					toolStripMenuItem.Tag = mDiskSettings.ReadString(TOPOBASE_THEME, prefix + "RecentFile" + num.ToString(), Dependency.CurrentUser);
+					toolStripMenuItem.Tag = mDiskSettings.ReadString(TOPOBASE_THEME, prefix + "RecentFile" + fileNumber.ToString(), Dependency.CurrentUser);
 					// An empty stored path hides the slot, and the menu text is just its number.
-					flag = string.IsNullOrEmpty(toolStripMenuItem.Tag.ToString());
-					toolStripMenuItem.Text = Conversions.ToString(num) + ". " + Path.GetFileName(toolStripMenuItem.Tag.ToString());
-					toolStripMenuItem.Visible = !flag;
-					if (!hasRecentFile && !flag)
+					isEmptySlot = string.IsNullOrEmpty(toolStripMenuItem.Tag.ToString());
+					toolStripMenuItem.Text = Conversions.ToString(fileNumber) + ". " + Path.GetFileName(toolStripMenuItem.Tag.ToString());
+					toolStripMenuItem.Visible = !isEmptySlot;
+					if (!hasRecentFile && !isEmptySlot)
 					{
 						hasRecentFile = true;
 					}
@@ -2472,16 +2472,16 @@ namespace Autodesk.Map.IM.Forms.Manager
 		{
 			// Defaults to the last slot, so a new name pushes the oldest out. Example: opening the
 			// third entry shifts entries 1–2 down one place and puts it first; entry 4 stays.
-			int num = checked(mRecentList.Count - 1);
+			int slotToFill = checked(mRecentList.Count - 1);
 			for (int i = 0; i <= checked(mRecentList.Count - 1); i = checked(i + 1))
 			{
 				if (((ToolStripMenuItem)mRecentList[i]).Tag.ToString().Equals(fileName, StringComparison.InvariantCultureIgnoreCase))
 				{
-					num = i;
+					slotToFill = i;
 					break;
 				}
 			}
-			for (int j = num; j >= 1; j = checked(j + -1))
+			for (int j = slotToFill; j >= 1; j = checked(j + -1))
 			{
 				ToolStripMenuItem toolStripMenuItem = (ToolStripMenuItem)mRecentList[j];
 				ToolStripMenuItem toolStripMenuItem2 = (ToolStripMenuItem)mRecentList[checked(j - 1)];
@@ -2597,45 +2597,45 @@ namespace Autodesk.Map.IM.Forms.Manager
 			// Example: with base "Model", the name "Model.idm" is tried first. If it exists, the
 			// base becomes "Model {0}", giving "Model 1.idm", "Model 2.idm" and so on, until a
 			// free name in the extraction temp folder is found.
-			bool flag = baseName.IndexOf("{0}", StringComparison.Ordinal) >= 0;
-			string text = baseName;
-			int num = 0;
-			string text2;
+			bool hasPlaceholder = baseName.IndexOf("{0}", StringComparison.Ordinal) >= 0;
+			string name = baseName;
+			int counter = 0;
+			string filePath;
 			while (true)
 			{
-				if (flag)
+				if (hasPlaceholder)
 				{
-					num = checked(num + 1);
-					text = baseName.Replace("{0}", num.ToString());
+					counter = checked(counter + 1);
+					name = baseName.Replace("{0}", counter.ToString());
 				}
-				text2 = Path.Combine(Autodesk.IDM.Embedded.EmbeddedConstants.ExtractionTempPath, text + SQLITE_FILE_EXTENSION);
-				if (!File.Exists(text2))
+				filePath = Path.Combine(Autodesk.IDM.Embedded.EmbeddedConstants.ExtractionTempPath, name + SQLITE_FILE_EXTENSION);
+				if (!File.Exists(filePath))
 				{
 					break;
 				}
-				if (!flag)
+				if (!hasPlaceholder)
 				{
 					baseName += " {0}";
-					flag = true;
+					hasPlaceholder = true;
 				}
 			}
-			return text2;
+			return filePath;
 		}
 
 		private string GetDefaultDWTName()
 		{
-			int num = 0;
-			string arg, str;
+			int counter = 0;
+			string name, filePath;
 			do
 			{
-				num = checked(num + 1);
+				counter = checked(counter + 1);
 				// The resource string is used as a format with the counter, counting up until no
 				// such .dwt exists in the temp folder.
-				arg = string.Format(My.Resources.Resources.DefaultDocumentName, num);
-				str = Path.Combine(Autodesk.IDM.Embedded.EmbeddedConstants.ExtractionTempPath, arg + DWT_FILE_EXTENSION);
+				name = string.Format(My.Resources.Resources.DefaultDocumentName, counter);
+				filePath = Path.Combine(Autodesk.IDM.Embedded.EmbeddedConstants.ExtractionTempPath, name + DWT_FILE_EXTENSION);
 			}
-			while (File.Exists(str));
-			return str;
+			while (File.Exists(filePath));
+			return filePath;
 		}
 
 		private void GetSqliteFilesFromDwg(string dwgFileName, ref List<EmbeddedFileInfo> tempSqliteFiles, IStatusDisplay status)

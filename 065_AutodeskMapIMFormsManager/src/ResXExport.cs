@@ -157,7 +157,7 @@ namespace Autodesk.Map.IM.Forms.Manager
         {
             var xmlDocument = new XmlDocument();
             xmlDocument.Load(sourceFile);
-            var flag = false;
+            var anyRenamed = false;
             // The file is expected to have a "root" element. Without one, xmlNode is null and the
             // call below throws, which the caller reports as "failed".
             XmlNode xmlNode = xmlDocument.SelectNodes("/root").Item(0);
@@ -176,26 +176,26 @@ namespace Autodesk.Map.IM.Forms.Manager
                         // already rewritten value, so a renamed entry no longer matches the later
                         // patterns.
                         xmlAttribute.Value = ">>" + xmlAttribute.Value.Replace(".ResName", ".Name");
-                        flag = true;
+                        anyRenamed = true;
                     }
                     if (LikeOperator.LikeString(xmlAttribute.Value, "*.ResType", Microsoft.VisualBasic.CompareMethod.Binary))
                     {
                         xmlAttribute.Value = ">>" + xmlAttribute.Value.Replace(".ResType", ".Type");
-                        flag = true;
+                        anyRenamed = true;
                     }
                     // "$this.ResParent" is left unchanged, while other controls' parent entries
                     // are rewritten.
                     if (LikeOperator.LikeString(xmlAttribute.Value, "*.ResParent", Microsoft.VisualBasic.CompareMethod.Binary) & Operators.CompareString(xmlAttribute.Value, "$this.ResParent", false) != 0)
                     {
                         xmlAttribute.Value = ">>" + xmlAttribute.Value.Replace(".ResParent", ".Parent");
-                        flag = true;
+                        anyRenamed = true;
                     }
                     // "$this.ResZOrder" is likewise kept, and only child controls' z-order entries
                     // are renamed.
                     if (LikeOperator.LikeString(xmlAttribute.Value, "*.ResZOrder", Microsoft.VisualBasic.CompareMethod.Binary) & Operators.CompareString(xmlAttribute.Value, "$this.ResZOrder", false) != 0)
                     {
                         xmlAttribute.Value = ">>" + xmlAttribute.Value.Replace(".ResZOrder", ".ZOrder");
-                        flag = true;
+                        anyRenamed = true;
                     }
                     LikeOperator.LikeString(xmlAttribute.Value, "*.Text", Microsoft.VisualBasic.CompareMethod.Binary);
                 }
@@ -204,7 +204,7 @@ namespace Autodesk.Map.IM.Forms.Manager
             xmlDocument.Save(sourceFile);
             // True when at least one entry was renamed. The caller prints this value after
             // "Modified:".
-            return flag;
+            return anyRenamed;
         }
 
         private string mProjectDirectory;

@@ -31,7 +31,7 @@ namespace Autodesk.Map.IM.Forms.Manager {
 				string workspace = workspaceAdminPage.Application.Workspace.Name;
 
 
-				bool flag = true;
+				bool allCheckedIn = true;
 				foreach (string documentName in form.Databases) {
 
 					// clone connection identifier
@@ -47,15 +47,15 @@ namespace Autodesk.Map.IM.Forms.Manager {
 						var connection = new Autodesk.Map.IM.Data.TBConnection(clonedConnIdentifier, workspaceAdminPage.Application.Connection);
 						connection.OpenSimple();
 
-						flag &= workspaceAdminPage.WorkspaceManager.CheckIn(workspace, documentName, ref connection, null, false);
+						allCheckedIn &= workspaceAdminPage.WorkspaceManager.CheckIn(workspace, documentName, ref connection, null, false);
 					} catch (Exception ex) {
 						workspaceAdminPage.Application.MessageBox(ex.Message, My.Resources.Resources.ErrorOccured);
 						// noFilesToCheck is always false, so one failure makes the result false.
 						// The loop still goes on to the remaining databases.
-						flag &= noFilesToCheck;
+						allCheckedIn &= noFilesToCheck;
 					}
 				}
-				functionReturnValue = flag;
+				functionReturnValue = allCheckedIn;
 			}
 			return functionReturnValue;
 		}
