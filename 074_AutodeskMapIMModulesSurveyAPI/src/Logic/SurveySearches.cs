@@ -1596,8 +1596,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
               bool positionReliable = false;
               if (feature.Attributes.Get(POSITIONRELIABLECOLUMNNAME).Value != DBNull.Value)
               {
-                long flag = feature.Attributes.Get(POSITIONRELIABLECOLUMNNAME).ValueLong;
-                if (flag == trueValue)
+                long positionReliableValue = feature.Attributes.Get(POSITIONRELIABLECOLUMNNAME).ValueLong;
+                if (positionReliableValue == trueValue)
                 {
                   positionReliable = true;
                 }
@@ -1606,21 +1606,21 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
               bool heightReliable = false;
               if (feature.Attributes.Get(HEIGHTRELIABLECOLUMNNAME).Value != DBNull.Value)
               {
-                long flag = feature.Attributes.Get(HEIGHTRELIABLECOLUMNNAME).ValueLong;
-                if (flag == trueValue)
+                long heightReliableValue = feature.Attributes.Get(HEIGHTRELIABLECOLUMNNAME).ValueLong;
+                if (heightReliableValue == trueValue)
                 {
                   heightReliable = true;
                 }
               }
 
-              // Despite its name, this flag is true for points that will become moveable
+              // This flag is true for points that will become moveable
               // fixpoints. It is false for reliable positions, which become hard fixpoints
               // instead.
-              bool setexistingFieldPointAsFix = !(positionReliable && setReliablePointsAsFix) && this.surCalcProject.CalculatePlanimetry;
-              bool setExisitngFieldPointHeightAsFix = !(heightReliable && setReliablePointsAsFix) && this.surCalcProject.CalculateHeights;
+              bool setExistingFieldPointAsMoveableFix = !(positionReliable && setReliablePointsAsFix) && this.surCalcProject.CalculatePlanimetry;
+              bool setExistingFieldPointHeightAsMoveableFix = !(heightReliable && setReliablePointsAsFix) && this.surCalcProject.CalculateHeights;
               // The cast throws for features without a point geometry.
               Point point = (Point)feature.Geometry;
-              if (!setexistingFieldPointAsFix && this.surCalcProject.CalculatePlanimetry)
+              if (!setExistingFieldPointAsMoveableFix && this.surCalcProject.CalculatePlanimetry)
               {
                 fieldPoint.PlaniType = PointCalcType.Fixpoint;
 
@@ -1657,7 +1657,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 
               // A reliable height with no value is a data error, and the search stops after
               // storing a message.
-              if (!setExisitngFieldPointHeightAsFix && this.surCalcProject.CalculateHeights)
+              if (!setExistingFieldPointHeightAsMoveableFix && this.surCalcProject.CalculateHeights)
               {
                 if (heightValue != double.MinValue)
                 {
@@ -1686,7 +1686,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
               // Without a height, no moveable height fixpoint is created.
               if (heightValue == double.MinValue)
               {
-                setExisitngFieldPointHeightAsFix = false;
+                setExistingFieldPointHeightAsMoveableFix = false;
               }
 
               PointCalcType planiType = PointCalcType.None;
@@ -1695,21 +1695,21 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 
               // A moveable fixpoint measure is only created when position or height is movable.
               // Reliable values were already written directly above.
-              if (setexistingFieldPointAsFix || setExisitngFieldPointHeightAsFix)
+              if (setExistingFieldPointAsMoveableFix || setExistingFieldPointHeightAsMoveableFix)
               {
                 // setting a new moveable fixpointmeasure, to circumvent revert, conflict, new situation
                 measure = SurveyMoveableFixpointMeasure.Create(this.connection, this.surCalcProject, fieldPoint);
-                if (setexistingFieldPointAsFix)
+                if (setExistingFieldPointAsMoveableFix)
                 {
                   planiType = PointCalcType.MoveableFixpoint;
                 }
 
-                if (setExisitngFieldPointHeightAsFix)
+                if (setExistingFieldPointHeightAsMoveableFix)
                 {
                   altiType = PointCalcType.MoveableFixpoint;
                 }
 
-                SurveyLogic.FillCoordinateMeasure(ref measure, feature, setexistingFieldPointAsFix, setExisitngFieldPointHeightAsFix, POINTNUMBERCOLUMNNAME, ACCURACYPOSITIONCOLUMNNAME, ACCURACYHEIGHTCOLUMNNAME, metaData.DocumentUnit, surveyDocUnit);
+                SurveyLogic.FillCoordinateMeasure(ref measure, feature, setExistingFieldPointAsMoveableFix, setExistingFieldPointHeightAsMoveableFix, POINTNUMBERCOLUMNNAME, ACCURACYPOSITIONCOLUMNNAME, ACCURACYHEIGHTCOLUMNNAME, metaData.DocumentUnit, surveyDocUnit);
               }
 
               if (planiType != PointCalcType.None)
