@@ -237,7 +237,7 @@ namespace Autodesk.Map.IM.Administrator
                 rbnPosAlongObjectBeginning.Checked = true;
             }
             
-            //see issue 158: user may decide wether this labeldef should be labelled automatically!
+            // user may decide wether this labeldef should be labelled automatically!
             cbxActive.Checked = _labelDef.Active;
             cbxTextReadable.Checked = _labelDef.TextReadable;
             cbxAutoLabel.Checked = _labelDef.AutoLabel;
@@ -486,7 +486,7 @@ namespace Autodesk.Map.IM.Administrator
             }
         }
 
-        // Issue 158, advance autolabel CheckBox
+        // advance autolabel CheckBox
         private void cbxAutoLabel_CheckedChanged(object sender, EventArgs e)
         {
             if (!_init)
@@ -502,7 +502,7 @@ namespace Autodesk.Map.IM.Administrator
             }
         }
 
-        // Issue 158, advance UserSelectsPosition CheckBox
+        // advance UserSelectsPosition CheckBox
         private void cbxUserSelectsPosition_CheckedChanged(object sender, EventArgs e)
         {
             if (!_init)
@@ -511,7 +511,7 @@ namespace Autodesk.Map.IM.Administrator
             }
         }
 
-        // Issue 158, advance OverwriteLablelTextWithNull CheckBox
+        // advance OverwriteLablelTextWithNull CheckBox
         private void cbxCreateLabelIfTextNull_CheckedChanged(object sender, EventArgs e)
         {
             if (!_init)

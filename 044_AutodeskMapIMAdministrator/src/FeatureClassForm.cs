@@ -464,7 +464,7 @@ namespace Autodesk.Map.IM.Administrator
                         break;
 
                     case DataType.Number:
-                        bool flag = false;
+                        bool domainValueSet = false;
                         // A long attribute that points to a domain gets the first domain entry's
                         // ID, or null when the domain has no entries. Any other long attribute
                         // gets a number shaped by its precision and scale.
@@ -474,11 +474,11 @@ namespace Autodesk.Map.IM.Administrator
                             {
                                 Domain domain = relation.ParentDomain;
                                 attr.Value = domain.Entries.Count == 0 ? null : (long?)domain.Entries[0].ID;
-                                flag = true;
+                                domainValueSet = true;
                                 break;
                             }
                         }
-                        if (!flag)
+                        if (!domainValueSet)
                         {
                             attr.Value = GetNumberForDummyValue(attr.Precision, attr.Scale);
                         }

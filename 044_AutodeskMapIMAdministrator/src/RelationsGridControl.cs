@@ -366,11 +366,11 @@ namespace Autodesk.Map.IM.Administrator
         {
             var setting = (RelationSetting)row.DataBoundItem;
             DataGridViewCell cmbCell = row.Cells[this.grdColRelationType.Name];
-            bool flag;
+            bool readOnly;
             // A disabled row locks its type, split and merge cells. The Enabled cell stays
             // editable so the row can be switched back on.
-            row.Cells[this.grdColRelationSplitRule.Name].ReadOnly = flag = row.Cells[this.grdColRelationMergeRule.Name].ReadOnly = !setting.Enabled;
-            cmbCell.ReadOnly = flag;
+            row.Cells[this.grdColRelationSplitRule.Name].ReadOnly = readOnly = row.Cells[this.grdColRelationMergeRule.Name].ReadOnly = !setting.Enabled;
+            cmbCell.ReadOnly = readOnly;
         }
 
         /// <summary>
