@@ -230,13 +230,12 @@ namespace Autodesk.Map.IM.Data
         string[] strArray = attributes.Split(',');
         for (int index = 0; index < strArray.Length; ++index)
         {
-          string str1 = strArray[index].Trim();
-          if (str1.Length > 0)
+          string attributeName = strArray[index].Trim();
+          if (attributeName.Length > 0)
           {
-            string upper = str1.ToUpper();
-            string str2 = upper;
-            if (featureClass.Attributes.Contains(str2))
-              hashSet.Put((object) str1.ToUpper());
+            string upper = attributeName.ToUpper();
+            if (featureClass.Attributes.Contains(upper))
+              hashSet.Put((object) attributeName.ToUpper());
           }
         }
       }
@@ -280,8 +279,8 @@ namespace Autodesk.Map.IM.Data
           while (dataReader.Read())
           {
             // Only the first column of each row is read, and it must be a 64-bit integer.
-            long num = dataReader.GetInt64(0);
-            tmpList.Add(num);
+            long id = dataReader.GetInt64(0);
+            tmpList.Add(id);
           }
          }
       }

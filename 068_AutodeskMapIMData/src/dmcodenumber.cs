@@ -257,9 +257,9 @@ namespace Autodesk.Map.IM.Data
         /// </returns>
         public override bool Equals([CanBeNull] Object obj)
         {
-            DMCodeNumber num = obj as DMCodeNumber;
+            DMCodeNumber other = obj as DMCodeNumber;
             // Any object that is not a DMCodeNumber, including null, is unequal.
-            return null != num && this.Equals(num);
+            return null != other && this.Equals(other);
         }
         #endregion Equals
 

@@ -97,9 +97,9 @@ namespace Autodesk.Map.IM.Data.DAL.Common {
 						if (strItems.Count > 1) {
 							List<int> res = new List<int>();
 							for (int j = 0; j < strItems.Count; j++) {
-								int num;
-								if (Int32.TryParse(strItems[j], NumberStyles.None, CultureInfo.InvariantCulture, out num)) {
-									res.Add(num);
+								int versionPart;
+								if (Int32.TryParse(strItems[j], NumberStyles.None, CultureInfo.InvariantCulture, out versionPart)) {
+									res.Add(versionPart);
 								}
 							}
 							return res.ToArray();

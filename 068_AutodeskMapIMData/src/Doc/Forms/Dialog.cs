@@ -1461,22 +1461,22 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 }
             }
 
-            Array array = priorityIds.ToArray();
-            Array array2 = middleList.ToArray();
+            Array priorities = priorityIds.ToArray();
+            Array controlBuckets = middleList.ToArray();
 
             // Array.Sort with a second array reorders both arrays by the keys in the first. Each
             // control bucket stays paired with its priority, so the buckets come out in ascending
             // priority. For example, priorities [5, 2, 9] with buckets [A, B, C] become [2, 5, 9]
             // with [B, A, C].
-            Array.Sort(array, array2);
-            foreach (List<Control> list in array2)
+            Array.Sort(priorities, controlBuckets);
+            foreach (List<Control> list in controlBuckets)
             {
                 //the list is sorted by priority ASC, with the comparer the controls of each priority are sorted too.
                 list.Sort(new ControlComparer() as System.Collections.Generic.IComparer<Control>);
             }
 
             // now list is sorted and only need by orderindex
-            foreach (List<Control> intermediateList in array2)
+            foreach (List<Control> intermediateList in controlBuckets)
             {
                 foreach (Control control in intermediateList)
                 {

@@ -232,18 +232,18 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
 				? "NOT {0} BETWEEN {1} AND {2}"
 				: "{0} BETWEEN {1} AND {2}";
 
-			string text1 = TranslateAndAddBrackets(context, expression,
+			string expressionText = TranslateAndAddBrackets(context, expression,
 				"x BETWEEN y AND z", 400, false);
 
-			string text2 = TranslateAndAddBrackets(context, lowerBorder,
+			string lowerText = TranslateAndAddBrackets(context, lowerBorder,
 				"x BETWEEN y AND z", 400, false);
 
-			string text3 = TranslateAndAddBrackets(context, upperBorder,
+			string upperText = TranslateAndAddBrackets(context, upperBorder,
 				"x BETWEEN y AND z", 400, false);
 
 			return new SerializedQueryPart(
 				String.Format(CultureInfo.InvariantCulture, template,
-				text1, text2, text3), negate ? "NOT x" : "x BETWEEN y AND z",
+				expressionText, lowerText, upperText), negate ? "NOT x" : "x BETWEEN y AND z",
 				negate ? 300 : 400);
 		}
 

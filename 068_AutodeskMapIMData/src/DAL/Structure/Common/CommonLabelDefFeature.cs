@@ -227,8 +227,8 @@ internal class CommonLabelDefFeature
 		{
 			// The relative offset is given per 1:1000 and scaled by the map scale; for example, at
 			// scale 2000 an offset of (2, 0) becomes (4, 0) before it is rotated.
-			double num = GetLabelScale(connection) / 1000.0;
-			Autodesk.Map.IM.PlaneGeometry.Vector2D vector2D = new Autodesk.Map.IM.PlaneGeometry.Vector2D(labelDef.RelativeOffsetX * num, labelDef.RelativeOffsetY * num);
+			double scaleFactor = GetLabelScale(connection) / 1000.0;
+			Autodesk.Map.IM.PlaneGeometry.Vector2D vector2D = new Autodesk.Map.IM.PlaneGeometry.Vector2D(labelDef.RelativeOffsetX * scaleFactor, labelDef.RelativeOffsetY * scaleFactor);
 			// Rotating by the anchor orientation keeps the relative offset aligned with the
 			// parent's segment or symbol.
 			vector2D.Rotate(parentAnchorMathOrientation);
@@ -293,13 +293,13 @@ internal class CommonLabelDefFeature
 			{
 				return null;
 			}
-			int num;
+			int segmentStart;
 			// Position 2 picks the middle straight segment, position 3 the last segment, and any
 			// other value the first segment.
 			switch (positionAlongObject)
 			{
 			default:
-				num = 0;
+				segmentStart = 0;
 				break;
 			case 2:
 			{
@@ -316,26 +316,26 @@ internal class CommonLabelDefFeature
 				}
 				// For example, straight starts [0, 1, 3] give list.Count / 2 = 1, which selects
 				// index 1.
-				num = list[list.Count / 2];
+				segmentStart = list[list.Count / 2];
 				break;
 			}
 			case 3:
-				num = lineString2.Count - 2;
-				if (lineString2[num].Interpretation == Autodesk.Map.IM.Graphic.Interpretations.ArcMidpoint)
+				segmentStart = lineString2.Count - 2;
+				if (lineString2[segmentStart].Interpretation == Autodesk.Map.IM.Graphic.Interpretations.ArcMidpoint)
 				{
 					// When the last vertex but one is an arc middle point, the index steps back to
-					// the arc's start so num + 2 stays in range.
-					num--;
+					// the arc's start so segmentStart + 2 stays in range.
+					segmentStart--;
 				}
 				break;
 			}
 			// Clones are used so that changing the interpretation and coordinates never alters the
 			// parent's geometry.
-			Autodesk.Map.IM.Graphic.LinePoint linePoint2 = (Autodesk.Map.IM.Graphic.LinePoint)((Autodesk.Map.IM.Graphic.Geometry)lineString2[num]).Clone();
-			Autodesk.Map.IM.Graphic.LinePoint linePoint3 = (Autodesk.Map.IM.Graphic.LinePoint)((Autodesk.Map.IM.Graphic.Geometry)lineString2[num + 1]).Clone();
+			Autodesk.Map.IM.Graphic.LinePoint linePoint2 = (Autodesk.Map.IM.Graphic.LinePoint)((Autodesk.Map.IM.Graphic.Geometry)lineString2[segmentStart]).Clone();
+			Autodesk.Map.IM.Graphic.LinePoint linePoint3 = (Autodesk.Map.IM.Graphic.LinePoint)((Autodesk.Map.IM.Graphic.Geometry)lineString2[segmentStart + 1]).Clone();
 			if (linePoint3.Interpretation == Autodesk.Map.IM.Graphic.Interpretations.ArcMidpoint)
 			{
-				Autodesk.Map.IM.Graphic.LinePoint linePoint4 = (Autodesk.Map.IM.Graphic.LinePoint)((Autodesk.Map.IM.Graphic.Geometry)lineString2[num + 2]).Clone();
+				Autodesk.Map.IM.Graphic.LinePoint linePoint4 = (Autodesk.Map.IM.Graphic.LinePoint)((Autodesk.Map.IM.Graphic.Geometry)lineString2[segmentStart + 2]).Clone();
 				linePoint4.Interpretation = Autodesk.Map.IM.Graphic.Interpretations.Straight;
 				// An arc is kept as a three-point line string for the middle position or when the
 				// three points make no valid arc; for the end position this anchors to the arc's

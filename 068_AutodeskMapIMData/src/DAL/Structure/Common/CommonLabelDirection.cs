@@ -122,22 +122,22 @@ internal class CommonLabelDirection
 	{
 		// Worked in gon, where a full circle is 400: 250 gon becomes (250 + 200) % 400 = 50, while
 		// anything up to 200 stays unchanged.
-		double num = value;
+		double readableOrientation = value;
 		if (documentAngleUnit != MeasuringUnit.GonClockwise)
 		{
-			num = Conversion.FromUnitToUnit(value, documentAngleUnit, MeasuringUnit.GonClockwise);
-			num = Conversion.NormalizeAzimuth(num, MeasuringUnit.GonClockwise);
+			readableOrientation = Conversion.FromUnitToUnit(value, documentAngleUnit, MeasuringUnit.GonClockwise);
+			readableOrientation = Conversion.NormalizeAzimuth(readableOrientation, MeasuringUnit.GonClockwise);
 		}
-		if (num > 200.0)
+		if (readableOrientation > 200.0)
 		{
-			num = (num + 200.0) % 400.0;
+			readableOrientation = (readableOrientation + 200.0) % 400.0;
 		}
 		if (documentAngleUnit != MeasuringUnit.GonClockwise)
 		{
-			num = Conversion.FromUnitToUnit(num, MeasuringUnit.GonClockwise, documentAngleUnit);
-			num = Conversion.NormalizeAzimuth(num, documentAngleUnit);
+			readableOrientation = Conversion.FromUnitToUnit(readableOrientation, MeasuringUnit.GonClockwise, documentAngleUnit);
+			readableOrientation = Conversion.NormalizeAzimuth(readableOrientation, documentAngleUnit);
 		}
-		return num;
+		return readableOrientation;
 	}
 
 	/// <summary>
@@ -239,20 +239,20 @@ internal class CommonLabelDirection
 	{
 		using (Command command = parentFeature.FeatureClass.Connection.CreateCommand())
 		{
-			string text = labelDef.GeomSelectStatement;
+			string statement = labelDef.GeomSelectStatement;
 			// When the geometry query does not select ORIENTATION, it is added directly after the
 			// first "SELECT"; with no SELECT there is nothing to read, so NaN is returned.
-			if (!text.Contains("ORIENTATION"))
+			if (!statement.Contains("ORIENTATION"))
 			{
-				string text2 = "SELECT ";
-				int num = text.IndexOf(text2, StringComparison.InvariantCultureIgnoreCase);
-				if (num < 0)
+				string selectKeyword = "SELECT ";
+				int selectIndex = statement.IndexOf(selectKeyword, StringComparison.InvariantCultureIgnoreCase);
+				if (selectIndex < 0)
 				{
 					return double.NaN;
 				}
-				text = text.Insert(num + text2.Length, "ORIENTATION, ");
+				statement = statement.Insert(selectIndex + selectKeyword.Length, "ORIENTATION, ");
 			}
-			command.CommandText = text.Replace("?", ":FID");
+			command.CommandText = statement.Replace("?", ":FID");
 			command.Parameters.Add("FID", parentFeature.FID);
 			// Any database error, a missing column or no row all give NaN, which callers read as
 			// "no stored orientation".
