@@ -244,16 +244,16 @@ namespace Autodesk.Map.IM.Forms
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                global::Autodesk.Map.IM.Forms.Events.TreeNodeEventHandler obj = ThemaTree_NodeClicked;
+                global::Autodesk.Map.IM.Forms.Events.TreeNodeEventHandler handler = ThemaTree_NodeClicked;
                 if (_ThemaTree != null)
                 {
-                    _ThemaTree.NodeClicked -= obj;
+                    _ThemaTree.NodeClicked -= handler;
                 }
 
                 _ThemaTree = value;
                 if (_ThemaTree != null)
                 {
-                    _ThemaTree.NodeClicked += obj;
+                    _ThemaTree.NodeClicked += handler;
                 }
             }
         }
@@ -268,16 +268,16 @@ namespace Autodesk.Map.IM.Forms
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                global::Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler obj = mnuQuit_Click;
+                global::Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler handler = mnuQuit_Click;
                 if (_mnuQuit != null)
                 {
-                    _mnuQuit.Click -= obj;
+                    _mnuQuit.Click -= handler;
                 }
 
                 _mnuQuit = value;
                 if (_mnuQuit != null)
                 {
-                    _mnuQuit.Click += obj;
+                    _mnuQuit.Click += handler;
                 }
             }
         }
@@ -294,28 +294,28 @@ namespace Autodesk.Map.IM.Forms
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = WorkspaceOpened;
-                EventHandler obj2 = mApplication_WorkspaceRefreshed;
-                EventHandler obj3 = WorkspaceClosed;
-                Autodesk.Map.IM.Forms.Events.CancelEventHandler obj4 = mApplication_WorkspaceClosing;
-                EventHandler obj5 = mApplication_WorkspaceClose;
+                EventHandler openedHandler = WorkspaceOpened;
+                EventHandler refreshedHandler = mApplication_WorkspaceRefreshed;
+                EventHandler closedHandler = WorkspaceClosed;
+                Autodesk.Map.IM.Forms.Events.CancelEventHandler closingHandler = mApplication_WorkspaceClosing;
+                EventHandler closeHandler = mApplication_WorkspaceClose;
                 if (_mApplication != null)
                 {
-                    _mApplication.WorkspaceOpened -= obj;
-                    _mApplication.WorkspaceRefreshed -= obj2;
-                    _mApplication.WorkspaceClosed -= obj3;
-                    _mApplication.WorkspaceClosing -= obj4;
-                    _mApplication.WorkspaceClose -= obj5;
+                    _mApplication.WorkspaceOpened -= openedHandler;
+                    _mApplication.WorkspaceRefreshed -= refreshedHandler;
+                    _mApplication.WorkspaceClosed -= closedHandler;
+                    _mApplication.WorkspaceClosing -= closingHandler;
+                    _mApplication.WorkspaceClose -= closeHandler;
                 }
 
                 _mApplication = value;
                 if (_mApplication != null)
                 {
-                    _mApplication.WorkspaceOpened += obj;
-                    _mApplication.WorkspaceRefreshed += obj2;
-                    _mApplication.WorkspaceClosed += obj3;
-                    _mApplication.WorkspaceClosing += obj4;
-                    _mApplication.WorkspaceClose += obj5;
+                    _mApplication.WorkspaceOpened += openedHandler;
+                    _mApplication.WorkspaceRefreshed += refreshedHandler;
+                    _mApplication.WorkspaceClosed += closedHandler;
+                    _mApplication.WorkspaceClosing += closingHandler;
+                    _mApplication.WorkspaceClose += closeHandler;
                 }
             }
         }
@@ -332,16 +332,16 @@ namespace Autodesk.Map.IM.Forms
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = mWorkspace_Updated;
+                EventHandler handler = mWorkspace_Updated;
                 if (_mWorkspace != null)
                 {
-                    _mWorkspace.Updated -= obj;
+                    _mWorkspace.Updated -= handler;
                 }
 
                 _mWorkspace = value;
                 if (_mWorkspace != null)
                 {
-                    _mWorkspace.Updated += obj;
+                    _mWorkspace.Updated += handler;
                 }
             }
         }

@@ -412,12 +412,11 @@ namespace Autodesk.Map.IM.Forms
 					Dialog.OnRecordDeleting(mEventArgsModifyCancel);
 					Dialog.Controls.OnTBRecordDeleting(mEventArgsModifyCancel);
 				}
-				catch (Autodesk.Map.IM.Exception.OperationCanceledException ex3)
+				catch (Autodesk.Map.IM.Exception.OperationCanceledException ex)
 				{
-					ProjectData.SetProjectError(ex3);
-					Autodesk.Map.IM.Exception.OperationCanceledException exception11 = ex3;
+					ProjectData.SetProjectError(ex);
 					mEventArgsModifyCancel.Cancel = true;
-					Dialog.ApplicationObject.MessageBox(exception11.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
+					Dialog.ApplicationObject.MessageBox(ex.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					ProjectData.ClearProjectError();
 				}
 				if (mEventArgsModifyCancel.Cancel)
@@ -454,12 +453,11 @@ namespace Autodesk.Map.IM.Forms
 					}
 					}
 				}
-				catch (System.Exception ex5)
+				catch (System.Exception ex)
 				{
-					ProjectData.SetProjectError(ex5);
-					System.Exception exception12 = ex5;
+					ProjectData.SetProjectError(ex);
 					deleteFailed = true;
-					Dialog.ApplicationObject.MessageBox(exception12.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
+					Dialog.ApplicationObject.MessageBox(ex.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					ProjectData.ClearProjectError();
 				}
 				if (!deleteFailed)
@@ -580,12 +578,11 @@ namespace Autodesk.Map.IM.Forms
 					Dialog.OnRecordUpdating(mEventArgsModifyCancel);
 					Dialog.Controls.OnTBRecordUpdating(mEventArgsModifyCancel);
 				}
-				catch (Autodesk.Map.IM.Exception.OperationCanceledException ex2)
+				catch (Autodesk.Map.IM.Exception.OperationCanceledException ex)
 				{
-					ProjectData.SetProjectError(ex2);
-					Autodesk.Map.IM.Exception.OperationCanceledException exception5 = ex2;
+					ProjectData.SetProjectError(ex);
 					mEventArgsModifyCancel.Cancel = true;
-					Dialog.ApplicationObject.MessageBox(exception5.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
+					Dialog.ApplicationObject.MessageBox(ex.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					ProjectData.ClearProjectError();
 				}
 				if (mEventArgsModifyCancel.Cancel)
@@ -618,18 +615,17 @@ namespace Autodesk.Map.IM.Forms
 						}
 						}
 					}
-					catch (System.Exception ex4)
+					catch (System.Exception ex)
 					{
-						ProjectData.SetProjectError(ex4);
-						System.Exception exception6 = ex4;
+						ProjectData.SetProjectError(ex);
 						updateFailed = true;
-						if (exception6.Message.StartsWith("ORA-01438", StringComparison.Ordinal))
+						if (ex.Message.StartsWith("ORA-01438", StringComparison.Ordinal))
 						{
 							Dialog.ApplicationObject.MessageBox(Autodesk.Map.IM.Forms.My.Resources.Resources.msgValueLargerThanAllowed, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 						}
 						else
 						{
-							Dialog.ApplicationObject.MessageBox(exception6.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
+							Dialog.ApplicationObject.MessageBox(ex.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 						}
 						ProjectData.ClearProjectError();
 					}
@@ -686,12 +682,11 @@ namespace Autodesk.Map.IM.Forms
 					Dialog.OnRecordInserting(mEventArgsModifyCancel);
 					Dialog.Controls.OnTBRecordInserting(mEventArgsModifyCancel);
 				}
-				catch (Autodesk.Map.IM.Exception.OperationCanceledException ex2)
+				catch (Autodesk.Map.IM.Exception.OperationCanceledException ex)
 				{
-					ProjectData.SetProjectError(ex2);
-					Autodesk.Map.IM.Exception.OperationCanceledException exception5 = ex2;
+					ProjectData.SetProjectError(ex);
 					mEventArgsModifyCancel.Cancel = true;
-					Dialog.ApplicationObject.MessageBox(exception5.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
+					Dialog.ApplicationObject.MessageBox(ex.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					ProjectData.ClearProjectError();
 				}
 				if (mEventArgsModifyCancel.Cancel)
@@ -721,12 +716,11 @@ namespace Autodesk.Map.IM.Forms
 					}
 					}
 				}
-				catch (System.Exception ex4)
+				catch (System.Exception ex)
 				{
-					ProjectData.SetProjectError(ex4);
-					System.Exception exception6 = ex4;
+					ProjectData.SetProjectError(ex);
 					insertFailed = true;
-					Dialog.ApplicationObject.MessageBox(exception6.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
+					Dialog.ApplicationObject.MessageBox(ex.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					ProjectData.ClearProjectError();
 				}
 				Dialog.Document.Map.AutoRegenerate = autoRegenerate;
@@ -1231,12 +1225,11 @@ namespace Autodesk.Map.IM.Forms
 					reader.Open(sql);
 					moreRecords = reader.Read();
 				}
-				catch (System.Exception ex5)
+				catch (System.Exception ex)
 				{
-					ProjectData.SetProjectError(ex5);
-					System.Exception exception4 = ex5;
+					ProjectData.SetProjectError(ex);
 					Cursor.Current = Cursors.Default;
-					Dialog.ApplicationObject.MessageBox(exception4.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
+					Dialog.ApplicationObject.MessageBox(ex.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					mRecordCount = 0L;
 					Dialog.Mode = DialogMode.NoRecord;
 					RestoreBookmarks();
@@ -1631,12 +1624,11 @@ namespace Autodesk.Map.IM.Forms
 				}
 				}
 			}
-			catch (System.Exception ex3)
+			catch (System.Exception ex)
 			{
-				ProjectData.SetProjectError(ex3);
-				System.Exception exception5 = ex3;
-				string message = exception5.Message;
-				if (exception5.Message.Contains("Item has already been added."))
+				ProjectData.SetProjectError(ex);
+				string message = ex.Message;
+				if (ex.Message.Contains("Item has already been added."))
 				{
 					message = Autodesk.Map.IM.Forms.My.Resources.Resources.PrimaryKeyNotUnqiue;
 				}
@@ -1713,9 +1705,9 @@ namespace Autodesk.Map.IM.Forms
 									break;
 								}
 							}
-							catch (System.Exception ex5)
+							catch (System.Exception ex)
 							{
-								ProjectData.SetProjectError(ex5);
+								ProjectData.SetProjectError(ex);
 								ProjectData.ClearProjectError();
 							}
 						}
@@ -2020,11 +2012,10 @@ namespace Autodesk.Map.IM.Forms
 							result = false;
 						}
 					}
-					catch (System.Exception ex7)
+					catch (System.Exception ex)
 					{
-						ProjectData.SetProjectError(ex7);
-						System.Exception exception5 = ex7;
-						Dialog.ApplicationObject.MessageBox(Autodesk.Map.IM.Forms.My.Resources.Resources.ErrorInValidationCode + "\r\n\r\n" + exception5.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
+						ProjectData.SetProjectError(ex);
+						Dialog.ApplicationObject.MessageBox(Autodesk.Map.IM.Forms.My.Resources.Resources.ErrorInValidationCode + "\r\n\r\n" + ex.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 						result = false;
 						ProjectData.ClearProjectError();
 					}
@@ -2160,9 +2151,8 @@ namespace Autodesk.Map.IM.Forms
 			catch (Autodesk.Map.IM.Exception.OperationCanceledException ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Autodesk.Map.IM.Exception.OperationCanceledException exception2 = ex;
 				args.Cancel = true;
-				Dialog.ApplicationObject.MessageBox(exception2.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
+				Dialog.ApplicationObject.MessageBox(ex.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 				ProjectData.ClearProjectError();
 			}
 			if (args.Cancel)
@@ -2241,12 +2231,11 @@ namespace Autodesk.Map.IM.Forms
 					Dialog.Requery();
 					Dialog.OnRecordGlobalDeleted();
 				}
-				catch (System.Exception ex4)
+				catch (System.Exception ex)
 				{
-					ProjectData.SetProjectError(ex4);
-					System.Exception exception3 = ex4;
+					ProjectData.SetProjectError(ex);
 					Dialog.OnRecordGlobalDeletingCanceled();
-					Dialog.ApplicationObject.MessageBox(exception3.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
+					Dialog.ApplicationObject.MessageBox(ex.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					ProjectData.ClearProjectError();
 				}
 				if (Dialog.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.RegenerateFeatures))

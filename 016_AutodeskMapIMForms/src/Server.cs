@@ -340,7 +340,6 @@ namespace Autodesk.Map.IM.Forms
 					catch (System.Exception exception)
 					{
 						ProjectData.SetProjectError(exception);
-						System.Exception exception1 = exception;
 						// Context is logged for the failing plug-in item. A failure while logging
 						// is swallowed, so the original exception is the one rethrown.
 						try
@@ -351,7 +350,7 @@ namespace Autodesk.Map.IM.Forms
 								string shortInfo = "\r\n";
 								shortInfo = shortInfo + plugIn.ShortInfo;
 								shortInfo = shortInfo + "ItemName: " + toolBarButton._Internal.ItemName + "\r\n";
-								application.LogFile.WriteLine(exception1.Message + "\r\n" + shortInfo);
+								application.LogFile.WriteLine(exception.Message + "\r\n" + shortInfo);
 							}
 						}
 						catch (System.Exception exception2)
@@ -395,10 +394,9 @@ namespace Autodesk.Map.IM.Forms
 							RaiseThreadableEv(menuItem.ClickEventHandler(), RuntimeHelpers.GetObjectValue(objectValue), null, "");
 						}
 					}
-					catch (System.Exception exception5)
+					catch (System.Exception ex)
 					{
-						ProjectData.SetProjectError(exception5);
-						System.Exception exception6 = exception5;
+						ProjectData.SetProjectError(ex);
 						string description = Information.Err().Description;
 						try
 						{
@@ -408,7 +406,7 @@ namespace Autodesk.Map.IM.Forms
 								description = "\r\n";
 								description = description + nullable.ShortInfo;
 								description = description + "ItemName: " + menuItem._Internal.ItemName + "\r\n";
-								application1.LogFile.WriteLine(exception6.Message + "\r\n" + description);
+								application1.LogFile.WriteLine(ex.Message + "\r\n" + description);
 							}
 						}
 						catch (System.Exception exception7)
@@ -499,10 +497,9 @@ namespace Autodesk.Map.IM.Forms
 						if ((ActiveInteractionThread.ThreadState & System.Threading.ThreadState.Suspended) != 0) NewLateBinding.LateCall(ActiveInteractionThread, null, "Resume", new object[0], null, null, null, true);
 						ActiveInteractionThread.Join();
 					}
-					catch (System.Exception exception11)
+					catch (System.Exception ex)
 					{
-						ProjectData.SetProjectError(exception11);
-						System.Exception exception12 = exception11;
+						ProjectData.SetProjectError(ex);
 						ProjectData.ClearProjectError();
 					}
 				}
@@ -617,7 +614,6 @@ namespace Autodesk.Map.IM.Forms
 				catch (System.Exception exception)
 				{
 					ProjectData.SetProjectError(exception);
-					System.Exception exception1 = exception;
 					ProjectData.ClearProjectError();
 				}
 			}
@@ -681,13 +677,11 @@ namespace Autodesk.Map.IM.Forms
 						catch (Autodesk.Map.IM.Exception.OperationCanceledException exception)
 						{
 							ProjectData.SetProjectError(exception);
-							Autodesk.Map.IM.Exception.OperationCanceledException operationCanceledException = exception;
 							throw;
 						}
-						catch (System.Exception exception5)
+						catch (System.Exception ex)
 						{
-							ProjectData.SetProjectError(exception5);
-							System.Exception exception6 = exception5;
+							ProjectData.SetProjectError(ex);
 							Application activeApplication = Application.Active;
 							if (activeApplication != null)
 							{
@@ -705,12 +699,12 @@ namespace Autodesk.Map.IM.Forms
 									stringBuilder = stringBuilder + "\r\n" + delegate1.Target;
 								}
 
-								activeApplication.LogFile.WriteLine(exception6.Message + "\r\n" + stringBuilder);
+								activeApplication.LogFile.WriteLine(ex.Message + "\r\n" + stringBuilder);
 
 								// Execution continues with the next handler only when
 								// HandleException reports the exception as handled. Otherwise it
 								// propagates and the remaining handlers are skipped.
-								if (!Extensions.HandleException(exception6, activeApplication, null))
+								if (!Extensions.HandleException(ex, activeApplication, null))
 								{
                                     throw;
 								}
@@ -838,10 +832,9 @@ namespace Autodesk.Map.IM.Forms
 									process.Kill();
 								}
 							}
-							catch (System.Exception exception4)
+							catch (System.Exception ex)
 							{
-								ProjectData.SetProjectError(exception4);
-								System.Exception exception5 = exception4;
+								ProjectData.SetProjectError(ex);
 								ProjectData.ClearProjectError();
 							}
 						}

@@ -56,17 +56,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = this.mButton_Click;
-                var button1 = this._mButton;
-                if (button1 != null)
+                EventHandler handler = this.mButton_Click;
+                var button = this._mButton;
+                if (button != null)
                 {
-                    button1.Click -= obj;
+                    button.Click -= handler;
                 }
                 this._mButton = value;
-                button1 = this._mButton;
-                if (button1 != null)
+                button = this._mButton;
+                if (button != null)
                 {
-                    button1.Click += obj;
+                    button.Click += handler;
                 }
             }
         }
@@ -86,26 +86,26 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 KeyEventHandler keyDown = this.mTextBox_KeyDown;
                 MouseEventHandler mouseDown = this.mTextBox_MouseDown;
                 EventHandler textChanged = this.ctl_TextBox_TextChanged;
-                var textBox1 = this._mTextBox;
-                if (textBox1 != null)
+                var textBox = this._mTextBox;
+                if (textBox != null)
                 {
-                    textBox1.DoubleClick -= doubleClick;
-                    textBox1.KeyPress -= keyPress;
-                    textBox1.KeyUp -= keyUp;
-                    textBox1.KeyDown -= keyDown;
-                    textBox1.MouseDown -= mouseDown;
-                    textBox1.TextChanged -= textChanged;
+                    textBox.DoubleClick -= doubleClick;
+                    textBox.KeyPress -= keyPress;
+                    textBox.KeyUp -= keyUp;
+                    textBox.KeyDown -= keyDown;
+                    textBox.MouseDown -= mouseDown;
+                    textBox.TextChanged -= textChanged;
                 }
                 this._mTextBox = value;
-                textBox1 = this._mTextBox;
-                if (textBox1 != null)
+                textBox = this._mTextBox;
+                if (textBox != null)
                 {
-                    textBox1.DoubleClick += doubleClick;
-                    textBox1.KeyPress += keyPress;
-                    textBox1.KeyUp += keyUp;
-                    textBox1.KeyDown += keyDown;
-                    textBox1.MouseDown += mouseDown;
-                    textBox1.TextChanged += textChanged;
+                    textBox.DoubleClick += doubleClick;
+                    textBox.KeyPress += keyPress;
+                    textBox.KeyUp += keyUp;
+                    textBox.KeyDown += keyDown;
+                    textBox.MouseDown += mouseDown;
+                    textBox.TextChanged += textChanged;
                 }
             }
         }
@@ -119,17 +119,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = this.mButtonFid_Click;
-                var button1 = this._mButtonFid;
-                if (button1 != null)
+                EventHandler handler = this.mButtonFid_Click;
+                var button = this._mButtonFid;
+                if (button != null)
                 {
-                    button1.Click -= obj;
+                    button.Click -= handler;
                 }
                 this._mButtonFid = value;
-                button1 = this._mButtonFid;
-                if (button1 != null)
+                button = this._mButtonFid;
+                if (button != null)
                 {
-                    button1.Click += obj;
+                    button.Click += handler;
                 }
             }
         }
@@ -143,17 +143,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler obj = this.mButtonHighlight_Click;
-                var button1 = this._mButtonHighlight;
-                if (button1 != null)
+                EventHandler handler = this.mButtonHighlight_Click;
+                var button = this._mButtonHighlight;
+                if (button != null)
                 {
-                    button1.Click -= obj;
+                    button.Click -= handler;
                 }
                 this._mButtonHighlight = value;
-                button1 = this._mButtonHighlight;
-                if (button1 != null)
+                button = this._mButtonHighlight;
+                if (button != null)
                 {
-                    button1.Click += obj;
+                    button.Click += handler;
                 }
             }
         }
@@ -876,17 +876,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                WebEventHandler obj = this.WebHighlightButton_Execute;
-                var webEvent1 = this._WebHighlightButton;
-                if (webEvent1 != null)
+                WebEventHandler handler = this.WebHighlightButton_Execute;
+                var webEvent = this._WebHighlightButton;
+                if (webEvent != null)
                 {
-                    webEvent1.Execute -= obj;
+                    webEvent.Execute -= handler;
                 }
                 this._WebHighlightButton = value;
-                webEvent1 = this._WebHighlightButton;
-                if (webEvent1 != null)
+                webEvent = this._WebHighlightButton;
+                if (webEvent != null)
                 {
-                    webEvent1.Execute += obj;
+                    webEvent.Execute += handler;
                 }
             }
         }
@@ -900,17 +900,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                WebEventHandler obj = this.WebFidButton_Execute;
-                var webEvent1 = this._WebFidButton;
-                if (webEvent1 != null)
+                WebEventHandler handler = this.WebFidButton_Execute;
+                var webEvent = this._WebFidButton;
+                if (webEvent != null)
                 {
-                    webEvent1.Execute -= obj;
+                    webEvent.Execute -= handler;
                 }
                 this._WebFidButton = value;
-                webEvent1 = this._WebFidButton;
-                if (webEvent1 != null)
+                webEvent = this._WebFidButton;
+                if (webEvent != null)
                 {
-                    webEvent1.Execute += obj;
+                    webEvent.Execute += handler;
                 }
             }
         }

@@ -350,7 +350,6 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				var exception = ex;
 				mDataError = true;
 				mData.Clear();
 				mKeys.Clear();
@@ -359,7 +358,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				// leave the caches empty and mDataError set.
 				if (!hasData || !openedReader)
 				{
-					mDialog.ApplicationObject.MessageBox(exception.Message, My.Resources.Resources.ErrorOccured, true);
+					mDialog.ApplicationObject.MessageBox(ex.Message, My.Resources.Resources.ErrorOccured, true);
 					result = false;
 					ProjectData.ClearProjectError();
 				}
