@@ -212,14 +212,14 @@ namespace Autodesk.Map.IM.OracleDataImport
             bool allLinksComplete = true;
             foreach (Config.LinkedTablesItem linkedTablesItem in _configItem.LinkedTables)
             {
-                ListViewItem item3 = listLinkedTables.Items.Add("");
-                ListViewItem.ListViewSubItem item4 = item3.SubItems.Add(linkedTablesItem.Seq.ToString());
-                ListViewItem.ListViewSubItem item5 = item3.SubItems.Add(linkedTablesItem.SourceTableName);
-                ListViewItem.ListViewSubItem item6 = item3.SubItems.Add(linkedTablesItem.TargetTableName);
-                ListViewItem.ListViewSubItem item7 = item3.SubItems.Add(linkedTablesItem.PropertyInfo);
-                item3.Tag = linkedTablesItem;
-                item3.ImageIndex = linkedTablesItem.ImageIndex;
-                item3.ForeColor = linkedTablesItem.Color;
+                ListViewItem row = listLinkedTables.Items.Add("");
+                row.SubItems.Add(linkedTablesItem.Seq.ToString());
+                row.SubItems.Add(linkedTablesItem.SourceTableName);
+                row.SubItems.Add(linkedTablesItem.TargetTableName);
+                row.SubItems.Add(linkedTablesItem.PropertyInfo);
+                row.Tag = linkedTablesItem;
+                row.ImageIndex = linkedTablesItem.ImageIndex;
+                row.ForeColor = linkedTablesItem.Color;
                 // The attribute status is linked only if every table link is completely defined.
                 if (!linkedTablesItem.CompleteDefined)
                 {
@@ -730,19 +730,19 @@ namespace Autodesk.Map.IM.OracleDataImport
             ArrayList pairs = new ArrayList();
             Config.LinkedTablesItem selectedLinkedTableItem = SelectedLinkedTableItem;
             string tableId = selectedLinkedTableItem.Id.ToString();
-            foreach (ColoredColumnListItem item in listViewTargetColumn.Items)
+            foreach (ColoredColumnListItem targetColumn in listViewTargetColumn.Items)
             {
-                foreach (ColoredColumnListItem item2 in listViewSourceColumn.Items)
+                foreach (ColoredColumnListItem sourceColumn in listViewSourceColumn.Items)
                 {
                     // This pairs target and source columns that have the same name, never the NULL
                     // placeholder. The inner loop breaks on the first name match. If that source
                     // column is already mapped for this table, the target column is skipped
                     // entirely.
-                    if (!(item.ColumnName != item2.ColumnName || item.ColumnName == "NULL"))
+                    if (!(targetColumn.ColumnName != sourceColumn.ColumnName || targetColumn.ColumnName == "NULL"))
                     {
                         // Single quotes are doubled so that a name containing a quote stays inside
                         // the SQL literal.
-                        string countSql = "select count(*) from TB_MIG_MAPPING_COLUMN where upper(SOURCE_COLUMN_VALUE)='" + item2.ColumnName.Replace("'", "''") + "' and TABLE_ID=" + tableId;
+                        string countSql = "select count(*) from TB_MIG_MAPPING_COLUMN where upper(SOURCE_COLUMN_VALUE)='" + sourceColumn.ColumnName.Replace("'", "''") + "' and TABLE_ID=" + tableId;
                         if (TargetConnectionTools.LngValue(countSql) != 0L)
                         {
                             break;
@@ -750,24 +750,24 @@ namespace Autodesk.Map.IM.OracleDataImport
                         // Pairs are collected first and linked afterwards. LinkColumns works on
                         // the current list selections, and RefreshColumns rebuilds the lists, so
                         // linking inside this loop would disturb the iteration.
-                        DictionaryEntry value = default(DictionaryEntry);
-                        value.Key = item;
-                        value.Value = item2;
-                        pairs.Add(value);
+                        DictionaryEntry pair = default(DictionaryEntry);
+                        pair.Key = targetColumn;
+                        pair.Value = sourceColumn;
+                        pairs.Add(pair);
                         break;
                     }
                 }
             }
             // Each pair is linked by selecting exactly one target item and one source item, then
             // calling LinkColumns without closing.
-            foreach (DictionaryEntry item3 in pairs)
+            foreach (DictionaryEntry pair in pairs)
             {
                 listViewTargetColumn.SelectedItems.Clear();
-                ColoredColumnListItem coloredColumnListItem3 = (ColoredColumnListItem)item3.Key;
-                coloredColumnListItem3.Selected = true;
+                ColoredColumnListItem targetItem = (ColoredColumnListItem)pair.Key;
+                targetItem.Selected = true;
                 listViewSourceColumn.SelectedItems.Clear();
-                ColoredColumnListItem coloredColumnListItem5 = (ColoredColumnListItem)item3.Value;
-                coloredColumnListItem5.Selected = true;
+                ColoredColumnListItem sourceItem = (ColoredColumnListItem)pair.Value;
+                sourceItem.Selected = true;
                 LinkColumns(interactive: false, linkDomanValues);
             }
             RefreshColumns();
@@ -775,39 +775,39 @@ namespace Autodesk.Map.IM.OracleDataImport
 
         private void AutoNullColumns()
         {
-            ArrayList arrayList = new ArrayList();
+            ArrayList pairs = new ArrayList();
             // Every remaining target column is mapped from the source NULL placeholder, and every
             // remaining source column to the target NULL placeholder. Items whose State equals the
             // enum default are left out.
-            foreach (ColoredColumnListItem item in listViewTargetColumn.Items)
+            foreach (ColoredColumnListItem targetColumn in listViewTargetColumn.Items)
             {
-                if (!(item.ColumnName == "NULL") && item.State != default(ItemState))
+                if (!(targetColumn.ColumnName == "NULL") && targetColumn.State != default(ItemState))
                 {
-                    DictionaryEntry value = default(DictionaryEntry);
-                    value.Key = item;
+                    DictionaryEntry pair = default(DictionaryEntry);
+                    pair.Key = targetColumn;
                     // Index 0 is the NULL placeholder added first by FillColumnData.
-                    value.Value = listViewSourceColumn.Items[0];
-                    arrayList.Add(value);
+                    pair.Value = listViewSourceColumn.Items[0];
+                    pairs.Add(pair);
                 }
             }
-            foreach (ColoredColumnListItem item2 in listViewSourceColumn.Items)
+            foreach (ColoredColumnListItem sourceColumn in listViewSourceColumn.Items)
             {
-                if (!(item2.ColumnName == "NULL") && item2.State != default(ItemState))
+                if (!(sourceColumn.ColumnName == "NULL") && sourceColumn.State != default(ItemState))
                 {
-                    DictionaryEntry dictionaryEntry2 = new DictionaryEntry();
-                    dictionaryEntry2.Key = listViewTargetColumn.Items[0];
-                    dictionaryEntry2.Value = item2;
-                    arrayList.Add(dictionaryEntry2);
+                    DictionaryEntry pair = new DictionaryEntry();
+                    pair.Key = listViewTargetColumn.Items[0];
+                    pair.Value = sourceColumn;
+                    pairs.Add(pair);
                 }
             }
-            foreach (DictionaryEntry item3 in arrayList)
+            foreach (DictionaryEntry pair in pairs)
             {
                 listViewTargetColumn.SelectedItems.Clear();
-                ColoredColumnListItem coloredColumnListItem3 = (ColoredColumnListItem)item3.Key;
-                coloredColumnListItem3.Selected = true;
+                ColoredColumnListItem targetItem = (ColoredColumnListItem)pair.Key;
+                targetItem.Selected = true;
                 listViewSourceColumn.SelectedItems.Clear();
-                ColoredColumnListItem coloredColumnListItem5 = (ColoredColumnListItem)item3.Value;
-                coloredColumnListItem5.Selected = true;
+                ColoredColumnListItem sourceItem = (ColoredColumnListItem)pair.Value;
+                sourceItem.Selected = true;
                 LinkColumns(false, linkDomainValues: false);
             }
             RefreshColumns();
@@ -819,26 +819,26 @@ namespace Autodesk.Map.IM.OracleDataImport
         /// </summary>
         private void AutoNullEmptyColumns()
         {
-            ArrayList arrayList = new ArrayList();
+            ArrayList pairs = new ArrayList();
             Config.LinkedTablesItem selectedLinkedTableItem = SelectedLinkedTableItem;
-            foreach (ColoredColumnListItem item in listViewSourceColumn.Items)
+            foreach (ColoredColumnListItem sourceColumn in listViewSourceColumn.Items)
             {
-                if (!(item.ColumnName == "NULL") && item.State == ItemState.EmptyNotLinked)
+                if (!(sourceColumn.ColumnName == "NULL") && sourceColumn.State == ItemState.EmptyNotLinked)
                 {
-                    DictionaryEntry value = default(DictionaryEntry);
-                    value.Key = listViewTargetColumn.Items[0];
-                    value.Value = item;
-                    arrayList.Add(value);
+                    DictionaryEntry pair = default(DictionaryEntry);
+                    pair.Key = listViewTargetColumn.Items[0];
+                    pair.Value = sourceColumn;
+                    pairs.Add(pair);
                 }
             }
-            foreach (DictionaryEntry item2 in arrayList)
+            foreach (DictionaryEntry pair in pairs)
             {
                 listViewTargetColumn.SelectedItems.Clear();
-                ColoredColumnListItem coloredColumnListItem2 = (ColoredColumnListItem)item2.Key;
-                coloredColumnListItem2.Selected = true;
+                ColoredColumnListItem targetItem = (ColoredColumnListItem)pair.Key;
+                targetItem.Selected = true;
                 listViewSourceColumn.SelectedItems.Clear();
-                ColoredColumnListItem coloredColumnListItem4 = (ColoredColumnListItem)item2.Value;
-                coloredColumnListItem4.Selected = true;
+                ColoredColumnListItem sourceItem = (ColoredColumnListItem)pair.Value;
+                sourceItem.Selected = true;
                 LinkColumns(false, linkDomainValues: false);
             }
             RefreshColumns();
