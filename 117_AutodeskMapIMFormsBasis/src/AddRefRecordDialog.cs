@@ -356,17 +356,13 @@ namespace Autodesk.Map.IM.Forms.Basis {
                             dictionary);
                         base.Dialog.ReferenceRecords.SelectRow(text);
                         base.Dialog.Synchronize(SyncAddRef);
-                    } catch (Autodesk.Map.IM.Exception.DbException.ValueTooLargeException ex5) {
-                        Autodesk.Map.IM.Exception.DbException.ValueTooLargeException dbException =
-                            ex5;
+                    } catch (Autodesk.Map.IM.Exception.DbException.ValueTooLargeException) {
                         MessageBox.Show(Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.NameIsTooLong,
                             Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.ErrorDialogTitel,
                             MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         TextName.Text = oldRefName;
                         return;
-                    } catch (Autodesk.Map.IM.Exception.DbException.UnspecificDbException ex6) {
-                        Autodesk.Map.IM.Exception.DbException.UnspecificDbException dbException =
-                            ex6;
+                    } catch (Autodesk.Map.IM.Exception.DbException.UnspecificDbException dbException) {
                         MessageBox.Show(dbException.Message,
                             Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.ErrorDialogTitel,
                             MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

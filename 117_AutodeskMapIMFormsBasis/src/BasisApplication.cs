@@ -285,19 +285,19 @@ public class BasisApplication : ApplicationPlugIn
             mnuLogin.Web.OnClickCode = "parent.parent.open('Login.aspx','" + Application.SessionId + "')";
         }
 
-        var item0 = e.Menus[ApplicationMenuType.Tools];
+        var toolsMenu = e.Menus[ApplicationMenuType.Tools];
         if (UseAdmin())
         {
-            item0.MenuItems.Add(mnuAdmin, Resources.Administrator);
+            toolsMenu.MenuItems.Add(mnuAdmin, Resources.Administrator);
         }
 
         if (((Connection)Application.Connection).EnterpriseMode)
         {
-            item0.MenuItems.Add(mnuChangePassword, Resources.ChangeUserPassword);
+            toolsMenu.MenuItems.Add(mnuChangePassword, Resources.ChangeUserPassword);
         }
 
-        item0.MenuItems.Add(mnuSeparator2, "-");
-        item0.MenuItems.Add(mnuOptions, Resources.MenuApplicationOptions);
+        toolsMenu.MenuItems.Add(mnuSeparator2, "-");
+        toolsMenu.MenuItems.Add(mnuOptions, Resources.MenuApplicationOptions);
         e.Menus[ApplicationMenuType.Help].MenuItems.Add(mnuHelpClient, Resources.ClientHelp);
         e.Menus[ApplicationMenuType.HelpAdmin].MenuItems.Add(mnuHelpAdminHelp, Resources.sHelp);
     }

@@ -165,11 +165,11 @@ namespace Autodesk.Map.IM.Forms.Basis
 				TreeNode DocumentNode = new TreeNode();
 				this.rootNode.Nodes.Add(DocumentNode);
 				DocumentNode.Text = string.Format(Basis.My.Resources.Resources.NodeTextIndustryModel, doc.Name);
-				foreach (PlugIn item2 in doc.PlugIns)
+				foreach (PlugIn plugIn in doc.PlugIns)
 				{
-					TreeNode node2 = new TreeNode();
-					DocumentNode.Nodes.Add(node2);
-					this.AddInfo(node2, item2);
+					TreeNode plugInNode = new TreeNode();
+					DocumentNode.Nodes.Add(plugInNode);
+					this.AddInfo(plugInNode, plugIn);
 				}
 				// Expanding the model node shows its add-ins right away, while each form node
 				// stays collapsed because the list of forms can be long.
@@ -182,11 +182,11 @@ namespace Autodesk.Map.IM.Forms.Basis
 					TreeNode DialogNode = new TreeNode();
 					DialogsNode.Nodes.Add(DialogNode);
 					DialogNode.Text = string.Format(Basis.My.Resources.Resources.NodeTextDialog, dialog.Name);
-					foreach (PlugIn item3 in dialog.PlugIns)
+					foreach (PlugIn plugIn in dialog.PlugIns)
 					{
-						TreeNode node3 = new TreeNode();
-						DialogNode.Nodes.Add(node3);
-						this.AddInfo(node3, item3);
+						TreeNode plugInNode = new TreeNode();
+						DialogNode.Nodes.Add(plugInNode);
+						this.AddInfo(plugInNode, plugIn);
 					}
 				}
 			}
