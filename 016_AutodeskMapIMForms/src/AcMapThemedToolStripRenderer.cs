@@ -148,8 +148,8 @@ namespace Autodesk.Map.IM.Forms
 					}
 					// The line is drawn at the horizontal midpoint, rounded to whole pixels; for
 					// example, a width of 7 gives 3.5, which rounds to 4 under banker's rounding.
-					int num = checked((int)Math.Round(unchecked((double)bounds.Width / 2.0)));
-					g.DrawLine(pen, num, bounds.Top, num, bounds.Bottom);
+					int middleX = checked((int)Math.Round(unchecked((double)bounds.Width / 2.0)));
+					g.DrawLine(pen, middleX, bounds.Top, middleX, bounds.Bottom);
 				}
 			}
 		}

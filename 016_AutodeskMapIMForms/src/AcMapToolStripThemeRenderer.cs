@@ -161,8 +161,8 @@ namespace Autodesk.Map.IM.Forms
 					}
 					// For example, a width of 5 gives 2.5, which rounds to the even value 2, so
 					// the line sits in column 2.
-					int num = checked((int)Math.Round((double)bounds.Width / 2.0));
-					g.DrawLine(separatorPen, num, bounds.Top, num, bounds.Bottom);
+					int middleX = checked((int)Math.Round((double)bounds.Width / 2.0));
+					g.DrawLine(separatorPen, middleX, bounds.Top, middleX, bounds.Bottom);
 				}
 			}
 		}

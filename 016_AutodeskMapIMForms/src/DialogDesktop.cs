@@ -1957,19 +1957,19 @@ namespace Autodesk.Map.IM.Forms
 			// not hidden in the grid.
 			if (Dialog.GridMode)
 			{
-				bool flag = false;
+				bool pastCurrent = false;
 				text = actualCtrl.NextControl;
 				foreach (Autodesk.Map.IM.Forms.DialogControls.Control value in Dialog.Controls.GetGridOrderList().Values)
 				{
 					control = value;
 					text = control.Name;
-					if (flag & !control.HideAtGrid)
+					if (pastCurrent & !control.HideAtGrid)
 					{
 						break;
 					}
 					if (control == actualCtrl)
 					{
-						flag = true;
+						pastCurrent = true;
 					}
 				}
 			}
@@ -2056,8 +2056,8 @@ namespace Autodesk.Map.IM.Forms
 		private void Window_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
 			hlpevent.Handled = true;
-			string text = Dialog.HelpFilename;
-			string text2 = Dialog.HelpContext;
+			string helpFilename = Dialog.HelpFilename;
+			string helpContext = Dialog.HelpContext;
 			Autodesk.Map.IM.Forms.DialogControls.Control activeControl = Dialog.Controls.ActiveControl;
 			if (activeControl != null)
 			{
@@ -2065,14 +2065,14 @@ namespace Autodesk.Map.IM.Forms
 				// own.
 				if (Operators.CompareString(activeControl.HelpFilename, "", TextCompare: false) > 0)
 				{
-					text = activeControl.HelpFilename;
+					helpFilename = activeControl.HelpFilename;
 				}
 				if (Operators.CompareString(activeControl.HelpContext, "", TextCompare: false) > 0)
 				{
-					text2 = activeControl.HelpContext;
+					helpContext = activeControl.HelpContext;
 				}
 			}
-			Application.ShowHelp(text, text2);
+			Application.ShowHelp(helpFilename, helpContext);
 		}
 
 		public void CloseWithoutQuestion(string errorMessage, string errorSource)

@@ -117,11 +117,10 @@ namespace Autodesk.Map.IM.Forms
                 while (enumerator.MoveNext())
                 {
                     ToolBarButton toolBarButton = (ToolBarButton)enumerator.Current;
-                    bool flag = Operators.CompareString(toolBarButton.Key.ToUpper(), key, false) == 0;
-                    if (flag)
+                    bool keyMatches = Operators.CompareString(toolBarButton.Key.ToUpper(), key, false) == 0;
+                    if (keyMatches)
                     {
-                        ToolBarButton result = toolBarButton;
-                        return result;
+                        return toolBarButton;
                     }
                 }
 

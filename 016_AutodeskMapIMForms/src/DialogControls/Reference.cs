@@ -596,18 +596,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					}
 					if (this.ReferenceButton)
 					{
-						int num;
+						int referenceWidth;
 						if (this.ProjectionButton)
 						{
 							// Leaves 20px at the right for the projection button, which is drawn
 							// at Left + e.x + Width - 20 with width 20.
-							num = this.Width - 20;
+							referenceWidth = this.Width - 20;
 						}
 						else
 						{
-							num = this.Width;
+							referenceWidth = this.Width;
 						}
-						string str = Strings.Join(new string[]
+						string referenceStyle = Strings.Join(new string[]
 						{
 							"position:absolute; left:",
 							Conversions.ToString(Left + e.x),
@@ -616,7 +616,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 							"px; height:",
 							Conversions.ToString(Height),
 							"px; width:",
-							Conversions.ToString(num),
+							Conversions.ToString(referenceWidth),
 							"px;"
 						}, "");
 						// Grid cells size buttons by percentage, so the absolute position and size
@@ -625,18 +625,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 						{
 							if (this.ProjectionButton)
 							{
-								str = "width:40%;";
+								referenceStyle = "width:40%;";
 							}
 							else
 							{
-								str = "width:100%;";
+								referenceStyle = "width:100%;";
 							}
 						}
 						stream.Append("<input type    = 'button' \r\n");
 						stream.Append(string.Concat(new string[]
 						{
 							"       style   = '",
-							str,
+							referenceStyle,
 							"font-family:arial; font-size:xx-small;z-index:1000;'\r\n"
 						}));
 						// The reference button is named by the control's Guid and fires WebJumpTo.
@@ -648,35 +648,35 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					}
 					if (this.ProjectionButton)
 					{
-						int num;
+						int projectionLeft;
 						int width;
 						if (this.ReferenceButton)
 						{
-							num = this.Left + e.x + this.Width - 20;
+							projectionLeft = this.Left + e.x + this.Width - 20;
 							width = 20;
 						}
 						else
 						{
-							num = this.Left + e.x;
+							projectionLeft = this.Left + e.x;
 							width = this.Width;
 						}
-						string str = "position:absolute; left:" + Conversions.ToString(num) + "px; top:" + Conversions.ToString(this.Top + e.y) + "px; height:" + Conversions.ToString(this.Height) + "px; width:" + Conversions.ToString(width) + "px;";
+						string projectionStyle = "position:absolute; left:" + Conversions.ToString(projectionLeft) + "px; top:" + Conversions.ToString(this.Top + e.y) + "px; height:" + Conversions.ToString(this.Height) + "px; width:" + Conversions.ToString(width) + "px;";
 						if (this.Dialog.GridMode)
 						{
 							if (this.ReferenceButton)
 							{
-								str = "width:40%;";
+								projectionStyle = "width:40%;";
 							}
 							else
 							{
-								str = "width:100%;";
+								projectionStyle = "width:100%;";
 							}
 						}
 						stream.Append("<input type    = 'button' \r\n");
 						stream.Append(string.Concat(new string[]
 						{
 							"       style   = '",
-							str,
+							projectionStyle,
 							"font-family:arial; font-size:xx-small;z-index:1000;'\r\n"
 						}));
 						stream.Append("       name    = '" + this.WebProjection.Guid + "'\r\n");

@@ -302,7 +302,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     }
                     string text = "";
                     string sValue = "";
-                    int num = 0;
+                    int orderIndex = 0;
                     Autodesk.Map.IM.Data.Tools.RecordWriter recordWriter = new Autodesk.Map.IM.Data.Tools.RecordWriter(Dialog.Connection, "TB_GN_DIALOG_SCRIPTCODE");
                     // Strings.Mid is 1-based, so position 4001 is the first character after the
                     // inline part.
@@ -318,14 +318,14 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             sValue = Strings.Mid(text, 4001);
                             text = Strings.Left(text, 4000);
                         }
-                        num++;
+                        orderIndex++;
                         recordWriter.Clear();
                         recordWriter.Write("ID", System.Guid.NewGuid().ToString());
                         recordWriter.Write("DIALOG_ID", Dialog.Id);
                         recordWriter.Write("SCRIPT_ID", ScriptId);
                         recordWriter.Write("ScriptCode", text);
                         // ORDER_INDEX starts at 1 and rises by one per piece in script order.
-                        recordWriter.Write("ORDER_INDEX", num);
+                        recordWriter.Write("ORDER_INDEX", orderIndex);
                         recordWriter.Insert();
                         text = sValue;
                     }

@@ -198,14 +198,13 @@ public class TBControl : UserControl
     {
         // The control is disposed and released only when QuitIt returns true. Otherwise it stays
         // in place and false is returned.
-        bool flag = MainControl.QuitIt(false, false);
-        if (flag)
+        bool quitAccepted = MainControl.QuitIt(false, false);
+        if (quitAccepted)
         {
             MainControl.Dispose();
             MainControl = null;
         }
-        bool result = flag;
-        return result;
+        return quitAccepted;
     }
 
     private void ButtonLogIn_Click(object sender, EventArgs e)

@@ -24,8 +24,8 @@ public class DateFormatEditor : UITypeEditor
         if (Information.IsArray(context.Instance))
         {
             Control[] array = (Control[])context.Instance;
-            int num = (array).Length - 1;
-            for (int i = 0; i <= num; i++)
+            int lastIndex = (array).Length - 1;
+            for (int i = 0; i <= lastIndex; i++)
             {
                 TextBox textBox = (TextBox)array[i];
                 if (!Information.IsNothing(textBox))

@@ -88,13 +88,13 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             // items.
             if (!mOwner.Items.InitMode)
             {
-                bool flag = e.NewValue == CheckState.Checked;
+                bool isChecked = e.NewValue == CheckState.Checked;
                 CheckedListBoxItem checkedListBoxItem = (CheckedListBoxItem)Items[e.Index];
                 // Writing only on a real change stops a loop when RefreshCheckedState pushes an
                 // item's own state back into the list.
-                if (checkedListBoxItem.Checked != flag)
+                if (checkedListBoxItem.Checked != isChecked)
                 {
-                    checkedListBoxItem.Checked = flag;
+                    checkedListBoxItem.Checked = isChecked;
                 }
             }
         }
