@@ -371,7 +371,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Jobs
 				cmd.Parameters.Add(dataParameter);
 				cmd.ExecuteNonQuery();
 
-				//Bug 22572 - Return value of type bool -> NullReferenceException: 
+				//Return value of type bool -> NullReferenceException: 
 				//if current setting is null then set default value false
 				if (dataParameter.Value == null || dataParameter.Value == System.DBNull.Value)
 				{
