@@ -632,16 +632,16 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         {
             get
             {
-                string text1;
+                string text;
                 if (this.IsDesktop)
                 {
-                    text1 = this.mTextBox.Text;
+                    text = this.mTextBox.Text;
                 }
                 else
                 {
-                    text1 = this.WebValue;
+                    text = this.WebValue;
                 }
-                return text1;
+                return text;
             }
             set
             {

@@ -20,19 +20,19 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Validators
 
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
-            object obj;
+            object result;
             if (Operators.ConditionalCompareObjectEqual(value, "", false))
             {
-                obj = "";
+                result = "";
             }
             else if (Versioned.IsNumeric(RuntimeHelpers.GetObjectValue(value)))
             {
                 // Math.Round rounds halves to even, so "2.5" gives 2 and "20.6" gives 21, which is
                 // rejected. The checked cast throws on overflow.
-                long num = checked((long)Math.Round(Conversion.Val(RuntimeHelpers.GetObjectValue(value))));
-                if (num >= 0L & num < 21L)
+                long precision = checked((long)Math.Round(Conversion.Val(RuntimeHelpers.GetObjectValue(value))));
+                if (precision >= 0L & precision < 21L)
                 {
-                    obj = num.ToString();
+                    result = precision.ToString();
                 }
                 else
                 {
@@ -43,7 +43,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Validators
             {
                 throw new System.Exception(Resources.PrecisionValidationMessage);
             }
-            return obj;
+            return result;
         }
     }
 }
