@@ -10,7 +10,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
 {
     /// <summary>
     /// Version 2.0.47.
-    /// Feature: TFS 363377 MapIm Edits further segmenting line segments, removing tap SMCs.
+    /// Feature: MapIm Edits further segmenting line segments, removing tap SMCs.
     /// </summary>
     public class Version20047 : DocumentStructureUpdateVersionBase
     {

@@ -49,7 +49,7 @@ public class CommonVersion20002 : IVersion20002
     protected void AddLabelRegenerationDefinition(Version20002 version20002, long labelDefId)
     {
         TBConnection tBConnection = version20002.TBConnection;
-        bool flag = true;
+        bool labelDefinitionIsNew = true;
 
         #region Check if labelDefintion already exists
 
@@ -61,14 +61,14 @@ public class CommonVersion20002 : IVersion20002
             RegenerateLabel usedLabel = usedLabels[i];
             if (usedLabel.LabelDefID == labelDefId)
             {
-                flag = false;
+                labelDefinitionIsNew = false;
                 break;
             }
         }
 
         #endregion
 
-        if (flag)
+        if (labelDefinitionIsNew)
         {
             #region EL_CONDUCTOR
 
