@@ -66,17 +66,17 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities
 
 			// Identity is the iteration id, but when both sides carry link info the link ids
 			// decide alone, overriding the id comparison.
-			bool flag = ((ChangeOrder)obj).EntityIterationId == this.EntityIterationId;
+			bool isEqual = ((ChangeOrder)obj).EntityIterationId == this.EntityIterationId;
 			// A linked and an unlinked instance of the same change order are never equal.
-			if (flag && ((this.LinkInfo == null && ((ChangeOrder)obj).LinkInfo != null) || (this.LinkInfo != null && ((ChangeOrder)obj).LinkInfo == null)))
+			if (isEqual && ((this.LinkInfo == null && ((ChangeOrder)obj).LinkInfo != null) || (this.LinkInfo != null && ((ChangeOrder)obj).LinkInfo == null)))
 			{
-				flag = false;
+				isEqual = false;
 			}
 			if (this.LinkInfo != null && ((ChangeOrder)obj).LinkInfo != null)
 			{
-				flag = this.LinkInfo.LinkId == ((ChangeOrder)obj).LinkInfo.LinkId;
+				isEqual = this.LinkInfo.LinkId == ((ChangeOrder)obj).LinkInfo.LinkId;
 			}
-			return flag;
+			return isEqual;
 		}
 
 		/// <summary>

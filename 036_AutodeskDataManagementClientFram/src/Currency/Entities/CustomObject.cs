@@ -84,16 +84,16 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities
 
 			// Same rules as ChangeOrder: link ids decide when both are linked, and linked never
 			// equals unlinked.
-			bool flag = ((CustomObject)obj).EntityIterationId == this.EntityIterationId;
-			if (flag && ((this.LinkInfo == null && ((CustomObject)obj).LinkInfo != null) || (this.LinkInfo != null && ((CustomObject)obj).LinkInfo == null)))
+			bool isEqual = ((CustomObject)obj).EntityIterationId == this.EntityIterationId;
+			if (isEqual && ((this.LinkInfo == null && ((CustomObject)obj).LinkInfo != null) || (this.LinkInfo != null && ((CustomObject)obj).LinkInfo == null)))
 			{
-				flag = false;
+				isEqual = false;
 			}
 			if (this.LinkInfo != null && ((CustomObject)obj).LinkInfo != null)
 			{
-				flag = this.LinkInfo.LinkId == ((CustomObject)obj).LinkInfo.LinkId;
+				isEqual = this.LinkInfo.LinkId == ((CustomObject)obj).LinkInfo.LinkId;
 			}
-			return flag;
+			return isEqual;
 		}
 
 		/// <summary>
