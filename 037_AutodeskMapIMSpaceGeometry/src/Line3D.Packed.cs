@@ -90,7 +90,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
 
             // Decodes the whole byte array on every call.
             Decode(this.data, out var changes, out var points);
-            var num = 0;
+            var segmentCount = 0;
             var previousChange = SegmentTypeChange.Default;
             for (var index = 0; index <= changes.Length; ++index)
             {
@@ -101,7 +101,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                 {
                     case SegmentType.StraightSegment:
                         // A straight run from point i to point j holds j - i segments.
-                        num += pointIndex - i;
+                        segmentCount += pointIndex - i;
                         break;
 
                     case SegmentType.ArcSegment:
@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                 previousChange = change;
             }
 
-            return num;
+            return segmentCount;
         }
 
         [Obsolete("This method requires to unpack the data. Please use Unpacked() then directly the properties of the resulting Line3D instance.")]
@@ -352,24 +352,24 @@ namespace Autodesk.Map.IM.SpaceGeometry
         internal static void Decode(byte[] data, out SegmentTypeChange[] changes, out Point3D[] points)
         {
             var startIndex = 0;
-            var num = VariableLengthEncoding.ReadFromArray(data, ref startIndex);
-            changes = new SegmentTypeChange[num];
-            for (var index = 0; index < num; ++index)
+            var count = VariableLengthEncoding.ReadFromArray(data, ref startIndex);
+            changes = new SegmentTypeChange[count];
+            for (var index = 0; index < count; ++index)
             {
                 var segmentType = (SegmentType)data[startIndex++];
                 var pointIndex = VariableLengthEncoding.ReadFromArray(data, ref startIndex);
                 changes[index] = new SegmentTypeChange(segmentType, pointIndex);
             }
 
-            num = VariableLengthEncoding.ReadFromArray(data, ref startIndex);
-            var output = new double[num * 3];
+            count = VariableLengthEncoding.ReadFromArray(data, ref startIndex);
+            var output = new double[count * 3];
             var fpcCompressor = new FpcCompressor(64);
-            // Reads exactly num * 3 doubles, starting after the header.
-            fpcCompressor.Decode(data, ref startIndex, num * 3, output, 0);
-            points = new Point3D[num];
-            for (var index = 0; index < num; ++index)
+            // Reads exactly count * 3 doubles, starting after the header.
+            fpcCompressor.Decode(data, ref startIndex, count * 3, output, 0);
+            points = new Point3D[count];
+            for (var index = 0; index < count; ++index)
             {
-                points[index] = new Point3D(output[index], output[index + num], output[index + (num << 1)]);
+                points[index] = new Point3D(output[index], output[index + count], output[index + (count << 1)]);
             }
         }
 
@@ -379,9 +379,9 @@ namespace Autodesk.Map.IM.SpaceGeometry
         /// </summary>
         private static void ExpandList<T>(List<T> list, int additionalItems)
         {
-            var num1 = list.Count + additionalItems;
+            var requiredCapacity = list.Count + additionalItems;
             var capacity = list.Capacity;
-            if (capacity >= num1)
+            if (capacity >= requiredCapacity)
             {
                 return;
             }
@@ -395,7 +395,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                 capacity <<= 1;
             }
 
-            for (; capacity < num1; capacity <<= 1)
+            for (; capacity < requiredCapacity; capacity <<= 1)
             {
             }
 
