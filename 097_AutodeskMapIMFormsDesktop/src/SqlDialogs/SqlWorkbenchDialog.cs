@@ -293,19 +293,19 @@ namespace Autodesk.Map.IM.Forms.Desktop.SqlDialogs
             {
                 // Click only fills the column list, while DoubleClick inserts the table name. Both
                 // handlers move together when the list is replaced.
-                EventHandler eventHandler = ListTables_Click;
-                EventHandler eventHandler1 = ListTables_DoubleClick;
+                EventHandler clickHandler = ListTables_Click;
+                EventHandler doubleClickHandler = ListTables_DoubleClick;
                 if (_ListTables != null)
                 {
-                    _ListTables.Click -= eventHandler;
-                    _ListTables.DoubleClick -= eventHandler1;
+                    _ListTables.Click -= clickHandler;
+                    _ListTables.DoubleClick -= doubleClickHandler;
                 }
 
                 _ListTables = value;
                 if (_ListTables != null)
                 {
-                    _ListTables.Click += eventHandler;
-                    _ListTables.DoubleClick += eventHandler1;
+                    _ListTables.Click += clickHandler;
+                    _ListTables.DoubleClick += doubleClickHandler;
                 }
             }
         }
