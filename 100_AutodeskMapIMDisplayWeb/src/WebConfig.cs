@@ -407,13 +407,13 @@ namespace Autodesk.Map.IM.Display.Web
             XmlNode parent = node.ParentNode;
             if (parent == null)
                continue;
-            XmlNode parent1 = parent.ParentNode;
-            if (parent1 == null)
+            XmlNode grandparent = parent.ParentNode;
+            if (grandparent == null)
                continue;
-            XmlNode parent2 = parent1.ParentNode;
-            if (parent2 == null)
+            XmlNode greatGrandparent = grandparent.ParentNode;
+            if (greatGrandparent == null)
                continue;
-            if ((parent2.Attributes["id"] != null) && mapId.Contains(parent2.Attributes["id"].Value))
+            if ((greatGrandparent.Attributes["id"] != null) && mapId.Contains(greatGrandparent.Attributes["id"].Value))
                mapDefinitions.Add(node.InnerText);
          }
          return mapDefinitions;
