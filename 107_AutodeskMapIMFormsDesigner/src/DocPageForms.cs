@@ -39,8 +39,8 @@ public partial class DocPageForms : DocumentAdminPage
 	{
 		((DocumentOptionPage)this).Text = My.Resources.Resources.FormDesigner;
 		base.MenuItemText = My.Resources.Resources.MenuItemFormDesigner;
-		((Control)ListBoxHost).Controls.Add((Control)(object)PanelUserGroups);
-		((Control)PanelUserGroups).Dock = DockStyle.Fill;
+		ListBoxHost.Controls.Add(PanelUserGroups);
+		PanelUserGroups.Dock = DockStyle.Fill;
 	}
 
 	private void DocPageForms_ActivatedFirstTime(object sender, EventArgs e)
@@ -149,12 +149,12 @@ public partial class DocPageForms : DocumentAdminPage
 	private void RefreshList()
 	{
 		string selectedDialogName = GetSelectedDialogName();
-		((Control)PanelLayoutSelection).Visible = Operators.CompareString(selectedDialogName, "", false) > 0;
-		if (!((Control)PanelLayoutSelection).Visible)
+		PanelLayoutSelection.Visible = Operators.CompareString(selectedDialogName, "", false) > 0;
+		if (!PanelLayoutSelection.Visible)
 		{
 			return;
 		}
-		((Control)PanelLayoutSelection).Dock = DockStyle.Fill;
+		PanelLayoutSelection.Dock = DockStyle.Fill;
 		// While the flag is set, ComboBoxLayout_SelectedIndexChanged does nothing, so rebuilding
 		// the lists stores no assignments.
 		mInitializing = true;
@@ -162,7 +162,7 @@ public partial class DocPageForms : DocumentAdminPage
 		ListBoxLayouts.Items.Clear();
 		// Index 0 always stands for the default layout. Edit, Preview and Duplicate map it to an
 		// empty layout name.
-		ListBoxLayouts.Items.Add((object)My.Resources.Resources.DefaultLayout);
+		ListBoxLayouts.Items.Add(My.Resources.Resources.DefaultLayout);
 		RecordReader recordReader = new RecordReader(base.Document.Connection);
 		recordReader.Open("select DialogLayoutName from tb_gn_dialog where dialogname=:diagName and (DialogLayoutName is not null) order by DialogLayoutName", CreateTextParameter(":diagName", selectedDialogName));
 		while (recordReader.Read())
@@ -171,7 +171,7 @@ public partial class DocPageForms : DocumentAdminPage
 			// Empty names are skipped because the default entry was already added above.
 			if (Operators.CompareString(text, "", false) > 0)
 			{
-				ListBoxLayouts.Items.Add((object)text);
+				ListBoxLayouts.Items.Add(text);
 			}
 		}
 		recordReader.Close();
@@ -186,26 +186,26 @@ public partial class DocPageForms : DocumentAdminPage
 		{
 			LabelSign.Text = ".";
 		}
-		((Control)PanelUserGroups).Controls.Clear();
-		((Control)PanelUserGroups).SuspendLayout();
+		PanelUserGroups.Controls.Clear();
+		PanelUserGroups.SuspendLayout();
 		RecordReader userGroupReader = new RecordReader(base.Application.Connection);
 		userGroupReader.Open("select id, NAME from TB_USERGROUP order by name");
 		while (userGroupReader.Read())
 		{
 			UserGroupLayout userGroupLayout = new UserGroupLayout();
 			ComboBox layoutComboBox = userGroupLayout.LayoutComboBox;
-			((Control)layoutComboBox).Tag = userGroupReader.StrValue("ID");
+			layoutComboBox.Tag = userGroupReader.StrValue("ID");
 			userGroupLayout.UserGroupName = userGroupReader.StrValue("NAME");
 			// The default entry's key is the id of the row with an empty layout name, or "0" when
 			// no such row exists. Its index is 0, which the selection code below relies on.
-			userGroupLayout.LayoutComboBox.Items.Add((object)new KeyValueItem(Conversions.ToString(defaultDialogId), My.Resources.Resources.DefaultLayout));
+			userGroupLayout.LayoutComboBox.Items.Add(new KeyValueItem(Conversions.ToString(defaultDialogId), My.Resources.Resources.DefaultLayout));
 			RecordReader layoutReader = new RecordReader(base.Document.Connection);
 			layoutReader.Open("select id, DialogLayoutName from tb_gn_dialog where dialogname=:diagName order by DialogLayoutName", CreateTextParameter(":diagName", selectedDialogName));
 			while (layoutReader.Read())
 			{
 				if (Operators.CompareString(layoutReader.StrValue("DialogLayoutName"), "", false) > 0)
 				{
-					userGroupLayout.LayoutComboBox.Items.Add((object)new KeyValueItem(layoutReader.StrValue("ID"), layoutReader.StrValue("DialogLayoutName")));
+					userGroupLayout.LayoutComboBox.Items.Add(new KeyValueItem(layoutReader.StrValue("ID"), layoutReader.StrValue("DialogLayoutName")));
 				}
 			}
 			layoutReader.Close();
@@ -230,23 +230,23 @@ public partial class DocPageForms : DocumentAdminPage
 					}
 				}
 			}
-			((Control)PanelUserGroups).Controls.Add((Control)(object)userGroupLayout);
+			PanelUserGroups.Controls.Add(userGroupLayout);
 			// The handler is attached only after the initial selection is set, so that selection
 			// is never written back.
 			userGroupLayout.LayoutComboBox.SelectedIndexChanged += ComboBoxLayout_SelectedIndexChanged;
-			((Control)userGroupLayout).Dock = DockStyle.Top;
-			((Control)userGroupLayout).BringToFront();
+			userGroupLayout.Dock = DockStyle.Top;
+			userGroupLayout.BringToFront();
 		}
 		userGroupReader.Close();
-		((Control)PanelUserGroups).ResumeLayout(true);
-		((Control)ButtonEdit).Enabled = false;
-		((Control)ButtonPreView).Enabled = false;
-		((Control)ButtonDelete).Enabled = false;
+		PanelUserGroups.ResumeLayout(true);
+		ButtonEdit.Enabled = false;
+		ButtonPreView.Enabled = false;
+		ButtonDelete.Enabled = false;
 		if (ListBoxLayouts.Items.Count > 0)
 		{
 			ListBoxLayouts.SelectedIndex = 0;
 		}
-		((Control)PanelUserGroups).Enabled = ListBoxLayouts.Items.Count > 1;
+		PanelUserGroups.Enabled = ListBoxLayouts.Items.Count > 1;
 		mInitializing = false;
 	}
 
@@ -256,7 +256,7 @@ public partial class DocPageForms : DocumentAdminPage
 		{
 			GetSelectedDialogName();
 			ComboBox comboBox = (ComboBox)sender;
-			string text = Conversions.ToString(Operators.ConcatenateObject(((Control)comboBox).Tag, ""));
+			string text = Conversions.ToString(Operators.ConcatenateObject(comboBox.Tag, ""));
 			long lngValue = checked((long)Math.Round(Conversion.Val(((KeyValueItem)comboBox.SelectedItem).Key)));
 			base.Document.Dialogs.AssignToUserGroup(lngValue, text);
 		}
@@ -279,7 +279,7 @@ public partial class DocPageForms : DocumentAdminPage
 
 	private void ButtonEdit_Click(object sender, EventArgs e)
 	{
-		((Control)PanelLayoutSelection).Enabled = false;
+		PanelLayoutSelection.Enabled = false;
 		// The panel stays disabled while the action runs and is re-enabled in finally, even when
 		// the action throws.
 		try
@@ -297,13 +297,13 @@ public partial class DocPageForms : DocumentAdminPage
 		}
 		finally
 		{
-			((Control)PanelLayoutSelection).Enabled = true;
+			PanelLayoutSelection.Enabled = true;
 		}
 	}
 
 	private void ButtonPreView_Click(object sender, EventArgs e)
 	{
-		((Control)PanelLayoutSelection).Enabled = false;
+		PanelLayoutSelection.Enabled = false;
 		try
 		{
 			string selectedDialogName = GetSelectedDialogName();
@@ -316,22 +316,22 @@ public partial class DocPageForms : DocumentAdminPage
 		}
 		finally
 		{
-			((Control)PanelLayoutSelection).Enabled = true;
+			PanelLayoutSelection.Enabled = true;
 		}
 	}
 
 	private void ListBoxLayouts_SelectedIndexChanged(object sender, EventArgs e)
 	{
-		((Control)ButtonEdit).Enabled = true;
-		((Control)ButtonPreView).Enabled = true;
+		ButtonEdit.Enabled = true;
+		ButtonPreView.Enabled = true;
 		// The default entry cannot be deleted.
 		if (ListBoxLayouts.SelectedIndex == 0)
 		{
-			((Control)ButtonDelete).Enabled = false;
+			ButtonDelete.Enabled = false;
 		}
 		else
 		{
-			((Control)ButtonDelete).Enabled = true;
+			ButtonDelete.Enabled = true;
 		}
 	}
 
@@ -369,7 +369,7 @@ public partial class DocPageForms : DocumentAdminPage
 
 	private void ButtonAdd_Click(object sender, EventArgs e)
 	{
-		((Control)PanelLayoutSelection).Enabled = false;
+		PanelLayoutSelection.Enabled = false;
 		try
 		{
 			int suffixNumber = 0;
@@ -393,13 +393,13 @@ public partial class DocPageForms : DocumentAdminPage
 		}
 		finally
 		{
-			((Control)PanelLayoutSelection).Enabled = true;
+			PanelLayoutSelection.Enabled = true;
 		}
 	}
 
 	private void ButtonDelete_Click(object sender, EventArgs e)
 	{
-		((Control)PanelLayoutSelection).Enabled = false;
+		PanelLayoutSelection.Enabled = false;
 		try
 		{
 			string selectedDialogName = GetSelectedDialogName();
@@ -421,13 +421,13 @@ public partial class DocPageForms : DocumentAdminPage
 		}
 		finally
 		{
-			((Control)PanelLayoutSelection).Enabled = true;
+			PanelLayoutSelection.Enabled = true;
 		}
 	}
 
 	private void ButtonDuplicate_Click(object sender, EventArgs e)
 	{
-		((Control)PanelLayoutSelection).Enabled = false;
+		PanelLayoutSelection.Enabled = false;
 		try
 		{
 			string selectedDialogName = GetSelectedDialogName();
@@ -466,7 +466,7 @@ public partial class DocPageForms : DocumentAdminPage
 		}
 		finally
 		{
-			((Control)PanelLayoutSelection).Enabled = true;
+			PanelLayoutSelection.Enabled = true;
 		}
 	}
 
