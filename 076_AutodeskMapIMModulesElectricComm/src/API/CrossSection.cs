@@ -664,7 +664,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
     }
 
     /// <summary>
-    /// Checks whether the position number of all snappoints are corresponds to the kind of position number notation stored in ElectricExplorerSettings (WCM-10196).
+    /// Checks whether the position number of all snappoints are corresponds to the kind of position number notation stored in ElectricExplorerSettings.
     /// Updates the position number text if the settings change is similar to simple sequence number.
     /// </summary>
     public void UpdatePositionNumberText()
@@ -751,7 +751,6 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
     /// <param name="csDuct2">The second cross section duct</param>
     internal static void SwapCrossSectionDuct([NotNull] CrossSectionDuct csDuct1, [NotNull] CrossSectionDuct csDuct2)
     {
-      // See WCM-6136 for more information.
       if (csDuct1 == null) throw new ArgumentNullException(nameof(csDuct1));
       if (csDuct2 == null) throw new ArgumentNullException(nameof(csDuct2));
 
