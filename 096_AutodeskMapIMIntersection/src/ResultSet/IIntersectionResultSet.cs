@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.Intersection.ResultSet
 		bool HasException();
 
 		/// <summary>
-		/// HandledException, NonHandledException -> MBA-8756.
+		/// HandledException, NonHandledException.
 		/// </summary>
 		System.Exception GetHandledException();
 
