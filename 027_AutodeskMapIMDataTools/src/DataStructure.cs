@@ -55,12 +55,12 @@ public class DataStructure
 
 	public void CreateTable(string tableName, string primaryKeyColumnName, DataType dataType, short size, short scale = 0, bool nullable = true, string defaultValue = "")
 	{
-		bool flag2 = true;
+		bool mustCreate = true;
 		// When the table already exists, only a missing key column is added to it; the table is
 		// never recreated.
 		if (IgnoreIfExists && mConnectionTools.ObjectExists(tableName))
 		{
-			flag2 = false;
+			mustCreate = false;
 			DBTable dBTable = new DBTable(ConnectionTools.Connection, tableName);
 			if (!dBTable.Attributes.Contains(primaryKeyColumnName))
 			{
@@ -68,7 +68,7 @@ public class DataStructure
 				dBTable.Attributes.Add(value);
 			}
 		}
-		if (flag2)
+		if (mustCreate)
 		{
 			DBTable dBTable2 = new DBTable(ConnectionTools.Connection, tableName);
 			Attribute attr = AddColumn(dBTable2, primaryKeyColumnName, dataType, size, scale, nullable, defaultValue);
@@ -128,12 +128,12 @@ public class DataStructure
 
 	public void AddColumn(string tableName, string columnName, DataType dataType, short size, short scale = 0, bool nullable = true, string defaultValue = "")
 	{
-		bool flag2 = true;
+		bool mustCreate = true;
 		if (IgnoreIfExists && mConnectionTools.ObjectExists(tableName, columnName))
 		{
-			flag2 = false;
+			mustCreate = false;
 		}
-		if (flag2)
+		if (mustCreate)
 		{
 			Autodesk.Map.IM.Data.Table table = null;
 			// A feature class of the same name is used in preference to a plain table when the
@@ -228,15 +228,15 @@ public class DataStructure
 		Autodesk.Map.IM.Data.DAL.Schema.ITable tableSchema = GetTableSchema(tableName);
 		foreach (Autodesk.Map.IM.Data.DAL.Schema.IIndex index in tableSchema.Indexes)
 		{
-			int num = 0;
+			int matchingColumnCount = 0;
 			foreach (Autodesk.Map.IM.Data.DAL.Schema.IAttribute attribute in index.Attributes)
 			{
 				if (columnNames.Contains("," + attribute.Name.ToUpper() + ","))
 				{
-					num = checked(num + 1);
+					matchingColumnCount = checked(matchingColumnCount + 1);
 				}
 			}
-			if (num == index.Attributes.Count)
+			if (matchingColumnCount == index.Attributes.Count)
 			{
 				return true;
 			}
@@ -251,26 +251,26 @@ public class DataStructure
 	/// </summary>
 	public void CreateIndex(string indexName, string tableName, string columnNames, bool isUnique = false)
 	{
-		bool flag2 = true;
+		bool mustCreate = true;
 		if (IgnoreIfExists)
 		{
-			flag2 = !IndexExists(indexName);
-			if (flag2)
+			mustCreate = !IndexExists(indexName);
+			if (mustCreate)
 			{
 				DBTable dBTable = new DBTable(ConnectionTools.Connection, tableName);
 				// The key name is compared as stored against the upper-cased list, so only a
 				// single-column list can match it.
 				if (dBTable.Attributes.PrimaryKey != null && Operators.CompareString(dBTable.Attributes.PrimaryKey.Name, columnNames.ToUpper(), TextCompare: false) == 0)
 				{
-					flag2 = false;
+					mustCreate = false;
 				}
 			}
-			if (flag2)
+			if (mustCreate)
 			{
-				flag2 = !IndexExists(tableName, columnNames);
+				mustCreate = !IndexExists(tableName, columnNames);
 			}
 		}
-		if (!flag2)
+		if (!mustCreate)
 		{
 			return;
 		}

@@ -44,28 +44,28 @@ public class DataTableReader : IRecordReader
 		mOriginalSql = query;
 		// Text after the first " WHERE " is the filter. A query without it gives an empty filter,
 		// which returns all rows.
-		int num = Strings.InStr(query.ToUpper(), " WHERE ");
-		if (num == 0)
+		int position = Strings.InStr(query.ToUpper(), " WHERE ");
+		if (position == 0)
 		{
 			mSql = "";
 		}
 		else
 		{
-			mSql = Strings.Mid(query, checked(num + Strings.Len(" WHERE ")));
+			mSql = Strings.Mid(query, checked(position + Strings.Len(" WHERE ")));
 		}
 		// ORDER BY is searched in the whole query, and is cut from the filter text when it appears there.
-		num = Strings.InStr(query.ToUpper(), " ORDER BY ");
-		if (num == 0)
+		position = Strings.InStr(query.ToUpper(), " ORDER BY ");
+		if (position == 0)
 		{
 			mSort = "";
 		}
 		else
 		{
-			mSort = Strings.Mid(query, checked(num + Strings.Len(" ORDER BY ")));
-			int num2 = Strings.InStr(mSql.ToUpper(), " ORDER BY ");
-			if (num2 > 0)
+			mSort = Strings.Mid(query, checked(position + Strings.Len(" ORDER BY ")));
+			int orderByInFilter = Strings.InStr(mSql.ToUpper(), " ORDER BY ");
+			if (orderByInFilter > 0)
 			{
-				mSql = Strings.Left(mSql, checked(num2 - 1));
+				mSql = Strings.Left(mSql, checked(orderByInFilter - 1));
 			}
 		}
 		mDataView = new DataView(mDataTable);

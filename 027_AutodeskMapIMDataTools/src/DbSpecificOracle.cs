@@ -19,28 +19,28 @@ internal class DbSpecificOracle : DbSpecific
 	/// </summary>
 	public override string ToSQLValue(string value)
 	{
-		string text = "";
+		string sqlValue = "";
 		checked
 		{
-			int num = Strings.Len(value);
-			for (int i = 1; i <= num; i++)
+			int length = Strings.Len(value);
+			for (int i = 1; i <= length; i++)
 			{
-				string text2 = Strings.Mid(value, i, 1);
-				switch (text2)
+				string character = Strings.Mid(value, i, 1);
+				switch (character)
 				{
 				case "'":
-					text += "''";
+					sqlValue += "''";
 					continue;
 				case "\r":
-					text += "'||chr(13)||'";
+					sqlValue += "'||chr(13)||'";
 					continue;
 				case "\n":
-					text += "'||chr(10)||'";
+					sqlValue += "'||chr(10)||'";
 					continue;
 				}
-				text += text2;
+				sqlValue += character;
 			}
-			return text;
+			return sqlValue;
 		}
 	}
 

@@ -775,8 +775,7 @@ namespace Autodesk.Map.IM.Data.Tools
 
         public void WriteAs(string columnName, string value, TargetDataType targetDataType)
         {
-            TargetDataType num = targetDataType;
-            switch (num)
+            switch (targetDataType)
             {
                 // Undefined and Geometry are ignored here; those values have to go through
                 // WriteCustom or the Geometry overloads.
@@ -853,8 +852,7 @@ namespace Autodesk.Map.IM.Data.Tools
 
         public void Write(string columnName, string value, Autodesk.Map.IM.Data.DataType targetType)
         {
-            DataType num = targetType;
-            switch (num)
+            switch (targetType)
             {
                 case DataType.Boolean:
                     this.WriteAs(columnName, value, TargetDataType.Boolean);
@@ -924,10 +922,10 @@ namespace Autodesk.Map.IM.Data.Tools
         public void WriteKey(string columnName, long value)
         {
             columnName = columnName.Trim().ToUpper();
-            RecordItem item1 = new RecordItem(this, columnName, TargetDataType.Long, value);
+            RecordItem keyItem = new RecordItem(this, columnName, TargetDataType.Long, value);
             // HashMap.Add on a key that is already there is left to HashMap; call Clear before
             // reusing the writer for another record.
-            this.mKeys.Add(columnName, item1);
+            this.mKeys.Add(columnName, keyItem);
         }
 
         public void WriteKey(string columnName, int value)

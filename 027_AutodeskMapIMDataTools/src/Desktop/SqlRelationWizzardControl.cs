@@ -79,20 +79,20 @@ namespace Autodesk.Map.IM.Data.Tools.Desktop
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set
 			{
-				TreeViewCancelEventHandler obj0 = new TreeViewCancelEventHandler(this.SqlTree_BeforeExpand);
-				TreeViewEventHandler obj1 = new TreeViewEventHandler(this.SqlTree_AfterSelect);
-				System.Windows.Forms.TreeView obj2 = this._SqlTree;
-				if ((obj2 != null))
+				TreeViewCancelEventHandler beforeExpandHandler = new TreeViewCancelEventHandler(this.SqlTree_BeforeExpand);
+				TreeViewEventHandler afterSelectHandler = new TreeViewEventHandler(this.SqlTree_AfterSelect);
+				System.Windows.Forms.TreeView tree = this._SqlTree;
+				if ((tree != null))
 				{
-					obj2.BeforeExpand -= obj0;
-					obj2.AfterSelect -= obj1;
+					tree.BeforeExpand -= beforeExpandHandler;
+					tree.AfterSelect -= afterSelectHandler;
 				}
 				this._SqlTree = value;
-				obj2 = this._SqlTree;
-				if ((obj2 != null))
+				tree = this._SqlTree;
+				if ((tree != null))
 				{
-					obj2.BeforeExpand += obj0;
-					obj2.AfterSelect += obj1;
+					tree.BeforeExpand += beforeExpandHandler;
+					tree.AfterSelect += afterSelectHandler;
 				}
 			}
 		}

@@ -58,17 +58,17 @@ namespace Autodesk.Map.IM.Data.Tools.Desktop
 				// The old control is unhooked before the new one is hooked, so a replaced control
 				// never keeps calling into this form. Removal works because a new delegate with
 				// the same target and method compares equal.
-				EventHandler obj0 = new EventHandler(this.SqlTree_AfterTreeNodeSelect);
-				SqlRelationWizzardControl obj1 = this._SqlTree;
-				if ((obj1 != null))
+				EventHandler afterTreeNodeSelectHandler = new EventHandler(this.SqlTree_AfterTreeNodeSelect);
+				SqlRelationWizzardControl control = this._SqlTree;
+				if ((control != null))
 				{
-					obj1.AfterTreeNodeSelect -= obj0;
+					control.AfterTreeNodeSelect -= afterTreeNodeSelectHandler;
 				}
 				this._SqlTree = value;
-				obj1 = this._SqlTree;
-				if ((obj1 != null))
+				control = this._SqlTree;
+				if ((control != null))
 				{
-					obj1.AfterTreeNodeSelect += obj0;
+					control.AfterTreeNodeSelect += afterTreeNodeSelectHandler;
 				}
 			}
 		}
@@ -114,17 +114,17 @@ namespace Autodesk.Map.IM.Data.Tools.Desktop
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler obj0 = new EventHandler(this.ButtonHelp_Click);
-				Button obj1 = this._ButtonHelp;
-				if ((obj1 != null))
+				EventHandler clickHandler = new EventHandler(this.ButtonHelp_Click);
+				Button button = this._ButtonHelp;
+				if ((button != null))
 				{
-					obj1.Click -= obj0;
+					button.Click -= clickHandler;
 				}
 				this._ButtonHelp = value;
-				obj1 = this._ButtonHelp;
-				if ((obj1 != null))
+				button = this._ButtonHelp;
+				if ((button != null))
 				{
-					obj1.Click += obj0;
+					button.Click += clickHandler;
 				}
 			}
 		}

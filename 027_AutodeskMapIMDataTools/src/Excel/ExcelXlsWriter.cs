@@ -87,9 +87,9 @@ namespace Autodesk.Map.IM.Data.Tools.Excel
                     mFile.Write((byte)0);
                     mFile.Write((byte)1);
                     mFile.Write((byte)modLen);
-                    short num2 = modLen;
+                    short letterCount = modLen;
                     short i = 1;
-                    while (i <= num2)
+                    while (i <= letterCount)
                     {
                         letter = (byte)Strings.Asc(Strings.Mid(sValue, (int)i, 1));
                         mFile.Write(letter);
@@ -142,9 +142,9 @@ namespace Autodesk.Map.IM.Data.Tools.Excel
 
         private void SetFont(string FontName, short FontHeight)
         {
-            short num = checked((short)Strings.Len(FontName));
+            short nameLength = checked((short)Strings.Len(FontName));
             mFile.Write((short)49);
-            mFile.Write(checked((short)(5 + num)));
+            mFile.Write(checked((short)(5 + nameLength)));
             // The height is stored in twentieths of a point, so 10 becomes 200.
             mFile.Write(checked((short)(FontHeight * 20)));
             mFile.Write(default(byte));
@@ -152,7 +152,7 @@ namespace Autodesk.Map.IM.Data.Tools.Excel
             mFile.Write(checked((byte)Strings.Len(FontName)));
             checked
             {
-                for (short index = 1; index <= num; index = (short)unchecked((int)index + 1))
+                for (short index = 1; index <= nameLength; index = (short)unchecked((int)index + 1))
                 {
                     byte letter = (byte)Strings.Asc(Strings.Mid(FontName, index, 1));
                     mFile.Write(letter);
