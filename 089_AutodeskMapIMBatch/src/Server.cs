@@ -242,13 +242,13 @@ namespace Autodesk.Map.IM.Batch
             for (int i = 0; i < properties.Length; i++)
             {
                 PropertyInfo propertyInfo = properties[i];
-                string text = GetCommandLineOption(propertyInfo.Name);
-                if (text.CompareTo(string.Empty) == 0)
+                string propertyValue = GetCommandLineOption(propertyInfo.Name);
+                if (propertyValue.CompareTo(string.Empty) == 0)
                 {
                     XmlNode namedItem = GetNamedItem(node, propertyInfo.Name);
                     if (namedItem != null)
                     {
-                        text = namedItem.Value ?? string.Empty;
+                        propertyValue = namedItem.Value ?? string.Empty;
                     }
                     else
                     {
@@ -282,7 +282,7 @@ namespace Autodesk.Map.IM.Batch
                             // DataNodes is not carried in the text. This marker only makes the
                             // empty check below pass so that the collected dataNodes object is
                             // assigned.
-                            text = "GO";
+                            propertyValue = "GO";
                             break;
                         }
                         case "Autodesk.Map.IM.Batch.StringCollection":
@@ -300,13 +300,13 @@ namespace Autodesk.Map.IM.Batch
                                             // give "a|b|" here, and the trailing bar is cut below
                                             // to give "a|b". A value that itself contains '|'
                                             // would split into two items.
-                                            text = text + namedItem.Value + "|";
+                                            propertyValue = propertyValue + namedItem.Value + "|";
                                         }
                                     }
 
-                                    if (text.CompareTo(string.Empty) > 0)
+                                    if (propertyValue.CompareTo(string.Empty) > 0)
                                     {
-                                        text = text.Substring(0, checked(text.Length - 1));
+                                        propertyValue = propertyValue.Substring(0, checked(propertyValue.Length - 1));
                                     }
                                 }
                             }
@@ -330,13 +330,13 @@ namespace Autodesk.Map.IM.Batch
                                         // Example: (k1,v1),(k2,v2) gives "k1|v1|k2|v2". A missing
                                         // attribute becomes an empty entry, which keeps the pairs
                                         // aligned.
-                                        text = text + GetNamedItemValue(xmlNode6, "Key") + "|";
-                                        text = text + GetNamedItemValue(xmlNode6, "Value") + "|";
+                                        propertyValue = propertyValue + GetNamedItemValue(xmlNode6, "Key") + "|";
+                                        propertyValue = propertyValue + GetNamedItemValue(xmlNode6, "Value") + "|";
                                     }
 
-                                    if (text.CompareTo(string.Empty) > 0)
+                                    if (propertyValue.CompareTo(string.Empty) > 0)
                                     {
-                                        text = text.Substring(0, checked(text.Length - 1));
+                                        propertyValue = propertyValue.Substring(0, checked(propertyValue.Length - 1));
                                     }
                                 }
                             }
@@ -349,16 +349,16 @@ namespace Autodesk.Map.IM.Batch
 
                 // Any non-empty text passes. Empty text leaves the property at the value the job's
                 // constructor set.
-                if (text.CompareTo(string.Empty) <= 0)
+                if (propertyValue.CompareTo(string.Empty) <= 0)
                 {
                     continue;
                 }
 
-                string fullName2 = propertyInfo.PropertyType.FullName;
-                switch (string.Copy(fullName2))
+                string propertyTypeName = propertyInfo.PropertyType.FullName;
+                switch (string.Copy(propertyTypeName))
                 {
                 case "System.String":
-                    Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, text);
+                    Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, propertyValue);
                     break;
                 case "System.Int16":
                 case "System.Int32":
@@ -366,19 +366,19 @@ namespace Autodesk.Map.IM.Batch
                 case "System.Long":
                     // Val reads the leading number and returns 0 for non-numeric text, so a bad
                     // number becomes 0 instead of raising an error. Example: "12abc" becomes 12.
-                    Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, Microsoft.VisualBasic.Conversion.Val(text));
+                    Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, Microsoft.VisualBasic.Conversion.Val(propertyValue));
                     break;
                 case "System.Double":
-                    Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, Microsoft.VisualBasic.Conversion.Val(text));
+                    Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, Microsoft.VisualBasic.Conversion.Val(propertyValue));
                     break;
                 case "System.Boolean":
                     // Convert.ToBoolean accepts only "True" or "False" in any case, and throws for
                     // anything else, such as "1".
-                    Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, Convert.ToBoolean(text));
+                    Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, Convert.ToBoolean(propertyValue));
                     break;
                 case "Autodesk.Map.IM.Batch.StringCollection":
                 {
-                    var value = new StringCollection(text);
+                    var value = new StringCollection(propertyValue);
                     Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, value);
                     break;
                 }
@@ -387,7 +387,7 @@ namespace Autodesk.Map.IM.Batch
                     break;
                 case "Autodesk.Map.IM.Batch.KeyValueCollection":
                 {
-                    var value = new KeyValueCollection(text);
+                    var value = new KeyValueCollection(propertyValue);
                     Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, value);
                     break;
                 }
@@ -400,7 +400,7 @@ namespace Autodesk.Map.IM.Batch
                     }
                     else if (propertyInfo.PropertyType.BaseType.FullName.CompareTo("System.Enum") == 0)
                     {
-                        Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, Microsoft.VisualBasic.Conversion.Val(text));
+                        Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(pItem, propertyInfo.Name, Microsoft.VisualBasic.CallType.Let, Microsoft.VisualBasic.Conversion.Val(propertyValue));
                     }
                     else
                     {
