@@ -81,17 +81,17 @@ namespace Autodesk.Map.IM.Util.Help
       // The buffer receives the path of the associated program.
       StringBuilder stringBuilder = new StringBuilder( 1024 );
 
-      long num = HelpUtility.FindExecutableA( filename, string.Empty, stringBuilder );
+      long returnCode = HelpUtility.FindExecutableA( filename, string.Empty, stringBuilder );
 
       // Small return values are error codes and give null, which ShowAutoCADHelp replaces with the
       // default browser.
-      if ( num >= 32L )
+      if ( returnCode >= 32L )
 
         return stringBuilder.ToString();
 
       else
 
-        return ( string ) null;
+        return null;
 
     }
 
