@@ -282,11 +282,11 @@ namespace Autodesk.Map.IM.Modules.Common.API
                         // Re-read on every item because the chain's first item changes after each
                         // attach at the front.
                         Point start = GetStart(nextLine.First.Value);
-                        bool b1 = comparer.Equals(start, line.End);
-                        bool b2 = comparer.Equals(start, line.Start);
+                        bool lineEndMeetsStart = comparer.Equals(start, line.End);
+                        bool lineStartMeetsStart = comparer.Equals(start, line.Start);
                         // The candidate line is shorter than the tolerance, so both of its ends
                         // match. The end nearer the chain's start is taken as the joint.
-                        if (b1 && b2)
+                        if (lineEndMeetsStart && lineStartMeetsStart)
                         {
                             // Both results (start and end point) from Equal() are true. 
                             // This means that start and end point are too close.
@@ -301,15 +301,15 @@ namespace Autodesk.Map.IM.Modules.Common.API
                         }
                         else
                         {
-                            if (b1 || b2)
+                            if (lineEndMeetsStart || lineStartMeetsStart)
                             {
                                 // At the front the candidate's End must meet the chain start. If
                                 // only its Start matches, it is used reversed.
-                                line.UseReverse = b2;
+                                line.UseReverse = lineStartMeetsStart;
                             }
                         }
 
-                        if (b1 || b2)
+                        if (lineEndMeetsStart || lineStartMeetsStart)
                         {
                             nextLine.AddFirst(line);
                             atLeastOneSegmentConnected = true;
@@ -323,12 +323,12 @@ namespace Autodesk.Map.IM.Modules.Common.API
                         // The candidate is tried at the chain's end only if it did not attach at
                         // the front.
                         Point end = GetEnd(nextLine.Last.Value);
-                        bool b3 = comparer.Equals(end, line.Start);
-                        bool b4 = comparer.Equals(end, line.End);
+                        bool lineStartMeetsEnd = comparer.Equals(end, line.Start);
+                        bool lineEndMeetsEnd = comparer.Equals(end, line.End);
 
                         // as above for distances, but at the end of the line string.
                         // Start and end point are too close to each other
-                        if (b3 && b4)
+                        if (lineStartMeetsEnd && lineEndMeetsEnd)
                         {
                             double distEnd = GetDistance(line.Dimensions, GetEnd(nextLine.Last.Value), line.Start);
                             double distStart = GetDistance(line.Dimensions, GetEnd(nextLine.Last.Value), line.End);
@@ -339,15 +339,15 @@ namespace Autodesk.Map.IM.Modules.Common.API
                         }
                         else
                         {
-                            if (b3 || b4)
+                            if (lineStartMeetsEnd || lineEndMeetsEnd)
                             {
                                 // At the back the candidate's Start must follow the chain end. If
                                 // only its End matches, it is used reversed.
-                                line.UseReverse = b4;
+                                line.UseReverse = lineEndMeetsEnd;
                             }
                         }
 
-                        if (b3 || b4)
+                        if (lineStartMeetsEnd || lineEndMeetsEnd)
                         {
                             nextLine.AddLast(line);
                             atLeastOneSegmentConnected = true;
@@ -705,12 +705,12 @@ namespace Autodesk.Map.IM.Modules.Common.API
                     {
                         // Only the chain's tail is considered; an item that would fit before the
                         // first item breaks the chain.
-                        bool b1 = comparer.Equals(GetEnd(last), item.Start);
-                        bool b2 = comparer.Equals(GetEnd(last), item.End);
+                        bool itemStartMeetsEnd = comparer.Equals(GetEnd(last), item.Start);
+                        bool itemEndMeetsEnd = comparer.Equals(GetEnd(last), item.End);
 
                         // The new item is shorter than the tolerance. The end nearer the chain end
                         // decides its orientation.
-                        if (b1 && b2)
+                        if (itemStartMeetsEnd && itemEndMeetsEnd)
                         {
                             // Both results (start and end point) from Equal() are true. 
                             // This means that start and end point are too close.
@@ -725,10 +725,10 @@ namespace Autodesk.Map.IM.Modules.Common.API
                         }
                         else
                         {
-                            if (b1 || b2)
+                            if (itemStartMeetsEnd || itemEndMeetsEnd)
                             {
                                 // Reversed when only the item's End touches the chain end.
-                                item.UseReverse = b2;
+                                item.UseReverse = itemEndMeetsEnd;
                             }
                             else
                             {
