@@ -572,12 +572,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             "WW_SECTION_OBSERVE",
                             "FID");
                         command.Parameters.Add(new DataParameter("fidSection", DbDataType.Int64, key, System.Data.ParameterDirection.Input));
-                        object obj = command.ExecuteScalar();
+                        object fidValue = command.ExecuteScalar();
                         // A null or DBNull result means no rehabilitation is linked, so nothing is
                         // kept and the after-delete rule does nothing.
-                        if (obj != null && obj != DBNull.Value)
+                        if (fidValue != null && fidValue != DBNull.Value)
                         {
-                            long fidSectionRehabilitation = Convert.ToInt64(obj);
+                            long fidSectionRehabilitation = Convert.ToInt64(fidValue);
                             SetValue(args, fidSectionRehabilitation);
                         }
                     }

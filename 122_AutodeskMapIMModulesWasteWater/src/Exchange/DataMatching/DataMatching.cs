@@ -1755,10 +1755,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 			{
 				//Inspections need a mapping for the FID_INSPECTION_COLLECTION reference
 				BTree<long, long> oldinsp2newinsp;
-				object obj;
-				if (customObjectCache.TryGetValue("WW_INSPECTION", out obj))
+				object cached;
+				if (customObjectCache.TryGetValue("WW_INSPECTION", out cached))
 				{
-					oldinsp2newinsp = (BTree<long, long>)obj;
+					oldinsp2newinsp = (BTree<long, long>)cached;
 				}
 				else
 				{
