@@ -1,4 +1,4 @@
-using s1 = Autodesk.MisaLor.Studio.Site.Comm;
+using SiteComm = Autodesk.MisaLor.Studio.Site.Comm;
 
 namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
 {

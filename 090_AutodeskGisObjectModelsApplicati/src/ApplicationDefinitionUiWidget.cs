@@ -1,4 +1,4 @@
-using s1 = Autodesk.MisaLor.Studio.Site.Comm;
+using SiteComm = Autodesk.MisaLor.Studio.Site.Comm;
 
 namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
 {
@@ -39,7 +39,7 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
         /// <summary>
         /// Text fields are copied from the widget info, while Disabled keeps its default of false.
         /// </summary>
-        public ApplicationDefinitionUiWidget(s1.ApplicationDefinitionWidgetInfoType widgetInfo)
+        public ApplicationDefinitionUiWidget(SiteComm.ApplicationDefinitionWidgetInfoType widgetInfo)
             : base(widgetInfo)
         {
             this.label = widgetInfo.Label;

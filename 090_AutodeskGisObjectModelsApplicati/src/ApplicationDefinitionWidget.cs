@@ -1,5 +1,5 @@
 using System;
-using s1 = Autodesk.MisaLor.Studio.Site.Comm;
+using SiteComm = Autodesk.MisaLor.Studio.Site.Comm;
 
 namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
 {
@@ -25,12 +25,12 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
         {
             // Widget info is looked up by type; if none is found, the default branch of
             // CreateCustomContent receives null.
-            s1.ApplicationDefinitionWidgetInfoType widgetInfo = ApplicationDefinitionResourceManager.GetInstance().GetWidgetInfo(type);
+            SiteComm.ApplicationDefinitionWidgetInfoType widgetInfo = ApplicationDefinitionResourceManager.GetInstance().GetWidgetInfo(type);
             customContent = CreateCustomContent(type, widgetInfo);
             RegisterChild(customContent);
         }
 
-        public ApplicationDefinitionWidget(s1.ApplicationDefinitionWidgetInfoType widgetInfo) : base(widgetInfo.Type)
+        public ApplicationDefinitionWidget(SiteComm.ApplicationDefinitionWidgetInfoType widgetInfo) : base(widgetInfo.Type)
         {
             location = widgetInfo.Location;
             // The type field set by the base constructor is used here rather than widgetInfo.Type.
@@ -38,7 +38,7 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
             RegisterChild(customContent);
         }
 
-        private static ApplicationDefinitionCustomContent CreateCustomContent(string type, s1.ApplicationDefinitionWidgetInfoType widgetInfo)
+        private static ApplicationDefinitionCustomContent CreateCustomContent(string type, SiteComm.ApplicationDefinitionWidgetInfoType widgetInfo)
         {
             ApplicationDefinitionCustomContent xt = null;
             switch (type)
@@ -104,7 +104,7 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
         public static ApplicationDefinitionWidget CreateWidget(string type, bool hasStandardUi)
         {
             ApplicationDefinitionWidget widget = null;
-            s1.ApplicationDefinitionWidgetInfoType widgetInfo = ApplicationDefinitionResourceManager.GetInstance().GetWidgetInfo(type);
+            SiteComm.ApplicationDefinitionWidgetInfoType widgetInfo = ApplicationDefinitionResourceManager.GetInstance().GetWidgetInfo(type);
             // An unregistered type returns null, so FromXmlObject drops the widget.
             if (widgetInfo == null)
             {
@@ -132,7 +132,7 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
         /// Unlike the type-based overload, this one fills default custom content values, for
         /// widgets created new rather than loaded from XML.
         /// </summary>
-        public static ApplicationDefinitionWidget CreateWidget(s1.ApplicationDefinitionWidgetInfoType widgetInfo)
+        public static ApplicationDefinitionWidget CreateWidget(SiteComm.ApplicationDefinitionWidgetInfoType widgetInfo)
         {
             ApplicationDefinitionWidget widget = null;
             if (widgetInfo.Type == "Map")
