@@ -748,10 +748,10 @@ namespace Autodesk.Map.IM.Modules.Gas
         "Autodesk.Map.IM.Modules.Gas", "SplitPipeMethod");
       //PRQA S 3200 3
       var availableItems = new RadioButtonData.DataItem[2];
-      var item1 = new RadioButtonData.DataItem(Resources.SoftSplit, "soft");
-      availableItems.SetValue(item1, 0);
-      var item2 = new RadioButtonData.DataItem(Resources.HardSplit, "hard");
-      availableItems.SetValue(item2, 1);
+      var softSplit = new RadioButtonData.DataItem(Resources.SoftSplit, "soft");
+      availableItems.SetValue(softSplit, 0);
+      var hardSplit = new RadioButtonData.DataItem(Resources.HardSplit, "hard");
+      availableItems.SetValue(hardSplit, 1);
       yieldPointData.AvailableItems = availableItems;
       IWorkflowUserControl yieldPointsControl = WorkflowUserControlFactory.Create(yieldPointData);
       container.AddUserControl(yieldPointsControl);
