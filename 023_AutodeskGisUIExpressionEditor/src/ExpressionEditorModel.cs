@@ -442,12 +442,12 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                         }
                         _descriptor.Updated = true;
                     }
-                    int local1 = result.IntersectDescriptors(_descriptor);
+                    int commonItemsCount = result.IntersectDescriptors(_descriptor);
                     //Para cada una de las ecuaciones
-                    if (local1 != 0)
+                    if (commonItemsCount != 0)
                     {
                         //busco la mejor en cada nivel
-                        if (executionResult == null || local1 > executionResult.CommonItemsCount)
+                        if (executionResult == null || commonItemsCount > executionResult.CommonItemsCount)
                         {
                             ExpressionResult _currRes = result.CloneObject();
                             _currRes.AddAndIntersectDescriptors(_descriptor);
