@@ -57,8 +57,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO
             // Booleans are sent as integers, so true becomes 1 and false becomes 0.
             if (value is bool)
             {
-                bool flag = (bool)value;
-                return flag ? 1 : 0;
+                return (bool)value ? 1 : 0;
             }
 
             // Arrays are converted into a new array of the same length, recursing so nested arrays
