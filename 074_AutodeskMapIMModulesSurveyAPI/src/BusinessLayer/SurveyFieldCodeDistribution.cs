@@ -1019,7 +1019,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
                     surPointDistribution = SurveyPointDistribution.Create(Connection);
                     surFieldCode.SurveyPointDistributions.Add(surPointDistribution);
                     // Due to a bug in the entireconnect API when trying to store a relationship prepared a fieldcode object the
-                    // following line is requested to ensure that we are storing the information in the correct table row (Ticket #9218).
+                    // following line is requested to ensure that we are storing the information in the correct table row.
                     surPointDistribution.FieldCodeFid = FieldCodeFid;
                 }
                 catch (System.Exception e)
