@@ -150,16 +150,16 @@ namespace Autodesk.Map.IM.GroupAdmin
                 // A fresh delegate for the same method compares equal to the one attached earlier,
                 // so the -= below detaches it from the old button before the handler moves to the
                 // new one.
-                EventHandler value1 = new EventHandler(ButtonHelp_Click);
+                EventHandler handler = new EventHandler(ButtonHelp_Click);
                 if (_ButtonHelp != null)
                 {
-                    _ButtonHelp.Click -= value1;
+                    _ButtonHelp.Click -= handler;
                 }
 
                 _ButtonHelp = value;
                 if (_ButtonHelp != null)
                 {
-                    _ButtonHelp.Click += value1;
+                    _ButtonHelp.Click += handler;
                 }
             }
         }
@@ -175,16 +175,16 @@ namespace Autodesk.Map.IM.GroupAdmin
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(ButtonDelete_Click);
+                EventHandler handler = new EventHandler(ButtonDelete_Click);
                 if (_ButtonDelete != null)
                 {
-                    _ButtonDelete.Click -= value2;
+                    _ButtonDelete.Click -= handler;
                 }
 
                 _ButtonDelete = value;
                 if (_ButtonDelete != null)
                 {
-                    _ButtonDelete.Click += value2;
+                    _ButtonDelete.Click += handler;
                 }
             }
         }
@@ -200,16 +200,16 @@ namespace Autodesk.Map.IM.GroupAdmin
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value3 = new EventHandler(ButtonCreate_Click);
+                EventHandler handler = new EventHandler(ButtonCreate_Click);
                 if (_ButtonCreate != null)
                 {
-                    _ButtonCreate.Click -= value3;
+                    _ButtonCreate.Click -= handler;
                 }
 
                 _ButtonCreate = value;
                 if (_ButtonCreate != null)
                 {
-                    _ButtonCreate.Click += value3;
+                    _ButtonCreate.Click += handler;
                 }
             }
         }
@@ -225,16 +225,16 @@ namespace Autodesk.Map.IM.GroupAdmin
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value4 = new EventHandler(ButtonRename_Click);
+                EventHandler handler = new EventHandler(ButtonRename_Click);
                 if (_ButtonRename != null)
                 {
-                    _ButtonRename.Click -= value4;
+                    _ButtonRename.Click -= handler;
                 }
 
                 _ButtonRename = value;
                 if (_ButtonRename != null)
                 {
-                    _ButtonRename.Click += value4;
+                    _ButtonRename.Click += handler;
                 }
             }
         }
@@ -250,16 +250,16 @@ namespace Autodesk.Map.IM.GroupAdmin
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value5 = new EventHandler(ListDefinitions_SelectedIndexChanged);
+                EventHandler handler = new EventHandler(ListDefinitions_SelectedIndexChanged);
                 if (_ListDefinitions != null)
                 {
-                    _ListDefinitions.SelectedIndexChanged -= value5;
+                    _ListDefinitions.SelectedIndexChanged -= handler;
                 }
 
                 _ListDefinitions = value;
                 if (_ListDefinitions != null)
                 {
-                    _ListDefinitions.SelectedIndexChanged += value5;
+                    _ListDefinitions.SelectedIndexChanged += handler;
                 }
             }
         }
@@ -337,19 +337,19 @@ namespace Autodesk.Map.IM.GroupAdmin
             {
                 // Both handlers must follow the control together. TextChanged marks the edit and
                 // Leave saves it.
-                EventHandler value6 = new EventHandler(TextBoxPriority_TextChanged);
-                EventHandler value7 = new EventHandler(TextBoxPriority_Leave);
+                EventHandler textChangedHandler = new EventHandler(TextBoxPriority_TextChanged);
+                EventHandler leaveHandler = new EventHandler(TextBoxPriority_Leave);
                 if (_TextBoxPriority != null)
                 {
-                    _TextBoxPriority.TextChanged -= value6;
-                    _TextBoxPriority.Leave -= value7;
+                    _TextBoxPriority.TextChanged -= textChangedHandler;
+                    _TextBoxPriority.Leave -= leaveHandler;
                 }
 
                 _TextBoxPriority = value;
                 if (_TextBoxPriority != null)
                 {
-                    _TextBoxPriority.TextChanged += value6;
-                    _TextBoxPriority.Leave += value7;
+                    _TextBoxPriority.TextChanged += textChangedHandler;
+                    _TextBoxPriority.Leave += leaveHandler;
                 }
             }
         }

@@ -69,17 +69,17 @@ namespace Autodesk.Map.IM.GroupAdmin
 			{
 				// Moving the AfterCheck handler from the old tree to the new one keeps exactly one
 				// subscription, on whichever tree is currently assigned.
-				TreeViewEventHandler value2 = Tree_AfterCheck;
+				TreeViewEventHandler handler = Tree_AfterCheck;
 				TreeView treeView = _TreeShow;
 				if (treeView != null)
 				{
-					treeView.AfterCheck -= value2;
+					treeView.AfterCheck -= handler;
 				}
 				_TreeShow = value;
 				treeView = _TreeShow;
 				if (treeView != null)
 				{
-					treeView.AfterCheck += value2;
+					treeView.AfterCheck += handler;
 				}
 			}
 		}

@@ -193,18 +193,18 @@ namespace Autodesk.Map.IM.GroupAdmin
             {
                 // The handler is detached from the old control before the new one is stored, so
                 // replacing a control never leaves it wired twice or to a discarded instance.
-                EventHandler value0 = TabControl_SelectedIndexChanged;
-                TabControl obj0 = _TabControl;
-                if (obj0 is not null)
+                EventHandler handler = TabControl_SelectedIndexChanged;
+                TabControl control = _TabControl;
+                if (control is not null)
                 {
-                    obj0.SelectedIndexChanged -= value0;
+                    control.SelectedIndexChanged -= handler;
                 }
 
                 _TabControl = value;
-                obj0 = _TabControl;
-                if (obj0 is not null)
+                control = _TabControl;
+                if (control is not null)
                 {
-                    obj0.SelectedIndexChanged += value0;
+                    control.SelectedIndexChanged += handler;
                 }
             }
         }
@@ -220,18 +220,18 @@ namespace Autodesk.Map.IM.GroupAdmin
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value0 = ButtonHelp_Click;
-                Button obj0 = _ButtonHelp;
-                if (obj0 is not null)
+                EventHandler handler = ButtonHelp_Click;
+                Button control = _ButtonHelp;
+                if (control is not null)
                 {
-                    obj0.Click -= value0;
+                    control.Click -= handler;
                 }
 
                 _ButtonHelp = value;
-                obj0 = _ButtonHelp;
-                if (obj0 is not null)
+                control = _ButtonHelp;
+                if (control is not null)
                 {
-                    obj0.Click += value0;
+                    control.Click += handler;
                 }
             }
         }
@@ -246,18 +246,18 @@ namespace Autodesk.Map.IM.GroupAdmin
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value0 = ListUserGroup_SelectedIndexChanged;
-                ComboBox obj0 = _ListUserGroup;
-                if (obj0 is not null)
+                EventHandler handler = ListUserGroup_SelectedIndexChanged;
+                ComboBox control = _ListUserGroup;
+                if (control is not null)
                 {
-                    obj0.SelectedIndexChanged -= value0;
+                    control.SelectedIndexChanged -= handler;
                 }
 
                 _ListUserGroup = value;
-                obj0 = _ListUserGroup;
-                if (obj0 is not null)
+                control = _ListUserGroup;
+                if (control is not null)
                 {
-                    obj0.SelectedIndexChanged += value0;
+                    control.SelectedIndexChanged += handler;
                 }
             }
         }

@@ -596,15 +596,15 @@ namespace Autodesk.Map.IM.GroupAdmin {
                 // Each of these setters moves its handler from the old control to the new one.
                 // InitializeComponent assigns the controls through them, and that is how the event
                 // handlers get attached.
-                global::System.EventHandler value1 = this.TextBoxTitle_TextChanged;
-                global::System.Windows.Forms.TextBox temp1 = this._TextBoxTitle;
-                if (temp1 != null) {
-                    temp1.TextChanged -= value1;
+                global::System.EventHandler handler = this.TextBoxTitle_TextChanged;
+                global::System.Windows.Forms.TextBox control = this._TextBoxTitle;
+                if (control != null) {
+                    control.TextChanged -= handler;
                 }
                 this._TextBoxTitle = value;
-                temp1 = this._TextBoxTitle;
-                if (temp1 != null) {
-                    temp1.TextChanged += value1;
+                control = this._TextBoxTitle;
+                if (control != null) {
+                    control.TextChanged += handler;
                 }
             }
         }
@@ -627,15 +627,15 @@ namespace Autodesk.Map.IM.GroupAdmin {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set {
-                global::System.EventHandler value1 = this.TextBoxSelectStatement_TextChanged;
-                global::System.Windows.Forms.TextBox temp1 = this._TextBoxSelectStatement;
-                if (temp1 != null) {
-                    temp1.TextChanged -= value1;
+                global::System.EventHandler handler = this.TextBoxSelectStatement_TextChanged;
+                global::System.Windows.Forms.TextBox control = this._TextBoxSelectStatement;
+                if (control != null) {
+                    control.TextChanged -= handler;
                 }
                 this._TextBoxSelectStatement = value;
-                temp1 = this._TextBoxSelectStatement;
-                if (temp1 != null) {
-                    temp1.TextChanged += value1;
+                control = this._TextBoxSelectStatement;
+                if (control != null) {
+                    control.TextChanged += handler;
                 }
             }
         }
@@ -658,15 +658,15 @@ namespace Autodesk.Map.IM.GroupAdmin {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set {
-                global::System.EventHandler value1 = this.TextBoxGeometrySelectStatement_TextChanged;
-                global::System.Windows.Forms.TextBox temp1 = this._TextBoxGeometrySelectStatement;
-                if (temp1 != null) {
-                    temp1.TextChanged -= value1;
+                global::System.EventHandler handler = this.TextBoxGeometrySelectStatement_TextChanged;
+                global::System.Windows.Forms.TextBox control = this._TextBoxGeometrySelectStatement;
+                if (control != null) {
+                    control.TextChanged -= handler;
                 }
                 this._TextBoxGeometrySelectStatement = value;
-                temp1 = this._TextBoxGeometrySelectStatement;
-                if (temp1 != null) {
-                    temp1.TextChanged += value1;
+                control = this._TextBoxGeometrySelectStatement;
+                if (control != null) {
+                    control.TextChanged += handler;
                 }
             }
         }
@@ -689,15 +689,15 @@ namespace Autodesk.Map.IM.GroupAdmin {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set {
-                global::System.EventHandler value1 = this.ComboBoxInputType_SelectionChanged;
-                global::System.Windows.Forms.ComboBox temp1 = this._ComboBoxInputType;
-                if (temp1 != null) {
-                    temp1.SelectedIndexChanged -= value1;
+                global::System.EventHandler handler = this.ComboBoxInputType_SelectionChanged;
+                global::System.Windows.Forms.ComboBox control = this._ComboBoxInputType;
+                if (control != null) {
+                    control.SelectedIndexChanged -= handler;
                 }
                 this._ComboBoxInputType = value;
-                temp1 = this._ComboBoxInputType;
-                if (temp1 != null) {
-                    temp1.SelectedIndexChanged += value1;
+                control = this._ComboBoxInputType;
+                if (control != null) {
+                    control.SelectedIndexChanged += handler;
                 }
             }
         }
@@ -710,15 +710,15 @@ namespace Autodesk.Map.IM.GroupAdmin {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set {
-                global::System.EventHandler value1 = this.btnValidateStmt_Click;
-                global::System.Windows.Forms.Button temp1 = this._btnValidateStmt;
-                if (temp1 != null) {
-                    temp1.Click -= value1;
+                global::System.EventHandler handler = this.btnValidateStmt_Click;
+                global::System.Windows.Forms.Button control = this._btnValidateStmt;
+                if (control != null) {
+                    control.Click -= handler;
                 }
                 this._btnValidateStmt = value;
-                temp1 = this._btnValidateStmt;
-                if (temp1 != null) {
-                    temp1.Click += value1;
+                control = this._btnValidateStmt;
+                if (control != null) {
+                    control.Click += handler;
                 }
             }
         }
@@ -731,15 +731,15 @@ namespace Autodesk.Map.IM.GroupAdmin {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set {
-                global::System.EventHandler value1 = this.btnValidateGeomStmt_Click;
-                global::System.Windows.Forms.Button temp1 = this._btnValidateGeomStmt;
-                if (temp1 != null) {
-                    temp1.Click -= value1;
+                global::System.EventHandler handler = this.btnValidateGeomStmt_Click;
+                global::System.Windows.Forms.Button control = this._btnValidateGeomStmt;
+                if (control != null) {
+                    control.Click -= handler;
                 }
                 this._btnValidateGeomStmt = value;
-                temp1 = this._btnValidateGeomStmt;
-                if (temp1 != null) {
-                    temp1.Click += value1;
+                control = this._btnValidateGeomStmt;
+                if (control != null) {
+                    control.Click += handler;
                 }
             }
         }
@@ -752,15 +752,15 @@ namespace Autodesk.Map.IM.GroupAdmin {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set {
-                global::System.EventHandler value1 = this.btnExecuteStmt_Click;
-                global::System.Windows.Forms.Button temp1 = this._btnExecuteStmt;
-                if (temp1 != null) {
-                    temp1.Click -= value1;
+                global::System.EventHandler handler = this.btnExecuteStmt_Click;
+                global::System.Windows.Forms.Button control = this._btnExecuteStmt;
+                if (control != null) {
+                    control.Click -= handler;
                 }
                 this._btnExecuteStmt = value;
-                temp1 = this._btnExecuteStmt;
-                if (temp1 != null) {
-                    temp1.Click += value1;
+                control = this._btnExecuteStmt;
+                if (control != null) {
+                    control.Click += handler;
                 }
             }
         }
@@ -773,15 +773,15 @@ namespace Autodesk.Map.IM.GroupAdmin {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set {
-                global::System.EventHandler value1 = this.ButtonAssistentSelect_Click;
-                global::System.Windows.Forms.Button temp1 = this._ButtonAssistentSelect;
-                if (temp1 != null) {
-                    temp1.Click -= value1;
+                global::System.EventHandler handler = this.ButtonAssistentSelect_Click;
+                global::System.Windows.Forms.Button control = this._ButtonAssistentSelect;
+                if (control != null) {
+                    control.Click -= handler;
                 }
                 this._ButtonAssistentSelect = value;
-                temp1 = this._ButtonAssistentSelect;
-                if (temp1 != null) {
-                    temp1.Click += value1;
+                control = this._ButtonAssistentSelect;
+                if (control != null) {
+                    control.Click += handler;
                 }
             }
         }
@@ -794,15 +794,15 @@ namespace Autodesk.Map.IM.GroupAdmin {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set {
-                global::System.EventHandler value1 = this.ButtonAssitentGeomSelect_Click;
-                global::System.Windows.Forms.Button temp1 = this._ButtonAssitentGeomSelect;
-                if (temp1 != null) {
-                    temp1.Click -= value1;
+                global::System.EventHandler handler = this.ButtonAssitentGeomSelect_Click;
+                global::System.Windows.Forms.Button control = this._ButtonAssitentGeomSelect;
+                if (control != null) {
+                    control.Click -= handler;
                 }
                 this._ButtonAssitentGeomSelect = value;
-                temp1 = this._ButtonAssitentGeomSelect;
-                if (temp1 != null) {
-                    temp1.Click += value1;
+                control = this._ButtonAssitentGeomSelect;
+                if (control != null) {
+                    control.Click += handler;
                 }
             }
         }
