@@ -58,18 +58,18 @@ namespace Autodesk.Map.IM.Forms.Utils
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                var value1 = new EventHandler(ButtonDialog_Click);
-                var value2 = _ButtonDialog;
-                if (value2 != null)
+                var handler = new EventHandler(ButtonDialog_Click);
+                var control = _ButtonDialog;
+                if (control != null)
                 {
-                    value2.Click -= value1;
+                    control.Click -= handler;
                 }
 
                 _ButtonDialog = value;
-                value2 = _ButtonDialog;
-                if (value2 != null)
+                control = _ButtonDialog;
+                if (control != null)
                 {
-                    value2.Click += value1;
+                    control.Click += handler;
                 }
             }
         }
@@ -80,18 +80,18 @@ namespace Autodesk.Map.IM.Forms.Utils
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                var value1 = new EventHandler(ButtonClose_Click);
-                var value2 = _ButtonClose;
-                if (value2 != null)
+                var handler = new EventHandler(ButtonClose_Click);
+                var control = _ButtonClose;
+                if (control != null)
                 {
-                    value2.Click -= value1;
+                    control.Click -= handler;
                 }
 
                 _ButtonClose = value;
-                value2 = _ButtonClose;
-                if (value2 != null)
+                control = _ButtonClose;
+                if (control != null)
                 {
-                    value2.Click += value1;
+                    control.Click += handler;
                 }
             }
         }
@@ -137,18 +137,18 @@ namespace Autodesk.Map.IM.Forms.Utils
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                var value1 = new EventHandler(CheckRectangle_Click);
-                var value2 = _CheckRectangle;
-                if (value2 != null)
+                var handler = new EventHandler(CheckRectangle_Click);
+                var control = _CheckRectangle;
+                if (control != null)
                 {
-                    value2.Click -= value1;
+                    control.Click -= handler;
                 }
 
                 _CheckRectangle = value;
-                value2 = _CheckRectangle;
-                if (value2 != null)
+                control = _CheckRectangle;
+                if (control != null)
                 {
-                    value2.Click += value1;
+                    control.Click += handler;
                 }
             }
         }
@@ -159,18 +159,18 @@ namespace Autodesk.Map.IM.Forms.Utils
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                var value1 = new EventHandler(CheckPolygon_Click);
-                var value2 = _CheckPolygon;
-                if (value2 != null)
+                var handler = new EventHandler(CheckPolygon_Click);
+                var control = _CheckPolygon;
+                if (control != null)
                 {
-                    value2.Click -= value1;
+                    control.Click -= handler;
                 }
 
                 _CheckPolygon = value;
-                value2 = _CheckPolygon;
-                if (value2 != null)
+                control = _CheckPolygon;
+                if (control != null)
                 {
-                    value2.Click += value1;
+                    control.Click += handler;
                 }
             }
         }
@@ -181,18 +181,18 @@ namespace Autodesk.Map.IM.Forms.Utils
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                var value1 = new EventHandler(CheckPoint_Click);
-                var value2 = _CheckPoint;
-                if (value2 != null)
+                var handler = new EventHandler(CheckPoint_Click);
+                var control = _CheckPoint;
+                if (control != null)
                 {
-                    value2.Click -= value1;
+                    control.Click -= handler;
                 }
 
                 _CheckPoint = value;
-                value2 = _CheckPoint;
-                if (value2 != null)
+                control = _CheckPoint;
+                if (control != null)
                 {
-                    value2.Click += value1;
+                    control.Click += handler;
                 }
             }
         }
@@ -203,18 +203,18 @@ namespace Autodesk.Map.IM.Forms.Utils
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                var value1 = new EventHandler(btnHelp_Click);
-                var value2 = _btnHelp;
-                if (value2 != null)
+                var handler = new EventHandler(btnHelp_Click);
+                var control = _btnHelp;
+                if (control != null)
                 {
-                    value2.Click -= value1;
+                    control.Click -= handler;
                 }
 
                 _btnHelp = value;
-                value2 = _btnHelp;
-                if (value2 != null)
+                control = _btnHelp;
+                if (control != null)
                 {
-                    value2.Click += value1;
+                    control.Click += handler;
                 }
             }
         }
@@ -225,18 +225,18 @@ namespace Autodesk.Map.IM.Forms.Utils
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                var value1 = new EventHandler(ButtonSelect_Click_Handler);
-                var value2 = _ButtonSelect;
-                if (value2 != null)
+                var handler = new EventHandler(ButtonSelect_Click_Handler);
+                var control = _ButtonSelect;
+                if (control != null)
                 {
-                    value2.Click -= value1;
+                    control.Click -= handler;
                 }
 
                 _ButtonSelect = value;
-                value2 = _ButtonSelect;
-                if (value2 != null)
+                control = _ButtonSelect;
+                if (control != null)
                 {
-                    value2.Click += value1;
+                    control.Click += handler;
                 }
             }
         }

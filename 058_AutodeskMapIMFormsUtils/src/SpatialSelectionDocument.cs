@@ -35,15 +35,15 @@ namespace Autodesk.Map.IM.Forms.Utils
 			{
 				// The setter moves the Click handler from the old item to the new one, so
 				// replacing the item never leaves two subscriptions.
-				Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler value2 = mnuSpatialSelection_Click;
+				Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler handler = mnuSpatialSelection_Click;
 				if (_mnuSpatialSelection != null)
 				{
-					_mnuSpatialSelection.Click -= value2;
+					_mnuSpatialSelection.Click -= handler;
 				}
 				_mnuSpatialSelection = value;
 				if (_mnuSpatialSelection != null)
 				{
-					_mnuSpatialSelection.Click += value2;
+					_mnuSpatialSelection.Click += handler;
 				}
 			}
 		}
