@@ -81,8 +81,8 @@ namespace Autodesk.Map.IM.Forms.Report
 
                     iRecordReader.Open(text);
                     ListColumns.Items.Clear();
-                    int num = iRecordReader.FieldCount - 1;
-                    for (int i = 0; i <= num; i++)
+                    int lastField = iRecordReader.FieldCount - 1;
+                    for (int i = 0; i <= lastField; i++)
                     {
                         Autodesk.Map.IM.Data.DataType dataType = iRecordReader.DataType(i);
                         // Only these plain types can become text fields, so other columns are left
@@ -117,8 +117,7 @@ namespace Autodesk.Map.IM.Forms.Report
                 catch (Autodesk.Map.IM.Exception.IMException ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Autodesk.Map.IM.Exception.IMException ex2 = ex;
-                    Interaction.MsgBox(ex2.Message, MsgBoxStyle.Information, Resources.Information);
+                    Interaction.MsgBox(ex.Message, MsgBoxStyle.Information, Resources.Information);
                     ProjectData.ClearProjectError();
                     return;
                 }

@@ -114,10 +114,10 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             Definition.Zones.Reset();
             Definition.Zones.RefreshControlsMaxHeight();
             string beforeQuery = Definition.Group.BeforeQuery;
-            string outD = "";
+            string beforeFormat = "";
             bool beforeSqlExpression = false;
             bool rc = false;
-            InsertParameters(null, beforeQuery, outD, beforeSqlExpression, ref rc);
+            InsertParameters(null, beforeQuery, beforeFormat, beforeSqlExpression, ref rc);
             // A StrCmp greater than 0 against "" means the SQL text is not empty.
             if (Definition.SectionType == Autodesk.Map.IM.Forms.Report.Definition.SectionType.Body && StringType.StrCmp(Definition.Group.Sql, "", false) > 0)
             {
@@ -325,22 +325,22 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                                     chartControl.LoadData(chart.Zone.Report.Connection, element.Text);
                                                     chart.RunScript(chartControl, element.Text, this);
                                                 }
-                                                catch (Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex3)
+                                                catch (Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex)
                                                 {
-                                                    ProjectData.SetProjectError(ex3);
-                                                    chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidSql + "\r\n\r\n" + element.Text + "\r\n" + ex3.Message);
+                                                    ProjectData.SetProjectError(ex);
+                                                    chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidSql + "\r\n\r\n" + element.Text + "\r\n" + ex.Message);
                                                     ProjectData.ClearProjectError();
                                                 }
-                                                catch (Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex4)
+                                                catch (Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex)
                                                 {
-                                                    ProjectData.SetProjectError(ex4);
-                                                    chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidData + "\r\n\r\n" + element.Text + "\r\n" + ex4.Message);
+                                                    ProjectData.SetProjectError(ex);
+                                                    chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidData + "\r\n\r\n" + element.Text + "\r\n" + ex.Message);
                                                     ProjectData.ClearProjectError();
                                                 }
-                                                catch (System.Exception ex5)
+                                                catch (System.Exception ex)
                                                 {
-                                                    ProjectData.SetProjectError(ex5);
-                                                    chart.Zone.Report.AddError(ex5.Message + "\r\n\r\n" + element.Text);
+                                                    ProjectData.SetProjectError(ex);
+                                                    chart.Zone.Report.AddError(ex.Message + "\r\n\r\n" + element.Text);
                                                     ProjectData.ClearProjectError();
                                                 }
                                                 element.ChartControl = chartControl;
@@ -458,22 +458,22 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                                 chartControl.LoadData(chart.Zone.Report.Connection, element.Text);
                                                 chart.RunScript(chartControl, element.Text, this);
                                             }
-                                            catch (Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex3)
+                                            catch (Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex)
                                             {
-                                                ProjectData.SetProjectError(ex3);
-                                                chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidSql + "\r\n\r\n" + element.Text + "\r\n" + ex3.Message);
+                                                ProjectData.SetProjectError(ex);
+                                                chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidSql + "\r\n\r\n" + element.Text + "\r\n" + ex.Message);
                                                 ProjectData.ClearProjectError();
                                             }
-                                            catch (Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex3)
+                                            catch (Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex)
                                             {
-                                                ProjectData.SetProjectError(ex3);
-                                                chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidData + "\r\n\r\n" + element.Text + "\r\n" + ex3.Message);
+                                                ProjectData.SetProjectError(ex);
+                                                chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidData + "\r\n\r\n" + element.Text + "\r\n" + ex.Message);
                                                 ProjectData.ClearProjectError();
                                             }
-                                            catch (System.Exception ex3)
+                                            catch (System.Exception ex)
                                             {
-                                                ProjectData.SetProjectError(ex3);
-                                                chart.Zone.Report.AddError(ex3.Message + "\r\n\r\n" + element.Text);
+                                                ProjectData.SetProjectError(ex);
+                                                chart.Zone.Report.AddError(ex.Message + "\r\n\r\n" + element.Text);
                                                 ProjectData.ClearProjectError();
                                             }
                                             element.ChartControl = chartControl;
@@ -492,10 +492,10 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                 }
             }
             string afterQuery = Definition.Group.AfterQuery;
-            string outD2 = "";
+            string afterFormat = "";
             bool afterSqlExpression = false;
             rc = false;
-            InsertParameters(null, afterQuery, outD2, afterSqlExpression, ref rc);
+            InsertParameters(null, afterQuery, afterFormat, afterSqlExpression, ref rc);
         }
 
         /// <summary>
@@ -1029,11 +1029,11 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                         sql = sql + "{" + text + "}";
                                         ProjectData.ClearProjectError();
                                     }
-                                    catch (System.Exception ex10)
+                                    catch (System.Exception ex)
                                     {
-                                        ProjectData.SetProjectError(ex10);
-                                        LogManager.GetLogger(GetType()).Error(string.Format("Error occurred when trying to call custom method '{0}'.", itemName), ex10);
-                                        Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorInFunction, itemName) + " " + ex10.Message);
+                                        ProjectData.SetProjectError(ex);
+                                        LogManager.GetLogger(GetType()).Error(string.Format("Error occurred when trying to call custom method '{0}'.", itemName), ex);
+                                        Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorInFunction, itemName) + " " + ex.Message);
                                         sql = sql + "{" + text + "}";
                                         ProjectData.ClearProjectError();
                                     }
@@ -1237,16 +1237,16 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                             value = "#Error#";
                                         }
                                     }
-                                    catch (Autodesk.Map.IM.Exception.IMException ex12)
+                                    catch (Autodesk.Map.IM.Exception.IMException ex)
                                     {
-                                        ProjectData.SetProjectError(ex12);
+                                        ProjectData.SetProjectError(ex);
                                         Definition.Report.AddError(statement + "-> " + Information.Err().Description);
                                         value = "#Error#";
                                         ProjectData.ClearProjectError();
                                     }
-                                    catch (NullReferenceException ex13)
+                                    catch (NullReferenceException ex)
                                     {
-                                        ProjectData.SetProjectError(ex13);
+                                        ProjectData.SetProjectError(ex);
                                         value = "#Error#";
                                         // A NullReferenceException on a real SELECT is rethrown.
                                         // For a statement that is not a SELECT it is reported as

@@ -243,14 +243,14 @@ public class Section : PropertyItem, IExposeConnection
 		{
 			if (IsDesignTime())
 			{
-				double num = PrinterUnitConvert.Convert((double)value, PrinterUnit.TenthsOfAMillimeter, PrinterUnit.Display);
+				double height = PrinterUnitConvert.Convert((double)value, PrinterUnit.TenthsOfAMillimeter, PrinterUnit.Display);
 				// The report is flagged as changed only when the height really differs, but the
 				// control is set either way.
-				if (Control.Height != num)
+				if (Control.Height != height)
 				{
 					Changed();
 				}
-				Control.Height = num;
+				Control.Height = height;
 			}
 			else
 			{
@@ -389,14 +389,14 @@ public class Section : PropertyItem, IExposeConnection
 	/// </summary>
 	private void Splitter_Move(object sender, EventArgs e)
 	{
-		int num = 0;
+		int totalHeight = 0;
 		checked
 		{
 			foreach (System.Windows.Forms.Control control in ((System.Windows.Forms.Control)Group.Page.SectionContainer.PanelInner).Controls)
 			{
-				num += control.Height;
+				totalHeight += control.Height;
 			}
-			((System.Windows.Forms.Control)Group.Page.SectionContainer.PanelInner).Height = (int)Math.Round((double)num + 1000.0 * mDpiYScale);
+			((System.Windows.Forms.Control)Group.Page.SectionContainer.PanelInner).Height = (int)Math.Round((double)totalHeight + 1000.0 * mDpiYScale);
 			Report.HasChanged = true;
 		}
 	}

@@ -202,13 +202,13 @@ public class Zone : PropertyItem, IExposeConnection
 		{
 			if (IsDesignTime())
 			{
-				double num = PrinterUnitConvert.Convert((double)value, PrinterUnit.TenthsOfAMillimeter, PrinterUnit.Display);
+				double height = PrinterUnitConvert.Convert((double)value, PrinterUnit.TenthsOfAMillimeter, PrinterUnit.Display);
 				// The report is flagged as changed only when the height really differs.
-				if (Control.Height != num)
+				if (Control.Height != height)
 				{
 					Report.HasChanged = true;
 				}
-				Control.Height = num;
+				Control.Height = height;
 			}
 			else
 			{
@@ -345,14 +345,14 @@ public class Zone : PropertyItem, IExposeConnection
 	/// </summary>
 	private void Splitter_Move(object sender, EventArgs e)
 	{
-		int num = 0;
+		int totalHeight = 0;
 		checked
 		{
 			foreach (System.Windows.Forms.Control control in ((System.Windows.Forms.Control)mParentSection.Group.Page.SectionContainer.PanelInner).Controls)
 			{
-				num += control.Height;
+				totalHeight += control.Height;
 			}
-			((System.Windows.Forms.Control)mParentSection.Group.Page.SectionContainer.PanelInner).Height = (int)Math.Round((double)num + 1000.0 * mDpiYScale);
+			((System.Windows.Forms.Control)mParentSection.Group.Page.SectionContainer.PanelInner).Height = (int)Math.Round((double)totalHeight + 1000.0 * mDpiYScale);
 			Report.HasChanged = true;
 		}
 	}

@@ -173,7 +173,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 		{
 			get
 			{
-				var num = 0;
+				var totalHeight = 0;
 				Zone zone;
 				IEnumerator enumerator = default;
 				try
@@ -182,7 +182,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 					while (enumerator.MoveNext())
 					{
 						zone = (Zone)enumerator.Current;
-						num = checked(num + zone.TextAreaHeight);
+						totalHeight = checked(totalHeight + zone.TextAreaHeight);
 					}
 				}
 				finally
@@ -193,7 +193,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 					}
 				}
 
-				return num;
+				return totalHeight;
 			}
 		}
 
@@ -286,22 +286,22 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 		{
 			// Index 0 is already first. Reversing the two-item range swaps the zone with its
 			// predecessor, e.g. [A,B,C] with C gives [A,C,B].
-			var num = mItems.IndexOf(zone);
-			if (num != 0)
+			var index = mItems.IndexOf(zone);
+			if (index != 0)
 			{
-				mItems.Reverse(checked(num - 1), 2);
+				mItems.Reverse(checked(index - 1), 2);
 				Report.HasChanged = true;
 			}
 		}
 
 		internal void MoveDown(Zone zone)
 		{
-			var num = mItems.IndexOf(zone);
+			var index = mItems.IndexOf(zone);
 			// The last zone stays put. Otherwise it swaps with the next one, e.g. [A,B,C] with A
 			// gives [B,A,C].
-			if (num < checked(mItems.Count - 1))
+			if (index < checked(mItems.Count - 1))
 			{
-				mItems.Reverse(num, 2);
+				mItems.Reverse(index, 2);
 				Report.HasChanged = true;
 			}
 		}

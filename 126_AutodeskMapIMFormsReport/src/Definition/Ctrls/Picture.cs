@@ -55,14 +55,12 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
 					}
 				} catch (System.Exception ex) {
 					Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-					System.Exception e = ex;
 					try {
                         // On a load error a fallback icon from the picture folder is shown; if
                         // that fails too the error is dropped.
                         mPictureBox.Image = Image.FromFile(System.IO.Path.Combine(this.PicDirectory, "DamageCreation.ico"));
 					} catch (System.Exception ex1) {
 						Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex1);
-						System.Exception e1 = ex1;
 						Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
 					}
 					Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();

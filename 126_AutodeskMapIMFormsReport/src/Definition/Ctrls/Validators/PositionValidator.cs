@@ -26,11 +26,11 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Validators
                 // Math.Round rounds halves to even, so 2.5 becomes 2. The checked cast throws
                 // OverflowException for values outside the int range instead of the validation
                 // message.
-                var num = checked((int)Math.Round(Conversion.Val(RuntimeHelpers.GetObjectValue(value))));
+                var position = checked((int)Math.Round(Conversion.Val(RuntimeHelpers.GetObjectValue(value))));
                 // The accepted range is -40000 to 40000 inclusive.
-                if (num < 40001 & num > -40001)
+                if (position < 40001 & position > -40001)
                 {
-                    return num;
+                    return position;
                 }
                 else
                 {
