@@ -204,9 +204,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing {
 
 						// Phases are read once for all traced nodes, so the AllowSeries handler
 						// does only dictionary lookups during resolving.
-						var result2 = result.GetNodesTracingResults().Select(tr => tr.Item.Id);
+						var tracedNodeIds = result.GetNodesTracingResults().Select(tr => tr.Item.Id);
 
-						var dictFIDPhases = GetPhasesForFeatures(result2);
+						var dictFIDPhases = GetPhasesForFeatures(tracedNodeIds);
 
 						loopResolver.AllowSeries += (sender, e) => {
 							Phase currentPhase;
@@ -367,11 +367,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing {
 
 					foreach (var cond in condition) {
 
-						var result2 = qry.Where(cond & phaseField.IsNotNull).Execute(Connection);
+						var phaseRows = qry.Where(cond & phaseField.IsNotNull).Execute(Connection);
 
-						var fids2 = result2.Select(r => r.GetInt64(0, 0));
+						var phaseFids = phaseRows.Select(r => r.GetInt64(0, 0));
 
-						foreach (var fid in fids2) {
+						foreach (var fid in phaseFids) {
 							ret.Put(fid);
 						}
 					}
@@ -390,9 +390,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing {
 
 			// Stop features and the roots, which have no parent, are left out, since they cannot
 			// close a loop.
-			var result2 = result.GetNodeTracingResultsWithParent().Where(n => !n.Item.IsStopFeature).Where(t => t.Parent != null)
+			var parentsByNode = result.GetNodeTracingResultsWithParent().Where(n => !n.Item.IsStopFeature).Where(t => t.Parent != null)
 				.GroupBy(t => t.Item, t => t.Parent.Item);
-			foreach (var tuple in result2) {
+			foreach (var tuple in parentsByNode) {
 				var fids = tuple.Select(tr => tr.Id).ToList();
 
 				if (fids.Count > 1) {
