@@ -325,22 +325,22 @@ namespace Autodesk.Map.IM.Forms.Desktop.Scripting
                 return;
             }
 
-            foreach (Type type1 in asm.GetTypes())
+            foreach (Type assemblyType in asm.GetTypes())
             {
                 // get the  namespacess
-                if (!string.IsNullOrEmpty(type1.Namespace))
+                if (!string.IsNullOrEmpty(assemblyType.Namespace))
                 {
                     // Namespaces are recorded from non-public types too, so a namespace can be
                     // listed without any public type in it.
-                    if (mNamespaces.ContainsKey(type1.Namespace.ToUpper()) == false)
+                    if (mNamespaces.ContainsKey(assemblyType.Namespace.ToUpper()) == false)
                     {
-                        mNamespaces.Add(type1.Namespace.ToUpper(), type1.Namespace);
+                        mNamespaces.Add(assemblyType.Namespace.ToUpper(), assemblyType.Namespace);
                     }
 
                     // get all the actual Classnames
-                    if (type1.IsPublic && mClassNamesList.ContainsKey(type1.FullName.ToUpper()) == false)
+                    if (assemblyType.IsPublic && mClassNamesList.ContainsKey(assemblyType.FullName.ToUpper()) == false)
                     {
-                        mClassNamesList.Add(type1.FullName.ToUpper(), type1);
+                        mClassNamesList.Add(assemblyType.FullName.ToUpper(), assemblyType);
                     }
                 }
             }
