@@ -1408,25 +1408,25 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		}
 		if (dict.ContainsKey(DictEntries.StartingLines) && dict.ContainsKey(DictEntries.EndingLines))
 		{
-			ICollection collection = (ICollection)dict[DictEntries.StartingLines];
-			ICollection collection2 = (ICollection)dict[DictEntries.EndingLines];
-			Autodesk.Map.IM.Collections.HashSet value2 = new Autodesk.Map.IM.Collections.HashSet();
-			if (collection != null)
+			ICollection startingLines = (ICollection)dict[DictEntries.StartingLines];
+			ICollection endingLines = (ICollection)dict[DictEntries.EndingLines];
+			Autodesk.Map.IM.Collections.HashSet connectedFidSet = new Autodesk.Map.IM.Collections.HashSet();
+			if (startingLines != null)
 			{
-				foreach (UtilityLine item in collection)
+				foreach (UtilityLine startingLine in startingLines)
 				{
-					value2.Put((object)((UtilityFeature)item).GeomFeature.FID);
+					connectedFidSet.Put((object)((UtilityFeature)startingLine).GeomFeature.FID);
 				}
 			}
-			if (collection2 != null)
+			if (endingLines != null)
 			{
-				foreach (UtilityLine item2 in collection2)
+				foreach (UtilityLine endingLine in endingLines)
 				{
-					value2.Put((object)((UtilityFeature)item2).GeomFeature.FID);
+					connectedFidSet.Put((object)((UtilityFeature)endingLine).GeomFeature.FID);
 				}
 			}
-			dict.Add(DictEntries.ConnectedFids, (object)value2);
-			return value2;
+			dict.Add(DictEntries.ConnectedFids, (object)connectedFidSet);
+			return connectedFidSet;
 		}
 		long[] connectedFids = up.GetConnectedFids();
 		if (connectedFids.Length == 0)

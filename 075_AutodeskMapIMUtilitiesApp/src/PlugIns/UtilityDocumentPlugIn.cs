@@ -941,7 +941,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                     continue;
                 }
 
-                // FIX TICKET #671: we have to check at this stage where to/not where to clone/redo attribute features
+                // we have to check at this stage where to/not where to clone/redo attribute features
                 if (addEventHandlers)
                 {
                     u.LineFeatureClass.Inserting += this.GeomFeature_Deny_Inserting_Web;
