@@ -240,11 +240,11 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
 		private void StrSplit(ref string value1, ref string value2, string splitCharacter)
 		{
 			value2 = "";
-			int num = value1.IndexOf(splitCharacter, StringComparison.Ordinal);
-			if (num != -1)
+			int separatorIndex = value1.IndexOf(splitCharacter, StringComparison.Ordinal);
+			if (separatorIndex != -1)
 			{
-				value2 = value1.Substring(num + splitCharacter.Length);
-				value1 = value1.Substring(0, num);
+				value2 = value1.Substring(separatorIndex + splitCharacter.Length);
+				value1 = value1.Substring(0, separatorIndex);
 			}
 		}
 
