@@ -40,15 +40,15 @@ namespace Autodesk.Map.IM.Forms.Manager{
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
-				EventHandler value1 = ButtonOK_Click;
+				EventHandler handler = ButtonOK_Click;
 				Button temp = _ButtonOK;
 				if (temp != null) {
-					temp.Click -= value1;
+					temp.Click -= handler;
 				}
 				_ButtonOK = value;
 				temp = _ButtonOK;
 				if (temp != null) {
-					temp.Click += value1;
+					temp.Click += handler;
 				}
 			}
 		}
@@ -60,15 +60,15 @@ namespace Autodesk.Map.IM.Forms.Manager{
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
-				EventHandler value1 = ButtonCancel_Click;
+				EventHandler handler = ButtonCancel_Click;
 				Button temp = _ButtonCancel;
 				if (temp != null) {
-					temp.Click -= value1;
+					temp.Click -= handler;
 				}
 				_ButtonCancel = value;
 				temp = _ButtonCancel;
 				if (temp != null) {
-					temp.Click += value1;
+					temp.Click += handler;
 				}
 			}
 		}
@@ -102,15 +102,15 @@ namespace Autodesk.Map.IM.Forms.Manager{
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
-				EventHandler value1 = Chk_CleanTBRelations_CheckedChanged;
+				EventHandler handler = Chk_CleanTBRelations_CheckedChanged;
 				CheckBox temp = _Chk_CleanTBRelations;
 				if (temp != null) {
-					temp.CheckedChanged -= value1;
+					temp.CheckedChanged -= handler;
 				}
 				_Chk_CleanTBRelations = value;
 				temp = _Chk_CleanTBRelations;
 				if (temp != null) {
-					temp.CheckedChanged += value1;
+					temp.CheckedChanged += handler;
 				}
 			}
 		}
@@ -132,15 +132,15 @@ namespace Autodesk.Map.IM.Forms.Manager{
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
-				EventHandler value1 = Button1_Click;
+				EventHandler handler = Button1_Click;
 				Button temp = _Button1;
 				if (temp != null) {
-					temp.Click -= value1;
+					temp.Click -= handler;
 				}
 				_Button1 = value;
 				temp = _Button1;
 				if (temp != null) {
-					temp.Click += value1;
+					temp.Click += handler;
 				}
 			}
 		}
@@ -252,15 +252,15 @@ namespace Autodesk.Map.IM.Forms.Manager{
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
-				EventHandler value1 = mStatusBar_Execute;
+				EventHandler handler = mStatusBar_Execute;
 				ProgressBarTask temp = _mStatusBar;
 				if (temp != null) {
-					temp.Execute -= value1;
+					temp.Execute -= handler;
 				}
 				_mStatusBar = value;
 				temp = _mStatusBar;
 				if (temp != null) {
-					temp.Execute += value1;
+					temp.Execute += handler;
 				}
 			}
 		}

@@ -318,17 +318,17 @@ namespace Autodesk.Map.IM.Forms.Manager
 			{
 				// When the control is replaced, the handler is removed from the old one and added
 				// to the new one, so Click never fires twice or on a stale button.
-				EventHandler value2 = ImpExe_Click;
+				EventHandler handler = ImpExe_Click;
 				Button buttonImpExe = _ButtonImpExe;
 				if (buttonImpExe != null)
 				{
-					buttonImpExe.Click -= value2;
+					buttonImpExe.Click -= handler;
 				}
 				_ButtonImpExe = value;
 				buttonImpExe = _ButtonImpExe;
 				if (buttonImpExe != null)
 				{
-					buttonImpExe.Click += value2;
+					buttonImpExe.Click += handler;
 				}
 			}
 		}
@@ -368,17 +368,17 @@ namespace Autodesk.Map.IM.Forms.Manager
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = TextUsername_TextChanged;
+				EventHandler handler = TextUsername_TextChanged;
 				TextBox textUsername = _TextUsername;
 				if (textUsername != null)
 				{
-					((Control)textUsername).TextChanged -= value2;
+					((Control)textUsername).TextChanged -= handler;
 				}
 				_TextUsername = value;
 				textUsername = _TextUsername;
 				if (textUsername != null)
 				{
-					((Control)textUsername).TextChanged += value2;
+					((Control)textUsername).TextChanged += handler;
 				}
 			}
 		}
@@ -392,17 +392,17 @@ namespace Autodesk.Map.IM.Forms.Manager
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = TextPassword_TextChanged;
+				EventHandler handler = TextPassword_TextChanged;
 				PasswordBox textPassword = _TextPassword;
 				if (textPassword != null)
 				{
-					((Control)textPassword).TextChanged -= value2;
+					((Control)textPassword).TextChanged -= handler;
 				}
 				_TextPassword = value;
 				textPassword = _TextPassword;
 				if (textPassword != null)
 				{
-					((Control)textPassword).TextChanged += value2;
+					((Control)textPassword).TextChanged += handler;
 				}
 			}
 		}
@@ -429,17 +429,17 @@ namespace Autodesk.Map.IM.Forms.Manager
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonHelp_Click;
+				EventHandler handler = ButtonHelp_Click;
 				Button buttonHelp = _ButtonHelp;
 				if (buttonHelp != null)
 				{
-					buttonHelp.Click -= value2;
+					buttonHelp.Click -= handler;
 				}
 				_ButtonHelp = value;
 				buttonHelp = _ButtonHelp;
 				if (buttonHelp != null)
 				{
-					buttonHelp.Click += value2;
+					buttonHelp.Click += handler;
 				}
 			}
 		}

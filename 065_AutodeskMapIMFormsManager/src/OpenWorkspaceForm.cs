@@ -60,19 +60,19 @@ namespace Autodesk.Map.IM.Forms.Manager
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                System.EventHandler value1 = new EventHandler(ListViewWorkspaces_DoubleClick);
-                System.EventHandler value2 = new EventHandler(ListViewWorkspaces_SelectedIndexChanged);
+                System.EventHandler doubleClickHandler = new EventHandler(ListViewWorkspaces_DoubleClick);
+                System.EventHandler selectedIndexChangedHandler = new EventHandler(ListViewWorkspaces_SelectedIndexChanged);
                 if (_ListViewWorkspaces is not null)
                 {
-                    _ListViewWorkspaces.DoubleClick -= value1;
-                    _ListViewWorkspaces.SelectedIndexChanged -= value2;
+                    _ListViewWorkspaces.DoubleClick -= doubleClickHandler;
+                    _ListViewWorkspaces.SelectedIndexChanged -= selectedIndexChangedHandler;
                 }
 
                 _ListViewWorkspaces = value;
                 if (_ListViewWorkspaces is not null)
                 {
-                    _ListViewWorkspaces.DoubleClick += value1;
-                    _ListViewWorkspaces.SelectedIndexChanged += value2;
+                    _ListViewWorkspaces.DoubleClick += doubleClickHandler;
+                    _ListViewWorkspaces.SelectedIndexChanged += selectedIndexChangedHandler;
                 }
             }
         }
@@ -99,12 +99,12 @@ namespace Autodesk.Map.IM.Forms.Manager
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value1 = new System.EventHandler(ButtonOpen_Click);
+                EventHandler handler = new System.EventHandler(ButtonOpen_Click);
                 if (_ButtonOpen is not null)
-                    _ButtonOpen.Click -= value1;
+                    _ButtonOpen.Click -= handler;
                 _ButtonOpen = value;
                 if (_ButtonOpen is not null)
-                    _ButtonOpen.Click += value1;
+                    _ButtonOpen.Click += handler;
             }
         }
 
@@ -130,12 +130,12 @@ namespace Autodesk.Map.IM.Forms.Manager
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value1 = new System.EventHandler(ButtonHelp_Click);
+                EventHandler handler = new System.EventHandler(ButtonHelp_Click);
                 if (_ButtonHelp is not null)
-                    _ButtonHelp.Click -= value1;
+                    _ButtonHelp.Click -= handler;
                 _ButtonHelp = value;
                 if (_ButtonHelp is not null)
-                    _ButtonHelp.Click += value1;
+                    _ButtonHelp.Click += handler;
             }
         }
 

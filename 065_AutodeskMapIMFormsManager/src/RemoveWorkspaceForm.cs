@@ -51,12 +51,12 @@ namespace Autodesk.Map.IM.Forms.Manager
             {
                 // Same detach-then-attach pattern as the other setters, so replacing the button
                 // never leaves a second Click subscription.
-                EventHandler value1 = new System.EventHandler(ButtonCancel_Click);
+                EventHandler handler = new System.EventHandler(ButtonCancel_Click);
                 if (_ButtonCancel is not null)
-                    _ButtonCancel.Click -= value1;
+                    _ButtonCancel.Click -= handler;
                 _ButtonCancel = value;
                 if (_ButtonCancel is not null)
-                    _ButtonCancel.Click += value1;
+                    _ButtonCancel.Click += handler;
             }
         }
 
@@ -95,12 +95,12 @@ namespace Autodesk.Map.IM.Forms.Manager
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value1 = new System.EventHandler(ButtonHelp_Click);
+                EventHandler handler = new System.EventHandler(ButtonHelp_Click);
                 if (_ButtonHelp is not null)
-                    _ButtonHelp.Click -= value1;
+                    _ButtonHelp.Click -= handler;
                 _ButtonHelp = value;
                 if (_ButtonHelp is not null)
-                    _ButtonHelp.Click += value1;
+                    _ButtonHelp.Click += handler;
             }
         }
 

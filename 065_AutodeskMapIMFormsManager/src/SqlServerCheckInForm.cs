@@ -121,18 +121,18 @@ namespace Autodesk.Map.IM.Forms.Manager{
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
-				ItemCheckEventHandler value1 = ListSchemas_ItemCheck;
-				MouseEventHandler value2 = ListSchemas_MouseUp;
+				ItemCheckEventHandler itemCheckHandler = ListSchemas_ItemCheck;
+				MouseEventHandler mouseUpHandler = ListSchemas_MouseUp;
 				CheckedListBox temp = _databaseListBox;
 				if (temp != null) {
-					temp.ItemCheck -= value1;
-					temp.MouseUp -= value2;
+					temp.ItemCheck -= itemCheckHandler;
+					temp.MouseUp -= mouseUpHandler;
 				}
 				_databaseListBox = value;
 				temp = _databaseListBox;
 				if (temp != null) {
-					temp.ItemCheck += value1;
-					temp.MouseUp += value2;
+					temp.ItemCheck += itemCheckHandler;
+					temp.MouseUp += mouseUpHandler;
 				}
 			}
 		}
@@ -166,15 +166,15 @@ namespace Autodesk.Map.IM.Forms.Manager{
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
-				System.EventHandler value1 = ButtonHelp_Click;
+				System.EventHandler handler = ButtonHelp_Click;
 				Button temp = _ButtonHelp;
 				if (temp != null) {
-					temp.Click -= value1;
+					temp.Click -= handler;
 				}
 				_ButtonHelp = value;
 				temp = _ButtonHelp;
 				if (temp != null) {
-					temp.Click += value1;
+					temp.Click += handler;
 				}
 			}
 		}
