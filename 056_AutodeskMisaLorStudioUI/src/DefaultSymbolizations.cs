@@ -26,17 +26,17 @@ namespace Autodesk.MisaLor.Studio.UI
             // a millimetre preference becomes 25.4.
             if ((int)symbol.Stroke.Unit != Preference.LayerEditor.StyleLineAreaBorderDefaultUnits.Value)
             {
-                double num;
+                double thickness;
                 // If the thickness text does not parse as an invariant-culture number, it is kept
                 // as is and only the unit is switched.
                 if (double.TryParse(symbol.Stroke.Thickness, NumberStyles.Float, NumberFormatInfo.InvariantInfo,
-                    out num))
+                    out thickness))
                 {
-                    num = LengthConversion.UnitToMeters((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)symbol.Stroke.Unit, num);
-                    num = LengthConversion.MetersToUnit((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)Preference.LayerEditor.StyleLineAreaBorderDefaultUnits.Value, num);
+                    thickness = LengthConversion.UnitToMeters((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)symbol.Stroke.Unit, thickness);
+                    thickness = LengthConversion.MetersToUnit((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)Preference.LayerEditor.StyleLineAreaBorderDefaultUnits.Value, thickness);
                     // Invariant formatting matches the invariant parse, so the stored text uses
                     // '.' under any UI culture.
-                    symbol.Stroke.Thickness = num.ToString(NumberFormatInfo.InvariantInfo);
+                    symbol.Stroke.Thickness = thickness.ToString(NumberFormatInfo.InvariantInfo);
                 }
                 // The unit is assigned last because the conversion above reads the old unit.
                 symbol.Stroke.Unit = (LengthUnit)Preference.LayerEditor.StyleLineAreaBorderDefaultUnits.Value;
@@ -53,13 +53,13 @@ namespace Autodesk.MisaLor.Studio.UI
 
             if ((int)symbol.Unit != Preference.LayerEditor.StyleLineAreaBorderDefaultUnits.Value)
             {
-                double num;
+                double thickness;
                 if (double.TryParse(symbol.Thickness, NumberStyles.Float, NumberFormatInfo.InvariantInfo,
-                    out num))
+                    out thickness))
                 {
-                    num = LengthConversion.UnitToMeters(symbol.Unit, num);
-                    num = LengthConversion.MetersToUnit((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)Preference.LayerEditor.StyleLineAreaBorderDefaultUnits.Value, num);
-                    symbol.Thickness = num.ToString(NumberFormatInfo.InvariantInfo);
+                    thickness = LengthConversion.UnitToMeters(symbol.Unit, thickness);
+                    thickness = LengthConversion.MetersToUnit((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)Preference.LayerEditor.StyleLineAreaBorderDefaultUnits.Value, thickness);
+                    symbol.Thickness = thickness.ToString(NumberFormatInfo.InvariantInfo);
                 }
                 symbol.Unit = (LengthUnit)Preference.LayerEditor.StyleLineAreaBorderDefaultUnits.Value;
             }
@@ -79,19 +79,19 @@ namespace Autodesk.MisaLor.Studio.UI
             // unchanged while the unit still switches.
             if ((int)mark.Unit != Preference.LayerEditor.StylePointDefaultUnits.Value)
             {
-                double num;
-                if (double.TryParse(mark.SizeX, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out num))
+                double size;
+                if (double.TryParse(mark.SizeX, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out size))
                 {
-                    num = LengthConversion.UnitToMeters((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)mark.Unit, num);
-                    num = LengthConversion.MetersToUnit((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)Preference.LayerEditor.StylePointDefaultUnits.Value, num);
-                    mark.SizeX = num.ToString(NumberFormatInfo.InvariantInfo);
+                    size = LengthConversion.UnitToMeters((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)mark.Unit, size);
+                    size = LengthConversion.MetersToUnit((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)Preference.LayerEditor.StylePointDefaultUnits.Value, size);
+                    mark.SizeX = size.ToString(NumberFormatInfo.InvariantInfo);
                 }
 
-                if (double.TryParse(mark.SizeY, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out num))
+                if (double.TryParse(mark.SizeY, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out size))
                 {
-                    num = LengthConversion.UnitToMeters((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)mark.Unit, num);
-                    num = LengthConversion.MetersToUnit((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)Preference.LayerEditor.StylePointDefaultUnits.Value, num);
-                    mark.SizeY = num.ToString(NumberFormatInfo.InvariantInfo);
+                    size = LengthConversion.UnitToMeters((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)mark.Unit, size);
+                    size = LengthConversion.MetersToUnit((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)Preference.LayerEditor.StylePointDefaultUnits.Value, size);
+                    mark.SizeY = size.ToString(NumberFormatInfo.InvariantInfo);
                 }
                 mark.Unit = (LengthUnit)Preference.LayerEditor.StylePointDefaultUnits.Value;
             }
@@ -109,13 +109,13 @@ namespace Autodesk.MisaLor.Studio.UI
 
             if ((int)symbol.Unit != Preference.LayerEditor.StyleLabelDefaultUnits.Value)
             {
-                double num;
+                double size;
                 // Only the label height is converted here.
-                if (double.TryParse(symbol.SizeY, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out num))
+                if (double.TryParse(symbol.SizeY, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out size))
                 {
-                    num = LengthConversion.UnitToMeters((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)symbol.Unit, num);
-                    num = LengthConversion.MetersToUnit((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)Preference.LayerEditor.StyleLabelDefaultUnits.Value, num);
-                    symbol.SizeY = num.ToString(NumberFormatInfo.InvariantInfo);
+                    size = LengthConversion.UnitToMeters((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)symbol.Unit, size);
+                    size = LengthConversion.MetersToUnit((Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit)Preference.LayerEditor.StyleLabelDefaultUnits.Value, size);
+                    symbol.SizeY = size.ToString(NumberFormatInfo.InvariantInfo);
                 }
                 symbol.Unit = (LengthUnit)Preference.LayerEditor.StyleLabelDefaultUnits.Value;
             }

@@ -734,14 +734,14 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
         {
             // Appends a counter to the unchanged proposed name. If "Parcels" and "Parcels1" exist,
             // the result is "Parcels2", not "Parcels12".
-            int num = 1;   // Start appending numbers at 1
+            int suffix = 1;   // Start appending numbers at 1
             string name = proposedName;
 
             if (this.applicationDefinition != null && this.applicationDefinition.MapGroups != null)
             {
                 while (this.applicationDefinition.MapGroups.GetMapGroup(name) != null)
                 {
-                    name = proposedName + num++;
+                    name = proposedName + suffix++;
                 }
             }
 
@@ -908,17 +908,17 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
         private void comboBoxMapResource_SelectionChangeCommitted(object sender, EventArgs e)
         {
-            string text = this.GetCurrentResourceId();
-            string text1 = (string)this.comboBoxMapResource.SelectedItem;
+            string currentResourceId = this.GetCurrentResourceId();
+            string selectedResourceId = (string)this.comboBoxMapResource.SelectedItem;
             // Maps the "No Map" entry back to an empty resource id before comparing.
-            if (text1 == LocalizedStrings.GetString("ApplicationDefinition.NoMap"))
+            if (selectedResourceId == LocalizedStrings.GetString("ApplicationDefinition.NoMap"))
             {
-                text1 = "";
+                selectedResourceId = "";
             }
             // Re-selecting the current resource adds no command.
-            if (text != text1)
+            if (currentResourceId != selectedResourceId)
             {
-                UpdateMap(text1);
+                UpdateMap(selectedResourceId);
             }
 
         }

@@ -2230,10 +2230,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             /// </summary>
             public int Compare(object node1, object node2)
             {
-                ApplicationDefinitionUiItem item1 = editor.GetItem(node1 as TreeNode);
-                ApplicationDefinitionUiItem item2 = editor.GetItem(node2 as TreeNode);
+                ApplicationDefinitionUiItem firstItem = editor.GetItem(node1 as TreeNode);
+                ApplicationDefinitionUiItem secondItem = editor.GetItem(node2 as TreeNode);
                 
-                return item1.Index.CompareTo(item2.Index);
+                return firstItem.Index.CompareTo(secondItem.Index);
             }
 
         }

@@ -219,12 +219,12 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 return;
             }
 
-            TreeGridNode item2 = (TreeGridNode)listViewSchema.Items[m_RowHit];
+            TreeGridNode hitNode = (TreeGridNode)listViewSchema.Items[m_RowHit];
 
             if (m_ColHit == m_idxMatchingCSColumn)
             {
                 csPicker.Visible = true;
-                csPicker.Value = item2.SubItems[m_ColHit].Text;
+                csPicker.Value = hitNode.SubItems[m_ColHit].Text;
                 // The picker is embedded only once. csPicker_Leave removes it and its Leave
                 // handler, so the next click adds both again.
                 if (!listViewSchema.ContainsEmbeddedControl(csPicker))
@@ -467,13 +467,13 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             else { itemColor = Color.Blue; }
 
 
-            WMSLayerItem item3 = (WMSLayerItem)listViewSchema.Items[rowIndex].Tag;
-            TreeGridNode item2 = (TreeGridNode)listViewSchema.Items[rowIndex];
-            item2.ColorSubItemValue = itemColor;
-            item3.ItemColor = itemColor;
+            WMSLayerItem layerItem = (WMSLayerItem)listViewSchema.Items[rowIndex].Tag;
+            TreeGridNode node = (TreeGridNode)listViewSchema.Items[rowIndex];
+            node.ColorSubItemValue = itemColor;
+            layerItem.ItemColor = itemColor;
 
-            item3.LayerBackgroundColor = convertColorFormat(itemColor);
-            item3.Transparent = checkTransparent.Checked;
+            layerItem.LayerBackgroundColor = convertColorFormat(itemColor);
+            layerItem.Transparent = checkTransparent.Checked;
         }
 
         #region Event handlers

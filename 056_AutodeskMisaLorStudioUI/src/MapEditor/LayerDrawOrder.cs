@@ -996,9 +996,9 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         private ListViewItem FindItem(String name)
         {
             ListViewItem item = null;
-            foreach (ListViewItem item2 in drawOrderListView.Items) {
-                if (item2.Text == name) {
-                    item = item2;
+            foreach (ListViewItem listItem in drawOrderListView.Items) {
+                if (listItem.Text == name) {
+                    item = listItem;
                     break;
                 }
             }

@@ -234,15 +234,15 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
         /// </summary>
         private object ColorConverter(string text)
         {
-            var text2 = text.Trim().TrimStart(new[] { '#' });
+            var hexDigits = text.Trim().TrimStart(new[] { '#' });
             uint colorValue;
 
             var valid = false;
             try
             {
-                if (text2.Length == 6)
+                if (hexDigits.Length == 6)
                 {
-                    colorValue = Convert.ToUInt32(text2, 16);
+                    colorValue = Convert.ToUInt32(hexDigits, 16);
                     valid = true;
                 }
                 else

@@ -332,7 +332,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 maximumTextBox.Enabled = numRules > 0 && conditionComboBox.SelectedIndex != -1;
                 editLabelButton.Enabled = numRules > 0 && conditionComboBox.SelectedIndex != -1;
                 editSymbolButton.Enabled = numRules > 0 && conditionComboBox.SelectedIndex != -1;
-                okButton.Enabled = numRules > 0 && conditionComboBox.SelectedIndex != -1; // bug 736927
+                okButton.Enabled = numRules > 0 && conditionComboBox.SelectedIndex != -1;
             }
         }
 
@@ -834,23 +834,23 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 
         private void numberRulesTextBox_TextChanged(object sender, EventArgs e)
         {
-            double num;
+            double ruleCount;
             // Only whole numbers are accepted; input that does not parse is replaced below with
             // the last valid count.
-            if (double.TryParse(numberRulesTextBox.Text, System.Globalization.NumberStyles.Integer, System.Globalization.NumberFormatInfo.CurrentInfo, out num))
+            if (double.TryParse(numberRulesTextBox.Text, System.Globalization.NumberStyles.Integer, System.Globalization.NumberFormatInfo.CurrentInfo, out ruleCount))
             {
                 // The count is capped at the number of unique values in range only while the user
                 // is typing, not when code sets the text.
                 if (numberRulesTextBox.Focused)
                 {
                     double numUniques = this.NumberOfUniquesInRange();
-                    if (num > numUniques)
+                    if (ruleCount > numUniques)
                     {
-                        num = numUniques;
+                        ruleCount = numUniques;
                     }
                 }
                 this.previousNumRules = numRules;
-                this.numRules = (int)num;
+                this.numRules = (int)ruleCount;
 
                 // When the preview has a single rule, a second copy is made and given a different
                 // colour so the interpolation between the first and last rule has two end points.
@@ -858,7 +858,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 {
                     tempFts.CompositeRules.Add(tempFts.CompositeRules[0].Clone() as CompositeRule);
                     SymbolInstance tempInst = (SymbolInstance)tempFts.CompositeRules[0].CompositeSymbolization.SymbolInstances[0];
-                    SymbolInstance tempInst2 = (SymbolInstance)tempFts.CompositeRules[1].CompositeSymbolization.SymbolInstances[0];		// bug 889027
+                    SymbolInstance tempInst2 = (SymbolInstance)tempFts.CompositeRules[1].CompositeSymbolization.SymbolInstances[0];
                     // Retrieve the symbol definitions included by this selection
                     List<SimpleSymbolDefinition> symList = SymbolizationHelper.GetSymbolsUsedByInstance(this.context.UtilityContext, tempInst);
                     List<DataType> paramTypes = new List<DataType>();
@@ -1135,10 +1135,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 
             if (IsNumericalProperty(property))
             {
-                    double num;
-                    if (double.TryParse(minimumTextBox.Text, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.CurrentInfo, out num))
+                    double minimum;
+                    if (double.TryParse(minimumTextBox.Text, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.CurrentInfo, out minimum))
                     {
-                        this.minValue = num;
+                        this.minValue = minimum;
                     }
                     else
                     {
@@ -1162,10 +1162,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 
             if (IsNumericalProperty(property))
             {
-                double num;
-                if (double.TryParse(maximumTextBox.Text, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.CurrentInfo, out num))
+                double maximum;
+                if (double.TryParse(maximumTextBox.Text, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.CurrentInfo, out maximum))
                 {
-                    this.maxValue = num;
+                    this.maxValue = maximum;
                 }
                 else
                 {
