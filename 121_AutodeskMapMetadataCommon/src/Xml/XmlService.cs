@@ -304,25 +304,25 @@ namespace Autodesk.Map.Metadata.Common.Xml
                 // AttributeUses is filled by compilation. The group branches below flatten any
                 // group object that appears in it.
                 XmlSchemaObjectTable attrTable = ((XmlSchemaComplexType)xsType).AttributeUses;
-                foreach (XmlSchemaObject obj in attrTable.Values)
+                foreach (XmlSchemaObject schemaObject in attrTable.Values)
                 {
-                    if (obj is XmlSchemaAttribute)
+                    if (schemaObject is XmlSchemaAttribute)
                     {
-                        attributes.Add((XmlSchemaAttribute)obj);
+                        attributes.Add((XmlSchemaAttribute)schemaObject);
                     }
-                    else if (obj is XmlSchemaAttributeGroupRef)
+                    else if (schemaObject is XmlSchemaAttributeGroupRef)
                     {
                         // A group reference not found in GlobalAttributes is skipped without
                         // error.
-                        XmlSchemaAttributeGroup attributeGroup = _schemaSet.GlobalAttributes[((XmlSchemaAttributeGroupRef)obj).RefName] as XmlSchemaAttributeGroup;
+                        XmlSchemaAttributeGroup attributeGroup = _schemaSet.GlobalAttributes[((XmlSchemaAttributeGroupRef)schemaObject).RefName] as XmlSchemaAttributeGroup;
                         if (attributeGroup != null)
                         {
                             FillSchemaAttributes(attributeGroup.Attributes, attributes);
                         }
                     }
-                    else if (obj is XmlSchemaAttributeGroup)
+                    else if (schemaObject is XmlSchemaAttributeGroup)
                     {
-                        FillSchemaAttributes(((XmlSchemaAttributeGroup)obj).Attributes, attributes);
+                        FillSchemaAttributes(((XmlSchemaAttributeGroup)schemaObject).Attributes, attributes);
                     }
                 }
             }
@@ -336,23 +336,23 @@ namespace Autodesk.Map.Metadata.Common.Xml
         /// </summary>
         private void FillSchemaAttributes(XmlSchemaObjectCollection objCol, IList<XmlSchemaAttribute> attributes)
         {
-            foreach (XmlSchemaObject obj in objCol)
+            foreach (XmlSchemaObject schemaObject in objCol)
             {
-                if (obj is XmlSchemaAttribute)
+                if (schemaObject is XmlSchemaAttribute)
                 {
-                    attributes.Add((XmlSchemaAttribute)obj);
+                    attributes.Add((XmlSchemaAttribute)schemaObject);
                 }
-                else if (obj is XmlSchemaAttributeGroupRef)
+                else if (schemaObject is XmlSchemaAttributeGroupRef)
                 {
-                    XmlSchemaAttributeGroup attributeGroup = _schemaSet.GlobalAttributes[((XmlSchemaAttributeGroupRef)obj).RefName] as XmlSchemaAttributeGroup;
+                    XmlSchemaAttributeGroup attributeGroup = _schemaSet.GlobalAttributes[((XmlSchemaAttributeGroupRef)schemaObject).RefName] as XmlSchemaAttributeGroup;
                     if (attributeGroup != null)
                     {
                         FillSchemaAttributes(attributeGroup.Attributes, attributes);
                     }
                 }
-                else if (obj is XmlSchemaAttributeGroup)
+                else if (schemaObject is XmlSchemaAttributeGroup)
                 {
-                    FillSchemaAttributes(((XmlSchemaAttributeGroup)obj).Attributes, attributes);
+                    FillSchemaAttributes(((XmlSchemaAttributeGroup)schemaObject).Attributes, attributes);
                 }
             }
         }
@@ -758,11 +758,11 @@ namespace Autodesk.Map.Metadata.Common.Xml
                 XmlSchemaChoice choice = GetSubstitutionChoice(element);
                 if (choice != null)
                 {
-                    foreach (XmlSchemaObject obj in choice.Items)
+                    foreach (XmlSchemaObject schemaObject in choice.Items)
                     {
                         // The cast holds because GetSubstitutionChoice adds only elements to the
                         // choice.
-                        XmlSchemaElement subsElement = (XmlSchemaElement)obj;
+                        XmlSchemaElement subsElement = (XmlSchemaElement)schemaObject;
                         xsElementList.Add(subsElement);
                     }
                 }
@@ -784,11 +784,11 @@ namespace Autodesk.Map.Metadata.Common.Xml
         /// <param name="xsElementList"></param>
         private void FillChildSchemaElementsFromGroupBase(XmlSchemaGroupBase xsgBase, IList<XmlSchemaElement> xsElementList)
         {
-            foreach (XmlSchemaObject obj in xsgBase.Items)
+            foreach (XmlSchemaObject schemaObject in xsgBase.Items)
             {
                 // Wildcards are particles too; they reach the final branch of
                 // FillChildSchemaElementsFromParticle and add nothing.
-                XmlSchemaParticle particle = (XmlSchemaParticle)obj;
+                XmlSchemaParticle particle = (XmlSchemaParticle)schemaObject;
                 FillChildSchemaElementsFromParticle(particle, xsElementList);
             }
         }
