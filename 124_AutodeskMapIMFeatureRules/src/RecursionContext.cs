@@ -43,10 +43,10 @@ namespace Autodesk.Map.IM.FeatureRules
 		public T GetValue<T>(object key)
 		{
 			if (isDisposed) throw new ObjectDisposedException(GetType().Name);
-			var obj = data.GetValue(key);
+			var stored = data.GetValue(key);
 			// Missing keys and mismatched types give default, so a boxed long read as int yields
 			// 0.
-			return obj is T t ? t : default(T);
+			return stored is T t ? t : default(T);
 		}
 
 		[DelegationMethod]
