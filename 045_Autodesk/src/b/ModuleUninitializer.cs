@@ -30,12 +30,11 @@ namespace b
 		[PrePrepareMethod]
 		private void SingletonDomainUnload(object source, EventArgs arguments)
 		{
-			object obj = @lock;
-			lock (obj)
+			lock (@lock)
 			{
-				foreach (object obj2 in this)
+				foreach (object handler in this)
 				{
-					((EventHandler)obj2)(source, arguments);
+					((EventHandler)handler)(source, arguments);
 				}
 			}
 		}
