@@ -98,17 +98,17 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = ButtonReport_Click;
+			EventHandler handler = ButtonReport_Click;
 			Button buttonReport = _ButtonReport;
 			if (buttonReport != null)
 			{
-				buttonReport.Click -= value2;
+				buttonReport.Click -= handler;
 			}
 			_ButtonReport = value;
 			buttonReport = _ButtonReport;
 			if (buttonReport != null)
 			{
-				buttonReport.Click += value2;
+				buttonReport.Click += handler;
 			}
 		}
 	}
@@ -135,17 +135,17 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = TextReportRootDirectory_TextChanged;
+			EventHandler handler = TextReportRootDirectory_TextChanged;
 			TextBox textReportRootDirectory = _TextReportRootDirectory;
 			if (textReportRootDirectory != null)
 			{
-				textReportRootDirectory.TextChanged -= value2;
+				textReportRootDirectory.TextChanged -= handler;
 			}
 			_TextReportRootDirectory = value;
 			textReportRootDirectory = _TextReportRootDirectory;
 			if (textReportRootDirectory != null)
 			{
-				textReportRootDirectory.TextChanged += value2;
+				textReportRootDirectory.TextChanged += handler;
 			}
 		}
 	}
@@ -159,17 +159,17 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = chk_LoadLastUsedDialogs_CheckedChanged;
+			EventHandler handler = chk_LoadLastUsedDialogs_CheckedChanged;
 			CheckBox chk_LoadLastUsedDialogs = _chk_LoadLastUsedDialogs;
 			if (chk_LoadLastUsedDialogs != null)
 			{
-				chk_LoadLastUsedDialogs.CheckedChanged -= value2;
+				chk_LoadLastUsedDialogs.CheckedChanged -= handler;
 			}
 			_chk_LoadLastUsedDialogs = value;
 			chk_LoadLastUsedDialogs = _chk_LoadLastUsedDialogs;
 			if (chk_LoadLastUsedDialogs != null)
 			{
-				chk_LoadLastUsedDialogs.CheckedChanged += value2;
+				chk_LoadLastUsedDialogs.CheckedChanged += handler;
 			}
 		}
 	}
@@ -183,17 +183,17 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = TextTempDir_TextChanged;
+			EventHandler handler = TextTempDir_TextChanged;
 			TextBox textTempDir = _TextTempDir;
 			if (textTempDir != null)
 			{
-				textTempDir.TextChanged -= value2;
+				textTempDir.TextChanged -= handler;
 			}
 			_TextTempDir = value;
 			textTempDir = _TextTempDir;
 			if (textTempDir != null)
 			{
-				textTempDir.TextChanged += value2;
+				textTempDir.TextChanged += handler;
 			}
 		}
 	}
@@ -207,17 +207,17 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = TextLogDir_TextChanged;
+			EventHandler handler = TextLogDir_TextChanged;
 			TextBox textLogDir = _TextLogDir;
 			if (textLogDir != null)
 			{
-				textLogDir.TextChanged -= value2;
+				textLogDir.TextChanged -= handler;
 			}
 			_TextLogDir = value;
 			textLogDir = _TextLogDir;
 			if (textLogDir != null)
 			{
-				textLogDir.TextChanged += value2;
+				textLogDir.TextChanged += handler;
 			}
 		}
 	}
@@ -231,17 +231,17 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = TextDataDir_TextChanged;
+			EventHandler handler = TextDataDir_TextChanged;
 			TextBox textDataDir = _TextDataDir;
 			if (textDataDir != null)
 			{
-				textDataDir.TextChanged -= value2;
+				textDataDir.TextChanged -= handler;
 			}
 			_TextDataDir = value;
 			textDataDir = _TextDataDir;
 			if (textDataDir != null)
 			{
-				textDataDir.TextChanged += value2;
+				textDataDir.TextChanged += handler;
 			}
 		}
 	}
@@ -294,17 +294,17 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = ButtonTempDir_Click;
+			EventHandler handler = ButtonTempDir_Click;
 			Button buttonTempDir = _ButtonTempDir;
 			if (buttonTempDir != null)
 			{
-				buttonTempDir.Click -= value2;
+				buttonTempDir.Click -= handler;
 			}
 			_ButtonTempDir = value;
 			buttonTempDir = _ButtonTempDir;
 			if (buttonTempDir != null)
 			{
-				buttonTempDir.Click += value2;
+				buttonTempDir.Click += handler;
 			}
 		}
 	}
@@ -318,17 +318,17 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = ButtonLogDir_Click;
+			EventHandler handler = ButtonLogDir_Click;
 			Button buttonLogDir = _ButtonLogDir;
 			if (buttonLogDir != null)
 			{
-				buttonLogDir.Click -= value2;
+				buttonLogDir.Click -= handler;
 			}
 			_ButtonLogDir = value;
 			buttonLogDir = _ButtonLogDir;
 			if (buttonLogDir != null)
 			{
-				buttonLogDir.Click += value2;
+				buttonLogDir.Click += handler;
 			}
 		}
 	}
@@ -342,17 +342,17 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = ButtonDataDir_Click;
+			EventHandler handler = ButtonDataDir_Click;
 			Button buttonDataDir = _ButtonDataDir;
 			if (buttonDataDir != null)
 			{
-				buttonDataDir.Click -= value2;
+				buttonDataDir.Click -= handler;
 			}
 			_ButtonDataDir = value;
 			buttonDataDir = _ButtonDataDir;
 			if (buttonDataDir != null)
 			{
-				buttonDataDir.Click += value2;
+				buttonDataDir.Click += handler;
 			}
 		}
 	}
@@ -394,20 +394,20 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = Chk_RememberLastWorkspace_Click;
-			EventHandler value3 = Chk_RememberLastWorkspace_CheckedChanged;
+			EventHandler clickHandler = Chk_RememberLastWorkspace_Click;
+			EventHandler checkedChangedHandler = Chk_RememberLastWorkspace_CheckedChanged;
 			CheckBox chk_RememberLastWorkspace = _Chk_RememberLastWorkspace;
 			if (chk_RememberLastWorkspace != null)
 			{
-				chk_RememberLastWorkspace.Click -= value2;
-				chk_RememberLastWorkspace.CheckedChanged -= value3;
+				chk_RememberLastWorkspace.Click -= clickHandler;
+				chk_RememberLastWorkspace.CheckedChanged -= checkedChangedHandler;
 			}
 			_Chk_RememberLastWorkspace = value;
 			chk_RememberLastWorkspace = _Chk_RememberLastWorkspace;
 			if (chk_RememberLastWorkspace != null)
 			{
-				chk_RememberLastWorkspace.Click += value2;
-				chk_RememberLastWorkspace.CheckedChanged += value3;
+				chk_RememberLastWorkspace.Click += clickHandler;
+				chk_RememberLastWorkspace.CheckedChanged += checkedChangedHandler;
 			}
 		}
 	}

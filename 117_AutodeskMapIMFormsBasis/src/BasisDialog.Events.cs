@@ -267,17 +267,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_MoveFirst_Click;
+			EventHandler handler = tbb_MoveFirst_Click;
 			ToolBarButton tbb_MoveFirst = _tbb_MoveFirst;
 			if (tbb_MoveFirst != null)
 			{
-				tbb_MoveFirst.Click -= value2;
+				tbb_MoveFirst.Click -= handler;
 			}
 			_tbb_MoveFirst = value;
 			tbb_MoveFirst = _tbb_MoveFirst;
 			if (tbb_MoveFirst != null)
 			{
-				tbb_MoveFirst.Click += value2;
+				tbb_MoveFirst.Click += handler;
 			}
 		}
 	}
@@ -291,17 +291,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_MovePrevious_Click;
+			EventHandler handler = tbb_MovePrevious_Click;
 			ToolBarButton tbb_MovePrevious = _tbb_MovePrevious;
 			if (tbb_MovePrevious != null)
 			{
-				tbb_MovePrevious.Click -= value2;
+				tbb_MovePrevious.Click -= handler;
 			}
 			_tbb_MovePrevious = value;
 			tbb_MovePrevious = _tbb_MovePrevious;
 			if (tbb_MovePrevious != null)
 			{
-				tbb_MovePrevious.Click += value2;
+				tbb_MovePrevious.Click += handler;
 			}
 		}
 	}
@@ -315,17 +315,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_MoveNext_Click;
+			EventHandler handler = tbb_MoveNext_Click;
 			ToolBarButton tbb_MoveNext = _tbb_MoveNext;
 			if (tbb_MoveNext != null)
 			{
-				tbb_MoveNext.Click -= value2;
+				tbb_MoveNext.Click -= handler;
 			}
 			_tbb_MoveNext = value;
 			tbb_MoveNext = _tbb_MoveNext;
 			if (tbb_MoveNext != null)
 			{
-				tbb_MoveNext.Click += value2;
+				tbb_MoveNext.Click += handler;
 			}
 		}
 	}
@@ -339,17 +339,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_MoveLast_Click;
+			EventHandler handler = tbb_MoveLast_Click;
 			ToolBarButton tbb_MoveLast = _tbb_MoveLast;
 			if (tbb_MoveLast != null)
 			{
-				tbb_MoveLast.Click -= value2;
+				tbb_MoveLast.Click -= handler;
 			}
 			_tbb_MoveLast = value;
 			tbb_MoveLast = _tbb_MoveLast;
 			if (tbb_MoveLast != null)
 			{
-				tbb_MoveLast.Click += value2;
+				tbb_MoveLast.Click += handler;
 			}
 		}
 	}
@@ -363,17 +363,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_AddNew_Click;
+			EventHandler handler = tbb_AddNew_Click;
 			ToolBarButton tbb_AddNew = _tbb_AddNew;
 			if (tbb_AddNew != null)
 			{
-				tbb_AddNew.Click -= value2;
+				tbb_AddNew.Click -= handler;
 			}
 			_tbb_AddNew = value;
 			tbb_AddNew = _tbb_AddNew;
 			if (tbb_AddNew != null)
 			{
-				tbb_AddNew.Click += value2;
+				tbb_AddNew.Click += handler;
 			}
 		}
 	}
@@ -387,17 +387,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_Delete_Click;
+			EventHandler handler = tbb_Delete_Click;
 			ToolBarButton tbb_Delete = _tbb_Delete;
 			if (tbb_Delete != null)
 			{
-				tbb_Delete.Click -= value2;
+				tbb_Delete.Click -= handler;
 			}
 			_tbb_Delete = value;
 			tbb_Delete = _tbb_Delete;
 			if (tbb_Delete != null)
 			{
-				tbb_Delete.Click += value2;
+				tbb_Delete.Click += handler;
 			}
 		}
 	}
@@ -411,17 +411,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_Edit_Click;
+			EventHandler handler = tbb_Edit_Click;
 			ToolBarButton tbb_Edit = _tbb_Edit;
 			if (tbb_Edit != null)
 			{
-				tbb_Edit.Click -= value2;
+				tbb_Edit.Click -= handler;
 			}
 			_tbb_Edit = value;
 			tbb_Edit = _tbb_Edit;
 			if (tbb_Edit != null)
 			{
-				tbb_Edit.Click += value2;
+				tbb_Edit.Click += handler;
 			}
 		}
 	}
@@ -435,17 +435,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_Filter_Click;
+			EventHandler handler = tbb_Filter_Click;
 			ToolBarButton tbb_Filter = _tbb_Filter;
 			if (tbb_Filter != null)
 			{
-				tbb_Filter.Click -= value2;
+				tbb_Filter.Click -= handler;
 			}
 			_tbb_Filter = value;
 			tbb_Filter = _tbb_Filter;
 			if (tbb_Filter != null)
 			{
-				tbb_Filter.Click += value2;
+				tbb_Filter.Click += handler;
 			}
 		}
 	}
@@ -459,17 +459,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_Requery_Click;
+			EventHandler handler = tbb_Requery_Click;
 			ToolBarButton tbb_Requery = _tbb_Requery;
 			if (tbb_Requery != null)
 			{
-				tbb_Requery.Click -= value2;
+				tbb_Requery.Click -= handler;
 			}
 			_tbb_Requery = value;
 			tbb_Requery = _tbb_Requery;
 			if (tbb_Requery != null)
 			{
-				tbb_Requery.Click += value2;
+				tbb_Requery.Click += handler;
 			}
 		}
 	}
@@ -483,17 +483,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_Refresh_Click;
+			EventHandler handler = tbb_Refresh_Click;
 			ToolBarButton tbb_Refresh = _tbb_Refresh;
 			if (tbb_Refresh != null)
 			{
-				tbb_Refresh.Click -= value2;
+				tbb_Refresh.Click -= handler;
 			}
 			_tbb_Refresh = value;
 			tbb_Refresh = _tbb_Refresh;
 			if (tbb_Refresh != null)
 			{
-				tbb_Refresh.Click += value2;
+				tbb_Refresh.Click += handler;
 			}
 		}
 	}
@@ -507,17 +507,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_GlobalUpdate_Click;
+			EventHandler handler = tbb_GlobalUpdate_Click;
 			ToolBarButton tbb_GlobalUpdate = _tbb_GlobalUpdate;
 			if (tbb_GlobalUpdate != null)
 			{
-				tbb_GlobalUpdate.Click -= value2;
+				tbb_GlobalUpdate.Click -= handler;
 			}
 			_tbb_GlobalUpdate = value;
 			tbb_GlobalUpdate = _tbb_GlobalUpdate;
 			if (tbb_GlobalUpdate != null)
 			{
-				tbb_GlobalUpdate.Click += value2;
+				tbb_GlobalUpdate.Click += handler;
 			}
 		}
 	}
@@ -531,17 +531,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_OpenModelTable_Click;
+			EventHandler handler = tbb_OpenModelTable_Click;
 			ToolBarButton tbb_OpenModelTable = _tbb_OpenModelTable;
 			if (tbb_OpenModelTable != null)
 			{
-				tbb_OpenModelTable.Click -= value2;
+				tbb_OpenModelTable.Click -= handler;
 			}
 			_tbb_OpenModelTable = value;
 			tbb_OpenModelTable = _tbb_OpenModelTable;
 			if (tbb_OpenModelTable != null)
 			{
-				tbb_OpenModelTable.Click += value2;
+				tbb_OpenModelTable.Click += handler;
 			}
 		}
 	}
@@ -555,17 +555,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_Print_Click;
+			EventHandler handler = tbb_Print_Click;
 			ToolBarButton tbb_Print = _tbb_Print;
 			if (tbb_Print != null)
 			{
-				tbb_Print.Click -= value2;
+				tbb_Print.Click -= handler;
 			}
 			_tbb_Print = value;
 			tbb_Print = _tbb_Print;
 			if (tbb_Print != null)
 			{
-				tbb_Print.Click += value2;
+				tbb_Print.Click += handler;
 			}
 		}
 	}
@@ -579,17 +579,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_AutoZoom_Click;
+			EventHandler handler = tbb_AutoZoom_Click;
 			ToolBarButton tbb_AutoZoom = _tbb_AutoZoom;
 			if (tbb_AutoZoom != null)
 			{
-				tbb_AutoZoom.Click -= value2;
+				tbb_AutoZoom.Click -= handler;
 			}
 			_tbb_AutoZoom = value;
 			tbb_AutoZoom = _tbb_AutoZoom;
 			if (tbb_AutoZoom != null)
 			{
-				tbb_AutoZoom.Click += value2;
+				tbb_AutoZoom.Click += handler;
 			}
 		}
 	}
@@ -603,17 +603,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_RelatedHighlight_Click;
+			EventHandler handler = tbb_RelatedHighlight_Click;
 			ToolBarButton tbb_RelatedHighlight = _tbb_RelatedHighlight;
 			if (tbb_RelatedHighlight != null)
 			{
-				tbb_RelatedHighlight.Click -= value2;
+				tbb_RelatedHighlight.Click -= handler;
 			}
 			_tbb_RelatedHighlight = value;
 			tbb_RelatedHighlight = _tbb_RelatedHighlight;
 			if (tbb_RelatedHighlight != null)
 			{
-				tbb_RelatedHighlight.Click += value2;
+				tbb_RelatedHighlight.Click += handler;
 			}
 		}
 	}
@@ -627,17 +627,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_Colorize_Click;
+			EventHandler handler = tbb_Colorize_Click;
 			ToolBarButton tbb_Colorize = _tbb_Colorize;
 			if (tbb_Colorize != null)
 			{
-				tbb_Colorize.Click -= value2;
+				tbb_Colorize.Click -= handler;
 			}
 			_tbb_Colorize = value;
 			tbb_Colorize = _tbb_Colorize;
 			if (tbb_Colorize != null)
 			{
-				tbb_Colorize.Click += value2;
+				tbb_Colorize.Click += handler;
 			}
 		}
 	}
@@ -651,17 +651,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_ColorizeAll_Click;
+			EventHandler handler = tbb_ColorizeAll_Click;
 			ToolBarButton tbb_ColorizeAll = _tbb_ColorizeAll;
 			if (tbb_ColorizeAll != null)
 			{
-				tbb_ColorizeAll.Click -= value2;
+				tbb_ColorizeAll.Click -= handler;
 			}
 			_tbb_ColorizeAll = value;
 			tbb_ColorizeAll = _tbb_ColorizeAll;
 			if (tbb_ColorizeAll != null)
 			{
-				tbb_ColorizeAll.Click += value2;
+				tbb_ColorizeAll.Click += handler;
 			}
 		}
 	}
@@ -675,17 +675,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = tbb_UnColorize_Click;
+			EventHandler handler = tbb_UnColorize_Click;
 			ToolBarButton tbb_UnColorize = _tbb_UnColorize;
 			if (tbb_UnColorize != null)
 			{
-				tbb_UnColorize.Click -= value2;
+				tbb_UnColorize.Click -= handler;
 			}
 			_tbb_UnColorize = value;
 			tbb_UnColorize = _tbb_UnColorize;
 			if (tbb_UnColorize != null)
 			{
-				tbb_UnColorize.Click += value2;
+				tbb_UnColorize.Click += handler;
 			}
 		}
 	}
@@ -712,17 +712,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_DocumentManager_Click;
+			MenuItemClickEventHandler handler = mnu_DocumentManager_Click;
 			MenuItem mnu_DocumentManager = _mnu_DocumentManager;
 			if (mnu_DocumentManager != null)
 			{
-				mnu_DocumentManager.Click -= value2;
+				mnu_DocumentManager.Click -= handler;
 			}
 			_mnu_DocumentManager = value;
 			mnu_DocumentManager = _mnu_DocumentManager;
 			if (mnu_DocumentManager != null)
 			{
-				mnu_DocumentManager.Click += value2;
+				mnu_DocumentManager.Click += handler;
 			}
 		}
 	}
@@ -762,17 +762,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_TabsVisible_Click;
+			MenuItemClickEventHandler handler = mnu_TabsVisible_Click;
 			MenuItem mnu_TabsVisible = _mnu_TabsVisible;
 			if (mnu_TabsVisible != null)
 			{
-				mnu_TabsVisible.Click -= value2;
+				mnu_TabsVisible.Click -= handler;
 			}
 			_mnu_TabsVisible = value;
 			mnu_TabsVisible = _mnu_TabsVisible;
 			if (mnu_TabsVisible != null)
 			{
-				mnu_TabsVisible.Click += value2;
+				mnu_TabsVisible.Click += handler;
 			}
 		}
 	}
@@ -812,17 +812,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_DefaultModeEdit_Click;
+			MenuItemClickEventHandler handler = mnu_DefaultModeEdit_Click;
 			MenuItem mnu_DefaultModeEdit = _mnu_DefaultModeEdit;
 			if (mnu_DefaultModeEdit != null)
 			{
-				mnu_DefaultModeEdit.Click -= value2;
+				mnu_DefaultModeEdit.Click -= handler;
 			}
 			_mnu_DefaultModeEdit = value;
 			mnu_DefaultModeEdit = _mnu_DefaultModeEdit;
 			if (mnu_DefaultModeEdit != null)
 			{
-				mnu_DefaultModeEdit.Click += value2;
+				mnu_DefaultModeEdit.Click += handler;
 			}
 		}
 	}
@@ -836,17 +836,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_DefaultModeFilter_Click;
+			MenuItemClickEventHandler handler = mnu_DefaultModeFilter_Click;
 			MenuItem mnu_DefaultModeFilter = _mnu_DefaultModeFilter;
 			if (mnu_DefaultModeFilter != null)
 			{
-				mnu_DefaultModeFilter.Click -= value2;
+				mnu_DefaultModeFilter.Click -= handler;
 			}
 			_mnu_DefaultModeFilter = value;
 			mnu_DefaultModeFilter = _mnu_DefaultModeFilter;
 			if (mnu_DefaultModeFilter != null)
 			{
-				mnu_DefaultModeFilter.Click += value2;
+				mnu_DefaultModeFilter.Click += handler;
 			}
 		}
 	}
@@ -873,17 +873,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_StartModeView_Click;
+			MenuItemClickEventHandler handler = mnu_StartModeView_Click;
 			MenuItem mnu_StartModeView = _mnu_StartModeView;
 			if (mnu_StartModeView != null)
 			{
-				mnu_StartModeView.Click -= value2;
+				mnu_StartModeView.Click -= handler;
 			}
 			_mnu_StartModeView = value;
 			mnu_StartModeView = _mnu_StartModeView;
 			if (mnu_StartModeView != null)
 			{
-				mnu_StartModeView.Click += value2;
+				mnu_StartModeView.Click += handler;
 			}
 		}
 	}
@@ -897,17 +897,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_StartModeEmptyView_Click;
+			MenuItemClickEventHandler handler = mnu_StartModeEmptyView_Click;
 			MenuItem mnu_StartModeEmptyView = _mnu_StartModeEmptyView;
 			if (mnu_StartModeEmptyView != null)
 			{
-				mnu_StartModeEmptyView.Click -= value2;
+				mnu_StartModeEmptyView.Click -= handler;
 			}
 			_mnu_StartModeEmptyView = value;
 			mnu_StartModeEmptyView = _mnu_StartModeEmptyView;
 			if (mnu_StartModeEmptyView != null)
 			{
-				mnu_StartModeEmptyView.Click += value2;
+				mnu_StartModeEmptyView.Click += handler;
 			}
 		}
 	}
@@ -921,17 +921,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_StartModeFilter_Click;
+			MenuItemClickEventHandler handler = mnu_StartModeFilter_Click;
 			MenuItem mnu_StartModeFilter = _mnu_StartModeFilter;
 			if (mnu_StartModeFilter != null)
 			{
-				mnu_StartModeFilter.Click -= value2;
+				mnu_StartModeFilter.Click -= handler;
 			}
 			_mnu_StartModeFilter = value;
 			mnu_StartModeFilter = _mnu_StartModeFilter;
 			if (mnu_StartModeFilter != null)
 			{
-				mnu_StartModeFilter.Click += value2;
+				mnu_StartModeFilter.Click += handler;
 			}
 		}
 	}
@@ -945,17 +945,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_BookmarkFilter_Click;
+			MenuItemClickEventHandler handler = mnu_BookmarkFilter_Click;
 			MenuItem mnu_BookmarkFilter = _mnu_BookmarkFilter;
 			if (mnu_BookmarkFilter != null)
 			{
-				mnu_BookmarkFilter.Click -= value2;
+				mnu_BookmarkFilter.Click -= handler;
 			}
 			_mnu_BookmarkFilter = value;
 			mnu_BookmarkFilter = _mnu_BookmarkFilter;
 			if (mnu_BookmarkFilter != null)
 			{
-				mnu_BookmarkFilter.Click += value2;
+				mnu_BookmarkFilter.Click += handler;
 			}
 		}
 	}
@@ -982,17 +982,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_BookmarkDelete_Click;
+			MenuItemClickEventHandler handler = mnu_BookmarkDelete_Click;
 			MenuItem mnu_BookmarkDelete = _mnu_BookmarkDelete;
 			if (mnu_BookmarkDelete != null)
 			{
-				mnu_BookmarkDelete.Click -= value2;
+				mnu_BookmarkDelete.Click -= handler;
 			}
 			_mnu_BookmarkDelete = value;
 			mnu_BookmarkDelete = _mnu_BookmarkDelete;
 			if (mnu_BookmarkDelete != null)
 			{
-				mnu_BookmarkDelete.Click += value2;
+				mnu_BookmarkDelete.Click += handler;
 			}
 		}
 	}
@@ -1006,17 +1006,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_DeleteAll_Click;
+			MenuItemClickEventHandler handler = mnu_DeleteAll_Click;
 			MenuItem mnu_DeleteAll = _mnu_DeleteAll;
 			if (mnu_DeleteAll != null)
 			{
-				mnu_DeleteAll.Click -= value2;
+				mnu_DeleteAll.Click -= handler;
 			}
 			_mnu_DeleteAll = value;
 			mnu_DeleteAll = _mnu_DeleteAll;
 			if (mnu_DeleteAll != null)
 			{
-				mnu_DeleteAll.Click += value2;
+				mnu_DeleteAll.Click += handler;
 			}
 		}
 	}
@@ -1030,17 +1030,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_Print_Click;
+			MenuItemClickEventHandler handler = mnu_Print_Click;
 			MenuItem mnu_Print = _mnu_Print;
 			if (mnu_Print != null)
 			{
-				mnu_Print.Click -= value2;
+				mnu_Print.Click -= handler;
 			}
 			_mnu_Print = value;
 			mnu_Print = _mnu_Print;
 			if (mnu_Print != null)
 			{
-				mnu_Print.Click += value2;
+				mnu_Print.Click += handler;
 			}
 		}
 	}
@@ -1054,17 +1054,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_Projection_Click;
+			MenuItemClickEventHandler handler = mnu_Projection_Click;
 			MenuItem mnu_Projection = _mnu_Projection;
 			if (mnu_Projection != null)
 			{
-				mnu_Projection.Click -= value2;
+				mnu_Projection.Click -= handler;
 			}
 			_mnu_Projection = value;
 			mnu_Projection = _mnu_Projection;
 			if (mnu_Projection != null)
 			{
-				mnu_Projection.Click += value2;
+				mnu_Projection.Click += handler;
 			}
 		}
 	}
@@ -1078,17 +1078,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_SqlFilter_Click;
+			MenuItemClickEventHandler handler = mnu_SqlFilter_Click;
 			MenuItem mnu_SqlFilter = _mnu_SqlFilter;
 			if (mnu_SqlFilter != null)
 			{
-				mnu_SqlFilter.Click -= value2;
+				mnu_SqlFilter.Click -= handler;
 			}
 			_mnu_SqlFilter = value;
 			mnu_SqlFilter = _mnu_SqlFilter;
 			if (mnu_SqlFilter != null)
 			{
-				mnu_SqlFilter.Click += value2;
+				mnu_SqlFilter.Click += handler;
 			}
 		}
 	}
@@ -1115,17 +1115,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_FiltersExecute_Click;
+			MenuItemClickEventHandler handler = mnu_FiltersExecute_Click;
 			MenuItem mnu_FiltersExecute = _mnu_FiltersExecute;
 			if (mnu_FiltersExecute != null)
 			{
-				mnu_FiltersExecute.Click -= value2;
+				mnu_FiltersExecute.Click -= handler;
 			}
 			_mnu_FiltersExecute = value;
 			mnu_FiltersExecute = _mnu_FiltersExecute;
 			if (mnu_FiltersExecute != null)
 			{
-				mnu_FiltersExecute.Click += value2;
+				mnu_FiltersExecute.Click += handler;
 			}
 		}
 	}
@@ -1139,17 +1139,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_FiltersManager_Click;
+			MenuItemClickEventHandler handler = mnu_FiltersManager_Click;
 			MenuItem mnu_FiltersManager = _mnu_FiltersManager;
 			if (mnu_FiltersManager != null)
 			{
-				mnu_FiltersManager.Click -= value2;
+				mnu_FiltersManager.Click -= handler;
 			}
 			_mnu_FiltersManager = value;
 			mnu_FiltersManager = _mnu_FiltersManager;
 			if (mnu_FiltersManager != null)
 			{
-				mnu_FiltersManager.Click += value2;
+				mnu_FiltersManager.Click += handler;
 			}
 		}
 	}
@@ -1189,17 +1189,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_AutoHighlight_Click;
+			MenuItemClickEventHandler handler = mnu_AutoHighlight_Click;
 			MenuItem mnu_AutoHighlight = _mnu_AutoHighlight;
 			if (mnu_AutoHighlight != null)
 			{
-				mnu_AutoHighlight.Click -= value2;
+				mnu_AutoHighlight.Click -= handler;
 			}
 			_mnu_AutoHighlight = value;
 			mnu_AutoHighlight = _mnu_AutoHighlight;
 			if (mnu_AutoHighlight != null)
 			{
-				mnu_AutoHighlight.Click += value2;
+				mnu_AutoHighlight.Click += handler;
 			}
 		}
 	}
@@ -1278,17 +1278,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnuCopyRecord_Click;
+			MenuItemClickEventHandler handler = mnuCopyRecord_Click;
 			MenuItem mnu_CopyRecord = _mnu_CopyRecord;
 			if (mnu_CopyRecord != null)
 			{
-				mnu_CopyRecord.Click -= value2;
+				mnu_CopyRecord.Click -= handler;
 			}
 			_mnu_CopyRecord = value;
 			mnu_CopyRecord = _mnu_CopyRecord;
 			if (mnu_CopyRecord != null)
 			{
-				mnu_CopyRecord.Click += value2;
+				mnu_CopyRecord.Click += handler;
 			}
 		}
 	}
@@ -1302,17 +1302,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnuPasteRecord_Click;
+			MenuItemClickEventHandler handler = mnuPasteRecord_Click;
 			MenuItem mnu_PasteRecord = _mnu_PasteRecord;
 			if (mnu_PasteRecord != null)
 			{
-				mnu_PasteRecord.Click -= value2;
+				mnu_PasteRecord.Click -= handler;
 			}
 			_mnu_PasteRecord = value;
 			mnu_PasteRecord = _mnu_PasteRecord;
 			if (mnu_PasteRecord != null)
 			{
-				mnu_PasteRecord.Click += value2;
+				mnu_PasteRecord.Click += handler;
 			}
 		}
 	}
@@ -1326,17 +1326,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnuCopyAddPasteRecord_Click;
+			MenuItemClickEventHandler handler = mnuCopyAddPasteRecord_Click;
 			MenuItem mnu_CopyAddPasteRecord = _mnu_CopyAddPasteRecord;
 			if (mnu_CopyAddPasteRecord != null)
 			{
-				mnu_CopyAddPasteRecord.Click -= value2;
+				mnu_CopyAddPasteRecord.Click -= handler;
 			}
 			_mnu_CopyAddPasteRecord = value;
 			mnu_CopyAddPasteRecord = _mnu_CopyAddPasteRecord;
 			if (mnu_CopyAddPasteRecord != null)
 			{
-				mnu_CopyAddPasteRecord.Click += value2;
+				mnu_CopyAddPasteRecord.Click += handler;
 			}
 		}
 	}
@@ -1350,17 +1350,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_ReferenceRecordAdd_Click;
+			MenuItemClickEventHandler handler = mnu_ReferenceRecordAdd_Click;
 			MenuItem mnu_ReferenceRecordAdd = _mnu_ReferenceRecordAdd;
 			if (mnu_ReferenceRecordAdd != null)
 			{
-				mnu_ReferenceRecordAdd.Click -= value2;
+				mnu_ReferenceRecordAdd.Click -= handler;
 			}
 			_mnu_ReferenceRecordAdd = value;
 			mnu_ReferenceRecordAdd = _mnu_ReferenceRecordAdd;
 			if (mnu_ReferenceRecordAdd != null)
 			{
-				mnu_ReferenceRecordAdd.Click += value2;
+				mnu_ReferenceRecordAdd.Click += handler;
 			}
 		}
 	}
@@ -1374,17 +1374,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_ReferenceRecordDrop_Click;
+			MenuItemClickEventHandler handler = mnu_ReferenceRecordDrop_Click;
 			MenuItem mnu_ReferenceRecordDrop = _mnu_ReferenceRecordDrop;
 			if (mnu_ReferenceRecordDrop != null)
 			{
-				mnu_ReferenceRecordDrop.Click -= value2;
+				mnu_ReferenceRecordDrop.Click -= handler;
 			}
 			_mnu_ReferenceRecordDrop = value;
 			mnu_ReferenceRecordDrop = _mnu_ReferenceRecordDrop;
 			if (mnu_ReferenceRecordDrop != null)
 			{
-				mnu_ReferenceRecordDrop.Click += value2;
+				mnu_ReferenceRecordDrop.Click += handler;
 			}
 		}
 	}
@@ -1411,17 +1411,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_ReferenceRecordModify_Click;
+			MenuItemClickEventHandler handler = mnu_ReferenceRecordModify_Click;
 			MenuItem mnu_ReferenceRecordModify = _mnu_ReferenceRecordModify;
 			if (mnu_ReferenceRecordModify != null)
 			{
-				mnu_ReferenceRecordModify.Click -= value2;
+				mnu_ReferenceRecordModify.Click -= handler;
 			}
 			_mnu_ReferenceRecordModify = value;
 			mnu_ReferenceRecordModify = _mnu_ReferenceRecordModify;
 			if (mnu_ReferenceRecordModify != null)
 			{
-				mnu_ReferenceRecordModify.Click += value2;
+				mnu_ReferenceRecordModify.Click += handler;
 			}
 		}
 	}
@@ -1448,17 +1448,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_ShowDeletedRecords_Click;
+			MenuItemClickEventHandler handler = mnu_ShowDeletedRecords_Click;
 			MenuItem mnu_ShowDeletedRecords = _mnu_ShowDeletedRecords;
 			if (mnu_ShowDeletedRecords != null)
 			{
-				mnu_ShowDeletedRecords.Click -= value2;
+				mnu_ShowDeletedRecords.Click -= handler;
 			}
 			_mnu_ShowDeletedRecords = value;
 			mnu_ShowDeletedRecords = _mnu_ShowDeletedRecords;
 			if (mnu_ShowDeletedRecords != null)
 			{
-				mnu_ShowDeletedRecords.Click += value2;
+				mnu_ShowDeletedRecords.Click += handler;
 			}
 		}
 	}
@@ -1472,17 +1472,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			MenuItemClickEventHandler value2 = mnu_UnDelete_Click;
+			MenuItemClickEventHandler handler = mnu_UnDelete_Click;
 			MenuItem mnu_UnDelete = _mnu_UnDelete;
 			if (mnu_UnDelete != null)
 			{
-				mnu_UnDelete.Click -= value2;
+				mnu_UnDelete.Click -= handler;
 			}
 			_mnu_UnDelete = value;
 			mnu_UnDelete = _mnu_UnDelete;
 			if (mnu_UnDelete != null)
 			{
-				mnu_UnDelete.Click += value2;
+				mnu_UnDelete.Click += handler;
 			}
 		}
 	}
@@ -1496,17 +1496,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			ConfirmBoxEventHandler value2 = ConfirmBoxBookmarkDelete_Click;
+			ConfirmBoxEventHandler handler = ConfirmBoxBookmarkDelete_Click;
 			ConfirmBox confirmBoxBookmarkDelete = _ConfirmBoxBookmarkDelete;
 			if (confirmBoxBookmarkDelete != null)
 			{
-				confirmBoxBookmarkDelete.Executed -= value2;
+				confirmBoxBookmarkDelete.Executed -= handler;
 			}
 			_ConfirmBoxBookmarkDelete = value;
 			confirmBoxBookmarkDelete = _ConfirmBoxBookmarkDelete;
 			if (confirmBoxBookmarkDelete != null)
 			{
-				confirmBoxBookmarkDelete.Executed += value2;
+				confirmBoxBookmarkDelete.Executed += handler;
 			}
 		}
 	}
@@ -1520,17 +1520,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			ConfirmBoxEventHandler value2 = ConfirmBoxDelete_Click;
+			ConfirmBoxEventHandler handler = ConfirmBoxDelete_Click;
 			ConfirmBox conformBoxDelete = _ConformBoxDelete;
 			if (conformBoxDelete != null)
 			{
-				conformBoxDelete.Executed -= value2;
+				conformBoxDelete.Executed -= handler;
 			}
 			_ConformBoxDelete = value;
 			conformBoxDelete = _ConformBoxDelete;
 			if (conformBoxDelete != null)
 			{
-				conformBoxDelete.Executed += value2;
+				conformBoxDelete.Executed += handler;
 			}
 		}
 	}
@@ -1544,17 +1544,17 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			ConfirmBoxEventHandler value2 = ConfirmBoxDeleteAll_Executed;
+			ConfirmBoxEventHandler handler = ConfirmBoxDeleteAll_Executed;
 			ConfirmBox confirmBoxDeleteAll = _ConfirmBoxDeleteAll;
 			if (confirmBoxDeleteAll != null)
 			{
-				confirmBoxDeleteAll.Executed -= value2;
+				confirmBoxDeleteAll.Executed -= handler;
 			}
 			_ConfirmBoxDeleteAll = value;
 			confirmBoxDeleteAll = _ConfirmBoxDeleteAll;
 			if (confirmBoxDeleteAll != null)
 			{
-				confirmBoxDeleteAll.Executed += value2;
+				confirmBoxDeleteAll.Executed += handler;
 			}
 		}
 	}
@@ -1568,23 +1568,23 @@ public partial class BasisDialog : DialogPlugIn
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			Autodesk.Map.IM.Events.JobAfterRollbackHandler value2 = mConnection_JobAfterRollback;
-			Autodesk.Map.IM.Events.JobEventHandler value3 = mConnection_JobUpdated;
-			Autodesk.Map.IM.Events.JobEventHandler value4 = mConnection_JobSelected;
+			Autodesk.Map.IM.Events.JobAfterRollbackHandler rollbackHandler = mConnection_JobAfterRollback;
+			Autodesk.Map.IM.Events.JobEventHandler updatedHandler = mConnection_JobUpdated;
+			Autodesk.Map.IM.Events.JobEventHandler selectedHandler = mConnection_JobSelected;
 			TBConnection connection = _mConnection;
 			if (connection != null)
 			{
-				connection.JobAfterRollback -= value2;
-				connection.JobUpdated -= value3;
-				connection.JobSelected -= value4;
+				connection.JobAfterRollback -= rollbackHandler;
+				connection.JobUpdated -= updatedHandler;
+				connection.JobSelected -= selectedHandler;
 			}
 			_mConnection = value;
 			connection = _mConnection;
 			if (connection != null)
 			{
-				connection.JobAfterRollback += value2;
-				connection.JobUpdated += value3;
-				connection.JobSelected += value4;
+				connection.JobAfterRollback += rollbackHandler;
+				connection.JobUpdated += updatedHandler;
+				connection.JobSelected += selectedHandler;
 			}
 		}
 	}

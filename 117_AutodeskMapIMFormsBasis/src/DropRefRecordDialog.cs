@@ -50,17 +50,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(ButtonClose_Click);
+                EventHandler handler = new EventHandler(ButtonClose_Click);
                 Button buttonClose = this._ButtonClose;
                 if (buttonClose != null)
                 {
-                    buttonClose.Click -= value2;
+                    buttonClose.Click -= handler;
                 }
                 this._ButtonClose = value;
                 buttonClose = this._ButtonClose;
                 if (buttonClose != null)
                 {
-                    buttonClose.Click += value2;
+                    buttonClose.Click += handler;
                 }
             }
         }
@@ -89,17 +89,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(ButtonHelp_Click);
+                EventHandler handler = new EventHandler(ButtonHelp_Click);
                 Button buttonHelp = this._ButtonHelp;
                 if (buttonHelp != null)
                 {
-                    buttonHelp.Click -= value2;
+                    buttonHelp.Click -= handler;
                 }
                 this._ButtonHelp = value;
                 buttonHelp = this._ButtonHelp;
                 if (buttonHelp != null)
                 {
-                    buttonHelp.Click += value2;
+                    buttonHelp.Click += handler;
                 }
             }
         }
@@ -114,17 +114,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(ButtonOK_Click);
+                EventHandler handler = new EventHandler(ButtonOK_Click);
                 Button buttonOK = this._ButtonOK;
                 if (buttonOK != null)
                 {
-                    buttonOK.Click -= value2;
+                    buttonOK.Click -= handler;
                 }
                 this._ButtonOK = value;
                 buttonOK = this._ButtonOK;
                 if (buttonOK != null)
                 {
-                    buttonOK.Click += value2;
+                    buttonOK.Click += handler;
                 }
             }
         }

@@ -96,17 +96,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ButtonOK_Click;
+                EventHandler handler = ButtonOK_Click;
                 Button buttonOK = _ButtonOK;
                 if (buttonOK != null)
                 {
-                    buttonOK.Click -= value2;
+                    buttonOK.Click -= handler;
                 }
                 _ButtonOK = value;
                 buttonOK = _ButtonOK;
                 if (buttonOK != null)
                 {
-                    buttonOK.Click += value2;
+                    buttonOK.Click += handler;
                 }
             }
         }
@@ -121,17 +121,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ButtonHelp_Click;
+                EventHandler handler = ButtonHelp_Click;
                 Button buttonHelp = _ButtonHelp;
                 if (buttonHelp != null)
                 {
-                    buttonHelp.Click -= value2;
+                    buttonHelp.Click -= handler;
                 }
                 _ButtonHelp = value;
                 buttonHelp = _ButtonHelp;
                 if (buttonHelp != null)
                 {
-                    buttonHelp.Click += value2;
+                    buttonHelp.Click += handler;
                 }
             }
         }
@@ -146,17 +146,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ButtonCancel_Click;
+                EventHandler handler = ButtonCancel_Click;
                 Button buttonCancel = _ButtonCancel;
                 if (buttonCancel != null)
                 {
-                    buttonCancel.Click -= value2;
+                    buttonCancel.Click -= handler;
                 }
                 _ButtonCancel = value;
                 buttonCancel = _ButtonCancel;
                 if (buttonCancel != null)
                 {
-                    buttonCancel.Click += value2;
+                    buttonCancel.Click += handler;
                 }
             }
         }
@@ -205,17 +205,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                CancelEventHandler value2 = mMultiInputBox_Executed;
+                CancelEventHandler handler = mMultiInputBox_Executed;
                 MultiInputBox multiInputBox = _mMultiInputBox;
                 if (multiInputBox != null)
                 {
-                    multiInputBox.Executed -= value2;
+                    multiInputBox.Executed -= handler;
                 }
                 _mMultiInputBox = value;
                 multiInputBox = _mMultiInputBox;
                 if (multiInputBox != null)
                 {
-                    multiInputBox.Executed += value2;
+                    multiInputBox.Executed += handler;
                 }
             }
         }

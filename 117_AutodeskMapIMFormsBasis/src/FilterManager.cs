@@ -90,17 +90,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(ButtonCancel_Click);
+                EventHandler handler = new EventHandler(ButtonCancel_Click);
                 Button buttonCancel = this._ButtonCancel;
                 if (buttonCancel != null)
                 {
-                    buttonCancel.Click -= value2;
+                    buttonCancel.Click -= handler;
                 }
                 this._ButtonCancel = value;
                 buttonCancel = this._ButtonCancel;
                 if (buttonCancel != null)
                 {
-                    buttonCancel.Click += value2;
+                    buttonCancel.Click += handler;
                 }
             }
         }
@@ -115,17 +115,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(ButtonRemove_Click);
+                EventHandler handler = new EventHandler(ButtonRemove_Click);
                 Button buttonRemove = this._ButtonRemove;
                 if (buttonRemove != null)
                 {
-                    buttonRemove.Click -= value2;
+                    buttonRemove.Click -= handler;
                 }
                 this._ButtonRemove = value;
                 buttonRemove = this._ButtonRemove;
                 if (buttonRemove != null)
                 {
-                    buttonRemove.Click += value2;
+                    buttonRemove.Click += handler;
                 }
             }
         }
@@ -140,17 +140,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(ButtonAdd_Click);
+                EventHandler handler = new EventHandler(ButtonAdd_Click);
                 Button buttonAdd = this._ButtonAdd;
                 if (buttonAdd != null)
                 {
-                    buttonAdd.Click -= value2;
+                    buttonAdd.Click -= handler;
                 }
                 this._ButtonAdd = value;
                 buttonAdd = this._ButtonAdd;
                 if (buttonAdd != null)
                 {
-                    buttonAdd.Click += value2;
+                    buttonAdd.Click += handler;
                 }
             }
         }
@@ -165,17 +165,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(ButtonHelp_Click);
+                EventHandler handler = new EventHandler(ButtonHelp_Click);
                 Button buttonHelp = this._ButtonHelp;
                 if (buttonHelp != null)
                 {
-                    buttonHelp.Click -= value2;
+                    buttonHelp.Click -= handler;
                 }
                 this._ButtonHelp = value;
                 buttonHelp = this._ButtonHelp;
                 if (buttonHelp != null)
                 {
-                    buttonHelp.Click += value2;
+                    buttonHelp.Click += handler;
                 }
             }
         }
@@ -190,17 +190,17 @@ namespace Autodesk.Map.IM.Forms.Basis
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(ButtonModify_Click);
+                EventHandler handler = new EventHandler(ButtonModify_Click);
                 Button buttonModify = this._ButtonModify;
                 if (buttonModify != null)
                 {
-                    buttonModify.Click -= value2;
+                    buttonModify.Click -= handler;
                 }
                 this._ButtonModify = value;
                 buttonModify = this._ButtonModify;
                 if (buttonModify != null)
                 {
-                    buttonModify.Click += value2;
+                    buttonModify.Click += handler;
                 }
             }
         }

@@ -50,17 +50,17 @@ namespace Autodesk.Map.IM.Forms.Basis
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				CancelEventHandler value2 = mMultiInputBox_Executed;
+				CancelEventHandler handler = mMultiInputBox_Executed;
 				MultiInputBox mMultiInputBox = _mMultiInputBox;
 				if (mMultiInputBox != null)
 				{
-					mMultiInputBox.Executed -= value2;
+					mMultiInputBox.Executed -= handler;
 				}
 				_mMultiInputBox = value;
 				mMultiInputBox = _mMultiInputBox;
 				if (mMultiInputBox != null)
 				{
-					mMultiInputBox.Executed += value2;
+					mMultiInputBox.Executed += handler;
 				}
 			}
 		}
@@ -74,17 +74,17 @@ namespace Autodesk.Map.IM.Forms.Basis
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = Button1_Click;
+				EventHandler handler = Button1_Click;
 				Button button = _Button1;
 				if (button != null)
 				{
-					button.Click -= value2;
+					button.Click -= handler;
 				}
 				_Button1 = value;
 				button = _Button1;
 				if (button != null)
 				{
-					button.Click += value2;
+					button.Click += handler;
 				}
 			}
 		}
@@ -106,17 +106,17 @@ namespace Autodesk.Map.IM.Forms.Basis
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonCancel_Click;
+				EventHandler handler = ButtonCancel_Click;
 				Button button = _ButtonCancel;
 				if (button != null)
 				{
-					button.Click -= value2;
+					button.Click -= handler;
 				}
 				_ButtonCancel = value;
 				button = _ButtonCancel;
 				if (button != null)
 				{
-					button.Click += value2;
+					button.Click += handler;
 				}
 			}
 		}
@@ -130,17 +130,17 @@ namespace Autodesk.Map.IM.Forms.Basis
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonOK_Click;
+				EventHandler handler = ButtonOK_Click;
 				Button button = _ButtonOK;
 				if (button != null)
 				{
-					button.Click -= value2;
+					button.Click -= handler;
 				}
 				_ButtonOK = value;
 				button = _ButtonOK;
 				if (button != null)
 				{
-					button.Click += value2;
+					button.Click += handler;
 				}
 			}
 		}
@@ -219,17 +219,17 @@ namespace Autodesk.Map.IM.Forms.Basis
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonCheck_Click;
+				EventHandler handler = ButtonCheck_Click;
 				Button button = _ButtonCheck;
 				if (button != null)
 				{
-					button.Click -= value2;
+					button.Click -= handler;
 				}
 				_ButtonCheck = value;
 				button = _ButtonCheck;
 				if (button != null)
 				{
-					button.Click += value2;
+					button.Click += handler;
 				}
 			}
 		}

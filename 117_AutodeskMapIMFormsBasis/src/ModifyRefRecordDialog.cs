@@ -46,16 +46,16 @@ namespace Autodesk.Map.IM.Forms.Basis
 				// Setting the property moves the Click handler from the old button to the new one.
 				// InitializeComponent assigns through these properties, so the handlers are hooked
 				// there.
-				EventHandler value2 = ButtonClose_Click;
+				EventHandler handler = ButtonClose_Click;
 				if (_ButtonClose != null)
 				{
-					_ButtonClose.Click -= value2;
+					_ButtonClose.Click -= handler;
 				}
 
 				_ButtonClose = value;
 				if (_ButtonClose != null)
 				{
-					_ButtonClose.Click += value2;
+					_ButtonClose.Click += handler;
 				}
 			}
 		}
@@ -84,16 +84,16 @@ namespace Autodesk.Map.IM.Forms.Basis
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonHelp_Click;
+				EventHandler handler = ButtonHelp_Click;
 				if (_ButtonHelp != null)
 				{
-					_ButtonHelp.Click -= value2;
+					_ButtonHelp.Click -= handler;
 				}
 
 				_ButtonHelp = value;
 				if (_ButtonHelp != null)
 				{
-					_ButtonHelp.Click += value2;
+					_ButtonHelp.Click += handler;
 				}
 			}
 		}
@@ -108,16 +108,16 @@ namespace Autodesk.Map.IM.Forms.Basis
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonOK_Click;
+				EventHandler handler = ButtonOK_Click;
 				if (_ButtonOK != null)
 				{
-					_ButtonOK.Click -= value2;
+					_ButtonOK.Click -= handler;
 				}
 
 				_ButtonOK = value;
 				if (_ButtonOK != null)
 				{
-					_ButtonOK.Click += value2;
+					_ButtonOK.Click += handler;
 				}
 			}
 		}
@@ -143,16 +143,16 @@ namespace Autodesk.Map.IM.Forms.Basis
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ListRef_DoubleClick;
+				EventHandler handler = ListRef_DoubleClick;
 				if (_ListRef != null)
 				{
-					_ListRef.DoubleClick -= value2;
+					_ListRef.DoubleClick -= handler;
 				}
 
 				_ListRef = value;
 				if (_ListRef != null)
 				{
-					_ListRef.DoubleClick += value2;
+					_ListRef.DoubleClick += handler;
 				}
 			}
 		}

@@ -413,13 +413,13 @@ namespace Autodesk.Map.IM.Forms.Basis
 		/// </summary>
 		private void FillAllProjections()
 		{
-			string value;
-			string val1 = " from " + base.Dialog.TableName + " a ";
+			string key;
+			string fromClause = " from " + base.Dialog.TableName + " a ";
 			// A filter is appended only when it sorts after the empty string, so an empty filter
 			// adds no where clause.
 			if (Operators.CompareString(base.Dialog.Filter, "", false) > 0)
 			{
-				val1 = val1 + " where " + base.Dialog.Filter;
+				fromClause = fromClause + " where " + base.Dialog.Filter;
 			}
 			this.Lst_All.Items.Clear();
 			foreach (Relation item in base.Dialog.Document.Connection.Relations)
@@ -428,17 +428,17 @@ namespace Autodesk.Map.IM.Forms.Basis
 				// table name already being upper case.
 				if (Operators.CompareString(item.ParentTableName.ToUpper(), base.Dialog.TableName, false) == 0)
 				{
-					value = item.ChildTableName + "| " + item.ChildColumnName + " in (select " + item.ParentColumnName + " " + val1 + ")";
-					string value2 = (item.ParentTableName + "." + item.ParentColumnName + " -> " + item.ChildTableName + "." + item.ChildColumnName).ToLower();
-					this.Lst_All.Items.Add(value, value2);
+					key = item.ChildTableName + "| " + item.ChildColumnName + " in (select " + item.ParentColumnName + " " + fromClause + ")";
+					string caption = (item.ParentTableName + "." + item.ParentColumnName + " -> " + item.ChildTableName + "." + item.ChildColumnName).ToLower();
+					this.Lst_All.Items.Add(key, caption);
 				}
 				// Not an else branch: a relation from a table to itself matches both tests and is
 				// listed twice, once per direction.
 				if (Operators.CompareString(item.ChildTableName.ToUpper(), base.Dialog.TableName, false) == 0)
 				{
-					value = item.ParentTableName + "| " + item.ParentColumnName + " in (select " + item.ChildColumnName + " " + val1 + ")";
-					string value2 = (item.ChildTableName + "." + item.ChildColumnName + " -> " + item.ParentTableName + "." + item.ParentColumnName).ToLower();
-					this.Lst_All.Items.Add(value, value2);
+					key = item.ParentTableName + "| " + item.ParentColumnName + " in (select " + item.ChildColumnName + " " + fromClause + ")";
+					string caption = (item.ChildTableName + "." + item.ChildColumnName + " -> " + item.ParentTableName + "." + item.ParentColumnName).ToLower();
+					this.Lst_All.Items.Add(key, caption);
 				}
 			}
 			if (this.Lst_All.Items.Count > 0)
