@@ -126,7 +126,7 @@ namespace Autodesk.Map.IM.Construct
             {
                 lengthSE = startPoint.Distance2D(endPoint);
 
-                // 2016_03_18: not always true! (#13579)
+                // 2016_03_18: not always true!
                 if(lengthSE < DimensionFeatureClass.Tolerance)
                     return;
 
@@ -137,7 +137,7 @@ namespace Autodesk.Map.IM.Construct
             {
                 lengthSE = startPoint.Distance3D(endPoint);
 
-                // 2016_03_18: not always true! (#13579)
+                // 2016_03_18: not always true!
                 if(lengthSE < DimensionFeatureClass.Tolerance)
                     return;
 
@@ -153,7 +153,7 @@ namespace Autodesk.Map.IM.Construct
         /// </summary>
         protected virtual void CalculateOffset(Point offsetPoint)
         {
-            // 2016_03_18: offset can be zero if points are not moved first (#13579)
+            // 2016_03_18: offset can be zero if points are not moved first
             if(offsetPoint.Equals(startPoint) || offsetPoint.Equals(endPoint))
                 return;
 
@@ -251,7 +251,7 @@ namespace Autodesk.Map.IM.Construct
             newPoint.Attributes.Get(ATTR_FID_PARENT).Value = fidParent;
             newPoint.Attributes.Get(ATTR_ORIENTATION).Value = orientation;
 
-            // #01914: some type of points have no lines as reference
+            // some type of points have no lines as reference
             var qa = newPoint.Attributes.Get(ATTR_FID_LINE);
             if(fidLine == 0)
                 qa.Value = System.DBNull.Value;

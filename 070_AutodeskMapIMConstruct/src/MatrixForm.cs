@@ -1485,7 +1485,7 @@ namespace Autodesk.Map.IM.Construct
 
         /// <summary>
         /// This method sets the text (as azimuth) of the MatrixCell at the position defined by the hash table keys of the row and the column.
-        /// While we work in radian internally, we wish to display the azimouth to the GUI user with the greater of either the global lower precision of the system or the precision of the angular unit exactly as set in the map symbol settings, citing bug 371816
+        /// While we work in radian internally, we wish to display the azimouth to the GUI user with the greater of either the global lower precision of the system or the precision of the angular unit exactly as set in the map symbol settings
         /// </summary>
         /// <param name="hashTableKeyOfRow">Key for the row for hash table an x_Row, where x_Row is a field of an enumeration!</param>
         /// <param name="hashTableKeyOfColumn">Key of the column for hash table an x_Column, where x_Column is a field of an enumeration!</param>

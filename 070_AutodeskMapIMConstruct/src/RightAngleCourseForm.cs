@@ -41,7 +41,6 @@ namespace Autodesk.Map.IM.Construct
     private HashSet  _oldDrawingKeys   = new HashSet();
     private IList    _sectionBlocks    = new ArrayList();
     
-    //#7139
     private Forms.MenuItem menuViewHighlightElement = new Forms.MenuItem();
     
     private Forms.MenuItem menuRows       = new Forms.MenuItem();
@@ -718,7 +717,6 @@ namespace Autodesk.Map.IM.Construct
       
       e.Menu.MenuItems.Add(menuView, IM.Construct.Properties.Resources.MenuView);
 
-      // #7139
       menuView.MenuItems.Add(menuViewHighlightElement, IM.Construct.Properties.Resources.MenuHighlightConstructedFeature);
       menuViewHighlightElement.Click += new MenuItemClickEventHandler(menuViewHighlightElement_Click);
         
@@ -889,7 +887,7 @@ namespace Autodesk.Map.IM.Construct
       MatrixCell cell = matrix.SelectedCell;
       int row = cell.Row;
       int col = cell.Col;
-      //Bug#16345, re-calculated when pressing the enter key.
+      //re-calculated when pressing the enter key.
       if (col == 4 && RecalculateWhenLeaving())
       {
         UpdateMembersFromMatrix();
@@ -1254,7 +1252,7 @@ namespace Autodesk.Map.IM.Construct
         _outer.CalculateAndDraw();
         _outer.UpdateMatrixFromMembers();
         // The form is activated again after the map interaction so it regains focus.
-        _outer.Activate();//Bug#16360, let the form activate
+        _outer.Activate();//let the form activate
       }
       #endregion
       private void cell_RemovePointClick(object sender, EventArgs e)
