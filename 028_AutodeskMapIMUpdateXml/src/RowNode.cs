@@ -108,7 +108,7 @@ public class RowNode : StructureNode, IWithParent, IWithParent<FeatureClassNode>
       if (!ObjectComparer.Instance.Equals(cell.Value, otherValue))
         result = true;
 
-      // if primary key values are the same, but names differ, then we also consider the values different, for bugs like #1596
+      // if primary key values are the same, but names differ, then we also consider the values different
       if (otherCell != null && cell.GlobalizedValue != otherCell.GlobalizedValue)
         result = true;
 
@@ -224,7 +224,7 @@ public class RowNode : StructureNode, IWithParent, IWithParent<FeatureClassNode>
       this.Operation = StructureOperation.Update;
     }
 
-    // #3096 merge row operation
+    // merge row operation
     if (this.Operation != other.Operation && other.Operation == StructureOperation.Delete) {
       this.Operation = StructureOperation.Delete;
       changed = true;
@@ -957,7 +957,7 @@ public class RowNode : StructureNode, IWithParent, IWithParent<FeatureClassNode>
           return ObjectComparer.Instance.Equals(cellNode.Value, otherCellNode.Value);
         }
 
-        // #7791 (before we compared the cells twice - now this is skipped)
+        // (before we compared the cells twice - now this is skipped)
         result &= ObjectComparer.Instance.Equals(cellNode.Value, otherCellNode.Value);
       }
 

@@ -1807,7 +1807,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
         }
 
-        var item2 = new DiffMergePropertiesItem();
+        var newProperties = new DiffMergePropertiesItem();
 
         var typeProperties = GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
         foreach (var typeProperty in typeProperties)
@@ -1821,7 +1821,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             if (typeProperty.IsDefinedCached(typeof(PrimaryKeyPropertyAttribute), false))
             {
-                item2.PrimaryKeyProperties.Add(typeProperty);
+                newProperties.PrimaryKeyProperties.Add(typeProperty);
             }
 
             var propertyType = typeProperty.PropertyType;
@@ -1836,7 +1836,7 @@ namespace Autodesk.Map.IM.Update.Xml
             // processed recursively as child nodes.
             if (typeof(TOperation).IsAssignableFrom(propertyType))
             {
-                item2.OperationSpecificProperties.Add(typeProperty);
+                newProperties.OperationSpecificProperties.Add(typeProperty);
                 continue;
             }
             if (propertyType.IsValueType ||
@@ -1844,7 +1844,7 @@ namespace Autodesk.Map.IM.Update.Xml
             {
                 // UndefinedProperties are usually attributes
                 // Example: <xs:attribute name="DestinationTag" type="xs:anyURI" use="optional" />
-                item2.UndefinedProperties.Add(typeProperty);
+                newProperties.UndefinedProperties.Add(typeProperty);
                 continue;
             }
             
@@ -1857,11 +1857,11 @@ namespace Autodesk.Map.IM.Update.Xml
 
                 // EnumerableProperties are usually nodes
                 // Examnple: <xs:element maxOccurs="unbounded" name="Image" type="xs:anyType" />
-                item2.EnumerableProperties.Add(typeProperty);
+                newProperties.EnumerableProperties.Add(typeProperty);
                 continue;
             }
                 
-            item2.UndefinedProperties.Add(typeProperty);
+            newProperties.UndefinedProperties.Add(typeProperty);
         }
 
         // Copy-on-write update: readers use the cache without locking, and a new map replaces the
@@ -1873,9 +1873,9 @@ namespace Autodesk.Map.IM.Update.Xml
             oldCache = cache;
             newCache = oldCache != null ? oldCache.Clone() : new HashMap<Type, DiffMergePropertiesItem>();
         }
-        while (newCache.Put(type, item2) && oldCache != Interlocked.CompareExchange(ref cache, newCache, oldCache));
+        while (newCache.Put(type, newProperties) && oldCache != Interlocked.CompareExchange(ref cache, newCache, oldCache));
 
-        properties = item2;
+        properties = newProperties;
     }
 
     /// <summary>

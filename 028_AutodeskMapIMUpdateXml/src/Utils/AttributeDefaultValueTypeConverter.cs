@@ -38,8 +38,7 @@ public class AttributeDefaultValueTypeConverter : TypeConverter
         TableAttributeNode attrNode;
         if (context == null)
         {
-            Object obj1 = base.ConvertFrom(context, culture, value);
-            return obj1;
+            return base.ConvertFrom(context, culture, value);
         }
         String str = value as String;
         // An empty string clears the default and yields null instead of being converted.
@@ -49,8 +48,7 @@ public class AttributeDefaultValueTypeConverter : TypeConverter
         }
         if ((attrNode = context.Instance as TableAttributeNode) == null)
         {
-            Object obj2 = base.ConvertFrom(context, culture, value);
-            return obj2;
+            return base.ConvertFrom(context, culture, value);
         }
         // A SQL SELECT expression is kept as a string whatever the attribute's data type.
         if (str != null && str.StartsWith("SELECT ", StringComparison.InvariantCultureIgnoreCase))
@@ -62,8 +60,7 @@ public class AttributeDefaultValueTypeConverter : TypeConverter
         {
             return convertedValue;
         }
-        Object obj3 = base.ConvertFrom(context, culture, value);
-        return obj3;
+        return base.ConvertFrom(context, culture, value);
     }
 
     [CanBeNull]
@@ -71,15 +68,13 @@ public class AttributeDefaultValueTypeConverter : TypeConverter
     {
         if (context == null)
         {
-            Object obj = base.ConvertTo(context, culture, value, destinationType);
-            return obj;
+            return base.ConvertTo(context, culture, value, destinationType);
         }
         if (destinationType == typeof(String))
         {
             return Convert.ToString(value, culture);
         }
-        Object obj1 = base.ConvertTo(context, culture, value, destinationType);
-        return obj1;
+        return base.ConvertTo(context, culture, value, destinationType);
     }
 
     public static Boolean ConvertValueToAttributeType([NotNull] TableAttributeNode attrNode, [CanBeNull] Object value, [NotNull] CultureInfo culture, [CanBeNull] out Object convertedValue)
