@@ -2561,7 +2561,7 @@ namespace Autodesk.Map.IM.Data
 				return myConnection.GetNextID(tableName, Attributes.PrimaryKey.Name, idGreater);
 			}
 
-			// #5867: Support Guid as primary key
+			// Support Guid as primary key
 			if (Attributes.PrimaryKey.IAttribute.DbDataType == Provider.DbDataType.String)
 			{
 				// String keys get a new GUID in its string form, so no database round trip is
@@ -2569,7 +2569,7 @@ namespace Autodesk.Map.IM.Data
 				return Guid.NewGuid().ToString();
 			}
 
-			// #5599 Support other types as successors of an ID column
+			// Support other types as successors of an ID column
 			if (primaryKey.DbDataType == Provider.DbDataType.Int16
 				|| primaryKey.DbDataType == Provider.DbDataType.Byte
 				|| ((primaryKey.DbDataType == Provider.DbDataType.Double

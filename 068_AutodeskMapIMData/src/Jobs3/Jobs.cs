@@ -1526,12 +1526,12 @@ namespace Autodesk.Map.IM.Data.Jobs3
           {
             if (reader.Read())
             {
-              int ptr0 = reader.GetOrdinal("job_version");
-              int ptr1 = reader.GetOrdinal("f_class_id");
+              int jobVersionOrdinal = reader.GetOrdinal("job_version");
+              int classIdOrdinal = reader.GetOrdinal("f_class_id");
               do
               {
-                long jobVer = reader.GetInt64(ptr0);
-                long fcId = reader.GetInt64(ptr1);
+                long jobVer = reader.GetInt64(jobVersionOrdinal);
+                long fcId = reader.GetInt64(classIdOrdinal);
                 deleteCollection.AddValue(fcId, jobVer);
               } while (reader.Read());
             }

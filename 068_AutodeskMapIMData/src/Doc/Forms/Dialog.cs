@@ -765,10 +765,10 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                     // while the field is still null, so when two threads race, the loser drops its
                     // own list and returns the one already stored. Every caller then shares the
                     // same DialogDetailList.
-                    DialogDetailList value2 = System.Threading.Interlocked.CompareExchange<DialogDetailList>(ref this.dialogDetails, value, null);
-                    if (value2 != null)
+                    DialogDetailList storedList = System.Threading.Interlocked.CompareExchange<DialogDetailList>(ref this.dialogDetails, value, null);
+                    if (storedList != null)
                     {
-                        value = value2;
+                        value = storedList;
                     }
                 }
                 return value;
@@ -786,10 +786,10 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 if (value == null)
                 {
                     value = new DialogFilterList(this);
-                    DialogFilterList value2 = System.Threading.Interlocked.CompareExchange<DialogFilterList>(ref this.dialogFilters, value, null);
-                    if (value2 != null)
+                    DialogFilterList storedList = System.Threading.Interlocked.CompareExchange<DialogFilterList>(ref this.dialogFilters, value, null);
+                    if (storedList != null)
                     {
-                        value = value2;
+                        value = storedList;
                     }
                 }
                 return value;
@@ -808,10 +808,10 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 if (value == null)
                 {
                     value = new DialogHighlightList(this);
-                    DialogHighlightList value2 = System.Threading.Interlocked.CompareExchange<DialogHighlightList>(ref this.dialogHighlights, value, null);
-                    if (value2 != null)
+                    DialogHighlightList storedList = System.Threading.Interlocked.CompareExchange<DialogHighlightList>(ref this.dialogHighlights, value, null);
+                    if (storedList != null)
                     {
-                        value = value2;
+                        value = storedList;
                     }
                 }
                 return value;
@@ -829,10 +829,10 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 if (value == null)
                 {
                     value = new DialogScriptcodeList(this);
-                    DialogScriptcodeList value2 = System.Threading.Interlocked.CompareExchange<DialogScriptcodeList>(ref this.dialogScriptcodes, value, null);
-                    if (value2 != null)
+                    DialogScriptcodeList storedList = System.Threading.Interlocked.CompareExchange<DialogScriptcodeList>(ref this.dialogScriptcodes, value, null);
+                    if (storedList != null)
                     {
-                        value = value2;
+                        value = storedList;
                     }
                 }
                 return value;
@@ -850,10 +850,10 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 if (value == null)
                 {
                     value = new DialogMachineUserList(this);
-                    DialogMachineUserList value2 = System.Threading.Interlocked.CompareExchange<DialogMachineUserList>(ref this.dialogMachineUsers, value, null);
-                    if (value2 != null)
+                    DialogMachineUserList storedList = System.Threading.Interlocked.CompareExchange<DialogMachineUserList>(ref this.dialogMachineUsers, value, null);
+                    if (storedList != null)
                     {
-                        value = value2;
+                        value = storedList;
                     }
                 }
                 return value;
@@ -871,10 +871,10 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 if (value == null)
                 {
                     value = new DialogUserList(this);
-                    DialogUserList value2 = System.Threading.Interlocked.CompareExchange<DialogUserList>(ref this.dialogUsers, value, null);
-                    if (value2 != null)
+                    DialogUserList storedList = System.Threading.Interlocked.CompareExchange<DialogUserList>(ref this.dialogUsers, value, null);
+                    if (storedList != null)
                     {
-                        value = value2;
+                        value = storedList;
                     }
                 }
                 return value;
@@ -892,10 +892,10 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 if (value == null)
                 {
                     value = new DialogProjectionList(this);
-                    DialogProjectionList value2 = System.Threading.Interlocked.CompareExchange<DialogProjectionList>(ref this.dialogProjections, value, null);
-                    if (value2 != null)
+                    DialogProjectionList storedList = System.Threading.Interlocked.CompareExchange<DialogProjectionList>(ref this.dialogProjections, value, null);
+                    if (storedList != null)
                     {
-                        value = value2;
+                        value = storedList;
                     }
                 }
                 return value;
@@ -913,10 +913,10 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 if (value == null)
                 {
                     value = new ControlList(this);
-                    ControlList value2 = System.Threading.Interlocked.CompareExchange<ControlList>(ref this.controls, value, null);
-                    if (value2 != null)
+                    ControlList storedList = System.Threading.Interlocked.CompareExchange<ControlList>(ref this.controls, value, null);
+                    if (storedList != null)
                     {
-                        value = value2;
+                        value = storedList;
                     }
                 }
                 return value;
@@ -947,10 +947,10 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 if (value == null)
                 {
                     value = new UsergroupDialogList(this);
-                    UsergroupDialogList value2 = System.Threading.Interlocked.CompareExchange<UsergroupDialogList>(ref this.usergroupDialogs, value, null);
-                    if (value2 != null)
+                    UsergroupDialogList storedList = System.Threading.Interlocked.CompareExchange<UsergroupDialogList>(ref this.usergroupDialogs, value, null);
+                    if (storedList != null)
                     {
-                        value = value2;
+                        value = storedList;
                     }
                 }
                 return value;

@@ -1583,9 +1583,9 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common
             case DbDataType.Int64: return false;
             case DbDataType.Single: return false;
           case DbDataType.String:
-            string value2 = (string)ConverterFactory.GetConverter(typeof(string))(value);
+            string text = (string)ConverterFactory.GetConverter(typeof(string))(value);
             // Strings over 200 characters count as large.
-            return value2 != null && value2.Length > 200;
+            return text != null && text.Length > 200;
             default: return true;
         }
       }
