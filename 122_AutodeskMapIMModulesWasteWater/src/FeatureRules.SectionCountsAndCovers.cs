@@ -461,13 +461,13 @@ namespace Autodesk.Map.IM.Modules.WasteWater
           if (pointFeatures.Length == 1)
           {
             //Update relation attribute on WW_COVER, point to polygon...
-            Attribute attributePoint2 = feature.Attributes["FID_FEATURE_1"];
-            Attribute attributePoint1 = feature.Attributes["FID_FEATURE_2"];
+            Attribute firstSlot = feature.Attributes["FID_FEATURE_1"];
+            Attribute secondSlot = feature.Attributes["FID_FEATURE_2"];
             long pointFid = pointFeatures[0].AttrFeature.FID;
-            if (attributePoint2.IsDBNull && (attributePoint1.IsDBNull || Convert.ToInt64(attributePoint1.Value) != pointFid))
-              attributePoint2.Value = pointFeatures[0].AttrFeature.FID;
-            else if (attributePoint1.IsDBNull && Convert.ToInt64(attributePoint2.Value) != pointFid)
-              attributePoint1.Value = pointFeatures[0].AttrFeature.FID;
+            if (firstSlot.IsDBNull && (secondSlot.IsDBNull || Convert.ToInt64(secondSlot.Value) != pointFid))
+              firstSlot.Value = pointFeatures[0].AttrFeature.FID;
+            else if (secondSlot.IsDBNull && Convert.ToInt64(firstSlot.Value) != pointFid)
+              secondSlot.Value = pointFeatures[0].AttrFeature.FID;
           }
         }
       }
@@ -511,27 +511,27 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 {
                   //Update relation attribute on WW_COVER, polygon to point...
                   //Check so that it's not already assigned
-                  Attribute attributePoint2 = coverFeatures[i].Attributes["FID_FEATURE_1"];
-                  Attribute attributePoint1 = coverFeatures[i].Attributes["FID_FEATURE_2"];
+                  Attribute firstSlot = coverFeatures[i].Attributes["FID_FEATURE_1"];
+                  Attribute secondSlot = coverFeatures[i].Attributes["FID_FEATURE_2"];
                   // A cover that already references this point in either slot is skipped, so
                   // saving the polygon again does not fill the second slot with a duplicate.
-                  if (attributePoint2 != null && !attributePoint2.IsDBNull)
+                  if (firstSlot != null && !firstSlot.IsDBNull)
                   {
-                    long fidPP = Convert.ToInt64(attributePoint2.Value);
+                    long fidPP = Convert.ToInt64(firstSlot.Value);
                     if (fidPP == pointFeature.FID)
                       continue; // next Cover Feature...
                   }
-                  if (attributePoint1 != null && !attributePoint1.IsDBNull)
+                  if (secondSlot != null && !secondSlot.IsDBNull)
                   {
-                    long fidPP = Convert.ToInt64(attributePoint1.Value);
+                    long fidPP = Convert.ToInt64(secondSlot.Value);
                     if (fidPP == pointFeature.FID)
                       continue; // next Cover Feature...
                   }
                   // ... wasn't connected before, so connect...
-                  if (attributePoint2 != null && attributePoint2.IsDBNull)
-                    attributePoint2.Value = uFeature.AttrFeature.FID; // Polygon...
-                  else if (attributePoint1 != null && attributePoint1.IsDBNull)
-                    attributePoint1.Value = uFeature.AttrFeature.FID; // Polygon...
+                  if (firstSlot != null && firstSlot.IsDBNull)
+                    firstSlot.Value = uFeature.AttrFeature.FID; // Polygon...
+                  else if (secondSlot != null && secondSlot.IsDBNull)
+                    secondSlot.Value = uFeature.AttrFeature.FID; // Polygon...
                   // The covers are separate features from the one being saved, so each one must be
                   // written explicitly.
                   coverFc.UpdateFeature(ref coverFeatures[i]);
