@@ -19,7 +19,7 @@ namespace Autodesk.Map.IM.NetworkTracer
     private ITracingForm networkTracingForm;
     private AbstractTracingController abstractTracingController;  
     private Forms.UserControls.Tracing.TracingSettingsData tracingSettingsData;
-    // MPE-91419: Avg User Setting: share per designated thema
+    // Avg User Setting: share per designated thema
     private readonly string SettingsThema = typeof(DocumentPlugIn).Namespace;
     #endregion private fields
 
@@ -219,12 +219,12 @@ namespace Autodesk.Map.IM.NetworkTracer
       // Created once and shared by later forms, so settings survive a change of topology.
       if (tracingSettingsData == null)
       {
-        // MPE-91419: Avg User Setting: share per designated thema
+        // Avg User Setting: share per designated thema
         tracingSettingsData = new TracingSettingsData(SettingsThema);
       }
 
-      #region MPE-98804: Trace in ArcMap gives JIO error
-      // MPE-91890: tracing depends on interface of controller => only different dialogs needed 
+      #region Trace in ArcMap gives JIO error
+      // tracing depends on interface of controller => only different dialogs needed 
       if (Config.ProductInfo.CurrentlyRunning != Config.Product.Web)
       {
         networkTracingForm = new TracingFormDesktop(Document);
@@ -250,7 +250,7 @@ namespace Autodesk.Map.IM.NetworkTracer
         networkTracingForm = null;
         return;
       } 
-      #endregion MPE-98804
+      #endregion
 
       networkTracingForm.Confirmed += NetworkTracingForm_Confirmed;
       networkTracingForm.Closed += NetworkTracerForm_Closed;
