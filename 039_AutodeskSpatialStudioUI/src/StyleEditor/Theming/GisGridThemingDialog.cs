@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using Autodesk.Gis;
-using Autodesk.Gis.ObjectModels.LayerDefinition; // GISFTS-41566
+using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util;
@@ -58,7 +58,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         private System.Windows.Forms.RadioButton paletteRadio;
         private System.Windows.Forms.RadioButton styleRadio;
 
-        // GISFTS-41566
         GridLayerDefinition gridLayer;
         MgdGisBand gisBand = null;
         MgdGisGrid gisGrid = null;
@@ -90,7 +89,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         object[] minValues;
         object[] maxValues;
 
-        //GISFTS-31630
         #region Constants
         //Theming values
         private const double MINASPECT = 0.0;
@@ -134,7 +132,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             get => this.legendFormatComboBox.SelectedIndex;
         }
 
-        // GISFTS-38747: map the condition property to correct calculate value
+        // map the condition property to correct calculate value
         string[] distMethods = new string[] { "EQUAL_DIST", "STDEV_DIST", "QUANT_DIST", "JENK_DIST" };
         string HEIGHT_CONDITION = LocalizedStringsS.GetString("GisGridThemingDialog.Height");
         string ASPECT_CONDITION = LocalizedStringsS.GetString("GisGridThemingDialog.Aspect");
@@ -170,8 +168,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
         private void captionBar_HelpButtonClick(object sender, EventArgs e)
         {
-            // GISFWKEU-583
-            Autodesk.AutoCAD.ApplicationServices.Application.InvokeHelp(null, "theme_surface"); // GISFWKEU-618
+            Autodesk.AutoCAD.ApplicationServices.Application.InvokeHelp(null, "theme_surface");
         }
 
         private double MinProperyValue
@@ -749,7 +746,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             this.helpProvider.SetShowHelp(this, ((bool)(resources.GetObject("$this.ShowHelp"))));
             this.ShowInTaskbar = false;
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
-            this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.GisGridThemingDialog_HelpRequested); // GISFWKEU-583
+            this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.GisGridThemingDialog_HelpRequested);
             this.conditionPanel.ResumeLayout(false);
             this.conditionPanel.PerformLayout();
             this.legendLabelPanel.ResumeLayout(false);
@@ -767,7 +764,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
         private void GisGridThemingDialog_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
         {
-            captionBar_HelpButtonClick(sender, hlpevent); // GISFWKEU-583
+            captionBar_HelpButtonClick(sender, hlpevent);
         }
 
 
@@ -903,7 +900,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
             try
             {
-                // GISFTS-38747: map the condition property to correct calculate value
+                // map the condition property to correct calculate value
                 if (string.Compare(alias, this.HEIGHT_CONDITION, StringComparison.OrdinalIgnoreCase) == 0)
                 {
                     // Height takes its range from the band's Z limits. With no band it stays at
@@ -916,13 +913,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 }
                 else if (string.Compare(alias, this.ASPECT_CONDITION, StringComparison.OrdinalIgnoreCase) == 0)
                 {
-                    //GISFTS-31630
                     min = MINASPECT;
                     max = MAXASPECT;
                 }
                 else if (string.Compare(alias, this.SLOPE_CONDITION, StringComparison.OrdinalIgnoreCase) == 0)
                 {
-                    //GISFTS-31630
                     min = MINSLOPE;
                     max = MAXSLOPE;
                 }
@@ -944,7 +939,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             ProgressBar progressBar = new ProgressBar(LocalizedStringsS.GetString("StyleUIStarter.ValidateProgressCaption"),
                                                       LocalizedStringsS.GetString("StyleUIStarter.ValidateProgressText"), false);
 
-            // GISFTS-38747: map the condition property to correct calculate value
+            // map the condition property to correct calculate value
             if (this.gisBand != null)
             {
                 try
@@ -983,7 +978,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             ProgressBar progressBar = new ProgressBar(LocalizedStringsS.GetString("GisGridThemingDialog.LoadingProgressBarCaption"),
                                                       LocalizedStringsS.GetString("GisGridThemingDialog.LoadingProgressBarText"), false);
 
-            // GISFTS-38747: map the condition property to correct calculate value
+            // map the condition property to correct calculate value
             if (this.gisBand != null)
             {
                 try
@@ -1066,7 +1061,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             }
         }
 
-        //GISFTS-31630
         private bool PropertyValueIsValid(double value, string propertyName)
         {
             // The aspect match is case-sensitive and the slope match is not. Any other property,
@@ -1234,7 +1228,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 }
                 else
                 {
-                    // GISFTS-38747
                     string property = this.conditionComboBox.Text;
 
                     if (string.Compare(this.conditionComboBox.Text, this.SLOPE_CONDITION, StringComparison.Ordinal) == 0)
@@ -1289,13 +1282,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
         private bool InputDataIsValid()
         {
-            //OSDW-438
             if (this.MaxPropertyValue < this.MinProperyValue)
             {
                 StyleUIUtil.HandleError(LocalizedStringsS.GetString("GisGridThemingDialog.InvalidMaxMinData"));
                 return false;
             }
-            //GISFTS-31024
             if (this.MaxPropertyValue == this.MinProperyValue && this.NumRules > 1)
             {
                 StyleUIUtil.HandleError(LocalizedStringsS.GetString("GisGridThemingDialog.MoreThanOneRuleWithEqualMinAndMaxBounds"));
@@ -1312,7 +1303,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             // before the beginning, end or replace choice is applied, so that choice only takes
             // effect when the first rule has no colour.
             if (colorStyle.ColorRules.Count > 0)
-            { // VGISFTS-2110 - for some reasons color rules were empty
+            { // for some reasons color rules were empty
                 // A rule with any explicit colour, band list or band name counts as an existing
                 // colour theme.
                 if (colorStyle.ColorRules[0].Color.ExplicitColor != "" || colorStyle.ColorRules[0].Color.Bands != null  || colorStyle.ColorRules[0].Color.Band != "")
@@ -1394,7 +1385,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                     categoryValues[numRulesPlusOne - 1] = localMaxValue;
                     break;
                 case 1: //Standard Deviation
-                    StartWaitCursor(); // VGISFTS-824
+                    StartWaitCursor();
                     if (this.gisBand != null)
                     {
                         MgdGisBand gridBand = this.gisBand;
@@ -1421,7 +1412,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                     EndWaitCursor();
                     break;
                 case 3: //Jenks
-                    StartWaitCursor(); // VGISFTS-824
+                    StartWaitCursor();
                     categoryValues = GetJenksCategories(data, MinProperyValue, MaxPropertyValue, numRulesPlusOne - 1);
                     EndWaitCursor();
                     break;
@@ -1479,7 +1470,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
         private void okButton_Click(object sender, EventArgs e)
         {
-            //OSDW-438
             if (!this.InputDataIsValid())
             {
                 return;
@@ -1499,7 +1489,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 // Apply can throw after a wait cursor has been set, for example when the user
                 // cancels the natural breaks progress. The cursor is reset here before the error
                 // is shown.
-                EndWaitCursor(); // VGISFTS-1303 - don't forget to reset the cursor!!!
+                EndWaitCursor(); // don't forget to reset the cursor!!!
                 StyleUIUtil.HandleError(exp.Message);
             }
         }
@@ -1635,7 +1625,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             int index = -1;
             for (int j = 1; j < numCats; j++)
             {
-                //VGISFTS-541
                 progressBar.UpdateProgress(LocalizedStringsS.GetString("GisGridThemingDialog.CalculatingProgressBarText"), 0);
                 // Whichever size still has more classes left is used next, so the two sizes
                 // alternate rather than bunching at one end.
@@ -1727,7 +1716,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 double meanD = 0;
                 // amount of data points used
                 int witLen = 0;
-                //VGISFTS-541
                 if (progressBar.IsCanceled())
                     throw new Exception(LocalizedStringsS.GetString("GisGridThemingDialog.CancelCalculation"));
                 progressBar.UpdateProgress(LocalizedStringsS.GetString("GisGridThemingDialog.CalculatingProgressBarText"), 0);
@@ -1759,15 +1747,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                         for (j = 2; j <= numPartsRequested; j++)
                         {
                             // calculating sum of lowerBoundVariance and iiVariance
-                            //VGISFTS-541
                             double summedStDev = meanD + bestValueMatrix[lowerBound, j - 1];
                             // if currently looked at group is bigger than summed variance
-                            if (bestValueMatrix[l, j] >= summedStDev) // VGISFTS-639
+                            if (bestValueMatrix[l, j] >= summedStDev)
                             {
                                 // populate additional best index matrix position
                                 bestIndexMatrix[l, j] = iiUpper;
                                 // populate additional best group matrix position New standard Dev
-                                bestValueMatrix[l, j] = summedStDev; // VGISFTS-639
+                                bestValueMatrix[l, j] = summedStDev;
                             }
                         }
                     }
@@ -1813,7 +1800,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             backRefs.Add(0);
             for (g = 2; g <= numPartsRequested; g++)
             {
-                //VGISFTS-541
                 if (progressBar.IsCanceled())
                     throw new Exception(LocalizedStringsS.GetString("GisGridThemingDialog.CancelCalculation"));
                 progressBar.UpdateProgress(LocalizedStringsS.GetString("GisGridThemingDialog.CalculatingProgressBarText"), 0);
@@ -1824,10 +1810,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 {
                     backRefs.Add(interIndex);
                 }
-            }// VGISFTS-639
+            }
             // Drops any break that repeats the index before it, and any break whose data value
             // equals the value at the previous break, so that no class is empty.
-            FixGroups(inputData, backRefs); // VGISFTS-639
+            FixGroups(inputData, backRefs);
             // this output must transform indices back to actual data
             // first GroupValue == MinDataBoundValue
             double prospectValue = 0.0;
@@ -1851,14 +1837,13 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             int inCount = inputData.Count;
             if (outCount > 0 && inCount > 0)
             {
-                //VGISFTS-541
                 if (progressBar.IsCanceled())
                     throw new Exception(LocalizedStringsS.GetString("GisGridThemingDialog.CancelCalculation"));
                 progressBar.UpdateProgress(LocalizedStringsS.GetString("GisGridThemingDialog.CalculatingProgressBarText"), 0);
                 // If the first break is not the data minimum, the minimum is placed in front so
                 // that the lowest class has a lower bound. The result can have fewer than
                 // numPartsRequested + 1 entries when classes were merged.
-                if (!DoublesEqual(outData[0], (double)inputData[0])) // VGISFTS-639
+                if (!DoublesEqual(outData[0], (double)inputData[0]))
                     outData.Insert(0, (double)inputData[0]);
             }
             progressBar.Done();
@@ -1898,7 +1883,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             // 30, 40, 50, 60, 70, 80.
             for (int i = half1 - 1; i >= 0; i--)
             {
-                //VGISFTS-541
                 progressBar.UpdateProgress(LocalizedStringsS.GetString("GisGridThemingDialog.CalculatingProgressBarText"), 0);
                 catgeories[i] = catgeories[i + 1] - deviation;
             }
@@ -1907,7 +1891,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             // which is the same value.
             for (int i = half2; i <= numCats; i++)
             {
-                //VGISFTS-541
                 progressBar.UpdateProgress(LocalizedStringsS.GetString("GisGridThemingDialog.CalculatingProgressBarText"), 0);
                 catgeories[i] = catgeories[i - 1] + deviation;
             }
@@ -1923,7 +1906,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             List<double> ret = new List<double>();
             for (int i = 0; i <= numCats; i++)
             {
-                //VGISFTS-541
                 progressBar.UpdateProgress(LocalizedStringsS.GetString("GisGridThemingDialog.CalculatingProgressBarText"), 0);
                 // Breaks outside [mind, maxd] are dropped. Only the last break below the range is
                 // replaced by mind, and only the first break above it by maxd, so that the clipped
@@ -2062,7 +2044,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         /// group to be used by jenks calculations.
         /// This function also eliminates indices whose values are equal.
         /// </summary>
-        /// VGISFTS-639
         /// <param name="indices">
         /// The index defined outlining the top values of a given jenks set.
         /// </param>
@@ -2143,7 +2124,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
             // the indice is a number type, so declared as an object, so cast them as ints
             for (int i = 1; i < indices.Count; i++)
-                if (!DoublesEqual((double)data[(int)indices[i]], (double)data[(int)indices[i - 1]])) // VGISFTS-639
+                if (!DoublesEqual((double)data[(int)indices[i]], (double)data[(int)indices[i - 1]]))
                     newIndices.Add(indices[i]);
 
             bool ret = !(newIndices.Count == indices.Count);
@@ -2225,7 +2206,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             }
         }
 
-        // GISFTS-38747
         internal void SetCommandHandler(CommandHandler commandHandler)
         {
             this.commandHandler = commandHandler;
