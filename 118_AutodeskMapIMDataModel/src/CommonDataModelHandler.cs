@@ -80,30 +80,30 @@ namespace Autodesk.Map.IM.DataModel
             // The three weights split the bar in proportion 1 : 0.2 : 5, so with Maximum 100 user
             // creation takes about 16, the schema item structure about 3 and the updates about 81
             // units.
-            StatusDisplaySequence status2 = new StatusDisplaySequence(status, createDatabaseUserPhase, createSchemaItemStructurePhase, updatePhase) { Maximum = 100 };
+            StatusDisplaySequence statusSequence = new StatusDisplaySequence(status, createDatabaseUserPhase, createSchemaItemStructurePhase, updatePhase) { Maximum = 100 };
 
-            if (status2.CancelRequested)
+            if (statusSequence.CancelRequested)
             {
                 return false;
             }
 
-            status2.NextTask();
+            statusSequence.NextTask();
 
-            if (!CreateDatabaseSystemUser(adminConnection, newSystemUserIdentifier, databaseTypeSpecificSettings, status2, log))
+            if (!CreateDatabaseSystemUser(adminConnection, newSystemUserIdentifier, databaseTypeSpecificSettings, statusSequence, log))
             {
                 return false;
             }
 
             // The database user exists from here on, so cancelling must drop it again rather than
             // just return.
-            if (status2.CancelRequested)
+            if (statusSequence.CancelRequested)
             {
                 string dummy;
                 DeleteDatabaseSystemUser(adminConnection, newSystemUserIdentifier, out dummy);
                 return false;
             }
 
-            status2.NextTask();
+            statusSequence.NextTask();
 
             using (SysConnection connection = new SysConnection(newSystemUserIdentifier))
             {
@@ -127,7 +127,7 @@ namespace Autodesk.Map.IM.DataModel
 
                 // The connection is disposed before the user is dropped, so no open session of
                 // that user remains while it is deleted.
-                if (status2.CancelRequested)
+                if (statusSequence.CancelRequested)
                 {
                     connection.Dispose();
                     string dummy;
@@ -135,7 +135,7 @@ namespace Autodesk.Map.IM.DataModel
                     return false;
                 }
 
-                status2.NextTask();
+                statusSequence.NextTask();
 
                 try
                 {
@@ -143,13 +143,13 @@ namespace Autodesk.Map.IM.DataModel
                     {
                         // Version 0.0.0 runs every update from the beginning, which builds the
                         // full structure of a brand new user.
-                        structureUpdate.RunUpdates(new Version(0, 0, 0), status2);
+                        structureUpdate.RunUpdates(new Version(0, 0, 0), statusSequence);
                     }
                 }
                 catch (System.Exception ex)
                 {
                     // Database type specific Create methods should handle any exceptions.
-                    status2.Status = String.Format(
+                    statusSequence.Status = String.Format(
                         Properties.Resources.ErrorOccurredRollingBackUser0,
                         newSystemUserIdentifier.SafeConnectionString);
                     log.Log(LogLevel.Error, String.Format(
@@ -180,7 +180,7 @@ namespace Autodesk.Map.IM.DataModel
             } // using
 
             // Pretend this task has completed.
-            status2.Value = status2.Maximum;
+            statusSequence.Value = statusSequence.Maximum;
 
             return true;
         } // CreateSystemUser
@@ -261,14 +261,14 @@ namespace Autodesk.Map.IM.DataModel
             }
 
             // in this call, we only have to additionally delete the user; 100% OK
-            StatusDisplaySequence status2 = new StatusDisplaySequence(status, new double[] { 1 }) { Maximum = 100 };
+            StatusDisplaySequence statusSequence = new StatusDisplaySequence(status, new double[] { 1 }) { Maximum = 100 };
 
-            if (status2.CancelRequested)
+            if (statusSequence.CancelRequested)
             {
                 return false;
             }
 
-            status2.NextTask();
+            statusSequence.NextTask();
 
             if (!DeleteDatabaseSystemUser(adminConnection, systemUserIdentifier, out errorMessage))
             {
@@ -276,7 +276,7 @@ namespace Autodesk.Map.IM.DataModel
             }
 
             // Pretend this task has completed.
-            status2.Value = status2.Maximum;
+            statusSequence.Value = statusSequence.Maximum;
 
             return true;
         } // DeleteSystemUser
@@ -313,27 +313,27 @@ namespace Autodesk.Map.IM.DataModel
             // connection test.
             const double createSchemaItemStructurePhase = 0.5;
 
-            StatusDisplaySequence status2 = new StatusDisplaySequence(status, createDatabaseUserPhase, createSchemaItemStructurePhase) { Maximum = 100 };
+            StatusDisplaySequence statusSequence = new StatusDisplaySequence(status, createDatabaseUserPhase, createSchemaItemStructurePhase) { Maximum = 100 };
 
-            if (status2.CancelRequested)
+            if (statusSequence.CancelRequested)
             {
                 return false;
             }
 
-            status2.NextTask();
+            statusSequence.NextTask();
 
-            if (!CreateDatabaseMainUser(adminConnection, systemUserIdentifier, newMainUserIdentifier, databaseTypeSpecificSettings, status2, log))
+            if (!CreateDatabaseMainUser(adminConnection, systemUserIdentifier, newMainUserIdentifier, databaseTypeSpecificSettings, statusSequence, log))
             {
                 return false;
             }
 
             // Unlike CreateSystemUser, a cancel here leaves the created main user in place.
-            if (status2.CancelRequested)
+            if (statusSequence.CancelRequested)
             {
                 return false;
             }
 
-            status2.NextTask();
+            statusSequence.NextTask();
 
             // The connection is opened only to prove the new user can log in; no structure is
             // built for a main user.
@@ -393,14 +393,14 @@ namespace Autodesk.Map.IM.DataModel
 
             // With an existing user the creation phase weighs 0, so its share of the bar goes to
             // the remaining phases.
-            StatusDisplaySequence status2 = new StatusDisplaySequence(status, userExists ? 0 : createDatabaseUserPhase, createSchemaItemStructurePhase, updatePhase) {Maximum = 100};
+            StatusDisplaySequence statusSequence = new StatusDisplaySequence(status, userExists ? 0 : createDatabaseUserPhase, createSchemaItemStructurePhase, updatePhase) {Maximum = 100};
 
-            if (status2.CancelRequested)
+            if (statusSequence.CancelRequested)
             {
                 return false;
             }
 
-            status2.NextTask();
+            statusSequence.NextTask();
 
 
             //CREATE LIKE1
@@ -422,12 +422,12 @@ namespace Autodesk.Map.IM.DataModel
             
             
             // A cancel after creation returns without dropping the document user.
-            if (status2.CancelRequested)
+            if (statusSequence.CancelRequested)
             {
                 return false;
             }
 
-            status2.NextTask();
+            statusSequence.NextTask();
 
             using (TBConnection connection = new TBConnection(newDocumentUserIdentifier, systemConnection))
             {
@@ -452,23 +452,23 @@ namespace Autodesk.Map.IM.DataModel
                     return false;
                 }
 
-                if (status2.CancelRequested)
+                if (statusSequence.CancelRequested)
                 {
                     return false;
                 }
 
-                status2.NextTask();
+                statusSequence.NextTask();
 
                 using (DocumentUserDataModel structureUpdate = CreateDocumentUserDataModelInstance(connection, documentSettings, log))
                 {
                     // Version 0.0.0 runs all updates, building the document structure from
                     // scratch, whether or not the user existed.
-                    structureUpdate.RunUpdates(new Version(0, 0, 0), status2);
+                    structureUpdate.RunUpdates(new Version(0, 0, 0), statusSequence);
                 } // using
             } // using
 
             // Pretend this task has completed.
-            status2.Value = status2.Maximum;
+            statusSequence.Value = statusSequence.Maximum;
 
             return true;
         } // CreateDocumentUser
@@ -588,14 +588,14 @@ namespace Autodesk.Map.IM.DataModel
             }
 
             // in this call, we only have to additionally unlock the user; 100% OK
-            StatusDisplaySequence status2 = new StatusDisplaySequence(status, new double[] { 1 }) { Maximum = 100 };
+            StatusDisplaySequence statusSequence = new StatusDisplaySequence(status, new double[] { 1 }) { Maximum = 100 };
 
-            if (status2.CancelRequested)
+            if (statusSequence.CancelRequested)
             {
                 return false;
             }
 
-            status2.NextTask();
+            statusSequence.NextTask();
 
             if (!UnlockDatabaseUser(adminConnection, userIdentifier, out errorMessage))
             {
@@ -603,7 +603,7 @@ namespace Autodesk.Map.IM.DataModel
             }
 
             // Pretend this task has completed.
-            status2.Value = status2.Maximum;
+            statusSequence.Value = statusSequence.Maximum;
 
             return true;
         } // UnlockUser
