@@ -507,7 +507,7 @@ namespace Autodesk.Map.IM.Administrator
 
     private void dataGridView_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
     {
-      // we need this for ensuring unqiue and valid IDs, MWF-5349, MWF-5339, US3077
+      // we need this for ensuring unqiue and valid IDs
       if (dataGridView.Tag is Domain && dataGridView.Tag != null && e.RowIndex >= 0)
       {
         DataGridViewRow row = dataGridView.Rows[e.RowIndex];
@@ -522,7 +522,6 @@ namespace Autodesk.Map.IM.Administrator
           catch
           {
             // replace ID when it is not valid/numeric
-            // MWF-5349, MWF-5339
             e.Cancel = true;
             // The edit is ended before the cell value is replaced, so the new ID is not
             // overwritten by the pending edit.
@@ -537,7 +536,6 @@ namespace Autodesk.Map.IM.Administrator
             if (entryTemp.ID == ID)
             {
               // replace ID when it is not unique
-              // MWF-5349, MWF-5339
               e.Cancel = true;
               dataGridView.EndEdit();
               row.Cells[GRID_COL_DOMAIN_KEY].Value = GetNextFreeIdDomain(domain);
