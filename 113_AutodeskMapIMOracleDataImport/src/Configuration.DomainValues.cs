@@ -244,16 +244,16 @@ namespace Autodesk.Map.IM.OracleDataImport
             if (((idx1 >= 0) & (idx1 < listLinkedDomainValues.Items.Count)) &
                 ((idx2 >= 0) & (idx2 < listLinkedDomainValues.Items.Count)))
             {
-                var seq1 = listLinkedDomainValues.Items[idx1].Text;
-                var seq2 = listLinkedDomainValues.Items[idx2].Text;
-                var val1 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_DOMAIN_ENTRY where id=" +
-                                                          seq1);
-                var val2 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_DOMAIN_ENTRY where id=" +
-                                                          seq2);
-                TargetConnectionTools.Execute("update TB_MIG_MAPPING_DOMAIN_ENTRY set seq=" + val2 + " where id=" +
-                                              seq1);
-                TargetConnectionTools.Execute("update TB_MIG_MAPPING_DOMAIN_ENTRY set seq=" + val1 + " where id=" +
-                                              seq2);
+                var id1 = listLinkedDomainValues.Items[idx1].Text;
+                var id2 = listLinkedDomainValues.Items[idx2].Text;
+                var seq1 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_DOMAIN_ENTRY where id=" +
+                                                          id1);
+                var seq2 = TargetConnectionTools.StrValue("select seq from TB_MIG_MAPPING_DOMAIN_ENTRY where id=" +
+                                                          id2);
+                TargetConnectionTools.Execute("update TB_MIG_MAPPING_DOMAIN_ENTRY set seq=" + seq2 + " where id=" +
+                                              id1);
+                TargetConnectionTools.Execute("update TB_MIG_MAPPING_DOMAIN_ENTRY set seq=" + seq1 + " where id=" +
+                                              id2);
                 RefreshDomainValues();
                 // Selects position idx2 after the refresh, so the next click starts from there.
                 listLinkedDomainValues.Items[idx2].Selected = true;
