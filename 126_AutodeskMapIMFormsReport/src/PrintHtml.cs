@@ -54,8 +54,7 @@ namespace Autodesk.Map.IM.Forms.Report
             catch (System.Exception exc)
             {
                 ProjectData.SetProjectError(exc);
-                System.Exception e = exc;
-                MessageBox.Show(e.Message, ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(exc.Message, ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 ProjectData.ClearProjectError();
                 return;
             }
@@ -88,7 +87,6 @@ namespace Autodesk.Map.IM.Forms.Report
                 catch (System.Exception exc)
                 {
                     ProjectData.SetProjectError(exc);
-                    System.Exception e = exc;
                     ProjectData.ClearProjectError();
                 }
             }
@@ -488,7 +486,6 @@ namespace Autodesk.Map.IM.Forms.Report
                                         catch (System.Exception ex)
                                         {
                                             ProjectData.SetProjectError(ex);
-                                            System.Exception e = ex;
                                             ProjectData.ClearProjectError();
                                         }
                                     }

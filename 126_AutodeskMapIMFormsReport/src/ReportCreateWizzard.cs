@@ -92,7 +92,6 @@ namespace Autodesk.Map.IM.Forms.Report
             catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                System.Exception e = ex;
                 ListTable.SelectedIndex = 0;
                 ProjectData.ClearProjectError();
             }
@@ -113,7 +112,6 @@ namespace Autodesk.Map.IM.Forms.Report
             catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                System.Exception e = ex;
                 // Setting formatFound here skips the RawKind match in the loop below, so the first
                 // entry of the sorted list gets selected.
                 formatIndex = int.MinValue; // -1 is Keyword for default printer format <> as default value!
@@ -204,8 +202,7 @@ namespace Autodesk.Map.IM.Forms.Report
             catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                System.Exception exception = ex;
-                mReport.AddError(exception.Message);
+                mReport.AddError(ex.Message);
                 mReport.ShowErrors();
                 ProjectData.ClearProjectError();
             }

@@ -232,8 +232,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
 				  });
 					} catch (System.Exception ex) {
 						Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-						System.Exception e = ex;
-						Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorExecutingChartScripting + "\r\n" + e.Message);
+						Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorExecutingChartScripting + "\r\n" + ex.Message);
 						Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
 					}
 				}
@@ -308,11 +307,10 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
             }
             catch (System.Exception ex) {
                 Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                System.Exception e = ex;
                 if (testMode) {
-                    Microsoft.VisualBasic.Interaction.MsgBox(e.Message, Microsoft.VisualBasic.MsgBoxStyle.Information, Autodesk.Map.IM.Forms.Report.My.Resources.Resources.Information);
+                    Microsoft.VisualBasic.Interaction.MsgBox(ex.Message, Microsoft.VisualBasic.MsgBoxStyle.Information, Autodesk.Map.IM.Forms.Report.My.Resources.Resources.Information);
                 } else {
-                    Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorCompilingUserdefinedFunctions + "\r\n" + e.Message);
+                    Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorCompilingUserdefinedFunctions + "\r\n" + ex.Message);
                 }
                 mScriptClass = null;
                 Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
@@ -338,11 +336,10 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
                     mScriptClass.SetReport = this.Report;
                 } catch (System.Exception ex) {
                     Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                    System.Exception e = ex;
                     if (testMode) {
-                        Microsoft.VisualBasic.Interaction.MsgBox(e.Message, Microsoft.VisualBasic.MsgBoxStyle.Information, Autodesk.Map.IM.Forms.Report.My.Resources.Resources.Information);
+                        Microsoft.VisualBasic.Interaction.MsgBox(ex.Message, Microsoft.VisualBasic.MsgBoxStyle.Information, Autodesk.Map.IM.Forms.Report.My.Resources.Resources.Information);
                     } else {
-                        Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorCompilingUserdefinedFunctions + "\r\n" + e.Message);
+                        Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorCompilingUserdefinedFunctions + "\r\n" + ex.Message);
                     }
                     mScriptClass = null;
                     Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
