@@ -164,7 +164,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
 
             if (propDefStateGlyph != null)
             {
-                // VAULT-1635 - lifecycle state will now always return a null - we'll construct it from properties on our own
+                // lifecycle state will now always return a null - we'll construct it from properties on our own
                 propDefStateGlyph.DataType = PropertyDefinition.PropertyDataType.ImageInfo;
                 propDefStateGlyph.IsSearchable = false;
                 if (existingPropDefs.ContainsKey("State")) // to paint it, we need to know the name!
@@ -173,7 +173,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
 
             if (propDefStateGlyphVer != null)
             {
-                // VAULT-1635 - lifecycle state will now always return a null - we'll construct it from properties on our own
+                // lifecycle state will now always return a null - we'll construct it from properties on our own
                 propDefStateGlyphVer.DataType = PropertyDefinition.PropertyDataType.ImageInfo;
                 propDefStateGlyphVer.IsSearchable = false;
                 if (existingPropDefs.ContainsKey("State(Ver)")) // to paint it, we need to know the name!
