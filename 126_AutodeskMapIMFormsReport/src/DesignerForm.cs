@@ -1325,8 +1325,7 @@ internal partial class DesignerForm :Form {
         /// The list box shows this text for each unit entry.
         /// </summary>
         public override String ToString() {
-            string result = _text;
-            return result;
+            return _text;
         }
     }
 

@@ -24,8 +24,7 @@ namespace Autodesk.Map.IM.Forms.Report
         }
         public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
-            TypeConverter.StandardValuesCollection sv = new TypeConverter.StandardValuesCollection(System.Linq.Enumerable.ToArray(ReportHelper.GetRegisteredFonts()));
-            return sv;
+            return new TypeConverter.StandardValuesCollection(System.Linq.Enumerable.ToArray(ReportHelper.GetRegisteredFonts()));
         }
     }
 }

@@ -175,8 +175,7 @@ namespace Autodesk.Map.IM.Forms.Report
         {
             get
             {
-                var SelectedItem = (Definition.PlugInFunction)ListPlugIns.SelectedItem;
-                return SelectedItem;
+                return (Definition.PlugInFunction)ListPlugIns.SelectedItem;
             }
         }
 

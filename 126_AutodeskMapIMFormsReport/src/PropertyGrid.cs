@@ -26,72 +26,63 @@ namespace Autodesk.Map.IM.Forms.Report
         [EditorBrowsable(EditorBrowsableState.Never)]
         public AttributeCollection GetAttributes()
         {
-            AttributeCollection attrCollection = TypeDescriptor.GetAttributes(this, true);
-            return attrCollection;
+            return TypeDescriptor.GetAttributes(this, true);
         }
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public string GetClassName()
         {
-            string className = TypeDescriptor.GetClassName(this, true);
-            return className;
+            return TypeDescriptor.GetClassName(this, true);
         }
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public string GetComponentName()
         {
-            string componentName = TypeDescriptor.GetComponentName(this, true);
-            return componentName;
+            return TypeDescriptor.GetComponentName(this, true);
         }
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public TypeConverter GetConverter()
         {
-            TypeConverter converter = TypeDescriptor.GetConverter(this, true);
-            return converter;
+            return TypeDescriptor.GetConverter(this, true);
         }
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public EventDescriptor GetDefaultEvent()
         {
-            EventDescriptor defaultEvent = TypeDescriptor.GetDefaultEvent(this, true);
-            return defaultEvent;
+            return TypeDescriptor.GetDefaultEvent(this, true);
         }
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public PropertyDescriptor GetDefaultProperty()
         {
-            PropertyDescriptor defaultProperty = TypeDescriptor.GetDefaultProperty(this, true);
-            return defaultProperty;
+            return TypeDescriptor.GetDefaultProperty(this, true);
         }
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public object GetEditor(Type editorBaseType)
         {
-            object editor = TypeDescriptor.GetEditor(this, editorBaseType, true);
-            return editor;
+            return TypeDescriptor.GetEditor(this, editorBaseType, true);
         }
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public EventDescriptorCollection GetEvents()
         {
-            EventDescriptorCollection events = TypeDescriptor.GetEvents(this, true);
-            return events;
+            return TypeDescriptor.GetEvents(this, true);
         }
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public EventDescriptorCollection GetEvents(Attribute[] attributes)
         {
-            EventDescriptorCollection events = TypeDescriptor.GetEvents(this, attributes, true);
-            return events;
+            return TypeDescriptor.GetEvents(this, attributes, true);
         }
 
         [Browsable(false)]
@@ -99,8 +90,7 @@ namespace Autodesk.Map.IM.Forms.Report
         public object GetPropertyOwner(PropertyDescriptor pd)
         {
             // Every descriptor reads and writes on this object.
-            PropertyItem po = this;
-            return po;
+            return this;
         }
 
         [Browsable(false)]
@@ -108,8 +98,7 @@ namespace Autodesk.Map.IM.Forms.Report
         public PropertyDescriptorCollection GetProperties(Attribute[] attributes)
         {
             // The attribute filter is ignored; the grid always gets the same cached list.
-            PropertyDescriptorCollection props = GetProperties();
-            return props;
+            return GetProperties();
         }
 
         [Browsable(false)]

@@ -42,14 +42,12 @@ namespace Autodesk.Map.IM.Forms.Report
         {
             // An empty module name selects every report. Each call builds a new collection and
             // queries the database again.
-            var reports = new Reports(this, "");
-            return reports;
+            return new Reports(this, "");
         }
 
         public Reports Reports(string modulName)
         {
-            var reports = new Reports(this, modulName);
-            return reports;
+            return new Reports(this, modulName);
         }
 
         public void PreView(string reportName)

@@ -88,23 +88,20 @@ namespace Autodesk.Map.IM.Forms.Report
 
         public bool Contains(string reportName)
         {
-            bool ret = Item(reportName) is not null;
-            return ret;
+            return Item(reportName) is not null;
         }
 
         public int Count
         {
             get
             {
-                int ct = mItems.Count;
-                return ct;
+                return mItems.Count;
             }
         }
 
         public IEnumerator GetEnumerator()
         {
-            IEnumerator e = mItems.GetEnumerator();
-            return e;
+            return mItems.GetEnumerator();
         }
 
         public Definition.Report Add()

@@ -26,8 +26,7 @@ namespace Autodesk.Map.IM.Forms.Report
                 value = Strings.Mid(value, 2);
             }
 
-            var result = value;
-            return result;
+            return value;
         }
     }
 }

@@ -48,8 +48,7 @@ namespace Autodesk.Map.IM.Forms.Report
                     ret += text;
                 }
             }
-            var result = ret;
-            return result;
+            return ret;
         }
 
         public static double ToNumber(string value)

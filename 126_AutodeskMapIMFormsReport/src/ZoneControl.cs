@@ -233,8 +233,7 @@ namespace Autodesk.Map.IM.Forms.Report
         {
             get
             {
-                Definition.Report val = mZoneControlDef.Report;
-                return val;
+                return mZoneControlDef.Report;
             }
         }
 
@@ -550,8 +549,7 @@ namespace Autodesk.Map.IM.Forms.Report
         {
             get
             {
-                Zone val = mZoneControlDef;
-                return val;
+                return mZoneControlDef;
             }
             set
             {

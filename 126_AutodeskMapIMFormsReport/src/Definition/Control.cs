@@ -35,8 +35,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 
 		internal bool IsDesignTime()
 		{
-			var r = mControls.Report.IsDesignTime;
-			return r;
+			return mControls.Report.IsDesignTime;
 		}
 
 		internal void CopyProperties(Control ctrl)
@@ -407,8 +406,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 
 		public IEnumerator GetEnumerator()
 		{
-			var e = mItems.GetEnumerator();
-			return e;
+			return mItems.GetEnumerator();
 		}
 
 		public Control Add(ContentType type)

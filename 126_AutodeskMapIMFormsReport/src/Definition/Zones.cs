@@ -50,14 +50,12 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 
 		public Zone Item(int index)
 		{
-			var zone = ((Zone)mItems[index]);
-			return zone;
+			return ((Zone)mItems[index]);
 		}
 
 		public int IndexOf(Zone value)
 		{
-			var result = mItems.IndexOf(value);
-			return result;
+			return mItems.IndexOf(value);
 		}
 
 		internal Report Report
@@ -310,8 +308,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 		{
 			get
 			{
-				var items = mItems.Count;
-				return items;
+				return mItems.Count;
 			}
 		}
 

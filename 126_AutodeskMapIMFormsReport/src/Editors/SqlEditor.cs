@@ -25,8 +25,7 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 
         public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
         {
-            UITypeEditorEditStyle functionReturnValue = UITypeEditorEditStyle.Modal;
-            return functionReturnValue;
+            return UITypeEditorEditStyle.Modal;
         }
 
         /// <summary>
