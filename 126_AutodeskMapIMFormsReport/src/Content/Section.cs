@@ -107,7 +107,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         public void ReadContent()
         {
             bool parameterExpression = default(bool);
-            bool parameterExpression2 = default(bool);
+            bool colorExpression = default(bool);
             // The SQL cache must not outlive one read, because parameter values may change between
             // runs.
             mSqlBuffer.Clear();
@@ -278,11 +278,11 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                                 left = InsertParameters(recordReader, left, textControl.Format, false, ref parameterExpression);
                                                 if (StringType.StrCmp(textControl.ForeColor, "Black", false) != 0)
                                                 {
-                                                    element.ForeColor = InsertParameters(recordReader, textControl.ForeColor, "", false, ref parameterExpression2);
+                                                    element.ForeColor = InsertParameters(recordReader, textControl.ForeColor, "", false, ref colorExpression);
                                                 }
                                                 if (StringType.StrCmp(textControl.FillColor, "", false) != 0)
                                                 {
-                                                    element.FillColor = InsertParameters(recordReader, textControl.FillColor, "", false, ref parameterExpression2);
+                                                    element.FillColor = InsertParameters(recordReader, textControl.FillColor, "", false, ref colorExpression);
                                                 }
                                                 if (textControl.WordWrap)
                                                 {
@@ -427,11 +427,11 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                             left = InsertParameters(parentReader, left, textControl.Format, false, ref parameterExpression);
                                             if (StringType.StrCmp(textControl.ForeColor, "Black", false) != 0)
                                             {
-                                                element.ForeColor = InsertParameters(parentReader, textControl.ForeColor, "", false, ref parameterExpression2);
+                                                element.ForeColor = InsertParameters(parentReader, textControl.ForeColor, "", false, ref colorExpression);
                                             }
                                             if (StringType.StrCmp(textControl.FillColor, "", false) != 0)
                                             {
-                                                element.FillColor = InsertParameters(parentReader, textControl.FillColor, "", false, ref parameterExpression2);
+                                                element.FillColor = InsertParameters(parentReader, textControl.FillColor, "", false, ref colorExpression);
                                             }
                                             element.Text = left;
                                             element.Parameter = parameterExpression;
@@ -847,7 +847,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         /// </summary>
         private string InsertParameters(Autodesk.Map.IM.Data.Tools.IRecordReader recordreader, string sql, string sformat, bool sqlExpression, ref bool rc)
         {
-            bool rc2 = default(bool);
+            bool statementRc = default(bool);
             rc = false;
             string result;
             if (Strings.InStr(sql, "{", CompareMethod.Binary) != 0)
@@ -1201,7 +1201,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                 // The stored statement is first expanded in SQL mode, so the field
                                 // values it contains become quoted literals before it is used as a
                                 // cache key.
-                                statement = InsertParameters(recordreader, statement, "", true, ref rc2);
+                                statement = InsertParameters(recordreader, statement, "", true, ref statementRc);
                                 string value;
                                 // Results are cached per expanded statement for the whole section,
                                 // and ReadContent clears the cache. Rows that produce the same
