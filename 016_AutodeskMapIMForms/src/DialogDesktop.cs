@@ -1799,8 +1799,8 @@ namespace Autodesk.Map.IM.Forms
 		}
 
 		/// <summary>
-		/// Tab pages are one-based in Dialog.TabPages and zero-based in ctl_MainTab, so num is the
-		/// Dialog page number: with the second page selected, num is 2. The last page holds the
+		/// Tab pages are one-based in Dialog.TabPages and zero-based in ctl_MainTab, so selectedTabId is the
+		/// Dialog page number: with the second page selected, selectedTabId is 2. The last page holds the
 		/// grid, so it returns before building form controls there; with 3 pages, page 3 is
 		/// skipped.
 		/// </summary>

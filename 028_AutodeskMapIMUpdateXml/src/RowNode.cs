@@ -957,7 +957,7 @@ public class RowNode : StructureNode, IWithParent, IWithParent<FeatureClassNode>
           return ObjectComparer.Instance.Equals(cellNode.Value, otherCellNode.Value);
         }
 
-        // (before we compared the cells twice - now this is skipped)
+        // before we compared the cells twice - now this is skipped
         result &= ObjectComparer.Instance.Equals(cellNode.Value, otherCellNode.Value);
       }
 

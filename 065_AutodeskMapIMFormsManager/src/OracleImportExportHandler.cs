@@ -888,7 +888,7 @@ namespace Autodesk.Map.IM.Forms.Manager
         /// <remarks></remarks>
         private void PrepareNLSEnvironment(Application app)
         {
-            // include TERRITORY setting.
+            // include the TERRITORY setting; without it the imported document gets errors.
             string sql = "SELECT value FROM nls_database_parameters WHERE parameter = '{0}'";
             string language = app.ConnectionTools.StrValue(string.Format(sql, "NLS_LANGUAGE"));
             string territory = app.ConnectionTools.StrValue(string.Format(sql, "NLS_TERRITORY"));

@@ -533,7 +533,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         private bool ConfirmSuggestedSnappoints(IConductor conductor, Suggestion suggestion, Selection selectionOrNull)
         {
             // In the first snappoint selection only in rare cases the SuggestedFeatures order described in following code comments is not guaranteed
-            // The list MUST already be in proper order; the following comment and code part remains for back-compat.
+            // Callers now pass the list in proper order; the following comment and code part remains for back-compat.
             // If the order is not proper, the calculation of consecutiveness is wrong on segment level at least, causing bugs further down the stream.
             data.TreatedSegments.Sort();
 

@@ -1704,7 +1704,6 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 catch (ArgumentException ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    ArgumentException ex2 = ex;
                     drive = null;
                     ProjectData.ClearProjectError();
                 }

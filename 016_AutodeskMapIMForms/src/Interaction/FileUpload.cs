@@ -50,16 +50,16 @@ public class FileUpload : GuidBase
     {
         // The target file name includes the Guid, so each instance gets its own file: Guid "ab"
         // gives tmpab.dat in the temp directory.
-        string serverFileName = Path.Combine(InstallationInfo.TempDirectory, "tmp" + Guid + ".dat");
+        string serverFilename = Path.Combine(InstallationInfo.TempDirectory, "tmp" + Guid + ".dat");
         // Escaped because the path is placed inside a single-quoted script string.
-        serverFileName = Tools.ToJava(serverFileName);
+        serverFilename = Tools.ToJava(serverFilename);
         Application active = Application.Active;
         // With no active application, nothing opens and FileUploaded never fires.
         if (active != null)
         {
             // The window name "w" + Guid ties the popup to this instance, so a second Show reuses
             // the same browser window.
-            string script = "window.open('UploadFileToSvr.aspx?TBSID=" + active.SessionId + "&Guid=" + Guid + "&ServerFileName=" + serverFileName + "','w" + Guid + "','toolbar=no,location=no,directories=no,status=no,menubar=no,scrollbars=no,resizable=yes,copyhistory=no, Left=10,Top=10,Height=150,Width=550');\r\n";
+            string script = "window.open('UploadFileToSvr.aspx?TBSID=" + active.SessionId + "&Guid=" + Guid + "&ServerFileName=" + serverFilename + "','w" + Guid + "','toolbar=no,location=no,directories=no,status=no,menubar=no,scrollbars=no,resizable=yes,copyhistory=no, Left=10,Top=10,Height=150,Width=550');\r\n";
             active.Web.AddJavaScriptCode(script);
         }
     }

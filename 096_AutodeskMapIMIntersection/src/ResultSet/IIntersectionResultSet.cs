@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.Intersection.ResultSet
 		bool HasException();
 
 		/// <summary>
-		/// HandledException, NonHandledException.
+		/// The exception that was handled (HandledException, as opposed to NonHandledException).
 		/// </summary>
 		System.Exception GetHandledException();
 

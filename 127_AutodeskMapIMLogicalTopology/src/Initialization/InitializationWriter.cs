@@ -683,7 +683,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
             {
                 try
                 {
-                    // TSDbConnectionScope allows the execution of arbitrary commands after TBConnection.Dispose()
+                    // BUGFIX TSDbConnectionScope allows the execution of arbitrary commands after TBConnection.Dispose()
                     AddRequest(new DisposeRequest());
                     // This blocks until the worker has flushed, closed its connection and disposed
                     // the buffer. After that, no command runs on a disposed connection.

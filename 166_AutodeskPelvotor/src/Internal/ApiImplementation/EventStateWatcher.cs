@@ -110,7 +110,7 @@ public class EventStateWatcher : LcOpSwigStateWatcher
   private EventStateWatcher(Document doc, LcOpStateEvent state_event)
   {
     this.m_doc = doc;
-    // The started records whether setup finished; if BeginWatch or AddWatch throws, the finally block
+    // started records whether setup finished; if BeginWatch or AddWatch throws, the finally block
     // disposes the half-built native watcher before the exception leaves the constructor.
     bool started = false;
     try
