@@ -37,15 +37,15 @@ namespace Autodesk.Map.IM.Tools.Localization
                     // 1 and 2 gives 3.
                     if (s.IndexOf(',') != -1)
                     {
-                        long num = 0L;
-                        foreach (string s2 in s.Split(new char[]
+                        long combined = 0L;
+                        foreach (string part in s.Split(new char[]
                         {
                             ','
                         }))
                         {
-                            num |= Convert.ToInt64((object)(Enum)Enum.Parse(type, s2, true), (IFormatProvider)culture);
+                            combined |= Convert.ToInt64((object)(Enum)Enum.Parse(type, part, true), (IFormatProvider)culture);
                         }
-                        return Enum.ToObject(type, num);
+                        return Enum.ToObject(type, combined);
                     }
                     // Parsing uses member names or numbers, not the translated text that ConvertTo
                     // produces.
@@ -103,7 +103,7 @@ namespace Autodesk.Map.IM.Tools.Localization
                         var underlyingType = Enum.GetUnderlyingType(type);
                         if (value is IConvertible)
                         {
-                            object value2 = ((IConvertible) value).ToType(underlyingType, culture);
+                            object underlyingValue = ((IConvertible) value).ToType(underlyingType, culture);
                             var method = typeof(Enum).GetMethod("ToObject", new Type[]
                             {
                                 typeof(Type),
@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.Tools.Localization
                                 return new InstanceDescriptor(method, (System.Collections.ICollection)new object[]
                                 {
                                     type,
-                                    value2
+                                    underlyingValue
                                 });
                             }
                         }
@@ -145,34 +145,34 @@ namespace Autodesk.Map.IM.Tools.Localization
                 // 2, 8].
                 var list = new System.Collections.Generic.List<Enum>();
                 var values = Enum.GetValues(type);
-                var array = new long[values.Length];
+                var memberValues = new long[values.Length];
                 for (var i = 0; i < values.Length; i++)
                 {
-                    array[i] = Convert.ToInt64((Enum) values.GetValue(i), (IFormatProvider)culture);
+                    memberValues[i] = Convert.ToInt64((Enum) values.GetValue(i), (IFormatProvider)culture);
                 }
-                var num = Convert.ToInt64((Enum) value, (IFormatProvider)culture);
-                var flag = true;
-                while (flag)
+                var remaining = Convert.ToInt64((Enum) value, (IFormatProvider)culture);
+                var found = true;
+                while (found)
                 {
-                    flag = false;
-                    foreach (var num2 in array)
+                    found = false;
+                    foreach (var memberValue in memberValues)
                     {
-                        if (num2 != 0L && (num2 & num) == num2 || num2 == num)
+                        if (memberValue != 0L && (memberValue & remaining) == memberValue || memberValue == remaining)
                         {
-                            list.Add((Enum) Enum.ToObject(type, num2));
-                            flag = true;
-                            num &= ~num2;
+                            list.Add((Enum) Enum.ToObject(type, memberValue));
+                            found = true;
+                            remaining &= ~memberValue;
                             break;
                         }
                     }
-                    if (num == 0L)
+                    if (remaining == 0L)
                     {
                         break;
                     }
                 }
-                if (!flag && num != 0L)
+                if (!found && remaining != 0L)
                 {
-                    list.Add((Enum) Enum.ToObject(type, num));
+                    list.Add((Enum) Enum.ToObject(type, remaining));
                 }
                 return list.ToArray();
             }
