@@ -56,26 +56,26 @@ public class PictureComboBox : UserControl
         add
         {
             PictureComboBoxEventHandler pictureComboBoxEventHandler = this.SelectionChangedEvent;
-            PictureComboBoxEventHandler value3;
+            PictureComboBoxEventHandler oldEvent;
             do
             {
-                value3 = pictureComboBoxEventHandler;
-                PictureComboBoxEventHandler value4 = (PictureComboBoxEventHandler)Delegate.Combine(value3, value);
-                pictureComboBoxEventHandler = Interlocked.CompareExchange(ref this.SelectionChangedEvent, value4, value3);
+                oldEvent = pictureComboBoxEventHandler;
+                PictureComboBoxEventHandler newEvent = (PictureComboBoxEventHandler)Delegate.Combine(oldEvent, value);
+                pictureComboBoxEventHandler = Interlocked.CompareExchange(ref this.SelectionChangedEvent, newEvent, oldEvent);
             }
-            while (pictureComboBoxEventHandler != value3);
+            while (pictureComboBoxEventHandler != oldEvent);
         }
         remove
         {
             PictureComboBoxEventHandler pictureComboBoxEventHandler = this.SelectionChangedEvent;
-            PictureComboBoxEventHandler value3;
+            PictureComboBoxEventHandler oldEvent;
             do
             {
-                value3 = pictureComboBoxEventHandler;
-                PictureComboBoxEventHandler value4 = (PictureComboBoxEventHandler)Delegate.Remove(value3, value);
-                pictureComboBoxEventHandler = Interlocked.CompareExchange(ref this.SelectionChangedEvent, value4, value3);
+                oldEvent = pictureComboBoxEventHandler;
+                PictureComboBoxEventHandler newEvent = (PictureComboBoxEventHandler)Delegate.Remove(oldEvent, value);
+                pictureComboBoxEventHandler = Interlocked.CompareExchange(ref this.SelectionChangedEvent, newEvent, oldEvent);
             }
-            while (pictureComboBoxEventHandler != value3);
+            while (pictureComboBoxEventHandler != oldEvent);
         }
     }
 

@@ -79,26 +79,26 @@ public class TreeView : UserControl
         add
         {
             TreeNodeEventHandler treeNodeEventHandler = this.NodeClickedEvent;
-            TreeNodeEventHandler value3;
+            TreeNodeEventHandler oldEvent;
             do
             {
-                value3 = treeNodeEventHandler;
-                TreeNodeEventHandler value4 = (TreeNodeEventHandler)Delegate.Combine(value3, value);
-                treeNodeEventHandler = Interlocked.CompareExchange(ref this.NodeClickedEvent, value4, value3);
+                oldEvent = treeNodeEventHandler;
+                TreeNodeEventHandler newEvent = (TreeNodeEventHandler)Delegate.Combine(oldEvent, value);
+                treeNodeEventHandler = Interlocked.CompareExchange(ref this.NodeClickedEvent, newEvent, oldEvent);
             }
-            while (treeNodeEventHandler != value3);
+            while (treeNodeEventHandler != oldEvent);
         }
         remove
         {
             TreeNodeEventHandler treeNodeEventHandler = this.NodeClickedEvent;
-            TreeNodeEventHandler value3;
+            TreeNodeEventHandler oldEvent;
             do
             {
-                value3 = treeNodeEventHandler;
-                TreeNodeEventHandler value4 = (TreeNodeEventHandler)Delegate.Remove(value3, value);
-                treeNodeEventHandler = Interlocked.CompareExchange(ref this.NodeClickedEvent, value4, value3);
+                oldEvent = treeNodeEventHandler;
+                TreeNodeEventHandler newEvent = (TreeNodeEventHandler)Delegate.Remove(oldEvent, value);
+                treeNodeEventHandler = Interlocked.CompareExchange(ref this.NodeClickedEvent, newEvent, oldEvent);
             }
-            while (treeNodeEventHandler != value3);
+            while (treeNodeEventHandler != oldEvent);
         }
     }
 
@@ -107,26 +107,26 @@ public class TreeView : UserControl
         add
         {
             EventHandler eventHandler = this.SelectedNodeSetEvent;
-            EventHandler value3;
+            EventHandler oldEvent;
             do
             {
-                value3 = eventHandler;
-                EventHandler value4 = (EventHandler)Delegate.Combine(value3, value);
-                eventHandler = Interlocked.CompareExchange(ref this.SelectedNodeSetEvent, value4, value3);
+                oldEvent = eventHandler;
+                EventHandler newEvent = (EventHandler)Delegate.Combine(oldEvent, value);
+                eventHandler = Interlocked.CompareExchange(ref this.SelectedNodeSetEvent, newEvent, oldEvent);
             }
-            while (eventHandler != value3);
+            while (eventHandler != oldEvent);
         }
         remove
         {
             EventHandler eventHandler = this.SelectedNodeSetEvent;
-            EventHandler value3;
+            EventHandler oldEvent;
             do
             {
-                value3 = eventHandler;
-                EventHandler value4 = (EventHandler)Delegate.Remove(value3, value);
-                eventHandler = Interlocked.CompareExchange(ref this.SelectedNodeSetEvent, value4, value3);
+                oldEvent = eventHandler;
+                EventHandler newEvent = (EventHandler)Delegate.Remove(oldEvent, value);
+                eventHandler = Interlocked.CompareExchange(ref this.SelectedNodeSetEvent, newEvent, oldEvent);
             }
-            while (eventHandler != value3);
+            while (eventHandler != oldEvent);
         }
     }
 
