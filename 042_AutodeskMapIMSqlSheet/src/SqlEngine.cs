@@ -1772,12 +1772,12 @@ namespace Autodesk.Map.IM.SqlSheet
         {
             find = find.Trim().ToUpper();
             const int step = -1;
-            for (int item = startIndex; item >= 0; item += step)
+            for (int itemIndex = startIndex; itemIndex >= 0; itemIndex += step)
             {
-                string value = (string)list[item];
+                string value = (string)list[itemIndex];
                 if (value.Trim().ToUpper().StartsWith(find, StringComparison.Ordinal))
                 {
-                    return item;
+                    return itemIndex;
                 }
             }
             return -1;
@@ -1792,10 +1792,10 @@ namespace Autodesk.Map.IM.SqlSheet
             foreach (object value in list)
             {
                 itemIndex += 1;
-                string item = value.ToString().Trim().ToUpper();
-                if (item.StartsWith(startsWithWord, StringComparison.Ordinal))
+                string upperItem = value.ToString().Trim().ToUpper();
+                if (upperItem.StartsWith(startsWithWord, StringComparison.Ordinal))
                 {
-                    if (item.Contains(containsWord))
+                    if (upperItem.Contains(containsWord))
                     {
                         return itemIndex;
                     }
@@ -2235,24 +2235,24 @@ namespace Autodesk.Map.IM.SqlSheet
                     break;
                 }
                 //Get values
-                string value1 = reader.StrValue(0);
-                string value2 = "";
+                string rowKey = reader.StrValue(0);
+                string conditionValues = "";
                 for (int x = 1; x < reader.FieldCount; x++)
                 {
                     if (reader.DataType(x) == DataType.Geometry)
                     {
-                        value2 = value2 + "§" + DbSpecific.GetGeometryString(reader, x);
+                        conditionValues = conditionValues + "§" + DbSpecific.GetGeometryString(reader, x);
                     }
                     else
                     {
-                        value2 = value2 + "§" + reader.StrValue(x);
+                        conditionValues = conditionValues + "§" + reader.StrValue(x);
                     }
                 }
 
                 // anzahl dubletten
-                if (searchDictionary.ContainsKey(value2))
+                if (searchDictionary.ContainsKey(conditionValues))
                 {
-                    KeyValuePair<string, int> kvp = searchDictionary[value2];
+                    KeyValuePair<string, int> kvp = searchDictionary[conditionValues];
                     dublicationCount = kvp.Value;
                     dublicationCount++;
                     // kein eintrag einmalige?
@@ -2263,7 +2263,7 @@ namespace Autodesk.Map.IM.SqlSheet
                         writer.Write("ID", id);
                         writer.Write("VALUE_1", kvp.Key);
                         writer.Write("VALUE_2", dublicationCount);
-                        writer.Write("VALUE_3", value2);
+                        writer.Write("VALUE_3", conditionValues);
                         writer.Insert();
                         dublicationCount++;
                     }
@@ -2271,18 +2271,18 @@ namespace Autodesk.Map.IM.SqlSheet
                     id++;
                     writer.Clear();
                     writer.Write("ID", id);
-                    writer.Write("VALUE_1", value1);
+                    writer.Write("VALUE_1", rowKey);
                     writer.Write("VALUE_2", dublicationCount);
-                    writer.Write("VALUE_3", value2);
+                    writer.Write("VALUE_3", conditionValues);
                     writer.Insert();
 
-                    KeyValuePair<string, int> newKvp = new KeyValuePair<string, int>(value1, dublicationCount);
-                    searchDictionary[value2] = newKvp;
+                    KeyValuePair<string, int> newKvp = new KeyValuePair<string, int>(rowKey, dublicationCount);
+                    searchDictionary[conditionValues] = newKvp;
                 }
                 else
                 {
-                    KeyValuePair<string, int> kvp = new KeyValuePair<string, int>(value1, 0);
-                    searchDictionary.Add(value2, kvp);
+                    KeyValuePair<string, int> kvp = new KeyValuePair<string, int>(rowKey, 0);
+                    searchDictionary.Add(conditionValues, kvp);
                 }
             }
             reader.Close();
@@ -2300,8 +2300,8 @@ namespace Autodesk.Map.IM.SqlSheet
 
             //Get values
             //Temp-Tabbelle:
-            string lastValue2 = "";
-            string lastValue1 = "";
+            string lastConditionValues = "";
+            string lastRowKey = "";
             int id = 0;
             int count = 0;
             int dublicationCount = 0;
@@ -2324,15 +2324,15 @@ namespace Autodesk.Map.IM.SqlSheet
                     break;
                 }
                 //Werte ermitteln
-                string value1 = reader.StrValue(0);
-                string value2 = "";
+                string rowKey = reader.StrValue(0);
+                string conditionValues = "";
                 for (int x = 1; x < reader.FieldCount; x++)
                 {
-                    value2 = value2 + "§" + reader.StrValue(x);
+                    conditionValues = conditionValues + "§" + reader.StrValue(x);
                 }
 
                 //Prьfen:
-                if (value2 == lastValue2)
+                if (conditionValues == lastConditionValues)
                 {
                     dublicationCount++;
                     //Eintrag fьr einmaliges Vorkommen
@@ -2341,7 +2341,7 @@ namespace Autodesk.Map.IM.SqlSheet
                         id++;
                         writer.Clear();
                         writer.Write("ID", id);
-                        writer.Write("VALUE_1", lastValue1);
+                        writer.Write("VALUE_1", lastRowKey);
                         writer.Write("VALUE_2", dublicationCount);
                         writer.Insert();
                         dublicationCount++;
@@ -2351,7 +2351,7 @@ namespace Autodesk.Map.IM.SqlSheet
                     id++;
                     writer.Clear();
                     writer.Write("ID", id);
-                    writer.Write("VALUE_1", value1);
+                    writer.Write("VALUE_1", rowKey);
                     writer.Write("VALUE_2", dublicationCount);
                     writer.Insert();
                 }
@@ -2362,8 +2362,8 @@ namespace Autodesk.Map.IM.SqlSheet
                     dublicationCount = 0;
                 }
 
-                lastValue2 = value2;
-                lastValue1 = value1;
+                lastConditionValues = conditionValues;
+                lastRowKey = rowKey;
             }
             reader.Close();
             SetStatus(string.Empty);
@@ -2790,10 +2790,10 @@ namespace Autodesk.Map.IM.SqlSheet
             string value = GetCurrentParameter();
 
             //FIND 56,MAP_BSESTANDIMAGE
-            string value2 = "";
+            string tableFilter = "";
 
             // split search value and column names
-            StringSplit(ref value, ref value2, ",");
+            StringSplit(ref value, ref tableFilter, ",");
 
             value = value.Trim();
 
@@ -2804,10 +2804,10 @@ namespace Autodesk.Map.IM.SqlSheet
             }
 
             SetStatus(Properties.Resources.SearchFor + value);
-            PrintLine(string.Format(Properties.Resources.SearchForValueWith, value, value2));
+            PrintLine(string.Format(Properties.Resources.SearchForValueWith, value, tableFilter));
 
             // get column names
-            List<KeyValuePair<string, string>> searchList = DbSpecific.GetTableColumns(value2);
+            List<KeyValuePair<string, string>> searchList = DbSpecific.GetTableColumns(tableFilter);
             int columnCounter = 0;
             int maxColumnCounter2 = searchList.Count;
 

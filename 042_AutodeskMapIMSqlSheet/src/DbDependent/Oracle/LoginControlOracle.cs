@@ -101,18 +101,18 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
 			LoadLastEntries();
 			if (commandLine.Length > 1)
 			{
-				string value = "";
-				string value2 = "";
-				string value3 = "";
-				value = Environment.GetCommandLineArgs()[1];
+				string user = "";
+				string password = "";
+				string service = "";
+				user = Environment.GetCommandLineArgs()[1];
 				// Parsed as user/password@service, e.g. "u/p@svc" gives "u", "p", "svc". With no
 				// "/" the whole argument is the user, so "u@svc" leaves password and service
 				// empty.
-				StrSplit(ref value, ref value2, "/");
-				StrSplit(ref value2, ref value3, "@");
-				comboBoxUsername.Text = value;
-				textBoxPassword.Text = value2;
-				textBoxService.Text = value3;
+				StrSplit(ref user, ref password, "/");
+				StrSplit(ref password, ref service, "@");
+				comboBoxUsername.Text = user;
+				textBoxPassword.Text = password;
+				textBoxService.Text = service;
 			}
 			else if (!checkBoxPassword.Checked)
 			{
