@@ -309,7 +309,7 @@ namespace Autodesk.Pelvotor.Api {
     /// </summary>
     internal unsafe void SwigSetItem(int i, Comment v) {
       NativeHandleImpl.RuntimeChecks(this, false);
-      var arg1 = (LcOpCommentList*) NativeHandleImpl.GetHandle(this);
+      var thisPtr = (LcOpCommentList*) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       if (null == v) {
         throw new ArgumentNullException("v", "Argument 'v' is null");
@@ -319,8 +319,8 @@ namespace Autodesk.Pelvotor.Api {
       if (v != null && v.IsDisposed) {
         throw new System.ArgumentException("Argument 'v' has been Disposed", "v");
       }
-      var arg3 = (LcOpComment*) NativeHandleImpl.GetHandle(v);
-      NativeFunctions.qwn((ry*) arg1, (long)i * sizeof(void*) + (long)*(long*) arg1, arg3);
+      var vPtr = (LcOpComment*) NativeHandleImpl.GetHandle(v);
+      NativeFunctions.qwn((ry*) thisPtr, (long)i * sizeof(void*) + (long)*(long*) thisPtr, vPtr);
       // The KeepAlive calls after the native call keep both wrappers reachable until it returns,
       // so a finalizer cannot free the native objects while they are in use.
       GC.KeepAlive(i);
@@ -338,8 +338,8 @@ namespace Autodesk.Pelvotor.Api {
       if (v != null && v.IsDisposed) {
         throw new System.ArgumentException("Argument 'v' has been Disposed", "v");
       }
-      var arg2 = (LcOpComment*) NativeHandleImpl.GetHandle(v);
-      NativeFunctions.qwu((ry*) ptr, arg2);
+      var vPtr = (LcOpComment*) NativeHandleImpl.GetHandle(v);
+      NativeFunctions.qwu((ry*) ptr, vPtr);
       GC.KeepAlive(v);
       GC.KeepAlive(this);
     }
@@ -371,8 +371,8 @@ namespace Autodesk.Pelvotor.Api {
       if (v != null && v.IsDisposed) {
         throw new System.ArgumentException("Argument 'v' has been Disposed", "v");
       }
-      var arg3 = (LcOpComment*) NativeHandleImpl.GetHandle(v);
-      NativeFunctions.qwi((ry*) ptr, (long)i * sizeof(void*) + (long)*(long*) ptr, arg3);
+      var vPtr = (LcOpComment*) NativeHandleImpl.GetHandle(v);
+      NativeFunctions.qwi((ry*) ptr, (long)i * sizeof(void*) + (long)*(long*) ptr, vPtr);
       GC.KeepAlive(i);
       GC.KeepAlive(v);
       GC.KeepAlive(this);

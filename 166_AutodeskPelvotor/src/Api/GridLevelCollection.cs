@@ -369,7 +369,7 @@ namespace Autodesk.Pelvotor.Api
     /// </summary>
     internal unsafe int SwigIndexOf(GridLevel v) {
       NativeHandleImpl.RuntimeChecks(this, true);
-      void *arg0 = (void*)NativeHandleImpl.GetHandle(this);
+      void *thisPtr = (void*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       LcOpGridLevel* val1;
       if (null == (NativeHandle) v) throw new System.ArgumentNullException("v", "Argument 'v' is null");
@@ -380,7 +380,7 @@ namespace Autodesk.Pelvotor.Api
       val1 = (LcOpGridLevel*)NativeHandleImpl.GetHandle(v);
       // The search compares native pointers, so it finds this exact native object, not an equal
       // one.
-      int result = global::Module1.tdx((LcUVoidPtrVector*)arg0, (void*)val1);
+      int result = global::Module1.tdx((LcUVoidPtrVector*)thisPtr, (void*)val1);
       GC.KeepAlive(v);
       GC.KeepAlive(this);
       return result;
@@ -421,10 +421,10 @@ namespace Autodesk.Pelvotor.Api
       {
         throw new System.ArgumentException("Argument 'system' has been Disposed", "system");
       }
-      IntPtr handle2 = NativeHandleImpl.GetHandle(system);
+      IntPtr systemPtr = NativeHandleImpl.GetHandle(system);
       GC.KeepAlive(system);
       #pragma warning disable 168
-      val2 = (LcOpGridLevel*)(void*)handle2;
+      val2 = (LcOpGridLevel*)(void*)systemPtr;
       #pragma warning restore 168
       GC.KeepAlive(i);
       GC.KeepAlive(system);
@@ -446,10 +446,10 @@ namespace Autodesk.Pelvotor.Api
       {
         throw new System.ArgumentException("Argument 'system' has been Disposed", "system");
       }
-      IntPtr handle2 = NativeHandleImpl.GetHandle(system);
+      IntPtr systemPtr = NativeHandleImpl.GetHandle(system);
       GC.KeepAlive(system);
       #pragma warning disable 168
-      val1 = (LcOpGridLevel*)(void*)handle2;
+      val1 = (LcOpGridLevel*)(void*)systemPtr;
       #pragma warning restore 168
       GC.KeepAlive(system);
       GC.KeepAlive(this);
@@ -470,10 +470,10 @@ namespace Autodesk.Pelvotor.Api
       {
         throw new System.ArgumentException("Argument 'system' has been Disposed", "system");
       }
-      IntPtr handle2 = NativeHandleImpl.GetHandle(system);
+      IntPtr systemPtr = NativeHandleImpl.GetHandle(system);
       GC.KeepAlive(system);
       #pragma warning disable 168
-      val2 = (LcOpGridLevel*)(void*)handle2;
+      val2 = (LcOpGridLevel*)(void*)systemPtr;
       #pragma warning restore 168
       GC.KeepAlive(i);
       GC.KeepAlive(system);

@@ -135,9 +135,9 @@ namespace Autodesk.Pelvotor.Api
     /// </summary>
     private unsafe string GetLabel() {
       NativeHandleImpl.RuntimeChecks(this, true);
-      void *arg0 = (void*)NativeHandleImpl.GetHandle(this);
+      void *thisPtr = (void*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      string result = new string(NativeMethods.GetGridLineLabel((LcOpGridLine*)arg0));
+      string result = new string(NativeMethods.GetGridLineLabel((LcOpGridLine*)thisPtr));
       GC.KeepAlive(this);
       return result;
     }

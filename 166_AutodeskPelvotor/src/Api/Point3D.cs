@@ -354,9 +354,9 @@ namespace Autodesk.Pelvotor.Api
       if (null != point1 && point1.IsDisposed)
         throw new System.ArgumentException("Argument 'point1' has been Disposed", "point1");
 
-      LcLPos3f* ptr2 = (LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(point1);
+      LcLPos3f* point1Ptr = (LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(point1);
       // The default tolerance is fetched from the native side on every call, not cached.
-      bool returnValue = UnsafeNativeMethods.LcLPos3fEqualsLcLPos3fDouble((LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(point0), ptr2, UnsafeNativeMethods.ComUtilGetTolerance());
+      bool returnValue = UnsafeNativeMethods.LcLPos3fEqualsLcLPos3fDouble((LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(point0), point1Ptr, UnsafeNativeMethods.ComUtilGetTolerance());
       System.GC.KeepAlive(point0);
       System.GC.KeepAlive(point1);
       return returnValue;
@@ -405,13 +405,13 @@ namespace Autodesk.Pelvotor.Api
       // This instance is checked before the argument, so a disposed receiver fails before a null
       // argument is reported.
       NativeHandleImpl.RuntimeChecks(this, true);
-      LcLPos3f* ptr1 = (LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(this);System.GC.KeepAlive(this);
+      LcLPos3f* thisPtr = (LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(this);System.GC.KeepAlive(this);
       if (null == (Point3D)point)
         throw new System.ArgumentNullException("point", "Argument 'point' is null");
       if (null != point && point.IsDisposed)
         throw new System.ArgumentException("Argument 'point' has been Disposed", "point");
 
-      bool returnValue = UnsafeNativeMethods.LcLPos3fEqualsLcLPos3fDouble(ptr1, (LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(point), UnsafeNativeMethods.ComUtilGetTolerance());System.GC.KeepAlive(point);
+      bool returnValue = UnsafeNativeMethods.LcLPos3fEqualsLcLPos3fDouble(thisPtr, (LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(point), UnsafeNativeMethods.ComUtilGetTolerance());System.GC.KeepAlive(point);
       System.GC.KeepAlive(this);
       return returnValue;
     }
@@ -432,14 +432,14 @@ namespace Autodesk.Pelvotor.Api
     public unsafe bool TolerantEquals(Point3D point, double tolerance)
     {
       NativeHandleImpl.RuntimeChecks(this, true);
-      LcLPos3f* ptr1 = (LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(this);System.GC.KeepAlive(this);
+      LcLPos3f* thisPtr = (LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(this);System.GC.KeepAlive(this);
       if (null == (Point3D)point)
         throw new System.ArgumentNullException("point", "Argument 'point' is null");
       if (null != point && point.IsDisposed)
         throw new System.ArgumentException("Argument 'point' has been Disposed", "point");
 
       // The tolerance is passed through unchanged; any clamping of small values happens natively.
-      bool returnValue = UnsafeNativeMethods.LcLPos3fEqualsLcLPos3fDouble(ptr1, (LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(point), tolerance);System.GC.KeepAlive(point);
+      bool returnValue = UnsafeNativeMethods.LcLPos3fEqualsLcLPos3fDouble(thisPtr, (LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(point), tolerance);System.GC.KeepAlive(point);
       System.GC.KeepAlive(tolerance);
       System.GC.KeepAlive(this);
       return returnValue;

@@ -317,15 +317,15 @@ namespace Autodesk.Pelvotor.Api
       {
         return true;
       }
-      LcLRotation3f * param2 = (LcLRotation3f*)(Internal.ApiImplementation.NativeHandleImpl.GetHandle(other));
+      LcLRotation3f * otherPtr = (LcLRotation3f*)(Internal.ApiImplementation.NativeHandleImpl.GetHandle(other));
       // Two wrappers around the same native pointer are equal without calling into native code.
-      if (GetNativePtr () == param2)
+      if (GetNativePtr () == otherPtr)
       {
         return true;
       }
     
       // Exact comparison; use TolerantEquals to allow for floating-point drift.
-      bool result = ApiImpl.LcLRotation3f_equalsObj(GetNativePtr(), param2);
+      bool result = ApiImpl.LcLRotation3f_equalsObj(GetNativePtr(), otherPtr);
       GC.KeepAlive(other);
       GC.KeepAlive(this);
       return result;

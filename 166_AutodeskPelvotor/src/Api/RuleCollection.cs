@@ -335,13 +335,13 @@ namespace Autodesk.Pelvotor.Api
 					}
 					else
 					{
-						LcOpRuleVec* ptr2 = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(this);
+						LcOpRuleVec* thisPtr = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
 						// Re-read because the handle is fetched again; the release is skipped if it
 						// became null. A counted vector is shared, so only one reference is dropped.
-						if (ptr2 != null)
+						if (thisPtr != null)
 						{
-							ptr2->ReleaseReference();
+							thisPtr->ReleaseReference();
 						}
 					}
 					break;
@@ -443,13 +443,13 @@ namespace Autodesk.Pelvotor.Api
 				return true;
 			}
 			LcOpRuleVec* ptr = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(value1);
-			LcOpRuleVec* ptr2 = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(value2);
+			LcOpRuleVec* value2Ptr = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(value2);
 			// Two wrappers over the same native vector are equal without comparing contents.
-			if (ptr == ptr2)
+			if (ptr == value2Ptr)
 			{
 				return true;
 			}
-			return ptr->ValueEquals(ptr2);
+			return ptr->ValueEquals(value2Ptr);
 		}
 
 		internal unsafe LcOpRuleVec* GetNativePtr()
@@ -475,8 +475,8 @@ namespace Autodesk.Pelvotor.Api
 			{
 				throw new ArgumentException("Argument 'source' has been Disposed", "source");
 			}
-			LcOpRuleVec* ptr2 = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(source);
-			ptr->MergeInContents(ptr2);
+			LcOpRuleVec* sourcePtr = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(source);
+			ptr->MergeInContents(sourcePtr);
 			// Both wrappers are kept alive until the native merge returns, so neither vector is
 			// freed during it.
 			GC.KeepAlive(source);
@@ -564,8 +564,8 @@ namespace Autodesk.Pelvotor.Api
 			{
 				throw new ArgumentException("Cannot transfer ownership from argument 'rule' to this", "rule");
 			}
-			LcOpRule* ptr2 = (LcOpRule*)(void*)NativeHandleImpl.GetHandle(rule);
-			ptr->set(i, ptr2);
+			LcOpRule* rulePtr = (LcOpRule*)(void*)NativeHandleImpl.GetHandle(rule);
+			ptr->set(i, rulePtr);
 			GC.KeepAlive(i);
 			GC.KeepAlive(rule);
 			GC.KeepAlive(this);

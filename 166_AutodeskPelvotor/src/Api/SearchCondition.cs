@@ -96,9 +96,9 @@ namespace Autodesk.Pelvotor.Api
       {
         throw new System.InvalidOperationException("Internal error: !Api::SearchCondition should be supressed for eEXTERNAL");
       }
-      void* pvar1 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       System.GC.KeepAlive(this);
-      if(((void*)IntPtr.Zero != pvar1))
+      if(((void*)IntPtr.Zero != thisPtr))
       {
         NativeHandleOwnership hownership;
         hownership = NativeHandleImpl.GetOwnership(this);
@@ -253,33 +253,33 @@ namespace Autodesk.Pelvotor.Api
       {
         return true;
       }
-      LcOpFindCondition* pvar1 = ((LcOpFindCondition*)(void*)NativeHandleImpl.GetHandle(other));
+      LcOpFindCondition* otherPtr = ((LcOpFindCondition*)(void*)NativeHandleImpl.GetHandle(other));
       // Two wrappers on the same native pointer are equal without calling native code.
-      if(GetNativePtr() == pvar1)
+      if(GetNativePtr() == otherPtr)
       {
         return true;
       }
       bool result;
       // Different native objects are compared by content through the native equivalence check.
-      result = NativeModule.IsEquivalentTo(GetNativePtr(), pvar1);
+      result = NativeModule.IsEquivalentTo(GetNativePtr(), otherPtr);
       System.GC.KeepAlive(this);
       return result;
     }
 
     internal unsafe LcOpFindCondition* GetNativePtr()
     {
-      void* pvar1 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       System.GC.KeepAlive(this);
-      return ((LcOpFindCondition*)pvar1);
+      return ((LcOpFindCondition*)thisPtr);
     }
     unsafe NamedConstant GetAttrib()
     {
       NativeHandleImpl.RuntimeChecks( this, true);
-      void* pvar1 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       System.GC.KeepAlive(this);
       // The category name pointer is read from the first 8 bytes of the native condition and
       // borrowed as eEXTERNAL with this wrapper as parent, so it is not freed separately.
-      return NamedConstant.InternalCreator((IntPtr)(*((long*)pvar1)), NativeHandleOwnership.eEXTERNAL, this);
+      return NamedConstant.InternalCreator((IntPtr)(*((long*)thisPtr)), NativeHandleOwnership.eEXTERNAL, this);
     }
     public NamedConstant CategoryCombinedName
     {

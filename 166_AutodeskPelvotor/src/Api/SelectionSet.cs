@@ -70,14 +70,14 @@ namespace Autodesk.Pelvotor.Api
           throw new System.ArgumentException("Argument 'value' has been Disposed", "value");
         // Obtained only after both checks above, so the native copy never receives a null or freed
         // source pointer.
-        var param0 = (global::LcOpSelectionSet*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(value).ToPointer();
+        var valuePtr = (global::LcOpSelectionSet*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(value).ToPointer();
         // call actual C++ member
         // Return value: void
         NativeFunctions.qaf(
           // [in]LcOpSelectionSet * The object
           self, 
           // [in]LcOpSelectionSet * Source selection contents
-          param0);
+          valuePtr);
         // Both wrappers must survive until the native copy returns, or a finalizer could free
         // either object mid-call.
         GC.KeepAlive(value);
@@ -330,18 +330,18 @@ namespace Autodesk.Pelvotor.Api
         // is rejected.
         if((null != (object) state) && state.IsDisposed)
           throw new System.ArgumentException("Argument 'state' has been Disposed", "state");
-        global::LcOpState* arg0;
+        global::LcOpState* statePtr;
         if((NativeHandle) state == (NativeHandle) null)
-          arg0 = null;
+          statePtr = null;
         else
-          arg0 = (global::LcOpState*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(state).ToPointer();
+          statePtr = (global::LcOpState*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(state).ToPointer();
         // call actual C++ member
         // Return value: void
         Module1.ukl(
           // [in]LcOpSelectionSet * The object
           self, 
           // [in]LcOpState * state
-          arg0);
+          statePtr);
         // The state wrapper must outlive the native call that reads its pointer.
         GC.KeepAlive(state);
         GC.KeepAlive(this);

@@ -63,10 +63,10 @@ namespace Autodesk.Pelvotor.Api
           }
           else
           {
-            void *ptr2 = (void*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+            void *thisPtr = (void*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             // One reference is dropped, so other holders of the object stay valid.
-            NativeMethods.LcOglFontMetrics_unref( (LcOglFontMetrics*)ptr2 );
+            NativeMethods.LcOglFontMetrics_unref( (LcOglFontMetrics*)thisPtr );
             
           }
           break;

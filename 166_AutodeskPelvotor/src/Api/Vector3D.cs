@@ -259,9 +259,9 @@ public partial class Vector3D : NativeHandle
             return true;
         }
 
-        var ptr1 = (LcLVec3f*)NativeHandleImpl.GetHandle(o);
+        var oPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(o);
         // Two wrappers around the same native pointer are treated as equal without a native call.
-        if (GetNativePtr() == ptr1)
+        if (GetNativePtr() == oPtr)
         {
             return true;
         }
@@ -269,7 +269,7 @@ public partial class Vector3D : NativeHandle
         // The native call gives exact equality. For comparisons within a tolerance, use
         // TolerantEquals.
         var rtn = C_eq_Vec3f(GetNativePtr(),
-            ptr1
+            oPtr
             );
         GC.KeepAlive(o);
         GC.KeepAlive(this);
@@ -288,8 +288,8 @@ public partial class Vector3D : NativeHandle
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
 
         // Reading the handle as a Double pointer makes X the first double of the native vector.
-        var ptr0 = (Double*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-        var __RetVal = *ptr0;
+        var thisPtr = (Double*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var __RetVal = *thisPtr;
         GC.KeepAlive(this);
 
         return __RetVal;
@@ -307,13 +307,13 @@ public partial class Vector3D : NativeHandle
             if ((object)vector0 != null && vector0.IsDisposed) { throw new ArgumentException("Argument 'vector0' has been Disposed", "vector0"); }
         if ((NativeHandle)null == (NativeHandle)vector1) { throw new ArgumentNullException("vector1", "Argument 'vector1' is null"); }
             if ((object)vector1 != null && vector1.IsDisposed) { throw new ArgumentException("Argument 'vector1' has been Disposed", "vector1"); }
-        var ptr1 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector0); GC.KeepAlive(vector0);
-        var ptr2 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector1); GC.KeepAlive(vector1);
+        var vector0Ptr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector0); GC.KeepAlive(vector0);
+        var vector1Ptr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector1); GC.KeepAlive(vector1);
 
         // This overload uses Value_VECTOR3D() as the default tolerance. The overloads that take an
         // explicit tolerance pass it straight through.
-        var rtn = C_eq_Vec3f2(ptr1,
-            ptr2
+        var rtn = C_eq_Vec3f2(vector0Ptr,
+            vector1Ptr
             ,
             Value_VECTOR3D() /* tolerance */
             );
@@ -333,11 +333,11 @@ public partial class Vector3D : NativeHandle
             if ((object)vector0 != null && vector0.IsDisposed) { throw new ArgumentException("Argument 'vector0' has been Disposed", "vector0"); }
         if ((NativeHandle)null == (NativeHandle)vector1) { throw new ArgumentNullException("vector1", "Argument 'vector1' is null"); }
             if ((object)vector1 != null && vector1.IsDisposed) { throw new ArgumentException("Argument 'vector1' has been Disposed", "vector1"); }
-        var ptr1 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector0); GC.KeepAlive(vector0);
-        var ptr2 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector1); GC.KeepAlive(vector1);
+        var vector0Ptr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector0); GC.KeepAlive(vector0);
+        var vector1Ptr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector1); GC.KeepAlive(vector1);
 
-        var rtn = C_eq_Vec3f2(ptr1,
-            ptr2
+        var rtn = C_eq_Vec3f2(vector0Ptr,
+            vector1Ptr
             ,
             tolerance /* tolerance */
             );
@@ -355,14 +355,14 @@ public partial class Vector3D : NativeHandle
     public unsafe bool TolerantEquals (Vector3D vector)
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
-        var ptr1 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
 
         if ((NativeHandle)null == (NativeHandle)vector) { throw new ArgumentNullException("vector", "Argument 'vector' is null"); }
             if ((object)vector != null && vector.IsDisposed) { throw new ArgumentException("Argument 'vector' has been Disposed", "vector"); }
-        var ptr2 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
+        var vectorPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
 
-        var rtn = C_eq_Vec3f2(ptr1,
-            ptr2
+        var rtn = C_eq_Vec3f2(thisPtr,
+            vectorPtr
             ,
             Value_VECTOR3D() /* tolerance */
             );
@@ -377,14 +377,14 @@ public partial class Vector3D : NativeHandle
     public unsafe bool TolerantEquals (Vector3D vector, double tolerance)
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
-        var ptr1 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
 
         if ((NativeHandle)null == (NativeHandle)vector) { throw new ArgumentNullException("vector", "Argument 'vector' is null"); }
             if ((object)vector != null && vector.IsDisposed) { throw new ArgumentException("Argument 'vector' has been Disposed", "vector"); }
-        var ptr2 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
+        var vectorPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
 
-        var rtn = C_eq_Vec3f2(ptr1,
-            ptr2
+        var rtn = C_eq_Vec3f2(thisPtr,
+            vectorPtr
             ,
             tolerance /* tolerance */
             );
@@ -400,16 +400,16 @@ public partial class Vector3D : NativeHandle
     public unsafe bool DirectionEquals (Vector3D vector)
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
-        var ptr1 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
 
         if ((NativeHandle)null == (NativeHandle)vector) { throw new ArgumentNullException("vector", "Argument 'vector' is null"); }
             if ((object)vector != null && vector.IsDisposed) { throw new ArgumentException("Argument 'vector' has been Disposed", "vector"); }
-        var ptr2 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
+        var vectorPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
 
         // Direction comparison uses its own default tolerance, Value_DIRECTION3D(), rather than
         // the vector tolerance.
-        var rtn = C_eq_Vec3fDir2(ptr1,
-            ptr2
+        var rtn = C_eq_Vec3fDir2(thisPtr,
+            vectorPtr
             ,
             Value_DIRECTION3D()
             );
@@ -424,14 +424,14 @@ public partial class Vector3D : NativeHandle
     public unsafe bool DirectionEquals (Vector3D vector, double tolerance)
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
-        var ptr1 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
 
         if ((NativeHandle)null == (NativeHandle)vector) { throw new ArgumentNullException("vector", "Argument 'vector' is null"); }
             if ((object)vector != null && vector.IsDisposed) { throw new ArgumentException("Argument 'vector' has been Disposed", "vector"); }
-        var ptr2 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
+        var vectorPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
 
-        var rtn = C_eq_Vec3fDir2(ptr1,
-            ptr2
+        var rtn = C_eq_Vec3fDir2(thisPtr,
+            vectorPtr
             ,
             tolerance
             );
@@ -446,11 +446,11 @@ public partial class Vector3D : NativeHandle
     public unsafe Point3D ToPoint3D ()
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
-        var ptr0 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
 
         // The point shares this vector's native memory as eEXTERNAL with this vector as its
         // parent. InternalCreator wraps that pointer, so the point does not own the memory.
-        var rtn = Point3D.InternalCreator((IntPtr)ptr0, NativeHandleOwnership.eEXTERNAL, this);
+        var rtn = Point3D.InternalCreator((IntPtr)thisPtr, NativeHandleOwnership.eEXTERNAL, this);
         GC.KeepAlive(this);
 
         return rtn;
@@ -459,18 +459,18 @@ public partial class Vector3D : NativeHandle
     public unsafe Color ToColor ()
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
-        var ptr0 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
 
         // C_ToColor works on the same native memory read as a colour. A false result throws
         // instead of returning a colour from a failed conversion.
-        var rtn = C_ToColor((LcLColor3f*)ptr0);
+        var rtn = C_ToColor((LcLColor3f*)thisPtr);
         if (!rtn)
         {
             throw new InvalidOperationException("Unable to return a valid value");
         }
         // The colour is created from the same pointer as eEXTERNAL with this vector as its parent,
         // like ToPoint3D.
-        var r = Color.InternalCreator((IntPtr)ptr0, NativeHandleOwnership.eEXTERNAL, this);
+        var r = Color.InternalCreator((IntPtr)thisPtr, NativeHandleOwnership.eEXTERNAL, this);
         return r;
     }
 
@@ -479,8 +479,8 @@ public partial class Vector3D : NativeHandle
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
 
-        var ptr0 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-        var __RetVal = C_IsZero(ptr0);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var __RetVal = C_IsZero(thisPtr);
         GC.KeepAlive(this);
 
         return __RetVal;
@@ -491,8 +491,8 @@ public partial class Vector3D : NativeHandle
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
 
-        var ptr0 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-        var __RetVal = C_Length(ptr0);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var __RetVal = C_Length(thisPtr);
         GC.KeepAlive(this);
 
         return __RetVal;
@@ -503,8 +503,8 @@ public partial class Vector3D : NativeHandle
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
 
-        var ptr0 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-        var __RetVal = C_Length2(ptr0);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var __RetVal = C_Length2(thisPtr);
         GC.KeepAlive(this);
 
         return __RetVal;
@@ -530,14 +530,14 @@ public partial class Vector3D : NativeHandle
     public unsafe double Angle (Vector3D vector)
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
-        var ptr1 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
 
         if ((NativeHandle)null == (NativeHandle)vector) { throw new ArgumentNullException("vector", "Argument 'vector' is null"); }
             if ((object)vector != null && vector.IsDisposed) { throw new ArgumentException("Argument 'vector' has been Disposed", "vector"); }
-        var ptr2 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
+        var vectorPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
 
-        var rtn = C_AngleBetween(ptr1,
-            ptr2
+        var rtn = C_AngleBetween(thisPtr,
+            vectorPtr
             );
 
         GC.KeepAlive(vector);
@@ -549,22 +549,22 @@ public partial class Vector3D : NativeHandle
     public unsafe double AngleWithReference (Vector3D vector, Vector3D reference)
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
-        // Here this vector's handle is ptr2, and vector and reference follow as ptr3 and ptr4. All
-        // three are passed to C_AngleWithReference in that order.
-        var ptr2 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        // This vector's handle, then those of vector and reference, are passed to
+        // C_AngleWithReference in that order.
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
 
         if ((NativeHandle)null == (NativeHandle)vector) { throw new ArgumentNullException("vector", "Argument 'vector' is null"); }
             if ((object)vector != null && vector.IsDisposed) { throw new ArgumentException("Argument 'vector' has been Disposed", "vector"); }
-        var ptr3 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
+        var vectorPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
 
         if ((NativeHandle)null == (NativeHandle)reference) { throw new ArgumentNullException("reference", "Argument 'reference' is null"); }
             if ((object)reference != null && reference.IsDisposed) { throw new ArgumentException("Argument 'reference' has been Disposed", "reference"); }
-        var ptr4 = (LcLVec3f*)NativeHandleImpl.GetHandle(reference); GC.KeepAlive(reference);
+        var referencePtr = (LcLVec3f*)NativeHandleImpl.GetHandle(reference); GC.KeepAlive(reference);
 
-        var rtn = C_AngleWithReference(ptr2,
-            ptr3
+        var rtn = C_AngleWithReference(thisPtr,
+            vectorPtr
             ,
-            ptr4
+            referencePtr
             );
 
         GC.KeepAlive(vector);
@@ -577,14 +577,14 @@ public partial class Vector3D : NativeHandle
     public unsafe double Dot (Vector3D vector)
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
-        var ptr1 = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var thisPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
 
         if ((NativeHandle)null == (NativeHandle)vector) { throw new ArgumentNullException("vector", "Argument 'vector' is null"); }
             if ((object)vector != null && vector.IsDisposed) { throw new ArgumentException("Argument 'vector' has been Disposed", "vector"); }
-        var ptr2 = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
+        var vectorPtr = (LcLVec3f*)NativeHandleImpl.GetHandle(vector); GC.KeepAlive(vector);
 
-        var rtn = C_Dot(ptr1,
-            ptr2
+        var rtn = C_Dot(thisPtr,
+            vectorPtr
             );
 
         GC.KeepAlive(vector);
@@ -602,8 +602,8 @@ public partial class Vector3D : NativeHandle
     {
         NativeHandleImpl.RuntimeChecks(this, runCheckDisposed:true);
 
-        var ptr0 = (LcLBaseVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-        var __RetVal = C_HashCode(ptr0);
+        var thisPtr = (LcLBaseVec3f*)NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+        var __RetVal = C_HashCode(thisPtr);
         GC.KeepAlive(this);
 
         return __RetVal;

@@ -26,8 +26,8 @@ namespace Autodesk.Pelvotor.Api.Interop
                                             "LcLComponentAffine3f should be supressed for eEXTERNAL");
       }
 
-      global::LcLComponentAffine3f* ptr0 = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
-      if (ptr0 != null)
+      global::LcLComponentAffine3f* thisPtr = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
+      if (thisPtr != null)
       {
         // Ownership decides the release path: external handles are left alone, owned ones are
         // deleted or destroyed, and weak references are only released.
@@ -114,8 +114,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     internal unsafe global::LcLComponentAffine3f*
       GetNativePtr()
     {
-      global::LcLComponentAffine3f* ptr0 = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
-            return ptr0;
+      global::LcLComponentAffine3f* thisPtr = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
+            return thisPtr;
     }
     
     public unsafe override bool IsReadOnly
@@ -157,7 +157,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void SetScale(Vector3D scale)
     {
       NativeHandleImpl.RuntimeChecks(this,false);
-      global::LcLComponentAffine3f* ptr0 = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
+      global::LcLComponentAffine3f* thisPtr = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
       // Null and disposed arguments are rejected before any native memory is read from them.
       if (null == (NativeHandle)scale)
       {
@@ -171,10 +171,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       // Copies the three doubles of the vector into offsets 0, 8 and 16, so the scale is replaced
       // by value and the argument stays independent afterwards.
-      LcLVec3f* ptr1 = ((LcLVec3f*)NativeHandleImpl.GetHandle(scale));
-      *((double*)((global::LcLComponentAffine3f*)ptr0)) = *((double*)ptr1);
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0)) + 8)) = *((double*)((long)((byte*)ptr1) + 8));
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0)) + 16)) = *((double*)((long)((byte*)ptr1) + 16));
+      LcLVec3f* scalePtr = ((LcLVec3f*)NativeHandleImpl.GetHandle(scale));
+      *((double*)((global::LcLComponentAffine3f*)thisPtr)) = *((double*)scalePtr);
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr)) + 8)) = *((double*)((long)((byte*)scalePtr) + 8));
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr)) + 16)) = *((double*)((long)((byte*)scalePtr) + 16));
       // Keeps this wrapper reachable until the raw writes are done, so finalization cannot free
       // the native object midway.
       GC.KeepAlive(this);
@@ -202,7 +202,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void SetScaleOrientation(Rotation3D scale_orientation)
     {
       NativeHandleImpl.RuntimeChecks(this,false);
-      global::LcLComponentAffine3f* ptr0 = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
+      global::LcLComponentAffine3f* thisPtr = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
       if (null == (NativeHandle)scale_orientation)
       {
         throw new ArgumentNullException("scale_orientation", "Argument 'scale_orientation' is null");
@@ -214,11 +214,11 @@ namespace Autodesk.Pelvotor.Api.Interop
                           "scale_orientation");
       }
       // A rotation is four doubles, so this copies 32 bytes into offsets 24 to 55.
-      LcLRotation3f* ptr1 = ((LcLRotation3f*)NativeHandleImpl.GetHandle(scale_orientation));
-      *((double*)((byte*)((global::LcLComponentAffine3f*)ptr0) + 24)) = *((double*)ptr1);
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0) + 24) + 8)) = *((double*)((long)((byte*)ptr1) + 8));
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0) + 24) + 16)) = *((double*)((long)((byte*)ptr1) + 16));
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0) + 24) + 24)) = *((double*)((long)((byte*)ptr1) + 24));
+      LcLRotation3f* scaleOrientationPtr = ((LcLRotation3f*)NativeHandleImpl.GetHandle(scale_orientation));
+      *((double*)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 24)) = *((double*)scaleOrientationPtr);
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 24) + 8)) = *((double*)((long)((byte*)scaleOrientationPtr) + 8));
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 24) + 16)) = *((double*)((long)((byte*)scaleOrientationPtr) + 16));
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 24) + 24)) = *((double*)((long)((byte*)scaleOrientationPtr) + 24));
       GC.KeepAlive(this);
     }
 
@@ -244,7 +244,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void SetRotation(Rotation3D rotation)
     {
       NativeHandleImpl.RuntimeChecks(this,false);
-      global::LcLComponentAffine3f* ptr0 = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
+      global::LcLComponentAffine3f* thisPtr = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
       if (null == (NativeHandle)rotation)
       {
         throw new ArgumentNullException("rotation", "Argument 'rotation' is null");
@@ -255,11 +255,11 @@ namespace Autodesk.Pelvotor.Api.Interop
                           "Argument 'rotation' has been Disposed",
                           "rotation");
       }
-      LcLRotation3f* ptr1 = ((LcLRotation3f*)NativeHandleImpl.GetHandle(rotation));
-      *((double*)((byte*)((global::LcLComponentAffine3f*)ptr0) + 56)) = *((double*)ptr1);
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0) + 56) + 8)) = *((double*)((long)((byte*)ptr1) + 8));
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0) + 56) + 16)) = *((double*)((long)((byte*)ptr1) + 16));
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0) + 56) + 24)) = *((double*)((long)((byte*)ptr1) + 24));
+      LcLRotation3f* rotationPtr = ((LcLRotation3f*)NativeHandleImpl.GetHandle(rotation));
+      *((double*)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 56)) = *((double*)rotationPtr);
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 56) + 8)) = *((double*)((long)((byte*)rotationPtr) + 8));
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 56) + 16)) = *((double*)((long)((byte*)rotationPtr) + 16));
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 56) + 24)) = *((double*)((long)((byte*)rotationPtr) + 24));
       GC.KeepAlive(this);
     }
 
@@ -285,7 +285,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void SetCenter(Vector3D center)
     {
       NativeHandleImpl.RuntimeChecks(this,false);
-      global::LcLComponentAffine3f* ptr0 = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
+      global::LcLComponentAffine3f* thisPtr = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
       if (null == (NativeHandle)center)
       {
         throw new ArgumentNullException("center", "Argument 'center' is null");
@@ -296,10 +296,10 @@ namespace Autodesk.Pelvotor.Api.Interop
                           "Argument 'center' has been Disposed",
                           "center");
       }
-      LcLVec3f* ptr1 = ((LcLVec3f*)NativeHandleImpl.GetHandle(center));
-      *((double*)((byte*)((global::LcLComponentAffine3f*)ptr0) + 88)) = *((double*)ptr1);
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0) + 88) + 8)) = *((double*)((long)((byte*)ptr1) + 8));
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0) + 88) + 16)) = *((double*)((long)((byte*)ptr1) + 16));
+      LcLVec3f* centerPtr = ((LcLVec3f*)NativeHandleImpl.GetHandle(center));
+      *((double*)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 88)) = *((double*)centerPtr);
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 88) + 8)) = *((double*)((long)((byte*)centerPtr) + 8));
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 88) + 16)) = *((double*)((long)((byte*)centerPtr) + 16));
       GC.KeepAlive(this);
     }
 
@@ -325,7 +325,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void SetTranslation(Vector3D translation)
     {
       NativeHandleImpl.RuntimeChecks(this,false);
-      global::LcLComponentAffine3f* ptr0 = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
+      global::LcLComponentAffine3f* thisPtr = ((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
       if (null == (NativeHandle)translation)
       {
         throw new ArgumentNullException("translation", "Argument 'translation' is null");
@@ -336,10 +336,10 @@ namespace Autodesk.Pelvotor.Api.Interop
                           "Argument 'translation' has been Disposed",
                           "translation");
       }
-      LcLVec3f* ptr1 = ((LcLVec3f*)NativeHandleImpl.GetHandle(translation));
-      *((double*)((byte*)((global::LcLComponentAffine3f*)ptr0) + 112)) = *((double*)ptr1);
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0) + 112) + 8)) = *((double*)((long)((byte*)ptr1) + 8));
-      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)ptr0) + 112) + 16)) = *((double*)((long)((byte*)ptr1) + 16));
+      LcLVec3f* translationPtr = ((LcLVec3f*)NativeHandleImpl.GetHandle(translation));
+      *((double*)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 112)) = *((double*)translationPtr);
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 112) + 8)) = *((double*)((long)((byte*)translationPtr) + 8));
+      *((double*)((long)((byte*)((global::LcLComponentAffine3f*)thisPtr) + 112) + 16)) = *((double*)((long)((byte*)translationPtr) + 16));
       GC.KeepAlive(this);
     }
 
@@ -353,7 +353,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void ApplyWorldSpaceCenter(Vector3D center)
     {
       NativeHandleImpl.RuntimeChecks(this,false);
-      void* ptr0 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       if (null == (NativeHandle)center)
       {
         throw new ArgumentNullException("center", "Argument 'center' is null");
@@ -364,10 +364,10 @@ namespace Autodesk.Pelvotor.Api.Interop
                           "Argument 'center' has been Disposed",
                           "center");
       }
-      LcLVec3f* ptr1 = ((LcLVec3f*)NativeHandleImpl.GetHandle(center));
+      LcLVec3f* centerPtr = ((LcLVec3f*)NativeHandleImpl.GetHandle(center));
               // The center is passed by pointer, so the native call reads it directly rather than
               // taking a copy made here.
-              Internal_ApiNative.NativeCalls.ComponentAffine3fApplyWorldSpaceCenter((((global::LcLComponentAffine3f*)ptr0)), ((LcLVec3f*)ptr1));
+              Internal_ApiNative.NativeCalls.ComponentAffine3fApplyWorldSpaceCenter((((global::LcLComponentAffine3f*)thisPtr)), ((LcLVec3f*)centerPtr));
       GC.KeepAlive(this);
     }
 
@@ -376,7 +376,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       // Unlike the other mutators this passes true to the runtime checks even though it changes
       // the transform.
       NativeHandleImpl.RuntimeChecks(this,true);
-      void* ptr0 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       // A null transform is allowed and is passed on as a null native pointer; only a disposed one
       // is rejected.
       if (((null != (NativeHandle)transform)) && (transform.IsDisposed))
@@ -390,7 +390,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         ptr1 = ((global::LcLTransform3f*)NativeHandleImpl.GetHandle(transform));
       }
-              Internal_ApiNative.NativeCalls.ComponentAffine3fCombine((((global::LcLComponentAffine3f*)ptr0)), ((global::LcLTransform3f*)ptr1));
+              Internal_ApiNative.NativeCalls.ComponentAffine3fCombine((((global::LcLComponentAffine3f*)thisPtr)), ((global::LcLTransform3f*)ptr1));
       GC.KeepAlive(this);
     }
   }

@@ -24,8 +24,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       // Release logic mirrors the other wrappers: external is skipped, owned is deleted or
       // destroyed, weak references are released once.
-      global::LcOaPathLinkSet* ptr0 = ((global::LcOaPathLinkSet*)NativeHandleImpl.GetHandle(this));
-      if (ptr0 != null)
+      global::LcOaPathLinkSet* thisPtr = ((global::LcOaPathLinkSet*)NativeHandleImpl.GetHandle(this));
+      if (thisPtr != null)
       {
         switch (NativeHandleImpl.GetOwnership(this))
         {
@@ -104,8 +104,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     internal unsafe global::LcOaPathLinkSet*
       GetNativePtr()
     {
-      global::LcOaPathLinkSet* ptr0 = ((global::LcOaPathLinkSet*)NativeHandleImpl.GetHandle(this));
-            return ptr0;
+      global::LcOaPathLinkSet* thisPtr = ((global::LcOaPathLinkSet*)NativeHandleImpl.GetHandle(this));
+            return thisPtr;
     }
     
     public unsafe override bool IsReadOnly
@@ -122,7 +122,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe bool Contains(ModelItem link)
     {
       NativeHandleImpl.RuntimeChecks(this,true);
-      void* ptr0 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       if (null == (NativeHandle)link)
       {
         throw new ArgumentNullException("link", "Argument 'link' is null");
@@ -138,7 +138,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       LcOaPathLink* ptr1 = ((LcOaPathLink*)(*((IntPtr*)((byte*)((void*)NativeHandleImpl.GetHandle(link)) + 4))));
       bool nativeRetVal2;
         // The native result is a byte; any non-zero value is treated as true.
-        byte retval3 = Internal_ApiNative.NativeCalls.PathLinkSetContains((((global::LcOaPathLinkSet*)ptr0)), ((LcOaPathLink*)ptr1));
+        byte retval3 = Internal_ApiNative.NativeCalls.PathLinkSetContains((((global::LcOaPathLinkSet*)thisPtr)), ((LcOaPathLink*)ptr1));
         int tmpRetVal4;
         if (0 == retval3)
         {
@@ -162,7 +162,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void Add(LcOaPathLinkVector links)
     {
       NativeHandleImpl.RuntimeChecks(this,false);
-      void* ptr0 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       if (null == (NativeHandle)links)
       {
         throw new ArgumentNullException("links", "Argument 'links' is null");
@@ -173,15 +173,15 @@ namespace Autodesk.Pelvotor.Api.Interop
                           "Argument 'links' has been Disposed",
                           "links");
       }
-      global::LcOaPathLinkVector* ptr1 = ((global::LcOaPathLinkVector*)NativeHandleImpl.GetHandle(links));
-              Internal_ApiNative.NativeCalls.PathLinkSetAdd((((global::LcOaPathLinkSet*)ptr0)), ((global::LcOaPathLinkVector*)ptr1));
+      global::LcOaPathLinkVector* linksPtr = ((global::LcOaPathLinkVector*)NativeHandleImpl.GetHandle(links));
+              Internal_ApiNative.NativeCalls.PathLinkSetAdd((((global::LcOaPathLinkSet*)thisPtr)), ((global::LcOaPathLinkVector*)linksPtr));
       GC.KeepAlive(this);
     }
 
     public unsafe void Add(ModelItem link)
     {
       NativeHandleImpl.RuntimeChecks(this,false);
-      void* ptr0 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       if (null == (NativeHandle)link)
       {
         throw new ArgumentNullException("link", "Argument 'link' is null");
@@ -194,8 +194,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       // The item's handle is read as a path link handle whose field at offset 4 is passed as a
       // link vector, so a single item is added through the same native call as a vector.
-      LcOaPathLinkHandle* ptr1 = ((LcOaPathLinkHandle*)NativeHandleImpl.GetHandle(link));
-              Internal_ApiNative.NativeCalls.PathLinkSetAdd((((global::LcOaPathLinkSet*)ptr0)), ((global::LcOaPathLinkVector*)(*((IntPtr*)((byte*)((LcOaPathLinkHandle*)ptr1) + 4)))));
+      LcOaPathLinkHandle* linkPtr = ((LcOaPathLinkHandle*)NativeHandleImpl.GetHandle(link));
+              Internal_ApiNative.NativeCalls.PathLinkSetAdd((((global::LcOaPathLinkSet*)thisPtr)), ((global::LcOaPathLinkVector*)(*((IntPtr*)((byte*)((LcOaPathLinkHandle*)linkPtr) + 4)))));
       GC.KeepAlive(this);
     }
   }

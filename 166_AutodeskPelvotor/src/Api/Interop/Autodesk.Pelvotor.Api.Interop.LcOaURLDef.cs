@@ -25,8 +25,8 @@ namespace Autodesk.Pelvotor.Api.Interop
                                             "LcOaURLDef should be supressed for eEXTERNAL");
       }
 
-      global::LcOaURLDef* ptr0 = ((global::LcOaURLDef*)NativeHandleImpl.GetHandle(this));
-      if (ptr0 != null)
+      global::LcOaURLDef* thisPtr = ((global::LcOaURLDef*)NativeHandleImpl.GetHandle(this));
+      if (thisPtr != null)
       {
         switch (NativeHandleImpl.GetOwnership(this))
         {
@@ -103,8 +103,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     internal unsafe global::LcOaURLDef*
       GetNativePtr()
     {
-      global::LcOaURLDef* ptr0 = ((global::LcOaURLDef*)NativeHandleImpl.GetHandle(this));
-            return ptr0;
+      global::LcOaURLDef* thisPtr = ((global::LcOaURLDef*)NativeHandleImpl.GetHandle(this));
+            return thisPtr;
     }
 
     public unsafe override bool IsReadOnly
@@ -120,19 +120,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe string GetName()
     {
       NativeHandleImpl.RuntimeChecks(this,true);
-      void* ptr0 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       // Builds a managed copy of the name from the first pointer field, read up to its terminating
       // null character, so the result stays valid after this wrapper is released.
-      return new string(((char*)(*((IntPtr*)((global::LcOaURLDef*)ptr0)))));
+      return new string(((char*)(*((IntPtr*)((global::LcOaURLDef*)thisPtr)))));
     }
 
     public unsafe string GetURL()
     {
       NativeHandleImpl.RuntimeChecks(this,true);
-      void* ptr0 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       // The address pointer sits one pointer width in, after the name pointer; the string is copied
       // up to its terminating null character.
-      return new string(((char*)(*((IntPtr*)((byte*)((global::LcOaURLDef*)ptr0) + IntPtr.Size)))));
+      return new string(((char*)(*((IntPtr*)((byte*)((global::LcOaURLDef*)thisPtr) + IntPtr.Size)))));
     }
   }
 }

@@ -34,11 +34,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 					}
 					else
 					{
-						global::RedlineListBaseNative * ptr0 = (global::RedlineListBaseNative *)(IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+						global::RedlineListBaseNative * thisPtr = (global::RedlineListBaseNative *)(IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
-						if(ptr0 != null)
+						if(thisPtr != null)
 						{
-							NativeMethods.DeleteRedlineListBase(ptr0, 1);
+							NativeMethods.DeleteRedlineListBase(thisPtr, 1);
 						}
 					}
 				}

@@ -37,9 +37,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 					global::LcLAffine3f* ptr7 = (global::LcLAffine3f*)NativeHandleImpl.GetHandle(this);
 					global::LcLAffine3f.QueueRelease(ptr7);
 				} else {
-					global::LcLAffine3f* ptr5 = (global::LcLAffine3f*)NativeHandleImpl.GetHandle(this);
-					if (null != ptr5) {
-						global::LcLAffine3f.DeleteInstance(ptr5, (uint)1);
+					global::LcLAffine3f* thisPtr = (global::LcLAffine3f*)NativeHandleImpl.GetHandle(this);
+					if (null != thisPtr) {
+						global::LcLAffine3f.DeleteInstance(thisPtr, (uint)1);
 					}
 				}
 			}
@@ -84,9 +84,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			return local3;
 		}
 		internal unsafe global::LcLAffine3f* GetNativePtr() {
-			global::LcLAffine3f* result3 = (global::LcLAffine3f*)NativeHandleImpl.GetHandle(this);
+			global::LcLAffine3f* thisPtr = (global::LcLAffine3f*)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
-			return result3;
+			return thisPtr;
 		}
 	}}
 namespace Autodesk.Pelvotor.Api {
@@ -132,8 +132,8 @@ namespace Autodesk.Pelvotor.Api {
 					LcLTransform3f* ptr7 = (LcLTransform3f*)NativeHandleImpl.GetHandle(this);
 					LcLTransform3f.QueueRelease(ptr7);
 				} else {
-					void* ptr5 = (void*)NativeHandleImpl.GetHandle(this);
-					LcLTransform3f.Delete(ptr5, (ulong)136);
+					void* thisPtr = (void*)NativeHandleImpl.GetHandle(this);
+					LcLTransform3f.Delete(thisPtr, (ulong)136);
 				}
 			}
 			NativeHandleImpl.SetHandle(this, (IntPtr)0);
@@ -222,20 +222,20 @@ namespace Autodesk.Pelvotor.Api {
 			if (object.ReferenceEquals(this, local6)) {
 				return true;
 			}
-			LcLTransform3f* ptr10 = (LcLTransform3f*)NativeHandleImpl.GetHandle(local6);
+			LcLTransform3f* local6Ptr = (LcLTransform3f*)NativeHandleImpl.GetHandle(local6);
 			// Two wrappers over the same native pointer are equal without a value comparison.
-			if (this.GetNativePtr() == ptr10) {
+			if (this.GetNativePtr() == local6Ptr) {
 				return true;
 			}
 			// Exact comparison. Use TolerantEquals to allow floating-point differences.
-			bool paramResult7 = LcLTransform3f.OpEquals(this.GetNativePtr(), ptr10);
+			bool paramResult7 = LcLTransform3f.OpEquals(this.GetNativePtr(), local6Ptr);
 			GC.KeepAlive(this);
 			return paramResult7;
 		}
 		internal unsafe LcLTransform3f* GetNativePtr() {
-			LcLTransform3f* result3 = (LcLTransform3f*)NativeHandleImpl.GetHandle(this);
+			LcLTransform3f* thisPtr = (LcLTransform3f*)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
-			return result3;
+			return thisPtr;
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsIdentity() {
@@ -375,11 +375,11 @@ namespace Autodesk.Pelvotor.Api {
 					global::LcLComponentAffine3f* ptr7 = (global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this);
 					global::LcLComponentAffine3f.QueueRelease(ptr7);
 				} else {
-					global::LcLComponentAffine3f* ptr5 = (global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this);
-					if (null != ptr5) {
+					global::LcLComponentAffine3f* thisPtr = (global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this);
+					if (null != thisPtr) {
 						// Native delete is skipped for a null pointer. The count of 1 frees a
 						// single instance.
-						global::LcLComponentAffine3f.DeleteInstance(ptr5, (uint)1);
+						global::LcLComponentAffine3f.DeleteInstance(thisPtr, (uint)1);
 					}
 				}
 			}
@@ -427,9 +427,9 @@ namespace Autodesk.Pelvotor.Api {
 			return local3;
 		}
 		internal unsafe global::LcLComponentAffine3f* GetNativePtr() {
-			global::LcLComponentAffine3f* result3 = (global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this);
+			global::LcLComponentAffine3f* thisPtr = (global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
-			return result3;
+			return thisPtr;
 		}
 		/// <summary>
 		/// Each setter writes straight into the native components, so this wrapper must not be

@@ -248,13 +248,13 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The read_only flag is true because this call only reads the plane.
       NativeHandleImpl.RuntimeChecks(this, /*read_only*/true);
-      global::LcLPlane3f* native1 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
+      global::LcLPlane3f* thisPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
 
       // The returned vector is created with eEXTERNAL ownership and this plane as parent, so
       // disposing it never frees native memory and it must not be used after this plane is
       // disposed.
-      return UnitVector3D.InternalCreator((IntPtr)native1, NativeHandleOwnership.eEXTERNAL, this);
+      return UnitVector3D.InternalCreator((IntPtr)thisPtr, NativeHandleOwnership.eEXTERNAL, this);
     }
 
     #endregion // Get 
@@ -268,7 +268,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe double MaxDistanceFromPlane(BoundingBox3D box)
     {
       NativeHandleImpl.RuntimeChecks(this, /*read_only*/true);
-      global::LcLPlane3f* native1 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
+      global::LcLPlane3f* thisPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       // Arguments are checked after the handle read but before any native call, so a null or
       // disposed box throws without reaching native code.
@@ -276,9 +276,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       if (null != box && box.IsDisposed) throw new ArgumentException("Argument 'box' has been Disposed", "box");
 
       double retValue;
-      global::LcLBox3f* native2 = (global::LcLBox3f*)NativeHandleImpl.GetHandle(box);
+      global::LcLBox3f* boxPtr = (global::LcLBox3f*)NativeHandleImpl.GetHandle(box);
       // The sign of the result says which side of the plane the box's furthest point lies on.
-      retValue = LcLPlane3f_MaxDistanceFromPlane(native1, native2);
+      retValue = LcLPlane3f_MaxDistanceFromPlane(thisPtr, boxPtr);
       // The box is kept alive past the native call, since its handle is a raw pointer the
       // collector does not track.
       GC.KeepAlive(box);
@@ -294,16 +294,16 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe double MinDistanceFromPlane(BoundingBox3D box)
     {
       NativeHandleImpl.RuntimeChecks(this, /*read_only*/true);
-      global::LcLPlane3f* native1 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
+      global::LcLPlane3f* thisPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       if (null == box) throw new ArgumentNullException(nameof(box), "Argument 'box' is null");
       if (null != box && box.IsDisposed) throw new ArgumentException("Argument 'box' has been Disposed", "box");
 
       double retValue;
-      global::LcLBox3f* native2 = (global::LcLBox3f*)NativeHandleImpl.GetHandle(box);
+      global::LcLBox3f* boxPtr = (global::LcLBox3f*)NativeHandleImpl.GetHandle(box);
       // This pairs with MaxDistanceFromPlane: if both results have the same sign, the whole box
       // lies on one side of the plane.
-      retValue = LcLPlane3f_MinDistanceFromPlane(native1, native2);
+      retValue = LcLPlane3f_MinDistanceFromPlane(thisPtr, boxPtr);
       GC.KeepAlive(box);
       GC.KeepAlive(this);
       return retValue;
@@ -316,15 +316,15 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe bool IsInHalfspace(Point3D pt)
     {
       NativeHandleImpl.RuntimeChecks(this, /*read_only*/true);
-      global::LcLPlane3f* native1 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
+      global::LcLPlane3f* thisPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       if (null == pt) throw new ArgumentNullException(nameof(pt), "Argument 'pt' is null");
       if (null != pt && pt.IsDisposed) throw new ArgumentException("Argument 'pt' has been Disposed", "pt");
 
       bool retValue;
-      global::LcLPos3f* native2 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(pt);
+      global::LcLPos3f* ptPtr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(pt);
       // The result is true only for points on the side the normal points toward.
-      retValue = LcLPlane3f_IsInHalfspace(native1, native2);
+      retValue = LcLPlane3f_IsInHalfspace(thisPtr, ptPtr);
       GC.KeepAlive(pt);
       GC.KeepAlive(this);
       return retValue;
@@ -337,7 +337,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe bool Equals(LcLPlane3f p)
     {
       NativeHandleImpl.RuntimeChecks(this, /*read_only*/true);
-      global::LcLPlane3f* native1 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
+      global::LcLPlane3f* thisPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       if (null == p) throw new ArgumentNullException(nameof(p), "Argument 'p' is null");
       if (null != p && p.IsDisposed) throw new ArgumentException("Argument 'p' has been Disposed", "p");
@@ -347,10 +347,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       // whatever those defaults are.
       double resAbs = LcLPlane3f_ResEquAbs();
       double resNor = LcLPlane3f_ResEquNorm();
-      global::LcLPlane3f* native3 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(p);
+      global::LcLPlane3f* pPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(p);
       // The normal tolerance is passed before the absolute tolerance, which is the reverse of the
       // order in which they are fetched above.
-      retValue = LcLPlane3f_Equals(native1, native3, resNor, resAbs);
+      retValue = LcLPlane3f_Equals(thisPtr, pPtr, resNor, resAbs);
       GC.KeepAlive(p);
       GC.KeepAlive(this);
       return retValue;
@@ -363,7 +363,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe bool Equals(LcLPlane3f p, double resnor)
     {
       NativeHandleImpl.RuntimeChecks(this, /*read_only*/true);
-      global::LcLPlane3f* native1 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
+      global::LcLPlane3f* thisPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       if (null == p) throw new ArgumentNullException(nameof(p), "Argument 'p' is null");
       if (null != p && p.IsDisposed) throw new ArgumentException("Argument 'p' has been Disposed", "p");
@@ -372,8 +372,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       // Only the absolute tolerance takes its default here; the caller's normal tolerance is
       // passed through unchanged.
       double resAbs = LcLPlane3f_ResEquAbs();
-      global::LcLPlane3f* native3 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(p);
-      retValue = LcLPlane3f_Equals(native1, native3, resnor, resAbs);
+      global::LcLPlane3f* pPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(p);
+      retValue = LcLPlane3f_Equals(thisPtr, pPtr, resnor, resAbs);
       GC.KeepAlive(p);
       GC.KeepAlive(resnor);
       GC.KeepAlive(this);
@@ -387,16 +387,16 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe bool Equals(LcLPlane3f p, double resnor, double resabs)
     {
       NativeHandleImpl.RuntimeChecks(this, /*read_only*/true);
-      global::LcLPlane3f* native1 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
+      global::LcLPlane3f* thisPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       if (null == p) throw new ArgumentNullException(nameof(p), "Argument 'p' is null");
       if (null != p && p.IsDisposed) throw new ArgumentException("Argument 'p' has been Disposed", "p");
 
       bool retValue;
-      global::LcLPlane3f* native3 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(p);
+      global::LcLPlane3f* pPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(p);
       // Both tolerances come from the caller; their meaning and valid range are decided by the
       // native comparison.
-      retValue = LcLPlane3f_Equals(native1, native3, resnor, resabs);
+      retValue = LcLPlane3f_Equals(thisPtr, pPtr, resnor, resabs);
       GC.KeepAlive(p);
       GC.KeepAlive(resnor);
       GC.KeepAlive(resabs);
@@ -412,7 +412,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The read_only flag is false because this call changes the plane.
       NativeHandleImpl.RuntimeChecks(this, /*read_only*/false);
-      global::LcLPlane3f* native1 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
+      global::LcLPlane3f* thisPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       if (null == p0) throw new ArgumentNullException(nameof(p0), "Argument 'p0' is null");
       if (null != p0 && p0.IsDisposed) throw new ArgumentException("Argument 'p0' has been Disposed", "p0");
@@ -422,12 +422,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       if (null != p2 && p2.IsDisposed) throw new ArgumentException("Argument 'p2' has been Disposed", "p2");
 
       bool retValue;
-      global::LcLPos3f* native2 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(p0);
-      global::LcLPos3f* native3 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(p1);
-      global::LcLPos3f* native4 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(p2);
+      global::LcLPos3f* p0Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(p0);
+      global::LcLPos3f* p1Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(p1);
+      global::LcLPos3f* p2Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(p2);
       // The boolean result reports whether the three points could define a plane; callers should
       // check it before relying on the new value.
-      retValue = LcLPlane3f_SetValueP3(native1, native2, native3, native4);
+      retValue = LcLPlane3f_SetValueP3(thisPtr, p0Ptr, p1Ptr, p2Ptr);
       GC.KeepAlive(p0);
       GC.KeepAlive(p1);
       GC.KeepAlive(p2);
@@ -442,14 +442,14 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The read_only flag is false because this call writes to the plane.
       NativeHandleImpl.RuntimeChecks(this, /*read_only*/false);
-      global::LcLPlane3f* native1 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
+      global::LcLPlane3f* thisPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       if (null == normal) throw new ArgumentNullException(nameof(normal), "Argument 'normal' is null");
       if (null != normal && normal.IsDisposed) throw new ArgumentException("Argument 'normal' has been Disposed", "normal");
 
-      global::LcLUnitVec3f* native2 = (global::LcLUnitVec3f*)NativeHandleImpl.GetHandle(normal);
+      global::LcLUnitVec3f* normalPtr = (global::LcLUnitVec3f*)NativeHandleImpl.GetHandle(normal);
       // Only the normal is replaced; other plane values are not updated here to match it.
-      LcLPlane3f_SetNormal(native1, native2);
+      LcLPlane3f_SetNormal(thisPtr, normalPtr);
       GC.KeepAlive(normal);
       GC.KeepAlive(this);
     }
@@ -463,13 +463,13 @@ namespace Autodesk.Pelvotor.Api.Interop
       // The edit path runs the writable check even though it only returns a wrapper, because the
       // caller is expected to change the normal through it.
       NativeHandleImpl.RuntimeChecks(this, /*read_only*/false);
-      global::LcLPlane3f* native1 = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
+      global::LcLPlane3f* thisPtr = (global::LcLPlane3f*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
 
       // Changes made through the returned vector go straight to this plane, with nothing done to
       // keep the plane's other values consistent; as with GetNormal, the vector must not outlive
       // this plane.
-      return UnitVector3D.InternalCreator((IntPtr)native1, NativeHandleOwnership.eEXTERNAL, this);
+      return UnitVector3D.InternalCreator((IntPtr)thisPtr, NativeHandleOwnership.eEXTERNAL, this);
     }
 
     /// <summary>
@@ -507,15 +507,15 @@ namespace Autodesk.Pelvotor.Api.Interop
       if (null != v2 && v2.IsDisposed) throw new ArgumentException("Argument 'v2' has been Disposed", "v2");
 
       // The point is passed as an untyped pointer, unlike the typed vertex pointers that follow.
-      void* native1 = (void*)NativeHandleImpl.GetHandle(p);
+      void* pPtr = (void*)NativeHandleImpl.GetHandle(p);
       bool retValue;
-      global::LcLUnitVec3f* native2 = (global::LcLUnitVec3f*)NativeHandleImpl.GetHandle(normal);
-      global::LcLPos3f* native3 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v0);
-      global::LcLPos3f* native4 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v1);
-      global::LcLPos3f* native5 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v2);
+      global::LcLUnitVec3f* normalPtr = (global::LcLUnitVec3f*)NativeHandleImpl.GetHandle(normal);
+      global::LcLPos3f* v0Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v0);
+      global::LcLPos3f* v1Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v1);
+      global::LcLPos3f* v2Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v2);
       // Null is passed for the barycentric output, so this overload only reports whether the point
       // is inside.
-      retValue = LcLPlane3f_IsPointInTri3f(native1, native2, native3, native4, native5, null);
+      retValue = LcLPlane3f_IsPointInTri3f(pPtr, normalPtr, v0Ptr, v1Ptr, v2Ptr, null);
       GC.KeepAlive(p);
       GC.KeepAlive(normal);
       GC.KeepAlive(v0);
@@ -558,16 +558,16 @@ namespace Autodesk.Pelvotor.Api.Interop
       // Barycentric is optional: null is allowed, and only a disposed vector is rejected.
       if (null != barycentric && barycentric.IsDisposed) throw new ArgumentException("Argument 'barycentric' has been Disposed", "barycentric");
 
-      void* native1 = (void*)NativeHandleImpl.GetHandle(p);
+      void* pPtr = (void*)NativeHandleImpl.GetHandle(p);
       bool retValue;
-      global::LcLUnitVec3f* native2 = (global::LcLUnitVec3f*)NativeHandleImpl.GetHandle(normal);
-      global::LcLPos3f* native3 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v0);
-      global::LcLPos3f* native4 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v1);
-      global::LcLPos3f* native5 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v2);
+      global::LcLUnitVec3f* normalPtr = (global::LcLUnitVec3f*)NativeHandleImpl.GetHandle(normal);
+      global::LcLPos3f* v0Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v0);
+      global::LcLPos3f* v1Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v1);
+      global::LcLPos3f* v2Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v2);
       // Null is forwarded when no barycentric vector is given; otherwise the native call
       // overwrites that vector's contents.
       global::LcLVec3f* native6 = (barycentric != null) ? (global::LcLVec3f*)NativeHandleImpl.GetHandle(barycentric) : (null);
-      retValue = LcLPlane3f_IsPointInTri3f(native1, native2, native3, native4, native5, native6);
+      retValue = LcLPlane3f_IsPointInTri3f(pPtr, normalPtr, v0Ptr, v1Ptr, v2Ptr, native6);
       GC.KeepAlive(p);
       GC.KeepAlive(normal);
       GC.KeepAlive(v0);
@@ -597,13 +597,13 @@ namespace Autodesk.Pelvotor.Api.Interop
       if (null == v2) throw new ArgumentNullException(nameof(v2), "Argument 'v2' is null");
       if (null != v2 && v2.IsDisposed) throw new ArgumentException("Argument 'v2' has been Disposed", "v2");
 
-      void* native1 = (void*)NativeHandleImpl.GetHandle(p);
+      void* pPtr = (void*)NativeHandleImpl.GetHandle(p);
       bool retValue;
-      global::LcLPos3f* native2 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v0);
-      global::LcLPos3f* native3 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v1);
-      global::LcLPos3f* native4 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v2);
+      global::LcLPos3f* v0Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v0);
+      global::LcLPos3f* v1Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v1);
+      global::LcLPos3f* v2Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v2);
       // This form takes no normal and passes null for the barycentric output.
-      retValue = LcLPlane3f_IsPointInTri3p3(native1, native2, native3, native4, null);
+      retValue = LcLPlane3f_IsPointInTri3p3(pPtr, v0Ptr, v1Ptr, v2Ptr, null);
       GC.KeepAlive(p);
       GC.KeepAlive(v0);
       GC.KeepAlive(v1);
@@ -636,15 +636,15 @@ namespace Autodesk.Pelvotor.Api.Interop
       if (null != v2 && v2.IsDisposed) throw new ArgumentException("Argument 'v2' has been Disposed", "v2");
       if (null != barycentric && barycentric.IsDisposed) throw new ArgumentException("Argument 'barycentric' has been Disposed", "barycentric");
 
-      void* native1 = (void*)NativeHandleImpl.GetHandle(p);
+      void* pPtr = (void*)NativeHandleImpl.GetHandle(p);
       bool retValue;
-      global::LcLPos3f* native2 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v0);
-      global::LcLPos3f* native3 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v1);
-      global::LcLPos3f* native4 = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v2);
+      global::LcLPos3f* v0Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v0);
+      global::LcLPos3f* v1Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v1);
+      global::LcLPos3f* v2Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v2);
       // The barycentric output is optional here as well: null is forwarded, otherwise the given
       // vector is overwritten.
       global::LcLVec3f* native5 = (barycentric != null) ? (global::LcLVec3f*)NativeHandleImpl.GetHandle(barycentric) : (null);
-      retValue = LcLPlane3f_IsPointInTri3p3(native1, native2, native3, native4, native5);
+      retValue = LcLPlane3f_IsPointInTri3p3(pPtr, v0Ptr, v1Ptr, v2Ptr, native5);
       GC.KeepAlive(p);
       GC.KeepAlive(v0);
       GC.KeepAlive(v1);

@@ -210,10 +210,10 @@ namespace Autodesk.Pelvotor.Api.Interop
           throw new System.ArgumentException( "Argument 'p' has been Disposed", "p" );
         }
 
-        Global.LcOaPathLinkImplicitFragPathIt* arg1 = (Global.LcOaPathLinkImplicitFragPathIt*)NativeHandleImpl.GetHandle( p );
+        Global.LcOaPathLinkImplicitFragPathIt* pPtr = (Global.LcOaPathLinkImplicitFragPathIt*)NativeHandleImpl.GetHandle( p );
         bool temp;
         // Two iterators are equal when their position words match, whatever their ownership.
-        temp = *(long*)_this == *(long*)arg1;
+        temp = *(long*)_this == *(long*)pPtr;
         // Both wrappers are kept alive until the native reads finish so a finalizer cannot release
         // either object mid-compare.
         GC.KeepAlive(p);

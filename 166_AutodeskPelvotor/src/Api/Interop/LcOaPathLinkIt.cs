@@ -223,10 +223,10 @@ namespace Autodesk.Pelvotor.Api.Interop
           throw new System.ArgumentException( "Argument 'p' has been Disposed", "p" );
         }
 
-        global::LcOaPathLinkIt* arg1 = (global::LcOaPathLinkIt*)NativeHandleImpl.GetHandle( p );
+        global::LcOaPathLinkIt* pPtr = (global::LcOaPathLinkIt*)NativeHandleImpl.GetHandle( p );
         bool temp;
         // Iterators compare equal by position word alone.
-        temp = *(long*)_this == *(long*)arg1;
+        temp = *(long*)_this == *(long*)pPtr;
         GC.KeepAlive(p);
         GC.KeepAlive(this);
         return temp;

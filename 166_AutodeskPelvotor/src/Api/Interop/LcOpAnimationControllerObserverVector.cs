@@ -51,11 +51,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 				}
 				else if (queue)
 				{
-					void* handle2 = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
+					void* thisPtr = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
 					GC.KeepAlive((object)this);
 					// Queued cleanup calls the native release routine; direct cleanup calls the
 					// native destroy routine with flag 1 after a null check.
-					NativeFunctions.uaj((ix*)handle2);
+					NativeFunctions.uaj((ix*)thisPtr);
 				}
 				else
 				{

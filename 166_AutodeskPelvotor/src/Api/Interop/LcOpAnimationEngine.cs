@@ -114,8 +114,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				throw new ArgumentException("Argument 'source' has been Disposed", "source");
 			}
-			global::LcUInt32Vector* handle2 = (global::LcUInt32Vector*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)source);
-			global::LcOpAnimation* intPtr = NativeFunctions.uao((global::LcOpAnimationEngine*)handle, handle2);
+			global::LcUInt32Vector* sourcePtr = (global::LcUInt32Vector*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)source);
+			global::LcOpAnimation* intPtr = NativeFunctions.uao((global::LcOpAnimationEngine*)handle, sourcePtr);
 			GC.KeepAlive((object)source);
 			// The result belongs to the engine, so it is wrapped as external with this engine as
 			// parent and is never freed by the wrapper; a null native result gives null.
@@ -137,8 +137,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				throw new ArgumentException("Argument 'source' has been Disposed", "source");
 			}
-			global::LcOpElementItemPath* handle2 = (global::LcOpElementItemPath*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)source);
-			global::LcOpAnimation* intPtr = NativeFunctions.uao((global::LcOpAnimationEngine*)handle, handle2);
+			global::LcOpElementItemPath* sourcePtr = (global::LcOpElementItemPath*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)source);
+			global::LcOpAnimation* intPtr = NativeFunctions.uao((global::LcOpAnimationEngine*)handle, sourcePtr);
 			GC.KeepAlive((object)source);
 			return LcOpAnimation.InternalCreator((IntPtr)(void*)intPtr, NativeHandleOwnership.eEXTERNAL, (NativeHandle)(object)this);
 		}
@@ -158,19 +158,19 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				throw new ArgumentException("Argument 'context' has been Disposed", "context");
 			}
-			global::LcOpAnimation* handle2 = null;
+			global::LcOpAnimation* animPtr = null;
 			if ((NativeHandle)anim != (NativeHandle)null)
 			{
-				handle2 = (global::LcOpAnimation*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)anim);
+				animPtr = (global::LcOpAnimation*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)anim);
 			}
-			global::LcOpAnimationKeyFrameContext* handle3 = null;
+			global::LcOpAnimationKeyFrameContext* contextPtr = null;
 			if ((NativeHandle)context != (NativeHandle)null)
 			{
-				handle3 = (global::LcOpAnimationKeyFrameContext*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)context);
+				contextPtr = (global::LcOpAnimationKeyFrameContext*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)context);
 			}
 			// Both arguments are kept alive until the native call returns so their handles cannot
 			// be finalized mid-call.
-			global::LcOpKeyFrame* intPtr = NativeFunctions.uan((global::LcOpAnimationEngine*)handle, handle2, handle3);
+			global::LcOpKeyFrame* intPtr = NativeFunctions.uan((global::LcOpAnimationEngine*)handle, animPtr, contextPtr);
 			GC.KeepAlive((object)anim);
 			GC.KeepAlive((object)context);
 			// The captured keyframe is wrapped as external with this engine as parent, so this
@@ -194,19 +194,19 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				throw new ArgumentException("Argument 'transform' has been Disposed", "transform");
 			}
-			global::LcOpAnimation* handle2 = null;
+			global::LcOpAnimation* animPtr = null;
 			if ((NativeHandle)anim != (NativeHandle)null)
 			{
-				handle2 = (global::LcOpAnimation*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)anim);
+				animPtr = (global::LcOpAnimation*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)anim);
 			}
-			LcLTransform3f* handle3 = null;
+			LcLTransform3f* transformPtr = null;
 			if ((NativeHandle)transform != (NativeHandle)null)
 			{
-				handle3 = (LcLTransform3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)transform);
+				transformPtr = (LcLTransform3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)transform);
 			}
 			// The native call writes into the caller's transform; the result says whether an
 			// interpolated transform was produced.
-			int result = (NativeFunctions.uam((global::LcOpAnimationEngine*)handle, handle2, handle3) ? 1 : 0);
+			int result = (NativeFunctions.uam((global::LcOpAnimationEngine*)handle, animPtr, transformPtr) ? 1 : 0);
 			GC.KeepAlive((object)anim);
 			GC.KeepAlive((object)transform);
 			GC.KeepAlive((object)this);

@@ -48,11 +48,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 				}
 				else if (queue)
 				{
-					void* handle2 = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
+					void* thisPtr = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
 					GC.KeepAlive((object)this);
 					// Queued cleanup hands the context to a native release routine, while direct
 					// cleanup deletes it in place with an explicit object size of 152 bytes.
-					NativeFunctions.uax((global::LcOpAnimationKeyFrameContext*)handle2);
+					NativeFunctions.uax((global::LcOpAnimationKeyFrameContext*)thisPtr);
 				}
 				else
 				{

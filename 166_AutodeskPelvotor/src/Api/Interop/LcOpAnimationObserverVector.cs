@@ -54,9 +54,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 				{
 					// The handle is read again after each native call, with the wrapper kept alive
 					// so the finalizer cannot run in between.
-					void* handle2 = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
+					void* thisPtr = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
 					GC.KeepAlive((object)this);
-					NativeFunctions.uaz((iw*)handle2);
+					NativeFunctions.uaz((iw*)thisPtr);
 				}
 				else
 				{

@@ -40,12 +40,12 @@ namespace Autodesk.Pelvotor.Api.Interop
 					}
 					else
 					{
-						iq* ptr2 = (iq*)(void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+						iq* thisPtr = (iq*)(void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 						System.GC.KeepAlive(this);
 						// The handle is read again, so a null result skips the release.
-						if (null != ptr2)
+						if (null != thisPtr)
 						{
-							NativeFunctions.ubw(ptr2, 1u);
+							NativeFunctions.ubw(thisPtr, 1u);
 						}
 					}
 				}

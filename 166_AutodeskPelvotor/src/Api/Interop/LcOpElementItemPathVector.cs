@@ -207,10 +207,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public Selection GetFindSelection(int index)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      var arg0 = NativeHandleImpl.GetHandle(this).ToPointer();
+      var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
       var arg1 = index;
-      var ret = __Internal.OptionSetGetFindSelection((global::LcOpOptionSet*) arg0, arg1);
+      var ret = __Internal.OptionSetGetFindSelection((global::LcOpOptionSet*) thisPtr, arg1);
       var __ret = ret;
       GC.KeepAlive(index);
       var __ret0 = Selection.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
@@ -224,10 +224,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public Selection EditFindSelection(int index)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      var arg0 = NativeHandleImpl.GetHandle(this).ToPointer();
+      var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
       var arg1 = index;
-      var ret = __Internal.OptionSetEditFindSelection((global::LcOpOptionSet*) arg0, arg1);
+      var ret = __Internal.OptionSetEditFindSelection((global::LcOpOptionSet*) thisPtr, arg1);
       var __ret = ret;
       GC.KeepAlive(index);
       var __ret0 = Selection.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
@@ -237,7 +237,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public void SetFindSelection(int index, Selection selection)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      var arg0 = NativeHandleImpl.GetHandle(this).ToPointer();
+      var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
       // Casting both sides to NativeHandle keeps this comparison away from any equality operator
       // overloaded on Selection.
@@ -254,9 +254,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       var __ownedThisObject = selection;
       // The native call receives only the raw pointer, so both wrappers are kept alive until it
       // returns.
-      var arg2 = NativeHandleImpl.GetHandle(__ownedThisObject).ToPointer();
+      var ownedThisObjectPtr = NativeHandleImpl.GetHandle(__ownedThisObject).ToPointer();
       var arg1 = index;
-      __Internal.OptionSetSetFindSelection((global::LcOpOptionSet*) arg0, arg1, (LcOpFindSelection*) arg2);
+      __Internal.OptionSetSetFindSelection((global::LcOpOptionSet*) thisPtr, arg1, (LcOpFindSelection*) ownedThisObjectPtr);
       GC.KeepAlive(index);
       GC.KeepAlive(__ownedThisObject);
       GC.KeepAlive(this);
@@ -275,10 +275,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public SavedItemReference GetElementItemPath(int index)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      var arg0 = NativeHandleImpl.GetHandle(this).ToPointer();
+      var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
       var arg1 = index;
-      var ret = __Internal.OptionSetGetElementItemPath((global::LcOpOptionSet*) arg0, arg1);
+      var ret = __Internal.OptionSetGetElementItemPath((global::LcOpOptionSet*) thisPtr, arg1);
       var __ret = ret;
       GC.KeepAlive(index);
       var __ret0 = SavedItemReference.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
@@ -288,10 +288,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public SavedItemReference EditElementItemPath(int index)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      var arg0 = NativeHandleImpl.GetHandle(this).ToPointer();
+      var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
       var arg1 = index;
-      var ret = __Internal.OptionSetEditElementItemPath((global::LcOpOptionSet*) arg0, arg1);
+      var ret = __Internal.OptionSetEditElementItemPath((global::LcOpOptionSet*) thisPtr, arg1);
       var __ret = ret;
       GC.KeepAlive(index);
       var __ret0 = SavedItemReference.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
@@ -301,7 +301,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public void SetElementItemPath(int index, SavedItemReference path)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      var arg0 = NativeHandleImpl.GetHandle(this).ToPointer();
+      var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
       // Same null and disposed checks as SetFindSelection, made before any native call.
       if (((NativeHandle) null) == ((NativeHandle) path))
@@ -316,9 +316,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       var __ownedThisObject = path;
       // Raw pointer handed to native code; the wrapper is kept alive until after the call.
-      var arg2 = NativeHandleImpl.GetHandle(__ownedThisObject).ToPointer();
+      var ownedThisObjectPtr = NativeHandleImpl.GetHandle(__ownedThisObject).ToPointer();
       var arg1 = index;
-      __Internal.OptionSetSetElementItemPath((global::LcOpOptionSet*) arg0, arg1, (LcOpElementItemPath*) arg2);
+      __Internal.OptionSetSetElementItemPath((global::LcOpOptionSet*) thisPtr, arg1, (LcOpElementItemPath*) ownedThisObjectPtr);
       GC.KeepAlive(index);
       GC.KeepAlive(__ownedThisObject);
       GC.KeepAlive(this);

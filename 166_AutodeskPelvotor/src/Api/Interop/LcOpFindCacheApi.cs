@@ -20,11 +20,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new System.InvalidOperationException("Internal error: !Api::Interop::LcOpFindCacheApi should be supressed for eEXTERNAL");
       }
-      void* pvar1 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       // KeepAlive stops the wrapper from being collected between reading the raw handle and using
       // it.
       System.GC.KeepAlive(this);
-      if(((void*)IntPtr.Zero != pvar1))
+      if(((void*)IntPtr.Zero != thisPtr))
       {
         NativeHandleOwnership hownership;
         hownership = NativeHandleImpl.GetOwnership(this);
@@ -123,9 +123,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOpFindCacheApi* GetNativePtr()
     {
-      void* pvar1 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       System.GC.KeepAlive(this);
-      return ((global::LcOpFindCacheApi*)pvar1);
+      return ((global::LcOpFindCacheApi*)thisPtr);
     }
 
     /// <summary>

@@ -20,9 +20,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new System.InvalidOperationException("Internal error: !Api::Interop::LcOpFindConditionFlags should be supressed for eEXTERNAL");
       }
-      void* pvar1 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       System.GC.KeepAlive(this);
-      if(((void*)IntPtr.Zero != pvar1))
+      if(((void*)IntPtr.Zero != thisPtr))
       {
         NativeHandleOwnership hownership;
         hownership = NativeHandleImpl.GetOwnership(this);
@@ -120,9 +120,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOpFindConditionFlags* GetNativePtr()
     {
-      void* pvar1 = ((void*)NativeHandleImpl.GetHandle(this));
+      void* thisPtr = ((void*)NativeHandleImpl.GetHandle(this));
       System.GC.KeepAlive(this);
-      return ((global::LcOpFindConditionFlags*)pvar1);
+      return ((global::LcOpFindConditionFlags*)thisPtr);
     }
   }
 }

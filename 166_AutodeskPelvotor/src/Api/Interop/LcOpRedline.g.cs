@@ -34,11 +34,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 					}
 					else
 					{
-						global::LcOpRedlineList * ptr0 = (global::LcOpRedlineList *)(IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+						global::LcOpRedlineList * thisPtr = (global::LcOpRedlineList *)(IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
-						if(ptr0 != null)
+						if(thisPtr != null)
 						{
-							NativeMethods.DeleteRedlineList(ptr0, 1);
+							NativeMethods.DeleteRedlineList(thisPtr, 1);
 						}
 					}
 				}

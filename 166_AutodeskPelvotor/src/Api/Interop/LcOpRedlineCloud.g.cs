@@ -34,11 +34,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 					}
 					else
 					{
-						global::LcOpRedlinePointList * ptr0 = (global::LcOpRedlinePointList *)(IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+						global::LcOpRedlinePointList * thisPtr = (global::LcOpRedlinePointList *)(IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
-						if(ptr0 != null)
+						if(thisPtr != null)
 						{
-							NativeMethods.DeleteRedlinePointList(ptr0, 1);
+							NativeMethods.DeleteRedlinePointList(thisPtr, 1);
 						}
 					}
 				}

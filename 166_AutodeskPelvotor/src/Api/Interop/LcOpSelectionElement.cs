@@ -115,21 +115,21 @@ namespace Autodesk.Pelvotor.Api.Interop
       if((null != (object) state) && state.IsDisposed)
         throw new System.ArgumentException("Argument 'state' has been Disposed", "state");
       // The Selection wrapper is handed to native code as its find-selection object.
-      var param0 = (global::LcOpFindSelection*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(sel).ToPointer();
-      global::LcOpState* arg0;
+      var selPtr = (global::LcOpFindSelection*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(sel).ToPointer();
+      global::LcOpState* statePtr;
       if((NativeHandle) state == (NativeHandle) null)
-        arg0 = null;
+        statePtr = null;
       else
-        arg0 = (global::LcOpState*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(state).ToPointer();
+        statePtr = (global::LcOpState*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(state).ToPointer();
       // call actual C++ member
       // Return value: void
       NativeFunctions.pzo(
         // [in]LcOpSelectionElement * The object
         self, 
         // [in]LcOpFindSelection * sel
-        param0, 
+        selPtr, 
         // [in]LcOpState * state
-        arg0);
+        statePtr);
       // All three wrappers must stay alive until the native call has finished with their pointers.
       GC.KeepAlive(sel);
       GC.KeepAlive(state);
@@ -159,18 +159,18 @@ namespace Autodesk.Pelvotor.Api.Interop
       // Unlike Set, a null sel is accepted here and reaches native code as a null pointer.
       if((null != (object) sel) && sel.IsDisposed)
         throw new System.ArgumentException("Argument 'sel' has been Disposed", "sel");
-      global::LcOpFindSelection* arg0;
+      global::LcOpFindSelection* selPtr;
       if((NativeHandle) sel == (NativeHandle) null)
-        arg0 = null;
+        selPtr = null;
       else
-        arg0 = (global::LcOpFindSelection*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(sel).ToPointer();
+        selPtr = (global::LcOpFindSelection*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(sel).ToPointer();
       // call actual C++ member
       // Return value: void
       NativeFunctions.ukh(
         // [in]LcOpSelectionElement * The object
         self, 
         // [in]LcOpFindSelection * sel
-        arg0);
+        selPtr);
       // sel is filled in by the native call, so it must stay alive until that call returns.
       GC.KeepAlive(sel);
       GC.KeepAlive(this);

@@ -120,21 +120,21 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentException("Argument 'path' has been Disposed", "path");
       // Both pointers are taken only after the disposed checks, so no freed object reaches native
       // code.
-      var param0 = (global::LcUInt32Vector*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(item).ToPointer();
-      global::LcOpFindSelectionPath* arg0;
+      var itemPtr = (global::LcUInt32Vector*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(item).ToPointer();
+      global::LcOpFindSelectionPath* pathPtr;
       if((NativeHandle) path == (NativeHandle) null)
-        arg0 = null;
+        pathPtr = null;
       else
-        arg0 = (global::LcOpFindSelectionPath*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(path).ToPointer();
+        pathPtr = (global::LcOpFindSelectionPath*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(path).ToPointer();
       // call actual C++ member
       // Return value: bool
       bool __retres = NativeFunctions.ukd(
         // [in]LcOpSelectionSetsElement * The object
         self, 
         // [in]LcUInt32Vector * item
-        param0, 
+        itemPtr, 
         // [in]LcOpFindSelectionPath * path
-        arg0);
+        pathPtr);
       GC.KeepAlive(item);
       GC.KeepAlive(path);
       GC.KeepAlive(this);
@@ -155,21 +155,21 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentNullException("set", "Argument 'set' is null");
       if((null != (object) set) && set.IsDisposed)
         throw new System.ArgumentException("Argument 'set' has been Disposed", "set");
-      global::LcOpState* param0;
+      global::LcOpState* statePtr;
       if((NativeHandle) state == (NativeHandle) null)
-        param0 = null;
+        statePtr = null;
       else
-        param0 = (global::LcOpState*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(state).ToPointer();
+        statePtr = (global::LcOpState*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(state).ToPointer();
       // Uses the same native routine as SelectionSet.MakeVisible, with the set in place of the
       // instance.
-      var param1 = (global::LcOpSelectionSet*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(set).ToPointer();
+      var setPtr = (global::LcOpSelectionSet*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(set).ToPointer();
       // call actual C++ member
       // Return value: void
       Module1.ukl(
         // [in]LcOpSelectionSet * set
-        param1, 
+        setPtr, 
         // [in]LcOpState * state
-        param0);
+        statePtr);
       // Both wrappers must outlive the native call; no instance exists to keep alive, as the
       // method is static.
       GC.KeepAlive(state);

@@ -38,12 +38,12 @@ namespace Autodesk.Pelvotor.Api.Interop
 					}
 					else
 					{
-						ir* ptr2 = (ir*)(void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+						ir* thisPtr = (ir*)(void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 						System.GC.KeepAlive(this);
 						// The handle is re-read, so a zero handle here skips the release call.
-						if (null != ptr2)
+						if (null != thisPtr)
 						{
-							NativeFunctions.ubu(ptr2, 1u);
+							NativeFunctions.ubu(thisPtr, 1u);
 						}
 					}
 				}

@@ -38,10 +38,10 @@ namespace Autodesk.Pelvotor.Api.Interop
           case NativeHandleOwnership.eREF_COUNTED:
             if (queue)
             {
-              void* native2;
-              native2 = (void*)NativeHandleImpl.GetHandle (this);
+              void* thisPtr;
+              thisPtr = (void*)NativeHandleImpl.GetHandle (this);
               GC.KeepAlive (this);
-              NativeFunctions.vjg ((global::LcUAutoCIPAction*)native2);
+              NativeFunctions.vjg ((global::LcUAutoCIPAction*)thisPtr);
             }
             else
             {

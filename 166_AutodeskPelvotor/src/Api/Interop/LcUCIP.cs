@@ -37,10 +37,10 @@ namespace Autodesk.Pelvotor.Api.Interop
           case NativeHandleOwnership.eREF_COUNTED:
             if (queue)
             {
-              void* native2;
-              native2 = (void*)NativeHandleImpl.GetHandle (this);
+              void* thisPtr;
+              thisPtr = (void*)NativeHandleImpl.GetHandle (this);
               GC.KeepAlive (this);
-              NativeFunctions.vjz ((global::LcUCIP*)native2);
+              NativeFunctions.vjz ((global::LcUCIP*)thisPtr);
             }
             else
             {

@@ -42,10 +42,10 @@ namespace Autodesk.Pelvotor.Api.Interop
             // delete.
             if (queue)
             {
-              void* native2;
-              native2 = (void*)NativeHandleImpl.GetHandle (this);
+              void* thisPtr;
+              thisPtr = (void*)NativeHandleImpl.GetHandle (this);
               GC.KeepAlive (this);
-              NativeFunctions.vkc ((global::LcUGuidMarshalTest*)native2);
+              NativeFunctions.vkc ((global::LcUGuidMarshalTest*)thisPtr);
             }
             else
             {
