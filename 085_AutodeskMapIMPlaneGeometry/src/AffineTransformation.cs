@@ -175,22 +175,22 @@ namespace Autodesk.Map.IM.PlaneGeometry
 				vx = 0.0 - vx + 2.0 * straight.Point.X;
 				return;
 			}
-			// num3 works out to (m^2 - 1)/(m^2 + 1) and num4 to 2m/(m^2 + 1). Example: m = 1 gives
+			// diagonal works out to (m^2 - 1)/(m^2 + 1) and offDiagonal to 2m/(m^2 + 1). Example: m = 1 gives
 			// 0 and 1, which swaps x and y about the line.
-			double num = -1.0 / straight.Slope;
-			double num2 = 1.0 / (straight.Slope - num);
-			double num3 = (straight.Slope + num) * num2;
-			double num4 = 2.0 * num2;
-			double num5 = num4 * (straight.Slope * straight.Point.X - straight.Point.Y);
-			double num6 = (0.0 - num4) * (straight.Point.X + num * straight.Point.Y);
-			double a = 0.0 - num3 * a11 + num4 * a21;
-			a21 = num4 * a11 + num3 * a21;
+			double normalSlope = -1.0 / straight.Slope;
+			double inverseSlopeGap = 1.0 / (straight.Slope - normalSlope);
+			double diagonal = (straight.Slope + normalSlope) * inverseSlopeGap;
+			double offDiagonal = 2.0 * inverseSlopeGap;
+			double translationX = offDiagonal * (straight.Slope * straight.Point.X - straight.Point.Y);
+			double translationY = (0.0 - offDiagonal) * (straight.Point.X + normalSlope * straight.Point.Y);
+			double a = 0.0 - diagonal * a11 + offDiagonal * a21;
+			a21 = offDiagonal * a11 + diagonal * a21;
 			a11 = a;
-			double a2 = 0.0 - num3 * a12 + num4 * a22;
-			a22 = num4 * a12 + num3 * a22;
+			double a2 = 0.0 - diagonal * a12 + offDiagonal * a22;
+			a22 = offDiagonal * a12 + diagonal * a22;
 			a12 = a2;
-			double a3 = 0.0 - num3 * vx + num4 * vy + num5;
-			vy = num4 * vx + num3 * vy + num6;
+			double a3 = 0.0 - diagonal * vx + offDiagonal * vy + translationX;
+			vy = offDiagonal * vx + diagonal * vy + translationY;
 			vx = a3;
 		}
 
@@ -457,12 +457,12 @@ namespace Autodesk.Map.IM.PlaneGeometry
 				return new AffineTransformation(-1.0, 0.0, 0.0, 1.0, 2.0 * straight.Point.X, 0.0);
 			}
 			double d = -1.0 / straight.Slope;
-			double num = 1.0 / (straight.Slope - d);
-			double num2 = (straight.Slope + d) * num;
-			double num3 = 2.0 * num;
-			double num4 = num3 * (straight.Slope * straight.Point.X - straight.Point.Y);
-			double num5 = (0.0 - num3) * (straight.Point.X + d * straight.Point.Y);
-			return new AffineTransformation(0.0 - num2, num3, num3, num2, num4, num5);
+			double inverseSlopeGap = 1.0 / (straight.Slope - d);
+			double diagonal = (straight.Slope + d) * inverseSlopeGap;
+			double offDiagonal = 2.0 * inverseSlopeGap;
+			double translationX = offDiagonal * (straight.Slope * straight.Point.X - straight.Point.Y);
+			double translationY = (0.0 - offDiagonal) * (straight.Point.X + d * straight.Point.Y);
+			return new AffineTransformation(0.0 - diagonal, offDiagonal, offDiagonal, diagonal, translationX, translationY);
 		}
 	}
 }

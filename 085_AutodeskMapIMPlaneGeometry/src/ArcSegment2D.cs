@@ -902,16 +902,16 @@ namespace Autodesk.Map.IM.PlaneGeometry
 		{
 			List<LineSegmentInteraction> result = new List<LineSegmentInteraction>();
 
-			Point2D str = other._start;
-			Point2D snd = other._end;
+			Point2D otherStart = other._start;
+			Point2D otherEnd = other._end;
 
 			/* Do not interact with topologically interacting points */
 			Point2D possiblyInteractingEndPoint = Point2D.Undefined;
 			Point2D otherInteractionPoint = Point2D.Undefined;
-			if (_start.Equals(str) || _start.Equals(snd))
+			if (_start.Equals(otherStart) || _start.Equals(otherEnd))
 			{
 				result.Add(new LineSegmentInteraction(Interaction.Intersect, _start, this, other));
-				if (_end.Equals(str) || _end.Equals(snd))
+				if (_end.Equals(otherStart) || _end.Equals(otherEnd))
 				{
 					result.Add(new LineSegmentInteraction(Interaction.Intersect, _end, this, other));
 					Point2D mid = CalculateMidPoint();
@@ -924,7 +924,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
 				}
 				possiblyInteractingEndPoint = _start;
 			}
-			else if (_end.Equals(str) || _end.Equals(snd))
+			else if (_end.Equals(otherStart) || _end.Equals(otherEnd))
 			{
 				result.Add(new LineSegmentInteraction(Interaction.Intersect, _end, this, other));
 				possiblyInteractingEndPoint = _end;
@@ -1119,18 +1119,18 @@ namespace Autodesk.Map.IM.PlaneGeometry
 					result.Add(new LineSegmentInteraction(Interaction.Touch, _end, this, other));
 			}
 
-			if (!possiblyInteractingEndPoint.Equals(str) && !otherInteractionPoint.Equals(str))
+			if (!possiblyInteractingEndPoint.Equals(otherStart) && !otherInteractionPoint.Equals(otherStart))
 			{
-				bool isTouch = areVerySimilarInstances ? IsOnSector(str) : str.Equals(CalculateClosestPoint(str), tol);
+				bool isTouch = areVerySimilarInstances ? IsOnSector(otherStart) : otherStart.Equals(CalculateClosestPoint(otherStart), tol);
 				if (isTouch)
-					result.Add(new LineSegmentInteraction(Interaction.Touch, str, this, other));
+					result.Add(new LineSegmentInteraction(Interaction.Touch, otherStart, this, other));
 			}
 
-			if (!possiblyInteractingEndPoint.Equals(snd) && !otherInteractionPoint.Equals(snd))
+			if (!possiblyInteractingEndPoint.Equals(otherEnd) && !otherInteractionPoint.Equals(otherEnd))
 			{
-				bool isTouch = areVerySimilarInstances ? IsOnSector(snd) : snd.Equals(CalculateClosestPoint(snd), tol);
+				bool isTouch = areVerySimilarInstances ? IsOnSector(otherEnd) : otherEnd.Equals(CalculateClosestPoint(otherEnd), tol);
 				if (isTouch)
-					result.Add(new LineSegmentInteraction(Interaction.Touch, snd, this, other));
+					result.Add(new LineSegmentInteraction(Interaction.Touch, otherEnd, this, other));
 			}
 
 			if (result.Count == 0) return LineSegmentInteraction.NO_INTERACTIONS;

@@ -389,9 +389,9 @@ namespace Autodesk.Map.IM.PlaneGeometry
             Point2D rev = new Point2D( _center.X, _center.Y + _radius );
             Point2D q90 = new Point2D( _center.X + _radius, _center.Y );
             Point2D q270 = new Point2D( _center.X - _radius, _center.Y );
-            LineSegment2D[] list = new ArcSegment2D[]{new ArcSegment2D( norm, q90, rev, this, false ),
+            LineSegment2D[] halves = new ArcSegment2D[]{new ArcSegment2D( norm, q90, rev, this, false ),
                 new ArcSegment2D( rev, q270, norm, this, false )};
-            return new Line2D( list );
+            return new Line2D( halves );
         }
 
         /// <summary>

@@ -520,8 +520,8 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 var filter = new MutableBoundingBox<object>(
                   p.X - tol.Value, p.Y - tol.Value,
                   p.X + tol.Value, p.Y + tol.Value, null);
-                IList<BoundingBox<int>> list = _tree.OverlappingOrTouching(filter);
-                foreach (BoundingBox<int> b in list)
+                IList<BoundingBox<int>> nearBoxes = _tree.OverlappingOrTouching(filter);
+                foreach (BoundingBox<int> b in nearBoxes)
                 {
                     var segment = _segments[b.BoundedObject];
                     Point2D closest = segment.CalculateClosestPoint(p);
@@ -810,10 +810,10 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 // change the parity count.
                 var filter = new MutableBoundingBox<object>(p.X, p.Y, double.PositiveInfinity, p.Y, null);
 
-                List<BoundingBox<int>> list = _tree.OverlappingOrTouching(filter);
-                for (int i = 0; i < list.Count; i++)
+                List<BoundingBox<int>> rayBoxes = _tree.OverlappingOrTouching(filter);
+                for (int i = 0; i < rayBoxes.Count; i++)
                 {
-                    if (_segments[list[i].BoundedObject].IsOnLeftSide(p))
+                    if (_segments[rayBoxes[i].BoundedObject].IsOnLeftSide(p))
                     {
                         isOnLeftSideCounter++;
                     }
@@ -1098,9 +1098,9 @@ namespace Autodesk.Map.IM.PlaneGeometry
             {
                 Point2D ep = new Point2D(rayStart, direction);
                 var ray = new Line2D(new LineSegment2D[] { new StraightSegment2D(rayStart, ep) });
-                List<LineSegmentInteraction> list = FindInteractions(ray, tol);
-                LineSegmentInteraction[] interactions = list.ToArray();
-                double[] abscissae = new double[list.Count];
+                List<LineSegmentInteraction> rayInteractions = FindInteractions(ray, tol);
+                LineSegmentInteraction[] interactions = rayInteractions.ToArray();
+                double[] abscissae = new double[rayInteractions.Count];
                 for (int j = 0; j < interactions.Length; j++)
                 {
                     abscissae[j] = rayStart.DistanceTo(interactions[j].Location);
@@ -1203,7 +1203,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
         /// </summary>
         internal BoundingBox<int>[] GetBoundingBoxes(IBoundingBox filter)
         {
-            List<BoundingBox<int>> list;
+            List<BoundingBox<int>> boxes;
             if (_tree == null)
             {
                 double minx = filter.MinX;
@@ -1211,7 +1211,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 double maxx = filter.MaxX;
                 double maxy = filter.MaxY;
 
-                list = new List<BoundingBox<int>>(_segments.Length);
+                boxes = new List<BoundingBox<int>>(_segments.Length);
                 for (int i = 0; i < _segments.Length; ++i)
                 {
                     LineSegment2D seg = _segments[i];
@@ -1231,7 +1231,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                             else
                             {
                                 BoundingBox<int> b = seg.CalculateBoundingBox(i);
-                                list.Add(b);
+                                boxes.Add(b);
                             }
 
                             break;
@@ -1256,7 +1256,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                                 BoundingBox<int> b = seg.CalculateBoundingBox(i);
                                 if (filter.OverlapsOrTouches(b))
                                 {
-                                    list.Add(b);
+                                    boxes.Add(b);
                                 }
                             }
 
@@ -1268,10 +1268,10 @@ namespace Autodesk.Map.IM.PlaneGeometry
             }
             else
             {
-                list = _tree.OverlappingOrTouching(filter);
+                boxes = _tree.OverlappingOrTouching(filter);
             }
 
-            return list.ToArray();
+            return boxes.ToArray();
         }
 
         /// <summary>
@@ -1856,8 +1856,8 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 {
                     if (tmpBox.OverlapsOrTouches(boxes[j]))
                     {
-                        List<LineSegmentInteraction> list = FindUnwantedInteractions(i, j, tol);
-                        if (list != null)
+                        List<LineSegmentInteraction> unwanted = FindUnwantedInteractions(i, j, tol);
+                        if (unwanted != null)
                         {
                             // This line has self-intersections - we can return now.
                             return true;
@@ -1900,8 +1900,8 @@ namespace Autodesk.Map.IM.PlaneGeometry
                         continue;
                     }
 
-                    List<LineSegmentInteraction> list = FindUnwantedInteractions(i, k, tol);
-                    if (list != null)
+                    List<LineSegmentInteraction> unwanted = FindUnwantedInteractions(i, k, tol);
+                    if (unwanted != null)
                     {
                         // This line has self-intersections - we can return now.
                         return true;
@@ -1948,10 +1948,10 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 {
                     if (tmpBox.OverlapsOrTouches(boxes[j]))
                     {
-                        List<LineSegmentInteraction> list = FindUnwantedInteractions(i, j, tol);
-                        if (list != null)
+                        List<LineSegmentInteraction> unwanted = FindUnwantedInteractions(i, j, tol);
+                        if (unwanted != null)
                         {
-                            result.AddRange(list);
+                            result.AddRange(unwanted);
                         }
                     }
                 }

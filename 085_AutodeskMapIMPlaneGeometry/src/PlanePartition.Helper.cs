@@ -487,55 +487,55 @@ namespace Autodesk.Map.IM.PlaneGeometry
     private void TryJoinExistingLines(Point2D point)
     {
       //try to join two lines that have only each other in line with its respective keys
-      if (!this.analyzedPoints.TryGetValue(point, out List<OutgoingLine> list) || list.Count != 2 || list[0].Line == list[1].Line)
+      if (!this.analyzedPoints.TryGetValue(point, out List<OutgoingLine> outgoingLines) || outgoingLines.Count != 2 || outgoingLines[0].Line == outgoingLines[1].Line)
         return;
       //mainLine ends at the point, revertLine starts at it
       LinePart mainLine, revertLine;
       // A reverted entry ends at the point and becomes the main line; a non-reverted entry starts
       // there and becomes the continuation.
-      if (list[0].RevertLine)
+      if (outgoingLines[0].RevertLine)
       {
-        mainLine = list[0].Line;
-        if (list[1].RevertLine)
+        mainLine = outgoingLines[0].Line;
+        if (outgoingLines[1].RevertLine)
         {
           // Both lines end at the point, so the second one is reversed, which swaps its sides; its
           // keys must match the main line with left and right exchanged.
-          if (!(this.KeysEqual(mainLine.KeysOnLine, list[1].Line.KeysOnLine) && this.KeysEqual(mainLine.KeysLeftSide, list[1].Line.KeysRightSide)
-            && this.KeysEqual(mainLine.KeysRightSide, list[1].Line.KeysLeftSide)))
+          if (!(this.KeysEqual(mainLine.KeysOnLine, outgoingLines[1].Line.KeysOnLine) && this.KeysEqual(mainLine.KeysLeftSide, outgoingLines[1].Line.KeysRightSide)
+            && this.KeysEqual(mainLine.KeysRightSide, outgoingLines[1].Line.KeysLeftSide)))
             return;
 
           // The reversed copy has swapped sides so that it runs on from the main line.
-          revertLine = new LinePart(list[1].Line.Geometry.GetReversed(), list[1].Line.KeysOnLine, list[1].Line.KeysRightSide, list[1].Line.KeysLeftSide);
+          revertLine = new LinePart(outgoingLines[1].Line.Geometry.GetReversed(), outgoingLines[1].Line.KeysOnLine, outgoingLines[1].Line.KeysRightSide, outgoingLines[1].Line.KeysLeftSide);
         }
         else
         {
-          if (!(this.KeysEqual(mainLine.KeysOnLine, list[1].Line.KeysOnLine) && this.KeysEqual(mainLine.KeysLeftSide, list[1].Line.KeysLeftSide)
-            && this.KeysEqual(mainLine.KeysRightSide, list[1].Line.KeysRightSide)))
+          if (!(this.KeysEqual(mainLine.KeysOnLine, outgoingLines[1].Line.KeysOnLine) && this.KeysEqual(mainLine.KeysLeftSide, outgoingLines[1].Line.KeysLeftSide)
+            && this.KeysEqual(mainLine.KeysRightSide, outgoingLines[1].Line.KeysRightSide)))
             return;
 
-          revertLine = list[1].Line;
+          revertLine = outgoingLines[1].Line;
         }
       }
       else
       {
-        revertLine = list[0].Line;
-        if (list[1].RevertLine)
+        revertLine = outgoingLines[0].Line;
+        if (outgoingLines[1].RevertLine)
         {
-          if (!(this.KeysEqual(list[1].Line.KeysOnLine, revertLine.KeysOnLine) && this.KeysEqual(list[1].Line.KeysLeftSide, revertLine.KeysLeftSide)
-            && this.KeysEqual(list[1].Line.KeysRightSide, revertLine.KeysRightSide)))
+          if (!(this.KeysEqual(outgoingLines[1].Line.KeysOnLine, revertLine.KeysOnLine) && this.KeysEqual(outgoingLines[1].Line.KeysLeftSide, revertLine.KeysLeftSide)
+            && this.KeysEqual(outgoingLines[1].Line.KeysRightSide, revertLine.KeysRightSide)))
             return;
 
-          mainLine = list[1].Line;
+          mainLine = outgoingLines[1].Line;
         }
         else
         {
-          if (!(this.KeysEqual(list[1].Line.KeysOnLine, revertLine.KeysOnLine) && this.KeysEqual(list[1].Line.KeysLeftSide, revertLine.KeysRightSide)
-            && this.KeysEqual(list[1].Line.KeysRightSide, revertLine.KeysLeftSide)))
+          if (!(this.KeysEqual(outgoingLines[1].Line.KeysOnLine, revertLine.KeysOnLine) && this.KeysEqual(outgoingLines[1].Line.KeysLeftSide, revertLine.KeysRightSide)
+            && this.KeysEqual(outgoingLines[1].Line.KeysRightSide, revertLine.KeysLeftSide)))
             return;
 
           // Both lines start at the point, so the second one is reversed to become the main line
           // that ends there.
-          mainLine = new LinePart(list[1].Line.Geometry.GetReversed(), list[1].Line.KeysOnLine, list[1].Line.KeysRightSide, list[1].Line.KeysLeftSide);
+          mainLine = new LinePart(outgoingLines[1].Line.Geometry.GetReversed(), outgoingLines[1].Line.KeysOnLine, outgoingLines[1].Line.KeysRightSide, outgoingLines[1].Line.KeysLeftSide);
         }
       }
 
@@ -555,15 +555,15 @@ namespace Autodesk.Map.IM.PlaneGeometry
       this.analyzedPoints.Delete(point);
       // The original line objects are removed, not the reversed copies, because the map refers to
       // the originals.
-      RemoveFromAnalyzedPoints(list[0].Line, list[0].RevertLine);
-      RemoveFromAnalyzedPoints(list[1].Line, list[1].RevertLine);
+      RemoveFromAnalyzedPoints(outgoingLines[0].Line, outgoingLines[0].RevertLine);
+      RemoveFromAnalyzedPoints(outgoingLines[1].Line, outgoingLines[1].RevertLine);
 
       Boolean setKeysIfPossible = true;
       this.UpdateAnalyzedPoints(replace, null, false, ref setKeysIfPossible);
 
       //replace lines in tree
-      this.lineTree.Delete(list[0].Line.CalculateBoundingBox());
-      this.lineTree.Delete(list[1].Line.CalculateBoundingBox());
+      this.lineTree.Delete(outgoingLines[0].Line.CalculateBoundingBox());
+      this.lineTree.Delete(outgoingLines[1].Line.CalculateBoundingBox());
       this.lineTree.Insert(replace.CalculateBoundingBox());
     }
 

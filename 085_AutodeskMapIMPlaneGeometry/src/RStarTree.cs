@@ -1549,13 +1549,13 @@ public class RStarTree<T> : ICollection<T>, IBoundingBoxable where T : IBounding
             else {
                 double minX = boundingBox.MinX, minY = boundingBox.MinY,
                     maxX = boundingBox.MaxX, maxY = boundingBox.MaxY;
-                object obj = boundingBox.BoundedObject;
+                object boundedObject = boundingBox.BoundedObject;
                 var entry = (T) bbox;
                 while (true) {
                     if (minX == entry.MinX && minY == entry.MinY
                         && maxX == entry.MaxX && maxY == entry.MaxY
-                        && (obj == null ? entry.BoundedObject == null 
-                        : obj.Equals(entry.BoundedObject))) {
+                        && (boundedObject == null ? entry.BoundedObject == null 
+                        : boundedObject.Equals(entry.BoundedObject))) {
                         leaf = this;
                         elementIndex = i;
                         return true;
