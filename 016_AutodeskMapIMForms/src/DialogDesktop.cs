@@ -150,17 +150,17 @@ namespace Autodesk.Map.IM.Forms
 				// Replacing the control moves the Click handler, unhooking it from the old
 				// instance and hooking it to the new one. The other event-wired properties follow
 				// the same pattern.
-				EventHandler value2 = WindowListMenuItem_Click;
+				EventHandler handler = WindowListMenuItem_Click;
 				System.Windows.Forms.ToolStripMenuItem windowListMenuItem = _WindowListMenuItem;
 				if (windowListMenuItem != null)
 				{
-					windowListMenuItem.Click -= value2;
+					windowListMenuItem.Click -= handler;
 				}
 				_WindowListMenuItem = value;
 				windowListMenuItem = _WindowListMenuItem;
 				if (windowListMenuItem != null)
 				{
-					windowListMenuItem.Click += value2;
+					windowListMenuItem.Click += handler;
 				}
 			}
 		}
@@ -174,17 +174,17 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = MDITabCloseButton_Click;
+				EventHandler handler = MDITabCloseButton_Click;
 				System.Windows.Forms.Button mDITabCloseButton = _MDITabCloseButton;
 				if (mDITabCloseButton != null)
 				{
-					mDITabCloseButton.Click -= value2;
+					mDITabCloseButton.Click -= handler;
 				}
 				_MDITabCloseButton = value;
 				mDITabCloseButton = _MDITabCloseButton;
 				if (mDITabCloseButton != null)
 				{
-					mDITabCloseButton.Click += value2;
+					mDITabCloseButton.Click += handler;
 				}
 			}
 		}
@@ -198,17 +198,17 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = MDITabFlyoutButton_Click;
+				EventHandler handler = MDITabFlyoutButton_Click;
 				System.Windows.Forms.Button mDITabFlyoutButton = _MDITabFlyoutButton;
 				if (mDITabFlyoutButton != null)
 				{
-					mDITabFlyoutButton.Click -= value2;
+					mDITabFlyoutButton.Click -= handler;
 				}
 				_MDITabFlyoutButton = value;
 				mDITabFlyoutButton = _MDITabFlyoutButton;
 				if (mDITabFlyoutButton != null)
 				{
-					mDITabFlyoutButton.Click += value2;
+					mDITabFlyoutButton.Click += handler;
 				}
 			}
 		}
@@ -235,26 +235,26 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ctl_MainInfo_MouseEnter;
-				KeyEventHandler value3 = ctl_MainInfo_KeyUp;
-				KeyPressEventHandler value4 = ctl_MainInfo_KeyPress;
-				KeyEventHandler value5 = ctl_MainInfo_KeyDown;
+				EventHandler mouseEnterHandler = ctl_MainInfo_MouseEnter;
+				KeyEventHandler keyUpHandler = ctl_MainInfo_KeyUp;
+				KeyPressEventHandler keyPressHandler = ctl_MainInfo_KeyPress;
+				KeyEventHandler keyDownHandler = ctl_MainInfo_KeyDown;
 				System.Windows.Forms.TextBox textBox = _ctl_MainInfo;
 				if (textBox != null)
 				{
-					textBox.MouseEnter -= value2;
-					textBox.KeyUp -= value3;
-					textBox.KeyPress -= value4;
-					textBox.KeyDown -= value5;
+					textBox.MouseEnter -= mouseEnterHandler;
+					textBox.KeyUp -= keyUpHandler;
+					textBox.KeyPress -= keyPressHandler;
+					textBox.KeyDown -= keyDownHandler;
 				}
 				_ctl_MainInfo = value;
 				textBox = _ctl_MainInfo;
 				if (textBox != null)
 				{
-					textBox.MouseEnter += value2;
-					textBox.KeyUp += value3;
-					textBox.KeyPress += value4;
-					textBox.KeyDown += value5;
+					textBox.MouseEnter += mouseEnterHandler;
+					textBox.KeyUp += keyUpHandler;
+					textBox.KeyPress += keyPressHandler;
+					textBox.KeyDown += keyDownHandler;
 				}
 			}
 		}
@@ -281,20 +281,20 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ctl_MainTab_SelectedIndexChanged;
-				KeyEventHandler value3 = ctl_MainTab_KeyDown;
+				EventHandler selectedIndexChangedHandler = ctl_MainTab_SelectedIndexChanged;
+				KeyEventHandler keyDownHandler = ctl_MainTab_KeyDown;
 				Autodesk.Map.IM.Forms.Desktop.TabCtrl mainTab = _ctl_MainTab;
 				if (mainTab != null)
 				{
-					mainTab.SelectedIndexChanged -= value2;
-					mainTab.KeyDown -= value3;
+					mainTab.SelectedIndexChanged -= selectedIndexChangedHandler;
+					mainTab.KeyDown -= keyDownHandler;
 				}
 				_ctl_MainTab = value;
 				mainTab = _ctl_MainTab;
 				if (mainTab != null)
 				{
-					mainTab.SelectedIndexChanged += value2;
-					mainTab.KeyDown += value3;
+					mainTab.SelectedIndexChanged += selectedIndexChangedHandler;
+					mainTab.KeyDown += keyDownHandler;
 				}
 			}
 		}
@@ -308,20 +308,20 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ctl_MainOKButton_Click;
-				KeyEventHandler value3 = ctl_MainOKButton_KeyDown;
+				EventHandler clickHandler = ctl_MainOKButton_Click;
+				KeyEventHandler keyDownHandler = ctl_MainOKButton_KeyDown;
 				System.Windows.Forms.Button mainOKButton = _ctl_MainOKButton;
 				if (mainOKButton != null)
 				{
-					mainOKButton.Click -= value2;
-					mainOKButton.KeyDown -= value3;
+					mainOKButton.Click -= clickHandler;
+					mainOKButton.KeyDown -= keyDownHandler;
 				}
 				_ctl_MainOKButton = value;
 				mainOKButton = _ctl_MainOKButton;
 				if (mainOKButton != null)
 				{
-					mainOKButton.Click += value2;
-					mainOKButton.KeyDown += value3;
+					mainOKButton.Click += clickHandler;
+					mainOKButton.KeyDown += keyDownHandler;
 				}
 			}
 		}
@@ -335,17 +335,17 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ctl_MainOKAndCloseButton_Click;
+				EventHandler handler = ctl_MainOKAndCloseButton_Click;
 				System.Windows.Forms.Button mainOKAndCloseButton = _ctl_MainOKAndCloseButton;
 				if (mainOKAndCloseButton != null)
 				{
-					mainOKAndCloseButton.Click -= value2;
+					mainOKAndCloseButton.Click -= handler;
 				}
 				_ctl_MainOKAndCloseButton = value;
 				mainOKAndCloseButton = _ctl_MainOKAndCloseButton;
 				if (mainOKAndCloseButton != null)
 				{
-					mainOKAndCloseButton.Click += value2;
+					mainOKAndCloseButton.Click += handler;
 				}
 			}
 		}
@@ -359,17 +359,17 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ctl_MainCancelButton_Click;
+				EventHandler handler = ctl_MainCancelButton_Click;
 				System.Windows.Forms.Button mainCancelButton = _ctl_MainCancelButton;
 				if (mainCancelButton != null)
 				{
-					mainCancelButton.Click -= value2;
+					mainCancelButton.Click -= handler;
 				}
 				_ctl_MainCancelButton = value;
 				mainCancelButton = _ctl_MainCancelButton;
 				if (mainCancelButton != null)
 				{
-					mainCancelButton.Click += value2;
+					mainCancelButton.Click += handler;
 				}
 			}
 		}
@@ -383,17 +383,17 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ToolBar_FlyIn_Click;
+				EventHandler handler = ToolBar_FlyIn_Click;
 				ToolBarButton toolBar_FlyIn = _ToolBar_FlyIn;
 				if (toolBar_FlyIn != null)
 				{
-					toolBar_FlyIn.Click -= value2;
+					toolBar_FlyIn.Click -= handler;
 				}
 				_ToolBar_FlyIn = value;
 				toolBar_FlyIn = _ToolBar_FlyIn;
 				if (toolBar_FlyIn != null)
 				{
-					toolBar_FlyIn.Click += value2;
+					toolBar_FlyIn.Click += handler;
 				}
 			}
 		}
@@ -407,17 +407,17 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = mDockOutMarker_DockOut;
+				EventHandler handler = mDockOutMarker_DockOut;
 				Autodesk.Map.IM.Forms.Desktop.DockOutMarker dockOutMarker = _mDockOutMarker;
 				if (dockOutMarker != null)
 				{
-					dockOutMarker.DockOut -= value2;
+					dockOutMarker.DockOut -= handler;
 				}
 				_mDockOutMarker = value;
 				dockOutMarker = _mDockOutMarker;
 				if (dockOutMarker != null)
 				{
-					dockOutMarker.DockOut += value2;
+					dockOutMarker.DockOut += handler;
 				}
 			}
 		}
@@ -431,17 +431,17 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = mDetailTabControl_SelectedIndexChanged;
+				EventHandler handler = mDetailTabControl_SelectedIndexChanged;
 				System.Windows.Forms.TabControl mDetailTabControl = _mDetailTabControl;
 				if (mDetailTabControl != null)
 				{
-					mDetailTabControl.SelectedIndexChanged -= value2;
+					mDetailTabControl.SelectedIndexChanged -= handler;
 				}
 				_mDetailTabControl = value;
 				mDetailTabControl = _mDetailTabControl;
 				if (mDetailTabControl != null)
 				{
-					mDetailTabControl.SelectedIndexChanged += value2;
+					mDetailTabControl.SelectedIndexChanged += handler;
 				}
 			}
 		}

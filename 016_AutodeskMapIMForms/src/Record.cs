@@ -139,20 +139,20 @@ namespace Autodesk.Map.IM.Forms
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				FidEventHandler value2 = mFeatureClass_Deleted;
-				FeatureEventHandler value3 = mFeatureClass_Updated;
+				FidEventHandler deletedHandler = mFeatureClass_Deleted;
+				FeatureEventHandler updatedHandler = mFeatureClass_Updated;
 				FeatureClass temp = _mFeatureClass;
 				if (temp != null)
 				{
-					temp.Deleted -= value2;
-					temp.Updated -= value3;
+					temp.Deleted -= deletedHandler;
+					temp.Updated -= updatedHandler;
 				}
 				_mFeatureClass = value;
 				temp = _mFeatureClass;
 				if (temp != null)
 				{
-					temp.Deleted += value2;
-					temp.Updated += value3;
+					temp.Deleted += deletedHandler;
+					temp.Updated += updatedHandler;
 				}
 			}
 		}

@@ -44,17 +44,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			{
 				// The handler is detached from the old calendar and attached to the new one, so
 				// replacing the control never leaves it subscribed twice.
-				DateRangeEventHandler value2 = Calendar_DateSelected;
+				DateRangeEventHandler handler = Calendar_DateSelected;
 				MonthCalendar calendar = _Calendar;
 				if (calendar != null)
 				{
-					calendar.DateSelected -= value2;
+					calendar.DateSelected -= handler;
 				}
 				_Calendar = value;
 				calendar = _Calendar;
 				if (calendar != null)
 				{
-					calendar.DateSelected += value2;
+					calendar.DateSelected += handler;
 				}
 			}
 		}
@@ -195,17 +195,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonOK_Click;
+				EventHandler handler = ButtonOK_Click;
 				Button buttonOK = _ButtonOK;
 				if (buttonOK != null)
 				{
-					buttonOK.Click -= value2;
+					buttonOK.Click -= handler;
 				}
 				_ButtonOK = value;
 				buttonOK = _ButtonOK;
 				if (buttonOK != null)
 				{
-					buttonOK.Click += value2;
+					buttonOK.Click += handler;
 				}
 			}
 		}
@@ -219,17 +219,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonCancel_Click;
+				EventHandler handler = ButtonCancel_Click;
 				Button buttonCancel = _ButtonCancel;
 				if (buttonCancel != null)
 				{
-					buttonCancel.Click -= value2;
+					buttonCancel.Click -= handler;
 				}
 				_ButtonCancel = value;
 				buttonCancel = _ButtonCancel;
 				if (buttonCancel != null)
 				{
-					buttonCancel.Click += value2;
+					buttonCancel.Click += handler;
 				}
 			}
 		}
@@ -356,20 +356,20 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			{
 				// Both grid events move to the new grid together. RowClicked selects a row, and
 				// ReadData feeds row text on demand.
-				DropDownList.RowClickedEventHandler value2 = Grid_RowClicked;
-				DropDownList.ReadDataEventHandler value3 = Grid_ReadData;
+				DropDownList.RowClickedEventHandler rowClickedHandler = Grid_RowClicked;
+				DropDownList.ReadDataEventHandler readDataHandler = Grid_ReadData;
 				DropDownList grid = _Grid;
 				if (grid != null)
 				{
-					grid.RowClicked -= value2;
-					grid.ReadData -= value3;
+					grid.RowClicked -= rowClickedHandler;
+					grid.ReadData -= readDataHandler;
 				}
 				_Grid = value;
 				grid = _Grid;
 				if (grid != null)
 				{
-					grid.RowClicked += value2;
-					grid.ReadData += value3;
+					grid.RowClicked += rowClickedHandler;
+					grid.ReadData += readDataHandler;
 				}
 			}
 		}
@@ -396,17 +396,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonDropDown_Click;
+				EventHandler handler = ButtonDropDown_Click;
 				System.Windows.Forms.Button buttonDropDown = _ButtonDropDown;
 				if (buttonDropDown != null)
 				{
-					buttonDropDown.Click -= value2;
+					buttonDropDown.Click -= handler;
 				}
 				_ButtonDropDown = value;
 				buttonDropDown = _ButtonDropDown;
 				if (buttonDropDown != null)
 				{
-					buttonDropDown.Click += value2;
+					buttonDropDown.Click += handler;
 				}
 			}
 		}
@@ -420,17 +420,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				KeyEventHandler value2 = ctl_TextBox_KeyUp;
+				KeyEventHandler handler = ctl_TextBox_KeyUp;
 				System.Windows.Forms.TextBox control_TextBox = _ctl_TextBox;
 				if (control_TextBox != null)
 				{
-					control_TextBox.KeyUp -= value2;
+					control_TextBox.KeyUp -= handler;
 				}
 				_ctl_TextBox = value;
 				control_TextBox = _ctl_TextBox;
 				if (control_TextBox != null)
 				{
-					control_TextBox.KeyUp += value2;
+					control_TextBox.KeyUp += handler;
 				}
 			}
 		}

@@ -191,15 +191,15 @@ public sealed class ColorBox : ControlBaseDb
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = mColorBox_SelectedIndexChanged;
+			EventHandler handler = mColorBox_SelectedIndexChanged;
 			if (_mColorBox != null)
 			{
-				_mColorBox.SelectedIndexChanged -= value2;
+				_mColorBox.SelectedIndexChanged -= handler;
 			}
 			_mColorBox = value;
 			if (_mColorBox != null)
 			{
-				_mColorBox.SelectedIndexChanged += value2;
+				_mColorBox.SelectedIndexChanged += handler;
 			}
 		}
 	}
@@ -252,15 +252,15 @@ public sealed class ColorBox : ControlBaseDb
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = mTextBox_TextChanged;
+			EventHandler handler = mTextBox_TextChanged;
 			if (_mTextBox != null)
 			{
-				_mTextBox.TextChanged -= value2;
+				_mTextBox.TextChanged -= handler;
 			}
 			_mTextBox = value;
 			if (_mTextBox != null)
 			{
-				_mTextBox.TextChanged += value2;
+				_mTextBox.TextChanged += handler;
 			}
 		}
 	}
@@ -274,15 +274,15 @@ public sealed class ColorBox : ControlBaseDb
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = mButton_Click;
+			EventHandler handler = mButton_Click;
 			if (_mButton != null)
 			{
-				_mButton.Click -= value2;
+				_mButton.Click -= handler;
 			}
 			_mButton = value;
 			if (_mButton != null)
 			{
-				_mButton.Click += value2;
+				_mButton.Click += handler;
 			}
 		}
 	}
@@ -296,15 +296,15 @@ public sealed class ColorBox : ControlBaseDb
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = mButtonRGB_Click;
+			EventHandler handler = mButtonRGB_Click;
 			if (_mButtonRGB != null)
 			{
-				_mButtonRGB.Click -= value2;
+				_mButtonRGB.Click -= handler;
 			}
 			_mButtonRGB = value;
 			if (_mButtonRGB != null)
 			{
-				_mButtonRGB.Click += value2;
+				_mButtonRGB.Click += handler;
 			}
 		}
 	}

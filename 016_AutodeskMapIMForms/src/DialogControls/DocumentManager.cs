@@ -34,17 +34,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			{
 				// Detaches the handler from the old button before attaching it to the new one, so
 				// swapping buttons never leaves the handler on both or subscribed twice.
-				EventHandler value2 = ButtonDoc_Click;
+				EventHandler handler = ButtonDoc_Click;
 				System.Windows.Forms.Button buttonDoc = _ButtonDoc;
 				if (buttonDoc != null)
 				{
-					buttonDoc.Click -= value2;
+					buttonDoc.Click -= handler;
 				}
 				_ButtonDoc = value;
 				buttonDoc = _ButtonDoc;
 				if (buttonDoc != null)
 				{
-					buttonDoc.Click += value2;
+					buttonDoc.Click += handler;
 				}
 			}
 		}
@@ -62,17 +62,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			set
 			{
 				// Same swap rule as ButtonDoc, for the web event's Execute handler.
-				Autodesk.Map.IM.Forms.Events.WebEventHandler value2 = WebButtonDoc_Execute;
+				Autodesk.Map.IM.Forms.Events.WebEventHandler handler = WebButtonDoc_Execute;
 				Autodesk.Map.IM.Forms.Events.WebEvent webButtonDoc = _WebButtonDoc;
 				if (webButtonDoc != null)
 				{
-					webButtonDoc.Execute -= value2;
+					webButtonDoc.Execute -= handler;
 				}
 				_WebButtonDoc = value;
 				webButtonDoc = _WebButtonDoc;
 				if (webButtonDoc != null)
 				{
-					webButtonDoc.Execute += value2;
+					webButtonDoc.Execute += handler;
 				}
 			}
 		}

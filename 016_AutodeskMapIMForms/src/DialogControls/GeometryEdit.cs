@@ -30,12 +30,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 // Detaches the handler from the old control before attaching it to the new one, so
                 // replacing a control never leaves two subscriptions.
-                EventHandler value2 = TextX_TextChanged;
+                EventHandler handler = TextX_TextChanged;
                 WF.TextBox textX = _TextX;
-                if (textX != null) textX.TextChanged -= value2;
+                if (textX != null) textX.TextChanged -= handler;
                 _TextX = value;
                 textX = _TextX;
-                if (textX != null) textX.TextChanged += value2;
+                if (textX != null) textX.TextChanged += handler;
             }
         }
 
@@ -46,12 +46,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = TextY_TextChanged;
+                EventHandler handler = TextY_TextChanged;
                 WF.TextBox textY = _TextY;
-                if (textY != null) textY.TextChanged -= value2;
+                if (textY != null) textY.TextChanged -= handler;
                 _TextY = value;
                 textY = _TextY;
-                if (textY != null) textY.TextChanged += value2;
+                if (textY != null) textY.TextChanged += handler;
             }
         }
 
@@ -62,12 +62,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = TextZ_TextChanged;
+                EventHandler handler = TextZ_TextChanged;
                 WF.TextBox textZ = _TextZ;
-                if (textZ != null) textZ.TextChanged -= value2;
+                if (textZ != null) textZ.TextChanged -= handler;
                 _TextZ = value;
                 textZ = _TextZ;
-                if (textZ != null) textZ.TextChanged += value2;
+                if (textZ != null) textZ.TextChanged += handler;
             }
         }
 
@@ -78,12 +78,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ListCoordinates_SelectedIndexChanged;
+                EventHandler handler = ListCoordinates_SelectedIndexChanged;
                 System.Windows.Forms.ListBox listCoordinates = _ListCoordinates;
-                if (listCoordinates != null) listCoordinates.SelectedIndexChanged -= value2;
+                if (listCoordinates != null) listCoordinates.SelectedIndexChanged -= handler;
                 _ListCoordinates = value;
                 listCoordinates = _ListCoordinates;
-                if (listCoordinates != null) listCoordinates.SelectedIndexChanged += value2;
+                if (listCoordinates != null) listCoordinates.SelectedIndexChanged += handler;
             }
         }
 
@@ -94,12 +94,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ButtonAdd_Click;
+                EventHandler handler = ButtonAdd_Click;
                 System.Windows.Forms.Button buttonAdd = _ButtonAdd;
-                if (buttonAdd != null) buttonAdd.Click -= value2;
+                if (buttonAdd != null) buttonAdd.Click -= handler;
                 _ButtonAdd = value;
                 buttonAdd = _ButtonAdd;
-                if (buttonAdd != null) buttonAdd.Click += value2;
+                if (buttonAdd != null) buttonAdd.Click += handler;
             }
         }
 
@@ -110,12 +110,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ButtonRemove_Click;
+                EventHandler handler = ButtonRemove_Click;
                 System.Windows.Forms.Button buttonRemove = _ButtonRemove;
-                if (buttonRemove != null) buttonRemove.Click -= value2;
+                if (buttonRemove != null) buttonRemove.Click -= handler;
                 _ButtonRemove = value;
                 buttonRemove = _ButtonRemove;
-                if (buttonRemove != null) buttonRemove.Click += value2;
+                if (buttonRemove != null) buttonRemove.Click += handler;
             }
         }
 
@@ -126,12 +126,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ListInterpretation_SelectedIndexChanged;
+                EventHandler handler = ListInterpretation_SelectedIndexChanged;
                 System.Windows.Forms.ComboBox listInterpretation = _ListInterpretation;
-                if (listInterpretation != null) listInterpretation.SelectedIndexChanged -= value2;
+                if (listInterpretation != null) listInterpretation.SelectedIndexChanged -= handler;
                 _ListInterpretation = value;
                 listInterpretation = _ListInterpretation;
-                if (listInterpretation != null) listInterpretation.SelectedIndexChanged += value2;
+                if (listInterpretation != null) listInterpretation.SelectedIndexChanged += handler;
             }
         }
 
@@ -174,12 +174,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ButtonCancel_Click;
+                EventHandler handler = ButtonCancel_Click;
                 System.Windows.Forms.Button buttonCancel = _ButtonCancel;
-                if (buttonCancel != null) buttonCancel.Click -= value2;
+                if (buttonCancel != null) buttonCancel.Click -= handler;
                 _ButtonCancel = value;
                 buttonCancel = _ButtonCancel;
-                if (buttonCancel != null) buttonCancel.Click += value2;
+                if (buttonCancel != null) buttonCancel.Click += handler;
             }
         }
 
@@ -190,12 +190,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ButtonOK_Click;
+                EventHandler handler = ButtonOK_Click;
                 System.Windows.Forms.Button buttonOK = _ButtonOK;
-                if (buttonOK != null) buttonOK.Click -= value2;
+                if (buttonOK != null) buttonOK.Click -= handler;
                 _ButtonOK = value;
                 buttonOK = _ButtonOK;
-                if (buttonOK != null) buttonOK.Click += value2;
+                if (buttonOK != null) buttonOK.Click += handler;
             }
         }
 
@@ -214,12 +214,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ButtonAddHole_Click;
+                EventHandler handler = ButtonAddHole_Click;
                 System.Windows.Forms.Button buttonAddHole = _ButtonAddHole;
-                if (buttonAddHole != null) buttonAddHole.Click -= value2;
+                if (buttonAddHole != null) buttonAddHole.Click -= handler;
                 _ButtonAddHole = value;
                 buttonAddHole = _ButtonAddHole;
-                if (buttonAddHole != null) buttonAddHole.Click += value2;
+                if (buttonAddHole != null) buttonAddHole.Click += handler;
             }
         }
 

@@ -48,18 +48,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 // Detaching from the old panel before attaching to the new one keeps exactly one
                 // DesignTimeLine_Paint subscription. A replaced panel then no longer calls DrawIt.
-                PaintEventHandler obj = DesignTimeLine_Paint;
+                PaintEventHandler handler = DesignTimeLine_Paint;
                 System.Windows.Forms.Panel panel = _mDesignTimeLine;
                 if (panel is object)
                 {
-                    panel.Paint -= obj;
+                    panel.Paint -= handler;
                 }
 
                 _mDesignTimeLine = value;
                 panel = _mDesignTimeLine;
                 if (panel is object)
                 {
-                    panel.Paint += obj;
+                    panel.Paint += handler;
                 }
             }
         }

@@ -47,18 +47,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ButtonJumpTo_Click;
+                EventHandler handler = ButtonJumpTo_Click;
                 System.Windows.Forms.Button mButtonJumpTo = _mButtonJumpTo;
                 if (mButtonJumpTo != null)
                 {
-                    mButtonJumpTo.Click -= value2;
+                    mButtonJumpTo.Click -= handler;
                 }
 
                 this._mButtonJumpTo = value;
                 mButtonJumpTo = _mButtonJumpTo;
                 if (mButtonJumpTo != null)
                 {
-                    mButtonJumpTo.Click += value2;
+                    mButtonJumpTo.Click += handler;
                 }
             }
         }
@@ -70,18 +70,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ButtonProjection_Click;
+                EventHandler handler = ButtonProjection_Click;
                 System.Windows.Forms.Button mButtonProjection = _mButtonProjection;
                 if (mButtonProjection != null)
                 {
-                    mButtonProjection.Click -= value2;
+                    mButtonProjection.Click -= handler;
                 }
 
                 this._mButtonProjection = value;
                 mButtonProjection = _mButtonProjection;
                 if (mButtonProjection != null)
                 {
-                    mButtonProjection.Click += value2;
+                    mButtonProjection.Click += handler;
                 }
             }
         }
@@ -226,18 +226,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                Events.WebEventHandler value2 = WebJumpTo_Execute;
+                Events.WebEventHandler handler = WebJumpTo_Execute;
                 Events.WebEvent webJumpTo = _WebJumpTo;
                 if (webJumpTo != null)
                 {
-                    webJumpTo.Execute -= value2;
+                    webJumpTo.Execute -= handler;
                 }
 
                 this._WebJumpTo = value;
                 webJumpTo = _WebJumpTo;
                 if (webJumpTo != null)
                 {
-                    webJumpTo.Execute += value2;
+                    webJumpTo.Execute += handler;
                 }
             }
         }
@@ -249,18 +249,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                Events.WebEventHandler value2 = WebProjection_Execute;
+                Events.WebEventHandler handler = WebProjection_Execute;
                 Events.WebEvent webProjection = _WebProjection;
                 if (webProjection != null)
                 {
-                    webProjection.Execute -= value2;
+                    webProjection.Execute -= handler;
                 }
 
                 this._WebProjection = value;
                 webProjection = _WebProjection;
                 if (webProjection != null)
                 {
-                    webProjection.Execute += value2;
+                    webProjection.Execute += handler;
                 }
             }
         }

@@ -147,17 +147,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			{
 				// Replacing the combo box unhooks the old instance, so only the current one raises
 				// SelectedIndexChanged.
-				EventHandler value2 = mPictureComboBox_SelectedIndexChanged;
+				EventHandler handler = mPictureComboBox_SelectedIndexChanged;
 				InternalPictureComboBox internalPictureComboBox = _mPictureComboBox;
 				if (internalPictureComboBox != null)
 				{
-					internalPictureComboBox.SelectedIndexChanged -= value2;
+					internalPictureComboBox.SelectedIndexChanged -= handler;
 				}
 				_mPictureComboBox = value;
 				internalPictureComboBox = _mPictureComboBox;
 				if (internalPictureComboBox != null)
 				{
-					internalPictureComboBox.SelectedIndexChanged += value2;
+					internalPictureComboBox.SelectedIndexChanged += handler;
 				}
 			}
 		}
@@ -223,17 +223,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			set
 			{
 				// Same handler swap for the text box's TextChanged.
-				EventHandler value2 = mTextBox_TextChanged;
+				EventHandler handler = mTextBox_TextChanged;
 				System.Windows.Forms.TextBox textBox = _mTextBox;
 				if (textBox != null)
 				{
-					textBox.TextChanged -= value2;
+					textBox.TextChanged -= handler;
 				}
 				_mTextBox = value;
 				textBox = _mTextBox;
 				if (textBox != null)
 				{
-					textBox.TextChanged += value2;
+					textBox.TextChanged += handler;
 				}
 			}
 		}
@@ -251,17 +251,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			set
 			{
 				// Same handler swap for the button's Click.
-				EventHandler value2 = mButton_Click;
+				EventHandler handler = mButton_Click;
 				System.Windows.Forms.Button button = _mButton;
 				if (button != null)
 				{
-					button.Click -= value2;
+					button.Click -= handler;
 				}
 				_mButton = value;
 				button = _mButton;
 				if (button != null)
 				{
-					button.Click += value2;
+					button.Click += handler;
 				}
 			}
 		}

@@ -36,18 +36,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 // The handler is detached from the old button and attached to the new one, so it
                 // is never attached twice.
-                EventHandler value2 = DesktopButton_Click;
+                EventHandler handler = DesktopButton_Click;
                 System.Windows.Forms.Button button = _DesktopButton;
                 if (button != null)
                 {
-                    button.Click -= value2;
+                    button.Click -= handler;
                 }
 
                 _DesktopButton = value;
                 button = _DesktopButton;
                 if (button != null)
                 {
-                    button.Click += value2;
+                    button.Click += handler;
                 }
             }
         }
@@ -61,18 +61,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 // Same swap as DesktopButton: Execute stays bound to WebButton_Execute only on the
                 // current WebEvent.
-                WebEventHandler value2 = WebButton_Execute;
+                WebEventHandler handler = WebButton_Execute;
                 WebEvent webEvent = _WebButton;
                 if (webEvent != null)
                 {
-                    webEvent.Execute -= value2;
+                    webEvent.Execute -= handler;
                 }
 
                 _WebButton = value;
                 webEvent = _WebButton;
                 if (webEvent != null)
                 {
-                    webEvent.Execute += value2;
+                    webEvent.Execute += handler;
                 }
             }
         }

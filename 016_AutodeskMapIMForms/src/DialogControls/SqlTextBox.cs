@@ -52,17 +52,17 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 		{
 			// Moves the TextChanged handler from the old box to the new one, so only the current
 			// box raises ctl_TextBox_TextChanged.
-			EventHandler value2 = ctl_TextBox_TextChanged;
+			EventHandler handler = ctl_TextBox_TextChanged;
 			System.Windows.Forms.TextBox textBox = _mTextBox;
 			if (textBox != null)
 			{
-				textBox.TextChanged -= value2;
+				textBox.TextChanged -= handler;
 			}
 			_mTextBox = value;
 			textBox = _mTextBox;
 			if (textBox != null)
 			{
-				textBox.TextChanged += value2;
+				textBox.TextChanged += handler;
 			}
 		}
 	}

@@ -47,17 +47,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = ctl_TextBox_TextChanged;
+                EventHandler handler = ctl_TextBox_TextChanged;
                 System.Windows.Forms.TextBox textBox = _mTextBox;
                 if (textBox != null)
                 {
-                    textBox.TextChanged -= value2;
+                    textBox.TextChanged -= handler;
                 }
                 _mTextBox = value;
                 textBox = _mTextBox;
                 if (textBox != null)
                 {
-                    textBox.TextChanged += value2;
+                    textBox.TextChanged += handler;
                 }
             }
         }
@@ -82,17 +82,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = mButtonDate_Click;
+                EventHandler handler = mButtonDate_Click;
                 System.Windows.Forms.Button buttonDate = _mButtonDate;
                 if (buttonDate != null)
                 {
-                    buttonDate.Click -= value2;
+                    buttonDate.Click -= handler;
                 }
                 _mButtonDate = value;
                 buttonDate = _mButtonDate;
                 if (buttonDate != null)
                 {
-                    buttonDate.Click += value2;
+                    buttonDate.Click += handler;
                 }
             }
         }
@@ -117,17 +117,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = mButtonFileOpen_Click;
+                EventHandler handler = mButtonFileOpen_Click;
                 System.Windows.Forms.Button buttonFileOpen = _mButtonFileOpen;
                 if (buttonFileOpen != null)
                 {
-                    buttonFileOpen.Click -= value2;
+                    buttonFileOpen.Click -= handler;
                 }
                 _mButtonFileOpen = value;
                 buttonFileOpen = _mButtonFileOpen;
                 if (buttonFileOpen != null)
                 {
-                    buttonFileOpen.Click += value2;
+                    buttonFileOpen.Click += handler;
                 }
             }
         }
@@ -152,17 +152,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = mButtonFileSelect_Click;
+                EventHandler handler = mButtonFileSelect_Click;
                 System.Windows.Forms.Button buttonFileSelect = _mButtonFileSelect;
                 if (buttonFileSelect != null)
                 {
-                    buttonFileSelect.Click -= value2;
+                    buttonFileSelect.Click -= handler;
                 }
                 _mButtonFileSelect = value;
                 buttonFileSelect = _mButtonFileSelect;
                 if (buttonFileSelect != null)
                 {
-                    buttonFileSelect.Click += value2;
+                    buttonFileSelect.Click += handler;
                 }
             }
         }
@@ -186,17 +186,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = mButtonFilterComboBox_Click;
+                EventHandler handler = mButtonFilterComboBox_Click;
                 System.Windows.Forms.Button buttonFilterComboBox = _mButtonFilterComboBox;
                 if (buttonFilterComboBox != null)
                 {
-                    buttonFilterComboBox.Click -= value2;
+                    buttonFilterComboBox.Click -= handler;
                 }
                 _mButtonFilterComboBox = value;
                 buttonFilterComboBox = _mButtonFilterComboBox;
                 if (buttonFilterComboBox != null)
                 {
-                    buttonFilterComboBox.Click += value2;
+                    buttonFilterComboBox.Click += handler;
                 }
             }
         }

@@ -68,26 +68,26 @@ namespace Autodesk.Map.IM.Forms.GridControl
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = cmb_Down_Click;
-				MouseEventHandler value3 = cmb_Down_MouseWheel;
-				MouseEventHandler value4 = cmb_Down_MouseDown;
-				MouseEventHandler value5 = cmb_Down_MouseUp;
+				EventHandler clickHandler = cmb_Down_Click;
+				MouseEventHandler mouseWheelHandler = cmb_Down_MouseWheel;
+				MouseEventHandler mouseDownHandler = cmb_Down_MouseDown;
+				MouseEventHandler mouseUpHandler = cmb_Down_MouseUp;
 				Button button = _cmb_Down;
 				if (button != null)
 				{
-					((Control)button).Click -= value2;
-					((Control)button).MouseWheel -= value3;
-					((Control)button).MouseDown -= value4;
-					((Control)button).MouseUp -= value5;
+					((Control)button).Click -= clickHandler;
+					((Control)button).MouseWheel -= mouseWheelHandler;
+					((Control)button).MouseDown -= mouseDownHandler;
+					((Control)button).MouseUp -= mouseUpHandler;
 				}
 				_cmb_Down = value;
 				button = _cmb_Down;
 				if (button != null)
 				{
-					((Control)button).Click += value2;
-					((Control)button).MouseWheel += value3;
-					((Control)button).MouseDown += value4;
-					((Control)button).MouseUp += value5;
+					((Control)button).Click += clickHandler;
+					((Control)button).MouseWheel += mouseWheelHandler;
+					((Control)button).MouseDown += mouseDownHandler;
+					((Control)button).MouseUp += mouseUpHandler;
 				}
 			}
 		}
@@ -101,26 +101,26 @@ namespace Autodesk.Map.IM.Forms.GridControl
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = cmb_Up_Click;
-				MouseEventHandler value3 = cmb_Up_MouseWheel;
-				MouseEventHandler value4 = cmb_Up_MouseDown;
-				MouseEventHandler value5 = cmb_Up_MouseUp;
+				EventHandler clickHandler = cmb_Up_Click;
+				MouseEventHandler mouseWheelHandler = cmb_Up_MouseWheel;
+				MouseEventHandler mouseDownHandler = cmb_Up_MouseDown;
+				MouseEventHandler mouseUpHandler = cmb_Up_MouseUp;
 				Button button = _cmb_Up;
 				if (button != null)
 				{
-					((Control)button).Click -= value2;
-					((Control)button).MouseWheel -= value3;
-					((Control)button).MouseDown -= value4;
-					((Control)button).MouseUp -= value5;
+					((Control)button).Click -= clickHandler;
+					((Control)button).MouseWheel -= mouseWheelHandler;
+					((Control)button).MouseDown -= mouseDownHandler;
+					((Control)button).MouseUp -= mouseUpHandler;
 				}
 				_cmb_Up = value;
 				button = _cmb_Up;
 				if (button != null)
 				{
-					((Control)button).Click += value2;
-					((Control)button).MouseWheel += value3;
-					((Control)button).MouseDown += value4;
-					((Control)button).MouseUp += value5;
+					((Control)button).Click += clickHandler;
+					((Control)button).MouseWheel += mouseWheelHandler;
+					((Control)button).MouseDown += mouseDownHandler;
+					((Control)button).MouseUp += mouseUpHandler;
 				}
 			}
 		}
@@ -134,29 +134,29 @@ namespace Autodesk.Map.IM.Forms.GridControl
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				MouseEventHandler value2 = cmb_Roller_MouseMove;
-				MouseEventHandler value3 = cmb_Roller_MouseUp;
-				MouseEventHandler value4 = cmb_Roller_MouseDown;
-				EventHandler value5 = cmb_Roller_Click;
-				MouseEventHandler value6 = cmb_Roller_MouseWheel;
+				MouseEventHandler mouseMoveHandler = cmb_Roller_MouseMove;
+				MouseEventHandler mouseUpHandler = cmb_Roller_MouseUp;
+				MouseEventHandler mouseDownHandler = cmb_Roller_MouseDown;
+				EventHandler clickHandler = cmb_Roller_Click;
+				MouseEventHandler mouseWheelHandler = cmb_Roller_MouseWheel;
 				Button button = _cmb_Roller;
 				if (button != null)
 				{
-					((Control)button).MouseMove -= value2;
-					((Control)button).MouseUp -= value3;
-					((Control)button).MouseDown -= value4;
-					((Control)button).Click -= value5;
-					((Control)button).MouseWheel -= value6;
+					((Control)button).MouseMove -= mouseMoveHandler;
+					((Control)button).MouseUp -= mouseUpHandler;
+					((Control)button).MouseDown -= mouseDownHandler;
+					((Control)button).Click -= clickHandler;
+					((Control)button).MouseWheel -= mouseWheelHandler;
 				}
 				_cmb_Roller = value;
 				button = _cmb_Roller;
 				if (button != null)
 				{
-					((Control)button).MouseMove += value2;
-					((Control)button).MouseUp += value3;
-					((Control)button).MouseDown += value4;
-					((Control)button).Click += value5;
-					((Control)button).MouseWheel += value6;
+					((Control)button).MouseMove += mouseMoveHandler;
+					((Control)button).MouseUp += mouseUpHandler;
+					((Control)button).MouseDown += mouseDownHandler;
+					((Control)button).Click += clickHandler;
+					((Control)button).MouseWheel += mouseWheelHandler;
 				}
 			}
 		}
@@ -170,20 +170,20 @@ namespace Autodesk.Map.IM.Forms.GridControl
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ctl_Back_Click;
-				MouseEventHandler value3 = ctl_Back_MouseDown;
+				EventHandler clickHandler = ctl_Back_Click;
+				MouseEventHandler mouseDownHandler = ctl_Back_MouseDown;
 				PictureBox pictureBox = _ctl_Back;
 				if (pictureBox != null)
 				{
-					((Control)pictureBox).Click -= value2;
-					((Control)pictureBox).MouseDown -= value3;
+					((Control)pictureBox).Click -= clickHandler;
+					((Control)pictureBox).MouseDown -= mouseDownHandler;
 				}
 				_ctl_Back = value;
 				pictureBox = _ctl_Back;
 				if (pictureBox != null)
 				{
-					((Control)pictureBox).Click += value2;
-					((Control)pictureBox).MouseDown += value3;
+					((Control)pictureBox).Click += clickHandler;
+					((Control)pictureBox).MouseDown += mouseDownHandler;
 				}
 			}
 		}
@@ -197,17 +197,17 @@ namespace Autodesk.Map.IM.Forms.GridControl
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = mDownTimer_Tick;
+				EventHandler handler = mDownTimer_Tick;
 				Timer timer = _mDownTimer;
 				if (timer != null)
 				{
-					timer.Tick -= value2;
+					timer.Tick -= handler;
 				}
 				_mDownTimer = value;
 				timer = _mDownTimer;
 				if (timer != null)
 				{
-					timer.Tick += value2;
+					timer.Tick += handler;
 				}
 			}
 		}
@@ -221,17 +221,17 @@ namespace Autodesk.Map.IM.Forms.GridControl
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = mUpTimer_Tick;
+				EventHandler handler = mUpTimer_Tick;
 				Timer timer = _mUpTimer;
 				if (timer != null)
 				{
-					timer.Tick -= value2;
+					timer.Tick -= handler;
 				}
 				_mUpTimer = value;
 				timer = _mUpTimer;
 				if (timer != null)
 				{
-					timer.Tick += value2;
+					timer.Tick += handler;
 				}
 			}
 		}

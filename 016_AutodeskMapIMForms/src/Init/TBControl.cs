@@ -90,17 +90,17 @@ public class TBControl : UserControl
         {
             // The Quitted subscription moves from the old control to the new one, so assigning
             // null leaves no handler attached.
-            EventHandler value2 = MainControl_Quitted;
+            EventHandler handler = MainControl_Quitted;
             MainControl mainControl = _MainControl;
             if (mainControl != null)
             {
-                mainControl.Quitted -= value2;
+                mainControl.Quitted -= handler;
             }
             _MainControl = value;
             mainControl = _MainControl;
             if (mainControl != null)
             {
-                mainControl.Quitted += value2;
+                mainControl.Quitted += handler;
             }
         }
     }
@@ -127,17 +127,17 @@ public class TBControl : UserControl
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler value2 = ButtonLogIn_Click;
+            EventHandler handler = ButtonLogIn_Click;
             Button buttonLogIn = _ButtonLogIn;
             if (buttonLogIn != null)
             {
-                buttonLogIn.Click -= value2;
+                buttonLogIn.Click -= handler;
             }
             _ButtonLogIn = value;
             buttonLogIn = _ButtonLogIn;
             if (buttonLogIn != null)
             {
-                buttonLogIn.Click += value2;
+                buttonLogIn.Click += handler;
             }
         }
     }

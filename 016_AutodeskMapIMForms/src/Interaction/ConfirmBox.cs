@@ -60,17 +60,17 @@ public class ConfirmBox
         {
             // Moves the Execute subscription to the new WebEvent so browser answers reach
             // WebExecute_Execute.
-            WebEventHandler value2 = WebExecute_Execute;
+            WebEventHandler handler = WebExecute_Execute;
             WebEvent webExecute = _WebExecute;
             if (webExecute != null)
             {
-                webExecute.Execute -= value2;
+                webExecute.Execute -= handler;
             }
             _WebExecute = value;
             webExecute = _WebExecute;
             if (webExecute != null)
             {
-                webExecute.Execute += value2;
+                webExecute.Execute += handler;
             }
         }
     }

@@ -55,17 +55,17 @@ public class InputBox
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            WebEventHandler value2 = WebExecute_Execute;
+            WebEventHandler handler = WebExecute_Execute;
             WebEvent webExecute = _WebExecute;
             if (webExecute != null)
             {
-                webExecute.Execute -= value2;
+                webExecute.Execute -= handler;
             }
             _WebExecute = value;
             webExecute = _WebExecute;
             if (webExecute != null)
             {
-                webExecute.Execute += value2;
+                webExecute.Execute += handler;
             }
         }
     }

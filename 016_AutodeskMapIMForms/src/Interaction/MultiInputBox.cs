@@ -73,17 +73,17 @@ public class MultiInputBox
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            ConfirmedEventHandler value2 = mForm_Confirmed;
+            ConfirmedEventHandler handler = mForm_Confirmed;
             ApplicationForm applicationForm = _mForm;
             if (applicationForm != null)
             {
-                applicationForm.Confirmed -= value2;
+                applicationForm.Confirmed -= handler;
             }
             _mForm = value;
             applicationForm = _mForm;
             if (applicationForm != null)
             {
-                applicationForm.Confirmed += value2;
+                applicationForm.Confirmed += handler;
             }
         }
     }
@@ -97,17 +97,17 @@ public class MultiInputBox
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler value2 = mButtonOk_Click;
+            EventHandler handler = mButtonOk_Click;
             Button mButtonOk = _mButtonOk;
             if (mButtonOk != null)
             {
-                mButtonOk.Click -= value2;
+                mButtonOk.Click -= handler;
             }
             _mButtonOk = value;
             mButtonOk = _mButtonOk;
             if (mButtonOk != null)
             {
-                mButtonOk.Click += value2;
+                mButtonOk.Click += handler;
             }
         }
     }
@@ -121,17 +121,17 @@ public class MultiInputBox
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler value2 = mButtonCancel_Click;
+            EventHandler handler = mButtonCancel_Click;
             Button mButtonCancel = _mButtonCancel;
             if (mButtonCancel != null)
             {
-                mButtonCancel.Click -= value2;
+                mButtonCancel.Click -= handler;
             }
             _mButtonCancel = value;
             mButtonCancel = _mButtonCancel;
             if (mButtonCancel != null)
             {
-                mButtonCancel.Click += value2;
+                mButtonCancel.Click += handler;
             }
         }
     }

@@ -73,17 +73,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 			{
 				// The OK, Cancel and Help setters rewire their click handlers the same way: detach
 				// from the old button, attach to the new one.
-				EventHandler value2 = ButtonOK_Click;
+				EventHandler handler = ButtonOK_Click;
 				System.Windows.Forms.Button buttonOK = _ButtonOK;
 				if (buttonOK != null)
 				{
-					buttonOK.Click -= value2;
+					buttonOK.Click -= handler;
 				}
 				_ButtonOK = value;
 				buttonOK = _ButtonOK;
 				if (buttonOK != null)
 				{
-					buttonOK.Click += value2;
+					buttonOK.Click += handler;
 				}
 			}
 		}
@@ -99,17 +99,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonCancel_Click;
+				EventHandler handler = ButtonCancel_Click;
 				System.Windows.Forms.Button buttonCancel = _ButtonCancel;
 				if (buttonCancel != null)
 				{
-					buttonCancel.Click -= value2;
+					buttonCancel.Click -= handler;
 				}
 				_ButtonCancel = value;
 				buttonCancel = _ButtonCancel;
 				if (buttonCancel != null)
 				{
-					buttonCancel.Click += value2;
+					buttonCancel.Click += handler;
 				}
 			}
 		}
@@ -185,17 +185,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ButtonHelp_Click;
+				EventHandler handler = ButtonHelp_Click;
 				System.Windows.Forms.Button buttonHelp = _ButtonHelp;
 				if (buttonHelp != null)
 				{
-					buttonHelp.Click -= value2;
+					buttonHelp.Click -= handler;
 				}
 				_ButtonHelp = value;
 				buttonHelp = _ButtonHelp;
 				if (buttonHelp != null)
 				{
-					buttonHelp.Click += value2;
+					buttonHelp.Click += handler;
 				}
 			}
 		}

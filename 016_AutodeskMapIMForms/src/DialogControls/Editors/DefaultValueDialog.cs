@@ -96,17 +96,17 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
         {
             // Moves the Click handler from the old button to the new one, so a replaced button
             // keeps no handler.
-            EventHandler value2 = ButtonHelp_Click;
+            EventHandler handler = ButtonHelp_Click;
             System.Windows.Forms.Button buttonHelp = _ButtonHelp;
             if (buttonHelp != null)
             {
-                buttonHelp.Click -= value2;
+                buttonHelp.Click -= handler;
             }
             _ButtonHelp = value;
             buttonHelp = _ButtonHelp;
             if (buttonHelp != null)
             {
-                buttonHelp.Click += value2;
+                buttonHelp.Click += handler;
             }
         }
     }
@@ -126,20 +126,20 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
         {
             // Both handlers only refresh the tooltip. They move together so that both selecting
             // and typing keep it current.
-            EventHandler value2 = HandleDefaultSelected;
-            EventHandler value3 = HandleTextChanged;
+            EventHandler selectedIndexChangedHandler = HandleDefaultSelected;
+            EventHandler textChangedHandler = HandleTextChanged;
             System.Windows.Forms.ComboBox comboBoxDefaultValue = _ComboBoxDefaultValue;
             if (comboBoxDefaultValue != null)
             {
-                comboBoxDefaultValue.SelectedIndexChanged -= value2;
-                comboBoxDefaultValue.TextChanged -= value3;
+                comboBoxDefaultValue.SelectedIndexChanged -= selectedIndexChangedHandler;
+                comboBoxDefaultValue.TextChanged -= textChangedHandler;
             }
             _ComboBoxDefaultValue = value;
             comboBoxDefaultValue = _ComboBoxDefaultValue;
             if (comboBoxDefaultValue != null)
             {
-                comboBoxDefaultValue.SelectedIndexChanged += value2;
-                comboBoxDefaultValue.TextChanged += value3;
+                comboBoxDefaultValue.SelectedIndexChanged += selectedIndexChangedHandler;
+                comboBoxDefaultValue.TextChanged += textChangedHandler;
             }
         }
     }

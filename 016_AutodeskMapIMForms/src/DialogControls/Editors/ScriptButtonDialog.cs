@@ -74,17 +74,17 @@ internal class ScriptButtonDialog : Form
 			// The handler is detached from the old button before it is attached to the new one.
 			// Reassigning the field never leaves it wired to a discarded button or fires it twice.
 			// The other control properties follow the same pattern.
-			EventHandler value2 = cmb_OK_Click;
+			EventHandler handler = cmb_OK_Click;
 			System.Windows.Forms.Button button = _cmb_OK;
 			if (button != null)
 			{
-				button.Click -= value2;
+				button.Click -= handler;
 			}
 			_cmb_OK = value;
 			button = _cmb_OK;
 			if (button != null)
 			{
-				button.Click += value2;
+				button.Click += handler;
 			}
 		}
 	}
@@ -98,17 +98,17 @@ internal class ScriptButtonDialog : Form
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = cmb_Cancel_Click;
+			EventHandler handler = cmb_Cancel_Click;
 			System.Windows.Forms.Button button = _cmb_Cancel;
 			if (button != null)
 			{
-				button.Click -= value2;
+				button.Click -= handler;
 			}
 			_cmb_Cancel = value;
 			button = _cmb_Cancel;
 			if (button != null)
 			{
-				button.Click += value2;
+				button.Click += handler;
 			}
 		}
 	}
@@ -122,17 +122,17 @@ internal class ScriptButtonDialog : Form
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = TextFormula_Load;
+			EventHandler handler = TextFormula_Load;
 			VbCodeTextBox vbCodeTextBox = _TextFormula;
 			if (vbCodeTextBox != null)
 			{
-				vbCodeTextBox.Load -= value2;
+				vbCodeTextBox.Load -= handler;
 			}
 			_TextFormula = value;
 			vbCodeTextBox = _TextFormula;
 			if (vbCodeTextBox != null)
 			{
-				vbCodeTextBox.Load += value2;
+				vbCodeTextBox.Load += handler;
 			}
 		}
 	}
@@ -146,17 +146,17 @@ internal class ScriptButtonDialog : Form
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = ButtonCheck_Click;
+			EventHandler handler = ButtonCheck_Click;
 			System.Windows.Forms.Button button = _ButtonCheck;
 			if (button != null)
 			{
-				button.Click -= value2;
+				button.Click -= handler;
 			}
 			_ButtonCheck = value;
 			button = _ButtonCheck;
 			if (button != null)
 			{
-				button.Click += value2;
+				button.Click += handler;
 			}
 		}
 	}
@@ -170,17 +170,17 @@ internal class ScriptButtonDialog : Form
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = ButtonTest_Click;
+			EventHandler handler = ButtonTest_Click;
 			System.Windows.Forms.Button button = _ButtonTest;
 			if (button != null)
 			{
-				button.Click -= value2;
+				button.Click -= handler;
 			}
 			_ButtonTest = value;
 			button = _ButtonTest;
 			if (button != null)
 			{
-				button.Click += value2;
+				button.Click += handler;
 			}
 		}
 	}
@@ -194,17 +194,17 @@ internal class ScriptButtonDialog : Form
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = ButtonClear_Click;
+			EventHandler handler = ButtonClear_Click;
 			System.Windows.Forms.Button button = _ButtonClear;
 			if (button != null)
 			{
-				button.Click -= value2;
+				button.Click -= handler;
 			}
 			_ButtonClear = value;
 			button = _ButtonClear;
 			if (button != null)
 			{
-				button.Click += value2;
+				button.Click += handler;
 			}
 		}
 	}
@@ -244,17 +244,17 @@ internal class ScriptButtonDialog : Form
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = ButtonHelp_Click;
+			EventHandler handler = ButtonHelp_Click;
 			System.Windows.Forms.Button button = _ButtonHelp;
 			if (button != null)
 			{
-				button.Click -= value2;
+				button.Click -= handler;
 			}
 			_ButtonHelp = value;
 			button = _ButtonHelp;
 			if (button != null)
 			{
-				button.Click += value2;
+				button.Click += handler;
 			}
 		}
 	}
@@ -268,17 +268,17 @@ internal class ScriptButtonDialog : Form
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = ButtonCreateTemplate_Click;
+			EventHandler handler = ButtonCreateTemplate_Click;
 			System.Windows.Forms.Button button = _ButtonCreateTemplate;
 			if (button != null)
 			{
-				button.Click -= value2;
+				button.Click -= handler;
 			}
 			_ButtonCreateTemplate = value;
 			button = _ButtonCreateTemplate;
 			if (button != null)
 			{
-				button.Click += value2;
+				button.Click += handler;
 			}
 		}
 	}

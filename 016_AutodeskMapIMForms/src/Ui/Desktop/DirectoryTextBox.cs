@@ -34,20 +34,20 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = mTextBox_DoubleClick;
-                EventHandler value3 = mTextBox_TextChanged;
+                EventHandler doubleClickHandler = mTextBox_DoubleClick;
+                EventHandler textChangedHandler = mTextBox_TextChanged;
                 System.Windows.Forms.TextBox mTextBox = _mTextBox;
                 if (mTextBox != null)
                 {
-                    mTextBox.DoubleClick -= value2;
-                    mTextBox.TextChanged -= value3;
+                    mTextBox.DoubleClick -= doubleClickHandler;
+                    mTextBox.TextChanged -= textChangedHandler;
                 }
                 _mTextBox = value;
                 mTextBox = _mTextBox;
                 if (mTextBox != null)
                 {
-                    mTextBox.DoubleClick += value2;
-                    mTextBox.TextChanged += value3;
+                    mTextBox.DoubleClick += doubleClickHandler;
+                    mTextBox.TextChanged += textChangedHandler;
                 }
             }
         }
@@ -64,17 +64,17 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = mButton_Click;
+                EventHandler handler = mButton_Click;
                 System.Windows.Forms.Button mButton = _mButton;
                 if (mButton != null)
                 {
-                    mButton.Click -= value2;
+                    mButton.Click -= handler;
                 }
                 _mButton = value;
                 mButton = _mButton;
                 if (mButton != null)
                 {
-                    mButton.Click += value2;
+                    mButton.Click += handler;
                 }
             }
         }

@@ -23,15 +23,15 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
 			get { return _mButton; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
-				EventHandler obj = mButton_Click;
+				EventHandler handler = mButton_Click;
 				if (_mButton != null)
 				{
-					_mButton.Click -= obj;
+					_mButton.Click -= handler;
 				}
 				_mButton = value;
 				if (_mButton != null)
 				{
-					_mButton.Click += obj;
+					_mButton.Click += handler;
 				}
 			}
 		}
@@ -44,18 +44,18 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
 			set {
 				// DoubleClick and TextChanged move together from the old text box to the new one,
 				// so only the current text box drives the dialog and the change event.
-				EventHandler obj = mTextBox_DoubleClick;
-				EventHandler value2 = mTextBox_TextChanged;
+				EventHandler doubleClickHandler = mTextBox_DoubleClick;
+				EventHandler textChangedHandler = mTextBox_TextChanged;
 				if (_mTextBox != null)
 				{
-					_mTextBox.DoubleClick -= obj;
-					_mTextBox.TextChanged -= value2;
+					_mTextBox.DoubleClick -= doubleClickHandler;
+					_mTextBox.TextChanged -= textChangedHandler;
 				}
 				_mTextBox = value;
 				if (_mTextBox != null)
 				{
-					_mTextBox.DoubleClick += obj;
-					_mTextBox.TextChanged += value2;
+					_mTextBox.DoubleClick += doubleClickHandler;
+					_mTextBox.TextChanged += textChangedHandler;
 				}
 			}
 		}
