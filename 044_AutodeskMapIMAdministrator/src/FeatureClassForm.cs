@@ -1178,10 +1178,10 @@ namespace Autodesk.Map.IM.Administrator
 		{
 			get
 			{
-                object obj = cbxPerimeterFC.SelectedItem;
-				if (obj is FeatureClass)
+                object selectedItem = cbxPerimeterFC.SelectedItem;
+				if (selectedItem is FeatureClass)
 				{
-					return ((FeatureClass)obj).ID;
+					return ((FeatureClass)selectedItem).ID;
 				}
                 else 
                 {

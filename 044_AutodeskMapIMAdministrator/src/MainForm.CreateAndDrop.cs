@@ -152,8 +152,8 @@ namespace Autodesk.Map.IM.Administrator
                                     if (owningFeatureClass != null)
                                     {
                                         DBTable t = new DBTable((Autodesk.Map.IM.Data.Provider.Connection)this.Connection, "TB_ATTRIBUTE");
-                                        Object obj = ((Autodesk.Map.IM.Data.Provider.Connection)Connection).GetNextID("TB_ATTRIBUTE_S");
-                                        Data.Row row = new Row(t, obj);
+                                        Object nextId = ((Autodesk.Map.IM.Data.Provider.Connection)Connection).GetNextID("TB_ATTRIBUTE_S");
+                                        Data.Row row = new Row(t, nextId);
                                         row.Attributes["F_CLASS_ID"].Value = owningFeatureClass.ID;
                                         row.Attributes["NAME"].Value = attribute.Name;
                                         row.Attributes["CAPTION"].Value = attribute.Caption;

@@ -343,10 +343,10 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                     title = string.Format(Properties.Resources.DataModelTemplateOfMissingModel, title);
                 }
 
-                ListViewItem item2 = new ListViewItem(new[] { title, documentStructureUpdatePlugIn.DataModelCode!.ToString() });
-                item2.Checked = isChecked;
-                item2.Tag = documentStructureUpdatePlugIn;
-                item2.Group = group;
+                ListViewItem moduleItem = new ListViewItem(new[] { title, documentStructureUpdatePlugIn.DataModelCode!.ToString() });
+                moduleItem.Checked = isChecked;
+                moduleItem.Tag = documentStructureUpdatePlugIn;
+                moduleItem.Group = group;
 
                 string reflocation = documentStructureUpdatePlugIn.GetType().Assembly.Location;
                 if (documentStructureUpdatePlugIn is FileXMLDocumentStructureUpdatePlugIn plugInXml) {
@@ -376,10 +376,10 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                     toolTipText = reflocation;
                 }
 
-                item2.ToolTipText = toolTipText;
+                moduleItem.ToolTipText = toolTipText;
 
-                listViewModules.Items.Add(item2);
-                return item2;
+                listViewModules.Items.Add(moduleItem);
+                return moduleItem;
             }
             finally {
                 listViewModules.ResumeLayout();
@@ -1088,20 +1088,20 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 
                     lblDataModelFileDescriptionText.ForeColor = ForeColor;
 
-                    string labelText1;
+                    string labelText;
                     if (replacePlugin) {
-                        labelText1 = string.Format(Properties.Resources.msg_Replaced01WithANewVersion, replacementPlugIn.DataModelCodeText, replacementPlugIn.DataModelCode);
+                        labelText = string.Format(Properties.Resources.msg_Replaced01WithANewVersion, replacementPlugIn.DataModelCodeText, replacementPlugIn.DataModelCode);
                     } else {
-                        labelText1 = string.Format("{0} ({1})", replacementPlugIn.DataModelCodeText, replacementPlugIn.DataModelCode);
+                        labelText = string.Format("{0} ({1})", replacementPlugIn.DataModelCodeText, replacementPlugIn.DataModelCode);
                     }
 
-                    lblDataModelFileDescriptionText.Text = labelText1;
+                    lblDataModelFileDescriptionText.Text = labelText;
                     lblDataModelFileDescriptionText.Font = new Font(lblDataModelFileDescriptionText.Font, FontStyle.Regular);
                     txtDataModelFile.Text = openFileDia.FileName;
                     this.toolTip1.SetToolTip(txtDataModelFile, openFileDia.FileName);
 
-                    ListViewItem item2 = this.AddModule(replacementPlugIn, true, this.listViewModules.Groups[listViewKeyCustom]!);
-                    item2.Selected = true;
+                    ListViewItem moduleItem = this.AddModule(replacementPlugIn, true, this.listViewModules.Groups[listViewKeyCustom]!);
+                    moduleItem.Selected = true;
                     ListViewModules_Resize(null, null);
                     listViewModules.Refresh();
                 }
