@@ -258,8 +258,7 @@ namespace Autodesk.Map.IM.Data
       }
       else
       {
-        string str = StringUtils.JoinToString((System.Collections.IEnumerable) attributesSet, ",");
-        this[ATTR_ATTRIBUTE_LIST] = (object) str;
+        this[ATTR_ATTRIBUTE_LIST] = (object) StringUtils.JoinToString((System.Collections.IEnumerable) attributesSet, ",");
       }
     }
 

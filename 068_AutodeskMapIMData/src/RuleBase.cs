@@ -592,15 +592,15 @@ namespace Autodesk.Map.IM.Data
       get
       {
         int count = this.Count;
-        var array = new long[ count ];
+        var ids = new long[ count ];
 
         for( int i = 0; i < count; i++ )
         {
           // Order follows the list; a rule without a stored ID reports -1.
-          array[ i ] = this[ i ].ID;
+          ids[ i ] = this[ i ].ID;
         }
 
-        return array;
+        return ids;
       }
     }
 
@@ -609,15 +609,15 @@ namespace Autodesk.Map.IM.Data
       get
       {
         int count = this.Count;
-        var array = new long[ count ];
+        var defIds = new long[ count ];
 
         for( int i = 0; i < count; i++ )
         {
           // Parallel to IDs; -1 where no definition is set.
-          array[ i ] = this[ i ].RuleDefId;
+          defIds[ i ] = this[ i ].RuleDefId;
         }
 
-        return array;
+        return defIds;
       }
     }
 

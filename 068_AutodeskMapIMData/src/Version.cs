@@ -134,9 +134,9 @@ public class Version : MetaDataEntry
 	{
 		get
 		{
-			string str = GetObject<string>(ATTR_VERSION_NUMBER);
+			string versionText = GetObject<string>(ATTR_VERSION_NUMBER);
 			// Parses the stored text on every read; a missing value is passed to Parse as null.
-			return VersionNumber.Parse(str);
+			return VersionNumber.Parse(versionText);
 		}
 		set
 		{

@@ -115,12 +115,12 @@ namespace Autodesk.Map.IM.Data.Doc
         /// <returns>True if the value could be found, false if not.</returns>
         public bool TryGetValue(UserTagKey key, [CanBeNull] out object value)
         {
-            UserTagObject obj;
+            UserTagObject tagObject;
             // A stored null still yields true with value null, so true does not mean the value is
             // non-null.
-            if (this.dictionary.TryGetValue(key, out obj))
+            if (this.dictionary.TryGetValue(key, out tagObject))
             {
-                value = obj.UserObject;
+                value = tagObject.UserObject;
                 return true;
             }
             
@@ -137,13 +137,13 @@ namespace Autodesk.Map.IM.Data.Doc
         /// <returns>True if the value could be found, false if not.</returns>
         public bool TryGetValue<T>(UserTagKey key, [CanBeNull] out T value)
         {
-            object obj;
-            if (this.TryGetValue(key, out obj))
+            object storedObject;
+            if (this.TryGetValue(key, out storedObject))
             {
                 // The cast throws InvalidCastException when the stored object is not a T. If a
                 // null was stored and T is a non-nullable value type, unboxing throws
                 // NullReferenceException.
-                value = (T)obj;
+                value = (T)storedObject;
                 return true;
             }
 

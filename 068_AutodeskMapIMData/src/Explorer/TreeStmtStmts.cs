@@ -147,10 +147,10 @@ namespace Autodesk.Map.IM.Data.Explorer
         {
             get
             { 
-                TreeStmtStmt obj;
+                TreeStmtStmt link;
                 // Null for an index out of range.
-                TryGetItemByIndex(index, out obj);
-                return obj;
+                TryGetItemByIndex(index, out link);
+                return link;
             }
         }
 
@@ -162,10 +162,10 @@ namespace Autodesk.Map.IM.Data.Explorer
         {
             get
             { 
-                TreeStmtStmt obj;
+                TreeStmtStmt link;
                 // Null when no link has this ID.
-                TryGetWithIndex("ID", id, out obj);
-                return obj;
+                TryGetWithIndex("ID", id, out link);
+                return link;
             }
         }
 

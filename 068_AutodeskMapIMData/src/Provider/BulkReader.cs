@@ -232,18 +232,18 @@ namespace Autodesk.Map.IM.Data.Provider
         {
             // Dispose must be called on the reader captured here, which is the same one the swap
             // below compares against.
-            Common.CommonBulkReader obj = this.commonBulkReader;
+            Common.CommonBulkReader reader = this.commonBulkReader;
             // Calling Dispose more than once has no effect once the reader is disposed.
-            if (obj.IsDisposed)
+            if (reader.IsDisposed)
             {
                 return;
             }
             if (disposing)
             {
                 // threadsafe disposal:
-                if (Interlocked.CompareExchange(ref this.commonBulkReader, new Common.DisposedBulkReader(obj), obj) == obj)
+                if (Interlocked.CompareExchange(ref this.commonBulkReader, new Common.DisposedBulkReader(reader), reader) == reader)
                 {
-                    obj.Dispose();
+                    reader.Dispose();
                 }
             }
         }

@@ -479,12 +479,12 @@ namespace Autodesk.Map.IM.Data.Sys
 				// this view are removed during the walk.
 				for (int i = Connection.DocumentViewExplorerGroups.Count - 1; i >= 0; i--)
 				{
-					DocumentViewExplorerGroup list = Connection.DocumentViewExplorerGroups[i];
-					if (list.DocumentViewID.Equals(ID))
+					DocumentViewExplorerGroup link = Connection.DocumentViewExplorerGroups[i];
+					if (link.DocumentViewID.Equals(ID))
 					{
-						if (!list.IsPrivate)
+						if (!link.IsPrivate)
 						{
-							if (list.Selected)
+							if (link.Selected)
 							{
 								if (explorerGroup != null)
 								{
@@ -493,23 +493,23 @@ namespace Autodesk.Map.IM.Data.Sys
 										// The shared link already marked selected for the target
 										// group is kept as it is. Every other selected shared link
 										// of this view is cleared.
-										if (explorerGroup.ID.Equals(list.ExplorerGroupID))
+										if (explorerGroup.ID.Equals(link.ExplorerGroupID))
 											continue;
 									}
 								}
-								list.Selected = false;
-								list.Update();
+								link.Selected = false;
+								link.Update();
 							}
 							else
 							{
 								if (explorerGroup != null)
 								{
-									if (explorerGroup.ID.Equals(list.ExplorerGroupID))
+									if (explorerGroup.ID.Equals(link.ExplorerGroupID))
 									{
 										// Only a shared link that already exists can become
 										// selected; this mode never creates a new link.
-										list.Selected = true;
-										list.Update();
+										link.Selected = true;
+										link.Update();
 									}
 								}
 							}
@@ -518,8 +518,8 @@ namespace Autodesk.Map.IM.Data.Sys
 						{
 							// A private link is removed only when its explorer group still
 							// resolves.
-							if (list.ExplorerGroup != null)
-								Connection.DocumentViewExplorerGroups.Remove(list);
+							if (link.ExplorerGroup != null)
+								Connection.DocumentViewExplorerGroups.Remove(link);
 						}
 					}
 				}

@@ -270,14 +270,14 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies
             {
                 const string sql = "select INITIALIZED from TB_TOPOLOGY where ID=:id";
 
-                object obj = null;
+                object initializedValue = null;
                 using (var cmd = new Command(sql, Connection))
                 {
                     cmd.Parameters.Add(new DataParameter("id", DbDataType.Int64, ID, ParameterDirection.Input));
-                    obj = cmd.ExecuteScalar();
+                    initializedValue = cmd.ExecuteScalar();
                     // The cast to int assumes the provider returns the column as Int32. A
                     // different numeric type would throw here.
-                    Initialized = (!(obj is DBNull) && ((int)obj != 0));
+                    Initialized = (!(initializedValue is DBNull) && ((int)initializedValue != 0));
 
                     return Initialized;
                 }

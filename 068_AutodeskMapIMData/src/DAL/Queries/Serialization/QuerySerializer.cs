@@ -908,9 +908,9 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
 			// below.
 			foreach (AbstractExpression expression in select)
 			{
-				SerializedQueryPart text = (SerializedQueryPart)
+				SerializedQueryPart translation = (SerializedQueryPart)
 					expression.Translate(this, null);
-				query.Append(text.Text);
+				query.Append(translation.Text);
 				query.Append(", ");
 			}
 			// Assumes at least one select item. An empty array would cut two characters out of
@@ -954,9 +954,9 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
 			if (where != null)
 			{
 				query.Append(" WHERE ");
-				SerializedQueryPart text = (SerializedQueryPart)
+				SerializedQueryPart translation = (SerializedQueryPart)
 					where.Translate(this, null, false);
-				query.Append(text.Text);
+				query.Append(translation.Text);
 			}
 
 			if (orderBy != null && orderBy.Length != 0)

@@ -110,9 +110,9 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
 			{
 				// Disposes the wrapped stream only if it implements IDisposable; otherwise nothing
 				// is released.
-				IDisposable obj = inner as IDisposable;
-				if (obj != null)
-					obj.Dispose();
+				IDisposable disposable = inner as IDisposable;
+				if (disposable != null)
+					disposable.Dispose();
 			}
 		}
     }
