@@ -124,11 +124,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         /// An empty or null entry gives 0.0. Text that does not parse also gives 0.0, because
         /// TryParse leaves its output at zero when it fails, so no error is raised.
         /// </summary>
-        private object ParseDouble(String str)
+        private object ParseDouble(String text)
         {
             Double result = 0.0;
-            if (str != null && str.Length > 0)
-                Double.TryParse(str, NumberStyles.Float, NumberFormatInfo.CurrentInfo, out result);
+            if (text != null && text.Length > 0)
+                Double.TryParse(text, NumberStyles.Float, NumberFormatInfo.CurrentInfo, out result);
             return result;
         }
         /// <summary>
@@ -136,14 +136,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         /// entry gives 0. Values such as -1 or 101 fall into the catch block as well, so they get
         /// the same warning as text that is not a number.
         /// </summary>
-        private object ParseRebuildValue(String str)
+        private object ParseRebuildValue(String text)
         {
             int result = 0;
             try
             {
-                if (str != null && str.Length > 0)
+                if (text != null && text.Length > 0)
                 {
-                    result = Conversion.LocaleSpecificStringToInteger(str);
+                    result = Conversion.LocaleSpecificStringToInteger(text);
                     if (result<0 || result>100)
                     {
                         throw new Exception();
@@ -152,7 +152,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             }
             catch(Exception e)
             {
-                String message = String.Format(LocalizedStrings.GetString("TextBox.InvalidNumberMessage"), str);
+                String message = String.Format(LocalizedStrings.GetString("TextBox.InvalidNumberMessage"), text);
                 MessageBox.Show(this, message, LocalizedStrings.GetString("TextBox.InvalidNumberTitle"),
                                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 // The exception is rethrown after the warning is shown, so the caller sees that

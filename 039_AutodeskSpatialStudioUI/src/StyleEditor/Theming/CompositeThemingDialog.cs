@@ -91,9 +91,9 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                             if (results != null)
                             {
                                 ArrayList tempDataTable = new ArrayList();
-                                foreach (object num in results)
-                                    if (num != null)
-                                        tempDataTable.Add(Convert.ToDouble(num));
+                                foreach (object distinctValue in results)
+                                    if (distinctValue != null)
+                                        tempDataTable.Add(Convert.ToDouble(distinctValue));
                                 // This sorts ascending so that element 0 and the last element give
                                 // the default minimum and maximum.
                                 tempDataTable.Sort();
@@ -117,8 +117,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                             {
                                 for (int i = results.Count, j = 0; j < i; j++)
                                 {
-                                    string str = results[j] as string;
-                                    dataTable.Add(str);
+                                    string distinctValue = results[j] as string;
+                                    dataTable.Add(distinctValue);
                                 }
                                 dataTable.Sort();
                                 // After the ordinal sort an empty string comes first, and it is
@@ -1328,14 +1328,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             string result = "";
 
             // The prompt text counts as no legend name, so it never appears in labels.
-            string str = (legendNameTextBox.Text == LocalizedStringsS.GetString("ThemingDialog.LegendLabelPrompt")) ?
+            string legendName = (legendNameTextBox.Text == LocalizedStringsS.GetString("ThemingDialog.LegendLabelPrompt")) ?
                 "" : legendNameTextBox.Text;
 
             int index = legendFormatComboBox.SelectedIndex;
             // Only format 0 exists for unique values, because InitializeLegendFormatList offers
             // one entry in that mode. Any other index gives an empty label.
             if (index == 0) // {legendname} + " " + num1
-                result = str + " " + val;
+                result = legendName + " " + val;
 
             return result;
         }
@@ -1344,24 +1344,24 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         {
             string result = "";
 
-            string str = (legendNameTextBox.Text == LocalizedStringsS.GetString("ThemingDialog.LegendLabelPrompt")) ?
+            string legendName = (legendNameTextBox.Text == LocalizedStringsS.GetString("ThemingDialog.LegendLabelPrompt")) ?
                 "" : legendNameTextBox.Text;
 
             int index = legendFormatComboBox.SelectedIndex;
             switch (index)
             {
                 case 0: //{legendname} + " " + num1 + " to " + num2
-                    result = str + " " + 
+                    result = legendName + " " + 
                         min.ToString(NumberFormatInfo.CurrentInfo) + " to " + 
                         max.ToString(NumberFormatInfo.CurrentInfo);
                     break;
                 case 1: //{legendname} + " " + num1 + " - " + num2
-                    result = str + " " + 
+                    result = legendName + " " + 
                         min.ToString(NumberFormatInfo.CurrentInfo) + " - " + 
                         max.ToString(NumberFormatInfo.CurrentInfo);
                     break;
                 case 2: //num1 + " <= " + legendname + " < " + num2
-                    result = min.ToString(NumberFormatInfo.CurrentInfo) + " <= " + str + " < " + 
+                    result = min.ToString(NumberFormatInfo.CurrentInfo) + " <= " + legendName + " < " + 
                         max.ToString(NumberFormatInfo.CurrentInfo);
                     break;
             }
