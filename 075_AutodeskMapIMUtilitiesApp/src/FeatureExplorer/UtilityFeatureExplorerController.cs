@@ -480,7 +480,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
 
         foreach (UtilityFeatureExplorerContainer featureContainer in fClassIdToFeature[featureClass])
         {
-          string text = null;
+          string nodeText = null;
           List<UtilityFeature> features = featureContainer.UtilityFeatures;
 
           // Empty containers get no node and are not counted.
@@ -498,25 +498,25 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
                   string stringForUserFormat = string.Format(Resources.TreeNodeFeatureFormat,
                     "{" + features[0].AttrFeature.Attributes.PrimaryKey.Name + "}",
                     "{" + attribute.Name + "}");
-                  features[0].AttrFeature.GetStringForUser(stringForUserFormat, out text);
+                  features[0].AttrFeature.GetStringForUser(stringForUserFormat, out nodeText);
                 }
               }
 
-              // Falls back to the default text when no description attribute is set, it is missing
-              // or DBNull, or formatting gave no text.
-              if (text == null)
+              // Falls back to the default nodeText when no description attribute is set, it is missing
+              // or DBNull, or formatting gave no nodeText.
+              if (nodeText == null)
               {
-                text = features[0].AttrFeature.GetStringForUser();
+                nodeText = features[0].AttrFeature.GetStringForUser();
               }
             }
             else 
             {
-              // With no attribute feature the text comes from the geometry feature.
-              text = features[0].GeomFeature.GetStringForUser();
+              // With no attribute feature the nodeText comes from the geometry feature.
+              nodeText = features[0].GeomFeature.GetStringForUser();
             }
 
             TreeNode treeNode = new TreeNode();
-            treeNode.Text = text;
+            treeNode.Text = nodeText;
             // The tag is the container's live list; GetFeaturesForTreeNode and UpdateFeatureCount
             // find feature nodes by this type.
             treeNode.Tag = features;

@@ -1097,10 +1097,10 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureRules
 				if (utilityLines.Length == 0)
 					return null;
 
-				var list = new UtilityLine[utilityLines.Length];
-				utilityLines.CopyTo(list, 0);
+				var lines = new UtilityLine[utilityLines.Length];
+				utilityLines.CopyTo(lines, 0);
 
-				return list;
+				return lines;
 			}
 
 			return null;

@@ -73,7 +73,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 	{
 		// Default search radius used when the SnapTolerance parameter does not parse as a number.
 		_defaultRadius = 5E-4;
-		FeatureRuleDef[] array = new FeatureRuleDef[13]
+		FeatureRuleDef[] rules = new FeatureRuleDef[13]
 		{
 			new FeatureRuleDef(38, "MoveConnectedLines_BU", Utilities.App.Properties.Resources.PointFeatureRule_MoveConnectedLines_BU, RuleTriggerEvent.BeforeUpdate, "GEOM", MoveConnectedLines_BU, handlesUndo: false, "MoveConnectedLines", new VersionNumber("3.03.00")),
 			new FeatureRuleDef(155, "MoveConnectedLines_AU", Utilities.App.Properties.Resources.PointFeatureRule_MoveConnectedLines_AU, RuleTriggerEvent.AfterUpdate, MoveConnectedLines_AU, handlesUndo: false, "MoveConnectedLines", new VersionNumber("3.03.00")),
@@ -89,23 +89,23 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			new FeatureRuleDef(40, "SetPointOrientation_BI", Utilities.App.Properties.Resources.PointFeatureRule_SetPointOrientation_BI, RuleTriggerEvent.BeforeInsert, SetPointOrientation_BIU, handlesUndo: false, "SetPointOrientation", new VersionNumber("3.03.00")),
 			new FeatureRuleDef(40, "SetPointOrientation_BU", Utilities.App.Properties.Resources.PointFeatureRule_SetPointOrientation_BU, RuleTriggerEvent.BeforeUpdate, "GEOM", SetPointOrientation_BIU, handlesUndo: false, "SetPointOrientation", new VersionNumber("3.03.00"))
 		};
-		// Indexes refer to positions in the array above: 3 is DeleteConnectedLines_AD, 4 is
-		// CancelDeleteUtilityPoint, and 5 is AutoSoftSplitLines_BIU. Reordering the array silently
+		// Indexes refer to positions in the rules array above: 3 is DeleteConnectedLines_AD, 4 is
+		// CancelDeleteUtilityPoint, and 5 is AutoSoftSplitLines_BIU. Reordering the rules array silently
 		// moves these parameters to other rules.
-		array[3].AddParameter(new ParameterDef("AskUser", "YES"));
-		array[4].AddParameter(new ParameterDef("ShowMessage", "YES"));
+		rules[3].AddParameter(new ParameterDef("AskUser", "YES"));
+		rules[4].AddParameter(new ParameterDef("ShowMessage", "YES"));
 		// (CancelDeleteUtilityPoint's own utility-point class type is this version's Point, which the loop below gives every rule)
 		// The parameter order defines the indexes the handler reads: parameters[0] is the
 		// tolerance, [1] is the move mode, and [2] is the list of attribute classes.
-		array[5].AddParameter(new ParameterDef("SnapTolerance", _defaultRadius.ToString(CultureInfo.InvariantCulture)));
-		array[5].AddParameter(new ParameterDef("MoveFeature", "POINT"));
-		array[5].AddParameter(new ParameterDef("AttributeFCs", string.Empty));
-		FeatureClassTypeDef item = new FeatureClassTypeDef(FeatureClassType.Point);
-		foreach (FeatureRuleDef featureRuleDef in array)
+		rules[5].AddParameter(new ParameterDef("SnapTolerance", _defaultRadius.ToString(CultureInfo.InvariantCulture)));
+		rules[5].AddParameter(new ParameterDef("MoveFeature", "POINT"));
+		rules[5].AddParameter(new ParameterDef("AttributeFCs", string.Empty));
+		FeatureClassTypeDef pointClassType = new FeatureClassTypeDef(FeatureClassType.Point);
+		foreach (FeatureRuleDef featureRuleDef in rules)
 		{
-			featureRuleDef.AddFeatureClassType(item);
+			featureRuleDef.AddFeatureClassType(pointClassType);
 		}
-		return array;
+		return rules;
 	}
 
 	/// <summary>
@@ -143,12 +143,12 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			if (GetCollection<UtilityLine>(e, DictEntries.StartingLines) == null)
 			{
 				ICollection<UtilityLine> collection = utilityPoint.GetConnectedStartingLines();
-				foreach (UtilityLine item in collection)
+				foreach (UtilityLine startingLine in collection)
 				{
 					// Checks the line's end vertex against the point for starting lines; the
 					// ending-line loop below checks the start vertex instead. Either way, a true
 					// result means both ends of a two-vertex line sit on the point.
-					if (!(item.Line == null) && (item.Line.Count == 2 || (item.Line.Count == 3 && item.Line.HasArcs)) && ((Geometry)item.Line.EndPoint).Tolerance3DEquals((Geometry)utilityPoint.Point, ((Table)((UtilityFeature)item).UtilityFeatureClass.GeomFeatureClass).Tolerance))
+					if (!(startingLine.Line == null) && (startingLine.Line.Count == 2 || (startingLine.Line.Count == 3 && startingLine.Line.HasArcs)) && ((Geometry)startingLine.Line.EndPoint).Tolerance3DEquals((Geometry)utilityPoint.Point, ((Table)((UtilityFeature)startingLine).UtilityFeatureClass.GeomFeatureClass).Tolerance))
 					{
 						((CancelEventArgs)e).Cancel = true;
 						break;
@@ -252,9 +252,9 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			{
 				continue;
 			}
-			foreach (UtilityPoint item in utilityPoints)
+			foreach (UtilityPoint utilityPoint in utilityPoints)
 			{
-				GetConnectedFids(e, item);
+				GetConnectedFids(e, utilityPoint);
 			}
 		}
 	}
@@ -292,9 +292,9 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			}
 			// utilityPoints holds exactly one element here, so the loop assigns collection once.
 			ICollection collection = null;
-			foreach (UtilityPoint item in utilityPoints)
+			foreach (UtilityPoint utilityPoint in utilityPoints)
 			{
-				collection = GetConnectedLines(e, item);
+				collection = GetConnectedLines(e, utilityPoint);
 			}
 			if (collection == null)
 			{
@@ -492,10 +492,10 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			{
 				connectedLines = new long[0];
 			}
-			List<long> list = new List<long>(collection.Count);
-			foreach (UtilityLine item in collection)
+			List<long> lineFids = new List<long>(collection.Count);
+			foreach (UtilityLine splitLine in collection)
 			{
-				list.Add(((UtilityFeature)item).GeomFeature.FID);
+				lineFids.Add(((UtilityFeature)splitLine).GeomFeature.FID);
 			}
 			// Counts how many of the stored split lines still exist. If any has disappeared, for
 			// example because another rule split or deleted it in the meantime, the target line is
@@ -504,9 +504,9 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			FeatureClass lineFeatureClass = ((UtilityFeature)utilityPoint).UtilityFeatureClass.Utility.LineFeatureClass;
 			// The FIDs are queried in chunks of IN conditions, and the counts are summed across
 			// the chunks.
-			foreach (KeyValuePair<string, IList<Autodesk.Map.IM.Data.Provider.DataParameter>> item2 in base.Connection.BuildMultipleInConditionsEnumerable((IEnumerable)list, ((Table)lineFeatureClass).Attributes.PrimaryKey))
+			foreach (KeyValuePair<string, IList<Autodesk.Map.IM.Data.Provider.DataParameter>> inCondition in base.Connection.BuildMultipleInConditionsEnumerable((IEnumerable)lineFids, ((Table)lineFeatureClass).Attributes.PrimaryKey))
 			{
-				lineCount += lineFeatureClass.GetFeatureCount(item2.Key, item2.Value);
+				lineCount += lineFeatureClass.GetFeatureCount(inCondition.Key, inCondition.Value);
 			}
 			if (lineCount != collection.Count)
 			{
@@ -706,16 +706,16 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		{
 			connectedLines = new long[0];
 		}
-		List<long> list = new List<long>(collection.Count);
-		foreach (UtilityLine item in collection)
+		List<long> lineFids = new List<long>(collection.Count);
+		foreach (UtilityLine splitLine in collection)
 		{
-			list.Add(((UtilityFeature)item).GeomFeature.FID);
+			lineFids.Add(((UtilityFeature)splitLine).GeomFeature.FID);
 		}
 		long lineCount = 0L;
 		FeatureClass lineFeatureClass = ((UtilityFeature)utilityPoint).UtilityFeatureClass.Utility.LineFeatureClass;
-		foreach (KeyValuePair<string, IList<Autodesk.Map.IM.Data.Provider.DataParameter>> item2 in base.Connection.BuildMultipleInConditionsEnumerable((IEnumerable)list, ((Table)lineFeatureClass).Attributes.PrimaryKey))
+		foreach (KeyValuePair<string, IList<Autodesk.Map.IM.Data.Provider.DataParameter>> inCondition in base.Connection.BuildMultipleInConditionsEnumerable((IEnumerable)lineFids, ((Table)lineFeatureClass).Attributes.PrimaryKey))
 		{
-			lineCount += lineFeatureClass.GetFeatureCount(item2.Key, item2.Value);
+			lineCount += lineFeatureClass.GetFeatureCount(inCondition.Key, inCondition.Value);
 		}
 		if (lineCount != collection.Count)
 		{
@@ -1028,9 +1028,9 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			return;
 		}
 		MultiHash multiHash = new MultiHash();
-		foreach (UtilityLine item4 in connectedLines)
+		foreach (UtilityLine connectedLine in connectedLines)
 		{
-			multiHash.Add((object)((UtilityFeature)item4).AttrFeature.FID, (object)item4);
+			multiHash.Add((object)((UtilityFeature)connectedLine).AttrFeature.FID, (object)connectedLine);
 		}
 		// Keys must equal values minus 1. For example, three lines on two attribute FIDs pass as 2
 		// + 1, while four lines on two keys fail.
@@ -1045,9 +1045,9 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			ICollection collection2 = multiHash[key];
 			if (collection2.Count == 1)
 			{
-				foreach (UtilityLine item5 in collection2)
+				foreach (UtilityLine loneLine in collection2)
 				{
-					hashSet.Add(item5);
+					hashSet.Add(loneLine);
 				}
 				continue;
 			}
@@ -1135,48 +1135,48 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		{
 			return false;
 		}
-		UtilityLine[] array = new UtilityLine[2];
-		linesCollection.CopyTo((Array)array, 0);
-		if (((UtilityFeature)array[0]).GeomFeature == null || ((UtilityFeature)array[1]).GeomFeature == null)
+		UtilityLine[] lines = new UtilityLine[2];
+		linesCollection.CopyTo((Array)lines, 0);
+		if (((UtilityFeature)lines[0]).GeomFeature == null || ((UtilityFeature)lines[1]).GeomFeature == null)
 		{
 			return false;
 		}
-		if (((UtilityFeature)array[0]).AttrFeature == null)
+		if (((UtilityFeature)lines[0]).AttrFeature == null)
 		{
-			if (((UtilityFeature)array[1]).AttrFeature != null)
+			if (((UtilityFeature)lines[1]).AttrFeature != null)
 			{
 				return false;
 			}
 		}
 		else
 		{
-			if (((UtilityFeature)array[1]).AttrFeature == null)
+			if (((UtilityFeature)lines[1]).AttrFeature == null)
 			{
 				return false;
 			}
-			if (((UtilityFeature)array[0]).AttrFeature.FID != ((UtilityFeature)array[1]).AttrFeature.FID)
+			if (((UtilityFeature)lines[0]).AttrFeature.FID != ((UtilityFeature)lines[1]).AttrFeature.FID)
 			{
 				return false;
 			}
 		}
 		// A line whose start equals its end in XY cannot be joined end to end.
-		if (((Autodesk.Map.IM.Graphic.Point)array[0].Line.StartPoint).X == ((Autodesk.Map.IM.Graphic.Point)array[0].Line.EndPoint).X && ((Autodesk.Map.IM.Graphic.Point)array[0].Line.StartPoint).Y == ((Autodesk.Map.IM.Graphic.Point)array[0].Line.EndPoint).Y)
+		if (((Autodesk.Map.IM.Graphic.Point)lines[0].Line.StartPoint).X == ((Autodesk.Map.IM.Graphic.Point)lines[0].Line.EndPoint).X && ((Autodesk.Map.IM.Graphic.Point)lines[0].Line.StartPoint).Y == ((Autodesk.Map.IM.Graphic.Point)lines[0].Line.EndPoint).Y)
 		{
 			return false;
 		}
-		if (((Autodesk.Map.IM.Graphic.Point)array[1].Line.StartPoint).X == ((Autodesk.Map.IM.Graphic.Point)array[1].Line.EndPoint).X && ((Autodesk.Map.IM.Graphic.Point)array[1].Line.StartPoint).Y == ((Autodesk.Map.IM.Graphic.Point)array[1].Line.EndPoint).Y)
+		if (((Autodesk.Map.IM.Graphic.Point)lines[1].Line.StartPoint).X == ((Autodesk.Map.IM.Graphic.Point)lines[1].Line.EndPoint).X && ((Autodesk.Map.IM.Graphic.Point)lines[1].Line.StartPoint).Y == ((Autodesk.Map.IM.Graphic.Point)lines[1].Line.EndPoint).Y)
 		{
 			return false;
 		}
-		double tolerance = ((Table)((UtilityFeature)array[0]).GeomFeature.FeatureClass).Tolerance;
-		Geometry joinedGeometry = ((((UtilityFeature)array[0]).GeomFeature.FeatureClass.Connection.DefaultDimension == 2) ? UtilityLine.JoinGeometries(array[0].Line, array[1].Line, tolerance) : UtilityLine.JoinGeometries3D(array[0].Line, array[1].Line, tolerance));
-		using (((UtilityFeature)array[0]).GeomFeature.FeatureClass.Connection.StartTopologyBurst(UtilityFeatureClass.CollectFeatureClasses((ICollection)array)))
+		double tolerance = ((Table)((UtilityFeature)lines[0]).GeomFeature.FeatureClass).Tolerance;
+		Geometry joinedGeometry = ((((UtilityFeature)lines[0]).GeomFeature.FeatureClass.Connection.DefaultDimension == 2) ? UtilityLine.JoinGeometries(lines[0].Line, lines[1].Line, tolerance) : UtilityLine.JoinGeometries3D(lines[0].Line, lines[1].Line, tolerance));
+		using (((UtilityFeature)lines[0]).GeomFeature.FeatureClass.Connection.StartTopologyBurst(UtilityFeatureClass.CollectFeatureClasses((ICollection)lines)))
 		{
-			Feature geomFeature = ((UtilityFeature)array[0]).GeomFeature;
-			Feature geomFeature2 = ((UtilityFeature)array[1]).GeomFeature;
+			Feature geomFeature = ((UtilityFeature)lines[0]).GeomFeature;
+			Feature geomFeature2 = ((UtilityFeature)lines[1]).GeomFeature;
 			Feature joinedFeature = geomFeature.FeatureClass.CreateFeature(geomFeature);
 			((Row)joinedFeature).Geometry = joinedGeometry;
-			((Row)joinedFeature).Attributes["UTILITY_INFO"].Value = (object)(int)UtilityLine.GetUtilityInfo(array[0], array[1]);
+			((Row)joinedFeature).Attributes["UTILITY_INFO"].Value = (object)(int)UtilityLine.GetUtilityInfo(lines[0], lines[1]);
 			// Stops the line rules from creating end points on the joined feature and from
 			// deleting end points of the two source features. The exclusions are removed again in
 			// the finally block.
@@ -1253,13 +1253,13 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			{
 				continue;
 			}
-			UtilityLine[] array = new UtilityLine[2];
+			UtilityLine[] lines = new UtilityLine[2];
 			if (connectedLines != null && connectedLines.Count > 0)
 			{
 				int index = 0;
-				foreach (UtilityLine item in connectedLines)
+				foreach (UtilityLine connectedLine in connectedLines)
 				{
-					array[index] = item;
+					lines[index] = connectedLine;
 					index++;
 				}
 			}
@@ -1281,13 +1281,13 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					{
 						continue;
 					}
-					if (array[0] == null)
+					if (lines[0] == null)
 					{
-						array[0] = line;
+						lines[0] = line;
 					}
-					else if (array[1] == null)
+					else if (lines[1] == null)
 					{
-						array[1] = line;
+						lines[1] = line;
 					}
 					else
 					{
@@ -1295,12 +1295,12 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 						break;
 					}
 				}
-				if (tooManyLines || array[0] == null)
+				if (tooManyLines || lines[0] == null)
 				{
 					continue;
 				}
 			}
-			double orientation = CalculateOrientationAtPoint(utilityPoint, array[0], array[1]);
+			double orientation = CalculateOrientationAtPoint(utilityPoint, lines[0], lines[1]);
 			if (!double.IsNaN(orientation))
 			{
 				MeasuringUnit measuringUnit = orientationAttribute.Unit.Unit;
@@ -1454,30 +1454,30 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			return null;
 		}
 		FeatureClass lineFeatureClass = ((UtilityFeature)up).UtilityFeatureClass.Utility.LineFeatureClass;
-		long[] array = new long[connectedFids.Count];
-		connectedFids.CopyTo((Array)array, 0);
-		FeatureList features = lineFeatureClass.GetFeatures(true, (IEnumerable<long>)array);
+		long[] lineFids = new long[connectedFids.Count];
+		connectedFids.CopyTo((Array)lineFids, 0);
+		FeatureList features = lineFeatureClass.GetFeatures(true, (IEnumerable<long>)lineFids);
 		MultiHash multiHash = new MultiHash();
-		Autodesk.Map.IM.Collections.HashSet multiHash2 = new Autodesk.Map.IM.Collections.HashSet(array.Length);
-		foreach (long item in array)
+		Autodesk.Map.IM.Collections.HashSet missingFids = new Autodesk.Map.IM.Collections.HashSet(lineFids.Length);
+		foreach (long lineFid in lineFids)
 		{
-			multiHash2.Add((object)item);
+			missingFids.Add((object)lineFid);
 		}
-		foreach (Feature item2 in features)
+		foreach (Feature lineFeature in features)
 		{
-			multiHash.Add(((Row)item2).Attributes["F_CLASS_ID_ATTR"].Value, (object)item2);
-			multiHash2.Remove((object)item2.FID);
+			multiHash.Add(((Row)lineFeature).Attributes["F_CLASS_ID_ATTR"].Value, (object)lineFeature);
+			missingFids.Remove((object)lineFeature.FID);
 		}
-		if (multiHash2.Count != 0)
+		if (missingFids.Count != 0)
 		{
 			UtilityFeatureClass utilityFeatureClass = UtilityFeatureClassFactory.GetInstances(lineFeatureClass)[0];
 			// In this branch, connectedFids holds the line features themselves, not FIDs. The
 			// ConnectedFids entry is rebuilt as FIDs from them.
 			connectedFids = utilityFeatureClass.GetInteractingFeatures(up.Point, 0.0);
 			System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
-			foreach (UtilityLine item3 in connectedFids)
+			foreach (UtilityLine interactingLine in connectedFids)
 			{
-				arrayList.Add((object)((UtilityFeature)item3).GeomFeature.FID);
+				arrayList.Add((object)((UtilityFeature)interactingLine).GeomFeature.FID);
 			}
 			dict[DictEntries.ConnectedFids] = arrayList;
 		}
@@ -1602,9 +1602,9 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		{
 			return null;
 		}
-		UtilityPoint[] array = new UtilityPoint[utilityFeatures.Length];
-		utilityFeatures.CopyTo((Array)array, 0);
-		return array;
+		UtilityPoint[] utilityPoints = new UtilityPoint[utilityFeatures.Length];
+		utilityFeatures.CopyTo((Array)utilityPoints, 0);
+		return utilityPoints;
 	}
 
 	/// <summary>
