@@ -290,22 +290,22 @@ namespace Autodesk.Map.IM.Forms
             // with the fresh one, so concurrent subscriptions are never lost.
             add {
                 ToolBarsEventHandler backup;
-                ToolBarsEventHandler value2;
+                ToolBarsEventHandler combined;
                 do {
                     backup = InitToolbarsEvent;
-                    value2 = (ToolBarsEventHandler)Delegate.Combine(backup, value);
-                } while ((object)Interlocked.CompareExchange(ref InitToolbarsEvent, value2, backup) != backup);
+                    combined = (ToolBarsEventHandler)Delegate.Combine(backup, value);
+                } while ((object)Interlocked.CompareExchange(ref InitToolbarsEvent, combined, backup) != backup);
             }
             // Same retry loop as add. Delegate.Remove with a handler that was never added returns
             // the field unchanged, and the swap then succeeds on the first pass. Removing the last
             // handler leaves the field null.
             remove {
                 ToolBarsEventHandler backup;
-                ToolBarsEventHandler value2;
+                ToolBarsEventHandler remaining;
                 do {
                     backup = InitToolbarsEvent;
-                    value2 = (ToolBarsEventHandler)Delegate.Remove(backup, value);
-                } while ((object)Interlocked.CompareExchange(ref InitToolbarsEvent, value2, backup) != backup);
+                    remaining = (ToolBarsEventHandler)Delegate.Remove(backup, value);
+                } while ((object)Interlocked.CompareExchange(ref InitToolbarsEvent, remaining, backup) != backup);
             }
         }
 

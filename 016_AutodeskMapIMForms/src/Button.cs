@@ -45,8 +45,8 @@ namespace Autodesk.Map.IM.Forms
                 do
                 {
                     eventHandler = evnt;
-                    EventHandler value2 = (EventHandler)System.Delegate.Combine(eventHandler, value);
-                    evnt = System.Threading.Interlocked.CompareExchange<EventHandler>(ref ClickEvent, value2, eventHandler);
+                    EventHandler combined = (EventHandler)System.Delegate.Combine(eventHandler, value);
+                    evnt = System.Threading.Interlocked.CompareExchange<EventHandler>(ref ClickEvent, combined, eventHandler);
                 }
                 while (evnt != eventHandler);
             }
@@ -59,8 +59,8 @@ namespace Autodesk.Map.IM.Forms
                 do
                 {
                     eventHandler = evnt;
-                    EventHandler value2 = (EventHandler)System.Delegate.Remove(eventHandler, value);
-                    evnt = System.Threading.Interlocked.CompareExchange<EventHandler>(ref ClickEvent, value2, eventHandler);
+                    EventHandler remaining = (EventHandler)System.Delegate.Remove(eventHandler, value);
+                    evnt = System.Threading.Interlocked.CompareExchange<EventHandler>(ref ClickEvent, remaining, eventHandler);
                 }
                 while (evnt != eventHandler);
             }

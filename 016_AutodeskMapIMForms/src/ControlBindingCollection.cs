@@ -52,26 +52,26 @@ public class ControlBindingCollection : ICollection<ControlBinding>
         add
         {
             CollectionChangeEventHandler collectionChangeEventHandler = CollectionChangedEvent;
-            CollectionChangeEventHandler collectionChangeEventHandler2;
+            CollectionChangeEventHandler comparand;
             do
             {
-                collectionChangeEventHandler2 = collectionChangeEventHandler;
-                CollectionChangeEventHandler value2 = (CollectionChangeEventHandler)Delegate.Combine(collectionChangeEventHandler2, value);
-                collectionChangeEventHandler = Interlocked.CompareExchange(ref CollectionChangedEvent, value2, collectionChangeEventHandler2);
+                comparand = collectionChangeEventHandler;
+                CollectionChangeEventHandler combined = (CollectionChangeEventHandler)Delegate.Combine(comparand, value);
+                collectionChangeEventHandler = Interlocked.CompareExchange(ref CollectionChangedEvent, combined, comparand);
             }
-            while (collectionChangeEventHandler != collectionChangeEventHandler2);
+            while (collectionChangeEventHandler != comparand);
         }
         remove
         {
             CollectionChangeEventHandler collectionChangeEventHandler = CollectionChangedEvent;
-            CollectionChangeEventHandler collectionChangeEventHandler2;
+            CollectionChangeEventHandler comparand;
             do
             {
-                collectionChangeEventHandler2 = collectionChangeEventHandler;
-                CollectionChangeEventHandler value2 = (CollectionChangeEventHandler)Delegate.Remove(collectionChangeEventHandler2, value);
-                collectionChangeEventHandler = Interlocked.CompareExchange(ref CollectionChangedEvent, value2, collectionChangeEventHandler2);
+                comparand = collectionChangeEventHandler;
+                CollectionChangeEventHandler remaining = (CollectionChangeEventHandler)Delegate.Remove(comparand, value);
+                collectionChangeEventHandler = Interlocked.CompareExchange(ref CollectionChangedEvent, remaining, comparand);
             }
-            while (collectionChangeEventHandler != collectionChangeEventHandler2);
+            while (collectionChangeEventHandler != comparand);
         }
     }
 
@@ -80,26 +80,26 @@ public class ControlBindingCollection : ICollection<ControlBinding>
         add
         {
             CollectionChangeEventHandler collectionChangeEventHandler = CollectionChangingEvent;
-            CollectionChangeEventHandler collectionChangeEventHandler2;
+            CollectionChangeEventHandler comparand;
             do
             {
-                collectionChangeEventHandler2 = collectionChangeEventHandler;
-                CollectionChangeEventHandler value2 = (CollectionChangeEventHandler)Delegate.Combine(collectionChangeEventHandler2, value);
-                collectionChangeEventHandler = Interlocked.CompareExchange(ref CollectionChangingEvent, value2, collectionChangeEventHandler2);
+                comparand = collectionChangeEventHandler;
+                CollectionChangeEventHandler combined = (CollectionChangeEventHandler)Delegate.Combine(comparand, value);
+                collectionChangeEventHandler = Interlocked.CompareExchange(ref CollectionChangingEvent, combined, comparand);
             }
-            while (collectionChangeEventHandler != collectionChangeEventHandler2);
+            while (collectionChangeEventHandler != comparand);
         }
         remove
         {
             CollectionChangeEventHandler collectionChangeEventHandler = CollectionChangingEvent;
-            CollectionChangeEventHandler collectionChangeEventHandler2;
+            CollectionChangeEventHandler comparand;
             do
             {
-                collectionChangeEventHandler2 = collectionChangeEventHandler;
-                CollectionChangeEventHandler value2 = (CollectionChangeEventHandler)Delegate.Remove(collectionChangeEventHandler2, value);
-                collectionChangeEventHandler = Interlocked.CompareExchange(ref CollectionChangingEvent, value2, collectionChangeEventHandler2);
+                comparand = collectionChangeEventHandler;
+                CollectionChangeEventHandler remaining = (CollectionChangeEventHandler)Delegate.Remove(comparand, value);
+                collectionChangeEventHandler = Interlocked.CompareExchange(ref CollectionChangingEvent, remaining, comparand);
             }
-            while (collectionChangeEventHandler != collectionChangeEventHandler2);
+            while (collectionChangeEventHandler != comparand);
         }
     }
 

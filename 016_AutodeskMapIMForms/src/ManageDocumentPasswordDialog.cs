@@ -162,17 +162,17 @@ namespace Autodesk.Map.IM.Forms
                 // A new delegate for the same method and target compares equal to the one attached
                 // earlier. Removing it from the old button therefore detaches that handler before
                 // it is attached to the new button.
-                EventHandler value2 = new EventHandler(this.btnOk_Click);
+                EventHandler handler = new EventHandler(this.btnOk_Click);
                 global::System.Windows.Forms.Button btnOk = this._btnOk;
                 if (btnOk != null)
                 {
-                    btnOk.Click -= value2;
+                    btnOk.Click -= handler;
                 }
                 this._btnOk = value;
                 btnOk = this._btnOk;
                 if (btnOk != null)
                 {
-                    btnOk.Click += value2;
+                    btnOk.Click += handler;
                 }
             }
         }
@@ -199,17 +199,17 @@ namespace Autodesk.Map.IM.Forms
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(this.btnHelp_Click);
+                EventHandler handler = new EventHandler(this.btnHelp_Click);
                 global::System.Windows.Forms.Button btnHelp = this._btnHelp;
                 if (btnHelp != null)
                 {
-                    btnHelp.Click -= value2;
+                    btnHelp.Click -= handler;
                 }
                 this._btnHelp = value;
                 btnHelp = this._btnHelp;
                 if (btnHelp != null)
                 {
-                    btnHelp.Click += value2;
+                    btnHelp.Click += handler;
                 }
             }
         }
@@ -223,17 +223,17 @@ namespace Autodesk.Map.IM.Forms
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(this.rdbSetNewPassword_CheckedChanged);
+                EventHandler handler = new EventHandler(this.rdbSetNewPassword_CheckedChanged);
                 global::System.Windows.Forms.RadioButton rdbSetNewPassword = this._rdbSetNewPassword;
                 if (rdbSetNewPassword != null)
                 {
-                    rdbSetNewPassword.CheckedChanged -= value2;
+                    rdbSetNewPassword.CheckedChanged -= handler;
                 }
                 this._rdbSetNewPassword = value;
                 rdbSetNewPassword = this._rdbSetNewPassword;
                 if (rdbSetNewPassword != null)
                 {
-                    rdbSetNewPassword.CheckedChanged += value2;
+                    rdbSetNewPassword.CheckedChanged += handler;
                 }
             }
         }
@@ -247,17 +247,17 @@ namespace Autodesk.Map.IM.Forms
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(this.rdbRemoveFromWorkspace_CheckedChanged);
+                EventHandler handler = new EventHandler(this.rdbRemoveFromWorkspace_CheckedChanged);
                 global::System.Windows.Forms.RadioButton rdbRemoveFromWorkspace = this._rdbRemoveFromWorkspace;
                 if (rdbRemoveFromWorkspace != null)
                 {
-                    rdbRemoveFromWorkspace.CheckedChanged -= value2;
+                    rdbRemoveFromWorkspace.CheckedChanged -= handler;
                 }
                 this._rdbRemoveFromWorkspace = value;
                 rdbRemoveFromWorkspace = this._rdbRemoveFromWorkspace;
                 if (rdbRemoveFromWorkspace != null)
                 {
-                    rdbRemoveFromWorkspace.CheckedChanged += value2;
+                    rdbRemoveFromWorkspace.CheckedChanged += handler;
                 }
             }
         }

@@ -137,17 +137,17 @@ namespace Autodesk.Map.IM.Forms
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(ButtonCancel_Click);
+                EventHandler handler = new EventHandler(ButtonCancel_Click);
                 global::Autodesk.Map.IM.Forms.Button btnCancel = this._ButtonCancel;
                 if (btnCancel != null)
                 {
-                    btnCancel.Click -= value2;
+                    btnCancel.Click -= handler;
                 }
                 this._ButtonCancel = value;
                 btnCancel = this._ButtonCancel;
                 if (btnCancel != null)
                 {
-                    btnCancel.Click += value2;
+                    btnCancel.Click += handler;
                 }
             }
         }
@@ -162,17 +162,17 @@ namespace Autodesk.Map.IM.Forms
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(this.ButtonOK_Click);
+                EventHandler handler = new EventHandler(this.ButtonOK_Click);
                 global::Autodesk.Map.IM.Forms.Button buttonOK = this._ButtonOK;
                 if (buttonOK != null)
                 {
-                    buttonOK.Click -= value2;
+                    buttonOK.Click -= handler;
                 }
                 this._ButtonOK = value;
                 buttonOK = this._ButtonOK;
                 if (buttonOK != null)
                 {
-                    buttonOK.Click += value2;
+                    buttonOK.Click += handler;
                 }
             }
         }
@@ -186,17 +186,17 @@ namespace Autodesk.Map.IM.Forms
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                TreeNodeEventHandler value2 = new TreeNodeEventHandler(this.ThemaTree_NodeClicked);
+                TreeNodeEventHandler handler = new TreeNodeEventHandler(this.ThemaTree_NodeClicked);
                 global::Autodesk.Map.IM.Forms.TreeView themaTree = this._ThemaTree;
                 if (themaTree != null)
                 {
-                    themaTree.NodeClicked -= value2;
+                    themaTree.NodeClicked -= handler;
                 }
                 this._ThemaTree = value;
                 themaTree = this._ThemaTree;
                 if (themaTree != null)
                 {
-                    themaTree.NodeClicked += value2;
+                    themaTree.NodeClicked += handler;
                 }
             }
         }
@@ -210,17 +210,17 @@ namespace Autodesk.Map.IM.Forms
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler value2 = new EventHandler(this.ButtonHelp_Click);
+                EventHandler handler = new EventHandler(this.ButtonHelp_Click);
                 global::Autodesk.Map.IM.Forms.Button buttonHelp = this._ButtonHelp;
                 if (buttonHelp != null)
                 {
-                    buttonHelp.Click -= value2;
+                    buttonHelp.Click -= handler;
                 }
                 this._ButtonHelp = value;
                 buttonHelp = this._ButtonHelp;
                 if (buttonHelp != null)
                 {
-                    buttonHelp.Click += value2;
+                    buttonHelp.Click += handler;
                 }
             }
         }

@@ -105,17 +105,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                System.EventHandler value2 = new System.EventHandler(ButtonDropDown_Click);
+                System.EventHandler handler = new System.EventHandler(ButtonDropDown_Click);
                 System.Windows.Forms.Button buttonDropDown = _ButtonDropDown;
                 if (buttonDropDown != null)
                 {
-                    buttonDropDown.Click -= value2;
+                    buttonDropDown.Click -= handler;
                 }
                 _ButtonDropDown = value;
                 buttonDropDown = _ButtonDropDown;
                 if (buttonDropDown != null)
                 {
-                    buttonDropDown.Click += value2;
+                    buttonDropDown.Click += handler;
                 }
             }
         }

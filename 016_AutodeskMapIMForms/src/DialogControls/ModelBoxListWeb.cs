@@ -40,17 +40,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                System.EventHandler value2 = new System.EventHandler(ButtonFind_Click);
+                System.EventHandler handler = new System.EventHandler(ButtonFind_Click);
                 Button buttonFind = _ButtonFind;
                 if (buttonFind != null)
                 {
-                    buttonFind.Click -= value2;
+                    buttonFind.Click -= handler;
                 }
                 _ButtonFind = value;
                 buttonFind = _ButtonFind;
                 if (buttonFind != null)
                 {
-                    buttonFind.Click += value2;
+                    buttonFind.Click += handler;
                 }
             }
         }
@@ -81,17 +81,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                System.EventHandler value2 = new System.EventHandler(ButtonCancel_Click);
+                System.EventHandler handler = new System.EventHandler(ButtonCancel_Click);
                 Button buttonCancel = _ButtonCancel;
                 if (buttonCancel != null)
                 {
-                    buttonCancel.Click -= value2;
+                    buttonCancel.Click -= handler;
                 }
                 _ButtonCancel = value;
                 buttonCancel = _ButtonCancel;
                 if (buttonCancel != null)
                 {
-                    buttonCancel.Click += value2;
+                    buttonCancel.Click += handler;
                 }
             }
         }
@@ -107,17 +107,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                System.EventHandler value2 = new System.EventHandler(ButtonOK_Click);
+                System.EventHandler handler = new System.EventHandler(ButtonOK_Click);
                 Button buttonOK = _ButtonOK;
                 if (buttonOK != null)
                 {
-                    buttonOK.Click -= value2;
+                    buttonOK.Click -= handler;
                 }
                 _ButtonOK = value;
                 buttonOK = _ButtonOK;
                 if (buttonOK != null)
                 {
-                    buttonOK.Click += value2;
+                    buttonOK.Click += handler;
                 }
             }
         }

@@ -951,15 +951,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                WebEventHandler value2 = new WebEventHandler(WebDateButton_Execute);
+                WebEventHandler handler = new WebEventHandler(WebDateButton_Execute);
                 if (_WebDateButton is not null)
                 {
-                    _WebDateButton.Execute -= value2;
+                    _WebDateButton.Execute -= handler;
                 }
                 _WebDateButton = value;
                 if (_WebDateButton is not null)
                 {
-                    _WebDateButton.Execute += value2;
+                    _WebDateButton.Execute += handler;
                 }
             }
         }
@@ -983,15 +983,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                WebEventHandler value2 = new WebEventHandler(WebFilterComboBoxButton_Execute);
+                WebEventHandler handler = new WebEventHandler(WebFilterComboBoxButton_Execute);
                 if (_WebFilterComboBoxButton is not null)
                 {
-                    _WebFilterComboBoxButton.Execute -= value2;
+                    _WebFilterComboBoxButton.Execute -= handler;
                 }
                 _WebFilterComboBoxButton = value;
                 if (_WebFilterComboBoxButton is not null)
                 {
-                    _WebFilterComboBoxButton.Execute += value2;
+                    _WebFilterComboBoxButton.Execute += handler;
                 }
             }
         }
@@ -1016,15 +1016,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                WebEventHandler value2 = new WebEventHandler(WebFileUploadButton_Execute);
+                WebEventHandler handler = new WebEventHandler(WebFileUploadButton_Execute);
                 if (_WebFileUploadButton is not null)
                 {
-                    _WebFileUploadButton.Execute -= value2;
+                    _WebFileUploadButton.Execute -= handler;
                 }
                 _WebFileUploadButton = value;
                 if (_WebFileUploadButton is not null)
                 {
-                    _WebFileUploadButton.Execute += value2;
+                    _WebFileUploadButton.Execute += handler;
                 }
             }
         }
@@ -1423,15 +1423,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                FileUploadEventHandler value2 = new FileUploadEventHandler(mFileUploader_FileUploaded);
+                FileUploadEventHandler handler = new FileUploadEventHandler(mFileUploader_FileUploaded);
                 if (_mFileUploader is not null)
                 {
-                    _mFileUploader.FileUploaded -= value2;
+                    _mFileUploader.FileUploaded -= handler;
                 }
                 _mFileUploader = value;
                 if (_mFileUploader is not null)
                 {
-                    _mFileUploader.FileUploaded += value2;
+                    _mFileUploader.FileUploaded += handler;
                 }
             }
         }

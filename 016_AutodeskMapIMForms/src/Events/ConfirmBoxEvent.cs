@@ -26,27 +26,27 @@ namespace Autodesk.Map.IM.Forms.Events
         {
             add
             {
-                ConfirmBoxEventHandler executeEventHandler1 = ExecuteEvent;
+                ConfirmBoxEventHandler current = ExecuteEvent;
                 ConfirmBoxEventHandler comparand;
                 do
                 {
-                    comparand = executeEventHandler1;
-                    ConfirmBoxEventHandler value2 = (ConfirmBoxEventHandler)Delegate.Combine(comparand, value);
-                    executeEventHandler1 = Interlocked.CompareExchange(ref ExecuteEvent, value2, comparand);
+                    comparand = current;
+                    ConfirmBoxEventHandler combined = (ConfirmBoxEventHandler)Delegate.Combine(comparand, value);
+                    current = Interlocked.CompareExchange(ref ExecuteEvent, combined, comparand);
                 }
-                while ((object)executeEventHandler1 != (object)comparand);
+                while ((object)current != (object)comparand);
             }
             remove
             {
-                ConfirmBoxEventHandler confirmBoxEventHandler1 = ExecuteEvent;
+                ConfirmBoxEventHandler current = ExecuteEvent;
                 ConfirmBoxEventHandler comparand;
                 do
                 {
-                    comparand = confirmBoxEventHandler1;
-                    ConfirmBoxEventHandler value2 = (ConfirmBoxEventHandler)Delegate.Remove(comparand, value);
-                    confirmBoxEventHandler1 = Interlocked.CompareExchange(ref ExecuteEvent, value2, comparand);
+                    comparand = current;
+                    ConfirmBoxEventHandler remaining = (ConfirmBoxEventHandler)Delegate.Remove(comparand, value);
+                    current = Interlocked.CompareExchange(ref ExecuteEvent, remaining, comparand);
                 }
-                while ((object)confirmBoxEventHandler1 != (object)comparand);
+                while ((object)current != (object)comparand);
             }
         }
 

@@ -26,27 +26,27 @@ namespace Autodesk.Map.IM.Forms.Events
         {
             add
             {
-                InputBoxEventHandler executeEventHandler1 = ExecuteEvent;
+                InputBoxEventHandler current = ExecuteEvent;
                 InputBoxEventHandler comparand;
                 do
                 {
-                    comparand = executeEventHandler1;
-                    InputBoxEventHandler value2 = (InputBoxEventHandler)Delegate.Combine(comparand, value);
-                    executeEventHandler1 = Interlocked.CompareExchange(ref ExecuteEvent, value2, comparand);
+                    comparand = current;
+                    InputBoxEventHandler combined = (InputBoxEventHandler)Delegate.Combine(comparand, value);
+                    current = Interlocked.CompareExchange(ref ExecuteEvent, combined, comparand);
                 }
-                while ((object)executeEventHandler1 != (object)comparand);
+                while ((object)current != (object)comparand);
             }
             remove
             {
-                InputBoxEventHandler inputBoxEventHandler1 = ExecuteEvent;
+                InputBoxEventHandler current = ExecuteEvent;
                 InputBoxEventHandler comparand;
                 do
                 {
-                    comparand = inputBoxEventHandler1;
-                    InputBoxEventHandler value2 = (InputBoxEventHandler)Delegate.Remove(comparand, value);
-                    inputBoxEventHandler1 = Interlocked.CompareExchange(ref ExecuteEvent, value2, comparand);
+                    comparand = current;
+                    InputBoxEventHandler remaining = (InputBoxEventHandler)Delegate.Remove(comparand, value);
+                    current = Interlocked.CompareExchange(ref ExecuteEvent, remaining, comparand);
                 }
-                while ((object)inputBoxEventHandler1 != (object)comparand);
+                while ((object)current != (object)comparand);
             }
         }
 

@@ -81,27 +81,27 @@ namespace Autodesk.Map.IM.Forms.Events
             {
                 add
                 {
-                    WebEventHandler executeEventHandler1 = ExecuteEvent;
+                    WebEventHandler current = ExecuteEvent;
                     WebEventHandler comparand;
                     do
                     {
-                        comparand = executeEventHandler1;
-                        WebEventHandler value2 = (WebEventHandler)Delegate.Combine(comparand, value);
-                        executeEventHandler1 = Interlocked.CompareExchange(ref ExecuteEvent, value2, comparand);
+                        comparand = current;
+                        WebEventHandler combined = (WebEventHandler)Delegate.Combine(comparand, value);
+                        current = Interlocked.CompareExchange(ref ExecuteEvent, combined, comparand);
                     }
-                    while ((object)executeEventHandler1 != (object)comparand);
+                    while ((object)current != (object)comparand);
                 }
                 remove
                 {
-                    WebEventHandler webEventHandler1 = ExecuteEvent;
+                    WebEventHandler current = ExecuteEvent;
                     WebEventHandler comparand;
                     do
                     {
-                        comparand = webEventHandler1;
-                        WebEventHandler value2 = (WebEventHandler)Delegate.Remove(comparand, value);
-                        webEventHandler1 = Interlocked.CompareExchange(ref ExecuteEvent, value2, comparand);
+                        comparand = current;
+                        WebEventHandler remaining = (WebEventHandler)Delegate.Remove(comparand, value);
+                        current = Interlocked.CompareExchange(ref ExecuteEvent, remaining, comparand);
                     }
-                    while ((object)webEventHandler1 != (object)comparand);
+                    while ((object)current != (object)comparand);
                 }
             }
 
@@ -152,27 +152,27 @@ namespace Autodesk.Map.IM.Forms.Events
         {
             add
             {
-                EventHandler<WebCustomContentEventArgs> executeEventHandler1 = ExecuteEvent;
+                EventHandler<WebCustomContentEventArgs> current = ExecuteEvent;
                 EventHandler<WebCustomContentEventArgs> comparand;
                 do
                 {
-                    comparand = executeEventHandler1;
-                    EventHandler<WebCustomContentEventArgs> value2 = (EventHandler<WebCustomContentEventArgs>)Delegate.Combine(comparand, value);
-                    executeEventHandler1 = Interlocked.CompareExchange(ref ExecuteEvent, value2, comparand);
+                    comparand = current;
+                    EventHandler<WebCustomContentEventArgs> combined = (EventHandler<WebCustomContentEventArgs>)Delegate.Combine(comparand, value);
+                    current = Interlocked.CompareExchange(ref ExecuteEvent, combined, comparand);
                 }
-                while ((object)executeEventHandler1 != (object)comparand);
+                while ((object)current != (object)comparand);
             }
             remove
             {
-                EventHandler<WebCustomContentEventArgs> inputBoxEventHandler1 = ExecuteEvent;
+                EventHandler<WebCustomContentEventArgs> current = ExecuteEvent;
                 EventHandler<WebCustomContentEventArgs> comparand;
                 do
                 {
-                    comparand = inputBoxEventHandler1;
-                    EventHandler<WebCustomContentEventArgs> value2 = (EventHandler<WebCustomContentEventArgs>)Delegate.Remove(comparand, value);
-                    inputBoxEventHandler1 = Interlocked.CompareExchange(ref ExecuteEvent, value2, comparand);
+                    comparand = current;
+                    EventHandler<WebCustomContentEventArgs> remaining = (EventHandler<WebCustomContentEventArgs>)Delegate.Remove(comparand, value);
+                    current = Interlocked.CompareExchange(ref ExecuteEvent, remaining, comparand);
                 }
-                while ((object)inputBoxEventHandler1 != (object)comparand);
+                while ((object)current != (object)comparand);
             }
         }
 

@@ -24,28 +24,28 @@ public class ConfirmBox
         add
         {
             ConfirmBoxEventHandler confirmBoxEventHandler = ExecutedEvent;
-            ConfirmBoxEventHandler confirmBoxEventHandler2;
+            ConfirmBoxEventHandler comparand;
             // Compare-and-swap loop: if another thread changed the list in between, it retries so
             // no handler is lost. Remove works the same way.
             do
             {
-                confirmBoxEventHandler2 = confirmBoxEventHandler;
-                ConfirmBoxEventHandler value2 = (ConfirmBoxEventHandler)Delegate.Combine(confirmBoxEventHandler2, value);
-                confirmBoxEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, value2, confirmBoxEventHandler2);
+                comparand = confirmBoxEventHandler;
+                ConfirmBoxEventHandler combined = (ConfirmBoxEventHandler)Delegate.Combine(comparand, value);
+                confirmBoxEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, combined, comparand);
             }
-            while ((object)confirmBoxEventHandler != confirmBoxEventHandler2);
+            while ((object)confirmBoxEventHandler != comparand);
         }
         remove
         {
             ConfirmBoxEventHandler confirmBoxEventHandler = ExecutedEvent;
-            ConfirmBoxEventHandler confirmBoxEventHandler2;
+            ConfirmBoxEventHandler comparand;
             do
             {
-                confirmBoxEventHandler2 = confirmBoxEventHandler;
-                ConfirmBoxEventHandler value2 = (ConfirmBoxEventHandler)Delegate.Remove(confirmBoxEventHandler2, value);
-                confirmBoxEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, value2, confirmBoxEventHandler2);
+                comparand = confirmBoxEventHandler;
+                ConfirmBoxEventHandler remaining = (ConfirmBoxEventHandler)Delegate.Remove(comparand, value);
+                confirmBoxEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, remaining, comparand);
             }
-            while ((object)confirmBoxEventHandler != confirmBoxEventHandler2);
+            while ((object)confirmBoxEventHandler != comparand);
         }
     }
 

@@ -18,26 +18,26 @@ public class FileUpload : GuidBase
         add
         {
             FileUploadEventHandler fileUploadEventHandler = FileUploadedEvent;
-            FileUploadEventHandler fileUploadEventHandler2;
+            FileUploadEventHandler comparand;
             do
             {
-                fileUploadEventHandler2 = fileUploadEventHandler;
-                FileUploadEventHandler value2 = (FileUploadEventHandler)Delegate.Combine(fileUploadEventHandler2, value);
-                fileUploadEventHandler = global::System.Threading.Interlocked.CompareExchange(ref FileUploadedEvent, value2, fileUploadEventHandler2);
+                comparand = fileUploadEventHandler;
+                FileUploadEventHandler combined = (FileUploadEventHandler)Delegate.Combine(comparand, value);
+                fileUploadEventHandler = global::System.Threading.Interlocked.CompareExchange(ref FileUploadedEvent, combined, comparand);
             }
-            while ((object)fileUploadEventHandler != fileUploadEventHandler2);
+            while ((object)fileUploadEventHandler != comparand);
         }
         remove
         {
             FileUploadEventHandler fileUploadEventHandler = FileUploadedEvent;
-            FileUploadEventHandler fileUploadEventHandler2;
+            FileUploadEventHandler comparand;
             do
             {
-                fileUploadEventHandler2 = fileUploadEventHandler;
-                FileUploadEventHandler value2 = (FileUploadEventHandler)Delegate.Remove(fileUploadEventHandler2, value);
-                fileUploadEventHandler = global::System.Threading.Interlocked.CompareExchange(ref FileUploadedEvent, value2, fileUploadEventHandler2);
+                comparand = fileUploadEventHandler;
+                FileUploadEventHandler remaining = (FileUploadEventHandler)Delegate.Remove(comparand, value);
+                fileUploadEventHandler = global::System.Threading.Interlocked.CompareExchange(ref FileUploadedEvent, remaining, comparand);
             }
-            while ((object)fileUploadEventHandler != fileUploadEventHandler2);
+            while ((object)fileUploadEventHandler != comparand);
         }
     }
 

@@ -23,26 +23,26 @@ public class InputBox
         add
         {
             InputBoxEventHandler inputBoxEventHandler = ExecutedEvent;
-            InputBoxEventHandler inputBoxEventHandler2;
+            InputBoxEventHandler comparand;
             do
             {
-                inputBoxEventHandler2 = inputBoxEventHandler;
-                InputBoxEventHandler value2 = (InputBoxEventHandler)Delegate.Combine(inputBoxEventHandler2, value);
-                inputBoxEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, value2, inputBoxEventHandler2);
+                comparand = inputBoxEventHandler;
+                InputBoxEventHandler combined = (InputBoxEventHandler)Delegate.Combine(comparand, value);
+                inputBoxEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, combined, comparand);
             }
-            while ((object)inputBoxEventHandler != inputBoxEventHandler2);
+            while ((object)inputBoxEventHandler != comparand);
         }
         remove
         {
             InputBoxEventHandler inputBoxEventHandler = ExecutedEvent;
-            InputBoxEventHandler inputBoxEventHandler2;
+            InputBoxEventHandler comparand;
             do
             {
-                inputBoxEventHandler2 = inputBoxEventHandler;
-                InputBoxEventHandler value2 = (InputBoxEventHandler)Delegate.Remove(inputBoxEventHandler2, value);
-                inputBoxEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, value2, inputBoxEventHandler2);
+                comparand = inputBoxEventHandler;
+                InputBoxEventHandler remaining = (InputBoxEventHandler)Delegate.Remove(comparand, value);
+                inputBoxEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, remaining, comparand);
             }
-            while ((object)inputBoxEventHandler != inputBoxEventHandler2);
+            while ((object)inputBoxEventHandler != comparand);
         }
     }
 

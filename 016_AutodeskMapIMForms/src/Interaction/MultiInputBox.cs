@@ -41,26 +41,26 @@ public class MultiInputBox
         add
         {
             CancelEventHandler cancelEventHandler = ExecutedEvent;
-            CancelEventHandler cancelEventHandler2;
+            CancelEventHandler comparand;
             do
             {
-                cancelEventHandler2 = cancelEventHandler;
-                CancelEventHandler value2 = (CancelEventHandler)Delegate.Combine(cancelEventHandler2, value);
-                cancelEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, value2, cancelEventHandler2);
+                comparand = cancelEventHandler;
+                CancelEventHandler combined = (CancelEventHandler)Delegate.Combine(comparand, value);
+                cancelEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, combined, comparand);
             }
-            while ((object)cancelEventHandler != cancelEventHandler2);
+            while ((object)cancelEventHandler != comparand);
         }
         remove
         {
             CancelEventHandler cancelEventHandler = ExecutedEvent;
-            CancelEventHandler cancelEventHandler2;
+            CancelEventHandler comparand;
             do
             {
-                cancelEventHandler2 = cancelEventHandler;
-                CancelEventHandler value2 = (CancelEventHandler)Delegate.Remove(cancelEventHandler2, value);
-                cancelEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, value2, cancelEventHandler2);
+                comparand = cancelEventHandler;
+                CancelEventHandler remaining = (CancelEventHandler)Delegate.Remove(comparand, value);
+                cancelEventHandler = global::System.Threading.Interlocked.CompareExchange(ref ExecutedEvent, remaining, comparand);
             }
-            while ((object)cancelEventHandler != cancelEventHandler2);
+            while ((object)cancelEventHandler != comparand);
         }
     }
 

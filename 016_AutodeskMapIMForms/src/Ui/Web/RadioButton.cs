@@ -23,17 +23,17 @@ namespace Autodesk.Map.IM.Forms.Ui.Web
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             set
             {
-                WebEventHandler value2 = new WebEventHandler(WebClick_Execute);
+                WebEventHandler handler = new WebEventHandler(WebClick_Execute);
                 WebEvent withEventsField_WebClick = WithEventsField_WebClick;
                 if (withEventsField_WebClick != null)
                 {
-                    withEventsField_WebClick.Execute -= value2;
+                    withEventsField_WebClick.Execute -= handler;
                 }
                 WithEventsField_WebClick = value;
                 withEventsField_WebClick = WithEventsField_WebClick;
                 if (withEventsField_WebClick != null)
                 {
-                    withEventsField_WebClick.Execute += value2;
+                    withEventsField_WebClick.Execute += handler;
                 }
             }
         }
