@@ -196,12 +196,12 @@ namespace Autodesk.Pelvotor.Api {
         if ( ReferenceEquals( this, other ) ) {
           return true;
         }
-        LcLColor3f* native2 = ( LcLColor3f* )( ( ( global::System.IntPtr )( NativeHandleImpl.GetHandle( ( NativeHandle )( other ) ) ) ).ToPointer() );
+        LcLColor3f* otherPtr = ( LcLColor3f* )( ( ( global::System.IntPtr )( NativeHandleImpl.GetHandle( ( NativeHandle )( other ) ) ) ).ToPointer() );
         // Two wrappers that share the same native pointer are equal without a native comparison.
-        if ( GetNativePtr() == native2 ) {
+        if ( GetNativePtr() == otherPtr ) {
           return true;
         }
-        System.Boolean result = NativeMethods.ColorEquals( GetNativePtr(), native2);
+        System.Boolean result = NativeMethods.ColorEquals( GetNativePtr(), otherPtr);
         GC.KeepAlive( ( object )( this ) );
         return result;
       }

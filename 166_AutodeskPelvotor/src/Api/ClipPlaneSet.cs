@@ -188,17 +188,17 @@ namespace Autodesk.Pelvotor.Api
                 return true;
             }
 
-            LcOaClipPlaneSet* handle1 = ((LcOaClipPlaneSet*)(global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(value1)));
-            LcOaClipPlaneSet* handle2 = ((LcOaClipPlaneSet*)(global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(value2)));
+            LcOaClipPlaneSet* value1Ptr = ((LcOaClipPlaneSet*)(global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(value1)));
+            LcOaClipPlaneSet* value2Ptr = ((LcOaClipPlaneSet*)(global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(value2)));
             // Two wrappers around the same native pointer are equal without asking the native
             // side.
-            if(handle1 == handle2)
+            if(value1Ptr == value2Ptr)
             {
                 return true;
             }
 
             // For distinct pointers, the native side decides equality by value.
-            return LcOaClipPlaneSet_EqualValue(handle1, handle2);
+            return LcOaClipPlaneSet_EqualValue(value1Ptr, value2Ptr);
         }
 
         /// <summary>

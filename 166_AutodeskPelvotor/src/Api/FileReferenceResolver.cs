@@ -148,7 +148,7 @@ namespace Autodesk.Pelvotor.Api
     public static unsafe
     global::Autodesk.Pelvotor.Api.FileReferenceResolver
     InternalCreator (global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent) {
-      void *arg0
+      void *nativePtr
       =
       (void *)handleIn
       .ToPointer(
@@ -156,7 +156,7 @@ namespace Autodesk.Pelvotor.Api
       global::Autodesk.Pelvotor.Api.FileReferenceResolver ret;
       global::LcOpFileResolver* nativeResolver
       =
-      (global::LcOpFileResolver*)arg0
+      (global::LcOpFileResolver*)nativePtr
       ;
       if (nativeResolver == (global::LcOpFileResolver*)0) {
         return null;

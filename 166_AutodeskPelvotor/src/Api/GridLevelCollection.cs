@@ -390,7 +390,7 @@ namespace Autodesk.Pelvotor.Api
       IntPtr handle = NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       #pragma warning disable 168
-      unsafe { LcOpGridLevelVector* arg0 = (LcOpGridLevelVector*)(void*)handle; }
+      unsafe { LcOpGridLevelVector* vectorPtr = (LcOpGridLevelVector*)(void*)handle; }
       #pragma warning restore 168
       GC.KeepAlive(this);
       GC.KeepAlive(this);
@@ -400,7 +400,7 @@ namespace Autodesk.Pelvotor.Api
       IntPtr handle = NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       #pragma warning disable 168
-      unsafe { LcOpGridLevelVector* arg0 = (LcOpGridLevelVector*)(void*)handle; }
+      unsafe { LcOpGridLevelVector* vectorPtr = (LcOpGridLevelVector*)(void*)handle; }
       #pragma warning restore 168
       GC.KeepAlive(i);
       GC.KeepAlive(this);
@@ -413,7 +413,7 @@ namespace Autodesk.Pelvotor.Api
       IntPtr handle = NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       #pragma warning disable 168
-      LcOpGridLevelVector* arg0 = (LcOpGridLevelVector*)(void*)handle;
+      LcOpGridLevelVector* vectorPtr = (LcOpGridLevelVector*)(void*)handle;
       #pragma warning restore 168
       LcOpGridLevel* val2;
       if (null == (NativeHandle) system) throw new System.ArgumentNullException("system", "Argument 'system' is null");
@@ -438,7 +438,7 @@ namespace Autodesk.Pelvotor.Api
       IntPtr handle = NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       #pragma warning disable 168
-      unsafe { LcOpGridLevelVector* arg0 = (LcOpGridLevelVector*)(void*)handle; }
+      unsafe { LcOpGridLevelVector* vectorPtr = (LcOpGridLevelVector*)(void*)handle; }
       #pragma warning restore 168
       LcOpGridLevel* val1;
       if (null == (NativeHandle) system) throw new System.ArgumentNullException("system", "Argument 'system' is null");
@@ -462,7 +462,7 @@ namespace Autodesk.Pelvotor.Api
       IntPtr handle = NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       #pragma warning disable 168
-      LcOpGridLevelVector* arg0 = (LcOpGridLevelVector*)(void*)handle;
+      LcOpGridLevelVector* vectorPtr = (LcOpGridLevelVector*)(void*)handle;
       #pragma warning restore 168
       LcOpGridLevel* val2;
       if (null == (NativeHandle) system) throw new System.ArgumentNullException("system", "Argument 'system' is null");

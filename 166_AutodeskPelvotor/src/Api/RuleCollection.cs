@@ -329,9 +329,9 @@ namespace Autodesk.Pelvotor.Api
 				case NativeHandleOwnership.eREF_COUNTED:
 					if (queue)
 					{
-						LcOpRuleVec* ptr3 = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(this);
+						LcOpRuleVec* thisPtr = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
-						ptr3->ReleaseReference();
+						thisPtr->ReleaseReference();
 					}
 					else
 					{
@@ -359,8 +359,8 @@ namespace Autodesk.Pelvotor.Api
 				}
 			}
 			// The handle is always zeroed so a disposed collection holds no dangling pointer.
-			IntPtr ptr4 = IntPtr.Zero;
-			NativeHandleImpl.SetHandle(this, ptr4);
+			IntPtr nullHandle = IntPtr.Zero;
+			NativeHandleImpl.SetHandle(this, nullHandle);
 			GC.KeepAlive(this);
 		}
 

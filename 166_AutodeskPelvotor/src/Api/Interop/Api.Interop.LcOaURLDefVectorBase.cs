@@ -72,8 +72,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       } // end if (this->GetHandle() != NULL).
       // The handle is always zeroed at the end, whatever the ownership, so a repeated cleanup
       // skips the release block.
-      IntPtr  temp4 = ((IntPtr)0);
-      NativeHandleImpl.SetHandle(this, temp4);
+      IntPtr  nullHandle = ((IntPtr)0);
+      NativeHandleImpl.SetHandle(this, nullHandle);
     } // end LcOaURLDefVectorBase::InternalCleanup.
 
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -110,11 +110,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       an* handle = (an*)handleIn;
       // A null native pointer gives null, not a wrapper around nothing.
       if (handle == null) return null;
-      NativeHandleInit temp6;
-      temp6.NativePtr = handle;
-      temp6.Ownership = ownership;
-      temp6.Source = parent;
-      res = new LcOaURLDefVectorBase(ref temp6);
+      NativeHandleInit init;
+      init.NativePtr = handle;
+      init.Ownership = ownership;
+      init.Source = parent;
+      res = new LcOaURLDefVectorBase(ref init);
       NativeHandleImpl.GetOwnership(res);
       return res;
     }

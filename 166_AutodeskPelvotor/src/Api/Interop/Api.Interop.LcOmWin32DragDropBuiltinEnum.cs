@@ -64,8 +64,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
       } // end if (this->GetHandle() != NULL).
       // Zeroing the handle afterwards means a repeated cleanup finds nothing left to release.
-      IntPtr  temp4 = ((IntPtr)0);
-      NativeHandleImpl.SetHandle(this, temp4);
+      IntPtr  nullHandle = ((IntPtr)0);
+      NativeHandleImpl.SetHandle(this, nullHandle);
     } // end LcOmWin32DragDropBuiltinEnum::InternalCleanup.
 
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -102,11 +102,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOmWin32DragDropBuiltinEnum* handle = (global::LcOmWin32DragDropBuiltinEnum*)handleIn;
       // A null native pointer yields null, so callers must check the result.
       if (handle == null) return null;
-      NativeHandleInit temp6;
-      temp6.NativePtr = handle;
-      temp6.Ownership = ownership;
-      temp6.Source = parent;
-      res = new LcOmWin32DragDropBuiltinEnum(ref temp6);
+      NativeHandleInit init;
+      init.NativePtr = handle;
+      init.Ownership = ownership;
+      init.Source = parent;
+      res = new LcOmWin32DragDropBuiltinEnum(ref init);
       NativeHandleImpl.GetOwnership(res);
       return res;
     }
@@ -125,9 +125,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         // Starting from null means that if GetFormatString leaves the value null, the property
         // returns null too.
-        string temp0 = null;
-        GetFormatString(out temp0);
-        return temp0;
+        string formatString = null;
+        GetFormatString(out formatString);
+        return formatString;
       }
     }
   }

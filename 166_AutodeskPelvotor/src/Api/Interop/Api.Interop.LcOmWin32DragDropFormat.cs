@@ -63,8 +63,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
       } // end if (this->GetHandle() != NULL).
       // The handle is reset unconditionally, which leaves the wrapper inert after cleanup.
-      IntPtr  temp4 = ((IntPtr)0);
-      NativeHandleImpl.SetHandle(this, temp4);
+      IntPtr  nullHandle = ((IntPtr)0);
+      NativeHandleImpl.SetHandle(this, nullHandle);
     } // end LcOmWin32DragDropFormat::InternalCleanup.
 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -101,11 +101,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOmWin32DragDropFormat* handle = (global::LcOmWin32DragDropFormat*)handleIn;
       // A null native pointer produces null instead of an empty wrapper.
       if (handle == null) return null;
-      NativeHandleInit temp6;
-      temp6.NativePtr = handle;
-      temp6.Ownership = ownership;
-      temp6.Source = parent;
-      res = new LcOmWin32DragDropFormat(ref temp6);
+      NativeHandleInit init;
+      init.NativePtr = handle;
+      init.Ownership = ownership;
+      init.Source = parent;
+      res = new LcOmWin32DragDropFormat(ref init);
       NativeHandleImpl.GetOwnership(res);
       return res;
     }

@@ -66,8 +66,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       } // end if (this->GetHandle() != NULL).
       // The handle is cleared on every path, so the wrapper never keeps a pointer that may already
       // be freed.
-      IntPtr  temp4 = ((IntPtr)0);
-      NativeHandleImpl.SetHandle(this, temp4);
+      IntPtr  nullHandle = ((IntPtr)0);
+      NativeHandleImpl.SetHandle(this, nullHandle);
     } // end LcOwGlobalProps::InternalCleanup.
 
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -104,11 +104,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOwGlobalProps* handle = (global::LcOwGlobalProps*)handleIn;
       // A null native pointer returns null instead of a wrapper.
       if (handle == null) return null;
-      NativeHandleInit temp6;
-      temp6.NativePtr = handle;
-      temp6.Ownership = ownership;
-      temp6.Source = parent;
-      res = new LcOwGlobalProps(ref temp6);
+      NativeHandleInit init;
+      init.NativePtr = handle;
+      init.Ownership = ownership;
+      init.Source = parent;
+      res = new LcOwGlobalProps(ref init);
       NativeHandleImpl.GetOwnership(res);
       return res;
     }

@@ -50,13 +50,13 @@ namespace Autodesk.Pelvotor.Api.Interop
         case NativeHandleOwnership.eWEAK_REFERENCE:
           if (queue)
           {
-            LcUWeakReferenceHandle* ptr3 = ((LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this));
-            if (ptr3 != null)
+            LcUWeakReferenceHandle* weakRefPtr = ((LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this));
+            if (weakRefPtr != null)
             {
               // The weak reference slot is cleared before release so a second cleanup finds null
               // and does not release it twice.
               NativeHandleImpl.SetWeakRef(this, 0);
-              Internal_ApiNative.NativeCalls.ReleaseWeakReference(ptr3);
+              Internal_ApiNative.NativeCalls.ReleaseWeakReference(weakRefPtr);
             }
           }
           else
@@ -97,12 +97,12 @@ namespace Autodesk.Pelvotor.Api.Interop
                       NativeHandle parent)
     {
       LcLComponentAffine3f newObj;
-      global::LcLComponentAffine3f* ptr0 = ((global::LcLComponentAffine3f*)handleIn.ToPointer());
+      global::LcLComponentAffine3f* nativePtr = ((global::LcLComponentAffine3f*)handleIn.ToPointer());
       // A null native pointer yields a null wrapper rather than an empty one.
-      if (ptr0 == null) return null;
+      if (nativePtr == null) return null;
       
       NativeHandleInit init;
-      init.NativePtr = ((void*)ptr0);
+      init.NativePtr = ((void*)nativePtr);
       init.Ownership = ownership;
       init.Source    = parent;
       newObj = new LcLComponentAffine3f(ref init);
@@ -385,12 +385,12 @@ namespace Autodesk.Pelvotor.Api.Interop
                           "Argument 'transform' has been Disposed",
                           "transform");
       }
-      global::LcLTransform3f* ptr1 = ((global::LcLTransform3f*)0);
+      global::LcLTransform3f* transformPtr = ((global::LcLTransform3f*)0);
       if (null != (NativeHandle)transform)
       {
-        ptr1 = ((global::LcLTransform3f*)NativeHandleImpl.GetHandle(transform));
+        transformPtr = ((global::LcLTransform3f*)NativeHandleImpl.GetHandle(transform));
       }
-              Internal_ApiNative.NativeCalls.ComponentAffine3fCombine((((global::LcLComponentAffine3f*)thisPtr)), ((global::LcLTransform3f*)ptr1));
+              Internal_ApiNative.NativeCalls.ComponentAffine3fCombine((((global::LcLComponentAffine3f*)thisPtr)), ((global::LcLTransform3f*)transformPtr));
       GC.KeepAlive(this);
     }
   }

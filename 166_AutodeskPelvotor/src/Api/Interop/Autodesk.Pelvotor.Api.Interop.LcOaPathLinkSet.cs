@@ -44,13 +44,13 @@ namespace Autodesk.Pelvotor.Api.Interop
         case NativeHandleOwnership.eWEAK_REFERENCE:
           if (queue)
           {
-            LcUWeakReferenceHandle* ptr3 = ((LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this));
-            if (ptr3 != null)
+            LcUWeakReferenceHandle* weakRefPtr = ((LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this));
+            if (weakRefPtr != null)
             {
               // Clearing the weak reference before releasing it keeps a repeated cleanup from
               // releasing it again.
               NativeHandleImpl.SetWeakRef(this, 0);
-              Internal_ApiNative.NativeCalls.ReleaseWeakReference(ptr3);
+              Internal_ApiNative.NativeCalls.ReleaseWeakReference(weakRefPtr);
             }
           }
           else
@@ -88,11 +88,11 @@ namespace Autodesk.Pelvotor.Api.Interop
                       NativeHandle parent)
     {
       LcOaPathLinkSet newObj;
-      global::LcOaPathLinkSet* ptr0 = ((global::LcOaPathLinkSet*)handleIn.ToPointer());
-      if (ptr0 == null) return null;
+      global::LcOaPathLinkSet* nativePtr = ((global::LcOaPathLinkSet*)handleIn.ToPointer());
+      if (nativePtr == null) return null;
       
       NativeHandleInit init;
-      init.NativePtr = ((void*)ptr0);
+      init.NativePtr = ((void*)nativePtr);
       init.Ownership = ownership;
       init.Source    = parent;
       newObj = new LcOaPathLinkSet(ref init);
@@ -135,10 +135,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       // The link pointer is read from the field 4 bytes into the model item's native object, which
       // assumes 32-bit pointers.
-      LcOaPathLink* ptr1 = ((LcOaPathLink*)(*((IntPtr*)((byte*)((void*)NativeHandleImpl.GetHandle(link)) + 4))));
+      LcOaPathLink* pathLinkPtr = ((LcOaPathLink*)(*((IntPtr*)((byte*)((void*)NativeHandleImpl.GetHandle(link)) + 4))));
       bool nativeRetVal2;
         // The native result is a byte; any non-zero value is treated as true.
-        byte retval3 = Internal_ApiNative.NativeCalls.PathLinkSetContains((((global::LcOaPathLinkSet*)thisPtr)), ((LcOaPathLink*)ptr1));
+        byte retval3 = Internal_ApiNative.NativeCalls.PathLinkSetContains((((global::LcOaPathLinkSet*)thisPtr)), ((LcOaPathLink*)pathLinkPtr));
         int tmpRetVal4;
         if (0 == retval3)
         {

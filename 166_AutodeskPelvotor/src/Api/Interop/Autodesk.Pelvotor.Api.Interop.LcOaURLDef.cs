@@ -45,11 +45,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         case NativeHandleOwnership.eWEAK_REFERENCE:
           if (queue)
           {
-            LcUWeakReferenceHandle* ptr3 = ((LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this));
-            if (ptr3 != null)
+            LcUWeakReferenceHandle* weakRefPtr = ((LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this));
+            if (weakRefPtr != null)
             {
               NativeHandleImpl.SetWeakRef(this, 0);
-              Internal_ApiNative.NativeCalls.ReleaseWeakReference(ptr3);
+              Internal_ApiNative.NativeCalls.ReleaseWeakReference(weakRefPtr);
             }
           }
           else
@@ -87,11 +87,11 @@ namespace Autodesk.Pelvotor.Api.Interop
                       NativeHandle parent)
     {
       LcOaURLDef newObj;
-      global::LcOaURLDef* ptr0 = ((global::LcOaURLDef*)handleIn.ToPointer());
-      if (ptr0 == null) return null;
+      global::LcOaURLDef* nativePtr = ((global::LcOaURLDef*)handleIn.ToPointer());
+      if (nativePtr == null) return null;
       
       NativeHandleInit init;
-      init.NativePtr = ((void*)ptr0);
+      init.NativePtr = ((void*)nativePtr);
       init.Ownership = ownership;
       init.Source    = parent;
       newObj = new LcOaURLDef(ref init);

@@ -15,27 +15,27 @@ namespace Autodesk.Pelvotor.Api.Interop {
 				throw new System.InvalidOperationException("Internal error: !Api::Interop::LcLAffine3f should be supressed for eEXTERNAL");
 			}
 			if (null != (void*)NativeHandleImpl.GetHandle(this)) {
-				NativeHandleOwnership local2 = NativeHandleImpl.GetOwnership(this);
+				NativeHandleOwnership ownership = NativeHandleImpl.GetOwnership(this);
 				// Only eWRAPPER and eREF_COUNTED handles are released here. Other ownerships, such
 				// as eEXTERNAL, leave the native object to its owner. eWEAK_REFERENCE handles drop
 				// only their weak-reference record.
-				if (NativeHandleOwnership.eWRAPPER != local2 && NativeHandleOwnership.eREF_COUNTED != local2) {
-					if (NativeHandleOwnership.eWEAK_REFERENCE == local2) {
+				if (NativeHandleOwnership.eWRAPPER != ownership && NativeHandleOwnership.eREF_COUNTED != ownership) {
+					if (NativeHandleOwnership.eWEAK_REFERENCE == ownership) {
 						// On the queued path the weak reference is cleared before it is released,
 						// so a second cleanup sees zero and does nothing.
 						if (queue) {
-							LcUWeakReferenceHandle* ptr4 = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-							if (null != ptr4) {
+							LcUWeakReferenceHandle* weakRefPtr = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
+							if (null != weakRefPtr) {
 								NativeHandleImpl.SetWeakRef(this, 0L);
-								LcUWeakReferenceHandle.Release(ptr4);
+								LcUWeakReferenceHandle.Release(weakRefPtr);
 							}
 						} else {
 							NativeHandleImpl.CleanupAnyWeakRef(this);
 						}
 					}
 				} else if (queue) {
-					global::LcLAffine3f* ptr7 = (global::LcLAffine3f*)NativeHandleImpl.GetHandle(this);
-					global::LcLAffine3f.QueueRelease(ptr7);
+					global::LcLAffine3f* thisPtr = (global::LcLAffine3f*)NativeHandleImpl.GetHandle(this);
+					global::LcLAffine3f.QueueRelease(thisPtr);
 				} else {
 					global::LcLAffine3f* thisPtr = (global::LcLAffine3f*)NativeHandleImpl.GetHandle(this);
 					if (null != thisPtr) {
@@ -56,9 +56,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public static NativeHandle InternalFactory(ref NativeHandleInit reserved) {
 			NativeHandleOwnership ownership3;
-			LcLAffine3f local2 = new LcLAffine3f (ref reserved);
-			ownership3 = NativeHandleImpl.GetOwnership(local2);
-			return local2;
+			LcLAffine3f wrapper = new LcLAffine3f (ref reserved);
+			ownership3 = NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 		public override bool IsReadOnly {
 			[return: MarshalAs(UnmanagedType.U1)]
@@ -67,21 +67,21 @@ namespace Autodesk.Pelvotor.Api.Interop {
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public static unsafe LcLAffine3f InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent) {
 			NativeHandleOwnership ownership3;
-			LcLAffine3f local3;
+			LcLAffine3f wrapper;
 			// The handle is used without copying, whatever the ownership. Unlike Transform3D, an
 			// eEXTERNAL pointer stays with its owner.
-			global::LcLAffine3f* ptr4 = (global::LcLAffine3f*)handleIn.ToPointer();
-			if (null == (void*)ptr4) {
+			global::LcLAffine3f* nativePtr = (global::LcLAffine3f*)handleIn.ToPointer();
+			if (null == (void*)nativePtr) {
 				return null;
 			}
 			NativeHandleInit local_init;
-			local_init.NativePtr = (void* )ptr4;
+			local_init.NativePtr = (void* )nativePtr;
 			local_init.Ownership = ownership;
 			local_init.Source = parent;
 			NativeHandleInit ref2 = local_init;
-			local3 = new LcLAffine3f (ref ref2);
-			ownership3 = NativeHandleImpl.GetOwnership(local3);
-			return local3;
+			wrapper = new LcLAffine3f (ref ref2);
+			ownership3 = NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 		internal unsafe global::LcLAffine3f* GetNativePtr() {
 			global::LcLAffine3f* thisPtr = (global::LcLAffine3f*)NativeHandleImpl.GetHandle(this);
@@ -115,22 +115,22 @@ namespace Autodesk.Pelvotor.Api {
 				throw new System.InvalidOperationException("Internal error: !Api::Transform3D should be supressed for eEXTERNAL");
 			}
 			if (null != (void*)NativeHandleImpl.GetHandle(this)) {
-				NativeHandleOwnership local2 = NativeHandleImpl.GetOwnership(this);
-				if (NativeHandleOwnership.eWRAPPER != local2 && NativeHandleOwnership.eREF_COUNTED != local2) {
-					if (NativeHandleOwnership.eWEAK_REFERENCE == local2) {
+				NativeHandleOwnership ownership = NativeHandleImpl.GetOwnership(this);
+				if (NativeHandleOwnership.eWRAPPER != ownership && NativeHandleOwnership.eREF_COUNTED != ownership) {
+					if (NativeHandleOwnership.eWEAK_REFERENCE == ownership) {
 						if (queue) {
-							LcUWeakReferenceHandle* ptr4 = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-							if (null != ptr4) {
+							LcUWeakReferenceHandle* weakRefPtr = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
+							if (null != weakRefPtr) {
 								NativeHandleImpl.SetWeakRef(this, 0L);
-								LcUWeakReferenceHandle.Release(ptr4);
+								LcUWeakReferenceHandle.Release(weakRefPtr);
 							}
 						} else {
 							NativeHandleImpl.CleanupAnyWeakRef(this);
 						}
 					}
 				} else if (queue) {
-					LcLTransform3f* ptr7 = (LcLTransform3f*)NativeHandleImpl.GetHandle(this);
-					LcLTransform3f.QueueRelease(ptr7);
+					LcLTransform3f* thisPtr = (LcLTransform3f*)NativeHandleImpl.GetHandle(this);
+					LcLTransform3f.QueueRelease(thisPtr);
 				} else {
 					void* thisPtr = (void*)NativeHandleImpl.GetHandle(this);
 					LcLTransform3f.Delete(thisPtr, (ulong)136);
@@ -158,8 +158,8 @@ namespace Autodesk.Pelvotor.Api {
 					// If allocation returns null, result stays null and the wrapper is built over
 					// a null handle rather than throwing.
 					if (null != copy) {
-						void* ptr6 = reserved.NativePtr;
-						LcLTransform3f.Copy(copy, (LcLTransform3f*)ptr6);
+						void* sourcePtr = reserved.NativePtr;
+						LcLTransform3f.Copy(copy, (LcLTransform3f*)sourcePtr);
 						result = copy;
 					}
 					committed = true;
@@ -174,9 +174,9 @@ namespace Autodesk.Pelvotor.Api {
 				reserved.Ownership = NativeHandleOwnership.eWRAPPER;
 			}
 			NativeHandleOwnership ownership13;
-			Transform3D local9 = new Transform3D (ref reserved);
-			ownership13 = NativeHandleImpl.GetOwnership(local9);
-			return local9;
+			Transform3D wrapper = new Transform3D (ref reserved);
+			ownership13 = NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 		public override bool IsReadOnly {
 			// This type is always read-only. Transform3DComponents instead derives read-only
@@ -187,12 +187,12 @@ namespace Autodesk.Pelvotor.Api {
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public static unsafe Transform3D InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent) {
 			// A null native pointer yields a null wrapper instead of an empty one.
-			LcLTransform3f* ptr3 = (LcLTransform3f*)handleIn.ToPointer();
-			if (null == (void*)ptr3) {
+			LcLTransform3f* nativePtr = (LcLTransform3f*)handleIn.ToPointer();
+			if (null == (void*)nativePtr) {
 				return null;
 			}
 			NativeHandleInit local_init;
-			local_init.NativePtr = (void* )ptr3;
+			local_init.NativePtr = (void* )nativePtr;
 			local_init.Ownership = ownership;
 			local_init.Source = parent;
 			NativeHandleInit ref2 = local_init;
@@ -204,8 +204,8 @@ namespace Autodesk.Pelvotor.Api {
 			if (null == obj) {
 				return false;
 			}
-			Transform3D local6 = obj as Transform3D;
-			if (null == (object)local6) {
+			Transform3D other = obj as Transform3D;
+			if (null == (object)other) {
 				return false;
 			}
 			// A disposed instance is never equal to anything, which matches GetHashCode returning
@@ -215,22 +215,22 @@ namespace Autodesk.Pelvotor.Api {
 			}
 			// Equality against a disposed wrapper is always false, even when it is the same
 			// object.
-			if (local6.IsDisposed) {
+			if (other.IsDisposed) {
 				GC.KeepAlive(this);
 				return false;
 			}
-			if (object.ReferenceEquals(this, local6)) {
+			if (object.ReferenceEquals(this, other)) {
 				return true;
 			}
-			LcLTransform3f* local6Ptr = (LcLTransform3f*)NativeHandleImpl.GetHandle(local6);
+			LcLTransform3f* otherPtr = (LcLTransform3f*)NativeHandleImpl.GetHandle(other);
 			// Two wrappers over the same native pointer are equal without a value comparison.
-			if (this.GetNativePtr() == local6Ptr) {
+			if (this.GetNativePtr() == otherPtr) {
 				return true;
 			}
 			// Exact comparison. Use TolerantEquals to allow floating-point differences.
-			bool paramResult7 = LcLTransform3f.OpEquals(this.GetNativePtr(), local6Ptr);
+			bool isEqual = LcLTransform3f.OpEquals(this.GetNativePtr(), otherPtr);
 			GC.KeepAlive(this);
-			return paramResult7;
+			return isEqual;
 		}
 		internal unsafe LcLTransform3f* GetNativePtr() {
 			LcLTransform3f* thisPtr = (LcLTransform3f*)NativeHandleImpl.GetHandle(this);
@@ -243,48 +243,48 @@ namespace Autodesk.Pelvotor.Api {
 			NativeHandleImpl.RuntimeChecks(this, true);
 			// The classification reads the first int of the native block as flags. Zero means no
 			// component is present.
-			bool paramResult3 = *(int*)NativeHandleImpl.GetHandle(this) == 0;
+			bool isIdentity = *(int*)NativeHandleImpl.GetHandle(this) == 0;
 			GC.KeepAlive(this);
-			return paramResult3;
+			return isIdentity;
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsTranslation() {
 			NativeHandleImpl.RuntimeChecks(this, true);
-			bool paramResult3 = *(int*)NativeHandleImpl.GetHandle(this) == 16;
+			bool isTranslation = *(int*)NativeHandleImpl.GetHandle(this) == 16;
 			GC.KeepAlive(this);
-			return paramResult3;
+			return isTranslation;
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsRotation() {
 			NativeHandleImpl.RuntimeChecks(this, true);
-			bool paramResult3 = *(int*)NativeHandleImpl.GetHandle(this) == 1;
+			bool isRotation = *(int*)NativeHandleImpl.GetHandle(this) == 1;
 			GC.KeepAlive(this);
-			return paramResult3;
+			return isRotation;
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsUniformScale() {
 			NativeHandleImpl.RuntimeChecks(this, true);
-			bool paramResult3 = *(int*)NativeHandleImpl.GetHandle(this) == 2;
+			bool isUniformScale = *(int*)NativeHandleImpl.GetHandle(this) == 2;
 			GC.KeepAlive(this);
-			return paramResult3;
+			return isUniformScale;
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsLinear() {
 			NativeHandleImpl.RuntimeChecks(this, true);
 			// Only the low three bits may be set. For example, 2 or 1 pass, but 16 fails because
 			// the mask keeps that bit.
-			bool paramResult3 = (*(int*)NativeHandleImpl.GetHandle(this) & unchecked ((int )(uint )0xfffffff8)) == 0;
+			bool isLinear = (*(int*)NativeHandleImpl.GetHandle(this) & unchecked ((int )(uint )0xfffffff8)) == 0;
 			GC.KeepAlive(this);
-			return paramResult3;
+			return isLinear;
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsAffine() {
 			NativeHandleImpl.RuntimeChecks(this, true);
 			// This mask also leaves the bit of value 16 clear, so a translation result (16) counts
 			// as affine but not as linear.
-			bool paramResult3 = (*(int*)NativeHandleImpl.GetHandle(this) & unchecked ((int )(uint )0xffffffe8)) == 0;
+			bool isAffine = (*(int*)NativeHandleImpl.GetHandle(this) & unchecked ((int )(uint )0xffffffe8)) == 0;
 			GC.KeepAlive(this);
-			return paramResult3;
+			return isAffine;
 		}
 		public Matrix3 Linear {
 			get {
@@ -307,12 +307,12 @@ namespace Autodesk.Pelvotor.Api {
 				throw new System.ArgumentException("Argument 'transform' has been Disposed", "transform");
 			}
 			// With no tolerance given, the library's default epsilon multiplier is used.
-			bool paramResult5 = LcLTransform3f.TolerantEquals((LcLTransform3f*)NativeHandleImpl.GetHandle(this), (LcLTransform3f*)NativeHandleImpl.GetHandle(transform), LcMath.EpsilonMultiplier());
+			bool isEqual = LcLTransform3f.TolerantEquals((LcLTransform3f*)NativeHandleImpl.GetHandle(this), (LcLTransform3f*)NativeHandleImpl.GetHandle(transform), LcMath.EpsilonMultiplier());
 			// Both wrappers are kept alive until the native call returns, so neither handle is
 			// freed mid-call.
 			GC.KeepAlive(transform);
 			GC.KeepAlive(this);
-			return paramResult5;
+			return isEqual;
 		}
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool TolerantEquals(Autodesk.Pelvotor.Api.Transform3D transform,double tolerance) {
@@ -323,17 +323,17 @@ namespace Autodesk.Pelvotor.Api {
 			if (null != (object)transform && transform.IsDisposed) {
 				throw new System.ArgumentException("Argument 'transform' has been Disposed", "transform");
 			}
-			bool paramResult6 = LcLTransform3f.TolerantEquals((LcLTransform3f*)NativeHandleImpl.GetHandle(this), (LcLTransform3f*)NativeHandleImpl.GetHandle(transform), tolerance);
+			bool isEqual = LcLTransform3f.TolerantEquals((LcLTransform3f*)NativeHandleImpl.GetHandle(this), (LcLTransform3f*)NativeHandleImpl.GetHandle(transform), tolerance);
 			GC.KeepAlive(transform);
 			GC.KeepAlive(tolerance);
 			GC.KeepAlive(this);
-			return paramResult6;
+			return isEqual;
 		}
 		internal unsafe uint CalcHashCode() {
 			NativeHandleImpl.RuntimeChecks(this, true);
-			uint result3 = LcLTransform3f.MakeHash((LcLTransform3f*)NativeHandleImpl.GetHandle(this));
+			uint hashCode = LcLTransform3f.MakeHash((LcLTransform3f*)NativeHandleImpl.GetHandle(this));
 			GC.KeepAlive(this);
-			return result3;
+			return hashCode;
 		}
 	}}
 namespace Autodesk.Pelvotor.Api {
@@ -358,22 +358,22 @@ namespace Autodesk.Pelvotor.Api {
 				throw new System.InvalidOperationException("Internal error: !Api::Transform3DComponents should be supressed for eEXTERNAL");
 			}
 			if (null != (void*)NativeHandleImpl.GetHandle(this)) {
-				NativeHandleOwnership local2 = NativeHandleImpl.GetOwnership(this);
-				if (NativeHandleOwnership.eWRAPPER != local2 && NativeHandleOwnership.eREF_COUNTED != local2) {
-					if (NativeHandleOwnership.eWEAK_REFERENCE == local2) {
+				NativeHandleOwnership ownership = NativeHandleImpl.GetOwnership(this);
+				if (NativeHandleOwnership.eWRAPPER != ownership && NativeHandleOwnership.eREF_COUNTED != ownership) {
+					if (NativeHandleOwnership.eWEAK_REFERENCE == ownership) {
 						if (queue) {
-							LcUWeakReferenceHandle* ptr4 = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-							if (null != ptr4) {
+							LcUWeakReferenceHandle* weakRefPtr = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
+							if (null != weakRefPtr) {
 								NativeHandleImpl.SetWeakRef(this, 0L);
-								LcUWeakReferenceHandle.Release(ptr4);
+								LcUWeakReferenceHandle.Release(weakRefPtr);
 							}
 						} else {
 							NativeHandleImpl.CleanupAnyWeakRef(this);
 						}
 					}
 				} else if (queue) {
-					global::LcLComponentAffine3f* ptr7 = (global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this);
-					global::LcLComponentAffine3f.QueueRelease(ptr7);
+					global::LcLComponentAffine3f* thisPtr = (global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this);
+					global::LcLComponentAffine3f.QueueRelease(thisPtr);
 				} else {
 					global::LcLComponentAffine3f* thisPtr = (global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this);
 					if (null != thisPtr) {
@@ -390,9 +390,9 @@ namespace Autodesk.Pelvotor.Api {
 		protected override unsafe void* InternalWR() {
 			// The weak reference targets this wrapper's native object. Callers expect a valid
 			// handle here.
-			LcUWeakReferenceHandle* result1 = LcLWeakTransform3DComponents.makeWeakRef((LcUWeakReferenceTarget*)this.GetNativePtr());
+			LcUWeakReferenceHandle* weakRefPtr = LcLWeakTransform3DComponents.makeWeakRef((LcUWeakReferenceTarget*)this.GetNativePtr());
 			GC.KeepAlive(this);
-			return (void* )result1;
+			return (void* )weakRefPtr;
 		}
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		[SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -401,9 +401,9 @@ namespace Autodesk.Pelvotor.Api {
 		[SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		public static NativeHandle InternalFactory(ref NativeHandleInit reserved) {
 			NativeHandleOwnership ownership3;
-			Transform3DComponents local2 = new Transform3DComponents (ref reserved);
-			ownership3 = NativeHandleImpl.GetOwnership(local2);
-			return local2;
+			Transform3DComponents wrapper = new Transform3DComponents (ref reserved);
+			ownership3 = NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 		public override bool IsReadOnly {
 			[return: MarshalAs(UnmanagedType.U1)]
@@ -412,19 +412,19 @@ namespace Autodesk.Pelvotor.Api {
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public static unsafe Transform3DComponents InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent) {
 			NativeHandleOwnership ownership3;
-			Transform3DComponents local3;
-			global::LcLComponentAffine3f* ptr4 = (global::LcLComponentAffine3f*)handleIn.ToPointer();
-			if (null == (void*)ptr4) {
+			Transform3DComponents wrapper;
+			global::LcLComponentAffine3f* nativePtr = (global::LcLComponentAffine3f*)handleIn.ToPointer();
+			if (null == (void*)nativePtr) {
 				return null;
 			}
 			NativeHandleInit local_init;
-			local_init.NativePtr = (void* )ptr4;
+			local_init.NativePtr = (void* )nativePtr;
 			local_init.Ownership = ownership;
 			local_init.Source = parent;
 			NativeHandleInit ref2 = local_init;
-			local3 = new Transform3DComponents (ref ref2);
-			ownership3 = NativeHandleImpl.GetOwnership(local3);
-			return local3;
+			wrapper = new Transform3DComponents (ref ref2);
+			ownership3 = NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 		internal unsafe global::LcLComponentAffine3f* GetNativePtr() {
 			global::LcLComponentAffine3f* thisPtr = (global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this);
@@ -469,8 +469,8 @@ namespace Autodesk.Pelvotor.Api {
 		}
 		internal unsafe uint CalcHashCode() {
 			NativeHandleImpl.RuntimeChecks(this, true);
-			uint result3 = global::LcLComponentAffine3f.MakeHash((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
+			uint hashCode = global::LcLComponentAffine3f.MakeHash((global::LcLComponentAffine3f*)NativeHandleImpl.GetHandle(this));
 			GC.KeepAlive(this);
-			return result3;
+			return hashCode;
 		}
 	}}

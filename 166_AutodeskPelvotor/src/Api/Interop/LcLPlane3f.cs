@@ -566,8 +566,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcLPos3f* v2Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v2);
       // Null is forwarded when no barycentric vector is given; otherwise the native call
       // overwrites that vector's contents.
-      global::LcLVec3f* native6 = (barycentric != null) ? (global::LcLVec3f*)NativeHandleImpl.GetHandle(barycentric) : (null);
-      retValue = LcLPlane3f_IsPointInTri3f(pPtr, normalPtr, v0Ptr, v1Ptr, v2Ptr, native6);
+      global::LcLVec3f* barycentricPtr = (barycentric != null) ? (global::LcLVec3f*)NativeHandleImpl.GetHandle(barycentric) : (null);
+      retValue = LcLPlane3f_IsPointInTri3f(pPtr, normalPtr, v0Ptr, v1Ptr, v2Ptr, barycentricPtr);
       GC.KeepAlive(p);
       GC.KeepAlive(normal);
       GC.KeepAlive(v0);
@@ -643,8 +643,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcLPos3f* v2Ptr = (global::LcLPos3f*)NativeHandleImpl.GetHandle(v2);
       // The barycentric output is optional here as well: null is forwarded, otherwise the given
       // vector is overwritten.
-      global::LcLVec3f* native5 = (barycentric != null) ? (global::LcLVec3f*)NativeHandleImpl.GetHandle(barycentric) : (null);
-      retValue = LcLPlane3f_IsPointInTri3p3(pPtr, v0Ptr, v1Ptr, v2Ptr, native5);
+      global::LcLVec3f* barycentricPtr = (barycentric != null) ? (global::LcLVec3f*)NativeHandleImpl.GetHandle(barycentric) : (null);
+      retValue = LcLPlane3f_IsPointInTri3p3(pPtr, v0Ptr, v1Ptr, v2Ptr, barycentricPtr);
       GC.KeepAlive(p);
       GC.KeepAlive(v0);
       GC.KeepAlive(v1);

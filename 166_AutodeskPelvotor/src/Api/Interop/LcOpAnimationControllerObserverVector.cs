@@ -59,11 +59,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 				}
 				else
 				{
-					ix* handle3 = (ix*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
+					ix* thisPtr = (ix*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
 					GC.KeepAlive((object)this);
-					if (handle3 != null)
+					if (thisPtr != null)
 					{
-						NativeFunctions.uai(handle3, 1u);
+						NativeFunctions.uai(thisPtr, 1u);
 					}
 				}
 			}

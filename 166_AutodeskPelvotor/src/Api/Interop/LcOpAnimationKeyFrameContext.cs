@@ -56,9 +56,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 				}
 				else
 				{
-					void* handle3 = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
+					void* thisPtr = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
 					GC.KeepAlive((object)this);
-					Module1.delete(handle3, 152uL);
+					Module1.delete(thisPtr, 152uL);
 				}
 			}
 			// Zeroing the handle after release makes repeated cleanup a no-op.

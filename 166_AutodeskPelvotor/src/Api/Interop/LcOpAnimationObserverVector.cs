@@ -60,11 +60,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 				}
 				else
 				{
-					iw* handle3 = (iw*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
+					iw* thisPtr = (iw*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
 					GC.KeepAlive((object)this);
-					if (handle3 != null)
+					if (thisPtr != null)
 					{
-						NativeFunctions.uay(handle3, 1u);
+						NativeFunctions.uay(thisPtr, 1u);
 					}
 				}
 			}

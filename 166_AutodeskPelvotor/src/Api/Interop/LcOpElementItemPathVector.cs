@@ -209,8 +209,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
-      var arg1 = index;
-      var ret = __Internal.OptionSetGetFindSelection((global::LcOpOptionSet*) thisPtr, arg1);
+      var ret = __Internal.OptionSetGetFindSelection((global::LcOpOptionSet*) thisPtr, index);
       var __ret = ret;
       GC.KeepAlive(index);
       var __ret0 = Selection.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
@@ -226,8 +225,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
-      var arg1 = index;
-      var ret = __Internal.OptionSetEditFindSelection((global::LcOpOptionSet*) thisPtr, arg1);
+      var ret = __Internal.OptionSetEditFindSelection((global::LcOpOptionSet*) thisPtr, index);
       var __ret = ret;
       GC.KeepAlive(index);
       var __ret0 = Selection.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
@@ -255,8 +253,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       // The native call receives only the raw pointer, so both wrappers are kept alive until it
       // returns.
       var ownedThisObjectPtr = NativeHandleImpl.GetHandle(__ownedThisObject).ToPointer();
-      var arg1 = index;
-      __Internal.OptionSetSetFindSelection((global::LcOpOptionSet*) thisPtr, arg1, (LcOpFindSelection*) ownedThisObjectPtr);
+      __Internal.OptionSetSetFindSelection((global::LcOpOptionSet*) thisPtr, index, (LcOpFindSelection*) ownedThisObjectPtr);
       GC.KeepAlive(index);
       GC.KeepAlive(__ownedThisObject);
       GC.KeepAlive(this);
@@ -277,8 +274,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
-      var arg1 = index;
-      var ret = __Internal.OptionSetGetElementItemPath((global::LcOpOptionSet*) thisPtr, arg1);
+      var ret = __Internal.OptionSetGetElementItemPath((global::LcOpOptionSet*) thisPtr, index);
       var __ret = ret;
       GC.KeepAlive(index);
       var __ret0 = SavedItemReference.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
@@ -290,8 +286,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
-      var arg1 = index;
-      var ret = __Internal.OptionSetEditElementItemPath((global::LcOpOptionSet*) thisPtr, arg1);
+      var ret = __Internal.OptionSetEditElementItemPath((global::LcOpOptionSet*) thisPtr, index);
       var __ret = ret;
       GC.KeepAlive(index);
       var __ret0 = SavedItemReference.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
@@ -317,8 +312,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       var __ownedThisObject = path;
       // Raw pointer handed to native code; the wrapper is kept alive until after the call.
       var ownedThisObjectPtr = NativeHandleImpl.GetHandle(__ownedThisObject).ToPointer();
-      var arg1 = index;
-      __Internal.OptionSetSetElementItemPath((global::LcOpOptionSet*) thisPtr, arg1, (LcOpElementItemPath*) ownedThisObjectPtr);
+      __Internal.OptionSetSetElementItemPath((global::LcOpOptionSet*) thisPtr, index, (LcOpElementItemPath*) ownedThisObjectPtr);
       GC.KeepAlive(index);
       GC.KeepAlive(__ownedThisObject);
       GC.KeepAlive(this);

@@ -159,12 +159,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'progress' has been Disposed", "progress");
       }
-      LcOpProgress* param0 = null;
+      LcOpProgress* progressPtr = null;
       if (progress!=null)
       {
-        param0 = (LcOpProgress*)((IntPtr)(progress.GetHandle())).ToPointer();
+        progressPtr = (LcOpProgress*)((IntPtr)(progress.GetHandle())).ToPointer();
       }
-      bool result = NativeMethods.MarshalLcOpKernel_CloseFileHandles((global::LcOpKernel*)handle.ToPointer(),param0);
+      bool result = NativeMethods.MarshalLcOpKernel_CloseFileHandles((global::LcOpKernel*)handle.ToPointer(),progressPtr);
       // Keeps the progress object alive until the native call that uses its handle returns.
       GC.KeepAlive(progress);
       GC.KeepAlive(this);
@@ -196,12 +196,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'index_path' has been Disposed", "index_path");
       }
-      global::LcUInt32Vector* param0 = null;
+      global::LcUInt32Vector* indexPathPtr = null;
       if (index_path!=null)
       {
-        param0 = (global::LcUInt32Vector*)((IntPtr)(index_path.GetHandle())).ToPointer();
+        indexPathPtr = (global::LcUInt32Vector*)((IntPtr)(index_path.GetHandle())).ToPointer();
       }
-      LcOaPathLink* res = NativeMethods.MarshalLcOpKernel_ResolveIndexPath((global::LcOpKernel*)handle.ToPointer(),param0);
+      LcOaPathLink* res = NativeMethods.MarshalLcOpKernel_ResolveIndexPath((global::LcOpKernel*)handle.ToPointer(),indexPathPtr);
       GC.KeepAlive(index_path);
       // The resolved item is created with this kernel as parent, tying its lifetime to the kernel
       // wrapper.

@@ -27,9 +27,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 				{
 					if (queue)
 					{
-						void* ptr1 = (void*)(IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+						void* thisPtr = (void*)(IntPtr)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
-						NativeMethods.DeleteRedlineListDelayed((global::LcOpRedlineList *) ptr1);
+						NativeMethods.DeleteRedlineListDelayed((global::LcOpRedlineList *) thisPtr);
 
 					}
 					else

@@ -42,10 +42,10 @@ namespace Autodesk.Pelvotor.Api.Interop
                     else
                     {
                         // The native object is kept and marked eEXTERNAL instead of being deleted.
-                        global::LcOpRenderSetting* handle1 = (global::LcOpRenderSetting*)((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
+                        global::LcOpRenderSetting* thisPtr = (global::LcOpRenderSetting*)((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
                         GC.KeepAlive(this);
-                        if (handle1 != null)
-                            NativeFunctions.LcOpRenderSetting_SetOwnership(handle1, NativeHandleOwnership.eEXTERNAL);
+                        if (thisPtr != null)
+                            NativeFunctions.LcOpRenderSetting_SetOwnership(thisPtr, NativeHandleOwnership.eEXTERNAL);
                     }
                 }
                 else if (NativeHandleOwnership.eWEAK_REFERENCE == ownership)

@@ -46,10 +46,10 @@ namespace Autodesk.Pelvotor.Api.Interop
                     {
                         // On the other path the native object is not deleted; it is marked
                         // eEXTERNAL so the native side takes over ownership.
-                        global::LcOpToneMapping* handle1 = (global::LcOpToneMapping*)((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
+                        global::LcOpToneMapping* thisPtr = (global::LcOpToneMapping*)((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
                         GC.KeepAlive(this);
-                        if (handle1 != null)
-                            NativeFunctions.LcOpToneMapping_SetOwnership(handle1, NativeHandleOwnership.eEXTERNAL);
+                        if (thisPtr != null)
+                            NativeFunctions.LcOpToneMapping_SetOwnership(thisPtr, NativeHandleOwnership.eEXTERNAL);
                     }
                 }
                 else if (NativeHandleOwnership.eWEAK_REFERENCE == ownership)

@@ -45,13 +45,13 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
             else
             {
-              global::LcUAutoCIPAction* native3;
-              native3 = (global::LcUAutoCIPAction*)NativeHandleImpl.GetHandle (this);
+              global::LcUAutoCIPAction* thisPtr;
+              thisPtr = (global::LcUAutoCIPAction*)NativeHandleImpl.GetHandle (this);
               GC.KeepAlive (this);
               // The handle is read again here, so null is checked before the release call.
-              if (native3 != default(global::LcUAutoCIPAction*))
+              if (thisPtr != default(global::LcUAutoCIPAction*))
               {
-                NativeFunctions.vjf (native3, 1U);
+                NativeFunctions.vjf (thisPtr, 1U);
               }
             }
             break;

@@ -45,13 +45,13 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
             else
             {
-              global::LcUAutoCIPPlugin* native3;
-              native3 = (global::LcUAutoCIPPlugin*)NativeHandleImpl.GetHandle (this);
+              global::LcUAutoCIPPlugin* thisPtr;
+              thisPtr = (global::LcUAutoCIPPlugin*)NativeHandleImpl.GetHandle (this);
               GC.KeepAlive (this);
               // The handle is read again here, so null is checked before the release call.
-              if (native3 != default(global::LcUAutoCIPPlugin*))
+              if (thisPtr != default(global::LcUAutoCIPPlugin*))
               {
-                NativeFunctions.vjb (native3, 1U);
+                NativeFunctions.vjb (thisPtr, 1U);
               }
             }
             break;

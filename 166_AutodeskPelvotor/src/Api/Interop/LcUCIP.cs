@@ -44,10 +44,10 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
             else
             {
-              void* native3;
-              native3 = (void*)NativeHandleImpl.GetHandle (this);
+              void* thisPtr;
+              thisPtr = (void*)NativeHandleImpl.GetHandle (this);
               GC.KeepAlive (this);
-              Module1.delete (native3, 1uL);
+              Module1.delete (thisPtr, 1uL);
             }
             break;
           // A weak reference releases only its weak handle, not the object behind it.

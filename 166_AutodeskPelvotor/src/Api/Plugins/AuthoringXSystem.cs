@@ -46,14 +46,14 @@ partial class FileMetadata: NativeHandle
         // object it points at.
         if (queue)
         {
-          LcUWeakReferenceHandle* ptr2
+          LcUWeakReferenceHandle* weakRefPtr
             = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-          if(ptr2!=(void*)0)
+          if(weakRefPtr!=(void*)0)
           {
             // The field is cleared before the release, so a second cleanup pass sees zero and
             // cannot release the same weak handle twice.
             NativeHandleImpl.SetWeakRef(this, 0);
-            LcUWeakReferenceHandle.DRelease(ptr2);
+            LcUWeakReferenceHandle.DRelease(weakRefPtr);
           }
         }
         else
@@ -312,12 +312,12 @@ partial class LcUSQLite: NativeHandle
       case NativeHandleOwnership.eWEAK_REFERENCE:
         if (queue)
         {
-          LcUWeakReferenceHandle* ptr2
+          LcUWeakReferenceHandle* weakRefPtr
             = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-          if(ptr2!=(void*)0)
+          if(weakRefPtr!=(void*)0)
           {
             NativeHandleImpl.SetWeakRef(this, 0);
-            LcUWeakReferenceHandle.DRelease(ptr2);
+            LcUWeakReferenceHandle.DRelease(weakRefPtr);
           }
         }
         else
@@ -413,12 +413,12 @@ partial class LcUSQLiteConnection: NativeHandle
       case NativeHandleOwnership.eWEAK_REFERENCE:
         if (queue)
         {
-          LcUWeakReferenceHandle* ptr2
+          LcUWeakReferenceHandle* weakRefPtr
             = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
-          if(ptr2!=(void*)0)
+          if(weakRefPtr!=(void*)0)
           {
             NativeHandleImpl.SetWeakRef(this, 0);
-            LcUWeakReferenceHandle.DRelease(ptr2);
+            LcUWeakReferenceHandle.DRelease(weakRefPtr);
           }
         }
         else
