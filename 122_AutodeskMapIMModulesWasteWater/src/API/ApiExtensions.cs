@@ -558,20 +558,20 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
             string dirName = files[0].DirectoryName;
             for (int i = 1; i < files.Length; ++i)
             {
-                string appendFileName2;
+                string fileNameToAppend;
                 if (files[i].DirectoryName.Equals(dirName))
                 {
-                    appendFileName2 = files[i].Name;
+                    fileNameToAppend = files[i].Name;
                 }
                 else
                 {
-                    appendFileName2 = files[i].FullName;
+                    fileNameToAppend = files[i].FullName;
                     dirName = files[i].DirectoryName;
                 }
 
                 // Entries are separated by "|"; for example C:\a\x.txt then C:\a\y.txt gives
                 // "C:\a\x.txt|y.txt".
-                string appendStr = string.Format("|{0}", appendFileName2);
+                string appendStr = string.Format("|{0}", fileNameToAppend);
                 // Stops appending once the attribute would reject the value, for example by
                 // length, so the stored list may hold fewer files than given; the first file is
                 // never checked.

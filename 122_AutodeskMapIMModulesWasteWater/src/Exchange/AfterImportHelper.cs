@@ -279,7 +279,7 @@ and b.FID_IMPORT = a.FID_IMPORT
 
             foreach (Feature flSectionItem in flSection)
             {
-                Section item = new Section(flSectionItem);
+                Section section = new Section(flSectionItem);
 
                 if (fallbackClassifier == null && !isClassifierMissingWarningShown)
                 {
@@ -288,7 +288,7 @@ and b.FID_IMPORT = a.FID_IMPORT
                         // Set before the lookup so a failing lookup is tried only once for the
                         // whole sequence, not once per section.
                         isClassifierMissingWarningShown = true; // If the fallbackClassifier is null, then it cannot be retrieved and should not be retried
-                        fallbackClassifier = ClassificationRegistry.GetDefaultClassifier(item.Connection);
+                        fallbackClassifier = ClassificationRegistry.GetDefaultClassifier(section.Connection);
                     }
                     catch (RegistryException ex)
                     {
@@ -298,7 +298,7 @@ and b.FID_IMPORT = a.FID_IMPORT
                     }
                 }
 
-                foreach (var currentInspection in item.Inspections)
+                foreach (var currentInspection in section.Inspections)
                 {
                     // Create Dictionary with Damagenumber
                     var damageNrToSectionObservation = new Dictionary<long, List<SectionObservation>>();

@@ -1558,7 +1558,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         /// thread. The semaphore has two slots, so at most two syncs can be pending at once.
         /// Further ticks return at once instead of piling up behind a busy UI thread.
         /// </summary>
-        void SyncUI([NotNull] object obj)
+        void SyncUI([NotNull] object state)
         {
             if (!syncUISemaphore.WaitOne(0))
             {

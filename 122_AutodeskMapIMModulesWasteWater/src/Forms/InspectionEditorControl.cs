@@ -205,20 +205,20 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             // dialog is hidden were already filtered out above.
             if (this.SectionChanged != null && e.Manually && !this.Dialog.GridMode)
             {
-                SectionChangedEventArgs e1 = new SectionChangedEventArgs(); 
+                SectionChangedEventArgs sectionChangedArgs = new SectionChangedEventArgs(); 
                 // Section is only stored by this class, never updated by it, so oldSection is
                 // whatever the host last assigned.
-                e1.oldSection = Section;
+                sectionChangedArgs.oldSection = Section;
                 long featID = this.Dialog.Record.Fid(this.Dialog.Record.Index);
                 Data.Feature newFet = this.Dialog.Connection.FeatureClasses["WW_SECTION"].GetFeature(featID);
                 // newSection stays null when the current record has no matching WW_SECTION
                 // feature.
                 if (newFet != null)
                 {
-                    e1.newSection = new Section(newFet);
+                    sectionChangedArgs.newSection = new Section(newFet);
                 }
 
-                this.SectionChanged(this, e1);
+                this.SectionChanged(this, sectionChangedArgs);
             }
         }
         #endregion

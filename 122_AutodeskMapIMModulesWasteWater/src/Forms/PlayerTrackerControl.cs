@@ -137,11 +137,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             Pen blackPen = new Pen(Color.Black);
             // Drawing goes to an offscreen bitmap, which is copied to the panel in one call.
             Bitmap offScreenBmp = new Bitmap(this.TrackerPanel.Width, this.TrackerPanel.Height);
-            Graphics g2 = Graphics.FromImage(offScreenBmp);
+            Graphics offScreenGraphics = Graphics.FromImage(offScreenBmp);
 
             // The track is inset by margin on each side, so its usable width is Width - 2 *
             // margin.
-            g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.IconAsImage.ArrowHorizontal,
+            offScreenGraphics.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.IconAsImage.ArrowHorizontal,
                                 new Rectangle(margin, 0, TrackerPanel.Width - margin * 2, TrackerPanel.Height)); // Draw TrackBar Background
 
             int positionX = margin;
@@ -155,24 +155,24 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 double ratio = player.Ctlcontrols.currentPosition / player.currentMedia.duration;
                 positionX = (int)(ratio * (TrackerPanel.Width - 2 * margin)) + margin;
                 curPosX = positionX;
-                g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.ChevronDown,
+                offScreenGraphics.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.ChevronDown,
                     new Point(positionX - 4, -4));
             }
             else if (bMouseDown)
             {
                 // During a drag the cursor follows the mouse, not the player.
-                g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.ChevronDown,
+                offScreenGraphics.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.ChevronDown,
                     new Point(curPosX - 4, 0));
             }
             else
             {
                 // Without media the cursor rests at the left end of the track.
-                g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.ChevronDown,
+                offScreenGraphics.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.ChevronDown,
                     new Point(positionX - 4, -4));
             }
 
             e.Graphics.DrawImage(offScreenBmp, 0, 0);
-            g2.Dispose();
+            offScreenGraphics.Dispose();
             offScreenBmp.Dispose();
         }
 

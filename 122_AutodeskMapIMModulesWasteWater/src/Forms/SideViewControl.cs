@@ -675,12 +675,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                         positionLabels[newCount - 1].Right, observationY);
                 }
 
-                ObservationType type1 = observation.GetObservationType(classifier);
+                ObservationType observationType = observation.GetObservationType(classifier);
 
                 // Values strictly between 0 and 6 draw a marker left of the pipe, values strictly
                 // between 6 and 12 draw one on the right, and exactly 6 or 12 draw a circle. Any
                 // other value draws nothing.
-                if (type1 == ObservationType.PointDamage)
+                if (observationType == ObservationType.PointDamage)
                 {
                     if (observation.PositionFrom != null)
                     {
@@ -709,7 +709,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 // Draws a red bar from the start to the end position. It is drawn only when the
                 // end observation and its position exist. For the group band, both ends map from
                 // the bottom, so start and end swap to keep the top above the bottom.
-                if (type1 == ObservationType.LongitudinalDamageStart)
+                if (observationType == ObservationType.LongitudinalDamageStart)
                 {
                     if (observation.LongitudinalEndObservation != null)
                     {

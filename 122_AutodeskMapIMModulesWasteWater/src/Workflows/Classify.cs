@@ -108,8 +108,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
             // Only imports whose STEPS_COMPLETED equals the fixed value are offered for selection.
             foreach ( Feature import in importFeatureClass.GetFeatures( "STEPS_COMPLETED = :value", new DataParameter[] { new DataParameter( "value", DbDataType.Int32, 60, System.Data.ParameterDirection.Input ) } ) )
             {
-                Import data1 = new Import( import );
-                items.Add( new ComboBoxData.DataItem( data1.Name, data1 ) );
+                Import importItem = new Import( import );
+                items.Add( new ComboBoxData.DataItem( importItem.Name, importItem ) );
             }
             importsData.AvailableItems = items.ToArray();
 

@@ -1037,14 +1037,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
         }
 
         // finally add the button for browing/opening the internal medi file name
-        Button original2 = (Button)GridMediaSettings.Children[ 4 ];
+        Button originalButton = (Button)GridMediaSettings.Children[ 4 ];
         Button button = new Button();
-        button.HorizontalAlignment = original2.HorizontalAlignment;
-        button.VerticalAlignment = original2.VerticalAlignment;
-        button.Content = original2.Content;
-        button.MinHeight = original2.MinHeight;
-        button.MinWidth = original2.MinWidth;
-        button.SetValue( Grid.ColumnProperty, original2.GetValue( Grid.ColumnProperty ) );
+        button.HorizontalAlignment = originalButton.HorizontalAlignment;
+        button.VerticalAlignment = originalButton.VerticalAlignment;
+        button.Content = originalButton.Content;
+        button.MinHeight = originalButton.MinHeight;
+        button.MinWidth = originalButton.MinWidth;
+        button.SetValue( Grid.ColumnProperty, originalButton.GetValue( Grid.ColumnProperty ) );
         button.SetValue( Grid.RowProperty, row );
         button.Click += ButtonMediaFileName_Click;
         GridMediaSettings.Children.Add( button );
@@ -1190,21 +1190,21 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
         // it must be rooted and writeable.
         if( !string.IsNullOrEmpty( dir ) )
         {
-          bool ok2;
+          bool isLocationValid;
           try
           {
             DirectoryInfo diri = new DirectoryInfo( dir );
-            ok2 = Path.IsPathRooted( dir ) && diri.IsWriteable();
+            isLocationValid = Path.IsPathRooted( dir ) && diri.IsWriteable();
           }
           catch( Exception )
           {
-            ok2 = false;
+            isLocationValid = false;
           }
 
           // Every row is checked even after one fails, so each bad box gets highlighted.
-          ok &= ok2;
+          ok &= isLocationValid;
 
-          if( !ok2 )
+          if( !isLocationValid )
           {
             box.Background = new System.Windows.Media.SolidColorBrush( System.Windows.Media.Color.FromArgb( 128, 255, 64, 0 ) );
           }
