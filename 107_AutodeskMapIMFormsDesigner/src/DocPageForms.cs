@@ -50,21 +50,21 @@ public partial class DocPageForms : DocumentAdminPage
 		SqlTree.Document = base.Document;
 		((TreeView)SqlTree).HideSelection = false;
 		SqlTree.ShowDefaultSearchMenu = false;
-		TreeDefinition item = base.Document.Connection.TreeExplorer.Definitions[1L];
+		TreeDefinition treeDefinition = base.Document.Connection.TreeExplorer.Definitions[1L];
 		// Tree definitions that are missing are skipped.
-		if (item != null)
+		if (treeDefinition != null)
 		{
-			SqlTree.Definitions.Add(item);
+			SqlTree.Definitions.Add(treeDefinition);
 		}
-		item = base.Document.Connection.TreeExplorer.Definitions[2L];
-		if (item != null)
+		treeDefinition = base.Document.Connection.TreeExplorer.Definitions[2L];
+		if (treeDefinition != null)
 		{
-			SqlTree.Definitions.Add(item);
+			SqlTree.Definitions.Add(treeDefinition);
 		}
-		item = base.Document.Connection.TreeExplorer.Definitions[5L];
-		if (item != null)
+		treeDefinition = base.Document.Connection.TreeExplorer.Definitions[5L];
+		if (treeDefinition != null)
 		{
-			SqlTree.Definitions.Add(item);
+			SqlTree.Definitions.Add(treeDefinition);
 		}
 		SqlTree.RefreshTree();
 	}
@@ -167,11 +167,11 @@ public partial class DocPageForms : DocumentAdminPage
 		recordReader.Open("select DialogLayoutName from tb_gn_dialog where dialogname=:diagName and (DialogLayoutName is not null) order by DialogLayoutName", CreateTextParameter(":diagName", selectedDialogName));
 		while (recordReader.Read())
 		{
-			string text = recordReader.StrValue("DialogLayoutName");
+			string layoutName = recordReader.StrValue("DialogLayoutName");
 			// Empty names are skipped because the default entry was already added above.
-			if (Operators.CompareString(text, "", false) > 0)
+			if (Operators.CompareString(layoutName, "", false) > 0)
 			{
-				ListBoxLayouts.Items.Add(text);
+				ListBoxLayouts.Items.Add(layoutName);
 			}
 		}
 		recordReader.Close();
@@ -256,9 +256,9 @@ public partial class DocPageForms : DocumentAdminPage
 		{
 			GetSelectedDialogName();
 			ComboBox comboBox = (ComboBox)sender;
-			string text = Conversions.ToString(Operators.ConcatenateObject(comboBox.Tag, ""));
+			string userGroupId = Conversions.ToString(Operators.ConcatenateObject(comboBox.Tag, ""));
 			long lngValue = checked((long)Math.Round(Conversion.Val(((KeyValueItem)comboBox.SelectedItem).Key)));
-			base.Document.Dialogs.AssignToUserGroup(lngValue, text);
+			base.Document.Dialogs.AssignToUserGroup(lngValue, userGroupId);
 		}
 	}
 

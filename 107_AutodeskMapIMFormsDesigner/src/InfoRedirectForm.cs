@@ -119,18 +119,18 @@ public class InfoRedirectForm : Form
         {
             // Each setter moves the event handler from the old control to the new one, so
             // replacing a control never leaves a handler attached twice or to a stale instance.
-            EventHandler value2 = ButtonOK_Click;
+            EventHandler handler = ButtonOK_Click;
             Button buttonOK = _ButtonOK;
             if (buttonOK != null)
             {
-                buttonOK.Click -= value2;
+                buttonOK.Click -= handler;
             }
 
             _ButtonOK = value;
             buttonOK = _ButtonOK;
             if (buttonOK != null)
             {
-                buttonOK.Click += value2;
+                buttonOK.Click += handler;
             }
         }
     }
@@ -145,18 +145,18 @@ public class InfoRedirectForm : Form
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler value2 = ButtonCancel_Click;
+            EventHandler handler = ButtonCancel_Click;
             Button buttonCancel = _ButtonCancel;
             if (buttonCancel != null)
             {
-                buttonCancel.Click -= value2;
+                buttonCancel.Click -= handler;
             }
 
             _ButtonCancel = value;
             buttonCancel = _ButtonCancel;
             if (buttonCancel != null)
             {
-                buttonCancel.Click += value2;
+                buttonCancel.Click += handler;
             }
         }
     }
@@ -171,18 +171,18 @@ public class InfoRedirectForm : Form
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler value2 = ComboCurrentColumn_SelectedIndexChanged;
+            EventHandler handler = ComboCurrentColumn_SelectedIndexChanged;
             ComboBox comboCurrentColumn = _ComboCurrentColumn;
             if (comboCurrentColumn != null)
             {
-                comboCurrentColumn.SelectedIndexChanged -= value2;
+                comboCurrentColumn.SelectedIndexChanged -= handler;
             }
 
             _ComboCurrentColumn = value;
             comboCurrentColumn = _ComboCurrentColumn;
             if (comboCurrentColumn != null)
             {
-                comboCurrentColumn.SelectedIndexChanged += value2;
+                comboCurrentColumn.SelectedIndexChanged += handler;
             }
         }
     }
@@ -197,18 +197,18 @@ public class InfoRedirectForm : Form
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler value2 = ComboTargetDialogName_SelectedIndexChanged;
+            EventHandler handler = ComboTargetDialogName_SelectedIndexChanged;
             ComboBox comboTargetDialogName = _ComboTargetDialogName;
             if (comboTargetDialogName != null)
             {
-                comboTargetDialogName.SelectedIndexChanged -= value2;
+                comboTargetDialogName.SelectedIndexChanged -= handler;
             }
 
             _ComboTargetDialogName = value;
             comboTargetDialogName = _ComboTargetDialogName;
             if (comboTargetDialogName != null)
             {
-                comboTargetDialogName.SelectedIndexChanged += value2;
+                comboTargetDialogName.SelectedIndexChanged += handler;
             }
         }
     }
@@ -237,18 +237,18 @@ public class InfoRedirectForm : Form
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler value2 = ComboTargetDocumentName_SelectedIndexChanged;
+            EventHandler handler = ComboTargetDocumentName_SelectedIndexChanged;
             ComboBox comboTargetDocumentName = _ComboTargetDocumentName;
             if (comboTargetDocumentName != null)
             {
-                comboTargetDocumentName.SelectedIndexChanged -= value2;
+                comboTargetDocumentName.SelectedIndexChanged -= handler;
             }
 
             _ComboTargetDocumentName = value;
             comboTargetDocumentName = _ComboTargetDocumentName;
             if (comboTargetDocumentName != null)
             {
-                comboTargetDocumentName.SelectedIndexChanged += value2;
+                comboTargetDocumentName.SelectedIndexChanged += handler;
             }
         }
     }
@@ -263,18 +263,18 @@ public class InfoRedirectForm : Form
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler value2 = CheckBox1_CheckedChanged;
+            EventHandler handler = CheckBox1_CheckedChanged;
             CheckBox checkActivateRedirect = _CheckActivateRedirect;
             if (checkActivateRedirect != null)
             {
-                checkActivateRedirect.CheckedChanged -= value2;
+                checkActivateRedirect.CheckedChanged -= handler;
             }
 
             _CheckActivateRedirect = value;
             checkActivateRedirect = _CheckActivateRedirect;
             if (checkActivateRedirect != null)
             {
-                checkActivateRedirect.CheckedChanged += value2;
+                checkActivateRedirect.CheckedChanged += handler;
             }
         }
     }
@@ -415,18 +415,18 @@ public class InfoRedirectForm : Form
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler value2 = OptionUserDefinedRelation_CheckedChanged;
+            EventHandler handler = OptionUserDefinedRelation_CheckedChanged;
             RadioButton optionUserDefinedRelation = _OptionUserDefinedRelation;
             if (optionUserDefinedRelation != null)
             {
-                optionUserDefinedRelation.CheckedChanged -= value2;
+                optionUserDefinedRelation.CheckedChanged -= handler;
             }
 
             _OptionUserDefinedRelation = value;
             optionUserDefinedRelation = _OptionUserDefinedRelation;
             if (optionUserDefinedRelation != null)
             {
-                optionUserDefinedRelation.CheckedChanged += value2;
+                optionUserDefinedRelation.CheckedChanged += handler;
             }
         }
     }
@@ -441,18 +441,18 @@ public class InfoRedirectForm : Form
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler value2 = OptionSimpleRelation_CheckedChanged;
+            EventHandler handler = OptionSimpleRelation_CheckedChanged;
             RadioButton optionSimpleRelation = _OptionSimpleRelation;
             if (optionSimpleRelation != null)
             {
-                optionSimpleRelation.CheckedChanged -= value2;
+                optionSimpleRelation.CheckedChanged -= handler;
             }
 
             _OptionSimpleRelation = value;
             optionSimpleRelation = _OptionSimpleRelation;
             if (optionSimpleRelation != null)
             {
-                optionSimpleRelation.CheckedChanged += value2;
+                optionSimpleRelation.CheckedChanged += handler;
             }
         }
     }
@@ -752,9 +752,9 @@ public class InfoRedirectForm : Form
         ComboTargetDocumentName.Items.Clear();
         // Every open document is offered as a target. The handler for a changed document selection
         // looks the name up again in the same Documents collection.
-        foreach (Document item2 in mDialog.ApplicationObject.Documents)
+        foreach (Document document in mDialog.ApplicationObject.Documents)
         {
-            ComboTargetDocumentName.Items.Add(item2.Name);
+            ComboTargetDocumentName.Items.Add(document.Name);
         }
 
         ComboCurrentColumn.Items.Clear();
@@ -778,13 +778,13 @@ public class InfoRedirectForm : Form
         ErrorProviderInfoRedirect.DataSource = mInfoRedirectWrapper;
         // Only the first redirect in the list is loaded, because of the break at the end. Any
         // further entries for this table are neither shown nor edited.
-        foreach (InfoRedirect item in mCurrentInfoRedirectList)
+        foreach (InfoRedirect infoRedirect in mCurrentInfoRedirectList)
         {
-            mCurrentInfoRedirectItem = item;
+            mCurrentInfoRedirectItem = infoRedirect;
             CheckActivateRedirect.Checked = true;
             // An empty filter means a simple column relation. This mirrors how ButtonOK_Click
             // stores the two kinds.
-            if (item.InfoFilter.Length == 0)
+            if (infoRedirect.InfoFilter.Length == 0)
             {
                 OptionSimpleRelation.Checked = true;
             }
@@ -796,7 +796,7 @@ public class InfoRedirectForm : Form
             // Both radio buttons are set explicitly. This makes each CheckedChanged handler run
             // and enable or disable the matching inputs.
             OptionUserDefinedRelation.Checked = !OptionSimpleRelation.Checked;
-            if (Operators.CompareString(item.DialogDocumentName, "", TextCompare: false) == 0)
+            if (Operators.CompareString(infoRedirect.DialogDocumentName, "", TextCompare: false) == 0)
             {
                 // An empty stored document name stands for the current document. See the reverse
                 // mapping in ButtonOK_Click.
@@ -804,16 +804,16 @@ public class InfoRedirectForm : Form
             }
             else
             {
-                ComboTargetDocumentName.Text = item.DialogDocumentName;
+                ComboTargetDocumentName.Text = infoRedirect.DialogDocumentName;
             }
 
-            ComboTargetDialogName.Text = item.DialogTableName;
-            ComboCurrentColumn.Text = item.FeatureClassColumnName;
-            ComboTargetColumn.Text = item.DialogColumnName;
+            ComboTargetDialogName.Text = infoRedirect.DialogTableName;
+            ComboCurrentColumn.Text = infoRedirect.FeatureClassColumnName;
+            ComboTargetColumn.Text = infoRedirect.DialogColumnName;
             // The filter is written last, after the radio buttons. Checking
             // OptionUserDefinedRelation overwrites the filter text with a generated template, so
             // this line restores the stored filter on top of it.
-            mInfoRedirectWrapper.WrappedObject.InfoFilter = item.InfoFilter;
+            mInfoRedirectWrapper.WrappedObject.InfoFilter = infoRedirect.InfoFilter;
             break;
         }
 

@@ -1982,8 +1982,8 @@ namespace Autodesk.Map.IM.Forms.Designer
 			string tmpStr;
 			bool exist = false;
 			bool replaceControls = true;
-			foreach (Hashtable item in Dialog.ApplicationObject.Desktop.ControlClipboard) {
-				tmpStr = Conversions.ToString(item["Name"]);
+			foreach (Hashtable clipboardEntry in Dialog.ApplicationObject.Desktop.ControlClipboard) {
+				tmpStr = Conversions.ToString(clipboardEntry["Name"]);
 				// A name that does not start with "$" is treated as a database column. The user is
 				// asked about replacing only if such a column already has a control.
 				if (string.Compare(tmpStr.Substring(0, 1), "$", false) != 0 && Dialog.Controls.Contains(tmpStr)) {
@@ -1998,8 +1998,8 @@ namespace Autodesk.Map.IM.Forms.Designer
 				}
 			}
 
-			foreach (Hashtable item in Dialog.ApplicationObject.Desktop.ControlClipboard) {
-				hash = item;
+			foreach (Hashtable clipboardEntry in Dialog.ApplicationObject.Desktop.ControlClipboard) {
+				hash = clipboardEntry;
 				classType = (Type)hash["Type"];
 				tmpStr = Conversions.ToString(hash["Name"]);
 				if (string.Compare(tmpStr.Substring(0, 1), "$", false) != 0) {
