@@ -310,9 +310,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                         }
 
                         // Update properties following AI/OJD
-                        if (m_postponedUpdate.TryGetValue(entity, out Dictionary<PropertyDefinition, object> list))
+                        if (m_postponedUpdate.TryGetValue(entity, out Dictionary<PropertyDefinition, object> postponedValues))
                         {
-                            foreach (KeyValuePair<PropertyDefinition, object> postponedUpdate in list)
+                            foreach (KeyValuePair<PropertyDefinition, object> postponedUpdate in postponedValues)
                             {
                                 m_modifiedValues.SetValue(def.Entity, postponedUpdate.Key, postponedUpdate.Value);
                                 // Counts once per postponed entity and property pair. Setting one
@@ -369,12 +369,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
             {
                 // Values are grouped per entity and per property, so a repeated set of the same
                 // property replaces the earlier postponed value.
-                if (!m_postponedUpdate.TryGetValue(definition.Entity, out Dictionary<PropertyDefinition, object> list))
+                if (!m_postponedUpdate.TryGetValue(definition.Entity, out Dictionary<PropertyDefinition, object> postponedValues))
                 {
-                    list = new Dictionary<PropertyDefinition, object>();
-                    m_postponedUpdate[definition.Entity] = list;
+                    postponedValues = new Dictionary<PropertyDefinition, object>();
+                    m_postponedUpdate[definition.Entity] = postponedValues;
                 }
-                list[propDef] = value;
+                postponedValues[propDef] = value;
             }
             else
             {

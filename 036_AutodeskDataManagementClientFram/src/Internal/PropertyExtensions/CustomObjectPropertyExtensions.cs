@@ -83,33 +83,33 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
 
             foreach (IEntity entity in entities)
             {
-                CustomObject obj = entity as CustomObject;
+                CustomObject customObject = entity as CustomObject;
                 // Non-custom-object entities are ignored and keep the values from default
                 // retrieval.
-                if (obj != null)
+                if (customObject != null)
                 {
                     if (entityIconPropDef != null)
                     {
                         // With no definition the icon is left unset, so the default retrieval
                         // value, if any, remains.
-                        if (obj.Definition != null)
+                        if (customObject.Definition != null)
                         {
                             // set icon value to the custom object definition avatar
                             var imageInfo
                                 = new ImageInfo(
-                                    obj.Definition.DisplayName, obj.Definition.GetImage(ShellIconSize.Small_16));
+                                    customObject.Definition.DisplayName, customObject.Definition.GetImage(ShellIconSize.Small_16));
                             resultValues.SetValue(entity, entityIconPropDef, imageInfo);
                         }
                     }
 
                     if (entityThumbnailPropDef != null)
                     {
-                        if (obj.Definition != null)
+                        if (customObject.Definition != null)
                         {
                             // The icon size comes from the settings for "Thumbnail", so the
                             // requested shell size picks the image, unlike the fixed 16 size used
                             // for the entity icon.
-                            var image = obj.Definition.GetImage(settings.GetPropertyIconSize("Thumbnail"));
+                            var image = customObject.Definition.GetImage(settings.GetPropertyIconSize("Thumbnail"));
                             if (image != null)
                             {
    						        // set shell thumbnail property value to the custom object definition avatar
@@ -125,17 +125,17 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
 
                     // The description shown is the definition's display name, the same text used
                     // as the icon name above.
-                    if (descPropDef != null && obj.Definition != null)
+                    if (descPropDef != null && customObject.Definition != null)
                     {
-                        resultValues.SetValue(entity, descPropDef, obj.Definition.DisplayName);
+                        resultValues.SetValue(entity, descPropDef, customObject.Definition.DisplayName);
                     }
 
                     if (categoryNamePropDef != null)
                     {
                         // A custom object with no category gets no category-name value set.
-                        if (obj.Category != null)
+                        if (customObject.Category != null)
                         {
-                            resultValues.SetValue(entity, categoryNamePropDef, obj.Category.Name);
+                            resultValues.SetValue(entity, categoryNamePropDef, customObject.Category.Name);
                         }
                     }
                 }
