@@ -18,15 +18,15 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
             ImportFileContext importFilecontext = context as ImportFileContext;
             if (importFilecontext == null)
             {
-                Autodesk.Takeoff.Core.Framework.FileImportDlg fileDialog1 =
+                Autodesk.Takeoff.Core.Framework.FileImportDlg fileDialog =
                     new Framework.FileImportDlg(this.TakeoffInstance);
-                fileDialog1.Multiselect = true;
-                fileDialog1.FileName = string.Empty;
-                fileDialog1.InitialDirectory = this.TakeoffInstance.TakeoffSettings.ImportDialogLastDirectory;
+                fileDialog.Multiselect = true;
+                fileDialog.FileName = string.Empty;
+                fileDialog.InitialDirectory = this.TakeoffInstance.TakeoffSettings.ImportDialogLastDirectory;
 
-                if (fileDialog1.ShowImportDialog(this.TakeoffInstance.TakeoffForm.Form) == System.Windows.Forms.DialogResult.OK)
+                if (fileDialog.ShowImportDialog(this.TakeoffInstance.TakeoffForm.Form) == System.Windows.Forms.DialogResult.OK)
                 {
-                    string[] fileNames = fileDialog1.GetFileNames();
+                    string[] fileNames = fileDialog.GetFileNames();
                     foreach (string name in fileNames)
                     {
                         fileNameLists.Add(name);

@@ -48,11 +48,11 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 
                 case RelabelDescriptionType.LabelAndNumbers:
                     // The trailing underscore seeds a prefix that numbers will follow.
-                    RenameObjectsWithPrefixDlg dlg1 = new RenameObjectsWithPrefixDlg(selectedEntities[0].Name + "_");
-                    if (dlg1.ShowDialog() == DialogResult.OK)
+                    RenameObjectsWithPrefixDlg numberedPrefixDlg = new RenameObjectsWithPrefixDlg(selectedEntities[0].Name + "_");
+                    if (numberedPrefixDlg.ShowDialog() == DialogResult.OK)
                     {
                         RelabelDescriptionCommand cmd = new RelabelDescriptionCommand(TakeoffInstance, selectedEntities[0],
-                             dlg1.mstrPrefix, true, true);
+                             numberedPrefixDlg.mstrPrefix, true, true);
                         PushCommand(cmd);
                     }
                     break;

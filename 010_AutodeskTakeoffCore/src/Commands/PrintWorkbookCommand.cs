@@ -72,10 +72,10 @@ namespace Autodesk.Takeoff.Core.Commands
                 System.Text.StringBuilder defaultPrinter = new StringBuilder(length);
                 // The buffer holds 256 characters, and length is passed by reference so the call
                 // can change it.
-                bool result1 = NativeMethodsUtils.GetDefaultPrinter(defaultPrinter, ref length);
+                bool hasDefaultPrinter = NativeMethodsUtils.GetDefaultPrinter(defaultPrinter, ref length);
                 // If no default printer can be read, successed stays true and the first installed
                 // printer becomes the default.
-                if (result1)
+                if (hasDefaultPrinter)
                 {
                     string printername = defaultPrinter.ToString();
                     foreach (string printer in PrinterSettings.InstalledPrinters)

@@ -258,11 +258,11 @@ namespace Autodesk.Takeoff.Core.Document {
             // the node instead. A valid node value is also written back as the units property, so
             // the next read finds it.
             if (unit == (UOM.UnitOfMeasurement)(-1) || unit == UOM.UnitOfMeasurement.Undefined) {
-                object obj = DataProcessor.GetNodeValue(element, TakeoffDocumentProperties.DrawingUnits);
-                // Enum.IsDefined throws if obj is null or is not of the enum's type or its
+                object nodeValue = DataProcessor.GetNodeValue(element, TakeoffDocumentProperties.DrawingUnits);
+                // Enum.IsDefined throws if nodeValue is null or is not of the enum's type or its
                 // underlying type.
-                if (Enum.IsDefined(typeof(UOM.UnitOfMeasurement), obj)) {
-                    unit = (UOM.UnitOfMeasurement)obj;
+                if (Enum.IsDefined(typeof(UOM.UnitOfMeasurement), nodeValue)) {
+                    unit = (UOM.UnitOfMeasurement)nodeValue;
                     DataProcessor.SetUnitsProperty(element, unit);
                 }
                 else {
@@ -282,9 +282,9 @@ namespace Autodesk.Takeoff.Core.Document {
             // Works like GetDrawingUnit, except that the value read from the node is not written
             // back.
             if (unit == (UOM.UnitOfMeasurement)(-1) || unit == UOM.UnitOfMeasurement.Undefined) {
-                object obj = DataProcessor.GetNodeValue(element, TakeoffDocumentProperties.DisplayUnits);
-                if (Enum.IsDefined(typeof(UOM.UnitOfMeasurement), obj)) {
-                    unit = (UOM.UnitOfMeasurement)obj;
+                object nodeValue = DataProcessor.GetNodeValue(element, TakeoffDocumentProperties.DisplayUnits);
+                if (Enum.IsDefined(typeof(UOM.UnitOfMeasurement), nodeValue)) {
+                    unit = (UOM.UnitOfMeasurement)nodeValue;
                 }
                 else {
                     unit = UOM.UnitOfMeasurement.Undefined;

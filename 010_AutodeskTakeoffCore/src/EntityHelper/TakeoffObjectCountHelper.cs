@@ -46,24 +46,24 @@ namespace Autodesk.Takeoff.Core.EntityHelper
         public override bool Store(ITakeoffEntity te)
         {
             //this will be counted object, count object is a single object
-            InteropTakeoffEntity te1 = null;
+            InteropTakeoffEntity interopEntity = null;
             // Any ITakeoffObject is accepted, not only an ICountTakeoffObject, and it is always
             // written as a count instance. Anything else returns false and nothing is written.
             ITakeoffObject tObject = te as ITakeoffObject;
 
             if (tObject != null)
             {
-                te1 = new InteropTakeoffInstanceCount();
+                interopEntity = new InteropTakeoffInstanceCount();
             }
 
-            if (te1 != null)
+            if (interopEntity != null)
             {
-                this._updateInteropEntityProperty(te, te1);
-                this._updateInteropInstanceProperty(te as ITakeoffObject, te1 as InteropTakeoffInstance);
-                this._updateInteropInstanceCountProperty(te as ICountTakeoffObject, te1 as InteropTakeoffInstanceCount);
+                this._updateInteropEntityProperty(te, interopEntity);
+                this._updateInteropInstanceProperty(te as ITakeoffObject, interopEntity as InteropTakeoffInstance);
+                this._updateInteropInstanceCountProperty(te as ICountTakeoffObject, interopEntity as InteropTakeoffInstanceCount);
                 // Markup is stored only after the record is written, so a failed database write
                 // leaves no markup behind.
-                if (this._doStore(this.mTakeoffInstance.ActiveProject.ActiveDbConnection, te, te1))
+                if (this._doStore(this.mTakeoffInstance.ActiveProject.ActiveDbConnection, te, interopEntity))
                 {
                     this._storeMarkup(tObject);
                     return true;

@@ -106,11 +106,11 @@ namespace Autodesk.Takeoff.Core.EntityHelper
             // Callers receive null for anything that is not a linear object.
             if (!(entity is ILinearTakeoffObject)) { return null; }
 
-            InteropTakeoffInstanceLinear obj = new InteropTakeoffInstanceLinear();
-            _updateInteropEntityProperty(entity, obj);
-            _updateInteropInstanceProperty(entity as ITakeoffObject, obj);
-            _updateInteropInstanceLinearProperty(entity as ILinearTakeoffObject, obj);
-            return obj;
+            InteropTakeoffInstanceLinear interopWrapper = new InteropTakeoffInstanceLinear();
+            _updateInteropEntityProperty(entity, interopWrapper);
+            _updateInteropInstanceProperty(entity as ITakeoffObject, interopWrapper);
+            _updateInteropInstanceLinearProperty(entity as ILinearTakeoffObject, interopWrapper);
+            return interopWrapper;
         }
 
         /// <summary>

@@ -104,11 +104,11 @@ namespace Autodesk.Takeoff.Core.EntityHelper
             // Callers receive null for anything that is not a volume object.
             if (!(entity is IVolumeTakeoffObject)) { return null; }
 
-            InteropTakeoffInstanceVolume obj = new InteropTakeoffInstanceVolume();
-            _updateInteropEntityProperty(entity, obj);
-            _updateInteropInstanceProperty(entity as ITakeoffObject, obj);
-            _updateInteropInstanceVolumeProperty(entity as IVolumeTakeoffObject, obj);
-            return obj;
+            InteropTakeoffInstanceVolume interopWrapper = new InteropTakeoffInstanceVolume();
+            _updateInteropEntityProperty(entity, interopWrapper);
+            _updateInteropInstanceProperty(entity as ITakeoffObject, interopWrapper);
+            _updateInteropInstanceVolumeProperty(entity as IVolumeTakeoffObject, interopWrapper);
+            return interopWrapper;
         }
 
         /// <summary>

@@ -31,11 +31,11 @@ namespace Autodesk.Takeoff.Core.CommandHandlers.SectionHandler
                 elementList = copyPasteContext.DocumentElements;
             }
 
-            DataObject obj = new DataObject();
-            DoCopySection(TakeoffInstance, elementList, obj);
+            DataObject dataObject = new DataObject();
+            DoCopySection(TakeoffInstance, elementList, dataObject);
             // false leaves the clipboard data in place only for this process's lifetime, not after
             // exit.
-            Clipboard.SetDataObject(obj, false);
+            Clipboard.SetDataObject(dataObject, false);
         }
         
         private static IList<ITakeoffEntity> GetCopyingEntities(ITakeoffInstance takeoffInstance, IList<string> hrefList)
