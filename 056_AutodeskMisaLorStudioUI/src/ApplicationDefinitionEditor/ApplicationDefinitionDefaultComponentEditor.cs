@@ -134,15 +134,15 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             {
                 // The control info can be a container or a widget; each type keeps its own
                 // Description, so both casts are tried in turn.
-                object obj = applicationDefinition.GetControlInfoFromId(this.component.Name);
-                Site.Comm.ApplicationDefinitionContainerInfoType container = obj as Site.Comm.ApplicationDefinitionContainerInfoType;
+                object controlInfo = applicationDefinition.GetControlInfoFromId(this.component.Name);
+                Site.Comm.ApplicationDefinitionContainerInfoType container = controlInfo as Site.Comm.ApplicationDefinitionContainerInfoType;
                 if (container != null)
                 {
                     this.textBoxDescription.Text = container.Description;
                 }
                 else 
                 {
-                    Site.Comm.ApplicationDefinitionWidgetInfoType widget = obj as Site.Comm.ApplicationDefinitionWidgetInfoType;
+                    Site.Comm.ApplicationDefinitionWidgetInfoType widget = controlInfo as Site.Comm.ApplicationDefinitionWidgetInfoType;
                     if (widget != null)
                     {
                         this.textBoxDescription.Text = widget.Description;

@@ -1965,8 +1965,8 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
             if (items != null && items.Length > 0)
             {
-                System.Windows.Forms.IDataObject obj = new DataObject(ApplicationDefinitionUiItem.DRAGDROP_FORMAT, items);
-                this.DoDragDrop(obj, DragDropEffects.Move);
+                System.Windows.Forms.IDataObject dragData = new DataObject(ApplicationDefinitionUiItem.DRAGDROP_FORMAT, items);
+                this.DoDragDrop(dragData, DragDropEffects.Move);
             }
         }
 

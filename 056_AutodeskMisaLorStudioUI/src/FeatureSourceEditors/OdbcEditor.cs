@@ -929,8 +929,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     foreColor = SystemBrushes.WindowText;
                 }
 
-                string str = (string)GetColumnValueAtRow(source, rowNum);
-                PaintText(g, bounds, str, SystemBrushes.Window, foreColor, false);
+                string cellText = (string)GetColumnValueAtRow(source, rowNum);
+                PaintText(g, bounds, cellText, SystemBrushes.Window, foreColor, false);
             }
         }
 
@@ -1162,8 +1162,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                             isUpdatingFeatureClasses = false;
                         }
 
-                        string str = config.Serialize();
-                        FeatureSourceData.ConfigurationDocument = str;
+                        FeatureSourceData.ConfigurationDocument = config.Serialize();
                     }
                     else
                     {

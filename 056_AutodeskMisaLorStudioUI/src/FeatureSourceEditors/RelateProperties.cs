@@ -429,20 +429,20 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             bool bExists = false;
             if (this.Relate.GetRelatePropertiesCount() > 0)
             {
-                string str;
+                string propertyName;
 
                 foreach (RelateProperty rp in this.Relate.GetRelateProperties())
                 {
-                    str = null;
+                    propertyName = null;
 
                     //I pass which property to check
                     if (index == 0)
-                        str = rp.FeatureClassProperty;
+                        propertyName = rp.FeatureClassProperty;
                     else
-                        str = rp.AttributeClassProperty;
+                        propertyName = rp.AttributeClassProperty;
 
                     //If the property is used, return true
-                    if (str.Equals(strProperty))
+                    if (propertyName.Equals(strProperty))
                     {
                         bExists = true;
                         break;

@@ -287,15 +287,15 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
             }
         }
 
-        private object ParseDouble(string str)
+        private object ParseDouble(string text)
         {
             // Null or empty text parses as 0.0 rather than failing. Text that does not parse
             // throws. Parsing uses the current culture, so the decimal separator follows the
             // user's settings.
             double val = 0.0;
-            if (str != null &&
-                str.Length > 0 &&
-                !double.TryParse(str,
+            if (text != null &&
+                text.Length > 0 &&
+                !double.TryParse(text,
                     System.Globalization.NumberStyles.Float,
                     System.Globalization.NumberFormatInfo.CurrentInfo,
                     out val))

@@ -371,13 +371,13 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
 			RegisterControls();
 		}
 
-		private void MapDefChanged(object obj, MapDefinitionChangedEventArgs arg)
+		private void MapDefChanged(object source, MapDefinitionChangedEventArgs arg)
 		{
 			// The map reports changes for all of its objects; only property changes on the group
 			// shown here matter.
-			if (obj is MdfBaseMapLayerGroup && arg.EventData is PropertyData)
+			if (source is MdfBaseMapLayerGroup && arg.EventData is PropertyData)
 			{
-				MdfBaseMapLayerGroup group = obj as MdfBaseMapLayerGroup;
+				MdfBaseMapLayerGroup group = source as MdfBaseMapLayerGroup;
 				PropertyData data = arg.EventData as PropertyData;
 
 				if (group == this.group)

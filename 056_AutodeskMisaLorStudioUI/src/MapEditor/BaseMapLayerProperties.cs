@@ -252,13 +252,13 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             }
         }
 
-        private void MapDefChanged(object obj, MapDefinitionChangedEventArgs arg)
+        private void MapDefChanged(object source, MapDefinitionChangedEventArgs arg)
         {
             // Only property changes on the shown layer update single controls; a collection change
             // repaints everything.
-            if (obj is MdfBaseMapLayer && arg.EventData is PropertyData)
+            if (source is MdfBaseMapLayer && arg.EventData is PropertyData)
             {
-                MdfBaseMapLayer layer = obj as MdfBaseMapLayer;
+                MdfBaseMapLayer layer = source as MdfBaseMapLayer;
                 PropertyData data = arg.EventData as PropertyData;
                 if (layer == Layer)
                 {
@@ -300,7 +300,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                     }
                 }
             }
-            else if (obj is MdfBaseMapLayerCollection)
+            else if (source is MdfBaseMapLayerCollection)
             {
                 UpdateProperties();
             }

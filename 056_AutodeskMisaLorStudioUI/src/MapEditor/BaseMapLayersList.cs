@@ -1672,18 +1672,18 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             if (node != null)
             {
                 this.treeViewLayers.SelectedNode = node;
-                IDataObject obj = null;
+                IDataObject dragData = null;
                 if (node.Tag is MdfBaseMapLayer)
                 {
-                    obj = new DataObject("BaseLayer", node.Tag);
+                    dragData = new DataObject("BaseLayer", node.Tag);
                 }
                 else if (node.Tag is MdfBaseMapLayerGroup)
                 {
-                    obj = new DataObject("BaseGroup", node.Tag);
+                    dragData = new DataObject("BaseGroup", node.Tag);
                 }
 
-                if (obj != null)
-                    this.DoDragDrop(obj, DragDropEffects.Copy | DragDropEffects.Move);
+                if (dragData != null)
+                    this.DoDragDrop(dragData, DragDropEffects.Copy | DragDropEffects.Move);
             }
         }
 

@@ -61,9 +61,9 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         private string CHANGE_EXPANDINLEGEND = LocalizedStrings.GetString("GroupProperties.ExpandInLegendChanged");
 
         private MdfMapLayerGroup group;
-        private void MapDefChanged(object obj, MapDefinitionChangedEventArgs arg)
+        private void MapDefChanged(object source, MapDefinitionChangedEventArgs arg)
         {
-            if (obj is MdfMapLayerGroup && arg.EventData is PropertyData)
+            if (source is MdfMapLayerGroup && arg.EventData is PropertyData)
             {
                 PropertyData pdata = arg.EventData as PropertyData;
                 switch (pdata.PropertyName)
@@ -75,11 +75,11 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                         // to change the group name. 
                         if (this.groupName_textbox.Text == (string)pdata.OldValue)
                         {
-                            groupName_textbox.Text = ((MdfMapLayerGroup)obj).Name;
+                            groupName_textbox.Text = ((MdfMapLayerGroup)source).Name;
                         }
                         groupSettingsGroupBox.Text = string.Format(
                             LocalizedStrings.GetString("GroupProperties.CaptionFormat"), 
-                            ((MdfMapLayerGroup)obj).Name);
+                            ((MdfMapLayerGroup)source).Name);
                         break;
                     case PROP_GROUP:
                     case PROP_VISIBLE:
@@ -88,7 +88,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                     case PROP_EXPANDINLEGEND:
                         // Model changes to other groups are ignored. The panel reloads only when
                         // the changed group's name matches the one currently shown.
-                        if (groupName_textbox.Text == ((MdfMapLayerGroup)obj).Name)
+                        if (groupName_textbox.Text == ((MdfMapLayerGroup)source).Name)
                         {
                             UpdateProperties();
                         }

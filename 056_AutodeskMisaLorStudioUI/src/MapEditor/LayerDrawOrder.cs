@@ -564,15 +564,15 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             RebuildListView();
         }
 
-        private void MapDefChanged(object obj, MapDefinitionChangedEventArgs arg)
+        private void MapDefChanged(object source, MapDefinitionChangedEventArgs arg)
         {
             // If the layer name changes elsewhere, handler it here
             if (arg.EventData is PropertyData) {
                 PropertyData pd = arg.EventData as PropertyData;
                 switch (pd.PropertyName) {
                 case PROP_NAME:
-                    if (obj is MdfMapLayer) {
-                        OnRenameLayer((string)pd.OldValue, ((MdfMapLayer)obj).Name);
+                    if (source is MdfMapLayer) {
+                        OnRenameLayer((string)pd.OldValue, ((MdfMapLayer)source).Name);
                     }
                     break;
                 }
@@ -1100,12 +1100,12 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         {
             if (layers != null) {
                 string name;
-                foreach (object obj in layers) {
+                foreach (object layer in layers) {
                     name = null;
-                    if (obj is MdfMapLayer) {
-                        name = ((MdfMapLayer)obj).Name;
-                    } else if (obj is String) {
-                        name = (string)obj;
+                    if (layer is MdfMapLayer) {
+                        name = ((MdfMapLayer)layer).Name;
+                    } else if (layer is String) {
+                        name = (string)layer;
                     }
                     SelectLayer(name);
                 }

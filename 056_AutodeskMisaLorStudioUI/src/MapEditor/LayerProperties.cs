@@ -72,9 +72,9 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             }
         }
 
-        private void MapDefChanged(object obj, MapDefinitionChangedEventArgs arg)
+        private void MapDefChanged(object source, MapDefinitionChangedEventArgs arg)
         {
-            if (obj is MdfMapLayer && arg.EventData is PropertyData)
+            if (source is MdfMapLayer && arg.EventData is PropertyData)
             {
                 PropertyData data = arg.EventData as PropertyData;
                 switch (data.PropertyName)
@@ -83,11 +83,11 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                         // Only overwrite the textbox if it still shows the old name, so a rename
                         // typed here and not yet committed is not lost.
                         if (this.layerName_textbox.Text == (string)data.OldValue)
-                            this.layerName_textbox.Text = ((MdfMapLayer)obj).Name;
+                            this.layerName_textbox.Text = ((MdfMapLayer)source).Name;
                         
                         this.layerSettingsGroupBox.Text = 
                             string.Format(LocalizedStrings.GetString("LayerProperties.CaptionFormat"), 
-                                ((MdfMapLayer)obj).Name);
+                                ((MdfMapLayer)source).Name);
 
                         break;
                     case PROP_GROUP:
@@ -100,7 +100,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                     case PROP_LABELOVERPOST:
                         // Compares by name to tell whether the changed layer is the one shown
                         // here; another layer with the same name would also trigger a refresh.
-                        if (this.layerName_textbox.Text == ((MdfMapLayer)obj).Name) 
+                        if (this.layerName_textbox.Text == ((MdfMapLayer)source).Name) 
                             UpdateProperties();
                         break;
                     default:

@@ -498,25 +498,25 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         /// Only name and group changes are handled. A name change patches one node in place, and a
         /// group change rebuilds, because the node must move to a different parent.
         /// </summary>
-        void MapDefChanged(Object obj, MapDefinitionChangedEventArgs arg)
+        void MapDefChanged(Object source, MapDefinitionChangedEventArgs arg)
         {
             if (arg.EventData is PropertyData)
             {
                 PropertyData data = (PropertyData)arg.EventData;
                 if (data.PropertyName == PROP_NAME)
                 {
-                    if (obj is MdfMapLayer)
+                    if (source is MdfMapLayer)
                     {
-                        OnRenameLayer((string)data.OldValue, ((MdfMapLayer)obj).Name);
+                        OnRenameLayer((string)data.OldValue, ((MdfMapLayer)source).Name);
                     }
-                    else if (obj is MdfMapLayerGroup)
+                    else if (source is MdfMapLayerGroup)
                     {
-                        OnRenameGroup((string)data.OldValue, ((MdfMapLayerGroup)obj).Name);
+                        OnRenameGroup((string)data.OldValue, ((MdfMapLayerGroup)source).Name);
                     }
                 }
                 else if (data.PropertyName == PROP_GROUP)
                 {
-                    if (obj is MdfMapLayer || obj is MdfMapLayerGroup)
+                    if (source is MdfMapLayer || source is MdfMapLayerGroup)
                     {
                         RebuildTreeView();
                     }
@@ -1119,8 +1119,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             MdfMapLayer res = null;
             if (DragUtil.ContainsLayer(data))
             {
-                Object obj = data.GetData("Layer");
-                res = (MdfMapLayer)obj;
+                res = (MdfMapLayer)data.GetData("Layer");
                 if (copy)
                 {
                     res = (MdfMapLayer)res.Clone();
@@ -1138,8 +1137,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             MdfMapLayerGroup res = null;
             if (DragUtil.ContainsGroup(data))
             {
-                Object obj = data.GetData(PROP_GROUP);
-                res = (MdfMapLayerGroup)obj;
+                res = (MdfMapLayerGroup)data.GetData(PROP_GROUP);
                 if (copy)
                 {
                     res = (MdfMapLayerGroup)res.Clone();

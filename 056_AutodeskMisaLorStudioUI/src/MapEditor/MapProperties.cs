@@ -164,7 +164,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         /// </summary>
         /// <param name="obj">The MdfModel that change occurred in</param>
         /// <param name="arg">MapDefinitionChangedEventArgs that describe the notification</param>
-        private void mapDefChanged(object obj, MapDefinitionChangedEventArgs arg)
+        private void mapDefChanged(object source, MapDefinitionChangedEventArgs arg)
         {
             // Registered text boxes turn edits into commands. They are detached while the fields
             // are refreshed from the model, so writing their Text here does not record a second

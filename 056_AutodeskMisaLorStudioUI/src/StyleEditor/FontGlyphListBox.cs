@@ -178,21 +178,21 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             if (index != -1 && m_lastIndex != index)
             {
                 // Get the text
-				string str = Items[index].ToString();
+				string itemText = Items[index].ToString();
 
                 //Measure the size of the string
                 IntPtr dc = FontGlyphListBox.GetDC(this.Handle);
-                // Items are ushort values, so str is the decimal code point, for example "65" for
+                // Items are ushort values, so itemText is the decimal code point, for example "65" for
                 // 'A'. That number is the tooltip text.
                 SIZE size = new SIZE();
                 size.cx = 0;
                 size.cy = 0;
-                FontGlyphListBox.GetTextExtentPoint32(dc, str, str.Length, ref size);
+                FontGlyphListBox.GetTextExtentPoint32(dc, itemText, itemText.Length, ref size);
                 //Release the DC
                 FontGlyphListBox.ReleaseDC(this.Handle, dc);
                   
                 // Show the tooltip
-			    m_toolTip.SetToolTip(this, str);
+			    m_toolTip.SetToolTip(this, itemText);
                 // The tooltip text changes only when the mouse moves onto a different item, not on
                 // every mouse move within one item.
                 m_lastIndex = index;

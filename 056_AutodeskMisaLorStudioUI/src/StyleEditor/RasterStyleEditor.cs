@@ -174,10 +174,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
         /// Empty or null text yields 0.0. Parsing follows the current culture, so "1,5" reads as
         /// 1.5 where the comma is the decimal separator.
         /// </summary>
-        private object ParseDouble(string str)
+        private object ParseDouble(string text)
         {
             double val = 0.0;
-            if (str != null && str.Length > 0 && !double.TryParse(str, NumberStyles.Float, NumberFormatInfo.CurrentInfo, out val))
+            if (text != null && text.Length > 0 && !double.TryParse(text, NumberStyles.Float, NumberFormatInfo.CurrentInfo, out val))
                 throw new System.Exception();
             return val;
         }
@@ -186,20 +186,20 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
         /// Accepts whole numbers from 0 to 100 inclusive; empty or null text yields 0. Anything
         /// else shows a warning and then throws to reject the input.
         /// </summary>
-        private object ParseRebuildValue(string str)
+        private object ParseRebuildValue(string text)
         {
             int val = 0;
-            if (str != null && str.Length > 0)
+            if (text != null && text.Length > 0)
             {
                 try
                 {
-                    val = Conversion.LocaleSpecificStringToInteger(str);
+                    val = Conversion.LocaleSpecificStringToInteger(text);
                     if (val < 0 || val > 100)
                         throw new System.Exception();
                 }
                 catch (System.Exception e)
                 {
-                    String msg = String.Format(LocalizedStrings.GetString("TextBox.InvalidNumberMessage"), str);
+                    String msg = String.Format(LocalizedStrings.GetString("TextBox.InvalidNumberMessage"), text);
                     MessageBox.Show(this, msg, LocalizedStrings.GetString("TextBox.InvalidNumberTitle"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     throw e;
                 }

@@ -140,11 +140,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                             if (temp != null)
                             {
                                 ArrayList doubleValues = new ArrayList();
-                                foreach (object obj in temp)
+                                foreach (object distinctValue in temp)
                                 {
-                                    if (obj != null)
+                                    if (distinctValue != null)
                                     {
-                                        doubleValues.Add(Convert.ToDouble(obj));
+                                        doubleValues.Add(Convert.ToDouble(distinctValue));
                                     }
                                 }
 

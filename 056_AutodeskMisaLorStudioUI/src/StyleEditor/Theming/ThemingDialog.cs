@@ -889,14 +889,14 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 						|| this.maxNumberValues[this.conditionComboBox.SelectedIndex] == null)
 					{
 						//only need to select min and max of property field once per condition
-                        string str = string.Concat("MINIMUM(\"", conditionComboBox.SelectedItem, "\")");
+                        string expression = string.Concat("MINIMUM(\"", conditionComboBox.SelectedItem, "\")");
     
                         PropertySetType propSet = this.featureSourceHelper.SelectAggregates(
-						    this, this.featureLayer.FeatureName, str, this.featureLayer.Filter);
+						    this, this.featureLayer.FeatureName, expression, this.featureLayer.Filter);
 
-						str = string.Concat("MAXIMUM(\"", conditionComboBox.SelectedItem, "\")");
+						expression = string.Concat("MAXIMUM(\"", conditionComboBox.SelectedItem, "\")");
                         PropertySetType propSet2 = this.featureSourceHelper.SelectAggregates(
-						    this, this.featureLayer.FeatureName, str, this.featureLayer.Filter);
+						    this, this.featureLayer.FeatureName, expression, this.featureLayer.Filter);
 
 						//id0 becomes 0 if just the parse fails
 						if (propSet != null && propSet2 != null)
@@ -1455,7 +1455,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 // expression like
                 //  EQUAL_DIST("Depth", 4, 1.5, 19.5)
                 //
-                string str = string.Concat(
+                string expression = string.Concat(
                     method, "(\"",
                     this.conditionComboBox.SelectedItem, 
                     "\",",
@@ -1468,7 +1468,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 				//Select the aggregate over the given feature
                 PropertySetType propSet = this.featureSourceHelper.SelectAggregates(
                     this, this.featureLayer.FeatureName,
-                    str, this.featureLayer.Filter);
+                    expression, this.featureLayer.Filter);
 
 				if (propSet != null)
 				{
@@ -1715,7 +1715,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                             // The query uses the selected combo item, not the attribute at index,
                             // so reading any index other than the selected one loads the wrong
                             // attribute's values.
-                            string str = string.Concat(
+                            string expression = string.Concat(
                                 "UNIQUE(\"", 
                                 this.parentDialog.conditionComboBox.SelectedItem,
                                 "\")");
@@ -1723,7 +1723,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                             PropertySetType propSet = parentDialog.featureSourceHelper.SelectAggregates(
                                                                 this.parentDialog,
                                                                 this.parentDialog.featureLayer.FeatureName,
-                                                                str, 
+                                                                expression, 
                                                                 this.parentDialog.featureLayer.Filter);
 
                             if (propSet != null)
@@ -1764,7 +1764,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                         {
                             ArrayList valueArray = new ArrayList();
 
-                            string str = string.Concat(
+                            string expression = string.Concat(
                                             "UNIQUE(\"",
                                             this.parentDialog.conditionComboBox.SelectedItem,
                                             "\")");
@@ -1772,7 +1772,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                             PropertySetType propSet = parentDialog.featureSourceHelper.SelectAggregates(
                                 this.parentDialog,
                                 this.parentDialog.featureLayer.FeatureName,
-                                str,
+                                expression,
                                 this.parentDialog.featureLayer.Filter);
 
                             if (propSet != null)
