@@ -502,8 +502,8 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
                 }
               }
 
-              // Falls back to the default nodeText when no description attribute is set, it is missing
-              // or DBNull, or formatting gave no nodeText.
+              // Falls back to the default text when no description attribute is set, it is missing
+              // or DBNull, or formatting gave no text.
               if (nodeText == null)
               {
                 nodeText = features[0].AttrFeature.GetStringForUser();
@@ -511,7 +511,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
             }
             else 
             {
-              // With no attribute feature the nodeText comes from the geometry feature.
+              // With no attribute feature the text comes from the geometry feature.
               nodeText = features[0].GeomFeature.GetStringForUser();
             }
 
