@@ -139,9 +139,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
         /// <returns>The created object.</returns>
         protected override SurveyFieldCodeDistribution AddNew()
         {
-            SurveyFieldCodeDistribution item = SurveyFieldCodeDistribution.Create(connection);
-            Add(item);
-            return item;
+            SurveyFieldCodeDistribution distribution = SurveyFieldCodeDistribution.Create(connection);
+            Add(distribution);
+            return distribution;
         }
 
         /// <inheritdoc />

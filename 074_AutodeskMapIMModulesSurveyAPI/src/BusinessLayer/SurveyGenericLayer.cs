@@ -147,13 +147,13 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
                             Dictionary<string, XmlNode> refRowAttributes = new Dictionary<string, XmlNode>();
                             if (definitionNode != null)
                             {
-                                XmlNodeList list = definitionNode.SelectNodes("ConstrColumnDefType");
-                                foreach (XmlNode item in list)
+                                XmlNodeList constrColumnDefNodes = definitionNode.SelectNodes("ConstrColumnDefType");
+                                foreach (XmlNode constrColumnDefNode in constrColumnDefNodes)
                                 {
                                     // Each ConstrColumnDefType entry adds one call to the
                                     // generated static setup method. When there are none, the
                                     // method body stays empty.
-                                    constrColumnDefinition += "\t\t\tLightDataRowWrapper<" + item.InnerText + ".DataColumnDefinition>.SetDataColumnDefinitionPerType(connection);" + Environment.NewLine;
+                                    constrColumnDefinition += "\t\t\tLightDataRowWrapper<" + constrColumnDefNode.InnerText + ".DataColumnDefinition>.SetDataColumnDefinitionPerType(connection);" + Environment.NewLine;
                                 }
                                 XmlNodeList attributeNodeList = definitionNode.SelectNodes("Attributes/Attribute");
                                 foreach (XmlNode attributeNode in attributeNodeList)
@@ -322,9 +322,9 @@ namespace " + ns + @"
                             if (diagnostics.Count > 0)
                             {
                                 StringBuilder sb = new StringBuilder();
-                                foreach (Diagnostic item in diagnostics)
+                                foreach (Diagnostic diagnostic in diagnostics)
                                 {
-                                    sb.AppendLine(item.ToString());
+                                    sb.AppendLine(diagnostic.ToString());
                                 }
                                 throw new GenericLayerCompilationException(uniqueRowType, sb.ToString());
                             }

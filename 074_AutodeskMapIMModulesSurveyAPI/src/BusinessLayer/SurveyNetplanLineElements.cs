@@ -249,12 +249,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
         public void Remove(DoubleFidKey key)
         {
             // Missing keys yield null, so removing an unknown key is a no-op.
-            SurveyNetplanLineElement obj = this[key];
-            if (obj != null)
+            SurveyNetplanLineElement element = this[key];
+            if (element != null)
             {
                 // Marked deleted and queued so the deletion reaches the database on the next Save.
-                obj.SetDeleted();
-                this.removedItems.Add(obj);
+                element.SetDeleted();
+                this.removedItems.Add(element);
             }
             this.Dictionary.Remove(key);
         }

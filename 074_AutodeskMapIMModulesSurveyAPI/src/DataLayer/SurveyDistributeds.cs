@@ -68,9 +68,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 // document.
                 FeatureList featureList = featureClass.GetFeatures(string.Format("FID_CALC_POINT = {0}", _fidCalcPoint));
 
-                foreach (Feature item in featureList)
+                foreach (Feature feature in featureList)
                 {
-                    SurveyDistributed surDistributed = new SurveyDistributed(connection, item);
+                    SurveyDistributed surDistributed = new SurveyDistributed(connection, feature);
                     this.Add(surDistributed);
                 }
             }

@@ -90,13 +90,13 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
             {
                 // This builds a new list, so sorting it or changing it leaves the underlying
                 // collection untouched.
-                List<SurveySession> list = new List<SurveySession>(List.Count);
+                List<SurveySession> sortedSessions = new List<SurveySession>(List.Count);
                 foreach (SurveySession access in List)
                 {
-                    list.Add(access);
+                    sortedSessions.Add(access);
                 }
-                list.Sort(new SurveySession.OrderingComparer());
-                return list;
+                sortedSessions.Sort(new SurveySession.OrderingComparer());
+                return sortedSessions;
             }
         }
         #endregion

@@ -349,42 +349,42 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
                 throw new InvalidOperationException("version is not of type XmlBasedDocumentStructureVersion");
             }
 
-            string str;
+            string sql;
             //Update of id distance unit
 
-            str = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1012 WHERE ID_DISTANCE_UNIT = 3";
-            version.ExecuteNonQuery(str);
+            sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1012 WHERE ID_DISTANCE_UNIT = 3";
+            version.ExecuteNonQuery(sql);
 
-            str = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1010 WHERE ID_DISTANCE_UNIT = 7";
-            version.ExecuteNonQuery(str);
+            sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1010 WHERE ID_DISTANCE_UNIT = 7";
+            version.ExecuteNonQuery(sql);
 
-            str = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1003 WHERE ID_DISTANCE_UNIT = 8";
-            version.ExecuteNonQuery(str);
+            sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1003 WHERE ID_DISTANCE_UNIT = 8";
+            version.ExecuteNonQuery(sql);
 
-            str = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1016 WHERE ID_DISTANCE_UNIT = 9";
-            version.ExecuteNonQuery(str);
+            sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1016 WHERE ID_DISTANCE_UNIT = 9";
+            version.ExecuteNonQuery(sql);
 
-            str = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1054 WHERE ID_DISTANCE_UNIT = 10";
-            version.ExecuteNonQuery(str);
+            sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1054 WHERE ID_DISTANCE_UNIT = 10";
+            version.ExecuteNonQuery(sql);
 
-            str = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1006 WHERE ID_DISTANCE_UNIT = 11";
-            version.ExecuteNonQuery(str);
+            sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1006 WHERE ID_DISTANCE_UNIT = 11";
+            version.ExecuteNonQuery(sql);
             
-	        str = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1009 WHERE ID_DISTANCE_UNIT = 12";
-            version.ExecuteNonQuery(str);
+	        sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1009 WHERE ID_DISTANCE_UNIT = 12";
+            version.ExecuteNonQuery(sql);
 
-	        str = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1020 WHERE ID_DISTANCE_UNIT = 13";
-            version.ExecuteNonQuery(str);
+	        sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_DISTANCE_UNIT = 1020 WHERE ID_DISTANCE_UNIT = 13";
+            version.ExecuteNonQuery(sql);
 
             //Update of id angle unit
-	        str = @"UPDATE TB_SUR_INSTRUMENT SET ID_ANGLE_UNIT = 3003 WHERE ID_ANGLE_UNIT = 1";
-            version.ExecuteNonQuery(str);
+	        sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_ANGLE_UNIT = 3003 WHERE ID_ANGLE_UNIT = 1";
+            version.ExecuteNonQuery(sql);
 
-	        str = @"UPDATE TB_SUR_INSTRUMENT SET ID_ANGLE_UNIT = 3005 WHERE ID_ANGLE_UNIT = 2";
-            version.ExecuteNonQuery(str);
+	        sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_ANGLE_UNIT = 3005 WHERE ID_ANGLE_UNIT = 2";
+            version.ExecuteNonQuery(sql);
 
-	        str = @"UPDATE TB_SUR_INSTRUMENT SET ID_ANGLE_UNIT = 3001 WHERE ID_ANGLE_UNIT = 6";
-            version.ExecuteNonQuery(str);
+	        sql = @"UPDATE TB_SUR_INSTRUMENT SET ID_ANGLE_UNIT = 3001 WHERE ID_ANGLE_UNIT = 6";
+            version.ExecuteNonQuery(sql);
         }
         #endregion
 
@@ -458,14 +458,14 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
                 throw new InvalidOperationException("version is not a XmlBasedDocumentStructureVersion");
             }
 
-            string str;
+            string sql;
 
             // Sets these two values on every calculation project, overwriting whatever was there.
-            str = @"UPDATE TB_SUR_CALC_PROJECT SET REDUCTION_MODULE_ID = '926C5C30-BC57-454f-A111-2A4F1D4938AC'";
-            version.ExecuteNonQuery(str);
+            sql = @"UPDATE TB_SUR_CALC_PROJECT SET REDUCTION_MODULE_ID = '926C5C30-BC57-454f-A111-2A4F1D4938AC'";
+            version.ExecuteNonQuery(sql);
 
-            str = @"UPDATE TB_SUR_CALC_PROJECT SET REDUCTION_SYSTEM_ID = '6'";
-            version.ExecuteNonQuery(str);
+            sql = @"UPDATE TB_SUR_CALC_PROJECT SET REDUCTION_SYSTEM_ID = '6'";
+            version.ExecuteNonQuery(sql);
         }
         #endregion
 

@@ -86,9 +86,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 			// Keys already stored are collected case-insensitively, so a setting stored as
 			// "true_value" still blocks a second "TRUE_VALUE".
 			HashSet<string> keys = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-			foreach (Row item in dbTable)
+			foreach (Row row in dbTable)
 			{
-				Attribute attribute = item.Attributes["key"];
+				Attribute attribute = row.Attributes["key"];
 				if (attribute != null && attribute.Value != null)
 				{
 					// Rows with a null key are skipped and so never block a default.

@@ -538,9 +538,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 
 			bool unitDifferent = surveyDocumentUnit != searchDocumentUnit;
 			List<KeyValuePair<SurveyFieldPoint, Feature>> ret = new List<KeyValuePair<SurveyFieldPoint, Feature>>(foundExistingFeatures.Count);
-			foreach (KeyValuePair<SurveyFieldPoint, ICollection<Feature>> item in foundExistingFeatures)
+			foreach (KeyValuePair<SurveyFieldPoint, ICollection<Feature>> foundEntry in foundExistingFeatures)
 			{
-				SurveyFieldPoint fieldPoint = item.Key;
+				SurveyFieldPoint fieldPoint = foundEntry.Key;
 				Point2D fieldPointLocation = new Point2D(fieldPoint.E, fieldPoint.N);
 				// Entries whose field point already has a source feature are dropped here as well,
 				// even if the map contains them.
@@ -548,7 +548,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 				{
 					Feature selectedExistingPoint = null;
 					double distanceToClosestPoint = Double.MaxValue;
-					ICollection<Feature> allExistingPoints = item.Value;
+					ICollection<Feature> allExistingPoints = foundEntry.Value;
 					foreach (Feature existingPointCandidate in allExistingPoints)
 					{
 						if (existingPointCandidate.Geometry is Point)

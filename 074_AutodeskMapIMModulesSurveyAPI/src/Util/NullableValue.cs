@@ -85,8 +85,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
       }
       else if (value is string)
       {
-        var str = (string)value;
-        SetDisplayValue(str);
+        SetDisplayValue((string)value);
       }
       else
         throw new NotSupportedException();
