@@ -126,12 +126,12 @@ namespace Autodesk.Pelvotor.Api
                     }
                     else
                     {
-                        LcOaURLDef* obj = (LcOaURLDef*) ((void*) NativeHandleImpl.GetHandle(this));
+                        LcOaURLDef* thisPtr = (LcOaURLDef*) ((void*) NativeHandleImpl.GetHandle(this));
                         System.GC.KeepAlive(this);
-                        if (obj != null)
+                        if (thisPtr != null)
                         {
                             // Releases exactly one reference, the one this wrapper holds.
-                            Hyperlink_UNREF(obj, 1u);
+                            Hyperlink_UNREF(thisPtr, 1u);
                         }
                     }
                 }

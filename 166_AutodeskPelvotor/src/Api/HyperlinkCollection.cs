@@ -392,11 +392,11 @@ namespace Autodesk.Pelvotor.Api
                     }
                     else
                     {
-                        LcOaURLDefList* obj = (LcOaURLDefList*)((void*)NativeHandleImpl.GetHandle(this));
+                        LcOaURLDefList* thisPtr = (LcOaURLDefList*)((void*)NativeHandleImpl.GetHandle(this));
                         System.GC.KeepAlive(this);
-                        if (obj != null)
+                        if (thisPtr != null)
                         {
-                            HyperlinkCollection_UNREF((LcOaURLDefList*)obj, 1u);
+                            HyperlinkCollection_UNREF((LcOaURLDefList*)thisPtr, 1u);
                         }
                     }
                 }

@@ -255,11 +255,11 @@ namespace Autodesk.Pelvotor.Api
 		[SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
 		{
-			ModelItem item = new ModelItem(ref reserved);
+			ModelItem wrapper = new ModelItem(ref reserved);
 			// GetOwnership is called only to sync ownership, which may force a transfer; the
 			// return value is ignored.
-			NativeHandleImpl.GetOwnership(item); //sync ownership, may force the transfer
-			return item;
+			NativeHandleImpl.GetOwnership(wrapper); //sync ownership, may force the transfer
+			return wrapper;
 		}
 
 		public override bool IsReadOnly

@@ -38,9 +38,9 @@ namespace Autodesk.Pelvotor.Api
         propString = categoryName.ToString();
         string spaceStr0;
         spaceStr0 = " ";
-        string str;
-        str = (text + spaceStr0);
-        text = (str + propString);
+        string textAndSpace;
+        textAndSpace = (text + spaceStr0);
+        text = (textAndSpace + propString);
       }
       VariantData vd;
       vd = GetValue();

@@ -94,11 +94,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 		[SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
 		{
-			LcOaUnitState item = new LcOaUnitState(ref reserved);
+			LcOaUnitState wrapper = new LcOaUnitState(ref reserved);
 			// GetOwnership is called only for its side effect of syncing ownership and may
 			// transfer it; the result is deliberately ignored.
-			NativeHandleImpl.GetOwnership(item); //sync ownership, may force the transfer
-			return item;
+			NativeHandleImpl.GetOwnership(wrapper); //sync ownership, may force the transfer
+			return wrapper;
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -159,9 +159,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 		[SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
 		{
-			LcOaPartition item = new LcOaPartition(ref reserved);
-			NativeHandleImpl.GetOwnership(item);
-			return item;
+			LcOaPartition wrapper = new LcOaPartition(ref reserved);
+			NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 
 		public override bool IsReadOnly

@@ -19,9 +19,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
       // This wraps the native monitor and takes ownership of it.
-      LcOpAppStateMonitor item = new LcOpAppStateMonitor(ref reserved);
-      NativeHandleImpl.GetOwnership(item);
-      return item;
+      LcOpAppStateMonitor wrapper = new LcOpAppStateMonitor(ref reserved);
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     /// <summary>

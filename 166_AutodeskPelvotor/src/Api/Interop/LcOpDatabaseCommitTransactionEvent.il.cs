@@ -19,10 +19,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
       // Uses "new" to hide the base factory so the object is wrapped as this event subtype.
-      LcOpDatabaseCommitTransactionEvent item = new LcOpDatabaseCommitTransactionEvent(ref reserved);
+      LcOpDatabaseCommitTransactionEvent wrapper = new LcOpDatabaseCommitTransactionEvent(ref reserved);
       // Ownership is taken the same way as in the other event factories.
-      NativeHandleImpl.GetOwnership(item);
-      return item;
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     /// <summary>

@@ -19,10 +19,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
       // This is the factory that the marshalling layer uses to wrap a native event object.
-      LcOpDatabaseTransactionEvent item = new LcOpDatabaseTransactionEvent(ref reserved);
+      LcOpDatabaseTransactionEvent wrapper = new LcOpDatabaseTransactionEvent(ref reserved);
       // Takes ownership so the wrapper controls the native object's lifetime.
-      NativeHandleImpl.GetOwnership(item);
-      return item;
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     /// <summary>

@@ -21,9 +21,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
       // Hides the base element factory so native objects are wrapped as this element type.
-      LcOpFileDatabaseElement item = new LcOpFileDatabaseElement(ref reserved);
-      NativeHandleImpl.GetOwnership(item);
-      return item;
+      LcOpFileDatabaseElement wrapper = new LcOpFileDatabaseElement(ref reserved);
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     public override unsafe bool IsReadOnly => false;

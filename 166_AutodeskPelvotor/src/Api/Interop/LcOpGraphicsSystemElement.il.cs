@@ -20,10 +20,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
       // Hides the base element factory so native objects are wrapped as a graphics system element.
-      LcOpGraphicsSystemElement item = new LcOpGraphicsSystemElement(ref reserved);
+      LcOpGraphicsSystemElement wrapper = new LcOpGraphicsSystemElement(ref reserved);
       // Takes ownership so the wrapper controls the native object's lifetime.
-      NativeHandleImpl.GetOwnership(item);
-      return item;
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     public override unsafe bool IsReadOnly => false;

@@ -19,9 +19,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
       // This wraps the native monitor and takes ownership of it.
-      LcOpIdleMonitorInterface item = new LcOpIdleMonitorInterface(ref reserved);
-      NativeHandleImpl.GetOwnership(item);
-      return item;
+      LcOpIdleMonitorInterface wrapper = new LcOpIdleMonitorInterface(ref reserved);
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     public override unsafe bool IsReadOnly => false;

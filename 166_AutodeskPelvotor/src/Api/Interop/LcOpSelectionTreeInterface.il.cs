@@ -20,10 +20,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The constructor receives the native pointer and ownership mode from the caller-supplied
       // init.
-      LcOpSelectionTreeInterface item = new LcOpSelectionTreeInterface(ref reserved);
+      LcOpSelectionTreeInterface wrapper = new LcOpSelectionTreeInterface(ref reserved);
       // Takes ownership so that this wrapper is responsible for the native object's lifetime.
-      NativeHandleImpl.GetOwnership(item);
-      return item;
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     /// <summary>

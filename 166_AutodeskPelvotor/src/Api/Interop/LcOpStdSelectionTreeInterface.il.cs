@@ -20,10 +20,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // Hides the base factory, so the native object is wrapped as this subclass and not as the
       // base type.
-      LcOpStdSelectionTreeInterface item = new LcOpStdSelectionTreeInterface(ref reserved);
+      LcOpStdSelectionTreeInterface wrapper = new LcOpStdSelectionTreeInterface(ref reserved);
       // Ownership is taken here, the same as in the base factory.
-      NativeHandleImpl.GetOwnership(item);
-      return item;
+      NativeHandleImpl.GetOwnership(wrapper);
+      return wrapper;
     }
 
     /// <summary>

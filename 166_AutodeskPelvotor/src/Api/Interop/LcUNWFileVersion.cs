@@ -122,7 +122,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static LcUNWFileVersion InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent) {
-			LcUNWFileVersion obj;
+			LcUNWFileVersion wrapper;
 			global::LcUNWFileVersion* pNative = (global::LcUNWFileVersion*) handleIn.ToPointer();
 			// A null native pointer gives a null wrapper, never a wrapper over nothing.
 			if (null == pNative) {
@@ -132,9 +132,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			init.NativePtr = (void*) pNative;
 			init.Ownership = ownership;
 			init.Source = parent;
-			obj = new LcUNWFileVersion(ref init);
-			NativeHandleImpl.GetOwnership(obj);
-			return obj;
+			wrapper = new LcUNWFileVersion(ref init);
+			NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 
 		#endregion // Constructors and factory

@@ -120,7 +120,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static LcUPage InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent) {
-			LcUPage obj;
+			LcUPage wrapper;
 			global::LcUPage* pNative = (global::LcUPage*) handleIn.ToPointer();
 			if (null == pNative) {
 				return null;
@@ -129,9 +129,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			init.NativePtr = (void*) pNative;
 			init.Ownership = ownership;
 			init.Source = parent;
-			obj = new LcUPage(ref init);
-			NativeHandleImpl.GetOwnership(obj);
-			return obj;
+			wrapper = new LcUPage(ref init);
+			NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 
 		#endregion // Constructors and factory

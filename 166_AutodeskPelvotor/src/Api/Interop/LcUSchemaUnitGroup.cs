@@ -120,7 +120,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static LcUSchemaUnitGroup InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent) {
-			LcUSchemaUnitGroup obj;
+			LcUSchemaUnitGroup wrapper;
 			global::LcUSchemaUnitGroup* pNative = (global::LcUSchemaUnitGroup*) handleIn.ToPointer();
 			// A null native pointer returns null rather than a wrapper.
 			if (null == pNative) {
@@ -130,9 +130,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			init.NativePtr = (void*) pNative;
 			init.Ownership = ownership;
 			init.Source = parent;
-			obj = new LcUSchemaUnitGroup(ref init);
-			NativeHandleImpl.GetOwnership(obj);
-			return obj;
+			wrapper = new LcUSchemaUnitGroup(ref init);
+			NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 
 		#endregion // Constructors and factory

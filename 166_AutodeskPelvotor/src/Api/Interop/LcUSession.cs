@@ -128,7 +128,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static LcUSession InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent) {
-			LcUSession obj;
+			LcUSession wrapper;
 			global::LcUSession* pNative = (global::LcUSession*) handleIn.ToPointer();
 			// A null native pointer yields a null wrapper rather than an empty one, so callers
 			// must check for null.
@@ -139,9 +139,9 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			init.NativePtr = (void*) pNative;
 			init.Ownership = ownership;
 			init.Source = parent;
-			obj = new LcUSession(ref init);
-			NativeHandleImpl.GetOwnership(obj);
-			return obj;
+			wrapper = new LcUSession(ref init);
+			NativeHandleImpl.GetOwnership(wrapper);
+			return wrapper;
 		}
 
 		#endregion // Constructors and factory

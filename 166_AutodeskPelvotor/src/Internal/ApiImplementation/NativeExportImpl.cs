@@ -7,11 +7,11 @@ internal class NativeExportImpl
 {
 	public static void ExportAsDwf(Document document, string fileName)
 	{
-		string[] array = new string[1];
-		array[0] = fileName;
+		string[] pluginArgs = new string[1];
+		pluginArgs[0] = fileName;
 		// The file name is passed to the plugin as its only argument; the document parameter is
 		// not used.
-		global::Autodesk.Pelvotor.Api.Application.Plugins.ExecuteAddInPlugin("NativeExportPluginAdaptor_LcDwfExporterPlugin_Export.Navisworks", array);
+		global::Autodesk.Pelvotor.Api.Application.Plugins.ExecuteAddInPlugin("NativeExportPluginAdaptor_LcDwfExporterPlugin_Export.Navisworks", pluginArgs);
 	}
 
 	private NativeExportImpl()
