@@ -38,8 +38,8 @@ namespace Autodesk.Map.IM.Tools
             catch (System.Exception) { CLSIDFromProgID(progID, out clsid); }
             // Throws a COMException when no instance of the class is currently registered as
             // active.
-            GetActiveObject(ref clsid, IntPtr.Zero, out var obj);
-            return obj;
+            GetActiveObject(ref clsid, IntPtr.Zero, out var activeObject);
+            return activeObject;
         }
     }
 }

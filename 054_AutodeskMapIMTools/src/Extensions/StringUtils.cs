@@ -272,11 +272,11 @@ namespace Autodesk.Map.IM.Tools.Extensions
                     continue;
                 }
 
-                T obj = item as T;
+                T typedItem = item as T;
                 string conversion;
                 try
                 {
-                    conversion = function(obj);
+                    conversion = function(typedItem);
                 }
                 catch (System.Exception)
                 {
