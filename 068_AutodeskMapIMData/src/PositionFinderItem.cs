@@ -148,11 +148,11 @@ namespace Autodesk.Map.IM.Data
         if (target == null || !(target is IWrapper<PositionFinderItem>))
           throw new InvalidOperationException();
         PositionFinderItem wrappedObject = (target as IWrapper<PositionFinderItem>).WrappedObject;
-        string str = e.TargetValue as string;
+        string targetText = e.TargetValue as string;
         // Validates against the slot's own column, e.g. ColumnName "GEOM_STMT" on slot 2 checks
         // "GEOM_STMT_2", so each slot keeps its own limits.
         Attribute attribute = wrappedObject._entry.Connection.PositionFinder.DBTable.Attributes.Get(this.ColumnName + "_" + wrappedObject._index.ToString());
-        AttributeValidationResult validationResult = attribute.IsValid((object) str);
+        AttributeValidationResult validationResult = attribute.IsValid((object) targetText);
         e.IsValid = validationResult == AttributeValidationResult.Succeed;
         // The message is set even on success, so callers should read IsValid rather than test for
         // an empty message.

@@ -224,15 +224,15 @@ namespace Autodesk.Map.IM.Data.DAL.Generic
 				if (!remainingAttributes.ContainsKey(attribute.Name))
 				{
 					attributeArray[index] = attribute;
-					object[] array = new object[features.Count];
-					values[index++] = array;
+					object[] columnValues = new object[features.Count];
+					values[index++] = columnValues;
 
 					int fcIndex = fc.Attributes.IndexOf(attribute.Name);
 					for (int i = 0; i < features.Count; i++)
 					{
 						// ValueSql is taken for every feature, including rows that left this
 						// column unmodified.
-						array[i] = features[i].Attributes[fcIndex].ValueSql;
+						columnValues[i] = features[i].Attributes[fcIndex].ValueSql;
 					}
 				}
 			}
