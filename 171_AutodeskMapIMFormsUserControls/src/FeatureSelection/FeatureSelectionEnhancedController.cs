@@ -94,17 +94,17 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection
             {
                 disableCancelThread();
             }
-            int num = featureSelectionLayer.AddSelectedFeatures(selectedFeatures, selectedUtilityFeatures, invalidUtilityFeatures);
+            int addedCount = featureSelectionLayer.AddSelectedFeatures(selectedFeatures, selectedUtilityFeatures, invalidUtilityFeatures);
             // A result of 0 here means the layer added nothing even though some features passed
             // the filter; the status reports them as already selected. For example, if 5 were
             // picked and 2 were added, 2 is returned and the status shows 5 and 2.
-            if (num == 0)
+            if (addedCount == 0)
             {
                 statusText = string.Format(Resources.FSFeaturesSelectedInTotalTheyAreAlreadyInTheSelection, count);
                 return 0;
             }
-            statusText = string.Format(Resources.FSFeaturesSelectedInTotalPartAddedToTheSelection, count, num);
-            return num;
+            statusText = string.Format(Resources.FSFeaturesSelectedInTotalPartAddedToTheSelection, count, addedCount);
+            return addedCount;
         }
 
         private MultiHashMap<UtilityFeatureClass, UtilityFeature, List<UtilityFeature>> LoadUtilityFeatures(MultiHashMap<FeatureClass, Feature, List<Feature>> selectedFeatures, out MultiHashMap<FeatureClass, Feature, List<Feature>> invalidUtilityFeatures)

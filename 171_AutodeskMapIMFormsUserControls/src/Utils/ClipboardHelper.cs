@@ -101,10 +101,10 @@ namespace Autodesk.Map.IM.Forms.UserControls.Utils
 
       // The typed format is preferred. A stored object of another type gives null here and falls
       // through to the XML text.
-      var obj = dataObject.GetData(typeof(T)) as T;
-      if (obj != null)
+      var typedObject = dataObject.GetData(typeof(T)) as T;
+      if (typedObject != null)
       {
-        return obj;
+        return typedObject;
       }
 
       try

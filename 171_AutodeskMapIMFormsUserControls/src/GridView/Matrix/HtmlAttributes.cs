@@ -97,23 +97,23 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView.Matrix
         /// </summary>
         public override string ToString()
         {
-            StringBuilder str = new StringBuilder();
+            StringBuilder attributeText = new StringBuilder();
             foreach (KeyValuePair<string, string> pair in attributes)
             {
-                str.Append(pair.Key).Append(this.Connector);
+                attributeText.Append(pair.Key).Append(this.Connector);
                 if (quoteValueField)
                 {
-                    str.Append("\"");
+                    attributeText.Append("\"");
                 }
-                str.Append(pair.Value);
+                attributeText.Append(pair.Value);
                 if (quoteValueField)
                 {
-                    str.Append("\"");
+                    attributeText.Append("\"");
                 }
-                str.Append(this.Separator);
+                attributeText.Append(this.Separator);
             }
 
-            return str.ToString();
+            return attributeText.ToString();
         }
     }
 }
