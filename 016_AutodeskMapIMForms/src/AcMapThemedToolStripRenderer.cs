@@ -56,18 +56,18 @@ namespace Autodesk.Map.IM.Forms
 
 		protected override void OnRenderButtonBackground(ToolStripItemRenderEventArgs e)
 		{
-			object obj = e.Item as ToolStripButton;
-			if (obj != null) {
+			object button = e.Item as ToolStripButton;
+			if (button != null) {
 				// Only an item that is both enabled and checked gets the toggled look; every other
 				// button falls back to the base renderer.
-				if (Conversions.ToBoolean(NewLateBinding.LateGet(obj, null, "Enabled", new object[0], null, null, null)) && Conversions.ToBoolean(NewLateBinding.LateGet(obj, null, "Checked", new object[0], null, null, null))) {
-					Rectangle rectangle = (Rectangle)NewLateBinding.LateGet(obj, null, "Bounds", new object[0], null, null, null);
+				if (Conversions.ToBoolean(NewLateBinding.LateGet(button, null, "Enabled", new object[0], null, null, null)) && Conversions.ToBoolean(NewLateBinding.LateGet(button, null, "Checked", new object[0], null, null, null))) {
+					Rectangle rectangle = (Rectangle)NewLateBinding.LateGet(button, null, "Bounds", new object[0], null, null, null);
 					// The rectangle is shrunk by the pen width so the right and bottom border
 					// lines stay inside the item's bounds.
 					Rectangle rect = new Rectangle(0, 0, rectangle.Size.Width - this.borderWidth, rectangle.Size.Height - this.borderWidth);
 					// When hovered, a checked button shows the hover color instead of the toggled
 					// color, but it keeps the toggled border.
-					Color color = (Color)RuntimeHelpers.GetObjectValue(Microsoft.VisualBasic.Interaction.IIf(Conversions.ToBoolean(NewLateBinding.LateGet(obj, null, "Selected", new object[0], null, null, null)), AcMapCurrentTheme.ButtonHoverBackgroundColor, AcMapCurrentTheme.SquareButtonToggledBackgroundColor));
+					Color color = (Color)RuntimeHelpers.GetObjectValue(Microsoft.VisualBasic.Interaction.IIf(Conversions.ToBoolean(NewLateBinding.LateGet(button, null, "Selected", new object[0], null, null, null)), AcMapCurrentTheme.ButtonHoverBackgroundColor, AcMapCurrentTheme.SquareButtonToggledBackgroundColor));
 					Color squareButtonToggledBorderColor = AcMapCurrentTheme.SquareButtonToggledBorderColor;
 					using (Pen pen = new Pen(squareButtonToggledBorderColor, (float)this.borderWidth)) {
 						using (SolidBrush solidBrush = new SolidBrush(color))

@@ -91,8 +91,7 @@ namespace Autodesk.Map.IM.Forms
             {
                 foreach (var itemInList in (IEnumerable)item)
                 {
-                    string str = Conversions.ToString(itemInList);
-                    retVal = mOwner.Items.Add(str);
+                    retVal = mOwner.Items.Add(Conversions.ToString(itemInList));
                 }
             }
             else

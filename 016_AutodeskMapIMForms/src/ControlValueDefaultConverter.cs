@@ -43,17 +43,17 @@ namespace Autodesk.Map.IM.Forms
         [CanBeNull]
         public virtual object Convert([CanBeNull] object objectValue, [CanBeNull] Type targetType, [CanBeNull] object parameter, [CanBeNull] CultureInfo culture)
         {
-            object obj;
+            object result;
             if (objectValue == null)
             {
-                obj = null;
+                result = null;
             }
             else
             {
                 // Concatenating with "" yields the value's string form.
-                obj = Operators.ConcatenateObject(objectValue, "");
+                result = Operators.ConcatenateObject(objectValue, "");
             }
-            return obj;
+            return result;
         }
 
         [CanBeNull]

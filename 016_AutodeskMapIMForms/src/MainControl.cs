@@ -697,20 +697,20 @@ namespace Autodesk.Map.IM.Forms
             if (tab_Document.TabCount > 1)
             {
                 // determine the longest string among the tab collections
-                string str = string.Empty;
+                string longestText = string.Empty;
                 // The longest text is chosen by character count, not by measured pixel width.
                 int loopUBound = tab_Document.TabCount - 1;
                 for (int i = 0; i <= loopUBound; i++)
                 {
-                    if (tab_Document.TabPages[i].Text.Length > str.Length)
-                        str = tab_Document.TabPages[i].Text;
+                    if (tab_Document.TabPages[i].Text.Length > longestText.Length)
+                        longestText = tab_Document.TabPages[i].Text;
                 }
 
                 // calculate the longest string size
                 SizeF size;
                 using (Graphics graphics = tab_Document.CreateGraphics())
                 {
-                    size = graphics.MeasureString(str, tab_Document.Font);
+                    size = graphics.MeasureString(longestText, tab_Document.Font);
                 }
 
                 // set tab size

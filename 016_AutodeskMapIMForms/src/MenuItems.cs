@@ -879,10 +879,10 @@ public class MenuItems : IEnumerable, IDisposable
         bool result;
         try
         {
-            string[] array = Strings.Split(menuName, "|");
-            for (int i = 0; i < array.Length; i = checked(i + 1))
+            string[] menuParts = Strings.Split(menuName, "|");
+            for (int i = 0; i < menuParts.Length; i = checked(i + 1))
             {
-                string key = array[i];
+                string key = menuParts[i];
                 if (menuFilter.ContainsKey(key + "|" + itemName))
                 {
                     return true;

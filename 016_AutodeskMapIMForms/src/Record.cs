@@ -2257,8 +2257,7 @@ namespace Autodesk.Map.IM.Forms
 			int totalCount = checked((int)Dialog.Record.Count);
 			int counter = 0;
 			int stateCounter = 0;
-			string[] array = Dialog.Record.Keys;
-			foreach (string key in array)
+			foreach (string key in Dialog.Record.Keys)
 			{
 				counter = checked(counter + 1);
 				stateCounter = checked(stateCounter + 1);

@@ -75,7 +75,7 @@ namespace Autodesk.Map.IM.Forms
 
 		internal static void ClearDocumentEventSenders()
 		{
-			var list = new List<string>();
+			var keysToRemove = new List<string>();
 
 			// Keys are collected first and removed afterwards, because a Hashtable cannot be
 			// changed while it is being enumerated.
@@ -87,20 +87,20 @@ namespace Autodesk.Map.IM.Forms
 				if ((!_mApplicationEventSender.ContainsKey(RuntimeHelpers.GetObjectValue(dictionaryEntry.Key)))
 				    && (object.ReferenceEquals(RuntimeHelpers.GetObjectValue(_mApplicationEventGuid[RuntimeHelpers.GetObjectValue(dictionaryEntry.Key)]), Application.Active)))
 				{
-					list.Add(Conversions.ToString(dictionaryEntry.Key));
+					keysToRemove.Add(Conversions.ToString(dictionaryEntry.Key));
 				}
 			}
 
-			foreach (string str in list)
+			foreach (string key in keysToRemove)
 			{
-				_mEventSender.Remove(str);
-				_mApplicationEventGuid.Remove(str);
+				_mEventSender.Remove(key);
+				_mApplicationEventGuid.Remove(key);
 			}
 		}
 
 		internal static void ClearApplicationEventSenders()
 		{
-			var list = new List<string>();
+			var keysToRemove = new List<string>();
 
 			foreach (object objects in _mEventSender)
 			{
@@ -109,14 +109,14 @@ namespace Autodesk.Map.IM.Forms
 				// application-level snapshot.
 				if ((object.ReferenceEquals(RuntimeHelpers.GetObjectValue(_mApplicationEventGuid[RuntimeHelpers.GetObjectValue(dictionaryEntry.Key)]), Application.Active)))
 				{
-					list.Add(Conversions.ToString(dictionaryEntry.Key));
+					keysToRemove.Add(Conversions.ToString(dictionaryEntry.Key));
 				}
 			}
 
-			foreach (string str in list)
+			foreach (string key in keysToRemove)
 			{
-				_mEventSender.Remove(str);
-				_mApplicationEventGuid.Remove(str);
+				_mEventSender.Remove(key);
+				_mApplicationEventGuid.Remove(key);
 			}
 			DesktopApplication = null;
 			// Null compares equal to "" in Operators.CompareString, so GetCommandLineOption falls
@@ -128,8 +128,7 @@ namespace Autodesk.Map.IM.Forms
 		{
 			get
 			{
-				const long ss = 11000011L;
-				return ss;
+				return 11000011L;
 			}
 		}
 
@@ -143,13 +142,13 @@ namespace Autodesk.Map.IM.Forms
 		{
 			get
 			{
-				string str = Conversions.ToString(Version);
+				string version = Conversions.ToString(Version);
 
 				// The packed number is split into dotted parts. 11000011 becomes "11" + "." + "00"
 				// + "." + "0011", giving "11.00.0011". At least six digits are needed for Left to
 				// get a valid length.
-				str = Strings.Left(str, Strings.Len(str) - 6) + "." + Strings.Left(Strings.Right(str, 6), 2) + "." + Strings.Right(str, 4);
-				return str;
+				version = Strings.Left(version, Strings.Len(version) - 6) + "." + Strings.Left(Strings.Right(version, 6), 2) + "." + Strings.Right(version, 4);
+				return version;
 			}
 		}
 
@@ -307,12 +306,12 @@ namespace Autodesk.Map.IM.Forms
 
 		public static void FireEvent(string guid, string value = "")
 		{
-			string str;
+			string typeName;
 			// Unknown keys, and senders of a type not handled below, are ignored without notice.
 			if (_mEventSender.ContainsKey(guid))
 			{
 				object objectValue = RuntimeHelpers.GetObjectValue(_mEventSender[guid]);
-				str = objectValue.GetType().FullName;
+				typeName = objectValue.GetType().FullName;
 
 				if (objectValue is ToolBarButton)
 				{
@@ -747,19 +746,19 @@ namespace Autodesk.Map.IM.Forms
 		internal static string GetCommandLineOption(string name)
 		{
 			var commandLine = new CommandLine();
-			string str = "";
+			string commandLineText = "";
 			// A command line stored with SetCommandLine replaces the process command line; an
 			// empty one does not.
 			if (Operators.CompareString(_mCommandLine, "", false) > 0)
 			{
-				str = _mCommandLine;
+				commandLineText = _mCommandLine;
 			}
 			else
 			{
-				str = commandLine.GetCommandLine();
+				commandLineText = commandLine.GetCommandLine();
 			}
 
-			return commandLine.GetParameter(str, name);
+			return commandLine.GetParameter(commandLineText, name);
 		}
 
 		#endregion

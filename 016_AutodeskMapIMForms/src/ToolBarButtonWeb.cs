@@ -86,7 +86,7 @@ namespace Autodesk.Map.IM.Forms
         {
             get
             {
-                string text = this.mParent.PictureFile;
+                string pictureFile = this.mParent.PictureFile;
                 // An enabled button uses its own picture. A disabled one uses a "_d.gif" name,
                 // which is worked out once and cached. Later PictureFile changes do not update the
                 // cache.
@@ -94,25 +94,24 @@ namespace Autodesk.Map.IM.Forms
                 {
                     if (Operators.CompareString(this.mEnabledPictureFile, "", false) == 0)
                     {
-                        if (Strings.InStr(text, ".", Microsoft.VisualBasic.CompareMethod.Binary) > 0)
+                        if (Strings.InStr(pictureFile, ".", Microsoft.VisualBasic.CompareMethod.Binary) > 0)
                         {
-                            string text2 = "";
-                            // Tools.StrSplit changes text before "_d.gif" is appended. Without a
+                            string extension = "";
+                            // Tools.StrSplit changes pictureFile before "_d.gif" is appended. Without a
                             // dot, "Save" becomes "Save_d.gif".
-                            Tools.StrSplit(ref text, ref text2, ".");
-                            this.mEnabledPictureFile = text + "_d.gif";
+                            Tools.StrSplit(ref pictureFile, ref extension, ".");
+                            this.mEnabledPictureFile = pictureFile + "_d.gif";
                         }
                         else
                         {
-                            this.mEnabledPictureFile = text + "_d.gif";
+                            this.mEnabledPictureFile = pictureFile + "_d.gif";
                         }
                     }
 
-                    text = this.mEnabledPictureFile;
+                    pictureFile = this.mEnabledPictureFile;
                 }
 
-                string result = text;
-                return result;
+                return pictureFile;
             }
         }
     }

@@ -2215,11 +2215,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 if (this.Dialog.Mode != DialogMode.View)
                 {
                     // A field missing from the post counts as empty.
-                    var str = e.Page.get_Form(Guid) ?? "";
-                    if (Operators.CompareString(str, mOldWebValue, false) != 0)
+                    var postedValue = e.Page.get_Form(Guid) ?? "";
+                    if (Operators.CompareString(postedValue, mOldWebValue, false) != 0)
                     {
-                        mOldWebValue = str;
-                        Value = str;
+                        mOldWebValue = postedValue;
+                        Value = postedValue;
                     }
                 }
             }

@@ -746,23 +746,21 @@ public class Controls : IEnumerable
     /// </summary>
     internal string GetFilter()
     {
-        string value;
-        string str = "";
+        string filter = "";
         foreach (Control c in _items.Values)
         {
             if (c.IsValid && c.SupportsFilter)
             {
-                str += c.FilterValue;
+                filter += c.FilterValue;
             }
         }
 
-        if (string.Compare(str, "", false) > 0)
+        if (string.Compare(filter, "", false) > 0)
         {
-            str = str[4..];
+            filter = filter[4..];
         }
 
-        value = str;
-        return value;
+        return filter;
     }
 
     /// <summary>
@@ -771,21 +769,19 @@ public class Controls : IEnumerable
     /// </summary>
     internal string GetDisplayFilter()
     {
-        string value;
-        string str = "";
+        string displayFilter = "";
         foreach (Control c in _items.Values)
         {
             if (c.IsValid && c.SupportsFilter)
             {
                 if (string.Compare(c.FilterValue, "", false) > 0)
                 {
-                    str = str + c.Caption + " " + c.DisplayValue + "\r\n";
+                    displayFilter = displayFilter + c.Caption + " " + c.DisplayValue + "\r\n";
                 }
             }
         }
 
-        value = str;
-        return value;
+        return displayFilter;
     }
 
     [Browsable(false)]

@@ -378,13 +378,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				// Offset of the control plus the render origin, e.g. Left 10 and e.x 5 give
 				// left:15px. In grid mode the positioning is dropped so the grid places the
 				// button.
-				string str = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; height:" + Conversions.ToString(Height) + "px;";
+				string positionStyle = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; height:" + Conversions.ToString(Height) + "px;";
 				if (base.Dialog.GridMode)
 				{
-					str = "";
+					positionStyle = "";
 				}
 				stream.Append("<input type    = 'button' \r\n");
-				stream.Append("     style   = '" + str + " Width:" + Conversions.ToString(width) + "px;font-family:arial; font-size:xx-small;z-index:1000;");
+				stream.Append("     style   = '" + positionStyle + " Width:" + Conversions.ToString(width) + "px;font-family:arial; font-size:xx-small;z-index:1000;");
 				// A positive comparison result means the colour is non-empty, so an empty colour
 				// emits no color rule.
 				if (Operators.CompareString(mCurrentColor, "", false) > 0)

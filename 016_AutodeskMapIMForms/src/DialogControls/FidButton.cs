@@ -284,10 +284,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 Dialog.Mode = (DialogMode)Dialog.DefaultMode;
             }
 
-            long[] array;
+            long[] selectedFids;
             try
             {
-                array = Dialog.Document.Map.GetFeatures().FIDs;
+                selectedFids = Dialog.Document.Map.GetFeatures().FIDs;
             }
             catch (System.Exception ex)
             {
@@ -299,9 +299,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
             Dialog.Activate();
             // With an empty selection nothing happens and mSelectedValue stays empty.
-            if (array.Length > 0)
+            if (selectedFids.Length > 0)
             {
-                var featureList = new FeatureList(Dialog.Connection, array, true);
+                var featureList = new FeatureList(Dialog.Connection, selectedFids, true);
                 // With several features selected, only the first one is used.
                 Feature feature = featureList[0];
                 string text;

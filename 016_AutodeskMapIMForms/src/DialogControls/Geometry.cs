@@ -1419,8 +1419,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                 foreach (object item in mGeoList.Items)
                 {
-                    string str = Conversions.ToString(item);
-                    geoListString = geoListString + str + "\r\n";
+                    geoListString = geoListString + Conversions.ToString(item) + "\r\n";
                 }
                 e.Value = geoListString;
             }

@@ -750,11 +750,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             // The posted form field is keyed by this control's Guid. Value is written only when
             // the post differs from what was last rendered or posted. This keeps an unchanged form
             // from re-setting Value on every round trip.
-            string str = e.Page.get_Form(Guid) ?? "";
-            if (Operators.CompareString(str, mOldWebValue, false) == 0)
+            string postedValue = e.Page.get_Form(Guid) ?? "";
+            if (Operators.CompareString(postedValue, mOldWebValue, false) == 0)
                 return;
-            mOldWebValue = str;
-            Value = str;
+            mOldWebValue = postedValue;
+            Value = postedValue;
         }
 
         private void WebOnOpenFormClick_Execute(object sender, Autodesk.Map.IM.Forms.Events.WebEventArgs e)

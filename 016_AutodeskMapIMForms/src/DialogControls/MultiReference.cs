@@ -374,17 +374,16 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     if (Dialog.Document.ConnectionTools.LngValue(countSql) > 0L)
                     {
                         object[] args = { ht.Key, ht.Value };
-                        object[] array2 = args;
                         bool[] copyBack = { true, true };
                         NewLateBinding.LateCall(Dialog.Document, null, "OpenDialog", args, null, null, copyBack, true);
                         if (copyBack[0])
                         {
-                            ht.Key = array2[0];
+                            ht.Key = args[0];
                         }
 
                         if (copyBack[1])
                         {
-                            ht.Value = array2[1];
+                            ht.Value = args[1];
                         }
 
                         var jumpDialog = Dialog.Document.Dialogs.Item(Conversions.ToString(ht.Key));
@@ -432,10 +431,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             var toColumn = "";
             var toTable = "";
             var filter = "";
-            string[] array = Strings.Split(DetailRelations, ",");
-            for (var i = 0; i < array.Length; i++)
+            string[] relations = Strings.Split(DetailRelations, ",");
+            for (var i = 0; i < relations.Length; i++)
             {
-                var left = array[i];
+                var left = relations[i];
                 Forms.Tools.StrSplit(ref left, ref toTable, "->");
                 Forms.Tools.StrSplit(ref toTable, ref toColumn, ".");
                 filter = Operators.CompareString(Dialog.Filter, "", TextCompare: false) <= 0 ? "(0=0)" : toColumn + " in (select " + left + " from " + Dialog.TableName + " where " + Dialog.Filter + ")";

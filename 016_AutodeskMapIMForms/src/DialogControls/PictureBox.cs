@@ -329,13 +329,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// </summary>
         private string GetWebFileName(string filename)
         {
-            string str="";
+            string url="";
             filename = filename.Trim().ToUpper();
             if (Operators.CompareString(filename, "", false) > 0)
             {
                 if ((Strings.InStr(filename, ":", CompareMethod.Binary) > 0) || (Operators.CompareString(Strings.Left(filename, 2), @"\\", false) == 0))
                 {
-                    str = filename;
+                    url = filename;
                     // For absolute paths, the first directory alias whose key is a prefix replaces
                     // that prefix with its value. With key "C:\MAPS\" mapped to "/maps/", the path
                     // "c:\maps\a.png" becomes "/maps/A.PNG". If no alias matches, the upper-cased
@@ -348,7 +348,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         string aliasKey = alias.Key.ToString().ToUpper();
                         if (Operators.CompareString(Strings.Left(filename, aliasKey.Length), aliasKey, false) == 0)
                         {
-                            str = Conversions.ToString(Operators.ConcatenateObject(alias.Value, Strings.Mid(filename, aliasKey.Length + 1)));
+                            url = Conversions.ToString(Operators.ConcatenateObject(alias.Value, Strings.Mid(filename, aliasKey.Length + 1)));
                             break;
                         }
                     }
@@ -357,16 +357,16 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 {
                     // Relative names are served from the Pics folder, for example "pole.png"
                     // becomes "Pics/POLE.PNG".
-                    str = @"Pics/" + filename;
+                    url = @"Pics/" + filename;
                 }
             }
             else
             {
-                str = "";
+                url = "";
             }
             // Backslashes are turned into forward slashes so the result works as a URL path.
-            str = str.Replace(@"\", "/");
-            return str;
+            url = url.Replace(@"\", "/");
+            return url;
         }
 
         protected override void OnTBPreRender(PreRenderEventArgs e)
@@ -377,8 +377,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             // outside grid mode, which renders only the image and no field.
             if((this.Dialog.Mode != DialogMode.NoRecord) && (this.Dialog.Mode != DialogMode.Filter) && (this.Dialog.GridMode || this.Dialog.Mode != DialogMode.View))
             {
-                string str = e.Page.get_Form(this.Guid) ?? "";
-                this.Value = str;
+                this.Value = e.Page.get_Form(this.Guid) ?? "";
             }
         }
 

@@ -592,8 +592,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			}
 			DirectoryInfo directoryInfo = new DirectoryInfo(text);
 			FileInfo[] files = directoryInfo.GetFiles("*.*");
-			FileInfo[] array = files;
-			foreach (FileInfo fileInfo in array)
+			foreach (FileInfo fileInfo in files)
 			{
 				System.Drawing.Image icon;
 				if (IsDesktop)
@@ -843,10 +842,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					base.Dialog.Mode = (DialogMode)base.Dialog.DefaultMode;
 				}
 				string text = mTextBox.Text;
-				string text2 = "";
+				string namePart = "";
 				// The Value setter can write "code - name". The text is split at the dash and
 				// trimmed, and only a known code is kept. Anything else clears the value to "".
-				Forms.Tools.StrSplit(ref text, ref text2, "-");
+				Forms.Tools.StrSplit(ref text, ref namePart, "-");
 				text = text.Trim();
 				if (mPictureList.ContainsKey(text))
 				{

@@ -238,15 +238,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 base.OnTBRender(e);
                 Autodesk.Map.IM.Forms.Web.Stream stream = e.Stream;
-                string str = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; height:" + Conversions.ToString(Height) + "px;";
+                string positionStyle = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; height:" + Conversions.ToString(Height) + "px;";
                 int width = Width;
                 // In grid mode, no absolute position or height is written; only the width remains.
                 if (Dialog.GridMode)
                 {
-                    str = "";
+                    positionStyle = "";
                 }
                 stream.Append("<input type    = 'button' \r\n");
-                stream.Append("     style   = '" + str + " Width:" + Conversions.ToString(width) + "px;font-family:arial; font-size:xx-small;z-index:1000;'\r\n");
+                stream.Append("     style   = '" + positionStyle + " Width:" + Conversions.ToString(width) + "px;font-family:arial; font-size:xx-small;z-index:1000;'\r\n");
                 stream.Append("       name    = '" + base.Guid + "'\r\n");
                 stream.Append("       value   = '" + Autodesk.Map.IM.Forms.Tools.ToHtml(ButtonCaption) + "'\r\n");
                 // The page's click fires WebButton's Guid, which is how it reaches

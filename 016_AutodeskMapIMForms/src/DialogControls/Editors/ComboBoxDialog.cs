@@ -197,10 +197,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 			string sPreviewTable;
 			string sql;
 			RecordReader rr;
-			string value1;
+			string displayColumn;
 
-			value1 = cbb_BoundDisplayColumn.Text.Trim();
-			string value = cbb_BoundKeyColumn.Text.Trim();
+			displayColumn = cbb_BoundDisplayColumn.Text.Trim();
+			string keyColumn = cbb_BoundKeyColumn.Text.Trim();
 
 			if (IsMultiTable)
 			{
@@ -211,7 +211,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 				sPreviewTable = cbb_BoundTable.Text.Trim();
 			}
 			// The alias "f" follows both a plain table name and the multi-table SQL.
-			sql = "select " + MangleKeyColumn(value) + "," + MangleDisplayColumn(value1) + " from " + sPreviewTable + " f ";
+			sql = "select " + MangleKeyColumn(keyColumn) + "," + MangleDisplayColumn(displayColumn) + " from " + sPreviewTable + " f ";
 
 			if (Txt_BoundFilter.Text.Trim() != "")
 			{

@@ -23,11 +23,11 @@ public class DateFormatEditor : UITypeEditor
         // control types throw.
         if (Information.IsArray(context.Instance))
         {
-            Control[] array = (Control[])context.Instance;
-            int lastIndex = (array).Length - 1;
+            Control[] selectedControls = (Control[])context.Instance;
+            int lastIndex = (selectedControls).Length - 1;
             for (int i = 0; i <= lastIndex; i++)
             {
-                TextBox textBox = (TextBox)array[i];
+                TextBox textBox = (TextBox)selectedControls[i];
                 if (!Information.IsNothing(textBox))
                 {
                     list.Add(textBox);

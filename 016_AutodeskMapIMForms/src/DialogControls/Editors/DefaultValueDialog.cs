@@ -211,13 +211,13 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
             while (enumerator.MoveNext())
             {
                 AttributeDefaultValueType attributeDefaultValueType = (AttributeDefaultValueType)RuntimeHelpers.GetObjectValue(enumerator.Current);
-                DefaultValueAdornerAttribute[] array = (DefaultValueAdornerAttribute[])typeof(AttributeDefaultValueType).GetMember(System.Enum.GetName(typeof(AttributeDefaultValueType), attributeDefaultValueType))[0].GetCustomAttributes(typeof(DefaultValueAdornerAttribute), inherit: true);
+                DefaultValueAdornerAttribute[] adorners = (DefaultValueAdornerAttribute[])typeof(AttributeDefaultValueType).GetMember(System.Enum.GetName(typeof(AttributeDefaultValueType), attributeDefaultValueType))[0].GetCustomAttributes(typeof(DefaultValueAdornerAttribute), inherit: true);
                 // Members without the adorner are never offered and never recognised as keys.
-                if (array.Length == 0)
+                if (adorners.Length == 0)
                 {
                     continue;
                 }
-                DefaultValueAdornerAttribute defaultValueAdornerAttribute = array[0];
+                DefaultValueAdornerAttribute defaultValueAdornerAttribute = adorners[0];
                 string key = defaultValueAdornerAttribute.Key;
                 string name = Autodesk.Map.IM.Tools.Localization.EnumLocalize.GetEnumDescription(attributeDefaultValueType);
                 DefaultValueComboBoxItem defaultValueComboBoxItem = new DefaultValueComboBoxItem();

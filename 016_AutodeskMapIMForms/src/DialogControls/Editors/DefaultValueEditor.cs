@@ -33,10 +33,10 @@ public class DefaultValueEditor : UITypeEditor
         // A multi-selection arrives as a Control array. Null entries are skipped.
         if (Information.IsArray(RuntimeHelpers.GetObjectValue(context.Instance)))
         {
-            Control[] array = (Control[])context.Instance;
-            for (int i = 0; i < array.Length; i = checked(i + 1))
+            Control[] selectedControls = (Control[])context.Instance;
+            for (int i = 0; i < selectedControls.Length; i = checked(i + 1))
             {
-                Control control = array[i];
+                Control control = selectedControls[i];
                 if (!Information.IsNothing(control))
                 {
                     list.Add(control);

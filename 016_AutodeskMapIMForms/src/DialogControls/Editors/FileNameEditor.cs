@@ -56,11 +56,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             
             
             OpenFileDialog myFileDlg = new OpenFileDialog();
-            object obj = context.Instance;
             Control? ctr = null;
             // The edited component must be a Control. Otherwise this cast throws before any dialog
             // opens.
-            ctr = (Control)obj;
+            ctr = (Control)context.Instance;
             string myDefaultDir = null;
             try
             {

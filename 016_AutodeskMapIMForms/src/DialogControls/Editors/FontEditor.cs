@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             
             // The component must implement IDialogControlFont and also be a Control (next cast).
             // Either cast throws otherwise.
-            Autodesk.Map.IM.Forms.Interfaces.IDialogControlFont obj = (Autodesk.Map.IM.Forms.Interfaces.IDialogControlFont)context.Instance;
+            Autodesk.Map.IM.Forms.Interfaces.IDialogControlFont fontControl = (Autodesk.Map.IM.Forms.Interfaces.IDialogControlFont)context.Instance;
             Control? ctr = null;
             
             ctr = (Control)context.Instance;
@@ -69,8 +69,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
                 // The stored style string may be a number such as "3" or names such as "Bold,
                 // Italic". If parsing or building the Font fails, the error is discarded and the
                 // dialog opens with its own default font.
-                mystyle = (FontStyle)Conversions.ToInteger(Enum.Parse(typeof(FontStyle), obj.FontStyle));
-                frmFontDialog.Font = new System.Drawing.Font(obj.FontName, (float)obj.FontSize, mystyle);
+                mystyle = (FontStyle)Conversions.ToInteger(Enum.Parse(typeof(FontStyle), fontControl.FontStyle));
+                frmFontDialog.Font = new System.Drawing.Font(fontControl.FontName, (float)fontControl.FontSize, mystyle);
             }
             catch (System.Exception ex)
             {
@@ -82,12 +82,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 
             if (frmFontDialog.ShowDialog() == DialogResult.OK)
             {
-                obj.FontName = frmFontDialog.Font.Name;
+                fontControl.FontName = frmFontDialog.Font.Name;
                 // Math.Round uses banker's rounding here: 10.5 becomes 10 and 11.5 becomes 12.
-                obj.FontSize = Convert.ToInt32(Math.Round((double)frmFontDialog.Font.Size));
+                fontControl.FontSize = Convert.ToInt32(Math.Round((double)frmFontDialog.Font.Size));
                 // The style is saved as its integer value, for example Bold | Italic as "3", which
                 // the parse above reads back.
-                obj.FontStyle = Conversions.ToString((int)frmFontDialog.Font.Style);
+                fontControl.FontStyle = Conversions.ToString((int)frmFontDialog.Font.Style);
             }
             
             // The notification after this runs on Cancel as well as on OK.
