@@ -117,8 +117,7 @@ namespace Autodesk.Takeoff.Core.CCP
 
         private System.Drawing.Size GetErrMsgSize(string errMsg)
         {
-            string text = errMsg;
-            System.Drawing.Size textSize = TextRenderer.MeasureText(text, this.Font);
+            System.Drawing.Size textSize = TextRenderer.MeasureText(errMsg, this.Font);
             // Say the text is 450 px wide, the form 300 and mDisplacement 20: ceil(450/280)=2,
             // which is over 1, so 3 rows. Then 450%300=150 adds a fourth row.
             int rows = (int)Math.Ceiling((double)textSize.Width / (this.Width - this.mDisplacement));
@@ -133,7 +132,7 @@ namespace Autodesk.Takeoff.Core.CCP
             }
             // Row height comes from Control.DefaultFont, not from this.Font used to measure the
             // text.
-            int errMsgHeight = (int)Control.DefaultFont.Height * rows;
+            int errMsgHeight = Control.DefaultFont.Height * rows;
             int errMsgWidth = this.Width - mDisplacement;
             return new Size(errMsgWidth, errMsgHeight);
         }

@@ -625,8 +625,7 @@ namespace Autodesk.Takeoff.Core.Utilities
                     continue;
                 }
 
-                string str = TakeoffValueConverter.ValueTypeToString(valueType);
-                listOfTakeoffValueString.Add(str);
+                listOfTakeoffValueString.Add(TakeoffValueConverter.ValueTypeToString(valueType));
             }
 
             return listOfTakeoffValueString;

@@ -44,20 +44,20 @@ namespace Autodesk.Takeoff.Core.CommandHandlers.SectionHandler
                 var dic = new Dictionary<string, bool>();               
                 foreach (ISection section in e.Sections)
                 {
-                    string value = string.Empty;
+                    string sourceHref = string.Empty;
                     foreach (var keyValuePair in mSectionHrefMap)
                     {
                         if (keyValuePair.Value == section.Href)
                         {
-                            value = keyValuePair.Key;
+                            sourceHref = keyValuePair.Key;
                             break;
                         }
                     }
 
                     //left size are the new sections.
-                    if (!string.IsNullOrEmpty(value) && mLegendShowDic.ContainsKey(value))
+                    if (!string.IsNullOrEmpty(sourceHref) && mLegendShowDic.ContainsKey(sourceHref))
                     {
-                        dic.Add(section.Href, mLegendShowDic[value]);
+                        dic.Add(section.Href, mLegendShowDic[sourceHref]);
                         mCount++;
                     }
                 }
