@@ -263,9 +263,9 @@ namespace Autodesk.MisaLor.Studio.UI.Command
 			base.AddRange(c);
 			// Items are all added first and then registered, and one AddRange event is fired for
 			// the whole batch, not one per item.
-			foreach (object obj in c) 
+			foreach (object item in c) 
 			{
-				RegisterItem(obj);
+				RegisterItem(item);
 			}
 			FireCollectionChangeEvent(c, CollectionChangeType.AddRange, -1, -1);
 		}
@@ -320,9 +320,9 @@ namespace Autodesk.MisaLor.Studio.UI.Command
 			{
 				// Items removed here are deregistered first, so their property and child collection
 				// events no longer reach this collection.
-				foreach (object obj in this) 
+				foreach (object item in this) 
 				{
-					DeregisterItem(obj);
+					DeregisterItem(item);
 				}
 				base.Clear();
 				FireCollectionChangeEvent(null, CollectionChangeType.Clear, -1, -1);
