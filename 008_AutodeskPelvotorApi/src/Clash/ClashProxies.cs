@@ -122,15 +122,15 @@ namespace Autodesk.Pelvotor.Api.Clash
          get
          {
             s_assert_valid();
-            Document val = m_document;
-            if (val != null)
+            Document document = m_document;
+            if (document != null)
             {
-               LcOpClashElement lcOpClashElement = LcOpClashElement.Get(val.State);
+               LcOpClashElement lcOpClashElement = LcOpClashElement.Get(document.State);
                // When the document has no clash element, a proxy folder is returned so callers
                // never receive null.
-               ClashTestFolder val2 = ((object)lcOpClashElement != null) ? lcOpClashElement.GetTestFolder() : LcOpClashElement.GetProxyTestFolder();
+               ClashTestFolder testFolder = ((object)lcOpClashElement != null) ? lcOpClashElement.GetTestFolder() : LcOpClashElement.GetProxyTestFolder();
                GC.KeepAlive(this);
-               return val2;
+               return testFolder;
             }
 
             return m_tests;

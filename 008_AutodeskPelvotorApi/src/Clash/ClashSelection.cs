@@ -102,16 +102,16 @@ namespace Autodesk.Pelvotor.Api.Clash
       // Check the values of their opaque native caches
       //
 
-      var ptr1 = (global::LcOclClashSelection*)NativeHandleImpl.GetHandle(value1).ToPointer();
-      var ptr2 = (global::LcOclClashSelection*)NativeHandleImpl.GetHandle(value2).ToPointer();
+      var value1Ptr = (global::LcOclClashSelection*)NativeHandleImpl.GetHandle(value1).ToPointer();
+      var value2Ptr = (global::LcOclClashSelection*)NativeHandleImpl.GetHandle(value2).ToPointer();
       // Two wrappers over the same native address are equal without a native call; only distinct
       // addresses fall through to the native value comparison.
-      if (ptr1 == ptr2) return true;
+      if (value1Ptr == value2Ptr) return true;
 
       //
       // Check the values of their native pointers
       //
-      return Autodesk.Pelvotor.Api.Interop.ApiOclClashSelection.IsEqual(ptr1, ptr2);
+      return Autodesk.Pelvotor.Api.Interop.ApiOclClashSelection.IsEqual(value1Ptr, value2Ptr);
     }
     #endregion NativeHandle stuff
 
@@ -233,10 +233,10 @@ namespace Autodesk.Pelvotor.Api.Clash
         throw new ArgumentNullException("other", "Argument 'other' is null");
       if (null != other && other.IsDisposed)
         throw new ArgumentException("Argument 'other' has been Disposed", "other");
-      global::LcOclClashSelection* arg0 = (global::LcOclClashSelection*)NativeHandleImpl.GetHandle(other).ToPointer();
+      global::LcOclClashSelection* otherPtr = (global::LcOclClashSelection*)NativeHandleImpl.GetHandle(other).ToPointer();
       // The copy happens in native code; afterwards the two selections stay separate objects, and
       // changing one does not change the other.
-      Autodesk.Pelvotor.Api.Interop.ApiOclClashSelection.CopyFrom(pthis, arg0);
+      Autodesk.Pelvotor.Api.Interop.ApiOclClashSelection.CopyFrom(pthis, otherPtr);
 
       System.GC.KeepAlive(other);
       System.GC.KeepAlive(this);

@@ -122,8 +122,8 @@ namespace Autodesk.Pelvotor.Api.Clash
         throw new ArgumentException("Argument 'assignee' has been Disposed", "assignee");
       // Only the native handle is passed; the KeepAlive below keeps the assignee wrapper alive
       // until the native call has returned.
-      global::LcOpAssignee* arg0 = (global::LcOpAssignee*)NativeHandleImpl.GetHandle(assignee).ToPointer();
-      Autodesk.Pelvotor.Api.Interop.ApiOclClashTest.SetDefaultAssignee(pthis, arg0);
+      global::LcOpAssignee* assigneePtr = (global::LcOpAssignee*)NativeHandleImpl.GetHandle(assignee).ToPointer();
+      Autodesk.Pelvotor.Api.Interop.ApiOclClashTest.SetDefaultAssignee(pthis, assigneePtr);
 
       System.GC.KeepAlive(assignee);
       System.GC.KeepAlive(this);
@@ -322,8 +322,8 @@ namespace Autodesk.Pelvotor.Api.Clash
         throw new ArgumentException("Argument 'item' has been Disposed", "item");
       // The saved item reference is handed over as a native item path pointer; null and disposed
       // items are refused before this point.
-      global::LcOpElementItemPath* arg0 = (global::LcOpElementItemPath*)NativeHandleImpl.GetHandle(item).ToPointer();
-      Autodesk.Pelvotor.Api.Interop.ApiOclClashTest.SetAnimatorSimulation(pthis, arg0);
+      global::LcOpElementItemPath* itemPtr = (global::LcOpElementItemPath*)NativeHandleImpl.GetHandle(item).ToPointer();
+      Autodesk.Pelvotor.Api.Interop.ApiOclClashTest.SetAnimatorSimulation(pthis, itemPtr);
 
       System.GC.KeepAlive(item);
       System.GC.KeepAlive(this);

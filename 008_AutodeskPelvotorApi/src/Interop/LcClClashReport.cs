@@ -142,9 +142,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // Takes a formatter index, not the current formatter; to test the active one, pass
             // GetCurrentReportFormatter().
-            bool flag = LcClClashReport_FormatterIsViewpoints(index);
+            bool isViewpoints = LcClClashReport_FormatterIsViewpoints(index);
             GC.KeepAlive(index);
-            return flag;
+            return isViewpoints;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

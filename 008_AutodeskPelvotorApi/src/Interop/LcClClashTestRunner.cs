@@ -87,12 +87,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'test' has been Disposed", "test");
       }
-      LcOclClashTest* test1 = (LcOclClashTest*)null;
+      LcOclClashTest* testPtr = (LcOclClashTest*)null;
       if ((NativeHandle)test != (NativeHandle)null)
       {
-        test1 = (LcOclClashTest*)(void*)NativeHandleImpl.GetHandle((NativeHandle)test);
+        testPtr = (LcOclClashTest*)(void*)NativeHandleImpl.GetHandle((NativeHandle)test);
       }
-      bool flag = Module1.bqb(ptr, test1);
+      bool flag = Module1.bqb(ptr, testPtr);
       GC.KeepAlive((object)test);
       GC.KeepAlive((object)this);
       return flag;
@@ -116,15 +116,15 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'test' has been Disposed", "test");
       }
-      LcOclClashTest* test1 = (LcOclClashTest*)null;
+      LcOclClashTest* testPtr = (LcOclClashTest*)null;
       if ((NativeHandle)test != (NativeHandle)null)
       {
-        test1 = (LcOclClashTest*)(void*)NativeHandleImpl.GetHandle((NativeHandle)test);
+        testPtr = (LcOclClashTest*)(void*)NativeHandleImpl.GetHandle((NativeHandle)test);
       }
-      bool flag = Module1.bpz(ptr, test1);
+      bool canRun = Module1.bpz(ptr, testPtr);
       GC.KeepAlive((object)test);
       GC.KeepAlive((object)this);
-      return flag;
+      return canRun;
     }
 
     /// <summary>
@@ -138,12 +138,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'test' has been Disposed", "test");
       }
-      LcOclClashTest* test1 = (LcOclClashTest*)null;
+      LcOclClashTest* testPtr = (LcOclClashTest*)null;
       if ((NativeHandle)test != (NativeHandle)null)
       {
-        test1 = (LcOclClashTest*)(void*)NativeHandleImpl.GetHandle((NativeHandle)test);
+        testPtr = (LcOclClashTest*)(void*)NativeHandleImpl.GetHandle((NativeHandle)test);
       }
-      Module1.bpy(ptr, test1);
+      Module1.bpy(ptr, testPtr);
       GC.KeepAlive((object)test);
       GC.KeepAlive((object)this);
     }

@@ -145,12 +145,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       // A null issue stays a null native pointer, so native code receives no issue rather than an
       // exception.
-      global::LcOpSavedItem* issue1 = (global::LcOpSavedItem*)null;
+      global::LcOpSavedItem* issuePtr = (global::LcOpSavedItem*)null;
       if ((NativeHandle)issue != (NativeHandle)null)
       {
-        issue1 = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle((NativeHandle)issue);
+        issuePtr = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle((NativeHandle)issue);
       }
-      Module1.bqy(ptr, issue1, comment_index, force_take_comment_element, show_issue);
+      Module1.bqy(ptr, issuePtr, comment_index, force_take_comment_element, show_issue);
       // Each argument is kept alive until the native call returns so its handle is not finalized
       // while native code reads it.
       GC.KeepAlive((object)issue);
@@ -183,12 +183,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'test' has been Disposed", "test");
       }
-      LcOclClashTest* test1 = (LcOclClashTest*)null;
+      LcOclClashTest* testPtr = (LcOclClashTest*)null;
       if ((NativeHandle)test != (NativeHandle)null)
       {
-        test1 = (LcOclClashTest*)(void*)NativeHandleImpl.GetHandle((NativeHandle)test);
+        testPtr = (LcOclClashTest*)(void*)NativeHandleImpl.GetHandle((NativeHandle)test);
       }
-      Module1.buj(ptr, test1);
+      Module1.buj(ptr, testPtr);
       GC.KeepAlive((object)test);
       GC.KeepAlive((object)this);
     }
@@ -266,9 +266,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     internal unsafe bool ValidateCurrentIssue()
     {
       NativeHandleImpl.RuntimeChecks((NativeHandle)this, true);
-      bool flag = Module1.bqs(GetNativePtr());
+      bool isValid = Module1.bqs(GetNativePtr());
       GC.KeepAlive((object)this);
-      return flag;
+      return isValid;
     }
 
     internal unsafe ValidateIssueResult ValidateIssue(SavedItem Issue)
@@ -279,14 +279,14 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'Issue' has been Disposed", "Issue");
       }
-      global::LcOpSavedItem* issue = (global::LcOpSavedItem*)null;
+      global::LcOpSavedItem* issuePtr = (global::LcOpSavedItem*)null;
       if ((NativeHandle)Issue != (NativeHandle)null)
       {
-        issue = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle((NativeHandle)Issue);
+        issuePtr = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle((NativeHandle)Issue);
       }
       // The native enum is cast directly to the managed ValidateIssueResult, so both must keep the
       // same underlying values.
-      global::LcClCurrentIssue.ValidateIssueResult validateIssueResult = Module1.bqr(ptr, issue);
+      global::LcClCurrentIssue.ValidateIssueResult validateIssueResult = Module1.bqr(ptr, issuePtr);
       GC.KeepAlive((object)Issue);
       GC.KeepAlive((object)this);
       return (ValidateIssueResult)validateIssueResult;
@@ -296,9 +296,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     internal unsafe bool ValidateCurrentTest()
     {
       NativeHandleImpl.RuntimeChecks((NativeHandle)this, true);
-      bool flag = Module1.bqq(GetNativePtr());
+      bool isValid = Module1.bqq(GetNativePtr());
       GC.KeepAlive((object)this);
-      return flag;
+      return isValid;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -310,15 +310,15 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'Issue' has been Disposed", "Issue");
       }
-      LcOclClashTest* issue = (LcOclClashTest*)null;
+      LcOclClashTest* issuePtr = (LcOclClashTest*)null;
       if ((NativeHandle)Issue != (NativeHandle)null)
       {
-        issue = (LcOclClashTest*)(void*)NativeHandleImpl.GetHandle((NativeHandle)Issue);
+        issuePtr = (LcOclClashTest*)(void*)NativeHandleImpl.GetHandle((NativeHandle)Issue);
       }
-      bool flag = Module1.bqp(ptr, issue);
+      bool isValid = Module1.bqp(ptr, issuePtr);
       GC.KeepAlive((object)Issue);
       GC.KeepAlive((object)this);
-      return flag;
+      return isValid;
     }
   }
 }

@@ -66,9 +66,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             // The read uses the write-access flag, unlike the getters on the clash element, which
             // pass true.
             NativeHandleImpl.RuntimeChecks(this, false);
-            bool flag = LcClReportField_GetEnabled(GetNativePtr());
+            bool isEnabled = LcClReportField_GetEnabled(GetNativePtr());
             GC.KeepAlive(this);
-            return flag;
+            return isEnabled;
         }
 
         public unsafe void SetEnabled([MarshalAs(UnmanagedType.U1)] bool enabled)

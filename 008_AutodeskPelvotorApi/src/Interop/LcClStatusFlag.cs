@@ -67,9 +67,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       // Passing false asks for a check that permits writable access; the getter uses the same
       // check as the setter.
       NativeHandleImpl.RuntimeChecks((NativeHandle)this, false);
-      bool flag = Module1.bri(GetNativePtr());
+      bool isEnabled = Module1.bri(GetNativePtr());
       GC.KeepAlive((object)this);
-      return flag;
+      return isEnabled;
     }
 
     public unsafe void SetEnabled([MarshalAs(UnmanagedType.U1)] bool enabled)

@@ -79,9 +79,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             // The true flag marks a read-only access, unlike the false passed by the mutating
             // methods below.
             NativeHandleImpl.RuntimeChecks(this, true);
-            int num = LcOpClashElement_GetNumTests(GetNativePtr());
+            int testCount = LcOpClashElement_GetNumTests(GetNativePtr());
             GC.KeepAlive(this);
-            return num;
+            return testCount;
         }
 
         public unsafe ClashTestFolder GetTestFolder()
