@@ -162,7 +162,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         /// Process a MapDefinitionChanged notification.
         /// Updates any dialog information that may be affected by the notification
         /// </summary>
-        /// <param name="obj">The MdfModel that change occurred in</param>
+        /// <param name="source">The MdfModel that change occurred in</param>
         /// <param name="arg">MapDefinitionChangedEventArgs that describe the notification</param>
         private void mapDefChanged(object source, MapDefinitionChangedEventArgs arg)
         {
