@@ -183,7 +183,7 @@ public class CERParams
         get
         {
             // The default server is used unless the CER key has a non-blank Server value.
-            string svname = "https://errorreport.autodesk.com";
+            string serverName = "https://errorreport.autodesk.com";
             // The key is opened for writing even though it is only read here.
             RegistryKey regKey = Registry.CurrentUser.OpenSubKey(RegKey, true);
             if (regKey != null)
@@ -192,12 +192,12 @@ public class CERParams
                 // check to see if the server entry exists or not.
                 try
                 {
-                    string svname2 = (string)regKey.GetValue("Server", "");
-                    if (svname2 != null && svname2.Trim().Length > 0)
+                    string registryServerName = (string)regKey.GetValue("Server", "");
+                    if (registryServerName != null && registryServerName.Trim().Length > 0)
                     {
                         // set server name only if the registry entry for the server name exists 
                         // and its a non-empty string
-                        svname = svname2;
+                        serverName = registryServerName;
                     }
                 }
                 catch (InvalidCastException)
@@ -205,7 +205,7 @@ public class CERParams
                     // do nothing, we can use the default string.
                 }
             }
-            return svname;
+            return serverName;
         }
     }
 
