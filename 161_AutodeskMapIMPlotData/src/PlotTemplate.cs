@@ -189,10 +189,10 @@ namespace Autodesk.Map.IM.Plot.Data
                 {
                     // remember plots in temporary folder, so they can be
                     // cleaned up, when plotting plugin closes
-                    IPlotTemporaryList list = ((PlotLibrary)Connection.Library).TemporaryList();
+                    IPlotTemporaryList temporaryList = ((PlotLibrary)Connection.Library).TemporaryList();
                     // The FID is recorded inside the transaction, but the settings write is not
                     // part of it, so a later rollback leaves the FID in the list.
-                    list.PushTemporaryPltoFID(newPlotEntity.Feature.FID);
+                    temporaryList.PushTemporaryPltoFID(newPlotEntity.Feature.FID);
                     return rv;
                 }
 

@@ -307,10 +307,10 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			get
 			{
 				VerifyReadIn(verifyOpenConnection: false);
-				var list = new List<DMCodeNumber>();
+				var noModuleCodes = new List<DMCodeNumber>();
 				if (readerInstance.IsPrerequisiteMet(typeof(ModuleCodesMatchAttribute)))
 				{
-					return list;
+					return noModuleCodes;
 				}
 				// Only the module codes are returned. The version values in the dictionary are
 				// dropped.
@@ -402,9 +402,9 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					{
 						if (importedTemplates != null)
 						{
-							foreach (IPlotTemplate item in importedTemplates)
+							foreach (IPlotTemplate template in importedTemplates)
 							{
-								importedItemsOut.Add(item);
+								importedItemsOut.Add(template);
 							}
 						}
 					}
@@ -466,9 +466,9 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					{
 						if (importedTemplates2 != null)
 						{
-							foreach (IPlotTemplate item2 in importedTemplates2)
+							foreach (IPlotTemplate template in importedTemplates2)
 							{
-								importedItemsOut.Add(item2);
+								importedItemsOut.Add(template);
 							}
 						}
 					}
@@ -491,9 +491,9 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					}
 					finally
 					{
-						foreach (KeyValuePair<long, IPlotLibraryGroup> item3 in importedGroups2)
+						foreach (KeyValuePair<long, IPlotLibraryGroup> importedGroup in importedGroups2)
 						{
-							importedItemsOut.Add(item3.Value);
+							importedItemsOut.Add(importedGroup.Value);
 						}
 					}
 					if (!result)
@@ -501,12 +501,12 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 						return result;
 					}
 				}
-				foreach (KeyValuePair<long, IPlotLibraryGroup> item4 in importedGroups)
+				foreach (KeyValuePair<long, IPlotLibraryGroup> importedGroup in importedGroups)
 				{
-					long key = item4.Key;
+					long key = importedGroup.Key;
 					// importedGroups also holds template groups and sub groups. Only plot groups
 					// receive plots.
-					if (!(item4.Value is IPlotGroup plotGroup3))
+					if (!(importedGroup.Value is IPlotGroup plotGroup3))
 					{
 						continue;
 					}
@@ -522,9 +522,9 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					{
 						if (importedPlots != null)
 						{
-							foreach (IPlot item5 in importedPlots)
+							foreach (IPlot plot in importedPlots)
 							{
-								importedItemsOut.Add(item5);
+								importedItemsOut.Add(plot);
 							}
 						}
 					}
@@ -648,19 +648,19 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				SortedDictionary<long, ICollection<long>> sortedDict = new SortedDictionary<long, ICollection<long>>();
 				foreach (KeyValuePair<long, RowNode> rootGroup in rootGroups)
 				{
-					long requiredRowAttribute = fctHandler.GetRequiredRowAttribute(rootGroup.Value, "PRIORITY", false, 0L);
-					if (!sortedDict.TryGetValue(requiredRowAttribute, out ICollection<long> value))
+					long priority = fctHandler.GetRequiredRowAttribute(rootGroup.Value, "PRIORITY", false, 0L);
+					if (!sortedDict.TryGetValue(priority, out ICollection<long> groupIds))
 					{
-						value = new List<long>();
-						sortedDict.Add(requiredRowAttribute, value);
+						groupIds = new List<long>();
+						sortedDict.Add(priority, groupIds);
 					}
-					value.Add(rootGroup.Key);
+					groupIds.Add(rootGroup.Key);
 				}
-				foreach (KeyValuePair<long, ICollection<long>> item in sortedDict)
+				foreach (KeyValuePair<long, ICollection<long>> priorityEntry in sortedDict)
 				{
-					foreach (long item2 in item.Value)
+					foreach (long groupId in priorityEntry.Value)
 					{
-						yield return item2;
+						yield return groupId;
 					}
 				}
 				yield break;
@@ -671,13 +671,13 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			{
 				throw new ArgumentException($"A plot group with the FID '{xmlParentPlotGroupId}' doesn't exist", "xmlParentPlotGroupId");
 			}
-			if (!xmlGroupToChildGroup.TryGetValue(xmlParentPlotGroupId, out ICollection<long> value2))
+			if (!xmlGroupToChildGroup.TryGetValue(xmlParentPlotGroupId, out ICollection<long> childGroupIds))
 			{
 				yield break;
 			}
-			foreach (long item3 in value2)
+			foreach (long childGroupId in childGroupIds)
 			{
-				yield return item3;
+				yield return childGroupId;
 			}
 		}
 
@@ -758,13 +758,13 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			{
 				throw new ArgumentException($"A plot group with the FID '{templateGroupId}' doesn't exist", "templateGroupId");
 			}
-			if (!xmlTemplateGroupToTemplateSubGroups.TryGetValue(templateGroupId, out ICollection<long> value))
+			if (!xmlTemplateGroupToTemplateSubGroups.TryGetValue(templateGroupId, out ICollection<long> subGroupIds))
 			{
 				yield break;
 			}
-			foreach (long item in value)
+			foreach (long subGroupId in subGroupIds)
 			{
-				yield return item;
+				yield return subGroupId;
 			}
 		}
 
@@ -935,11 +935,11 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				}
 				orderedPlotBasesInGroup[priority].Add(cellAsKey);
 			}
-			foreach (KeyValuePair<long, List<long>> item in orderedPlotBasesInGroup)
+			foreach (KeyValuePair<long, List<long>> priorityEntry in orderedPlotBasesInGroup)
 			{
-				foreach (long item2 in item.Value)
+				foreach (long plotBaseId in priorityEntry.Value)
 				{
-					yield return item2;
+					yield return plotBaseId;
 				}
 			}
 		}
@@ -977,9 +977,9 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					{
 						if (importedTemplates != null)
 						{
-							foreach (IPlotTemplate item in importedTemplates)
+							foreach (IPlotTemplate template in importedTemplates)
 							{
-								importedItemsOut.Add(item);
+								importedItemsOut.Add(template);
 							}
 						}
 					}
@@ -1049,19 +1049,19 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 						// produced several copies, the loop chooses among them by whether their
 						// parent matches the plot's group or their name matches the exported name,
 						// and the chosen copy is written to FID_PARENT_TEMPLATE.
-						if (importedTemplates.TryGetValue(parentTemplateId, out ICollection<IPlotTemplate> value))
+						if (importedTemplates.TryGetValue(parentTemplateId, out ICollection<IPlotTemplate> templateCopies))
 						{
-							foreach (IPlotTemplate item in value)
+							foreach (IPlotTemplate templateCopy in templateCopies)
 							{
 								if (plotTemplate == null)
 								{
-									plotTemplate = item;
+									plotTemplate = templateCopy;
 									continue;
 								}
 								if (!parentMatched && plotTemplate.Parent.Equals(plotGroup))
 								{
 									parentMatched = true;
-									plotTemplate = item;
+									plotTemplate = templateCopy;
 									if (nameMatched)
 									{
 										break;
@@ -1070,7 +1070,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 								else if (!parentMatched && !nameMatched && plotTemplate.Name.Equals(templateName, StringComparison.InvariantCultureIgnoreCase))
 								{
 									nameMatched = true;
-									plotTemplate = item;
+									plotTemplate = templateCopy;
 								}
 							}
 							PlotBase plotBase = (PlotBase)importedPlot;
@@ -1163,20 +1163,20 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			// duplicated into destGroup under a name the conflict check accepted.
 			if (destGroup is IPlotTemplateGroup)
 			{
-				if (importedTemplates.TryGetValue(xmlPlotBaseId, out ICollection<IPlotTemplate> value))
+				if (importedTemplates.TryGetValue(xmlPlotBaseId, out ICollection<IPlotTemplate> templateCopies))
 				{
 					IPlotTemplate plotTemplate = null;
 					bool firstTemplateTaken = false;
-					foreach (IPlotTemplate item in value)
+					foreach (IPlotTemplate templateCopy in templateCopies)
 					{
 						if (!firstTemplateTaken)
 						{
-							plotTemplate = item;
+							plotTemplate = templateCopy;
 							firstTemplateTaken = true;
 						}
-						if (((IPlotLibraryGroup)item.Parent).Equals(destGroup))
+						if (((IPlotLibraryGroup)templateCopy.Parent).Equals(destGroup))
 						{
-							importedPlotBase = item;
+							importedPlotBase = templateCopy;
 							return true;
 						}
 					}
@@ -1206,20 +1206,20 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					return false;
 				}
 			}
-			else if (importedPlots.TryGetValue(xmlPlotBaseId, out ICollection<IPlot> value2))
+			else if (importedPlots.TryGetValue(xmlPlotBaseId, out ICollection<IPlot> plotCopies))
 			{
 				IPlot plot = null;
 				bool firstPlotTaken = false;
-				foreach (IPlot item2 in value2)
+				foreach (IPlot plotCopy in plotCopies)
 				{
 					if (!firstPlotTaken)
 					{
-						plot = item2;
+						plot = plotCopy;
 						firstPlotTaken = true;
 					}
-					if (((IPlotLibraryGroup)item2.Parent).Equals(destGroup))
+					if (((IPlotLibraryGroup)plotCopy.Parent).Equals(destGroup))
 					{
-						importedPlotBase = item2;
+						importedPlotBase = plotCopy;
 						return true;
 					}
 				}
@@ -1320,8 +1320,8 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					{
 						plotMap.ResetGridCross();
 					}
-					IPlotBase item3 = plotBase;
-					IAttributeValidator attributeValidator = ValidatorFactory.CreateAttributeValidator(item3);
+					IPlotBase createdPlotBase = plotBase;
+					IAttributeValidator attributeValidator = ValidatorFactory.CreateAttributeValidator(createdPlotBase);
 					attributeValidator.AbortOnFirstError = false;
 					attributeValidator.ModifiedOnly = false;
 					attributeValidator.ValidateEntity();
@@ -1336,7 +1336,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 						// Cancel.
 						return !invalidPlotBaseEventArgs.Cancel;
 					}
-					importedPlotBase = AddPlotBaseToGroup(xmlPlotBaseId, item3, destGroup, transaction);
+					importedPlotBase = AddPlotBaseToGroup(xmlPlotBaseId, createdPlotBase, destGroup, transaction);
 				}
 			}
 			// Recording the new FID here is what keeps the item in the returned lists; the finally
@@ -1497,22 +1497,22 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				// If the overwritten item came from this import, it is dropped from the tracking
 				// maps as well. This stops it being reused for duplication or template relinking,
 				// and the finally filters then leave it out of the returned lists.
-				if (plotBasesToXml.TryGetValue(fID, out long value))
+				if (plotBasesToXml.TryGetValue(fID, out long xmlId))
 				{
 					if (plotBase is IPlotTemplate)
 					{
-						importedTemplates.RemoveValue(value, (IPlotTemplate)plotBase);
-						if (importedTemplates.TryGetValue(value, out ICollection<IPlotTemplate> value2) && (value2 == null || value2.Count == 0))
+						importedTemplates.RemoveValue(xmlId, (IPlotTemplate)plotBase);
+						if (importedTemplates.TryGetValue(xmlId, out ICollection<IPlotTemplate> remainingTemplates) && (remainingTemplates == null || remainingTemplates.Count == 0))
 						{
-							importedTemplates.Remove(value);
+							importedTemplates.Remove(xmlId);
 						}
 					}
 					else
 					{
-						importedPlots.RemoveValue(value, (IPlot)plotBase);
-						if (importedPlots.TryGetValue(value, out ICollection<IPlot> value3) && (value3 == null || value3.Count == 0))
+						importedPlots.RemoveValue(xmlId, (IPlot)plotBase);
+						if (importedPlots.TryGetValue(xmlId, out ICollection<IPlot> remainingPlots) && (remainingPlots == null || remainingPlots.Count == 0))
 						{
-							importedPlots.Remove(value);
+							importedPlots.Remove(xmlId);
 						}
 					}
 					plotBasesToXml.Remove(fID);
@@ -1550,10 +1550,10 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				{
 					long parentId = currentChildGroup.Key;
 					SortedDictionary<long, ICollection<long>> childIdsByPriority = new SortedDictionary<long, ICollection<long>>();
-					foreach (KeyValuePair<long, long> item in currentChildGroup.Value)
+					foreach (KeyValuePair<long, long> childAndPriority in currentChildGroup.Value)
 					{
-						long childId = item.Key;
-						long priority = item.Value;
+						long childId = childAndPriority.Key;
+						long priority = childAndPriority.Value;
 						if (!childIdsByPriority.TryGetValue(priority, out ICollection<long> childIds))
 						{
 							childIds = new List<long>();
@@ -1562,11 +1562,11 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 						childIds.Add(childId);
 					}
 					ICollection<long> sortedChildIds = new List<long>();
-					foreach (KeyValuePair<long, ICollection<long>> item2 in childIdsByPriority)
+					foreach (KeyValuePair<long, ICollection<long>> priorityEntry in childIdsByPriority)
 					{
-						foreach (long item3 in item2.Value)
+						foreach (long childId in priorityEntry.Value)
 						{
-							sortedChildIds.Add(item3);
+							sortedChildIds.Add(childId);
 						}
 					}
 					childIdsByParent.Add(parentId, sortedChildIds);
@@ -1594,10 +1594,10 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					throw new DuplicateRowException("PLT_PLOT_GROUP");
 				}
 			}
-			foreach (KeyValuePair<long, RowNode> item4 in newPlotGroups)
+			foreach (KeyValuePair<long, RowNode> plotGroupEntry in newPlotGroups)
 			{
-				long groupId = item4.Key;
-				RowNode groupRow = item4.Value;
+				long groupId = plotGroupEntry.Key;
+				RowNode groupRow = plotGroupEntry.Value;
 				long parentId = featureClassHandler.GetRequiredRowAttribute(groupRow, "FID_PARENT_GROUP", false, 0);
 				// A parent FID of 0, or one with no PLT_PLOT_GROUP row in the export, makes the
 				// plot group a root group. Root groups are listed under id 0 by GetPlotGroups.
@@ -1618,9 +1618,9 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				}
 			}
 			xmlGroupToChildGroup = sortChildGroups(hashOfSortedToBeImportedChildGroups);
-			foreach (KeyValuePair<long, RowNode> item5 in newTemplateGroups)
+			foreach (KeyValuePair<long, RowNode> templateGroupEntry in newTemplateGroups)
 			{
-				RowNode templateGroupRow = item5.Value;
+				RowNode templateGroupRow = templateGroupEntry.Value;
 				long parentId = featureClassHandler.GetRequiredRowAttribute(templateGroupRow, "FID_PARENT_GROUP", true, 0L);
 				// Only a template group whose parent is a plot group in the export gets linked to
 				// that parent. A template group whose parent is missing or not a plot group is
@@ -1633,20 +1633,20 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					{
 						throw new DuplicateRowException("PLT_PLOT_GROUP");
 					}
-					newParentGroupsToTemplateGroups.Add(parentId, item5.Key);
+					newParentGroupsToTemplateGroups.Add(parentId, templateGroupEntry.Key);
 				}
 				else
 				{
-					newOrphanedTemplateGroups.Add(item5.Key);
+					newOrphanedTemplateGroups.Add(templateGroupEntry.Key);
 				}
 			}
 			// This map is reused for the sub group pass. It has already been turned into
 			// xmlGroupToChildGroup, so clearing it cannot lose plot group links.
 			hashOfSortedToBeImportedChildGroups.Clear();
-			foreach (KeyValuePair<long, RowNode> item6 in newTemplateSubGroups)
+			foreach (KeyValuePair<long, RowNode> subGroupEntry in newTemplateSubGroups)
 			{
-				long subGroupId = item6.Key;
-				RowNode subGroupRow = item6.Value;
+				long subGroupId = subGroupEntry.Key;
+				RowNode subGroupRow = subGroupEntry.Value;
 				// Sub groups may hang off a template group or another sub group. Only a parent id
 				// with no PLT_PLOT_GROUP row makes a sub group orphaned.
 				long parentId = featureClassHandler.GetRequiredRowAttribute(subGroupRow, "FID_PARENT_GROUP", true, 0);
