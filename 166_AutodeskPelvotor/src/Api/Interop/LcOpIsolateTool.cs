@@ -181,12 +181,12 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new System.ArgumentException("Argument 'colour' has been Disposed", "colour");
 			}
 			// Stays null when no selection is given, so the native call receives null.
-			global::LcOpSelection* __arg0 = null;
+			global::LcOpSelection* selectionPtr = null;
 			if (null != selection) {
-				__arg0 = (global::LcOpSelection*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(selection);
+				selectionPtr = (global::LcOpSelection*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(selection);
 			}
-			global::LcLColor3f* __arg1 = (global::LcLColor3f*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(colour);
-			NativeFunctions.tmp((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), __arg0, __arg1);
+			global::LcLColor3f* colourPtr = (global::LcLColor3f*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(colour);
+			NativeFunctions.tmp((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), selectionPtr, colourPtr);
 			// Both arguments are kept alive until the native call has finished with their
 			// pointers.
 			global::System.GC.KeepAlive(selection);
@@ -222,8 +222,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new System.ArgumentException("Argument 'colour' has been Disposed", "colour");
 			}
 			// Transparency is passed through as given, with no range check on this side.
-			global::LcLColor3f* __arg1 = (global::LcLColor3f*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(colour);
-			NativeFunctions.tmn((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), hide, __arg1, transparency, wireframe);
+			global::LcLColor3f* colourPtr = (global::LcLColor3f*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(colour);
+			NativeFunctions.tmn((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), hide, colourPtr, transparency, wireframe);
 			global::System.GC.KeepAlive(hide);
 			global::System.GC.KeepAlive(colour);
 			global::System.GC.KeepAlive(transparency);
@@ -246,12 +246,12 @@ namespace Autodesk.Pelvotor.Api.Interop
 			if (viewer != null && viewer.IsDisposed) {
 				throw new System.ArgumentException("Argument 'viewer' has been Disposed", "viewer");
 			}
-			global::LcOpKernelViewer* __arg0 = null;
+			global::LcOpKernelViewer* viewerPtr = null;
 			if (null != viewer) {
-				__arg0 = (global::LcOpKernelViewer*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(viewer);
+				viewerPtr = (global::LcOpKernelViewer*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(viewer);
 			}
 			// All four option flags go through unchanged, in the order the native call expects.
-			NativeFunctions.tmm((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), __arg0, apply_clip_volume, fit_to_view, clear_selection, freeze_unselected);
+			NativeFunctions.tmm((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), viewerPtr, apply_clip_volume, fit_to_view, clear_selection, freeze_unselected);
 			// The viewer is kept alive until the native call has returned.
 			global::System.GC.KeepAlive(viewer);
 			global::System.GC.KeepAlive(apply_clip_volume);

@@ -71,11 +71,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new ArgumentException("Argument 'max' has been Disposed", "max");
       }
     
-      void *tempPtr1 = ( void * ) min.Handle;
-      void *tempPtr2 = ( void * ) max.Handle;
+      void *minPtr = ( void * ) min.Handle;
+      void *maxPtr = ( void * ) max.Handle;
 
 
-      NativeFunctions.tnw((global::LcOpTextureSpaceBox*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnw((global::LcOpTextureSpaceBox*)thisPtr ,(global::LcLVec3f*)minPtr ,(global::LcLVec3f*)maxPtr);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -108,11 +108,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new ArgumentException("Argument 'max' has been Disposed", "max");
       }
     
-      void *tempPtr1 = ( void * ) min.Handle;
-      void *tempPtr2 = ( void * ) max.Handle;
+      void *minPtr = ( void * ) min.Handle;
+      void *maxPtr = ( void * ) max.Handle;
 
 
-      NativeFunctions.tnv((global::LcOpTextureSpaceBox*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnv((global::LcOpTextureSpaceBox*)thisPtr ,(global::LcLVec3f*)minPtr ,(global::LcLVec3f*)maxPtr);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );

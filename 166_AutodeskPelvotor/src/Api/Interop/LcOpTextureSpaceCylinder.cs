@@ -72,11 +72,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new ArgumentException("Argument 'max' has been Disposed", "max");
       }
     
-      void *tempPtr1 = ( void * ) min.Handle;
-      void *tempPtr2 = ( void * ) max.Handle;
+      void *minPtr = ( void * ) min.Handle;
+      void *maxPtr = ( void * ) max.Handle;
 
 
-      NativeFunctions.tnr((global::LcOpTextureSpaceCylinder*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnr((global::LcOpTextureSpaceCylinder*)thisPtr ,(global::LcLVec3f*)minPtr ,(global::LcLVec3f*)maxPtr);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -110,11 +110,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new ArgumentException("Argument 'max' has been Disposed", "max");
       }
     
-      void *tempPtr1 = ( void * ) min.Handle;
-      void *tempPtr2 = ( void * ) max.Handle;
+      void *minPtr = ( void * ) min.Handle;
+      void *maxPtr = ( void * ) max.Handle;
 
 
-      NativeFunctions.tnq((global::LcOpTextureSpaceCylinder*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnq((global::LcOpTextureSpaceCylinder*)thisPtr ,(global::LcLVec3f*)minPtr ,(global::LcLVec3f*)maxPtr);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );

@@ -73,13 +73,13 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new ArgumentException("Argument 'max' has been Disposed", "max");
       }
     
-      void *tempPtr1 = ( void * ) min.Handle;
-      void *tempPtr2 = ( void * ) max.Handle;
+      void *minPtr = ( void * ) min.Handle;
+      void *maxPtr = ( void * ) max.Handle;
 
 
       // Native code reads the corners through the vectors' own handles, so the vectors must
       // outlive the call, hence the KeepAlive calls after it.
-      NativeFunctions.tnz((global::LcOpTextureSpacePlane*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnz((global::LcOpTextureSpacePlane*)thisPtr ,(global::LcLVec3f*)minPtr ,(global::LcLVec3f*)maxPtr);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -113,11 +113,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new ArgumentException("Argument 'max' has been Disposed", "max");
       }
     
-      void *tempPtr1 = ( void * ) min.Handle;
-      void *tempPtr2 = ( void * ) max.Handle;
+      void *minPtr = ( void * ) min.Handle;
+      void *maxPtr = ( void * ) max.Handle;
 
 
-      NativeFunctions.tny((global::LcOpTextureSpacePlane*)thisPtr ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tny((global::LcOpTextureSpacePlane*)thisPtr ,(global::LcLVec3f*)minPtr ,(global::LcLVec3f*)maxPtr);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );

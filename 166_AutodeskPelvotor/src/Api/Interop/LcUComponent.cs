@@ -38,15 +38,15 @@ namespace Autodesk.Pelvotor.Api.Interop
                     // without running it.
                     if (queue)
                     {
-                        global::LcUComponent* natPtr2 = (global::LcUComponent*) NativeHandleImpl.GetHandle(this);
+                        global::LcUComponent* thisPtr = (global::LcUComponent*) NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
-                        StaticsBlock.Api_Interop_LcUComponent_freeWithDtor(natPtr2);
+                        StaticsBlock.Api_Interop_LcUComponent_freeWithDtor(thisPtr);
                     }
                     else
                     {
-                        global::LcUComponent* natPtr2 = (global::LcUComponent*) NativeHandleImpl.GetHandle(this);
+                        global::LcUComponent* thisPtr = (global::LcUComponent*) NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
-                        StaticsBlock.Api_Interop_LcUComponent_freeNoDtor(natPtr2);
+                        StaticsBlock.Api_Interop_LcUComponent_freeNoDtor(thisPtr);
                     }
                 }
                 else if (NativeHandleOwnership.eWEAK_REFERENCE == ownership)

@@ -35,15 +35,15 @@ namespace Autodesk.Pelvotor.Api.Interop
                     // Queued cleanup runs the native destructor. Direct cleanup frees without it.
                     if (queue)
                     {
-                        global::LcUError* natPtr2 = (global::LcUError*) NativeHandleImpl.GetHandle(this);
+                        global::LcUError* thisPtr = (global::LcUError*) NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
-                        StaticsBlock.Api_Interop_LcUError_freeWithDtor(natPtr2);
+                        StaticsBlock.Api_Interop_LcUError_freeWithDtor(thisPtr);
                     }
                     else
                     {
-                        global::LcUError* natPtr2 = (global::LcUError*) NativeHandleImpl.GetHandle(this);
+                        global::LcUError* thisPtr = (global::LcUError*) NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
-                        StaticsBlock.Api_Interop_LcUError_freeNoDtor(natPtr2);
+                        StaticsBlock.Api_Interop_LcUError_freeNoDtor(thisPtr);
                     }
                 }
                 else if (NativeHandleOwnership.eWEAK_REFERENCE == ownership)

@@ -32,19 +32,19 @@ namespace Autodesk.Pelvotor.Api.Interop
                     // Queued cleanup runs the native destructor. Direct cleanup frees without it.
                     if (queue)
                     {
-                        global::LcUScopedLog* natPtr2 = (global::LcUScopedLog*) NativeHandleImpl.GetHandle(this);
+                        global::LcUScopedLog* thisPtr = (global::LcUScopedLog*) NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
-                        StaticsBlock.Api_Interop_LcUScopedLog_freeWithDtor(natPtr2);
+                        StaticsBlock.Api_Interop_LcUScopedLog_freeWithDtor(thisPtr);
                     }
                     else
                     {
-                        global::LcUScopedLog* natPtr2 = (global::LcUScopedLog*) NativeHandleImpl.GetHandle(this);
+                        global::LcUScopedLog* thisPtr = (global::LcUScopedLog*) NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
                         // The no-destructor free is guarded against null and passes a fixed count
                         // of 1.
-                        if (null != natPtr2)
+                        if (null != thisPtr)
                         {
-                            StaticsBlock.Api_Interop_LcUScopedLog_compFreeNoDtor(natPtr2, 1u);
+                            StaticsBlock.Api_Interop_LcUScopedLog_compFreeNoDtor(thisPtr, 1u);
                         }
                     }
                 }

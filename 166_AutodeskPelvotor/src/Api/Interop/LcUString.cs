@@ -34,19 +34,19 @@ namespace Autodesk.Pelvotor.Api.Interop
                     // it.
                     if (queue)
                     {
-                        global::LcUString* natPtr2 = (global::LcUString*) NativeHandleImpl.GetHandle(this);
+                        global::LcUString* thisPtr = (global::LcUString*) NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
-                        StaticsBlock.Api_Interop_LcUString_freeWithDtor(natPtr2);
+                        StaticsBlock.Api_Interop_LcUString_freeWithDtor(thisPtr);
                     }
                     else
                     {
-                        global::LcUString* natPtr2 = (global::LcUString*) NativeHandleImpl.GetHandle(this);
+                        global::LcUString* thisPtr = (global::LcUString*) NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
                         // Unlike the component wrapper, the no-destructor free is guarded against
                         // a null pointer. It passes a fixed count of 1.
-                        if (null != natPtr2)
+                        if (null != thisPtr)
                         {
-                            StaticsBlock.Api_Interop_LcUString_compFreeNoDtor(natPtr2, 1u);
+                            StaticsBlock.Api_Interop_LcUString_compFreeNoDtor(thisPtr, 1u);
                         }
                     }
                 }

@@ -36,15 +36,15 @@ namespace Autodesk.Pelvotor.Api.Interop
                     // without it.
                     if (queue)
                     {
-                        global::LcUStringBufferFormat* natPtr2 = (global::LcUStringBufferFormat*) NativeHandleImpl.GetHandle(this);
+                        global::LcUStringBufferFormat* thisPtr = (global::LcUStringBufferFormat*) NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
-                        StaticsBlock.Api_Interop_LcUStringBufferFormat_freeWithDtor(natPtr2);
+                        StaticsBlock.Api_Interop_LcUStringBufferFormat_freeWithDtor(thisPtr);
                     }
                     else
                     {
-                        global::LcUStringBufferFormat* natPtr2 = (global::LcUStringBufferFormat*) NativeHandleImpl.GetHandle(this);
+                        global::LcUStringBufferFormat* thisPtr = (global::LcUStringBufferFormat*) NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
-                        StaticsBlock.Api_Interop_LcUStringBufferFormat_freeNoDtor(natPtr2);
+                        StaticsBlock.Api_Interop_LcUStringBufferFormat_freeNoDtor(thisPtr);
                     }
                 }
                 else if (NativeHandleOwnership.eWEAK_REFERENCE == ownership)

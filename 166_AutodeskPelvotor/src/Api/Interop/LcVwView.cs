@@ -71,7 +71,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             // managed code instead of passing a stale pointer to native code. Every wrapper in
             // this class starts with the same check.
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             // A null box is allowed and is passed on as a null pointer; only a box that exists but
             // has already been disposed is rejected, because its handle would no longer point at
@@ -81,16 +81,16 @@ namespace Autodesk.Pelvotor.Api.Interop
                 throw new System.ArgumentException("Argument 'box' has been Disposed", "box");
             }
 
-            LcLBox3f* __arg0 = null;
+            LcLBox3f* boxPtr = null;
             if (box != null)
             {
-                __arg0 = (LcLBox3f*)(NativeHandleImpl.GetHandle(box));
+                boxPtr = (LcLBox3f*)(NativeHandleImpl.GetHandle(box));
             }
 
             // The native call receives the raw pointer only, so box must stay reachable until it
             // returns; the KeepAlive after the call is what keeps its finalizer from releasing the
             // native box mid-call.
-            bool ret = NativeFunctions.wfh(__handle0, __arg0);
+            bool ret = NativeFunctions.wfh(thisPtr, boxPtr);
             // Placed after the call on purpose: moving it above the native call would let the
             // collector reclaim box while native code still reads through the pointer.
             GC.KeepAlive(box);
@@ -104,22 +104,22 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetRedlinesImpl(LcOpRedlineList redlines)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             if (redlines != null && redlines.IsDisposed)
             {
                 throw new System.ArgumentException("Argument 'redlines' has been Disposed", "redlines");
             }
 
-            global::LcOpRedlineList* __arg0 = null;
+            global::LcOpRedlineList* redlinesPtr = null;
             if (redlines != null)
             {
-                __arg0 = (global::LcOpRedlineList*)(NativeHandleImpl.GetHandle(redlines));
+                redlinesPtr = (global::LcOpRedlineList*)(NativeHandleImpl.GetHandle(redlines));
             }
 
             // The list is passed by pointer, so native code reads the caller's object directly; it
             // must not be disposed or changed until the call returns.
-            bool ret = NativeFunctions.wff(__handle0, __arg0);
+            bool ret = NativeFunctions.wff(thisPtr, redlinesPtr);
             GC.KeepAlive(redlines);
             GC.KeepAlive(this);
             return ret;
@@ -131,23 +131,23 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool GetRedlinesImpl(LcOpRedlineList redlines)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             if (redlines != null && redlines.IsDisposed)
             {
                 throw new System.ArgumentException("Argument 'redlines' has been Disposed", "redlines");
             }
 
-            global::LcOpRedlineList* __arg0 = null;
+            global::LcOpRedlineList* redlinesPtr = null;
             if (redlines != null)
             {
-                __arg0 = (global::LcOpRedlineList*)(NativeHandleImpl.GetHandle(redlines));
+                redlinesPtr = (global::LcOpRedlineList*)(NativeHandleImpl.GetHandle(redlines));
             }
 
             // The caller supplies the list and native code fills it in place; the return value
             // reports whether that worked, so the list contents should be trusted only when it is
             // true.
-            bool ret = NativeFunctions.wfd(__handle0, __arg0);
+            bool ret = NativeFunctions.wfd(thisPtr, redlinesPtr);
             GC.KeepAlive(redlines);
             GC.KeepAlive(this);
             return ret;
@@ -159,22 +159,22 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetCurrentCameraImpl(LcNvViewPoint viewpoint, int camera_change)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             if (viewpoint != null && viewpoint.IsDisposed)
             {
                 throw new System.ArgumentException("Argument 'viewpoint' has been Disposed", "viewpoint");
             }
 
-            global::LcNvViewPoint* __arg0 = null;
+            global::LcNvViewPoint* viewpointPtr = null;
             if (viewpoint != null)
             {
-                __arg0 = (global::LcNvViewPoint*)(NativeHandleImpl.GetHandle(viewpoint));
+                viewpointPtr = (global::LcNvViewPoint*)(NativeHandleImpl.GetHandle(viewpoint));
             }
 
             // camera_change is passed through unchecked as a raw int; any range rules are
             // enforced, if at all, on the native side.
-            bool ret = NativeFunctions.wfb(__handle0, __arg0, camera_change);
+            bool ret = NativeFunctions.wfb(thisPtr, viewpointPtr, camera_change);
             GC.KeepAlive(viewpoint);
             GC.KeepAlive(camera_change);
             GC.KeepAlive(this);
@@ -187,22 +187,22 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool GetCurrentCameraImpl(LcNvViewPoint viewpoint)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             if (viewpoint != null && viewpoint.IsDisposed)
             {
                 throw new System.ArgumentException("Argument 'viewpoint' has been Disposed", "viewpoint");
             }
 
-            global::LcNvViewPoint* __arg0 = null;
+            global::LcNvViewPoint* viewpointPtr = null;
             if (viewpoint != null)
             {
-                __arg0 = (global::LcNvViewPoint*)(NativeHandleImpl.GetHandle(viewpoint));
+                viewpointPtr = (global::LcNvViewPoint*)(NativeHandleImpl.GetHandle(viewpoint));
             }
 
             // Fills the caller's viewpoint in place rather than returning a new object, so the
             // caller keeps ownership and must dispose it.
-            bool ret = NativeFunctions.wez(__handle0, __arg0);
+            bool ret = NativeFunctions.wez(thisPtr, viewpointPtr);
             GC.KeepAlive(viewpoint);
             GC.KeepAlive(this);
             return ret;
@@ -214,20 +214,20 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetClipPlaneSetImpl(ClipPlaneSet clip_planes)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             if (clip_planes != null && clip_planes.IsDisposed)
             {
                 throw new System.ArgumentException("Argument 'clip_planes' has been Disposed", "clip_planes");
             }
 
-            LcOaClipPlaneSet* __arg0 = null;
+            LcOaClipPlaneSet* clipPlanesPtr = null;
             if (clip_planes != null)
             {
-                __arg0 = (LcOaClipPlaneSet*)(NativeHandleImpl.GetHandle(clip_planes));
+                clipPlanesPtr = (LcOaClipPlaneSet*)(NativeHandleImpl.GetHandle(clip_planes));
             }
 
-            bool ret = NativeFunctions.wex(__handle0, __arg0);
+            bool ret = NativeFunctions.wex(thisPtr, clipPlanesPtr);
             GC.KeepAlive(clip_planes);
             GC.KeepAlive(this);
             return ret;
@@ -239,22 +239,22 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool GetClipPlaneSetImpl(ClipPlaneSet clip_planes)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             if (clip_planes != null && clip_planes.IsDisposed)
             {
                 throw new System.ArgumentException("Argument 'clip_planes' has been Disposed", "clip_planes");
             }
 
-            LcOaClipPlaneSet* __arg0 = null;
+            LcOaClipPlaneSet* clipPlanesPtr = null;
             if (clip_planes != null)
             {
-                __arg0 = (LcOaClipPlaneSet*)(NativeHandleImpl.GetHandle(clip_planes));
+                clipPlanesPtr = (LcOaClipPlaneSet*)(NativeHandleImpl.GetHandle(clip_planes));
             }
 
             // Writes into the caller's clip plane set; a null argument reaches native code as a
             // null pointer, with the outcome shown only by the returned bool.
-            bool ret = NativeFunctions.wev(__handle0, __arg0);
+            bool ret = NativeFunctions.wev(thisPtr, clipPlanesPtr);
             GC.KeepAlive(clip_planes);
             GC.KeepAlive(this);
             return ret;
@@ -265,11 +265,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetGizmo(int gizmo)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             // SetGizmo and SetGizmoImpl call different native entry points, so they are not
             // interchangeable even though they take the same argument.
-            bool ret = NativeFunctions.wet(__handle0, gizmo);
+            bool ret = NativeFunctions.wet(thisPtr, gizmo);
             // KeepAlive on a value type boxes it and has no lifetime effect; it is harmless and
             // kept for uniformity with reference arguments.
             GC.KeepAlive(gizmo);
@@ -283,9 +283,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetGizmoImpl(int gizmo)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wes(__handle0, gizmo);
+            bool ret = NativeFunctions.wes(thisPtr, gizmo);
             GC.KeepAlive(gizmo);
             GC.KeepAlive(this);
             return ret;
@@ -296,9 +296,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetActiveClipPlane(int plane_index)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wep(__handle0, plane_index);
+            bool ret = NativeFunctions.wep(thisPtr, plane_index);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(this);
             return ret;
@@ -310,9 +310,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetActiveClipPlaneImpl(int plane_index)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.weo(__handle0, plane_index);
+            bool ret = NativeFunctions.weo(thisPtr, plane_index);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(this);
             return ret;
@@ -324,7 +324,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetClipPlaneTransformImpl(int plane_index, LcOpTransform3fR transformr)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             if (transformr != null && transformr.IsDisposed)
             {
@@ -333,13 +333,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 
             // Only the second native argument is a pointer; plane_index travels by value, so only
             // transformr needs the disposed check.
-            global::LcOpTransform3fR* __arg1 = null;
+            global::LcOpTransform3fR* transformrPtr = null;
             if (transformr != null)
             {
-                __arg1 = (global::LcOpTransform3fR*)(NativeHandleImpl.GetHandle(transformr));
+                transformrPtr = (global::LcOpTransform3fR*)(NativeHandleImpl.GetHandle(transformr));
             }
 
-            bool ret = NativeFunctions.wej(__handle0, plane_index, __arg1);
+            bool ret = NativeFunctions.wej(thisPtr, plane_index, transformrPtr);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(transformr);
             GC.KeepAlive(this);
@@ -352,22 +352,22 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool GetClipPlaneTransformImpl(int plane_index, LcOpTransform3fR transformr)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             if (transformr != null && transformr.IsDisposed)
             {
                 throw new System.ArgumentException("Argument 'transformr' has been Disposed", "transformr");
             }
 
-            global::LcOpTransform3fR* __arg1 = null;
+            global::LcOpTransform3fR* transformrPtr = null;
             if (transformr != null)
             {
-                __arg1 = (global::LcOpTransform3fR*)(NativeHandleImpl.GetHandle(transformr));
+                transformrPtr = (global::LcOpTransform3fR*)(NativeHandleImpl.GetHandle(transformr));
             }
 
             // The transform is written into the caller's object for the given plane index; the
             // index is not range-checked here.
-            bool ret = NativeFunctions.wei(__handle0, plane_index, __arg1);
+            bool ret = NativeFunctions.wei(thisPtr, plane_index, transformrPtr);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(transformr);
             GC.KeepAlive(this);
@@ -379,12 +379,12 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetClipPlanePosition(int plane_index, double x, double y, double z, double nx, double ny, double nz)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             // Position x, y, z and normal nx, ny, nz are passed as doubles with no normalization
             // done in managed code; for example a normal of (0, 0, 2) reaches native code
             // unchanged.
-            bool ret = NativeFunctions.weh(__handle0, plane_index, x, y, z, nx, ny, nz);
+            bool ret = NativeFunctions.weh(thisPtr, plane_index, x, y, z, nx, ny, nz);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(x);
             GC.KeepAlive(y);
@@ -402,9 +402,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetClipPlanePositionImpl(int plane_index, double x, double y, double z, double nx, double ny, double nz)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.weg(__handle0, plane_index, x, y, z, nx, ny, nz);
+            bool ret = NativeFunctions.weg(thisPtr, plane_index, x, y, z, nx, ny, nz);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(x);
             GC.KeepAlive(y);
@@ -421,10 +421,10 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetClipPlaneEnabled(int plane_index, [MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enable)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             // enable is marshalled as one byte, matching the U1 attribute on the parameter.
-            bool ret = NativeFunctions.wef(__handle0, plane_index, enable);
+            bool ret = NativeFunctions.wef(thisPtr, plane_index, enable);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(enable);
             GC.KeepAlive(this);
@@ -437,9 +437,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetClipPlaneEnabledImpl(int plane_index, [MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enable)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wee(__handle0, plane_index, enable);
+            bool ret = NativeFunctions.wee(thisPtr, plane_index, enable);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(enable);
             GC.KeepAlive(this);
@@ -451,9 +451,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetClipPlaneSetEnabled([MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enable)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wed(__handle0, enable);
+            bool ret = NativeFunctions.wed(thisPtr, enable);
             GC.KeepAlive(enable);
             GC.KeepAlive(this);
             return ret;
@@ -465,9 +465,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetClipPlaneSetEnabledImpl([MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enable)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wec(__handle0, enable);
+            bool ret = NativeFunctions.wec(thisPtr, enable);
             GC.KeepAlive(enable);
             GC.KeepAlive(this);
             return ret;
@@ -478,11 +478,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool ActiveClipPlaneTryShowGizmo([MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool force_recalculation)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             // force_recalculation is forwarded as is; this wrapper does not decide whether a
             // recalculation happens.
-            bool ret = NativeFunctions.web(__handle0, force_recalculation);
+            bool ret = NativeFunctions.web(thisPtr, force_recalculation);
             GC.KeepAlive(force_recalculation);
             GC.KeepAlive(this);
             return ret;
@@ -494,9 +494,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool ActiveClipPlaneTryShowGizmoImpl([MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool force_recalculation)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wea(__handle0, force_recalculation);
+            bool ret = NativeFunctions.wea(thisPtr, force_recalculation);
             GC.KeepAlive(force_recalculation);
             GC.KeepAlive(this);
             return ret;
@@ -507,9 +507,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetPurpose(int purpose)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wdz(__handle0, purpose);
+            bool ret = NativeFunctions.wdz(thisPtr, purpose);
             GC.KeepAlive(purpose);
             GC.KeepAlive(this);
             return ret;
@@ -521,9 +521,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool SetPurposeImpl(int purpose)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wdy(__handle0, purpose);
+            bool ret = NativeFunctions.wdy(thisPtr, purpose);
             GC.KeepAlive(purpose);
             GC.KeepAlive(this);
             return ret;
@@ -534,9 +534,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool LookFromDirection(int direction)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wdv(__handle0, direction);
+            bool ret = NativeFunctions.wdv(thisPtr, direction);
             GC.KeepAlive(direction);
             GC.KeepAlive(this);
             return ret;
@@ -548,9 +548,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool LookFromDirectionImpl(int direction)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wdu(__handle0, direction);
+            bool ret = NativeFunctions.wdu(thisPtr, direction);
             GC.KeepAlive(direction);
             GC.KeepAlive(this);
             return ret;
@@ -561,11 +561,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool InitializeClipPlane(int plane_index, int direction)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             // Both ints go through unchecked, so an index outside the plane set is left for native
             // code to reject, reported through the returned bool.
-            bool ret = NativeFunctions.wdt(__handle0, plane_index, direction);
+            bool ret = NativeFunctions.wdt(thisPtr, plane_index, direction);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(direction);
             GC.KeepAlive(this);
@@ -578,9 +578,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool InitializeClipPlaneImpl(int plane_index, int direction)
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wds(__handle0, plane_index, direction);
+            bool ret = NativeFunctions.wds(thisPtr, plane_index, direction);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(direction);
             GC.KeepAlive(this);
@@ -592,9 +592,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool InitializeClipBox()
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wdr(__handle0);
+            bool ret = NativeFunctions.wdr(thisPtr);
             GC.KeepAlive(this);
             return ret;
         }
@@ -605,9 +605,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool InitializeClipBoxImpl()
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wdq(__handle0);
+            bool ret = NativeFunctions.wdq(thisPtr);
             GC.KeepAlive(this);
             return ret;
         }
@@ -617,12 +617,12 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool StartInteractive()
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             // StartInteractive and EndInteractive are separate calls with no pairing enforced
             // here; callers must make sure each start is matched by an end, including on
             // exceptions.
-            bool ret = NativeFunctions.wdk(__handle0);
+            bool ret = NativeFunctions.wdk(thisPtr);
             GC.KeepAlive(this);
             return ret;
         }
@@ -632,9 +632,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe bool EndInteractive()
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = NativeFunctions.wdj(__handle0);
+            bool ret = NativeFunctions.wdj(thisPtr);
             GC.KeepAlive(this);
             return ret;
         }
@@ -643,11 +643,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe void RequestRender()
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             // Returns nothing, so there is no signal whether the redraw happened; the request is
             // only handed to native code.
-            NativeFunctions.wdi(__handle0);
+            NativeFunctions.wdi(thisPtr);
             GC.KeepAlive(this);
         }
 
@@ -655,11 +655,11 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe void RequestOverlayRender()
         {
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
+            global::LcVwView* thisPtr = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             // Asks only for the overlay to be redrawn, a separate native entry from the full
             // redraw above.
-            NativeFunctions.wdh(__handle0);
+            NativeFunctions.wdh(thisPtr);
             GC.KeepAlive(this);
         }
     }

@@ -394,17 +394,17 @@ public partial class ConceptCollection : NativeHandle, IList<string>, IList
     // The check is made with false, unlike the read paths, which pass true; this mutating path
     // uses the other mode.
     NativeHandleImpl.RuntimeChecks(this ,false );
-    LcUOwnSchemaConceptVector*nativeTypedArg1 = (LcUOwnSchemaConceptVector*) NativeHandleImpl.GetHandle(this).ToPointer();
+    LcUOwnSchemaConceptVector*thisPtr = (LcUOwnSchemaConceptVector*) NativeHandleImpl.GetHandle(this).ToPointer();
     // The index is not checked here, so callers must validate it first, as RemoveAt does.
-    VectorImpl.eraseAt(nativeTypedArg1,i);
+    VectorImpl.eraseAt(thisPtr,i);
     GC.KeepAlive( i);
     GC.KeepAlive (this);
   }
   internal unsafe void  SwigClear()
   {
     NativeHandleImpl.RuntimeChecks(this ,false );
-    void*nativeTypedArg1 = (void*) NativeHandleImpl.GetHandle(this).ToPointer();
-    LcUOwnSchemaConceptVector_clear((sw*)nativeTypedArg1);
+    void*thisPtr = (void*) NativeHandleImpl.GetHandle(this).ToPointer();
+    LcUOwnSchemaConceptVector_clear((sw*)thisPtr);
     GC.KeepAlive (this);
   }
 }

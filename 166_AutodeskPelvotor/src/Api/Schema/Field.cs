@@ -117,14 +117,14 @@ public partial class Field : NativeHandle
     if (Object.ReferenceEquals(value1, value2))
       return  true ;
     
-    Autodesk.Pelvotor.Internal.ApiImplementation.Schema.LcUSchemaField*nativeTypedArg1 = (LcUSchemaField*) NativeHandleImpl.GetHandle(value1).ToPointer();
-    Autodesk.Pelvotor.Internal.ApiImplementation.Schema.LcUSchemaField*nativeTypedArg2 = (LcUSchemaField*) NativeHandleImpl.GetHandle(value2).ToPointer();
+    Autodesk.Pelvotor.Internal.ApiImplementation.Schema.LcUSchemaField*value1Ptr = (LcUSchemaField*) NativeHandleImpl.GetHandle(value1).ToPointer();
+    Autodesk.Pelvotor.Internal.ApiImplementation.Schema.LcUSchemaField*value2Ptr = (LcUSchemaField*) NativeHandleImpl.GetHandle(value2).ToPointer();
     // The same native pointer means the same native field, so native comparison is skipped.
-    if (nativeTypedArg1 == nativeTypedArg2)
+    if (value1Ptr == value2Ptr)
        return  true ;
     // Unlike the instance methods, this makes no runtime check on either wrapper, so only the
     // disposal check above applies.
-    bool retVal = LcUSchemaField_equivalentValue(nativeTypedArg1, nativeTypedArg2);
+    bool retVal = LcUSchemaField_equivalentValue(value1Ptr, value2Ptr);
     return retVal;
   }
   internal unsafe Autodesk.Pelvotor.Internal.ApiImplementation.Schema.LcUSchemaField* GetNativePtr()
@@ -134,10 +134,10 @@ public partial class Field : NativeHandle
   unsafe string  GetID()
   {
     NativeHandleImpl.RuntimeChecks(this, true);
-    Autodesk.Pelvotor.Internal.ApiImplementation.Schema.LcUSchemaField*nativeTypedArg1 = (LcUSchemaField*) NativeHandleImpl.GetHandle(this).ToPointer();
+    Autodesk.Pelvotor.Internal.ApiImplementation.Schema.LcUSchemaField*thisPtr = (LcUSchemaField*) NativeHandleImpl.GetHandle(this).ToPointer();
     // The native ID is converted as ASCII text, so characters outside ASCII are not expected to
     // survive the round trip.
-    string  pVal = NativeHandleImpl.MarshalFromAscii(LcUSchemaField_getId(nativeTypedArg1));
+    string  pVal = NativeHandleImpl.MarshalFromAscii(LcUSchemaField_getId(thisPtr));
      // Keeps this wrapper alive until the native string has been converted.
      GC.KeepAlive (this);
     return  pVal ;
@@ -160,9 +160,9 @@ public partial class Field : NativeHandle
   unsafe string  GetDisplayNameId()
   {
     NativeHandleImpl.RuntimeChecks(this, true);
-    Autodesk.Pelvotor.Internal.ApiImplementation.Schema.LcUSchemaField*nativeTypedArg1 = (LcUSchemaField*) NativeHandleImpl.GetHandle(this).ToPointer();
+    Autodesk.Pelvotor.Internal.ApiImplementation.Schema.LcUSchemaField*thisPtr = (LcUSchemaField*) NativeHandleImpl.GetHandle(this).ToPointer();
     // Converted as ASCII text, the same as the ID.
-    string  pVal = NativeHandleImpl.MarshalFromAscii(LcUSchemaField_getDisplayNameId(nativeTypedArg1));
+    string  pVal = NativeHandleImpl.MarshalFromAscii(LcUSchemaField_getDisplayNameId(thisPtr));
      GC.KeepAlive (this);
     return  pVal ;
   }

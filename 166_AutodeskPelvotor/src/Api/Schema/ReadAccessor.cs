@@ -171,11 +171,11 @@ public class ReadAccessor : NativeHandle
     if ((instance != null) && instance.IsDisposed)
        throw new System.ArgumentException( "Argument 'instance' has been Disposed", "instance");
     
-    LcUSchemaInstance*nativeTypedArg1 = null;
+    LcUSchemaInstance*instancePtr = null;
     if (instance != null)
-      nativeTypedArg1 = (LcUSchemaInstance*) NativeHandleImpl.GetHandle(instance).ToPointer();
+      instancePtr = (LcUSchemaInstance*) NativeHandleImpl.GetHandle(instance).ToPointer();
     
-    bool retVal = LcUSchemaReadAccessor_isValid(GetNativePtr(), nativeTypedArg1);
+    bool retVal = LcUSchemaReadAccessor_isValid(GetNativePtr(), instancePtr);
     // Both wrappers are kept alive until the native call returns, so neither can be finalized
     // while its pointer is in use.
     GC.KeepAlive( instance);
