@@ -776,13 +776,13 @@ namespace Autodesk.Map.IM.Data {
 		[NotNull]
 		public Attributes GetAttributes(DataType type) {
 			AttributesInfo infos = new AttributesInfo(this.infos.Table);
-			List<Attribute> list = new List<Attribute>();
+			List<Attribute> matchingAttributes = new List<Attribute>();
 			for (int i = 0; i < this.list.Count; i++) {
 				Attribute attribute = this.list[i];
 				if (attribute.Type == type) {
-					int index = list.Count;
+					int index = matchingAttributes.Count;
 					infos.NameToIndex.Add(attribute.Name, index);
-					list.Add(attribute);
+					matchingAttributes.Add(attribute);
 					if (i == this.infos.PrimaryKeyIndex) {
 						infos.PrimaryKeyIndex = index;
 					}
@@ -792,7 +792,7 @@ namespace Autodesk.Map.IM.Data {
 				}
 			}
 
-			return new Attributes(infos, list);
+			return new Attributes(infos, matchingAttributes);
 		}
 
 		public bool IsDBNull(int index) {

@@ -177,17 +177,17 @@ namespace Autodesk.Map.IM.Data
 				throw new ArgumentOutOfRangeException("fc");
 			}
 
-			List<Relation> list = new List<Relation>();
+			List<Relation> relations = new List<Relation>();
 			Autodesk.Map.IM.Collections.Generic.HashSet<long> relationIds = new Autodesk.Map.IM.Collections.Generic.HashSet<long>(EqualityComparers.Int64EqualityComparer.Instance);
 
 			foreach (Edge e in n.Edges)
 			{
 				if (relationIds.Put(e.Relation.ID))
 				{
-					list.Add(e.Relation);
+					relations.Add(e.Relation);
 				}
 			}
-			return list;
+			return relations;
 		}
 
 		#region FindFeatures methods
@@ -616,14 +616,14 @@ namespace Autodesk.Map.IM.Data
 			}
 			else
 			{
-				List<Node> list = new List<Node>();
+				List<Node> nodes = new List<Node>();
 				Stack<TracingResult> stack = new Stack<TracingResult>();
 				while (true)
 				{
 					Node node = tr.Item as Node;
 					if (node != null)
 					{
-						list.Add(node);
+						nodes.Add(node);
 					}
 					if (tr.Children != null)
 					{
@@ -638,7 +638,7 @@ namespace Autodesk.Map.IM.Data
 					}
 					tr = stack.Pop();
 				}
-				return list;
+				return nodes;
 			}
 		}
 

@@ -78,9 +78,9 @@ namespace Autodesk.Map.IM.Data.Sys
             // entries.
             get
             {
-                ICollection<WorkspaceDocument> list;
-                if (TryGetWithIndex(WorkspaceDocument.ATTR_WORKSPACE_ID, workspaceId, out list))
-                    return list;
+                ICollection<WorkspaceDocument> documents;
+                if (TryGetWithIndex(WorkspaceDocument.ATTR_WORKSPACE_ID, workspaceId, out documents))
+                    return documents;
                 // An unknown workspace gives an empty array, never null, so callers can enumerate
                 // without a null check.
                 return new WorkspaceDocument[0];

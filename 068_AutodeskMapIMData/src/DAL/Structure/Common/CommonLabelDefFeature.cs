@@ -303,7 +303,7 @@ internal class CommonLabelDefFeature
 				break;
 			case 2:
 			{
-				List<int> list = new List<int>(lineString2.Count);
+				List<int> segmentStarts = new List<int>(lineString2.Count);
 				for (int i = 0; i < lineString2.Count - 1; i++)
 				{
 					Autodesk.Map.IM.Graphic.LinePoint linePoint = lineString2[i];
@@ -311,12 +311,12 @@ internal class CommonLabelDefFeature
 					{
 						// Curve vertices are left out so the index always starts a segment rather
 						// than sitting on an arc's middle point.
-						list.Add(i);
+						segmentStarts.Add(i);
 					}
 				}
-				// For example, straight starts [0, 1, 3] give list.Count / 2 = 1, which selects
+				// For example, straight starts [0, 1, 3] give segmentStarts.Count / 2 = 1, which selects
 				// index 1.
-				segmentStart = list[list.Count / 2];
+				segmentStart = segmentStarts[segmentStarts.Count / 2];
 				break;
 			}
 			case 3:

@@ -407,7 +407,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common
                         }
                         else if (this.comparer != null)
                         {
-                            List<Record> list = new List<Record>();
+                            List<Record> records = new List<Record>();
 
                             // The inner enumerator has no comparer and no limit, so it streams
                             // unsorted rows; it also keeps all select fragments, so fields used
@@ -416,31 +416,31 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common
                             {
                                 while (en.MoveNext())
                                 {
-                                    list.Add(en.Current);
+                                    records.Add(en.Current);
                                 }
                             }
 
                             // An empty result finishes at once, because the code that follows
                             // assumes at least one row when it takes the first element.
-                            if (list.Count == 0)
+                            if (records.Count == 0)
                             {
                                 this.stateObject = EnumeratorFinished;
                                 return false;
                             }
 
-                            list.TrimExcess();
-                            list.Sort(this.comparer);
+                            records.TrimExcess();
+                            records.Sort(this.comparer);
 
                             // The limit is applied after sorting so that the first rows by sort
                             // order are kept, for example the first 10 of 250 sorted rows.
-                            if (this.limit.HasValue && (this.limit.Value < list.Count))
+                            if (this.limit.HasValue && (this.limit.Value < records.Count))
                             {
                                 var newList = new List<Record>();
                                 for (int i = 0; i < this.limit.Value; i++)
                                 {
-                                    newList.Add(list[i]);
+                                    newList.Add(records[i]);
                                 }
-                                list = newList;
+                                records = newList;
                             }
 
                             // Extra trailing fields read only for sorting are removed here; for
@@ -448,13 +448,13 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common
                             // record.
                             if (this.selectFragments.Length != this.fieldCount)
                             {
-                                for (int i = 0; i < list.Count; i++)
+                                for (int i = 0; i < records.Count; i++)
                                 {
-                                    list[i] = list[i].WithFirstFieldsOnly(this.fieldCount);
+                                    records[i] = records[i].WithFirstFieldsOnly(this.fieldCount);
                                 }
                             }
 
-                            dsEnumerator = list.GetEnumerator();
+                            dsEnumerator = records.GetEnumerator();
                             // The sorted list is known to be non-empty, so the first MoveNext here
                             // always succeeds and its record is returned now.
                             dsEnumerator.MoveNext();
