@@ -559,10 +559,10 @@ namespace iLogic
             if (compo == null)
             {
                 string strCompoName = string.Empty;
-                string str = compoName as string;
-                if (str != null)
+                string compoNameText = compoName as string;
+                if (compoNameText != null)
                 {
-                    strCompoName = str;
+                    strCompoName = compoNameText;
                 }
                 else
                 {

@@ -85,12 +85,12 @@ namespace iLogic
             {
                 // The message shows the value this method received, not the one the rule passed.
                 // For example, set_IsActive("J1", true) produces Joint.IsActive("J1") = False.
-                string str = String.Format(System.Globalization.CultureInfo.CurrentCulture,
+                string assignmentText = String.Format(System.Globalization.CultureInfo.CurrentCulture,
                     "{0}(\"{1}\") = {2}\n", VisibleCallerName, JointName, value);
 
                 // Propagate a new exception containing the original exception as InnerException
                 throw new ArgumentException(String.Format(System.Globalization.CultureInfo.CurrentCulture,
-                    Resources.ExceptionMsgs.PropertyAssignmentError, str), e);
+                    Resources.ExceptionMsgs.PropertyAssignmentError, assignmentText), e);
             }
         }
 
@@ -159,11 +159,11 @@ namespace iLogic
             }
             catch (Exception e)
             {
-                string str = String.Format(System.Globalization.CultureInfo.CurrentCulture, 
+                string assignmentText = String.Format(System.Globalization.CultureInfo.CurrentCulture, 
                     "{0}(\"{1}\", \"{2}\") = {3}\n", VisibleCallerName, compoOrDocName, JointName, value);
                 // Propagate a new exception containing the original exception as InnerException
                 throw new ArgumentException(String.Format(System.Globalization.CultureInfo.CurrentCulture, 
-                    Resources.ExceptionMsgs.PropertyAssignmentError, str), e);
+                    Resources.ExceptionMsgs.PropertyAssignmentError, assignmentText), e);
             }
         }
 
@@ -209,11 +209,11 @@ namespace iLogic
             }
             catch (Exception e)
             {
-                string str = String.Format(System.Globalization.CultureInfo.CurrentCulture,
+                string assignmentText = String.Format(System.Globalization.CultureInfo.CurrentCulture,
                     "{0}(\"{1}\", \"{2}\") = {3}\n", VisibleCallerName, compoOrDocName, jointName, value);
                 // Propagate a new exception containing the original exception as InnerException
                 throw new ArgumentException(String.Format(System.Globalization.CultureInfo.CurrentCulture,
-                    Resources.ExceptionMsgs.PropertyAssignmentError, str), e);
+                    Resources.ExceptionMsgs.PropertyAssignmentError, assignmentText), e);
             }
         }
 

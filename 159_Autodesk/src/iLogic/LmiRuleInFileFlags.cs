@@ -86,8 +86,8 @@ namespace iLogic
         {
             // For example: ' <IsStraightVb>True</IsStraightVb>. The value is written by
             // bool.ToString, so it is "True" or "False", which CheckForFlag reads back.
-            string str = "' <" + flagName + ">" + flagVal.ToString() + "</" + flagName + ">";
-            sw.WriteLine(str);
+            string flagLine = "' <" + flagName + ">" + flagVal.ToString() + "</" + flagName + ">";
+            sw.WriteLine(flagLine);
         }
     }
 }

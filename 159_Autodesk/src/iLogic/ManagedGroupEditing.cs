@@ -48,11 +48,11 @@ namespace iLogic
 
                 foreach (AttributeSet attSet in attSets)
                 {
-                    object obj = ManagedComponentsUtil.GetParentObject(attSet);
+                    object parentObject = ManagedComponentsUtil.GetParentObject(attSet);
 
                     // Items whose parent object is gone, or whose group the rule still declares,
                     // are kept.
-                    if (obj == null || ManagedByActiveGroup(groupNames, attSet))
+                    if (parentObject == null || ManagedByActiveGroup(groupNames, attSet))
                     {
                         continue;
                     }
@@ -81,8 +81,8 @@ namespace iLogic
             {
                 foreach (AttributeSet attSet in attSets)
                 {
-                    object obj = ManagedComponentsUtil.GetParentObject(attSet);
-                    if (obj == null || ManagedByActiveGroup(groupNames, attSet))
+                    object parentObject = ManagedComponentsUtil.GetParentObject(attSet);
+                    if (parentObject == null || ManagedByActiveGroup(groupNames, attSet))
                     {
                         continue;
                     }

@@ -100,21 +100,21 @@ namespace iLogic
       {
          int index = 0;
          NameCompareValue pOrd = null;
-         foreach (object obj in sizeArgs)
+         foreach (object sizeArg in sizeArgs)
          {
             if (0 == (index % 3))
             {
                // this is a name /variable
                pOrd = new NameCompareValue();
-               pOrd.m_name = Convert.ToString(obj);
+               pOrd.m_name = Convert.ToString(sizeArg);
             }
             else if (1 == (index % 3))
             {
-               pOrd.m_compare = Convert.ToString(obj);
+               pOrd.m_compare = Convert.ToString(sizeArg);
             }
             else if (2 == (index % 3))
             {
-               pOrd.m_value = obj;
+               pOrd.m_value = sizeArg;
 
                compareSpecs.Add(pOrd);
             }

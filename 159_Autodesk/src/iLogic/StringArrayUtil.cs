@@ -30,18 +30,18 @@ namespace iLogic
         //--------------------------------------------------
         public static string ArrayList_ToString(ArrayList ar, string title)
         {
-            string str = title + "(";
+            string listText = title + "(";
             int kc = 0;
             foreach (var item in ar)
             {
                 if (kc > 0)
                 {
-                    str += ", ";
+                    listText += ", ";
                 }
-                str += item.ToString();
+                listText += item.ToString();
                 kc++;
             }
-            return str + ")";
+            return listText + ")";
         }
 
         //--------------------------------------------------

@@ -67,9 +67,9 @@ namespace iLogic.EntityNameStorage
                 var HandleSet = m_doc.AttributeSets;
                 if (HandleSet.get_NameIsUsed(EntitySetName))
                 {
-                    foreach (Inventor.Attribute obj in HandleSet[EntitySetName])
-                        if (obj.ValueType == Inventor.ValueTypeEnum.kByteArrayType)
-                            m_usedNames.Add(GetKeyFromAttributeName(obj.Name));         // convert back to a normal key
+                    foreach (Inventor.Attribute attribute in HandleSet[EntitySetName])
+                        if (attribute.ValueType == Inventor.ValueTypeEnum.kByteArrayType)
+                            m_usedNames.Add(GetKeyFromAttributeName(attribute.Name));         // convert back to a normal key
                 }
 
                 // Generate a unique key name (without file name).  We only want a portable attribute.
@@ -222,10 +222,10 @@ namespace iLogic.EntityNameStorage
             // first.
             if (m_partDoc.AttributeSets.get_NameIsUsed(EntitySetNameTransient))
             {
-                foreach (Inventor.Attribute obj in m_partDoc.AttributeSets[EntitySetNameTransient])
+                foreach (Inventor.Attribute attribute in m_partDoc.AttributeSets[EntitySetNameTransient])
                 {
-                    if (obj.ValueType == Inventor.ValueTypeEnum.kIntegerType)
-                        return (int)obj.Value;
+                    if (attribute.ValueType == Inventor.ValueTypeEnum.kIntegerType)
+                        return (int)attribute.Value;
                 }
             }
             // A new context is created only when the part holds no transient key yet.

@@ -202,12 +202,12 @@ namespace iLogic.RuleStorage
 		/// </summary>
 		/// <param name="name"></param>
 		/// <param name="baseName"></param>
-		/// <param name="num"></param>
+		/// <param name="autoNumber"></param>
 		/// <returns></returns>
-		private static bool ParseAutoName(string name, ref string baseName, ref int num)
+		private static bool ParseAutoName(string name, ref string baseName, ref int autoNumber)
 		{
 			baseName = String.Empty;
-			num = 0;
+			autoNumber = 0;
 
 			string numString = string.Empty;
 
@@ -236,7 +236,7 @@ namespace iLogic.RuleStorage
 			{
 				// Is valid number
 				if (localNum < (int.MaxValue - 10000)) // Marge is for subsequent numbers.
-					num = localNum;
+					autoNumber = localNum;
 			}
 			// If the number at the end is too high, just ignore it.
 			// Zero if no numeric portion was found.

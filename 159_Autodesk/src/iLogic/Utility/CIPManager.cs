@@ -378,13 +378,13 @@ namespace iLogic.Utility
 		{
 			writer.WriteAttributeString("type", Type);
 			writer.WriteAttributeString("subtype", Subtype);
-			foreach (KeyValuePair<string, string> item in m_attributesStr)
+			foreach (KeyValuePair<string, string> stringAttribute in m_attributesStr)
 			{
-				writer.WriteAttributeString(item.Key, item.Value);
+				writer.WriteAttributeString(stringAttribute.Key, stringAttribute.Value);
 			}
-			foreach (KeyValuePair<string, int> item2 in m_attributesInt)
+			foreach (KeyValuePair<string, int> intAttribute in m_attributesInt)
 			{
-				writer.WriteAttributeString(item2.Key, XmlConvert.ToString(item2.Value));
+				writer.WriteAttributeString(intAttribute.Key, XmlConvert.ToString(intAttribute.Value));
 			}
 		}
 

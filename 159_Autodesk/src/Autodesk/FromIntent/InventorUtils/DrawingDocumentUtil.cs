@@ -104,13 +104,13 @@ namespace Autodesk.FromIntent.InventorUtils
                 //kCenterlineOffset defined by two fit points (or a combination of fitpoints, centermarks
                 //and skeletal centerpoints) and an offset position that defines a new line paralel to 
                 //the centerline going through the offset position.
-                foreach (object obj in cl.FitPoints)
+                foreach (object fitPoint in cl.FitPoints)
                 {
-                    if (obj is Centermark mark)
+                    if (fitPoint is Centermark mark)
                         return GetDrawingView(mark);
                     // Only the first fit point that resolves is used; the remaining points are not
                     // checked.
-                    if (obj is GeometryIntent intent)
+                    if (fitPoint is GeometryIntent intent)
                         return (intent.Geometry as DrawingCurve).Parent;
                 }
             } else if (clType == CenterlineTypeEnum.kCenterlineTwoLine)
