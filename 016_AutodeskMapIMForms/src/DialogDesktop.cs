@@ -1898,15 +1898,15 @@ namespace Autodesk.Map.IM.Forms
 			Autodesk.Map.IM.Forms.DialogControls.Control control = null;
 			if (Dialog.GridMode)
 			{
-				foreach (Autodesk.Map.IM.Forms.DialogControls.Control value in Dialog.Controls.GetGridOrderList().Values)
+				foreach (Autodesk.Map.IM.Forms.DialogControls.Control gridControl in Dialog.Controls.GetGridOrderList().Values)
 				{
-					if (value == actualCtrl)
+					if (gridControl == actualCtrl)
 					{
 						break;
 					}
-					if (!value.HideAtGrid)
+					if (!gridControl.HideAtGrid)
 					{
-						control = value;
+						control = gridControl;
 					}
 				}
 			}
@@ -1952,17 +1952,17 @@ namespace Autodesk.Map.IM.Forms
 		internal void ActivateNextControl(Autodesk.Map.IM.Forms.DialogControls.Control actualCtrl)
 		{
 			Autodesk.Map.IM.Forms.DialogControls.Control control = null;
-			string text;
+			string nextControlName;
 			// In grid mode, the walk goes on past the current control to the first later column
 			// not hidden in the grid.
 			if (Dialog.GridMode)
 			{
 				bool pastCurrent = false;
-				text = actualCtrl.NextControl;
-				foreach (Autodesk.Map.IM.Forms.DialogControls.Control value in Dialog.Controls.GetGridOrderList().Values)
+				nextControlName = actualCtrl.NextControl;
+				foreach (Autodesk.Map.IM.Forms.DialogControls.Control gridControl in Dialog.Controls.GetGridOrderList().Values)
 				{
-					control = value;
-					text = control.Name;
+					control = gridControl;
+					nextControlName = control.Name;
 					if (pastCurrent & !control.HideAtGrid)
 					{
 						break;
@@ -1976,14 +1976,14 @@ namespace Autodesk.Map.IM.Forms
 			else
 			{
 				// In form mode, the next control is the one named in NextControl.
-				text = actualCtrl.NextControl;
-				control = Dialog.Controls.Item(text);
+				nextControlName = actualCtrl.NextControl;
+				control = Dialog.Controls.Item(nextControlName);
 			}
 			if (control != null)
 			{
 				if (Dialog.GridMode)
 				{
-					GridView.Grid.ShowColumn(text);
+					GridView.Grid.ShowColumn(nextControlName);
 					control.TBOnControlActivate();
 				}
 				else

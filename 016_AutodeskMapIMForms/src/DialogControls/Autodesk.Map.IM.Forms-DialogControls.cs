@@ -495,18 +495,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		/// </summary>
 		private void KeySelected()
 		{
-			string text = ctl_TextBox.Text.Trim().ToUpper();
-			if (text == "NULL" || text == "IS NULL")
+			string selectedValue = ctl_TextBox.Text.Trim().ToUpper();
+			if (selectedValue == "NULL" || selectedValue == "IS NULL")
 			{
-				text = "IS NULL";
+				selectedValue = "IS NULL";
 			}
-			else if (text == "NOT NULL" || text == "IS NOT NULL")
+			else if (selectedValue == "NOT NULL" || selectedValue == "IS NOT NULL")
 			{
-				text = "IS NOT NULL";
+				selectedValue = "IS NOT NULL";
 			}
 			else
 			{
-				text = Conversions.ToString(mKeys[Grid.SelectedRow]);
+				selectedValue = Conversions.ToString(mKeys[Grid.SelectedRow]);
 			}
 			// Must stay after the lookup above, because CloseThis clears mKeys.
 			CloseThis();
@@ -515,7 +515,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			{
 				mDialog.Mode = (DialogMode)mDialog.DefaultMode;
 			}
-			mTextbox.Value = text;
+			mTextbox.Value = selectedValue;
 		}
 
 		public void Init(TextBox textbox, string Key)
@@ -596,19 +596,19 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			mDataError = false;
 			mKeys.Clear();
 			RecordReader recordReader = new RecordReader(mDialog.Connection);
-			string text = "select distinct(" + mTextbox.ColumnName + ") from " + mTextbox.Dialog.TableName;
+			string sql = "select distinct(" + mTextbox.ColumnName + ") from " + mTextbox.Dialog.TableName;
 			// CompareString treats null as an empty string, so a null or empty filter adds no
 			// where clause. The filter is uppercased before use, so this is a case-insensitive
 			// prefix match.
 			if (Operators.CompareString(mFilter, "", TextCompare: false) > 0)
 			{
-				text = text + " where upper(" + mTextbox.ColumnName + ") like '" + mFilter + "%'";
+				sql = sql + " where upper(" + mTextbox.ColumnName + ") like '" + mFilter + "%'";
 			}
-			text = text + " order by " + mTextbox.ColumnName;
+			sql = sql + " order by " + mTextbox.ColumnName;
 			mCount = 0L;
 			try
 			{
-				recordReader.Open(text);
+				recordReader.Open(sql);
 			}
 			catch (System.Exception ex)
 			{
@@ -635,8 +635,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			// Grid_ReadData.
 			if (mCount > 500)
 			{
-				text = "select count(distinct(" + mTextbox.ColumnName + ")) from " + mTextbox.Dialog.TableName;
-				mCount = mDialog.ConnectionTools.LngValue(text);
+				sql = "select count(distinct(" + mTextbox.ColumnName + ")) from " + mTextbox.Dialog.TableName;
+				mCount = mDialog.ConnectionTools.LngValue(sql);
 			}
 		}
 

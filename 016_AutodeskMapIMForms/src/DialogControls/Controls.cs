@@ -334,25 +334,25 @@ public class Controls : IEnumerable
     {
         columnName = columnName.Trim().ToUpper();
 
-        bool value;
+        bool found;
         if (string.Compare(columnName, "", false) == 0)
         {
-            value = false;
+            found = false;
         }
         else
         {
-            value = false;
+            found = false;
             foreach (Control control in _items.Values)
             {
                 if (string.Compare(control.ColumnName.ToUpper(), columnName, false) == 0)
                 {
-                    value = true;
+                    found = true;
                     break;
                 }
             }
         }
 
-        return value;
+        return found;
     }
 
     /// <summary>
@@ -787,7 +787,6 @@ public class Controls : IEnumerable
     [Browsable(false)]
     public SortedList GetSortedList()
     {
-        SortedList value;
         SortedList list = [];
         list.Clear();
         // SortedList.Add throws on a duplicate key, so names must be unique here.
@@ -796,13 +795,11 @@ public class Controls : IEnumerable
             list.Add(c.Name, c);
         }
 
-        value = list;
-        return value;
+        return list;
     }
 
     public SortedList GetGridOrderList()
     {
-        SortedList value;
         SortedList list = [];
         list.Clear();
         foreach (Control c in Dialog.Controls)
@@ -820,8 +817,7 @@ public class Controls : IEnumerable
             }
         }
 
-        value = list;
-        return value;
+        return list;
     }
 
     internal void AddInvalidationMessage(Control control, string message, params object[] parameter)
@@ -836,28 +832,28 @@ public class Controls : IEnumerable
     {
         get
         {
-            System.Drawing.Color value = default;
+            System.Drawing.Color color = default;
             switch (Dialog.Mode)
             {
                 case DialogMode.Edit:
                 case DialogMode.AddNew:
-                    value = System.Drawing.Color.Black;
+                    color = System.Drawing.Color.Black;
                     break;
                 case DialogMode.Filter:
-                    value = System.Drawing.Color.Black;
+                    color = System.Drawing.Color.Black;
                     break;
                 case DialogMode.GlobalUpdate:
-                    value = System.Drawing.Color.Black;
+                    color = System.Drawing.Color.Black;
                     break;
                 case DialogMode.NoRecord:
-                    value = System.Drawing.Color.Black;
+                    color = System.Drawing.Color.Black;
                     break;
                 case DialogMode.View:
-                    value = System.Drawing.Color.Black;
+                    color = System.Drawing.Color.Black;
                     break;
             }
 
-            return value;
+            return color;
         }
     }
 
@@ -868,31 +864,31 @@ public class Controls : IEnumerable
     {
         get
         {
-            System.Drawing.Color value = default;
+            System.Drawing.Color color = default;
             switch (Dialog.Mode)
             {
                 case DialogMode.Edit:
                 case DialogMode.AddNew:
-                    value = System.Drawing.Color.Khaki;
+                    color = System.Drawing.Color.Khaki;
                     break;
                 case DialogMode.Filter:
-                    value = System.Drawing.Color.GreenYellow;
+                    color = System.Drawing.Color.GreenYellow;
                     break;
                 case DialogMode.GlobalUpdate:
-                    value = System.Drawing.Color.Pink;
+                    color = System.Drawing.Color.Pink;
                     break;
                 case DialogMode.NoRecord:
-                    value = System.Drawing.SystemColors.Control;
+                    color = System.Drawing.SystemColors.Control;
                     break;
                 case DialogMode.View:
-                    value = System.Drawing.Color.White;
+                    color = System.Drawing.Color.White;
                     break;
                 case DialogMode.ReferenceRecord:
-                    value = System.Drawing.Color.LightCyan;
+                    color = System.Drawing.Color.LightCyan;
                     break;
             }
 
-            return value;
+            return color;
         }
     }
 
@@ -941,8 +937,7 @@ public class Controls : IEnumerable
     {
         get
         {
-            bool value = _designTimeMode;
-            return value;
+            return _designTimeMode;
         }
         // Every assignment notifies all controls, even when the value is unchanged.
         set

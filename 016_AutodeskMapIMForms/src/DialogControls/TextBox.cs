@@ -909,9 +909,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 //keep the typed text and the caret position while switching the mode
                 int selectionStart = mTextBox.SelectionStart;
-                string text = mTextBox.Text;
+                string typedText = mTextBox.Text;
                 Dialog.Mode = (DialogMode)Dialog.DefaultMode;
-                mTextBox.Text = text;
+                mTextBox.Text = typedText;
                 mTextBox.SelectionStart = selectionStart;
             }
         }

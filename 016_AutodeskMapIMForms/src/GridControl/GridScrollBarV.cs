@@ -280,8 +280,8 @@ namespace Autodesk.Map.IM.Forms.GridControl
 			{
 				return;
 			}
-			long value = Math.Max(1L, Math.Min(vmlo_Value, vmlo_Count));
-			cmb_Roller.Top = TrackStart + (vmlo_Count > 1 ? checked((int)((value - 1) * length / (vmlo_Count - 1))) : 0);
+			long position = Math.Max(1L, Math.Min(vmlo_Value, vmlo_Count));
+			cmb_Roller.Top = TrackStart + (vmlo_Count > 1 ? checked((int)((position - 1) * length / (vmlo_Count - 1))) : 0);
 		}
 
 		private void CtrlScrollBar_SizeChanged(object sender, EventArgs e)
