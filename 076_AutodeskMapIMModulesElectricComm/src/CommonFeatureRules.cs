@@ -2556,10 +2556,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
         IElectricDashboard dashboard = ElectricHelper.ElectricExplorer;
 
-        object obj = GetValue(fidArgs);
-        if (obj != null)
+        object storedCircuit = GetValue(fidArgs);
+        if (storedCircuit != null)
         {
-          var circuit = (ICircuit)obj;
+          var circuit = (ICircuit)storedCircuit;
           // The deleted circuit is removed from the dashboard's invalid circuit list so the list
           // never shows a circuit that no longer exists.
           dashboard.RemoveItemFromInvalidCircuits(circuit);

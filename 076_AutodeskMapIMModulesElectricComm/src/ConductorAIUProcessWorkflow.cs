@@ -156,14 +156,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 }
                 else if (structures.Count == 1)
                 {
-                    var str = structures[0] as StructuralNode;
+                    var structuralNode = structures[0] as StructuralNode;
                     // A found structure without an internal cell is not chosen here, so a lone
                     // device is never moved into an interior that would first have to be created.
-                    if (str != null && str.CanHaveInternals())
+                    if (structuralNode != null && structuralNode.CanHaveInternals())
                     {
-                        if (str.HasInternalCell())
+                        if (structuralNode.HasInternalCell())
                         {
-                            chosenStructure = str;
+                            chosenStructure = structuralNode;
                         }
                     }
                 }

@@ -932,11 +932,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             // A two-element collection tied to the connection holds exactly the previous and
             // current segments.
-            var list = new LineStringFeatureItemCollection<ISegment>(data.Connection, 2);
-            list.Add(preSegment);
-            list.Add(curSegment);
+            var segmentPair = new LineStringFeatureItemCollection<ISegment>(data.Connection, 2);
+            segmentPair.Add(preSegment);
+            segmentPair.Add(curSegment);
 
-            list.Sort();
+            segmentPair.Sort();
 
             // The result depends only on whether the two segments differ in UseReverse; the sort
             // above does not affect it. Example: false and true give true, so the caller reverses

@@ -55,9 +55,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
                     var electricFeaturesOfInternalCircuit =
                         tracedFeatures.GetFeatureItems<ElectricFeature>(this.FeatureItemFetcher);
-                    foreach (ElectricFeature item in electricFeaturesOfInternalCircuit)
+                    foreach (ElectricFeature electricFeature in electricFeaturesOfInternalCircuit)
                     {
-                        fidsOfSelectedCircuit.Add(item);
+                        fidsOfSelectedCircuit.Add(electricFeature);
                     }
 
                     // A null circuit argument makes AddItemsToCircuit create and insert a new

@@ -212,10 +212,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 IEnumerable<long> ductXsFids = ducts.GetCrossSectionDuctsFID();
                 FeatureItemCollection<CrossSectionDuct> crossSectionDuct =
                     CrossSectionDuct.Get(document.Connection, ductXsFids);
-                var list = new List<IGeometryFeatureItem>(crossSectionDuct.Count);
+                var zoomFeatures = new List<IGeometryFeatureItem>(crossSectionDuct.Count);
                 foreach (IGeometryFeatureItem gf in crossSectionDuct)
-                    list.Add(gf);
-                electricHelper.ZoomToFeatures(list);
+                    zoomFeatures.Add(gf);
+                electricHelper.ZoomToFeatures(zoomFeatures);
             }
             else if (featureContainer == electricExplorer.Containers["Conductor"])
             {
@@ -226,10 +226,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 IEnumerable<long> crossSectionFids = conductors.GetCrossSectionConductorsFID();
                 FeatureItemCollection<CrossSectionConductor> crossSectionConductor =
                     CrossSectionConductor.Get(document.Connection, crossSectionFids);
-                var list = new List<IGeometryFeatureItem>(crossSectionConductor.Count);
+                var zoomFeatures = new List<IGeometryFeatureItem>(crossSectionConductor.Count);
                 foreach (IGeometryFeatureItem gf in crossSectionConductor)
-                    list.Add(gf);
-                electricHelper.ZoomToFeatures(list);
+                    zoomFeatures.Add(gf);
+                electricHelper.ZoomToFeatures(zoomFeatures);
             }
             else if (featureContainer == electricExplorer.Containers["Devices"])
             {

@@ -279,13 +279,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                 return;
             }
 
-            IList<CrossSection> list = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(new[] { selectResult.Feature });
-            if (list.Count == 0) {
+            IList<CrossSection> crossSections = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(new[] { selectResult.Feature });
+            if (crossSections.Count == 0) {
                 return;
             }
 
             // A feature can map to several cross-sections, and only the first is rotated.
-            CrossSection selectedCrossSection = list[0];
+            CrossSection selectedCrossSection = crossSections[0];
             if (!document.Map.GetOrientation(Resources.PromptSelectCrossSectionOrientation, selectedCrossSection.Geometry, out var originalCsOrientationRadians)) {
                 return;
             }
@@ -318,13 +318,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                 selectedCrossSection.Update();
             } else {
                 //absolute rotation is not allowed to rotate more than 90 degrees up or down
-                DocumentOrientation value90 = DocumentOrientation.FromMathOrientation(document.Connection, new MathOrientation(Math.PI * 0.5, true));
+                DocumentOrientation rotationLimit = DocumentOrientation.FromMathOrientation(document.Connection, new MathOrientation(Math.PI * 0.5, true));
 
                 MeasuringUnit mu = document.Connection.GetUnit(MeasuringUnitType.Angle);
                 UnitDefinition currentOrientationUd = UnitDefinitions.UnitDef(mu);
                 // The limit is shown without a sign, because the same bound applies in both
                 // directions.
-                string message = string.Format(Resources.exception_CrossSectionOrientationOutOfRange01, Math.Abs(value90.Value), currentOrientationUd.DefaultSymbol);
+                string message = string.Format(Resources.exception_CrossSectionOrientationOutOfRange01, Math.Abs(rotationLimit.Value), currentOrientationUd.DefaultSymbol);
                 electricHelper.ShowMessageToUser(message, false, true);
             }
         }
@@ -353,12 +353,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                 return;
             }
 
-            IList<CrossSection> list = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(new[] { selectResult.Feature });
-            if (list.Count == 0) {
+            IList<CrossSection> crossSections = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(new[] { selectResult.Feature });
+            if (crossSections.Count == 0) {
                 return;
             }
 
-            CrossSection selectedCrossSection = list[0];
+            CrossSection selectedCrossSection = crossSections[0];
             using (document.Map.InitiateDrawBurst())
             {
                 selectedCrossSection.Mirror();
@@ -389,12 +389,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                 return;
             }
 
-            IList<CrossSection> list = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(new[] { selectResult.Feature });
-            if (list.Count == 0) {
+            IList<CrossSection> crossSections = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(new[] { selectResult.Feature });
+            if (crossSections.Count == 0) {
                 return;
             }
 
-            CrossSection selectedCrossSection = list[0];
+            CrossSection selectedCrossSection = crossSections[0];
 
             // The prompt defaults to the current scale, but the value entered is used as a factor
             // on that scale. Accepting the default of 2 therefore gives 4.

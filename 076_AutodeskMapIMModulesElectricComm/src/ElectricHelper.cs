@@ -1453,24 +1453,24 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
 
             // Replace loc features by real-world features.
-            IList<Feature> list = null;
+            IList<Feature> realWorldFeatures = null;
             if (features is IList<Feature>)
             {
-                list = (IList<Feature>)features;
+                realWorldFeatures = (IList<Feature>)features;
             }
             else
             {
-                list = new List<Feature>(features);
+                realWorldFeatures = new List<Feature>(features);
             }
 
             // The passed list is modified in place when the caller passes an IList, so the caller
             // sees the location features replaced. Any other collection is copied first.
-            ReplaceLocationFeaturesByRealWorldFeatures(list);
+            ReplaceLocationFeaturesByRealWorldFeatures(realWorldFeatures);
 
             using (disableHighlightZoom.GetController(true))
             {
                 List<Feature> toAdd = new List<Feature>();
-                foreach (Feature feature in list)
+                foreach (Feature feature in realWorldFeatures)
                 {
                     if (feature != null)
                     {
@@ -1811,19 +1811,19 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             Dictionary<IFeatureContainer, Autodesk.Map.IM.Collections.Generic.HashSet<IFeatureItem>> addToContainerLists = new Dictionary<IFeatureContainer, Autodesk.Map.IM.Collections.Generic.HashSet<IFeatureItem>>();
 
             // Replace loc features by real-world features.
-            IList<Feature> list = null;
+            IList<Feature> realWorldFeatures = null;
             if (features is IList<Feature>)
             {
-                list = (IList<Feature>)features;
+                realWorldFeatures = (IList<Feature>)features;
             }
             else
             {
-                list = new List<Feature>(features);
+                realWorldFeatures = new List<Feature>(features);
             }
 
-            ReplaceLocationFeaturesByRealWorldFeatures(list);
+            ReplaceLocationFeaturesByRealWorldFeatures(realWorldFeatures);
 
-            foreach (Feature feature in list)
+            foreach (Feature feature in realWorldFeatures)
             {
                 List<IFeatureItem> allFeatures = GetAllRepresentingFeatureItems(electricExplorer, feature, out IFeatureContainer featureContainer);
 

@@ -2258,12 +2258,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                     }
                     if (strc.FID == nextStructure.FID)
                     {
-                        string text = string.Format(
+                        string message = string.Format(
                             Resources.exception_Conductor0AlreadyConnectedDevice1InStructure2,
                             externalConductor.Feature.GetStringForUser(),
                             dev.Feature.GetStringForUser(),
                             nextStructure.Feature.GetStringForUser());
-                        throw new InvalidOperationElectricException(text);
+                        throw new InvalidOperationElectricException(message);
                     }
                 }
                 else // dev.ExternalStructureFID == null
@@ -2271,8 +2271,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                     // check if the conductor has a free connection on the structure
                     if (nextStructure.Geometry.Equals(dev.Geometry))
                     {
-                        string text = string.Format(Resources.exception_Conductor0AlreadyConnectedDevice1, externalConductor.Feature.GetStringForUser(), dev.Feature.GetStringForUser());
-                        throw new InvalidOperationElectricException(text);
+                        string message = string.Format(Resources.exception_Conductor0AlreadyConnectedDevice1, externalConductor.Feature.GetStringForUser(), dev.Feature.GetStringForUser());
+                        throw new InvalidOperationElectricException(message);
                     }
                 }
             }

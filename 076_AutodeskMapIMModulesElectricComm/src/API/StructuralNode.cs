@@ -449,11 +449,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         public FeatureList GetInternalGeomFeatures()
         {
             var result = new FeatureList();
-            foreach (IStructureInternalFeatureItem item in GetInternalElectricFeatures())
+            foreach (IStructureInternalFeatureItem internalFeature in GetInternalElectricFeatures())
             {
-                if (item.GeomFeature != null)
+                if (internalFeature.GeomFeature != null)
                 {
-                    result.Add(item.GeomFeature);
+                    result.Add(internalFeature.GeomFeature);
                 }
             }
             StructureDecoration decoration = GetInternalStructureDecoration();
@@ -469,9 +469,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         /// </summary>
         public void DeleteInternalFeatures()
         {
-            foreach (IStructureInternalFeatureItem item in GetInternalElectricFeatures())
+            foreach (IStructureInternalFeatureItem internalFeature in GetInternalElectricFeatures())
             {
-                item.Delete();
+                internalFeature.Delete();
             }
             GetInternalStructureDecoration()?.Delete();
         }
@@ -487,9 +487,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             }
             double maxX = Hor.Value + size;
             double maxY = Ver.Value + size;
-            foreach (IStructureInternalFeatureItem item in GetInternalElectricFeatures())
+            foreach (IStructureInternalFeatureItem internalFeature in GetInternalElectricFeatures())
             {
-                BoundingCube bounds = item.Geometry?.Bounds;
+                BoundingCube bounds = internalFeature.Geometry?.Bounds;
                 if (bounds != null && bounds.IsValid2D && (bounds.MaxX > maxX || bounds.MaxY > maxY))
                 {
                     return false;
@@ -799,15 +799,15 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 double dx = origin.X - structure.Hor.Value;
                 double dy = origin.Y - structure.Ver.Value;
 
-                foreach (IStructureInternalFeatureItem item in structure.GetInternalElectricFeatures())
+                foreach (IStructureInternalFeatureItem internalFeature in structure.GetInternalElectricFeatures())
                 {
-                    Geometry geometry = item.Geometry;
+                    Geometry geometry = internalFeature.Geometry;
                     if (geometry != null)
                     {
                         geometry = (Geometry)geometry.Clone();
                         Translate(geometry, dx, dy);
-                        item.Geometry = geometry;
-                        item.Update();
+                        internalFeature.Geometry = geometry;
+                        internalFeature.Update();
                     }
                 }
 

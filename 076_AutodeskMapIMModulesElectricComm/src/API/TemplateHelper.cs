@@ -391,17 +391,17 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             FeatureClass featureClassEL_SEGMENT = connection.FeatureClasses.Get("EL_SEGMENT");
             var query = new QField("FID_TEMPLATE") == fidTemplate;
             var segmentFeatures = featureClassEL_SEGMENT.GetFeatures(query);
-            List<ISegment> list = new List<ISegment>();
+            List<ISegment> segmentItems = new List<ISegment>();
             var itemFetcher = FeatureItemFetcher.GetInstance(connection, "ElectricFeatureFetcher", true);
             // When no fetcher is found, an empty list is returned even if matching segments exist.
             if (itemFetcher != null)
             {
                 foreach (Feature feature in segmentFeatures)
                 {
-                    list.Add(feature.GetFeatureItem<ISegment>(itemFetcher));
+                    segmentItems.Add(feature.GetFeatureItem<ISegment>(itemFetcher));
                 }
             }
-            return list;
+            return segmentItems;
         }
         #endregion
 

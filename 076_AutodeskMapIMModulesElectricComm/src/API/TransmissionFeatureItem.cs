@@ -203,12 +203,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             // logged and the first one is returned.
             var items = GetAllCrossSection();
             var csList = new FeatureItemCollection<CrossSection>(Connection, items.Count);
-            foreach (CrossSection item in items)
+            foreach (CrossSection crossSection in items)
             {
-                if (item.Template != null)
+                if (crossSection.Template != null)
                 {
-                    if (item.Template.ID != ExtendedTemplateFID)
-                        csList.Add(item);
+                    if (crossSection.Template.ID != ExtendedTemplateFID)
+                        csList.Add(crossSection);
                 }
             }
 
@@ -227,14 +227,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         {
             var items = GetAllCrossSection();
             var csList = new FeatureItemCollection<CrossSection>(Connection, items.Count);
-            foreach (CrossSection item in items)
+            foreach (CrossSection crossSection in items)
             {
                 // Items are matched only when both templates are known. An empty result is logged
                 // as an error but still returned.
-                if (item.Template != null && ExtendedTemplate != null)
+                if (crossSection.Template != null && ExtendedTemplate != null)
                 {
-                    if (item.Template.ID == ExtendedTemplate.ID)
-                        csList.Add(item);
+                    if (crossSection.Template.ID == ExtendedTemplate.ID)
+                        csList.Add(crossSection);
                 }
             }
 

@@ -664,8 +664,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                     continue;
                 }
 
-                var list = interactingFeatures[feature];
-                foreach (var pair in list)
+                var interactingPairs = interactingFeatures[feature];
+                foreach (var pair in interactingPairs)
                 {
                     var interacting = FeatureItemFetcher.GetFeatureItem<ElectricFeature>(pair.Key);
                     if (interacting == null)

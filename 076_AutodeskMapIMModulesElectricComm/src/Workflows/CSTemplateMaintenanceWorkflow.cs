@@ -74,10 +74,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             var feature = e.FeatureClass.GetFeature(e.FID);
             var duct = this.ElectricHelper.FeatureItemFetcher.GetFeatureItem<IDuct>(feature);
             var ctCrossSectionDucts = duct.GetCrossSectionDucts();
-            foreach (CrossSectionDuct item in ctCrossSectionDucts)
+            foreach (CrossSectionDuct crossSectionDuct in ctCrossSectionDucts)
             {
-                item.Orientation = this.InitialOrientation.Value;
-                item.Update();
+                crossSectionDuct.Orientation = this.InitialOrientation.Value;
+                crossSectionDuct.Update();
             }
         }
 

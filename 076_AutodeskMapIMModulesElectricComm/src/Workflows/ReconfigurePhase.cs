@@ -539,7 +539,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                         return false;
                     }
 
-                    Object obj = featureUpdateCache.GetCachedObject(resultFeature.Feature);
+                    Object cachedObject = featureUpdateCache.GetCachedObject(resultFeature.Feature);
 
                     // Stop features, which are included by the trace, lose their phase, and the
                     // scan does not compare them or descend past them.
@@ -547,10 +547,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     {
                         IElectricFeature stopFeature;
 
-                        if (obj is UtilityFeature)
-                            stopFeature = ElectricFeature.Get((UtilityFeature)obj);
+                        if (cachedObject is UtilityFeature)
+                            stopFeature = ElectricFeature.Get((UtilityFeature)cachedObject);
                         else
-                            stopFeature = ElectricFeature.Get((Feature)obj);
+                            stopFeature = ElectricFeature.Get((Feature)cachedObject);
 
                         if (stopFeature.Phase != null)
                             stopFeature.Phase = null;
@@ -558,21 +558,21 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                         continue;
                     }
 
-                    obj = featureUpdateCache.GetCachedObject(resultFeature.Parent.Feature);
+                    cachedObject = featureUpdateCache.GetCachedObject(resultFeature.Parent.Feature);
 
                     IElectricFeature upstreamFeature;
-                    if (obj is UtilityFeature)
-                        upstreamFeature = ElectricFeature.Get((UtilityFeature)obj);
+                    if (cachedObject is UtilityFeature)
+                        upstreamFeature = ElectricFeature.Get((UtilityFeature)cachedObject);
                     else
-                        upstreamFeature = ElectricFeature.Get((Feature)obj);
+                        upstreamFeature = ElectricFeature.Get((Feature)cachedObject);
 
-                    obj = featureUpdateCache.GetCachedObject(resultFeature.Feature);
+                    cachedObject = featureUpdateCache.GetCachedObject(resultFeature.Feature);
 
                     IElectricFeature downstreamFeature;
-                    if (obj is UtilityFeature)
-                        downstreamFeature = ElectricFeature.Get((UtilityFeature)obj);
+                    if (cachedObject is UtilityFeature)
+                        downstreamFeature = ElectricFeature.Get((UtilityFeature)cachedObject);
                     else
-                        downstreamFeature = ElectricFeature.Get((Feature)obj);
+                        downstreamFeature = ElectricFeature.Get((Feature)cachedObject);
 
                     // A device with no phase is never compatible and always falls through to the
                     // follow-the-upstream or prompt logic. The upstream phase is read with .Value,
@@ -739,13 +739,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
             // TraceResultEnumerator.Current is still the device that was prompted for, because the
             // scan returned without advancing the enumerator.
-            Object obj = featureUpdateCache.GetCachedObject(TraceResultEnumerator.Current.Feature);
+            Object cachedObject = featureUpdateCache.GetCachedObject(TraceResultEnumerator.Current.Feature);
 
             IElectricFeature electricFeature;
-            if (obj is UtilityFeature)
-                electricFeature = ElectricFeature.Get((UtilityFeature)obj);
+            if (cachedObject is UtilityFeature)
+                electricFeature = ElectricFeature.Get((UtilityFeature)cachedObject);
             else
-                electricFeature = ElectricFeature.Get((Feature)obj);
+                electricFeature = ElectricFeature.Get((Feature)cachedObject);
 
             if (electricFeature.Phase == null || electricFeature.Phase.Value != phase)
             {

@@ -39,7 +39,7 @@ class AlwaysEnabledListView : ListView
     /// <param name="e">The <see cref="ColumnClickEventArgs"/> instance containing the event data.</param>
     private void ListView_ColumnClick(object o, ColumnClickEventArgs e)
     {
-        ListView list = (ListView)o;
+        ListView listView = (ListView)o;
 
         // Clicking the same column again toggles the direction; a different column always restarts
         // ascending.

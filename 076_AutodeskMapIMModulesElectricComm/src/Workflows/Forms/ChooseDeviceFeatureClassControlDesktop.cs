@@ -229,22 +229,22 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 
         private void UpdateDataObject()
         {
-            List<FeatureClass> list = new List<FeatureClass>();
-            foreach (ListViewItem item in this._grdFeatureClasses.SelectedItems)
+            List<FeatureClass> selectedClasses = new List<FeatureClass>();
+            foreach (ListViewItem selectedItem in this._grdFeatureClasses.SelectedItems)
             {
-                FeatureClass @class = item.Tag as FeatureClass;
+                FeatureClass @class = selectedItem.Tag as FeatureClass;
                 // Items without a FeatureClass tag are skipped, so the data object never holds
                 // null entries.
                 if (@class != null)
                 {
-                    list.Add(@class);
+                    selectedClasses.Add(@class);
                 }
             }
 
             _suppressDataUpdatedEvent = true;
             try
             {
-                this._data.SelectedFeatureClasses = list;
+                this._data.SelectedFeatureClasses = selectedClasses;
             }
             finally
             {

@@ -170,16 +170,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 
         private void UpdateDataObject()
         {
-            List<FeatureClass> list = new List<FeatureClass>();
-            foreach (FeatureClassDynamicPropertyItem item in this._grdFeatureClasses.SelectedItems)
+            List<FeatureClass> selectedClasses = new List<FeatureClass>();
+            foreach (FeatureClassDynamicPropertyItem selectedItem in this._grdFeatureClasses.SelectedItems)
             {
-                list.Add(item.FeatureClass);
+                selectedClasses.Add(selectedItem.FeatureClass);
             }
 
             _suppressDataUpdatedEvent = true;
             try
             {
-                this._data.SelectedFeatureClasses = list;
+                this._data.SelectedFeatureClasses = selectedClasses;
             }
             finally
             {

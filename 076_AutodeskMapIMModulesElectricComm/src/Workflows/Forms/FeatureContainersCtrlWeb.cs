@@ -48,9 +48,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             
             // Added in item order because ResetControlSize sets each location, so docking order
             // does not decide the layout.
-            foreach (IFeatureContainerItem item in FeatureContainersData)
+            foreach (IFeatureContainerItem featureContainerItem in FeatureContainersData)
             {
-                FeatureContainerWeb featureContainer = CreateFeatureContainer(item);
+                FeatureContainerWeb featureContainer = CreateFeatureContainer(featureContainerItem);
                 containerPanel.Controls.Add(featureContainer);
             }
 

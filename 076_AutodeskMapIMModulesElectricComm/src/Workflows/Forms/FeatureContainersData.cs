@@ -31,12 +31,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         {
             get
             {
-                foreach (IFeatureContainerItem item in featureContainerItems)
+                foreach (IFeatureContainerItem featureContainerItem in featureContainerItems)
                 {
                     // Keys are matched ignoring case, and the first match wins when keys repeat.
-                    if (item.Key.Equals(key, StringComparison.InvariantCultureIgnoreCase))
+                    if (featureContainerItem.Key.Equals(key, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        return item;
+                        return featureContainerItem;
                     }
                 }
                 return null;
