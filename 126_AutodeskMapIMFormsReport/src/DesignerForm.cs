@@ -78,15 +78,15 @@ internal partial class DesignerForm :Form {
         set {
             // Assigning mReport moves the ReportChanged handler from the old report to the new
             // one, so only the open report marks the title as changed.
-            EventHandler value1 = mReport_ReportChanged;
+            EventHandler handler = mReport_ReportChanged;
             Definition.Report val = _mReport;
             if (val is not null) {
-                val.ReportChanged -= value1;
+                val.ReportChanged -= handler;
             }
             _mReport = value;
             val = _mReport;
             if (val is not null) {
-                val.ReportChanged += value1;
+                val.ReportChanged += handler;
             }
         }
     }
@@ -96,18 +96,18 @@ internal partial class DesignerForm :Form {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         set {
-            EventHandler value1 = PageTabControl_SelectedIndexChanged;
-            ControlEventHandler value2 = PageTabControl_ControlAdded;
+            EventHandler selectedIndexChangedHandler = PageTabControl_SelectedIndexChanged;
+            ControlEventHandler controlAddedHandler = PageTabControl_ControlAdded;
             TabControl val = _mTabControl;
             if (val is not null) {
-                val.SelectedIndexChanged -= value1;
-                val.ControlAdded -= value2;
+                val.SelectedIndexChanged -= selectedIndexChangedHandler;
+                val.ControlAdded -= controlAddedHandler;
             }
             _mTabControl = value;
             val = _mTabControl;
             if (val is not null) {
-                val.SelectedIndexChanged += value1;
-                val.ControlAdded += value2;
+                val.SelectedIndexChanged += selectedIndexChangedHandler;
+                val.ControlAdded += controlAddedHandler;
             }
         }
     }

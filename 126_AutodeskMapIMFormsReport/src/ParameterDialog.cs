@@ -36,15 +36,15 @@ namespace Autodesk.Map.IM.Forms.Report;
 				// reassigning the control moves the wiring instead of doubling it. A fresh
 				// delegate to the same method on this instance compares equal, so the removal
 				// matches.
-				EventHandler value2 = new EventHandler(this.ButtonAdd_Click);
+				EventHandler handler = new EventHandler(this.ButtonAdd_Click);
 				if (this._ButtonAdd != null)
 				{
-					this._ButtonAdd.Click -= value2;
+					this._ButtonAdd.Click -= handler;
 				}
 				this._ButtonAdd = value;
 				if (this._ButtonAdd != null)
 				{
-					this._ButtonAdd.Click += value2;
+					this._ButtonAdd.Click += handler;
 				}
 			}
 		}
@@ -58,15 +58,15 @@ namespace Autodesk.Map.IM.Forms.Report;
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = new EventHandler(this.ButtonRemove_Click);
+				EventHandler handler = new EventHandler(this.ButtonRemove_Click);
 				if (this._ButtonRemove != null)
 				{
-					this._ButtonRemove.Click -= value2;
+					this._ButtonRemove.Click -= handler;
 				}
 				this._ButtonRemove = value;
 				if (this._ButtonRemove != null)
 				{
-					this._ButtonRemove.Click += value2;
+					this._ButtonRemove.Click += handler;
 				}
 			}
 		}
@@ -80,15 +80,15 @@ namespace Autodesk.Map.IM.Forms.Report;
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = new EventHandler(this.TextValue_TextChanged);
+				EventHandler handler = new EventHandler(this.TextValue_TextChanged);
 				if (this._TextValue != null)
 				{
-					this._TextValue.TextChanged -= value2;
+					this._TextValue.TextChanged -= handler;
 				}
 				this._TextValue = value;
 				if (this._TextValue != null)
 				{
-					this._TextValue.TextChanged += value2;
+					this._TextValue.TextChanged += handler;
 				}
 			}
 		}
@@ -115,15 +115,15 @@ namespace Autodesk.Map.IM.Forms.Report;
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = new EventHandler(this.ButtonClose_Click);
+				EventHandler handler = new EventHandler(this.ButtonClose_Click);
 				if (this._ButtonClose != null)
 				{
-					this._ButtonClose.Click -= value2;
+					this._ButtonClose.Click -= handler;
 				}
 				this._ButtonClose = value;
 				if (this._ButtonClose != null)
 				{
-					this._ButtonClose.Click += value2;
+					this._ButtonClose.Click += handler;
 				}
 			}
 		}
@@ -137,15 +137,15 @@ namespace Autodesk.Map.IM.Forms.Report;
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = new EventHandler(this.Button1_Click);
+				EventHandler handler = new EventHandler(this.Button1_Click);
 				if (this._Button1 != null)
 				{
-					this._Button1.Click -= value2;
+					this._Button1.Click -= handler;
 				}
 				this._Button1 = value;
 				if (this._Button1 != null)
 				{
-					this._Button1.Click += value2;
+					this._Button1.Click += handler;
 				}
 			}
 		}
@@ -172,15 +172,15 @@ namespace Autodesk.Map.IM.Forms.Report;
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = new EventHandler(this.ListParameter_SelectedIndexChanged);
+				EventHandler handler = new EventHandler(this.ListParameter_SelectedIndexChanged);
 				if (this._ListParameter != null)
 				{
-					this._ListParameter.SelectedIndexChanged -= value2;
+					this._ListParameter.SelectedIndexChanged -= handler;
 				}
 				this._ListParameter = value;
 				if (this._ListParameter != null)
 				{
-					this._ListParameter.SelectedIndexChanged += value2;
+					this._ListParameter.SelectedIndexChanged += handler;
 				}
 			}
 		}

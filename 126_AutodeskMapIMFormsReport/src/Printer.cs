@@ -44,23 +44,23 @@ namespace Autodesk.Map.IM.Forms.Report
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                PrintEventHandler value2 = new PrintEventHandler(this.mMyPage_BeginPrint);
-                PrintPageEventHandler value3 = new PrintPageEventHandler(this.mMyPage_PrintPage);
-                PrintEventHandler value4 = new PrintEventHandler(this.mMyPage_EndPrint);
+                PrintEventHandler beginPrintHandler = new PrintEventHandler(this.mMyPage_BeginPrint);
+                PrintPageEventHandler printPageHandler = new PrintPageEventHandler(this.mMyPage_PrintPage);
+                PrintEventHandler endPrintHandler = new PrintEventHandler(this.mMyPage_EndPrint);
                 PrintDocument printDocument = this._mMyPage;
                 if (!object.ReferenceEquals(printDocument, null))
                 {
-                    printDocument.BeginPrint -= value2;
-                    printDocument.PrintPage -= value3;
-                    printDocument.EndPrint -= value4;
+                    printDocument.BeginPrint -= beginPrintHandler;
+                    printDocument.PrintPage -= printPageHandler;
+                    printDocument.EndPrint -= endPrintHandler;
                 }
                 this._mMyPage = value;
                 printDocument = this._mMyPage;
                 if (!object.ReferenceEquals(printDocument, null))
                 {
-                    printDocument.BeginPrint += value2;
-                    printDocument.PrintPage += value3;
-                    printDocument.EndPrint += value4;
+                    printDocument.BeginPrint += beginPrintHandler;
+                    printDocument.PrintPage += printPageHandler;
+                    printDocument.EndPrint += endPrintHandler;
                 }
             }
         }

@@ -85,25 +85,25 @@ namespace Autodesk.Map.IM.Forms.Report
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                PaintEventHandler handler = PanelInner_Paint;
-                EventHandler handler1 = PanelInner_Click;
-                EventHandler handler2 = PanelInner_SizeChanged;
+                PaintEventHandler paintHandler = PanelInner_Paint;
+                EventHandler clickHandler = PanelInner_Click;
+                EventHandler sizeChangedHandler = PanelInner_SizeChanged;
 
                 var panel = _PanelInner;
                 if (panel is not null)
                 {
-                    panel.Paint -= handler;
-                    panel.Click -= handler1;
-                    panel.SizeChanged -= handler2;
+                    panel.Paint -= paintHandler;
+                    panel.Click -= clickHandler;
+                    panel.SizeChanged -= sizeChangedHandler;
                 }
                 _PanelInner = value;
 
                 panel = _PanelInner;
                 if (panel is not null)
                 {
-                    panel.Paint += handler;
-                    panel.Click += handler1;
-                    panel.SizeChanged += handler2;
+                    panel.Paint += paintHandler;
+                    panel.Click += clickHandler;
+                    panel.SizeChanged += sizeChangedHandler;
                 }
             }
         }
@@ -116,25 +116,25 @@ namespace Autodesk.Map.IM.Forms.Report
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                MouseEventHandler handler = ctl_MarkerBottom_MouseMove;
-                MouseEventHandler handler1 = ctl_MarkerBottom_MouseDown;
-                MouseEventHandler handler2 = ctl_MarkerBottom_MouseUp;
+                MouseEventHandler mouseMoveHandler = ctl_MarkerBottom_MouseMove;
+                MouseEventHandler mouseDownHandler = ctl_MarkerBottom_MouseDown;
+                MouseEventHandler mouseUpHandler = ctl_MarkerBottom_MouseUp;
 
                 var panel = _ctl_MarkerBottom;
                 if (panel is not null)
                 {
-                    panel.MouseMove -= handler;
-                    panel.MouseDown -= handler1;
-                    panel.MouseUp -= handler2;
+                    panel.MouseMove -= mouseMoveHandler;
+                    panel.MouseDown -= mouseDownHandler;
+                    panel.MouseUp -= mouseUpHandler;
                 }
                 _ctl_MarkerBottom = value;
 
                 panel = _ctl_MarkerBottom;
                 if (panel is not null)
                 {
-                    panel.MouseMove += handler;
-                    panel.MouseDown += handler1;
-                    panel.MouseUp += handler2;
+                    panel.MouseMove += mouseMoveHandler;
+                    panel.MouseDown += mouseDownHandler;
+                    panel.MouseUp += mouseUpHandler;
                 }
             }
         }
@@ -147,25 +147,25 @@ namespace Autodesk.Map.IM.Forms.Report
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                MouseEventHandler handler = ctl_MarkerRight_MouseMove;
-                MouseEventHandler handler1 = ctl_MarkerRight_MouseDown;
-                MouseEventHandler handler2 = ctl_MarkerRight_MouseUp;
+                MouseEventHandler mouseMoveHandler = ctl_MarkerRight_MouseMove;
+                MouseEventHandler mouseDownHandler = ctl_MarkerRight_MouseDown;
+                MouseEventHandler mouseUpHandler = ctl_MarkerRight_MouseUp;
 
                 var panel = _ctl_MarkerRight;
                 if (panel is not null)
                 {
-                    panel.MouseMove -= handler;
-                    panel.MouseDown -= handler1;
-                    panel.MouseUp -= handler2;
+                    panel.MouseMove -= mouseMoveHandler;
+                    panel.MouseDown -= mouseDownHandler;
+                    panel.MouseUp -= mouseUpHandler;
                 }
                 _ctl_MarkerRight = value;
 
                 panel = _ctl_MarkerRight;
                 if (panel is not null)
                 {
-                    panel.MouseMove += handler;
-                    panel.MouseDown += handler1;
-                    panel.MouseUp += handler2;
+                    panel.MouseMove += mouseMoveHandler;
+                    panel.MouseDown += mouseDownHandler;
+                    panel.MouseUp += mouseUpHandler;
                 }
             }
         }

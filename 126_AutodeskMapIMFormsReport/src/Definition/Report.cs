@@ -361,14 +361,14 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
             add
             {
                 EventHandler handler = this.ReportChangedEvent;
-                EventHandler handler2;
+                EventHandler oldEvent;
                 do
                 {
-                    handler2 = handler;
-                    EventHandler value2 = (EventHandler)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.ReportChangedEvent, value2, handler2);
+                    oldEvent = handler;
+                    EventHandler newEvent = (EventHandler)Delegate.Combine(oldEvent, value);
+                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.ReportChangedEvent, newEvent, oldEvent);
                 }
-                while (handler != handler2);
+                while (handler != oldEvent);
             }
 
             // Same retry loop as add, using Delegate.Remove; removing a handler that was never
@@ -376,14 +376,14 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
             remove
             {
                 EventHandler handler = this.ReportChangedEvent;
-                EventHandler handler2;
+                EventHandler oldEvent;
                 do
                 {
-                    handler2 = handler;
-                    EventHandler value2 = (EventHandler)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.ReportChangedEvent, value2, handler2);
+                    oldEvent = handler;
+                    EventHandler newEvent = (EventHandler)Delegate.Remove(oldEvent, value);
+                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.ReportChangedEvent, newEvent, oldEvent);
                 }
-                while (handler != handler2);
+                while (handler != oldEvent);
             }
         }
         #endregion

@@ -65,17 +65,17 @@ public class Section : PropertyItem, IExposeConnection
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		set
 		{
-			EventHandler value2 = Splitter_Move;
+			EventHandler handler = Splitter_Move;
 			Splitter splitter = _Splitter;
 			if (splitter != null)
 			{
-				splitter.Move -= value2;
+				splitter.Move -= handler;
 			}
 			_Splitter = value;
 			splitter = _Splitter;
 			if (splitter != null)
 			{
-				splitter.Move += value2;
+				splitter.Move += handler;
 			}
 		}
 	}
@@ -89,26 +89,26 @@ public class Section : PropertyItem, IExposeConnection
 		add
 		{
 			EventHandler eventHandler = ActivatedEvent;
-			EventHandler eventHandler2;
+			EventHandler oldEvent;
 			do
 			{
-				eventHandler2 = eventHandler;
-				EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-				eventHandler = Interlocked.CompareExchange(ref ActivatedEvent, value2, eventHandler2);
+				oldEvent = eventHandler;
+				EventHandler newEvent = (EventHandler)Delegate.Combine(oldEvent, value);
+				eventHandler = Interlocked.CompareExchange(ref ActivatedEvent, newEvent, oldEvent);
 			}
-			while (eventHandler != eventHandler2);
+			while (eventHandler != oldEvent);
 		}
 		remove
 		{
 			EventHandler eventHandler = ActivatedEvent;
-			EventHandler eventHandler2;
+			EventHandler oldEvent;
 			do
 			{
-				eventHandler2 = eventHandler;
-				EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-				eventHandler = Interlocked.CompareExchange(ref ActivatedEvent, value2, eventHandler2);
+				oldEvent = eventHandler;
+				EventHandler newEvent = (EventHandler)Delegate.Remove(oldEvent, value);
+				eventHandler = Interlocked.CompareExchange(ref ActivatedEvent, newEvent, oldEvent);
 			}
-			while (eventHandler != eventHandler2);
+			while (eventHandler != oldEvent);
 		}
 	}
 
@@ -117,26 +117,26 @@ public class Section : PropertyItem, IExposeConnection
 		add
 		{
 			EventHandler eventHandler = DeActivatedEvent;
-			EventHandler eventHandler2;
+			EventHandler oldEvent;
 			do
 			{
-				eventHandler2 = eventHandler;
-				EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-				eventHandler = Interlocked.CompareExchange(ref DeActivatedEvent, value2, eventHandler2);
+				oldEvent = eventHandler;
+				EventHandler newEvent = (EventHandler)Delegate.Combine(oldEvent, value);
+				eventHandler = Interlocked.CompareExchange(ref DeActivatedEvent, newEvent, oldEvent);
 			}
-			while (eventHandler != eventHandler2);
+			while (eventHandler != oldEvent);
 		}
 		remove
 		{
 			EventHandler eventHandler = DeActivatedEvent;
-			EventHandler eventHandler2;
+			EventHandler oldEvent;
 			do
 			{
-				eventHandler2 = eventHandler;
-				EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-				eventHandler = Interlocked.CompareExchange(ref DeActivatedEvent, value2, eventHandler2);
+				oldEvent = eventHandler;
+				EventHandler newEvent = (EventHandler)Delegate.Remove(oldEvent, value);
+				eventHandler = Interlocked.CompareExchange(ref DeActivatedEvent, newEvent, oldEvent);
 			}
-			while (eventHandler != eventHandler2);
+			while (eventHandler != oldEvent);
 		}
 	}
 
