@@ -164,9 +164,9 @@ namespace Autodesk.Takeoff.Core
            
             ICollection<IMarkup> modifiedMarkups = new Collection<IMarkup>();
             // Two lists: modifiedMarkups marks every changed markup for geometry and dirty
-            // handling, while modifiedMarkups2 holds only those the viewer must redraw. A Style
+            // handling, while markupsToRedraw holds only those the viewer must redraw. A Style
             // change with unchanged text needs no redraw.
-            IList<IMarkup> modifiedMarkups2 = new List<IMarkup>();
+            IList<IMarkup> markupsToRedraw = new List<IMarkup>();
             foreach (IMarkup markup in markups)
             {
                 if (markup.MarkupType != MarkupType.Takeoff || !string.Equals(markup.URI, href) || markup.LabelData.Style == LabelStyle.None)
@@ -177,11 +177,11 @@ namespace Autodesk.Takeoff.Core
                 {
                     modifiedMarkups.Add(markup);
                     if(type != LabelPropertyType.LabelStyle || contentChanged)
-                        modifiedMarkups2.Add(markup);
+                        markupsToRedraw.Add(markup);
                 }
             }
-            if(modifiedMarkups2.Count!=0)
-                viewer.UpdateLabel(modifiedMarkups2);
+            if(markupsToRedraw.Count!=0)
+                viewer.UpdateLabel(markupsToRedraw);
             // A ResetContent refresh only recomputes derived text, so it neither dirties the
             // project nor rewrites geometry properties.
             if (type != LabelPropertyType.LabelContent&&modifiedMarkups.Count != 0)
@@ -208,7 +208,7 @@ namespace Autodesk.Takeoff.Core
             UnitOfMeasurement displayUnit = mTakeoffInstance.ActiveProject.DocumentManager.DisplayUnit;
 
             ICollection<IMarkup> modifiedMarkups = new Collection<IMarkup>();
-            IList<IMarkup> modifiedMarkups2 = new List<IMarkup>();
+            IList<IMarkup> markupsToRedraw = new List<IMarkup>();
             IMarkup temMarkup;
             foreach (KeyValuePair<IMarkup, object> pair in markups)
             {
@@ -221,11 +221,11 @@ namespace Autodesk.Takeoff.Core
                 {
                     modifiedMarkups.Add(temMarkup);
                     if (type != LabelPropertyType.LabelStyle || contentChanged)
-                        modifiedMarkups2.Add(temMarkup);
+                        markupsToRedraw.Add(temMarkup);
                 }
             }
-            if (modifiedMarkups2.Count != 0)
-                viewer.UpdateLabel(modifiedMarkups2);
+            if (markupsToRedraw.Count != 0)
+                viewer.UpdateLabel(markupsToRedraw);
             if (type != LabelPropertyType.LabelContent && modifiedMarkups.Count != 0)
             {
                 mTakeoffInstance.ActiveProject.IsDirty = true;

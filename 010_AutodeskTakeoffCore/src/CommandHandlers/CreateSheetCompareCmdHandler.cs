@@ -114,16 +114,16 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
             // the sheet title; the comparison processor derives the final name from it and the
             // section href.
             string compareName = Properties.Resources.STR_COMPARE_VERSUS + Path.GetFileNameWithoutExtension(srcProject) + " : " + sheetName;
-            string sheetName2 = TakeoffInstance.TakeoffCore.CompareProcessor.GetNameForComparison(section.Href, compareName);
+            string comparisonSheetName = TakeoffInstance.TakeoffCore.CompareProcessor.GetNameForComparison(section.Href, compareName);
             
             SheetComparisonResult sheetCompareResult = null;
             if (isThisProject)
             {
-                sheetCompareResult = new SheetComparisonResult(sheetName2, section.Href, sheetName, DateTime.Now);
+                sheetCompareResult = new SheetComparisonResult(comparisonSheetName, section.Href, sheetName, DateTime.Now);
             }
             else
             {
-                sheetCompareResult = new SheetComparisonResult(sheetName2, section.Href, srcProject, sheetName, DateTime.Now);
+                sheetCompareResult = new SheetComparisonResult(comparisonSheetName, section.Href, srcProject, sheetName, DateTime.Now);
             }
             foreach (DifferenceItem diffItem in diffItems)
             {

@@ -1404,12 +1404,12 @@ namespace Autodesk.Takeoff.Core.TakeoffGeometry
                 {
                     int id = 0;
                     int nodeId = 0;
-                    string href1 = null;
-                    if (!GeometryDataInterface.GetMarkupInfoByDbId(mApplicationInstance.ActiveProject.ActiveDbConnection, dbId, markupType, ref id, ref nodeId, ref href1))
+                    string markupHref = null;
+                    if (!GeometryDataInterface.GetMarkupInfoByDbId(mApplicationInstance.ActiveProject.ActiveDbConnection, dbId, markupType, ref id, ref nodeId, ref markupHref))
                     {
                         return null;
                     }
-                    return new Autodesk.Takeoff.Common.Data.Markup(null, href1, nodeId, objectId);
+                    return new Autodesk.Takeoff.Common.Data.Markup(null, markupHref, nodeId, objectId);
                 }
 
             }
@@ -1431,12 +1431,12 @@ namespace Autodesk.Takeoff.Core.TakeoffGeometry
                 {
                     int id = 0;
                     int nodeId = 0;
-                    string href1 = null;
-                    if (!GeometryDataInterface.GetMarkupInfoByDbId(mApplicationInstance.ActiveProject.ActiveDbConnection, dbId, markupType, ref id, ref nodeId, ref href1))
+                    string markupHref = null;
+                    if (!GeometryDataInterface.GetMarkupInfoByDbId(mApplicationInstance.ActiveProject.ActiveDbConnection, dbId, markupType, ref id, ref nodeId, ref markupHref))
                     {
                         return null;
                     }
-                    return new Autodesk.Takeoff.Common.Data.Markup(null, href1, nodeId, 0);
+                    return new Autodesk.Takeoff.Common.Data.Markup(null, markupHref, nodeId, 0);
                 }
             }
 
