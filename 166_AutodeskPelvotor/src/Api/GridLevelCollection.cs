@@ -371,16 +371,16 @@ namespace Autodesk.Pelvotor.Api
       NativeHandleImpl.RuntimeChecks(this, true);
       void *thisPtr = (void*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      LcOpGridLevel* val1;
+      LcOpGridLevel* vPtr;
       if (null == (NativeHandle) v) throw new System.ArgumentNullException("v", "Argument 'v' is null");
       if(v != null && v.IsDisposed)
       {
         throw new System.ArgumentException("Argument 'v' has been Disposed", "v");
       }
-      val1 = (LcOpGridLevel*)NativeHandleImpl.GetHandle(v);
+      vPtr = (LcOpGridLevel*)NativeHandleImpl.GetHandle(v);
       // The search compares native pointers, so it finds this exact native object, not an equal
       // one.
-      int result = global::Module1.tdx((LcUVoidPtrVector*)thisPtr, (void*)val1);
+      int result = global::Module1.tdx((LcUVoidPtrVector*)thisPtr, (void*)vPtr);
       GC.KeepAlive(v);
       GC.KeepAlive(this);
       return result;

@@ -154,11 +154,11 @@ namespace Autodesk.Pelvotor.Api
     protected unsafe override void* InternalWR()
     {
       // Creates a native weak reference that targets this model's native object.
-      LcUWeakReferenceHandle* __result0 = NativeFunctions.vzd(
+      LcUWeakReferenceHandle* result = NativeFunctions.vzd(
           ((LcUWeakReferenceTarget*)GetNativePtr())
           );
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
 
     /// <summary>
@@ -226,26 +226,26 @@ namespace Autodesk.Pelvotor.Api
 
     internal unsafe LcOaModel* GetNativePtr()
     {
-      void* __result0 = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
+      void* thisPtr = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                            .ToPointer();
       GC.KeepAlive(this);
-      return ((LcOaModel*)__result0);
+      return ((LcOaModel*)thisPtr);
     }
 
     private unsafe ModelItem GetRootItem()
     {
       // Every native-backed getter runs RuntimeChecks before it reads the handle.
       NativeHandleImpl.RuntimeChecks(this, true);
-      void* __result0 = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
+      void* thisPtr = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                            .ToPointer();
       GC.KeepAlive(this);
       // The root item wraps this model's own native pointer as eEXTERNAL, so disposing the item
       // never releases the model; the model is passed as its parent.
-      ModelItem __result1 = ModelItem.InternalCreator(
-          ((System.IntPtr)__result0),
+      ModelItem result = ModelItem.InternalCreator(
+          ((System.IntPtr)thisPtr),
           NativeHandleOwnership.eEXTERNAL,
           this);
-      return __result1;
+      return result;
     }
 
     /// <summary>
@@ -267,11 +267,11 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       // A second KeepAlive follows the native call, so the wrapper stays alive until the value has
       // been read as well as while the pointer is fetched.
-      LcOaUnit.Linear __result0 = NativeFunctions.oao(((LcOaModel*)__dref_this));
+      LcOaUnit.Linear result = NativeFunctions.oao(((LcOaModel*)__dref_this));
       GC.KeepAlive(this);
       // The native linear unit is cast directly to Units, which assumes both enums use the same
       // numbering.
-      return ((Autodesk.Pelvotor.Api.Units)__result0);
+      return ((Autodesk.Pelvotor.Api.Units)result);
     }
 
     /// <summary>
@@ -293,10 +293,10 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       // A new managed string is copied from the native character pointer before KeepAlive, so the
       // native buffer is never read after the model could be collected.
-      string __result1 = new global::System.String(NativeFunctions.oan(
+      string result = new global::System.String(NativeFunctions.oan(
           ((LcOaModel*)__dref_this)));
       GC.KeepAlive(this);
-      return __result1;
+      return result;
     }
 
     /// <summary>Gets the filename of the current model.</summary>
@@ -314,10 +314,10 @@ namespace Autodesk.Pelvotor.Api
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      string __result1 = new global::System.String(NativeFunctions.oam(
+      string result = new global::System.String(NativeFunctions.oam(
           ((LcOaModel*)__dref_this)));
       GC.KeepAlive(this);
-      return __result1;
+      return result;
     }
 
     /// <summary>Gets the filename of the source file for the current model.</summary>
@@ -338,12 +338,12 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       // The creator value is read through a pointer returned by the native call and then converted
       // from UTF-8, unlike FileName, which builds its string directly from the native characters.
-      string __result0 = 
+      string result = 
           NativeHandleImpl.MarshalFromUtf8(
               *((long*)NativeFunctions.oal(
                   ((LcOaModel*)__dref_this))));
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
 
     /// <summary>
@@ -366,10 +366,10 @@ namespace Autodesk.Pelvotor.Api
                                             .ToPointer();
       GC.KeepAlive(this);
       // Check HasUpVector before reading UpVector, since the model may have no up vector.
-      bool __result0 = NativeFunctions.oak(
+      bool result = NativeFunctions.oak(
           ((LcOaModel*)__dref_this));
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
 
     /// <summary>Indicates whether there is an UP vector associated with
@@ -404,10 +404,10 @@ namespace Autodesk.Pelvotor.Api
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      bool __result0 = NativeFunctions.oai(
+      bool result = NativeFunctions.oai(
           ((LcOaModel*)__dref_this));
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
 
     /// <summary>Indicates whether it has a North vector reference for this model. </summary>
@@ -440,10 +440,10 @@ namespace Autodesk.Pelvotor.Api
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      bool __result0 = NativeFunctions.oag(
+      bool result = NativeFunctions.oag(
           ((LcOaModel*)__dref_this));
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
 
     /// <summary>Indicates whether there is a Front vector for this model.</summary>
@@ -500,12 +500,12 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       // The publish properties are wrapped as eEXTERNAL with this model as parent, so the native
       // object stays owned by the model.
-      Autodesk.Pelvotor.Api.PublishProperties __result0 = Autodesk.Pelvotor.Api.PublishProperties.InternalCreator(
+      Autodesk.Pelvotor.Api.PublishProperties result = Autodesk.Pelvotor.Api.PublishProperties.InternalCreator(
           ((System.IntPtr)(void*)NativeFunctions.oac(
               ((LcOaModel*)__dref_this))),
           NativeHandleOwnership.eEXTERNAL,
           this);
-      return __result0;
+      return result;
     }
     /// <summary>
     /// Gets the PublishProperties of this <see cref="Model"/>
@@ -526,12 +526,12 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       // The native GUID is converted by MarshalGuid into a System.Guid value, so the result does
       // not depend on the native object afterwards.
-      System.Guid __result0 = 
+      System.Guid result = 
           NativeHandleImpl.MarshalGuid(
               NativeFunctions.oab(
                   ((LcOaModel*)__dref_this)));
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
 
     /// <summary>
@@ -551,12 +551,12 @@ namespace Autodesk.Pelvotor.Api
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      System.Guid __result0 = 
+      System.Guid result = 
           NativeHandleImpl.MarshalGuid(
               NativeFunctions.nzz(
                   ((LcOaModel*)__dref_this)));
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
     /// <summary>
     /// Gets the GUID of the source model for this <see cref="Model"/>
@@ -577,12 +577,12 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       // The schema collection is wrapped as eEXTERNAL under this model, and disposing it does not
       // free the native collection.
-      Autodesk.Pelvotor.Api.Schema.SchemaDefinitionCollection __result0 = Autodesk.Pelvotor.Api.Schema.SchemaDefinitionCollection.InternalCreator(
+      Autodesk.Pelvotor.Api.Schema.SchemaDefinitionCollection result = Autodesk.Pelvotor.Api.Schema.SchemaDefinitionCollection.InternalCreator(
           ((System.IntPtr)(void*)NativeFunctions.nzx(
               ((LcOaModel*)__dref_this))),
           NativeHandleOwnership.eEXTERNAL,
           this);
-      return __result0;
+      return result;
     }
 
     /// <summary>
@@ -605,12 +605,12 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       // The partition is wrapped as eEXTERNAL with this model as parent; both Transform and
       // IsTransformReflected go through this method.
-      Autodesk.Pelvotor.Api.Interop.LcOaPartition __result0 = Autodesk.Pelvotor.Api.Interop.LcOaPartition.InternalCreator(
+      Autodesk.Pelvotor.Api.Interop.LcOaPartition result = Autodesk.Pelvotor.Api.Interop.LcOaPartition.InternalCreator(
           ((System.IntPtr)(void*)NativeFunctions.nzw(
               ((LcOaModel*)__dref_this))),
           NativeHandleOwnership.eEXTERNAL,
           this);
-      return __result0;
+      return result;
     }
 
     /// <summary>

@@ -171,11 +171,11 @@ namespace Autodesk.Pelvotor.Api {
     [EditorBrowsable(EditorBrowsableState.Never)]
     protected unsafe override void* InternalWR()
     {
-      LcUWeakReferenceHandle* __result0 = NativeFunctions.vzd(
+      LcUWeakReferenceHandle* result = NativeFunctions.vzd(
           ((LcUWeakReferenceTarget*)GetNativePtr())
           );
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
 
     /// <summary>
@@ -239,25 +239,25 @@ namespace Autodesk.Pelvotor.Api {
 
     internal unsafe LcOaModelGeometry* GetNativePtr()
     {
-      void* __result0 = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
+      void* thisPtr = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                            .ToPointer();
       GC.KeepAlive(this);
-      return ((LcOaModelGeometry*)__result0);
+      return ((LcOaModelGeometry*)thisPtr);
     }
 
     private unsafe ModelItem GetItem()
     {
       NativeHandleImpl.RuntimeChecks(this, true);
-      void* __result0 = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
+      void* thisPtr = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                            .ToPointer();
       GC.KeepAlive(this);
       // The item reuses this geometry's native pointer as eEXTERNAL, with this geometry as its
       // parent.
-      ModelItem __result1 = ModelItem.InternalCreator(
-          ((System.IntPtr)__result0),
+      ModelItem result = ModelItem.InternalCreator(
+          ((System.IntPtr)thisPtr),
           NativeHandleOwnership.eEXTERNAL,
           this);
-      return __result1;
+      return result;
     }
     /// <summary>
     /// Gets the ModelItem to which this Geometry instance belongs.
@@ -275,10 +275,10 @@ namespace Autodesk.Pelvotor.Api {
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      int __result0 = NativeFunctions.nzu(
+      int result = NativeFunctions.nzu(
           ((LcOaModelGeometry*)__dref_this));
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
     /// <summary>
     /// The number of fragments in this geometry    
@@ -344,10 +344,10 @@ namespace Autodesk.Pelvotor.Api {
       GC.KeepAlive(this);
       // A KeepAlive follows the native call so the geometry stays alive until the value has been
       // returned.
-      double __result0 = NativeFunctions.tad(
+      double result = NativeFunctions.tad(
           ((LcOaModelGeometry*)__dref_this));
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
 
     /// <summary>
@@ -379,10 +379,10 @@ namespace Autodesk.Pelvotor.Api {
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      double __result0 = NativeFunctions.tab(
+      double result = NativeFunctions.tab(
           ((LcOaModelGeometry*)__dref_this));
       GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
 
     /// <summary>

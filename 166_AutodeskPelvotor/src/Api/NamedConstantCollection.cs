@@ -314,14 +314,14 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
         public static unsafe NamedConstantCollection InternalCreator(System.IntPtr handleIn,
             NativeHandleOwnership ownership, NativeHandle parent)
         {
-            var h1 = (LcUNameVector *)handleIn.ToPointer();
+            var nativePtr = (LcUNameVector *)handleIn.ToPointer();
             // A null native pointer produces a null wrapper instead of a wrapper around nothing.
-            if (h1 == null) {
+            if (nativePtr == null) {
                 return null;
             }
 
             NativeHandleInit init;
-            init.NativePtr = h1;
+            init.NativePtr = nativePtr;
             init.Ownership = ownership;
             init.Source = parent;
             Api.NamedConstantCollection Impl = new Api.NamedConstantCollection(ref init);

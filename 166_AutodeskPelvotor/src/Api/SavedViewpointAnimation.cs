@@ -46,10 +46,10 @@ namespace Autodesk.Pelvotor.Api
         /// </summary>
         internal unsafe LcOpAnimView* GetNativePtr()
         {
-            LcOpAnimView* __result0 = default(LcOpAnimView*);
-            __result0 = ((LcOpAnimView*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
+            LcOpAnimView* result = default(LcOpAnimView*);
+            result = ((LcOpAnimView*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            return __result0;
+            return result;
         }
 
 
@@ -124,10 +124,10 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         internal unsafe global::LcOpSavedItemsElement* GetNativePtr()
         {
-            global::LcOpSavedItemsElement* __result0 = default(global::LcOpSavedItemsElement*);
-            __result0 = ((global::LcOpSavedItemsElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
+            global::LcOpSavedItemsElement* result = default(global::LcOpSavedItemsElement*);
+            result = ((global::LcOpSavedItemsElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            return __result0;
+            return result;
         }
 
 
@@ -153,11 +153,11 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
 
             LcOpElementItemPath* pathNative = ((LcOpElementItemPath*)(((System.IntPtr)(NativeHandleImpl.GetHandle(path)))));
-            global::LcOpSavedItem* __result0 = NativeFunctions.qcv(thisPtr, pathNative);
+            global::LcOpSavedItem* result = NativeFunctions.qcv(thisPtr, pathNative);
             GC.KeepAlive(path);
             // The result is wrapped as externally owned with this element as parent, so the item
             // must not outlive the element.
-            return SavedItem.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, this)
+            return SavedItem.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, this)
             ;
         }
 
@@ -180,9 +180,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
 
             global::LcUInt32Vector* pathNative = ((global::LcUInt32Vector*)(((System.IntPtr)(NativeHandleImpl.GetHandle(path)))));
-            global::LcOpSavedItem* __result0 = NativeFunctions.qcv(thisPtr, pathNative);
+            global::LcOpSavedItem* result = NativeFunctions.qcv(thisPtr, pathNative);
             GC.KeepAlive(path);
-            return SavedItem.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, this)
+            return SavedItem.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, this)
             ;
         }
 
@@ -207,12 +207,12 @@ namespace Autodesk.Pelvotor.Api.Interop
                 itemNative = ((global::LcOpGroupItem*)(((System.IntPtr)(NativeHandleImpl.GetHandle(item)))));
             }
 
-            bool __result0 = NativeFunctions.ult(thisPtr, itemNative);
+            bool result = NativeFunctions.ult(thisPtr, itemNative);
             // The item and this element are kept alive until the native call has returned its
             // answer.
             GC.KeepAlive(item);
             GC.KeepAlive(this);
-            return __result0
+            return result
             ;
         }
 
@@ -237,10 +237,10 @@ namespace Autodesk.Pelvotor.Api.Interop
                 itemNative = ((global::LcOpSavedItem*)(((System.IntPtr)(NativeHandleImpl.GetHandle(item)))));
             }
 
-            bool __result0 = NativeFunctions.ult(thisPtr, itemNative);
+            bool result = NativeFunctions.ult(thisPtr, itemNative);
             GC.KeepAlive(item);
             GC.KeepAlive(this);
-            return __result0
+            return result
             ;
         }
 
@@ -324,8 +324,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe FolderItem GetProxyRoot()
         {
-            global::LcOpSavedItem* __result0 = NativeFunctions.ulr();
-            return FolderItem.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null)
+            global::LcOpSavedItem* result = NativeFunctions.ulr();
+            return FolderItem.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, null)
             ;
         }
 
@@ -350,12 +350,12 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
 
             global::LcOpGroupItem* valueNative = ((global::LcOpGroupItem*)(((System.IntPtr)(NativeHandleImpl.GetHandle(value)))));
-            global::LcOpSavedItemsElement.Status __result0 = NativeFunctions.ulp(thisPtr, valueNative);
+            global::LcOpSavedItemsElement.Status result = NativeFunctions.ulp(thisPtr, valueNative);
             GC.KeepAlive(value);
             GC.KeepAlive(this);
             // The native status is cast directly to the managed enum, so the two must keep
             // matching numeric values.
-            return ((LcOpSavedItemsElementStatus)(__result0))
+            return ((LcOpSavedItemsElementStatus)(result))
             ;
         }
 
@@ -397,10 +397,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         internal unsafe global::LcOpSavedItemsDelta* GetNativePtr()
         {
-            global::LcOpSavedItemsDelta* __result0 = default(global::LcOpSavedItemsDelta*);
-            __result0 = ((global::LcOpSavedItemsDelta*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
+            global::LcOpSavedItemsDelta* result = default(global::LcOpSavedItemsDelta*);
+            result = ((global::LcOpSavedItemsDelta*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            return __result0;
+            return result;
         }
 
         /// <summary>
@@ -422,11 +422,11 @@ namespace Autodesk.Pelvotor.Api.Interop
                 elNative = ((global::LcOpSavedItemsElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(el)))));
             }
 
-            global::LcOpGroupItem* __result0 = NativeFunctions.ulo(thisPtr, elNative);
+            global::LcOpGroupItem* result = NativeFunctions.ulo(thisPtr, elNative);
             GC.KeepAlive(el);
             // The parent group is wrapped as external with this delta as parent, so its lifetime
             // is tied to the delta.
-            return GroupItem.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, this);
+            return GroupItem.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, this);
         }
 
     }
@@ -466,10 +466,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         internal new unsafe global::LcOpSavedViewsElement* GetNativePtr()
         {
-            global::LcOpSavedViewsElement* __result0 = default(global::LcOpSavedViewsElement*);
-            __result0 = ((global::LcOpSavedViewsElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
+            global::LcOpSavedViewsElement* result = default(global::LcOpSavedViewsElement*);
+            result = ((global::LcOpSavedViewsElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            return __result0;
+            return result;
         }
 
 
@@ -479,14 +479,14 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe LcOpElement Create()
         {
-            global::LcOpElement* __result0 = NativeFunctions.ull();
-            return LcOpElement.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
+            global::LcOpElement* result = NativeFunctions.ull();
+            return LcOpElement.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static new unsafe LcOpElementClass GetClass()
         {
-            global::LcOpElementClass* __result0 = NativeFunctions.ulk();
-            return LcOpElementClass.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
+            global::LcOpElementClass* result = NativeFunctions.ulk();
+            return LcOpElementClass.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         /// <summary>
@@ -495,8 +495,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe new string GetElementClassName()
         {
-            global::LcOpElementClass* __result0 = NativeFunctions.ulk();
-            return NativeHandleImpl.MarshalFromAscii(*((long*)(__result0)));
+            global::LcOpElementClass* result = NativeFunctions.ulk();
+            return NativeHandleImpl.MarshalFromAscii(*((long*)(result)));
         }
 
         /// <summary>
@@ -506,9 +506,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool CanAddType(int type)
         {
-            bool __result0 = NativeFunctions.ulj(type);
+            bool result = NativeFunctions.ulj(type);
             GC.KeepAlive(type);
-            return __result0;
+            return result;
         }
     }
 }
@@ -548,10 +548,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         internal unsafe global::LcOpCurrentViewElement* GetNativePtr()
         {
-            global::LcOpCurrentViewElement* __result0 = default(global::LcOpCurrentViewElement*);
-            __result0 = ((global::LcOpCurrentViewElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
+            global::LcOpCurrentViewElement* result = default(global::LcOpCurrentViewElement*);
+            result = ((global::LcOpCurrentViewElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            return __result0;
+            return result;
         }
 
 
@@ -561,20 +561,20 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe Viewpoint GetProxyViewpoint()
         {
-            global::LcOpViewpoint* __result0 = NativeFunctions.ulc();
-            return Viewpoint.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
+            global::LcOpViewpoint* result = NativeFunctions.ulc();
+            return Viewpoint.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         internal static unsafe LcOpElement Create()
         {
-            global::LcOpElement* __result0 = NativeFunctions.ulb();
-            return LcOpElement.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
+            global::LcOpElement* result = NativeFunctions.ulb();
+            return LcOpElement.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         internal static unsafe LcOpElementClass GetClass()
         {
-            global::LcOpElementClass* __result0 = NativeFunctions.ula();
-            return LcOpElementClass.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
+            global::LcOpElementClass* result = NativeFunctions.ula();
+            return LcOpElementClass.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         /// <summary>
@@ -583,8 +583,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         internal static unsafe string GetClassName()
         {
-            global::LcOpElementClass* __result0 = NativeFunctions.ula();
-            return NativeHandleImpl.MarshalFromAscii(*((long*)(__result0)));
+            global::LcOpElementClass* result = NativeFunctions.ula();
+            return NativeHandleImpl.MarshalFromAscii(*((long*)(result)));
         }
     }
 }
@@ -625,23 +625,23 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         internal unsafe global::LcOpCurrentAnimationElement* GetNativePtr()
         {
-            global::LcOpCurrentAnimationElement* __result0 = default(global::LcOpCurrentAnimationElement*);
-            __result0 = ((global::LcOpCurrentAnimationElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
+            global::LcOpCurrentAnimationElement* result = default(global::LcOpCurrentAnimationElement*);
+            result = ((global::LcOpCurrentAnimationElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            return __result0;
+            return result;
         }
 
 
         public static unsafe LcOpElement Create()
         {
-            global::LcOpElement* __result0 = NativeFunctions.ukz();
-            return LcOpElement.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
+            global::LcOpElement* result = NativeFunctions.ukz();
+            return LcOpElement.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static new unsafe LcOpElementClass GetClass()
         {
-            global::LcOpElementClass* __result0 = NativeFunctions.uky();
-            return LcOpElementClass.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
+            global::LcOpElementClass* result = NativeFunctions.uky();
+            return LcOpElementClass.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         /// <summary>
@@ -649,8 +649,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe new string GetClassName()
         {
-            global::LcOpElementClass* __result0 = NativeFunctions.uky();
-            return NativeHandleImpl.MarshalFromAscii(*((long*)(__result0)));
+            global::LcOpElementClass* result = NativeFunctions.uky();
+            return NativeHandleImpl.MarshalFromAscii(*((long*)(result)));
         }
 
     }
@@ -693,29 +693,29 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         internal unsafe global::LcOpBackgroundElement* GetNativePtr()
         {
-            global::LcOpBackgroundElement* __result0 = default(global::LcOpBackgroundElement*);
-            __result0 = ((global::LcOpBackgroundElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
+            global::LcOpBackgroundElement* result = default(global::LcOpBackgroundElement*);
+            result = ((global::LcOpBackgroundElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            return __result0;
+            return result;
         }
 
 
         public static unsafe LcOpElement Create()
         {
-            global::LcOpElement* __result0 = NativeFunctions.ukw();
-            return LcOpElement.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
+            global::LcOpElement* result = NativeFunctions.ukw();
+            return LcOpElement.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static new unsafe LcOpElementClass GetClass()
         {
-            global::LcOpElementClass* __result0 = NativeFunctions.ukv();
-            return LcOpElementClass.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
+            global::LcOpElementClass* result = NativeFunctions.ukv();
+            return LcOpElementClass.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static unsafe new string GetClassName()
         {
-            global::LcOpElementClass* __result0 = NativeFunctions.ukv();
-            return NativeHandleImpl.MarshalFromAscii(*((long*)(__result0)));
+            global::LcOpElementClass* result = NativeFunctions.ukv();
+            return NativeHandleImpl.MarshalFromAscii(*((long*)(result)));
         }
 
         /// <summary>
@@ -727,8 +727,8 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, true);
             global::LcOpBackgroundElement* thisPtr = ((global::LcOpBackgroundElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            LcLColor3f* __result0 = NativeFunctions.uku(thisPtr);
-            return Color.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, this);
+            LcLColor3f* result = NativeFunctions.uku(thisPtr);
+            return Color.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, this);
         }
 
         /// <summary>
@@ -763,8 +763,8 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, true);
             global::LcOpBackgroundElement* thisPtr = ((global::LcOpBackgroundElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            global::LcOpBackground* __result0 = NativeFunctions.uks(thisPtr);
-            return LcOpBackground.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, this);
+            global::LcOpBackground* result = NativeFunctions.uks(thisPtr);
+            return LcOpBackground.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, this);
         }
 
         /// <summary>
@@ -776,8 +776,8 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcOpBackgroundElement* thisPtr = ((global::LcOpBackgroundElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            global::LcOpBackground* __result0 = NativeFunctions.ukr(thisPtr);
-            return LcOpBackground.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, this)
+            global::LcOpBackground* result = NativeFunctions.ukr(thisPtr);
+            return LcOpBackground.InternalCreator(((System.IntPtr)(result)), NativeHandleOwnership.eEXTERNAL, this)
             ;
         }
 

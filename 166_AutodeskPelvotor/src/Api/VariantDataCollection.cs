@@ -306,14 +306,14 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
         public static unsafe VariantDataCollection InternalCreator(System.IntPtr handleIn,
             NativeHandleOwnership ownership, NativeHandle parent)
         {
-            var h1 = (LcUDataVector *)handleIn.ToPointer();
+            var nativePtr = (LcUDataVector *)handleIn.ToPointer();
             // A null native pointer maps to a null wrapper.
-            if (h1 == null) {
+            if (nativePtr == null) {
                 return null;
             }
 
             NativeHandleInit init;
-            init.NativePtr = h1;
+            init.NativePtr = nativePtr;
             init.Ownership = ownership;
             init.Source = parent;
             Api.VariantDataCollection Impl = new Api.VariantDataCollection(ref init);

@@ -136,10 +136,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     internal unsafe global::LcOaData* GetNativePtr()
     {
-      void* __result0 = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
+      void* thisPtr = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                            .ToPointer();
       GC.KeepAlive(this);
-      return ((global::LcOaData*)__result0);
+      return ((global::LcOaData*)thisPtr);
     }
   }
 }

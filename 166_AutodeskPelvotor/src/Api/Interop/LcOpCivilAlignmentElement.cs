@@ -90,11 +90,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 		internal static unsafe LcOpICivilAlignment GetAlignment(int idx)
 		{
 			// The index is passed on unchecked.
-			global::LcOpICivilAlignment* __result0 = NativeFunctions.tma(idx);
+			global::LcOpICivilAlignment* result = NativeFunctions.tma(idx);
 			global::System.GC.KeepAlive(idx);
 			// A null native result gives null. A non-null result is wrapped as external, so the
 			// alignment stays owned by the native side.
-			return LcOpICivilAlignment.InternalCreator(((IntPtr)__result0), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+			return LcOpICivilAlignment.InternalCreator(((IntPtr)result), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
 		}
 
 		internal static int GetActiveAlignment()

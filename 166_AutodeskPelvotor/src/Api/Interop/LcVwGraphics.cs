@@ -49,13 +49,13 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     internal unsafe global::LcVwGraphics* GetNativePtr()
     {
-      System.IntPtr __result0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * __result1 = __result0.ToPointer();
+      System.IntPtr thisPtr = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * result = thisPtr.ToPointer();
       // KeepAlive stops the GC from collecting this wrapper, and with it releasing the native
       // object, before the raw pointer has been taken; the returned pointer is only good while the
       // caller keeps this wrapper reachable.
       System.GC.KeepAlive(this);
-      return ((global::LcVwGraphics*)__result1);
+      return ((global::LcVwGraphics*)result);
     }
     
     /// <summary>
@@ -127,9 +127,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      int __result0 = NativeFunctions.wcw(((global::LcVwGraphics*)thisPtr));
+      int result = NativeFunctions.wcw(((global::LcVwGraphics*)thisPtr));
       System.GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
     
     /// <summary>
@@ -141,9 +141,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * thisPtr = thisHandle.ToPointer();
       System.GC.KeepAlive(this);
-      int __result0 = NativeFunctions.wcv(((global::LcVwGraphics*)thisPtr));
+      int result = NativeFunctions.wcv(((global::LcVwGraphics*)thisPtr));
       System.GC.KeepAlive(this);
-      return __result0;
+      return result;
     }
     
     /// <summary>
