@@ -905,10 +905,10 @@ namespace iLogic
             // Linked names are checked only when at least two are given; only the first two are
             // checked.
             if (linkedConstraintNames != null && linkedConstraintNames.Length >= 2) {
-                AssemblyConstraint constraintOnManager2 = ConstraintDefaultNameUtil.FindConstraint(oCompDef, linkedConstraintNames[0]);
-                m_managedAssembly.AssemblyManager.CheckDuplicateItemManage(constraintOnManager2, linkedConstraintNames[0]);
-                AssemblyConstraint constraintOnManager3 = ConstraintDefaultNameUtil.FindConstraint(oCompDef, linkedConstraintNames[1]);
-                m_managedAssembly.AssemblyManager.CheckDuplicateItemManage(constraintOnManager3, linkedConstraintNames[1]);
+                AssemblyConstraint firstLinkedConstraint = ConstraintDefaultNameUtil.FindConstraint(oCompDef, linkedConstraintNames[0]);
+                m_managedAssembly.AssemblyManager.CheckDuplicateItemManage(firstLinkedConstraint, linkedConstraintNames[0]);
+                AssemblyConstraint secondLinkedConstraint = ConstraintDefaultNameUtil.FindConstraint(oCompDef, linkedConstraintNames[1]);
+                m_managedAssembly.AssemblyManager.CheckDuplicateItemManage(secondLinkedConstraint, linkedConstraintNames[1]);
             }
         }
 

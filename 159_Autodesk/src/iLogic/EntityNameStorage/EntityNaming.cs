@@ -151,10 +151,10 @@ namespace iLogic.EntityNameStorage
                 }
                 else
                 {
-                    AssemblyDocument doc2 = m_entityNamesSet.Document as AssemblyDocument;
-                    if (doc2 != null)
+                    AssemblyDocument assemblyDoc = m_entityNamesSet.Document as AssemblyDocument;
+                    if (assemblyDoc != null)
                     {
-                        var doc = doc2.ComponentDefinition;
+                        var doc = assemblyDoc.ComponentDefinition;
                         foreach (WorkPlane workPlane in doc.WorkPlanes)
                         {
                             m_workFeaturesNames.Add(workPlane.Name);

@@ -77,17 +77,17 @@ namespace Autodesk.iLogic.Core.RuleProcessing
             // Matches are collected first, because removing from the set while enumerating it
             // would throw.
             List<AttributeSet> remove = new List<AttributeSet>();
-            foreach (AttributeSet as2 in TriggeredRules)
+            foreach (AttributeSet ruleSet in TriggeredRules)
             {
                 try
                 {
                     //get document
-                    object doc2 = ((AttributeSets)as2.Parent).Parent;
+                    object ruleDoc = ((AttributeSets)ruleSet.Parent).Parent;
                     // This compares references, so it depends on the same document being returned
                     // as the same COM object.
-                    if (doc2 == doc)
+                    if (ruleDoc == doc)
                     {
-                        remove.Add(as2);
+                        remove.Add(ruleSet);
                     }
                 }
                 catch (Exception e)
@@ -95,9 +95,9 @@ namespace Autodesk.iLogic.Core.RuleProcessing
                     System.Diagnostics.Trace.WriteLine("Error in AllTriggeredRules.Remove: could not get the document. " + e.Message);
                 }
             }
-            foreach (AttributeSet as2 in remove)
+            foreach (AttributeSet ruleSet in remove)
             {
-                TriggeredRules.Remove(as2);
+                TriggeredRules.Remove(ruleSet);
             }
         }
     }

@@ -79,11 +79,11 @@ namespace Autodesk.iLogic.Core.RuleStorage
         /// </summary>
         internal bool? GetPreferRunningInBrowserOrder()
         {
-            AttributeSet as2 = GetAttributeSet();
-            if (as2 == null) return null;
-            if (as2.get_NameIsUsed(RuleOrderSetName))
+            AttributeSet attribSet = GetAttributeSet();
+            if (attribSet == null) return null;
+            if (attribSet.get_NameIsUsed(RuleOrderSetName))
             {
-                Inventor.Attribute at = as2.get_Item(RuleOrderSetName);
+                Inventor.Attribute at = attribSet.get_Item(RuleOrderSetName);
                 if (at.ValueType == ValueTypeEnum.kIntegerType)
                 {
                     return Convert.ToInt32(at.Value) == 1;
@@ -123,8 +123,7 @@ namespace Autodesk.iLogic.Core.RuleStorage
 
         internal void SetPreferRunningInBrowserOrder(bool value)
         {
-            AttributeSet as2 = EnsureAttributeSet();
-            EnsureRunningInBrowserOrderAttribute(as2, value);
+            EnsureRunningInBrowserOrderAttribute(EnsureAttributeSet(), value);
         }
 
         /// <summary>
