@@ -846,8 +846,7 @@ public sealed class ColorBox : ControlBaseDb
 		// keyed by Guid, becomes the value, and a missing field becomes "".
 		if (Dialog.Mode != DialogMode.NoRecord && Dialog.Mode != DialogMode.View)
 		{
-			string text = e.Page.get_Form(base.Guid) ?? "";
-			Value = text;
+			Value = e.Page.get_Form(base.Guid) ?? "";
 		}
 	}
 

@@ -130,14 +130,14 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
                 mToolTip.Dispose();
             }
 
-            string text = ToolTipText + WarningText;
+            string tipText = ToolTipText + WarningText;
             // Ordinal comparison with "" is positive for any non-empty text. With neither tooltip
             // nor warning text, no tooltip is shown.
-            if (string.CompareOrdinal(text, "") > 0)
+            if (string.CompareOrdinal(tipText, "") > 0)
             {
                 mToolTip = new ToolTip();
                 mToolTip.RemoveAll();
-                mToolTip.SetToolTip(ctrl, text);
+                mToolTip.SetToolTip(ctrl, tipText);
             }
         }
     }

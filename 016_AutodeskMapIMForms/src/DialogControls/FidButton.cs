@@ -304,25 +304,25 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 var featureList = new FeatureList(Dialog.Connection, selectedFids, true);
                 // With several features selected, only the first one is used.
                 Feature feature = featureList[0];
-                string text;
+                string allowedClasses;
                 // A DetailTable starting with "{" is a brace list. "{Pipe}{Valve}" becomes
                 // ",PIPE,,VALVE,", and a plain "Pipe" becomes ",PIPE,". Wrapping every name in
                 // commas means class "VALVE" matches only as ",VALVE,", never as part of a longer
                 // name. Only the first character decides which form is used.
                 if (string.Compare(Strings.Left(DetailTable, 1), "{") == 0)
                 {
-                    text = DetailTable.Replace("{", ",");
-                    text = text.Replace("}", ",");
-                    text = text.ToUpper();
+                    allowedClasses = DetailTable.Replace("{", ",");
+                    allowedClasses = allowedClasses.Replace("}", ",");
+                    allowedClasses = allowedClasses.ToUpper();
                 }
                 else
                 {
-                    text = string.Concat(",", DetailTable.ToUpper(), ",");
+                    allowedClasses = string.Concat(",", DetailTable.ToUpper(), ",");
                 }
 
                 // Both sides are upper-cased, so this binary search still matches class names
                 // regardless of case.
-                if (Strings.InStr(text, string.Concat(",", feature.FeatureClass.Name.ToUpper(), ","), CompareMethod.Binary) <= 0)
+                if (Strings.InStr(allowedClasses, string.Concat(",", feature.FeatureClass.Name.ToUpper(), ","), CompareMethod.Binary) <= 0)
                 {
                     Dialog.ApplicationObject.MessageBox(Resources.msgFeatureClassNotAllowed);
                     return;

@@ -181,41 +181,41 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         // otherwise the click does nothing.
                         if (string.Compare(MasterFieldName, "") != 0 && Dialog.Controls.Contains(MasterFieldName))
                         {
-                            string text;
+                            string fidText;
                             switch (Dialog.Controls[MasterFieldName].ColumnDefinition.Type)
                             {
                                 case DataType.Number:
                                     // Concatenating with "" turns a null column value into an
                                     // empty string.
-                                    text = Conversions.ToString(Operators.ConcatenateObject(Dialog.Controls[MasterFieldName].ColumnValue, ""));
+                                    fidText = Conversions.ToString(Operators.ConcatenateObject(Dialog.Controls[MasterFieldName].ColumnValue, ""));
                                     break;
                                 case DataType.Image:
                                     // Image columns always give an empty text, so no dialog is
                                     // opened for them.
-                                    text = "";
+                                    fidText = "";
                                     break;
                                 case DataType.Int:
                                 case DataType.Long:
                                 case DataType.Short:
-                                    text = Conversions.ToString(Operators.ConcatenateObject(Dialog.Controls[MasterFieldName].ColumnValue, ""));
+                                    fidText = Conversions.ToString(Operators.ConcatenateObject(Dialog.Controls[MasterFieldName].ColumnValue, ""));
                                     break;
                                 default:
-                                    text = Conversions.ToString(Operators.ConcatenateObject(Dialog.Controls[MasterFieldName].ColumnValue, ""));
+                                    fidText = Conversions.ToString(Operators.ConcatenateObject(Dialog.Controls[MasterFieldName].ColumnValue, ""));
                                     break;
                             }
 
                             // An empty FID opens nothing.
-                            if (string.Compare(text, "") <= 0)
+                            if (string.Compare(fidText, "") <= 0)
                             {
                                 break;
                             }
-                            if (!Information.IsNumeric(text))
+                            if (!Information.IsNumeric(fidText))
                             {
-                                text = "";
+                                fidText = "";
                             }
                             // Val and rounding turn "4711" into 4711 and "12.6" into 13. The
                             // checked cast throws when the number does not fit a long.
-                            long fid = checked((long)Math.Round(Conversion.Val(text)));
+                            long fid = checked((long)Math.Round(Conversion.Val(fidText)));
                             // Looks up the class name of the FID through TB_UFID and
                             // TB_DICTIONARY, with the FID bound as :p1.
                             string featureClassName = Dialog.Document.ConnectionTools.StrValue("Select TB_DICTIONARY.F_CLASS_NAME from TB_UFID, TB_DICTIONARY where  TB_UFID.f_class_id=TB_DICTIONARY.f_class_id and TB_UFID.fid=:p1", "", new object[]
@@ -224,7 +224,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             });
                             // Opens that class's dialog filtered on the FID text. "4711" gives the
                             // filter "FID=4711".
-                            Dialog.Document.OpenDialog(featureClassName, "FID=" + text);
+                            Dialog.Document.OpenDialog(featureClassName, "FID=" + fidText);
                         }
 
                         break;

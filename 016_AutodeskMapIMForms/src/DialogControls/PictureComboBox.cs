@@ -574,23 +574,23 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			{
 				mPictureComboBox.Items.Add(pictureItem);
 			}
-			string text;
+			string pictureFolder;
 			// A path containing ":" or starting with "\\" is used as it is. Anything else is
 			// appended to PicsDirectory by plain concatenation, with no separator added.
 			if (Strings.InStr(PictureDirectory, ":", CompareMethod.Binary) > 0 || Operators.CompareString(Strings.Left(PictureDirectory, 2), "\\\\", false) == 0)
 			{
-				text = PictureDirectory;
+				pictureFolder = PictureDirectory;
 			}
 			else
 			{
-				text = base.Dialog.ApplicationObject.PicsDirectory + PictureDirectory;
+				pictureFolder = base.Dialog.ApplicationObject.PicsDirectory + PictureDirectory;
 			}
 			// If the folder is missing, the list holds only the blank entry.
-			if (!Directory.Exists(text))
+			if (!Directory.Exists(pictureFolder))
 			{
 				return;
 			}
-			DirectoryInfo directoryInfo = new DirectoryInfo(text);
+			DirectoryInfo directoryInfo = new DirectoryInfo(pictureFolder);
 			FileInfo[] files = directoryInfo.GetFiles("*.*");
 			foreach (FileInfo fileInfo in files)
 			{

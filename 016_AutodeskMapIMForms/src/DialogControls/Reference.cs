@@ -728,17 +728,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		{
 			get
 			{
-				string result;
-				string text = this.mFilterValue;
-				if (Operators.CompareString(text, "", false) > 0)
+				string filter = this.mFilterValue;
+				if (Operators.CompareString(filter, "", false) > 0)
 				{
 					// The leading " AND " lets callers append this to other conditions.
 					// mFilterValue is a where clause on the detail table, e.g. "ID IN (select FID
 					// from D WHERE x=1)".
-					text = " AND ( " + this.MasterFieldName + " IN (select " + this.DetailFieldName + " from " + this.DetailTable + " WHERE " + text + " ))";
+					filter = " AND ( " + this.MasterFieldName + " IN (select " + this.DetailFieldName + " from " + this.DetailTable + " WHERE " + filter + " ))";
 				}
-				result = text;
-				return result;
+				return filter;
 			}
 		}
 

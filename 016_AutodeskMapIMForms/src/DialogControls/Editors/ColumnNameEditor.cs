@@ -34,8 +34,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 			
 			foreach (Autodesk.Map.IM.Data.Attribute attribute in control.Dialog.TableDefinition.Attributes)
 			{
-				string text = attribute.Name;
-				if (text != "ROWID")
+				if (attribute.Name != "ROWID")
 				{
 					selectDialog.List.Items.Add(attribute.Name);
 				}

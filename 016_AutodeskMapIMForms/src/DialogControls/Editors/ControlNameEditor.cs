@@ -42,10 +42,10 @@ public class ControlNameEditor : UITypeEditor
         listDialog.Text = Resources.sControls;
         if (listDialog.Show())
         {
-            string text = listDialog.List.SelectedValue;
+            string controlName = listDialog.List.SelectedValue;
             // Sets whichever property this editor is attached to, by its name through late
             // binding. This lets one editor serve any control-name property.
-            Versioned.CallByName(RuntimeHelpers.GetObjectValue(context.Instance), context.PropertyDescriptor.Name, CallType.Let, new object[1] { text });
+            Versioned.CallByName(RuntimeHelpers.GetObjectValue(context.Instance), context.PropertyDescriptor.Name, CallType.Let, new object[1] { controlName });
             control.DesignTimePropertyChanged();
         }
 

@@ -35,8 +35,7 @@ internal partial class DateFormatDialog : System.Windows.Forms.Form
     private void ListFormat_SelectedIndexChanged(object sender, EventArgs e)
     {
         // The item's display text is the sample date, shown read-only.
-        string text = ListFormat.Text;
-        TextValue.Text = text;
+        TextValue.Text = ListFormat.Text;
     }
 
     private void ButtonHelp_Click(object sender, EventArgs e)

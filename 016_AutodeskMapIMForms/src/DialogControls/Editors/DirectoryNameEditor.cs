@@ -29,37 +29,37 @@ public class DirectoryNameEditor : UITypeEditor
     {
         FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
         Control control = (Control)context.Instance;
-        string text;
+        string baseDirectory;
         try
         {
             // Late-bound read. An instance without DefaultDirectory, or one that throws, yields
             // empty, meaning no base. Concatenating with "" turns null into empty.
-            text = Conversions.ToString(Operators.ConcatenateObject(NewLateBinding.LateGet(RuntimeHelpers.GetObjectValue(context.Instance), null, "DefaultDirectory", new object[0], new string[0], null, null), ""));
+            baseDirectory = Conversions.ToString(Operators.ConcatenateObject(NewLateBinding.LateGet(RuntimeHelpers.GetObjectValue(context.Instance), null, "DefaultDirectory", new object[0], new string[0], null, null), ""));
         }
         catch (System.Exception projectError)
         {
             ProjectData.SetProjectError(projectError);
-            text = "";
+            baseDirectory = "";
             ProjectData.ClearProjectError();
         }
-        folderBrowserDialog.SelectedPath = text;
+        folderBrowserDialog.SelectedPath = baseDirectory;
         if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
         {
             string folder;
             // Greater than "" means a base is set. This compare treats null as empty.
-            if (Operators.CompareString(text, "", false) > 0)
+            if (Operators.CompareString(baseDirectory, "", false) > 0)
             {
                 // Case-insensitive prefix test against the base. A folder outside the base shows a
                 // message and leaves the property unchanged.
-                if (Operators.CompareString(Strings.Left(folderBrowserDialog.SelectedPath.ToUpper(), Strings.Len(text)), text.ToUpper(), false) != 0)
+                if (Operators.CompareString(Strings.Left(folderBrowserDialog.SelectedPath.ToUpper(), Strings.Len(baseDirectory)), baseDirectory.ToUpper(), false) != 0)
                 {
-                    control.Dialog.ApplicationObject.MessageBox(string.Format(Resources.msgSelectSubdirectoryOf1, text));
+                    control.Dialog.ApplicationObject.MessageBox(string.Format(Resources.msgSelectSubdirectoryOf1, baseDirectory));
                 }
                 else
                 {
                     // Strings.Mid is 1-based, so Len + 1 starts just after the base. For example,
                     // base "C:\Data" and selection "C:\Data\Maps" store "\Maps".
-                    folder = Strings.Mid(folderBrowserDialog.SelectedPath, checked(Strings.Len(text) + 1));
+                    folder = Strings.Mid(folderBrowserDialog.SelectedPath, checked(Strings.Len(baseDirectory) + 1));
                     NewLateBinding.LateSet(RuntimeHelpers.GetObjectValue(context.Instance), null, context.PropertyDescriptor.Name, new object[1] { folder }, null, null);
                 }
             }

@@ -23,22 +23,22 @@ public class SqlEditor : UITypeEditor
 	/// </summary>
 	public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 	{
-		string text = "";
+		string sql = "";
 		mCtrlItem = (Control)context.Instance;
-		text = Conversions.ToString(Operators.ConcatenateObject(NewLateBinding.LateGet(mCtrlItem, null, context.PropertyDescriptor.Name, new object[0], null, null, null), ""));
-		string originalSql = text;
+		sql = Conversions.ToString(Operators.ConcatenateObject(NewLateBinding.LateGet(mCtrlItem, null, context.PropertyDescriptor.Name, new object[0], null, null, null), ""));
+		string originalSql = sql;
 		while (true)
 		{
-			string editedSql = (!(mCtrlItem is ISqlControl)) ? Autodesk.Map.IM.Forms.DialogControls.Tools.SqlDialog(mCtrlItem.Dialog, text, false) : ((ISqlControl)mCtrlItem).ShowSqlDialog(text);
+			string editedSql = (!(mCtrlItem is ISqlControl)) ? Autodesk.Map.IM.Forms.DialogControls.Tools.SqlDialog(mCtrlItem.Dialog, sql, false) : ((ISqlControl)mCtrlItem).ShowSqlDialog(sql);
 			// The text "NULL" from the dialog means cancel and restores the original value. A
 			// statement that is exactly NULL therefore can never be saved.
 			if (Operators.CompareString(editedSql, "NULL", TextCompare: false) != 0)
 			{
-				text = editedSql;
+				sql = editedSql;
 			}
 			else
 			{
-				text = originalSql;
+				sql = originalSql;
 				break;
 			}
 			if (!(mCtrlItem is IValidatableControl))
@@ -48,7 +48,7 @@ public class SqlEditor : UITypeEditor
 			IValidatableControl validatableControl = mCtrlItem;
 			// The value is set before validation because IsValidControl checks the control's
 			// state. On failure the dialog reopens with the rejected text.
-			NewLateBinding.LateSetComplex(mCtrlItem, null, context.PropertyDescriptor.Name, new object[1] { text }, null, null, OptimisticSet: false, RValueBase: true);
+			NewLateBinding.LateSetComplex(mCtrlItem, null, context.PropertyDescriptor.Name, new object[1] { sql }, null, null, OptimisticSet: false, RValueBase: true);
 			if (validatableControl.IsValidControl)
 			{
 				break;
@@ -56,7 +56,7 @@ public class SqlEditor : UITypeEditor
 			MessageBox.Show(validatableControl.FormattedErrorMessage, ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 		}
 		// Writes either the accepted text or, after a cancel, the original value.
-		NewLateBinding.LateSetComplex(mCtrlItem, null, context.PropertyDescriptor.Name, new object[1] { text }, null, null, OptimisticSet: false, RValueBase: true);
+		NewLateBinding.LateSetComplex(mCtrlItem, null, context.PropertyDescriptor.Name, new object[1] { sql }, null, null, OptimisticSet: false, RValueBase: true);
 		mCtrlItem.DesignTimePropertyChanged();
 		return null;
 	}
