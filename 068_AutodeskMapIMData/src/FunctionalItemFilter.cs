@@ -205,18 +205,18 @@ namespace Autodesk.Map.IM.Data
         /// </summary>
         public bool CheckPermission(System.Guid functionalItemGUID, System.Guid userGroupID)
         {
-            bool value = true;
+            bool isPermitted = true;
 
             foreach(FunctionalItemFilter f in this[userGroupID])
             {
                 if(f.FunctionID == functionalItemGUID)
                 {
-                    value =  false;
+                    isPermitted =  false;
                     break;
                 }
             }
 
-            return value;
+            return isPermitted;
         }
         #endregion
 

@@ -870,8 +870,7 @@ public class RuleGroups : MetaDataList<RuleGroup> {
 	/// <returns>The <see cref="RuleGroup">rule group</see> with the specified name.</returns>
 	/// <exception cref="ArgumentNullException">If the name is null or empty.</exception>
 	public RuleGroup Add(string name, bool customerCreated, bool clientSide) {
-		RuleGroup item = new RuleGroup(this._tbConnection, name, customerCreated, clientSide);
-		Add(item);
+		Add(new RuleGroup(this._tbConnection, name, customerCreated, clientSide));
 		// Returned by a name lookup after adding, so a caller gets the stored instance.
 		return this[name];
 	}

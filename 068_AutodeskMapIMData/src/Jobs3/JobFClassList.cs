@@ -60,8 +60,7 @@ public sealed class JobFClass : MetaDataEntry
   protected internal override void OnInserting()
   {
     // This cast assumes the entry belongs to a JobFClassList.
-    var value = (JobFClassList) Collection;
-    SetReadOnlyValue(ATTR_JOB_TOPIC_ID, value.JobTopic.ID);
+    SetReadOnlyValue(ATTR_JOB_TOPIC_ID, ((JobFClassList) Collection).JobTopic.ID);
   }
 }
 

@@ -302,8 +302,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common
         /// </returns>
         public override bool Equals(object other)
         {
-            FinalizedCommonTranslatedExpression item = other as FinalizedCommonTranslatedExpression;
-            return this.Equals(item);
+            return this.Equals(other as FinalizedCommonTranslatedExpression);
         }
 
         /// <summary>
