@@ -659,9 +659,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 // Every failed circuit gets its own dashboard entry that starts reconfiguration
                 // when executed.
-                FeatureDashboardItem<ICircuit> item = new FeatureDashboardItem<ICircuit>(e.Circuit);
-                item.Execute += ReconfigCircuit_Execute;
-                electricDashboard.AddItemToInvalidCircuits(item);
+                FeatureDashboardItem<ICircuit> dashboardItem = new FeatureDashboardItem<ICircuit>(e.Circuit);
+                dashboardItem.Execute += ReconfigCircuit_Execute;
+                electricDashboard.AddItemToInvalidCircuits(dashboardItem);
             }
             catch (ElectricException ex)
             {
@@ -680,9 +680,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 // The sender must be the dashboard item that subscribed to this handler, because
                 // the cast assumes that type.
-                FeatureDashboardItem<ICircuit> item = (FeatureDashboardItem<ICircuit>)sender;
+                FeatureDashboardItem<ICircuit> dashboardItem = (FeatureDashboardItem<ICircuit>)sender;
 
-                ReconfigureCircuit(item.FeatureItem);
+                ReconfigureCircuit(dashboardItem.FeatureItem);
             }
             catch (ElectricException ex)
             {
@@ -723,7 +723,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             try
             {
-                FeatureDashboardItem<ICircuit> item = (FeatureDashboardItem<ICircuit>)sender;
+                FeatureDashboardItem<ICircuit> dashboardItem = (FeatureDashboardItem<ICircuit>)sender;
                 MaintenanceWorkflows wf = new MaintenanceWorkflows();
                 wf.Finished += delegate (object innerSender, WorkflowEventArgs innerE)
                 {
@@ -734,10 +734,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         electricDashboard.RemoveItemFromInvalidPhases((IDashboardItem)sender);
                     }
                 };
-                CallWorkflow(wf.ReconfigurePhase_ExternalCall, item.FeatureItem, out bool result, true);
+                CallWorkflow(wf.ReconfigurePhase_ExternalCall, dashboardItem.FeatureItem, out bool result, true);
                 if (result)
                 {
-                    electricDashboard.RemoveItemFromInvalidPhases(item);
+                    electricDashboard.RemoveItemFromInvalidPhases(dashboardItem);
                 }
             }
             catch (ElectricException ex)

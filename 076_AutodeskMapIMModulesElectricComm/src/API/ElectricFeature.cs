@@ -159,11 +159,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             // Only point classes of this topology are collected, so conductors are never returned
             // as nodes.
             HashSet<long> pointFC = new HashSet<long>();
-            foreach (FeatureClass item in Topology.FeatureClasses)
+            foreach (FeatureClass topologyClass in Topology.FeatureClasses)
             {
-                if (item.Type == FeatureClassType.Point)
+                if (topologyClass.Type == FeatureClassType.Point)
                 {
-                    pointFC.Add(item.ID);
+                    pointFC.Add(topologyClass.ID);
                 }
             }
 
@@ -172,11 +172,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 new GeometryFeatureItemCollection<IPointLogicalTopologyFeatureItem>(
                 Connection, connectedTypes.Count);
 
-            foreach (Feature item in connectedTypes.Values)
+            foreach (Feature linkedFeature in connectedTypes.Values)
             {
                 // Point features that do not resolve to an IDevice are skipped, so the collection
                 // can be smaller than its initial capacity.
-                IDevice feature = FeatureItemFetcher.GetFeatureItem<IDevice>(item);
+                IDevice feature = FeatureItemFetcher.GetFeatureItem<IDevice>(linkedFeature);
                 if (feature != null)
                 {
                     collection.Add(feature);

@@ -32,13 +32,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
             for (int i = 0; i < SupportedStateValues.Length; i++)
             {
-                State item = SupportedStateValues[i];
+                State state = SupportedStateValues[i];
                 // States with no entry in the domain are left out of the text without notice.
-                if (dict.ContainsKey(item))
+                if (dict.ContainsKey(state))
                 {
                     // Each item is written as its numeric value followed by its display name in
                     // brackets. For example, a state numbered 1 named "Active" gives "1(Active)".
-                    retVal.AppendFormat("{0}({1})", (int)item, dict[item]);
+                    retVal.AppendFormat("{0}({1})", (int)state, dict[state]);
                     // The separator is decided by array position, not by what was actually
                     // written. If the last supported state has no domain entry, the text ends with
                     // ", ".

@@ -570,51 +570,51 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
         {
             if (feature.FeatureClass == this.Connection.FeatureClasses.Get("EL_SEGMENT_DUCT"))
             {
-                var item = new SegmentDuct(feature);
-                if (item.GetCrossSectionDuctsCount() == 0)
-                    return new Vector2D(-item.OffsetVer.Value, item.OffsetHor.Value); // return old ones when cannot compute
-                var csDucts = item.GetCrossSectionDucts();
+                var segmentDuct = new SegmentDuct(feature);
+                if (segmentDuct.GetCrossSectionDuctsCount() == 0)
+                    return new Vector2D(-segmentDuct.OffsetVer.Value, segmentDuct.OffsetHor.Value); // return old ones when cannot compute
+                var csDucts = segmentDuct.GetCrossSectionDucts();
                 // Only the first linked part is used, even when several exist.
                 var csDuct = csDucts[0];
                 var crossSection = csDuct.GetCrossSection();
                 if (crossSection == null)
-                    return new Vector2D(-item.OffsetVer.Value, item.OffsetHor.Value); // return old ones when cannot compute
+                    return new Vector2D(-segmentDuct.OffsetVer.Value, segmentDuct.OffsetHor.Value); // return old ones when cannot compute
                 return crossSection.DetermineOffset(csDuct);
             }
             if (feature.FeatureClass == this.Connection.FeatureClasses.Get("EL_SEGMENT_CONDUCTOR"))
             {
-                var item = new SegmentConductor(feature);
-                if (item.GetCrossSectionConductorsCount() == 0)
-                    return new Vector2D(-item.OffsetVer.Value, item.OffsetHor.Value); // return old ones when cannot compute
-                var csConductors = item.GetCrossSectionConductors();
+                var segmentConductor = new SegmentConductor(feature);
+                if (segmentConductor.GetCrossSectionConductorsCount() == 0)
+                    return new Vector2D(-segmentConductor.OffsetVer.Value, segmentConductor.OffsetHor.Value); // return old ones when cannot compute
+                var csConductors = segmentConductor.GetCrossSectionConductors();
                 var csConductor = csConductors[0];
                 var crossSection = csConductor.GetCrossSection();
                 if (crossSection == null)
-                    return new Vector2D(-item.OffsetVer.Value, item.OffsetHor.Value); // return old ones when cannot compute
+                    return new Vector2D(-segmentConductor.OffsetVer.Value, segmentConductor.OffsetHor.Value); // return old ones when cannot compute
                 return crossSection.DetermineOffset(csConductor);
             }
             if (feature.FeatureClass == this.Connection.FeatureClasses.Get("EL_DUCT_CONDUCTOR"))
             {
-                var item = new DuctConductor(feature);
-                if (item.GetCsConductorsCount() == 0)
-                    return new Vector2D(-item.OffsetVer.Value, item.OffsetHor.Value); // return old ones when cannot compute
-                var csConductors = item.GetCsConductors();
+                var ductConductor = new DuctConductor(feature);
+                if (ductConductor.GetCsConductorsCount() == 0)
+                    return new Vector2D(-ductConductor.OffsetVer.Value, ductConductor.OffsetHor.Value); // return old ones when cannot compute
+                var csConductors = ductConductor.GetCsConductors();
                 var csConductor = csConductors[0];
                 var crossSection = csConductor.GetCrossSection();
                 if (crossSection == null)
-                    return new Vector2D(-item.OffsetVer.Value, item.OffsetHor.Value); // return old ones when cannot compute
+                    return new Vector2D(-ductConductor.OffsetVer.Value, ductConductor.OffsetHor.Value); // return old ones when cannot compute
                 return crossSection.DetermineOffset(csConductor);
             }
             if (feature.FeatureClass == this.Connection.FeatureClasses.Get("EL_DUCT_DUCT"))
             {
-                var item = new DuctDuct(feature);
-                if (item.GetCrossSectionDuctsCount() == 0)
-                    return new Vector2D(-item.OffsetVer.Value, item.OffsetHor.Value); // return old ones when cannot compute
-                var csDucts = item.GetCrossSectionDucts();
+                var ductDuct = new DuctDuct(feature);
+                if (ductDuct.GetCrossSectionDuctsCount() == 0)
+                    return new Vector2D(-ductDuct.OffsetVer.Value, ductDuct.OffsetHor.Value); // return old ones when cannot compute
+                var csDucts = ductDuct.GetCrossSectionDucts();
                 var csDuct = csDucts[0];
                 var crossSection = csDuct.GetCrossSection();
                 if (crossSection == null)
-                    return new Vector2D(-item.OffsetVer.Value, item.OffsetHor.Value); // return old ones when cannot compute
+                    return new Vector2D(-ductDuct.OffsetVer.Value, ductDuct.OffsetHor.Value); // return old ones when cannot compute
                 return crossSection.DetermineOffset(csDuct);
             }
 
