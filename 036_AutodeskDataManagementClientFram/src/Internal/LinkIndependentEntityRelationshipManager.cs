@@ -34,15 +34,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
 			// reference identity.
 			IEntity entityToUse = getLinklessEntity(entity);
 
-			List<T> list = null;
-			if (m_entityToObjects.TryGetValue(entityToUse, out list) == false)
+			List<T> relatedObjects = null;
+			if (m_entityToObjects.TryGetValue(entityToUse, out relatedObjects) == false)
 			{
 				// new item so create
-				list = new List<T>();
+				relatedObjects = new List<T>();
 				// Duplicates are kept: adding the same object twice stores it twice.
-				m_entityToObjects[entityToUse] = list; // stash new list
+				m_entityToObjects[entityToUse] = relatedObjects; // stash new list
 			}
-			list.Add(relatedObject);
+			relatedObjects.Add(relatedObject);
 		}
 		private Dictionary<IEntity, List<T>> m_entityToObjects = new Dictionary<IEntity, List<T>>();
 
@@ -57,15 +57,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
 		{
 			IEntity entityToUse = getLinklessEntity(entity);
 
-			List<T> list = null;
-			if (m_entityToObjects.TryGetValue(entityToUse, out list) == false)
+			List<T> relatedObjects = null;
+			if (m_entityToObjects.TryGetValue(entityToUse, out relatedObjects) == false)
 			{
 				// it doesn't exist return empty list
-				list = new List<T>();
+				relatedObjects = new List<T>();
 			}
 			// The stored list itself is returned, not a copy, so casting it back to List<T> and
 			// changing it alters the manager's contents.
-			return list;
+			return relatedObjects;
 		}
 
 		private IEntity getLinklessEntity(IEntity entity)

@@ -99,18 +99,18 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
 
         public IList<ExceptionRestriction> GetRestrictions(Exception ex)
         {
-            List<ExceptionRestriction> list = new List<ExceptionRestriction>();
+            List<ExceptionRestriction> restrictions = new List<ExceptionRestriction>();
             VaultServiceErrorException vaultEx = ex as VaultServiceErrorException;
             if (vaultEx != null)
             {
                 // Replaces the empty list with one restriction per server restriction, keeping
                 // code and parameters.
-                list = vaultEx.Restrictions
+                restrictions = vaultEx.Restrictions
                 .Select(r => new ExceptionRestriction(r.Code, r.Parameters.ToList()))
                 .ToList();
             }
 
-            return list;
+            return restrictions;
         }
 
         #endregion

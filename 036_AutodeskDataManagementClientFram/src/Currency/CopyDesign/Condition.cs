@@ -200,7 +200,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
         /// </summary>
         public List<SearchCondition> GetServerSearchConditions(SearchCondition cond)
         {
-            List<SearchCondition> list = new List<SearchCondition>();
+            List<SearchCondition> serverConditions = new List<SearchCondition>();
             
             string localValue = string.Empty;
             switch (cond.ConditionType)
@@ -215,9 +215,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
                     break;
             }
             SearchCondition conv = new SearchCondition(cond.PropertyDef, SearchType.EQUALS, localValue);
-            list.Add(conv);
+            serverConditions.Add(conv);
 
-            return list;
+            return serverConditions;
         }
     }
 
@@ -230,11 +230,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
         /// </summary>
         public List<SearchCondition> GetServerSearchConditions(SearchCondition cond)
         {
-            List<SearchCondition> list = new List<SearchCondition>();
-            list.Add(new SearchCondition(cond.PropertyDef, SearchType.GREATER_THAN_OR_EQUAL, StartDate(cond).ToUniversalTime().ToString(CultureInfo.InvariantCulture.DateTimeFormat)));
-            list.Add(new SearchCondition(cond.PropertyDef, SearchType.LESS_THAN, EndDate(cond).ToUniversalTime().ToString(CultureInfo.InvariantCulture.DateTimeFormat)));
+            List<SearchCondition> serverConditions = new List<SearchCondition>();
+            serverConditions.Add(new SearchCondition(cond.PropertyDef, SearchType.GREATER_THAN_OR_EQUAL, StartDate(cond).ToUniversalTime().ToString(CultureInfo.InvariantCulture.DateTimeFormat)));
+            serverConditions.Add(new SearchCondition(cond.PropertyDef, SearchType.LESS_THAN, EndDate(cond).ToUniversalTime().ToString(CultureInfo.InvariantCulture.DateTimeFormat)));
 
-            return list;
+            return serverConditions;
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
         /// </summary>
         public List<SearchCondition> GetServerSearchConditions(SearchCondition cond)
         {
-            List<SearchCondition> list = new List<SearchCondition>();
+            List<SearchCondition> serverConditions = new List<SearchCondition>();
 
             System.DateTime srcDateKey = DateTime.Parse(cond.Value, CultureInfo.InvariantCulture.DateTimeFormat);
             System.DateTime clientInput = srcDateKey.ToLocalTime().Date;
@@ -384,20 +384,20 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
             switch (cond.ConditionType)
             {
                 case SearchType.AFTER:
-                    list.Add(new SearchCondition(cond.PropertyDef, SearchType.GREATER_THAN_OR_EQUAL, dbKey.AddDays(1d).ToString(CultureInfo.InvariantCulture.DateTimeFormat))); 
+                    serverConditions.Add(new SearchCondition(cond.PropertyDef, SearchType.GREATER_THAN_OR_EQUAL, dbKey.AddDays(1d).ToString(CultureInfo.InvariantCulture.DateTimeFormat))); 
                     break;
                 case SearchType.ON_OR_AFTER:
-                    list.Add(new SearchCondition(cond.PropertyDef, SearchType.GREATER_THAN_OR_EQUAL, dbKey.ToString(CultureInfo.InvariantCulture.DateTimeFormat)));
+                    serverConditions.Add(new SearchCondition(cond.PropertyDef, SearchType.GREATER_THAN_OR_EQUAL, dbKey.ToString(CultureInfo.InvariantCulture.DateTimeFormat)));
                     break;
                 case SearchType.BEFORE:
-                    list.Add(new SearchCondition(cond.PropertyDef, SearchType.LESS_THAN, dbKey.ToString(CultureInfo.InvariantCulture.DateTimeFormat)));
+                    serverConditions.Add(new SearchCondition(cond.PropertyDef, SearchType.LESS_THAN, dbKey.ToString(CultureInfo.InvariantCulture.DateTimeFormat)));
                     break;
                 case SearchType.ON_OR_BEFORE:
-                    list.Add(new SearchCondition(cond.PropertyDef, SearchType.LESS_THAN, dbKey.AddDays(1d).ToString(CultureInfo.InvariantCulture.DateTimeFormat))); 
+                    serverConditions.Add(new SearchCondition(cond.PropertyDef, SearchType.LESS_THAN, dbKey.AddDays(1d).ToString(CultureInfo.InvariantCulture.DateTimeFormat))); 
                     break;
             }
 
-            return list;
+            return serverConditions;
         }
     }
 }

@@ -68,7 +68,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
         /// </returns>
         public IEnumerable<EntityCategory> GetAvailableCategories(string eclassId, bool enabledOnly)
         {
-            List<EntityCategory> list = new List<EntityCategory>();
+            List<EntityCategory> categories = new List<EntityCategory>();
             foreach (EntityCategory cat in getCategoryCache(false).Values)
             {
                 if (string.IsNullOrEmpty(eclassId) ||
@@ -78,11 +78,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
                     {
                         // Callers get a copy, so changing the returned object never alters the
                         // cached entry shared by everyone on this server.
-                        list.Add(new EntityCategory(cat));
+                        categories.Add(new EntityCategory(cat));
                     }
                 }
             }
-            return list;
+            return categories;
         }
 
         /// <summary>

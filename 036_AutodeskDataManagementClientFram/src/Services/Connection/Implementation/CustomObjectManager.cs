@@ -40,13 +40,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
 				var querySet = ids.GetRange(0, count);
 				ids.RemoveRange(0, count);
 
-				var list = WebServiceManager.CustomEntityService.GetCustomEntitiesByIds(querySet.ToArray());
-				if (list != null)
+				var customEntities = WebServiceManager.CustomEntityService.GetCustomEntitiesByIds(querySet.ToArray());
+				if (customEntities != null)
 				{
-					foreach (var x in list)
+					foreach (var customEntity in customEntities)
 					{
 						// Ids the server does not return are simply absent from the result.
-						retVal[x.Id] = new CustomObject(m_conn, x);
+						retVal[customEntity.Id] = new CustomObject(m_conn, customEntity);
 					}
 				}
 			}
