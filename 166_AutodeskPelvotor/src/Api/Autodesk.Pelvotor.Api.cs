@@ -25,11 +25,11 @@ namespace Autodesk.Pelvotor.Api {
         // Components are read as boxed values so they can be passed to string.Format. The output
         // follows the current culture, so the decimal separator can vary, for example
         // RGB(1,000,0,500,0,000) in a culture that uses a comma.
-        System.ValueType val2 = ( System.ValueType )( GetValue( ( int )( 2 ) ) );
-        System.ValueType val1 = ( System.ValueType )( GetValue( ( int )( 1 ) ) );
-        System.ValueType val0 = ( System.ValueType )( GetValue( ( int )( 0 ) ) );
+        System.ValueType blue = ( System.ValueType )( GetValue( ( int )( 2 ) ) );
+        System.ValueType green = ( System.ValueType )( GetValue( ( int )( 1 ) ) );
+        System.ValueType red = ( System.ValueType )( GetValue( ( int )( 0 ) ) );
         const System.String format = "RGB({0:F3},{1:F3},{2:F3})";
-        System.String result = string.Format( (System.IFormatProvider)System.Globalization.CultureInfo.CurrentCulture, format, (System.Object)val0, (System.Object)val1, (System.Object)val2 );
+        System.String result = string.Format( (System.IFormatProvider)System.Globalization.CultureInfo.CurrentCulture, format, (System.Object)red, (System.Object)green, (System.Object)blue );
         GC.KeepAlive( ( System.Object )( this ) );
         return result;
       }

@@ -28,8 +28,8 @@ namespace Autodesk.Pelvotor.Api {
     public override int GetHashCode() {
       if (IsDisposed)
         return 0;
-      int hc0 = GetMin().GetHashCode();
-      int ret = GetMax().GetHashCode() ^ hc0;
+      int minHash = GetMin().GetHashCode();
+      int ret = GetMax().GetHashCode() ^ minHash;
       GC.KeepAlive(this);
       return ret;
     }

@@ -63,15 +63,15 @@ namespace Autodesk.Pelvotor.Api
 				{
 						// The second unit vector is widened to Vector3D so the Add(Vector3D)
 						// overload is used.
-						var object2 = value2.ToVector3D();
-						return value1.Add(object2);
+						var value2Vector = value2.ToVector3D();
+						return value1.Add(value2Vector);
 				}
 
 				///<summary>Perform arithmetic operations via operators instead of their methods (legacy,  use PointD operators instead)</summary>
 				public static Vector3D operator + (Vector3D value1, UnitVector3D value2)
 				{
-						var object2 = value2.ToVector3D();
-						return value1.Add(object2);
+						var value2Vector = value2.ToVector3D();
+						return value1.Add(value2Vector);
 				}
 
 				///<summary>Perform arithmetic operations via operators instead of their methods (legacy,  use PointD operators instead)</summary>
@@ -91,8 +91,8 @@ namespace Autodesk.Pelvotor.Api
 				{
 						// The second operand is converted, so the result is value1 minus value2 in
 						// that order.
-						var object2 = value2.ToVector3D();
-						return value1.Subtract(object2);
+						var value2Vector = value2.ToVector3D();
+						return value1.Subtract(value2Vector);
 				}
 
 				///<summary>Perform arithmetic operations via operators instead of their methods (legacy,  use PointD operators instead)</summary>
@@ -100,8 +100,8 @@ namespace Autodesk.Pelvotor.Api
 				{
 						// The left operand stays a Vector3D, and only the unit vector is
 						// converted.
-						var object2 = value2.ToVector3D();
-						return value1.Subtract(object2);
+						var value2Vector = value2.ToVector3D();
+						return value1.Subtract(value2Vector);
 				}
 
 				///<summary>Perform arithmetic operations via operators instead of their methods (legacy,  use PointD operators instead)</summary>

@@ -68,11 +68,11 @@ namespace Autodesk.Pelvotor.Api
                             }
                         default:
                             {
-                                LcLPos3fList* native_ptr_5 = (LcLPos3fList*)NativeHandleImpl.GetHandle(this);
+                                LcLPos3fList* thisPtr = (LcLPos3fList*)NativeHandleImpl.GetHandle(this);
                                 GC.KeepAlive(this);
                                 // Any ownership not matched above, including values added later,
                                 // falls through to this release call.
-                                NativeFunctions.snp(native_ptr_5, 1);
+                                NativeFunctions.snp(thisPtr, 1);
                             }
                             break;
                     }
@@ -238,10 +238,10 @@ namespace Autodesk.Pelvotor.Api.Interop
                             }
                         default:
                             {
-                                global::LcNvTool *native_ptr_5 = (global::LcNvTool *)NativeHandleImpl.GetHandle(this);
+                                global::LcNvTool *thisPtr = (global::LcNvTool *)NativeHandleImpl.GetHandle(this);
                                 GC.KeepAlive(this);
                                 // Any ownership not matched above is released through delete.
-                                Module1.delete(native_ptr_5,1);
+                                Module1.delete(thisPtr,1);
                             }
                             break;
                     }

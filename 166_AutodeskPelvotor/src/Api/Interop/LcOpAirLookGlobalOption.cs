@@ -32,15 +32,15 @@ public class LcOpAirLookGlobalOption : NativeHandle {
                       // it, only the raw memory is released through operator delete.
                       if (queue)
                       {
-                          void* native_ptr_2 = (void*) NativeHandleImpl.GetHandle(this);
+                          void* thisPtr = (void*) NativeHandleImpl.GetHandle(this);
                           GC.KeepAlive(this);
-                          NativeMethods.delete_LcOpAirLookGlobalOption((global::LcOpAirLookGlobalOption*) native_ptr_2);
+                          NativeMethods.delete_LcOpAirLookGlobalOption((global::LcOpAirLookGlobalOption*) thisPtr);
                       }
                       else
                       {
-                          void* native_ptr_2 = (void*) NativeHandleImpl.GetHandle(this);
+                          void* thisPtr = (void*) NativeHandleImpl.GetHandle(this);
                           GC.KeepAlive(this);
-                          NativeMethods.operator_delete(native_ptr_2, 1ul);
+                          NativeMethods.operator_delete(thisPtr, 1ul);
                       }
                       break;
                   case NativeHandleOwnership.eWEAK_REFERENCE:

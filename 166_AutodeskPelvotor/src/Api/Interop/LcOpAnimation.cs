@@ -264,12 +264,12 @@ namespace Autodesk.Pelvotor.Api.Interop
          {
             throw new System.ArgumentException("Argument 'model' has been Disposed", "model");
          }   
-         global::LcOpModelInterface* model_0 = null;
+         global::LcOpModelInterface* modelPtr = null;
          if ((NativeHandle)model != null)
          {
-            model_0 = (global::LcOpModelInterface*)NativeHandleImpl.GetHandle(model);
+            modelPtr = (global::LcOpModelInterface*)NativeHandleImpl.GetHandle(model);
          }
-         NativeFunctions.ucb(nativePtr, model_0);
+         NativeFunctions.ucb(nativePtr, modelPtr);
          System.GC.KeepAlive(model);
          	
          System.GC.KeepAlive(this);
@@ -290,12 +290,12 @@ namespace Autodesk.Pelvotor.Api.Interop
          {
             throw new System.ArgumentException("Argument 'model' has been Disposed", "model");
          }   
-         global::LcOpModelInterface* model_0 = null;
+         global::LcOpModelInterface* modelPtr = null;
          if ((NativeHandle)model != null)
          {
-            model_0 = (global::LcOpModelInterface*)NativeHandleImpl.GetHandle(model);
+            modelPtr = (global::LcOpModelInterface*)NativeHandleImpl.GetHandle(model);
          }
-         NativeFunctions.uca(nativePtr, model_0);
+         NativeFunctions.uca(nativePtr, modelPtr);
          System.GC.KeepAlive(model);
          	
          System.GC.KeepAlive(this);

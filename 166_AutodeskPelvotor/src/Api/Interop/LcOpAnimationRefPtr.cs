@@ -34,9 +34,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 					// path releases it at once.
 					if (queue)
 					{
-						void* nativeHandleImpl2 = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+						void* thisPtr = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 						System.GC.KeepAlive(this);
-						NativeFunctions.ubx((iq*)nativeHandleImpl2);
+						NativeFunctions.ubx((iq*)thisPtr);
 					}
 					else
 					{

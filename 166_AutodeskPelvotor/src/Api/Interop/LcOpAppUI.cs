@@ -22,9 +22,9 @@ public class LcOpAppUI : NativeHandle {
               {
                 if (queue)
                 {
-                        unsafe { global::LcOpAppUI* native_ptr_0 = (global::LcOpAppUI*)NativeHandleImpl.GetHandle(this).ToPointer();
+                        unsafe { global::LcOpAppUI* thisPtr = (global::LcOpAppUI*)NativeHandleImpl.GetHandle(this).ToPointer();
                         System.GC.KeepAlive(this);
-                    NativeFunctions.tim((global::LcOpAppUI *)native_ptr_0);
+                    NativeFunctions.tim((global::LcOpAppUI *)thisPtr);
                     }
                 }
                 else

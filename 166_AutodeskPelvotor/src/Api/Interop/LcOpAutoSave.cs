@@ -72,8 +72,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
         // The handle is always reset to null, including for eEXTERNAL and unknown ownership, so
         // later use sees an empty wrapper rather than a dangling pointer.
-        global::LcOpAutoSave* compatSafeData2 = (global::LcOpAutoSave*)0;
-        Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetHandle(this, new System.IntPtr(compatSafeData2));
+        global::LcOpAutoSave* nullPtr = (global::LcOpAutoSave*)0;
+        Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetHandle(this, new System.IntPtr(nullPtr));
         System.GC.KeepAlive(this);
       }
     }

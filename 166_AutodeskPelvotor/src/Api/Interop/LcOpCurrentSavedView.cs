@@ -61,8 +61,8 @@ namespace Autodesk.Pelvotor.Api.Interop
               break;
           }
         }
-        global::LcOpCurrentSavedView* compatSafeData2 = (global::LcOpCurrentSavedView*)0;
-        Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetHandle(this, new System.IntPtr(compatSafeData2));
+        global::LcOpCurrentSavedView* nullPtr = (global::LcOpCurrentSavedView*)0;
+        Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetHandle(this, new System.IntPtr(nullPtr));
         System.GC.KeepAlive(this);
       }
     }

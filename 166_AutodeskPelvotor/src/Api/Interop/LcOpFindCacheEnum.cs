@@ -30,16 +30,16 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
           if (queue)
           {
-            void* pInt_2 = (void*)(IntPtr)NativeHandleImpl.GetHandle( this);
+            void* thisPtr = (void*)(IntPtr)NativeHandleImpl.GetHandle( this);
             GC.KeepAlive(this);
-            global::LcOpFindCacheEnum.QueueDelete((global::LcOpFindCacheEnum*)pInt_2);
+            global::LcOpFindCacheEnum.QueueDelete((global::LcOpFindCacheEnum*)thisPtr);
           }
           else
           {
-            void* pInt_3 = (void*)(IntPtr)NativeHandleImpl.GetHandle( this);
+            void* thisPtr = (void*)(IntPtr)NativeHandleImpl.GetHandle( this);
             GC.KeepAlive(this);
 
-            global::LcOpFindCacheEnum.Delete(pInt_3, 1);
+            global::LcOpFindCacheEnum.Delete(thisPtr, 1);
           }
         }
         else if (own == NativeHandleOwnership.eWEAK_REFERENCE)

@@ -46,10 +46,10 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public unsafe static LcOpTextureSpace CreateTextureSpace( LcOpTextureSpaceTextureSpaceMapping mapping )
     {
-      global::LcOpTextureSpace.TextureSpaceMapping tempParam0 = (global::LcOpTextureSpace.TextureSpaceMapping)(mapping);
+      global::LcOpTextureSpace.TextureSpaceMapping nativeMapping = (global::LcOpTextureSpace.TextureSpaceMapping)(mapping);
       // The native factory picks the space kind from the mapping; InternalCreator then wraps it in
       // the matching subclass.
-      global::LcOpTextureSpace* nativeSpace = (global::LcOpTextureSpace*)NativeFunctions.tof((global::LcOpTextureSpace.TextureSpaceMapping)(tempParam0));
+      global::LcOpTextureSpace* nativeSpace = (global::LcOpTextureSpace*)NativeFunctions.tof((global::LcOpTextureSpace.TextureSpaceMapping)(nativeMapping));
 
       LcOpTextureSpace toReturn = InternalCreator( ( System.IntPtr ) nativeSpace, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null );
 
@@ -59,10 +59,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     public unsafe static string GetUVDirectionEachFaceString( LcOpTextureSpaceUVDirectionEachFace id )
     {
-      global::LcOpTextureSpace.UVDirectionEachFace tempParam0 = (global::LcOpTextureSpace.UVDirectionEachFace)(id);
+      global::LcOpTextureSpace.UVDirectionEachFace nativeId = (global::LcOpTextureSpace.UVDirectionEachFace)(id);
       // The returned text is copied into a managed string at once, so the native buffer is not
       // held afterwards.
-      char* nativeText = (char*)NativeFunctions.toe((global::LcOpTextureSpace.UVDirectionEachFace)(tempParam0));
+      char* nativeText = (char*)NativeFunctions.toe((global::LcOpTextureSpace.UVDirectionEachFace)(nativeId));
 
       string toReturn = new string( (char *)nativeText);
 
@@ -72,11 +72,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     public static LcOpTextureSpaceUVDirectionEachFace GetUVDirectionEachFace( LcOpTextureSpaceAxisDirection udir, LcOpTextureSpaceAxisDirection vdir )
     {
-      global::LcOpTextureSpace.AxisDirection tempParam0 = (global::LcOpTextureSpace.AxisDirection)(udir);
-      global::LcOpTextureSpace.AxisDirection tempParam1 = (global::LcOpTextureSpace.AxisDirection)(vdir);
+      global::LcOpTextureSpace.AxisDirection nativeUdir = (global::LcOpTextureSpace.AxisDirection)(udir);
+      global::LcOpTextureSpace.AxisDirection nativeVdir = (global::LcOpTextureSpace.AxisDirection)(vdir);
       // Combines a U and a V axis direction into one per-face id; GetUDirection and GetVDirection
       // split it back.
-      global::LcOpTextureSpace.UVDirectionEachFace nativeFace = NativeFunctions.tod((global::LcOpTextureSpace.AxisDirection)(tempParam0) ,(global::LcOpTextureSpace.AxisDirection)(tempParam1));
+      global::LcOpTextureSpace.UVDirectionEachFace nativeFace = NativeFunctions.tod((global::LcOpTextureSpace.AxisDirection)(nativeUdir) ,(global::LcOpTextureSpace.AxisDirection)(nativeVdir));
 
       LcOpTextureSpaceUVDirectionEachFace toReturn = (LcOpTextureSpaceUVDirectionEachFace)nativeFace;
 
@@ -89,8 +89,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     public static LcOpTextureSpaceAxisDirection GetUDirection( LcOpTextureSpaceUVDirectionEachFace id )
     {
-      global::LcOpTextureSpace.UVDirectionEachFace tempParam0 = (global::LcOpTextureSpace.UVDirectionEachFace)(id);
-      global::LcOpTextureSpace.AxisDirection nativeAxis = NativeFunctions.toc((global::LcOpTextureSpace.UVDirectionEachFace)(tempParam0));
+      global::LcOpTextureSpace.UVDirectionEachFace nativeId = (global::LcOpTextureSpace.UVDirectionEachFace)(id);
+      global::LcOpTextureSpace.AxisDirection nativeAxis = NativeFunctions.toc((global::LcOpTextureSpace.UVDirectionEachFace)(nativeId));
 
       LcOpTextureSpaceAxisDirection toReturn = (LcOpTextureSpaceAxisDirection)nativeAxis;
 
@@ -100,8 +100,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     public static LcOpTextureSpaceAxisDirection GetVDirection( LcOpTextureSpaceUVDirectionEachFace id )
     {
-      global::LcOpTextureSpace.UVDirectionEachFace tempParam0 = (global::LcOpTextureSpace.UVDirectionEachFace)(id);
-      global::LcOpTextureSpace.AxisDirection nativeAxis = NativeFunctions.tob((global::LcOpTextureSpace.UVDirectionEachFace)(tempParam0));
+      global::LcOpTextureSpace.UVDirectionEachFace nativeId = (global::LcOpTextureSpace.UVDirectionEachFace)(id);
+      global::LcOpTextureSpace.AxisDirection nativeAxis = NativeFunctions.tob((global::LcOpTextureSpace.UVDirectionEachFace)(nativeId));
 
       LcOpTextureSpaceAxisDirection toReturn = (LcOpTextureSpaceAxisDirection)nativeAxis;
 

@@ -132,12 +132,12 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.GC.KeepAlive( this );
       // All three enums are cast straight to the native axis type, so the managed and native
       // values must match.
-      global::LcOpTextureSpace.AxisDirection tempParam1 = (global::LcOpTextureSpace.AxisDirection)(surface);
-      global::LcOpTextureSpace.AxisDirection tempParam2 = (global::LcOpTextureSpace.AxisDirection)(udir);
-      global::LcOpTextureSpace.AxisDirection tempParam3 = (global::LcOpTextureSpace.AxisDirection)(vdir);
+      global::LcOpTextureSpace.AxisDirection nativeSurface = (global::LcOpTextureSpace.AxisDirection)(surface);
+      global::LcOpTextureSpace.AxisDirection nativeUdir = (global::LcOpTextureSpace.AxisDirection)(udir);
+      global::LcOpTextureSpace.AxisDirection nativeVdir = (global::LcOpTextureSpace.AxisDirection)(vdir);
 
 
-      NativeFunctions.tnu((global::LcOpTextureSpaceBox*)thisPtr ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
+      NativeFunctions.tnu((global::LcOpTextureSpaceBox*)thisPtr ,(global::LcOpTextureSpace.AxisDirection)(nativeSurface) ,(global::LcOpTextureSpace.AxisDirection)(nativeUdir) ,(global::LcOpTextureSpace.AxisDirection)(nativeVdir));
 
       GC.KeepAlive( surface );
       GC.KeepAlive( udir );

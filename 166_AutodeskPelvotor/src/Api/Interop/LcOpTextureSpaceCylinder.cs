@@ -131,14 +131,14 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       void* thisPtr = ( void * ) this.m_handle;
       System.GC.KeepAlive( this );
-      global::LcOpTextureSpace.AxisDirection tempParam1 = (global::LcOpTextureSpace.AxisDirection)(cap);
-      global::LcOpTextureSpace.AxisDirection tempParam2 = (global::LcOpTextureSpace.AxisDirection)(udir);
-      global::LcOpTextureSpace.AxisDirection tempParam3 = (global::LcOpTextureSpace.AxisDirection)(vdir);
+      global::LcOpTextureSpace.AxisDirection nativeCap = (global::LcOpTextureSpace.AxisDirection)(cap);
+      global::LcOpTextureSpace.AxisDirection nativeUdir = (global::LcOpTextureSpace.AxisDirection)(udir);
+      global::LcOpTextureSpace.AxisDirection nativeVdir = (global::LcOpTextureSpace.AxisDirection)(vdir);
 
 
       // The wrapper is kept alive until after this call so its native object stays valid while it
       // is being written.
-      NativeFunctions.tnp((global::LcOpTextureSpaceCylinder*)thisPtr ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
+      NativeFunctions.tnp((global::LcOpTextureSpaceCylinder*)thisPtr ,(global::LcOpTextureSpace.AxisDirection)(nativeCap) ,(global::LcOpTextureSpace.AxisDirection)(nativeUdir) ,(global::LcOpTextureSpace.AxisDirection)(nativeVdir));
 
       GC.KeepAlive( cap );
       GC.KeepAlive( udir );

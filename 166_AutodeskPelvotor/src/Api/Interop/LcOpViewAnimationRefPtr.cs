@@ -32,9 +32,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 					// immediately.
 					if (queue)
 					{
-						void* nativeHandleImpl2 = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+						void* thisPtr = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 						System.GC.KeepAlive(this);
-						NativeFunctions.ubv((ir*)nativeHandleImpl2);
+						NativeFunctions.ubv((ir*)thisPtr);
 					}
 					else
 					{

@@ -31,9 +31,9 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
           if (queue)
           {
-            void* pInt_2 = (void*)(IntPtr)NativeHandleImpl.GetHandle( this);
+            void* thisPtr = (void*)(IntPtr)NativeHandleImpl.GetHandle( this);
             GC.KeepAlive(this);
-            global::LcOpWatcherAutoWrite.QueueDelete((global::LcOpWatcherAutoWrite*)pInt_2);
+            global::LcOpWatcherAutoWrite.QueueDelete((global::LcOpWatcherAutoWrite*)thisPtr);
           }
           else
           {

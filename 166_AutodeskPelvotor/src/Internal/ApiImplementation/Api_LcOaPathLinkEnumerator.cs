@@ -178,18 +178,18 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
 				LcOaPathLinkIt tmp = m_item;
 				tmp?.Next();
 			}
-			LcOaPathLinkIt ret1 = m_item;
+			LcOaPathLinkIt iterator = m_item;
 			// An iterator that turns invalid, right after copying or after Next, is disposed and
 			// dropped, which ends the enumeration and keeps later calls returning false.
-			if (ret1 != null && !ret1.IsValid())
+			if (iterator != null && !iterator.IsValid())
 			{
 				LcOaPathLinkIt ret = m_item;
 				ret?.Dispose();
 				m_item = null;
 			}
-			bool ret3 = m_item != null;
+			bool hasItem = m_item != null;
 			GC.KeepAlive(this);
-			return ret3;
+			return hasItem;
 		}
 
 		public virtual void Reset()
@@ -216,9 +216,9 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
 				LcOaPathLinkIt ret = m_item;
 				if (ret != null)
 				{
-					ModelItem ret1 = ret.Current();
+					ModelItem currentItem = ret.Current();
 					GC.KeepAlive(this);
-					return ret1;
+					return currentItem;
 				}
 				throw new InvalidOperationException();
 			}
@@ -267,16 +267,16 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
 				LcOaPathLinkGuidIt tmp = m_item;
 				tmp?.Next();
 			}
-			LcOaPathLinkGuidIt ret1 = m_item;
-			if (ret1 != null && !ret1.IsValid())
+			LcOaPathLinkGuidIt iterator = m_item;
+			if (iterator != null && !iterator.IsValid())
 			{
 				LcOaPathLinkGuidIt ret = m_item;
 				ret?.Dispose();
 				m_item = null;
 			}
-			bool ret3 = m_item != null;
+			bool hasItem = m_item != null;
 			GC.KeepAlive(this);
-			return ret3;
+			return hasItem;
 		}
 
 		public virtual void Reset()
@@ -302,9 +302,9 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
 				LcOaPathLinkGuidIt ret = m_item;
 				if (ret != null)
 				{
-					ModelItem ret1 = ret.Current();
+					ModelItem currentItem = ret.Current();
 					GC.KeepAlive(this);
-					return ret1;
+					return currentItem;
 				}
 				throw new InvalidOperationException();
 			}
