@@ -109,8 +109,7 @@ namespace Autodesk.Map.IM.Forms
 				}
 				else
 				{
-					string text = "";
-					result = text;
+					result = "";
 				}
 				return result;
 			}

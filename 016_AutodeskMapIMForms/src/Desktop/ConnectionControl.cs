@@ -182,8 +182,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
                 }
                 else if (con is System.Windows.Forms.TextBox)
                 {
-                    string text = ((System.Windows.Forms.TextBox)con).Text.Trim();
-                    this.mSettings.Write(SettingsDiskTheme, conIdent.DatabaseType + con.Name, Settings.Dependency.CurrentMachineUser, text);
+                    this.mSettings.Write(SettingsDiskTheme, conIdent.DatabaseType + con.Name, Settings.Dependency.CurrentMachineUser, ((System.Windows.Forms.TextBox)con).Text.Trim());
                 }
                 else if (con is Ui.Desktop.FileTextBox)
                 {

@@ -980,22 +980,22 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         public string ConvertDisplayValueToValue(string displayValue)
         {
             var SQLStatement = "";
-            string value;
-            value = "";
+            string keyValue;
+            keyValue = "";
             SQLStatement = "select " + MangleDisplayColumn(DetailList) + "," + MangleKeyColumn(DetailFieldName) + " from " + DetailTableSql + " f WHERE " + MangleDisplayColumn(DetailList) + "='" + Autodesk.Map.IM.Forms.Tools.ToSQLValue(displayValue) + "'";
             var RR = new Autodesk.Map.IM.Data.Tools.RecordReader(ComboBoxConnectionTools.Connection);
             RR.Open(SQLStatement);
             if (RR.Read())
             {
-                value = RR.StrValue(1);
+                keyValue = RR.StrValue(1);
             }
             else
             {
-                value = displayValue;
+                keyValue = displayValue;
             }
 
             RR.Close();
-            return value;
+            return keyValue;
         }
 
         public string ConvertValueToDisplayValue(string value)

@@ -992,22 +992,22 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     {
                         return null;
                     }
-                    long value;
+                    long fid;
 
                     // A purely numeric result is taken as the FID itself, with any fraction
                     // dropped: "1234.9" becomes 1234. Any other text is run as a query that must
                     // return the FID.
                     if (Microsoft.VisualBasic.Information.IsNumeric(strSQL))
                     {
-                        value = (long)Math.Round(Math.Floor(Conversion.Val(strSQL)));
+                        fid = (long)Math.Round(Math.Floor(Conversion.Val(strSQL)));
                     }
                     else
                     {
-                        value = Dialog.ConnectionTools.LngValue(strSQL);
+                        fid = Dialog.ConnectionTools.LngValue(strSQL);
                     }
 
                     // An FID of 0 means no feature and shows UnAvailableValue.
-                    if (value == 0)
+                    if (fid == 0)
                     {
                         return null;
                     }
@@ -1016,10 +1016,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         // The feature class for the FID is read from TB_UFID joined to
                         // TB_DICTIONARY, with the FID bound to :p1. The feature is then fetched
                         // from that class.
-                        string attributeFeatureClassName = Dialog.ConnectionTools.StrValue("select F_CLASS_NAME  from TB_UFID,TB_DICTIONARY  where  TB_UFID.f_class_id=TB_DICTIONARY.F_CLASS_ID and TB_UFID.fid=:p1", "", value);
+                        string attributeFeatureClassName = Dialog.ConnectionTools.StrValue("select F_CLASS_NAME  from TB_UFID,TB_DICTIONARY  where  TB_UFID.f_class_id=TB_DICTIONARY.F_CLASS_ID and TB_UFID.fid=:p1", "", fid);
 
                         returnValue = null;
-                        var feature = Dialog.Connection.FeatureClasses[attributeFeatureClassName].GetFeature(value);
+                        var feature = Dialog.Connection.FeatureClasses[attributeFeatureClassName].GetFeature(fid);
                         if (feature != null)
                             returnValue = feature.Geometry;
 

@@ -8,8 +8,7 @@ public sealed partial class SqlTextBox
 	{
 		// The caller passes a where clause; the dialog's result is returned unchanged.
 		string sql = unchecked("select * from " + DetailTable + " where " + value);
-		string text = Tools.SqlDialog(Dialog, sql, allowInputBoxParameters: false, returnWhereStatement: true);
-		return text;
+		return Tools.SqlDialog(Dialog, sql, allowInputBoxParameters: false, returnWhereStatement: true);
 	}
 
 	internal override void AddDatabaseEntry()

@@ -273,19 +273,19 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 
 	private void QueryValue()
 	{
-		string text;
+		string fieldValue;
 		if (mDataSource == null)
 		{
-			text = "#Error#";
+			fieldValue = "#Error#";
 		}
 		else
 		{
-			text = mDataSource.Value(DetailFieldName);
+			fieldValue = mDataSource.Value(DetailFieldName);
 		}
 		// Text loaded from a record must not count as user typing, or the mode switch in
 		// ctl_TextBox_TextChanged would fire.
 		mAllowTextChangedEvent = false;
-		TextValue = text;
+		TextValue = fieldValue;
 		mAllowTextChangedEvent = true;
 	}
 

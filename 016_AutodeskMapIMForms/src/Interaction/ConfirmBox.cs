@@ -109,13 +109,13 @@ public class ConfirmBox
         {
             // The prompt goes into a single-quoted script literal, so it is escaped with
             // Tools.ToJava. The title is not used on this path.
-            string text = "    var Param=confirm('" + Tools.ToJava(prompt) + "');\r\n";
+            string script = "    var Param=confirm('" + Tools.ToJava(prompt) + "');\r\n";
             // FireIndirect sends the answer back under this WebEvent's Guid, which raises
             // WebExecute_Execute.
-            text = text + "    FireIndirect('" + WebExecute.Guid + "',Param);";
-            Application active2 = Application.Active;
+            script = script + "    FireIndirect('" + WebExecute.Guid + "',Param);";
+            Application active = Application.Active;
             // With no active application, no script is queued and Executed never fires.
-            active2?.Web.AddJavaScriptCode(text);
+            active?.Web.AddJavaScriptCode(script);
         }
     }
 

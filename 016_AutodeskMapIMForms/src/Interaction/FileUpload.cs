@@ -74,8 +74,7 @@ public class FileUpload : GuidBase
         if (active != null)
         {
             // The title is a query value, so it is URL-escaped; a null title is sent as empty.
-            string text = "window.open('UploadFileToSvr.aspx?TBSID=" + active.SessionId + "&Guid=" + Guid + "&ServerFileName=" + serverFilename + "&Title=" + Uri.EscapeDataString(title ?? "") + "','w" + Guid + "','toolbar=no,location=no,directories=no,status=no,menubar=no,scrollbars=no,resizable=yes,copyhistory=no, Left=10,Top=10,Height=150,Width=550');\r\n";
-            active.Web.AddJavaScriptCode(text);
+            active.Web.AddJavaScriptCode("window.open('UploadFileToSvr.aspx?TBSID=" + active.SessionId + "&Guid=" + Guid + "&ServerFileName=" + serverFilename + "&Title=" + Uri.EscapeDataString(title ?? "") + "','w" + Guid + "','toolbar=no,location=no,directories=no,status=no,menubar=no,scrollbars=no,resizable=yes,copyhistory=no, Left=10,Top=10,Height=150,Width=550');\r\n");
         }
     }
 
