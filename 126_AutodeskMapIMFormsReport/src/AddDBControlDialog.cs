@@ -51,11 +51,11 @@ namespace Autodesk.Map.IM.Forms.Report
                     return;
                 }
 
-                string text = mZone.ParentSection.Group.Sql;
+                string sql = mZone.ParentSection.Group.Sql;
                 // Placeholders are filled before the query is displayed and opened, because the
                 // reader gets exactly this text.
-                text = ReplaceParameters(text);
-                TextSql.Text = text;
+                sql = ReplaceParameters(sql);
+                TextSql.Text = sql;
                 try
                 {
                     Autodesk.Map.IM.Data.Tools.IRecordReader iRecordReader;
@@ -68,7 +68,7 @@ namespace Autodesk.Map.IM.Forms.Report
                         // For non-database sources, the table comes from the report engine's data
                         // sources under the name found in the query. If that name is missing, a
                         // message is shown instead of the dialog.
-                        string tableName = GetTableName(text);
+                        string tableName = GetTableName(sql);
                         System.Data.DataTable dataTable = (System.Data.DataTable)mZone.Report.ReportEngine.DataSources[tableName];
                         if (dataTable == null)
                         {
@@ -79,7 +79,7 @@ namespace Autodesk.Map.IM.Forms.Report
                         iRecordReader = new Autodesk.Map.IM.Data.Tools.DataTableReader(dataTable);
                     }
 
-                    iRecordReader.Open(text);
+                    iRecordReader.Open(sql);
                     ListColumns.Items.Clear();
                     int lastField = iRecordReader.FieldCount - 1;
                     for (int i = 0; i <= lastField; i++)
@@ -138,11 +138,11 @@ namespace Autodesk.Map.IM.Forms.Report
             ProjectData.ClearProjectError();
             try
             {
-                string text = value;
-                text = text.Replace("}", "{");
-                string[] parts = Strings.Split(" " + text, "{");
+                string sql = value;
+                sql = sql.Replace("}", "{");
+                string[] parts = Strings.Split(" " + sql, "{");
                 int count = parts.Length;
-                text = "";
+                sql = "";
                 int index = 0;
                 while (true)
                 {
@@ -151,7 +151,7 @@ namespace Autodesk.Map.IM.Forms.Report
                         break;
                     }
 
-                    text += parts[index];
+                    sql += parts[index];
                     index++;
                     if (index == count)
                     {
@@ -186,11 +186,11 @@ namespace Autodesk.Map.IM.Forms.Report
                         replacement = "0";
                     }
 
-                    text += replacement;
+                    sql += replacement;
                     index++;
                 }
 
-                return text;
+                return sql;
             }
             catch (System.Exception ex)
             {
@@ -213,8 +213,8 @@ namespace Autodesk.Map.IM.Forms.Report
                 enumerator = ListColumns.SelectedItems.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
-                    string text = Conversions.ToString(enumerator.Current);
-                    ((Text)mZone.Controls.Add(ContentType.Text)).Content = text;
+                    string fieldPlaceholder = Conversions.ToString(enumerator.Current);
+                    ((Text)mZone.Controls.Add(ContentType.Text)).Content = fieldPlaceholder;
                 }
             }
             finally
@@ -250,11 +250,11 @@ namespace Autodesk.Map.IM.Forms.Report
         /// </summary>
         private string GetTableName(string query)
         {
-            string text = "";
-            ToolsEx.StrSplit(ref query, ref text, " FROM ");
-            query = text;
-            ToolsEx.StrSplit(ref query, ref text, " WHERE ");
-            ToolsEx.StrSplit(ref query, ref text, " ORDER BY ");
+            string rest = "";
+            ToolsEx.StrSplit(ref query, ref rest, " FROM ");
+            query = rest;
+            ToolsEx.StrSplit(ref query, ref rest, " WHERE ");
+            ToolsEx.StrSplit(ref query, ref rest, " ORDER BY ");
             return query.Trim();
         }
     }

@@ -444,10 +444,10 @@ internal partial class DesignerForm :Form {
         ReportOpenDialog reports = new();
         // A report is opened only when the dialog was not cancelled and something is selected.
         if (reports.ShowDialog(mConnectionTools) != DialogResult.Cancel && reports.ListReports.SelectedItems.Count > 0) {
-            KeyValueItem item = (KeyValueItem)reports.ListReports.SelectedItem;
+            KeyValueItem reportEntry = (KeyValueItem)reports.ListReports.SelectedItem;
 
             // The key is text; Val reads the number from it and it is rounded to a long id.
-            OpenReport((long)Math.Round(Microsoft.VisualBasic.Conversion.Val(item.Key)));
+            OpenReport((long)Math.Round(Microsoft.VisualBasic.Conversion.Val(reportEntry.Key)));
         }
     }
 
@@ -725,9 +725,9 @@ internal partial class DesignerForm :Form {
             if (Directory.Exists(directory)) {
                 // Each selected report is exported separately. A failure in one save is shown and
                 // the loop goes on with the next report.
-                foreach (KeyValueItem item in dialog.ListReports.SelectedItems) {
-                    long id = (long)Math.Round(Microsoft.VisualBasic.Conversion.Val(item.Key));
-                    String name = item.Value;
+                foreach (KeyValueItem reportEntry in dialog.ListReports.SelectedItems) {
+                    long id = (long)Math.Round(Microsoft.VisualBasic.Conversion.Val(reportEntry.Key));
+                    String name = reportEntry.Value;
                     name = ToFilename(name);
                     name = directory + name;
                     Int32 extra = 0;
@@ -774,11 +774,11 @@ internal partial class DesignerForm :Form {
     private String ToFilename(String value) {
         // The invalid file-name characters for this platform are removed; every other character is
         // kept in its original case.
-        String validChars = new(Path.GetInvalidFileNameChars());
+        String invalidChars = new(Path.GetInvalidFileNameChars());
         String result = "";
-        foreach (Char item in value) {
-            if (!validChars.Contains(Conversions.ToString(item).ToUpper()))
-                result += Conversions.ToString(item);
+        foreach (Char character in value) {
+            if (!invalidChars.Contains(Conversions.ToString(character).ToUpper()))
+                result += Conversions.ToString(character);
         }
 
         // A caption made only of invalid characters, or an empty one, gets a random name so the

@@ -299,22 +299,22 @@ namespace Autodesk.Map.IM.Forms.Report;
 		
 		private void ButtonAdd_Click(object sender, EventArgs e)
 		{
-			string text = "";
+			string parameterName = "";
 			ParameterDialog.ParameterNameValidator parameterNameValidator = new ParameterDialog.ParameterNameValidator(this.mReport);
-			if (Autodesk.Map.IM.Forms.Desktop.Interaction.InputBox(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ParameterName, Autodesk.Map.IM.Forms.Report.My.Resources.Resources.NewParameter, text, AttributeCache.GetAttribute(this.mReport.Connection, "TB_RPT_PARAMETER", "NAME").GetMaxLength().GetValueOrDefault(), parameterNameValidator, ReflectionUtilities.GetPropertyName<ParameterDialog.ParameterNameValidator, string>((ParameterDialog.ParameterNameValidator parameterNameVal) => parameterNameVal.Name), false) == DialogResult.OK)
+			if (Autodesk.Map.IM.Forms.Desktop.Interaction.InputBox(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ParameterName, Autodesk.Map.IM.Forms.Report.My.Resources.Resources.NewParameter, parameterName, AttributeCache.GetAttribute(this.mReport.Connection, "TB_RPT_PARAMETER", "NAME").GetMaxLength().GetValueOrDefault(), parameterNameValidator, ReflectionUtilities.GetPropertyName<ParameterDialog.ParameterNameValidator, string>((ParameterDialog.ParameterNameValidator parameterNameVal) => parameterNameVal.Name), false) == DialogResult.OK)
 			{
 				// The validator checked the untrimmed input; Parameters.Contains trims it. The trimmed
 				// name is what gets stored and looked up, and a blank one is not added.
-				text = parameterNameValidator.Name.Trim();
-				if (text.Length == 0)
+				parameterName = parameterNameValidator.Name.Trim();
+				if (parameterName.Length == 0)
 				{
 					return;
 				}
 				// A new parameter starts with an empty value. Selecting it below loads that empty
 				// value into TextValue.
-				this.mReport.Parameters.Add(text, "");
-				this.ListParameter.Items.Add(this.mReport.Parameters.Item(text));
-				this.ListParameter.SelectedItem = this.mReport.Parameters.Item(text);
+				this.mReport.Parameters.Add(parameterName, "");
+				this.ListParameter.Items.Add(this.mReport.Parameters.Item(parameterName));
+				this.ListParameter.SelectedItem = this.mReport.Parameters.Item(parameterName);
 				this.TextValue.Enabled = true;
 			}
 		}

@@ -191,11 +191,11 @@ namespace Autodesk.Map.IM.Forms.Report
         private void ListPercentage_SelectedIndexChanged(object sender, EventArgs e)
         {
 
-            KeyValueItem item = (KeyValueItem)ListPercentage.SelectedItem;
+            KeyValueItem zoomEntry = (KeyValueItem)ListPercentage.SelectedItem;
 
             // Val always reads "." as the decimal separator, whatever the UI culture, so the key
             // "1.5" becomes 1.5.
-            PrintPreview.Zoom = Conversion.Val(item.Key);
+            PrintPreview.Zoom = Conversion.Val(zoomEntry.Key);
 
             // The list position is stored, not the zoom factor, so reordering or inserting entries
             // changes what existing saved values mean.

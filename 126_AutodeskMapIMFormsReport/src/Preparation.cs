@@ -21,18 +21,18 @@ namespace Autodesk.Map.IM.Forms.Report
         /// </summary>
         private void AddDuplicateReportItem(Content.Element reportItem) 
         {
-            Text text = (Text)(object)reportItem.Definition;
-            List<Content.Element> list;
-            if (duplicateItems.ContainsKey(text))
+            Text textDefinition = (Text)reportItem.Definition;
+            List<Content.Element> elements;
+            if (duplicateItems.ContainsKey(textDefinition))
             {
-                list = duplicateItems[text];
+                elements = duplicateItems[textDefinition];
             }
             else
             {
-                list = new List<Content.Element>();
-                duplicateItems.Add(text, list);
+                elements = new List<Content.Element>();
+                duplicateItems.Add(textDefinition, elements);
             }
-            list.Add(reportItem);
+            elements.Add(reportItem);
         }
 
         public void Execute(Definition.Report report)

@@ -632,13 +632,13 @@ namespace Autodesk.Map.IM.Forms.Report
         private string GetWebFileName(string filename)
         {
             string result;
-            string text = "";
+            string webFileName = "";
             filename = filename.Trim().ToUpper();
             if (Operators.CompareString(filename, "", false) > 0)
             {
                 if (Strings.InStr(filename, ":", CompareMethod.Binary) > 0 || Operators.CompareString(Strings.Left(filename, 2), @"\\", false) == 0)
                 {
-                    text = filename;
+                    webFileName = filename;
                     // Aliases load on the first absolute path. If the table has no rows, it is
                     // read again on every call.
                     if (mDirectoryAliases.Count == 0)
@@ -655,7 +655,7 @@ namespace Autodesk.Map.IM.Forms.Report
                         if (Operators.CompareString(Strings.Left(filename, directoryName.Length), directoryName, false) == 0)
                         {
                             // Mid is 1-based, so Length + 1 starts right after the matched prefix.
-                            text = current.Value + Strings.Mid(filename, checked(directoryName.Length + 1));
+                            webFileName = current.Value + Strings.Mid(filename, checked(directoryName.Length + 1));
                             break;
                         }
                     }
@@ -664,16 +664,16 @@ namespace Autodesk.Map.IM.Forms.Report
                 {
                     // Relative names are resolved against the Pics folder next to the page's
                     // parent folder.
-                    text = "../Pics/" + filename.Replace(@"\", "/");
+                    webFileName = "../Pics/" + filename.Replace(@"\", "/");
                 }
             }
             else
             {
-                text = "";
+                webFileName = "";
             }
 
-            text = text.Replace(@"\", "/");
-            result = text;
+            webFileName = webFileName.Replace(@"\", "/");
+            result = webFileName;
             return result;
         }
     }

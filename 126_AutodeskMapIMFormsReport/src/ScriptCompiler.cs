@@ -81,8 +81,8 @@ namespace Autodesk.Map.IM.Forms.Report
             script.Append("End Class\r\n");
             var binDirectory = Host.BinDirectory();
 
-            var list = new List<PortableExecutableReference>();
-            var plist = list;
+            var references = new List<PortableExecutableReference>();
+            var plist = references;
             plist.Add(AssemblyGenerator.GetPortableRef(AssemblyGenerator.SysAssembly));
             plist.Add(AssemblyGenerator.GetPortableRef(AssemblyGenerator.SysDataAssembly));
             plist.Add(AssemblyGenerator.GetPortableRef(AssemblyGenerator.SysPriCoreAssembly));
@@ -93,13 +93,13 @@ namespace Autodesk.Map.IM.Forms.Report
 
             // Extra references come from `'#Reference path#` markers inside the script, which are
             // added before the host's references.
-            AddCodeReferences(script.ToString(), list);                        
+            AddCodeReferences(script.ToString(), references);                        
             foreach (var s in Host.ReferencedAssemblies)
             {
                 try
                 {
                     PortableExecutableReference r = AssemblyGenerator.GetPortableRef(Conversions.ToString(s));
-                    bool? existsRef = AssemblyGenerator.ExistsRef(list, r);
+                    bool? existsRef = AssemblyGenerator.ExistsRef(references, r);
                     // The reference is added only when ExistsRef returns false. A null result
                     // counts as already present.
                     bool? isMissing =existsRef.HasValue ? new bool?(!existsRef.GetValueOrDefault())

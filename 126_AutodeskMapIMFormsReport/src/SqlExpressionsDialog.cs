@@ -309,12 +309,12 @@ namespace Autodesk.Map.IM.Forms.Report
 
     private void ButtonAdd_Click(object sender, EventArgs e)
     {
-      string str = string.Empty;
+      string defaultName = string.Empty;
       SqlExpressionsDialog.SqlExpressionNameValidator expressionNameValidator = new SqlExpressionsDialog.SqlExpressionNameValidator(this.mReport);
       // The name length limit comes from the NAME column of TB_RPT_SQL. It is 0 when the column
       // reports no maximum.
       int maxLength = AttributeCache.GetAttribute(this.mReport.Connection, "TB_RPT_SQL", "NAME").GetMaxLength().GetValueOrDefault();
-      if (Interaction.InputBox(Resources.SqlName, Resources.NewSql, str, maxLength, (ValidationBaseProvider) expressionNameValidator, ReflectionUtilities.GetPropertyName<SqlExpressionsDialog.SqlExpressionNameValidator, string>((Expression<Func<SqlExpressionsDialog.SqlExpressionNameValidator, string>>) (sqlExpressionNameVal => sqlExpressionNameVal.Name)), false) != DialogResult.OK)
+      if (Interaction.InputBox(Resources.SqlName, Resources.NewSql, defaultName, maxLength, (ValidationBaseProvider) expressionNameValidator, ReflectionUtilities.GetPropertyName<SqlExpressionsDialog.SqlExpressionNameValidator, string>((Expression<Func<SqlExpressionsDialog.SqlExpressionNameValidator, string>>) (sqlExpressionNameVal => sqlExpressionNameVal.Name)), false) != DialogResult.OK)
         return;
       // The trimmed name is the key for the Add call and both Item lookups below. A new expression
       // starts with empty text.

@@ -39,13 +39,13 @@ namespace Autodesk.Map.IM.Forms.Report
                 // numeric entity. For example, a space becomes `&#32;`.
                 for (i = 1; i <= endIndex; i = checked(i + 1))
                 {
-                    var text = Strings.Mid(_vst_EntryList, i, 1);
-                    if (Strings.InStr("0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz_", text, CompareMethod.Binary) == 0)
+                    var character = Strings.Mid(_vst_EntryList, i, 1);
+                    if (Strings.InStr("0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz_", character, CompareMethod.Binary) == 0)
                     {
-                        text = "&#" + Conversions.ToString(Strings.AscW(text)) + ";";
+                        character = "&#" + Conversions.ToString(Strings.AscW(character)) + ";";
                     }
 
-                    ret += text;
+                    ret += character;
                 }
             }
             return ret;

@@ -27,9 +27,9 @@ namespace Autodesk.Map.IM.Forms.Report.Content
             mGroup = new Group(parentRecords.ParentSection.ParentGroup, parentRecords.ParentSection.ParentGroup.Definition);
 
             mGroups = new Groups(mGroup);
-            foreach (Definition.Group item in parentRecords.ParentSection.ParentGroup.Definition.Groups)
+            foreach (Definition.Group groupDefinition in parentRecords.ParentSection.ParentGroup.Definition.Groups)
             {
-                var group = new Group(mGroup, item);
+                var group = new Group(mGroup, groupDefinition);
                 Groups.Add(group);
             }
         }

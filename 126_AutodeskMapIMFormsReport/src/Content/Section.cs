@@ -653,9 +653,9 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                     if (placed.Parameter)
                     {
                         bool parameter = placed.Parameter;
-                        string text = InsertParameters2(recordItem, placed.Text, ref parameter);
+                        string resolvedText = InsertParameters2(recordItem, placed.Text, ref parameter);
                         placed.Parameter = parameter;
-                        placed.Text = text;
+                        placed.Text = resolvedText;
                     }
 
                     page.Elements.Add(placed);
@@ -1672,12 +1672,12 @@ namespace Autodesk.Map.IM.Forms.Report.Content
 
         private void PreScanControl(Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text controlItem)
         {
-            string text = controlItem.Content;
-            if (Strings.InStr(text, "{", CompareMethod.Binary) != 0)
+            string content = controlItem.Content;
+            if (Strings.InStr(content, "{", CompareMethod.Binary) != 0)
             {
-                text = text.Replace("}", "{");
-                string[] parts = Strings.Split(text, "{", -1, CompareMethod.Binary);
-                text = "";
+                content = content.Replace("}", "{");
+                string[] parts = Strings.Split(content, "{", -1, CompareMethod.Binary);
+                content = "";
                 bool isLiteral = false;
                 foreach (string part in parts)
                 {
@@ -1722,7 +1722,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                     }
                     else
                     {
-                        text += segment;
+                        content += segment;
                     }
                 }
             }
@@ -1731,18 +1731,18 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         private string FunSum(string itemParameter, string item, string sformat)
         {
             itemParameter = itemParameter.ToUpper();
-            string text = item;
+            string result = item;
             // An unknown column leaves the placeholder text as it was instead of producing 0.
             if (mParentGroup != null && mParentGroup.Sum.ContainsKey(itemParameter))
             {
-                text = Conversions.ToString(mParentGroup.Sum[itemParameter]);
+                result = Conversions.ToString(mParentGroup.Sum[itemParameter]);
                 if (StringType.StrCmp(sformat, "", false) > 0)
                 {
-                    text = Strings.Format(Conversion.Val(text), sformat);
+                    result = Strings.Format(Conversion.Val(result), sformat);
                 }
             }
 
-            return text;
+            return result;
         }
 
         /// <summary>
@@ -1753,7 +1753,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         private string FunAvg(string itemParameter, string item, string sformat)
         {
             itemParameter = itemParameter.ToUpper();
-            string text = item;
+            string result = item;
             if (mParentGroup != null && mParentGroup.Sum.ContainsKey(itemParameter))
             {
                 double average = Conversions.ToDouble(mParentGroup.Sum[itemParameter]);
@@ -1766,14 +1766,14 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                     average /= mParentGroup.BodySection.Records.Count;
                 }
 
-                text = Conversions.ToString(average);
+                result = Conversions.ToString(average);
                 if (StringType.StrCmp(sformat, "", false) > 0)
                 {
-                    text = Strings.Format(Conversion.Val(text), sformat);
+                    result = Strings.Format(Conversion.Val(result), sformat);
                 }
             }
 
-            return text;
+            return result;
         }
 
         public int AreaHeight

@@ -1025,9 +1025,9 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
                 /// </summary>
                 /// <remarks></remarks>
                 mIsLoaded = true;
-                foreach (Page item in Pages)
+                foreach (Page page in Pages)
                 {
-                    item.RefreshLayout();
+                    page.RefreshLayout();
                 };
             };
         }
@@ -1388,14 +1388,14 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
             /// Die Inhalte werden fï¿½r Web und Thick in der Session Connection gespeichert
             /// </summary>
             /// <remarks></remarks>
-            foreach (Page item in Pages)
+            foreach (Page page in Pages)
             {
                 // Pages without groups get no content; only group 0 is read for each page.
-                if (item.Groups.Count > 0)
+                if (page.Groups.Count > 0)
                 {
-                    Group group = item.Groups.Item(0);
+                    Group group = page.Groups.Item(0);
                     Autodesk.Map.IM.Forms.Report.Content.Group content = new Content.Group(null, group);
-                    item.Content = content;
+                    page.Content = content;
                     content.ReadContent();
                 };
             };
@@ -1417,9 +1417,8 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
             /// Alle Seiten erzeugen
             /// </summary>
             /// <remarks></remarks>
-            foreach (Page item in Pages)
+            foreach (Page page in Pages)
             {
-                var page = item;
                 Content.Group content = page.Content;
 
                 /// <summary>
@@ -2014,14 +2013,14 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 
             Control control;
             // Die Anzahl darf sich nicht ï¿½ndern
-            ArrayList list = new ArrayList();
+            ArrayList selectedControls = new ArrayList();
             foreach (Control controlLoopVariable in mPropertyGridControl.SelectedObjects)
             {
                 control = controlLoopVariable;
-                list.Add(control);
+                selectedControls.Add(control);
             }
             ;
-            foreach (Control d in list)
+            foreach (Control d in selectedControls)
             {
                 control = d;
                 control.Controls.Remove(control);

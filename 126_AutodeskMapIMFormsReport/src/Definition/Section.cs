@@ -330,19 +330,19 @@ public class Section : PropertyItem, IExposeConnection
 	{
 		get
 		{
-			string text = "";
+			string groupNumber = "";
 			// Walks up the groups but stops below the top-level group, prepending each 1-based
 			// index. A group second under a group that is first gives "1.2." here.
 			for (Group group = Group; group.ParentGroup.ParentGroup != null; group = group.ParentGroup)
 			{
-				text = checked(group.ParentGroup.Groups.IndexOf(group) + 1) + "." + text;
+				groupNumber = checked(group.ParentGroup.Groups.IndexOf(group) + 1) + "." + groupNumber;
 			}
-			// A non-empty text ends in a dot, which is trimmed to give "1.2".
-			if (Operators.CompareString(text, "", TextCompare: false) > 0)
+			// A non-empty groupNumber ends in a dot, which is trimmed to give "1.2".
+			if (Operators.CompareString(groupNumber, "", TextCompare: false) > 0)
 			{
-				text = text.Substring(0, checked(text.Length - 1));
+				groupNumber = groupNumber.Substring(0, checked(groupNumber.Length - 1));
 			}
-			return Group.Caption() + " " + Caption() + " " + text;
+			return Group.Caption() + " " + Caption() + " " + groupNumber;
 		}
 	}
 

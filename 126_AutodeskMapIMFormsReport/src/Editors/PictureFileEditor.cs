@@ -72,11 +72,11 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 				// shown and the dialog reopens.
 				if (picture is ValidationBaseProvider)
 				{
-					var item = (ValidationBaseProvider)picture;
+					var validator = (ValidationBaseProvider)picture;
 					picture.PictureFile = pictureFile;
-					if (!item.IsValid)
+					if (!validator.IsValid)
 					{
-						MessageBox.Show(item[context.PropertyDescriptor.Name], ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						MessageBox.Show(validator[context.PropertyDescriptor.Name], ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						continue;
 					}
 				}

@@ -138,8 +138,8 @@ namespace Autodesk.Map.IM.Forms.Report.Scripting
         Autodesk.Map.IM.Forms.Report.Content.Group parentGroup = this.mSection.ParentGroup;
         {
           int index1 = 1;
-          int num = parentIndex;
-          for (int index2 = index1; index2 <= num; index2 = checked(index2 + 1))
+          int lastIndex = parentIndex;
+          for (int index2 = index1; index2 <= lastIndex; index2 = checked(index2 + 1))
             parentGroup = parentGroup.ParentGroup.ParentGroup;
         }
         return parentGroup.RecordReader;

@@ -287,9 +287,9 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
             // References named in the code by "'#Reference name#" comments are added before the
             // host's referenced assemblies.
             AddCodeReferences(scriptCode.ToString(), compilerParams);
-            foreach (var item in this.Report.Host.ReferencedAssemblies) {
+            foreach (var referencedAssembly in this.Report.Host.ReferencedAssemblies) {
                 try {
-                    var eRef = Microsoft.CodeAnalysis.MetadataReference.CreateFromFile(item.ToString());
+                    var eRef = Microsoft.CodeAnalysis.MetadataReference.CreateFromFile(referencedAssembly.ToString());
                     var exist = Autodesk.Map.IM.Tools.AssemblyGenerator.ExistsRef(compilerParams, eRef);
                     // Only adds a reference when ExistsRef definitely reports it absent; a null
                     // result is treated as do not add.

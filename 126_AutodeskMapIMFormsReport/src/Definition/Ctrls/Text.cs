@@ -572,13 +572,13 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
         {
             if (Operators.CompareString(mPdfFontName, "", false) == 0)
             {
-                var str = ReportHelper.GetPdfFontNameFromUserSettings();
+                var fontName = ReportHelper.GetPdfFontNameFromUserSettings();
                 // Matching ignores case and keeps the registered spelling; e.g. "arial" becomes
                 // "Arial" when "Arial" is registered.
-                str = ReportHelper.GetRegisteredFonts().FirstOrDefault(x => string.Compare(x, str, StringComparison.InvariantCultureIgnoreCase) == 0);
-                if (!string.IsNullOrEmpty(str))
+                fontName = ReportHelper.GetRegisteredFonts().FirstOrDefault(x => string.Compare(x, fontName, StringComparison.InvariantCultureIgnoreCase) == 0);
+                if (!string.IsNullOrEmpty(fontName))
                 {
-                    mPdfFontName = str;
+                    mPdfFontName = fontName;
                     return;
                 }
             }
@@ -602,10 +602,10 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
 
         private void mDesignControl_DoubleClick(object sender, System.EventArgs e)
         {
-            var str = mDesignControl.Text.Trim().ToUpper();
-            if (Operators.CompareString(str, "", false) != 0)
+            var designText = mDesignControl.Text.Trim().ToUpper();
+            if (Operators.CompareString(designText, "", false) != 0)
             {
-                var isField = Operators.CompareString(Strings.Left(str, 1), "{", false) == 0 & Operators.CompareString(Strings.Right(str, 1), "}", false) == 0;
+                var isField = Operators.CompareString(Strings.Left(designText, 1), "{", false) == 0 & Operators.CompareString(Strings.Right(designText, 1), "}", false) == 0;
             }
         }
     }
