@@ -65,9 +65,9 @@ namespace Autodesk.Map.IM.Administrator
            {
              if (parameters[0] == null || (!(parameters[0] is Autodesk.Map.IM.Update.DataModels.LRS.LrsDefinition)))
                throw new ArgumentException("para");
-            Autodesk.Map.IM.Update.DataModels.LRS.LrsDefinition lrsDef2 = parameters[0] as Autodesk.Map.IM.Update.DataModels.LRS.LrsDefinition;
-             if (lrsDef2 != null)
-               lrsDef2.Create();
+            Autodesk.Map.IM.Update.DataModels.LRS.LrsDefinition definitionToCreate = parameters[0] as Autodesk.Map.IM.Update.DataModels.LRS.LrsDefinition;
+             if (definitionToCreate != null)
+               definitionToCreate.Create();
            });
             var frm = StatusForm<object>.CreateContinuousForm(task);
             frm.Parameters = new object[] { lrsDef };

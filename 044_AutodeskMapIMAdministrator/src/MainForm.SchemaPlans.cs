@@ -88,10 +88,10 @@ namespace Autodesk.Map.IM.Administrator
                                     }
                                     else
                                     {
-                                        StatusForm<object> form1 = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
-                                        form1.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, pointFC.Caption);
-                                        form1.SetParameters(pointFC);
-                                        form1.ShowDialog();
+                                        StatusForm<object> pointDropForm = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
+                                        pointDropForm.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, pointFC.Caption);
+                                        pointDropForm.SetParameters(pointFC);
+                                        pointDropForm.ShowDialog();
                                     }
                                 }
                                 if (lineStringFC != null)
@@ -104,10 +104,10 @@ namespace Autodesk.Map.IM.Administrator
                                     }
                                     else
                                     {
-                                        StatusForm<object> form2 = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
-                                        form2.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, lineStringFC.Caption);
-                                        form2.SetParameters(lineStringFC);
-                                        form2.ShowDialog();
+                                        StatusForm<object> lineDropForm = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
+                                        lineDropForm.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, lineStringFC.Caption);
+                                        lineDropForm.SetParameters(lineStringFC);
+                                        lineDropForm.ShowDialog();
                                     }
                                 }
                                 if (polygonFC != null)
@@ -120,10 +120,10 @@ namespace Autodesk.Map.IM.Administrator
                                     }
                                     else
                                     {
-                                        StatusForm<object> form3 = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
-                                        form3.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, polygonFC.Caption);
-                                        form3.SetParameters(polygonFC);
-                                        form3.ShowDialog();
+                                        StatusForm<object> polygonDropForm = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
+                                        polygonDropForm.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, polygonFC.Caption);
+                                        polygonDropForm.SetParameters(polygonFC);
+                                        polygonDropForm.ShowDialog();
                                     }
                                 }
                                 if (collectionFC != null)
@@ -136,10 +136,10 @@ namespace Autodesk.Map.IM.Administrator
                                     }
                                     else
                                     {
-                                        StatusForm<object> form4 = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
-                                        form4.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, collectionFC.Caption);
-                                        form4.SetParameters(collectionFC);
-                                        form4.ShowDialog();
+                                        StatusForm<object> collectionDropForm = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
+                                        collectionDropForm.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, collectionFC.Caption);
+                                        collectionDropForm.SetParameters(collectionFC);
+                                        collectionDropForm.ShowDialog();
                                     }
                                 }
                             }
@@ -394,10 +394,10 @@ namespace Autodesk.Map.IM.Administrator
                                     }
                                     else
                                     {
-                                        StatusForm<object> form1 = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
-                                        form1.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, pointFC);
-                                        form1.SetParameters(schemaPlan.PointFeatures);
-                                        form1.ShowDialog();
+                                        StatusForm<object> pointDropForm = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
+                                        pointDropForm.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, pointFC);
+                                        pointDropForm.SetParameters(schemaPlan.PointFeatures);
+                                        pointDropForm.ShowDialog();
                                     }
                                 }
                                 if (schemaPlan.LineFeatures != null)
@@ -410,10 +410,10 @@ namespace Autodesk.Map.IM.Administrator
                                     }
                                     else
                                     {
-                                        StatusForm<object> form2 = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
-                                        form2.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, lineStringFC);
-                                        form2.SetParameters(schemaPlan.LineFeatures);
-                                        form2.ShowDialog();
+                                        StatusForm<object> lineDropForm = StatusForm<object>.CreateContinuousForm(DropRepresentationFeatureClass);
+                                        lineDropForm.Status = string.Format(CultureInfo.InvariantCulture, Properties.Resources.MainFormDroppingFeatureClass, lineStringFC);
+                                        lineDropForm.SetParameters(schemaPlan.LineFeatures);
+                                        lineDropForm.ShowDialog();
                                     }
                                 }
                             }

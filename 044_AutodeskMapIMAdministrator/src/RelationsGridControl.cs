@@ -313,7 +313,7 @@ namespace Autodesk.Map.IM.Administrator
                 this.grdRelationSettings.AutoGenerateColumns = false;
                 // The keys are the relation type codes that RelationType holds, bound through
                 // ValueMember. Only the labels are localized.
-                var source1 = new List<KeyValuePair<string, string>>
+                var relationTypeLabels = new List<KeyValuePair<string, string>>
                 {
                     new KeyValuePair<string, string>("N", Resources.SetRelationToParentToNull),
                     new KeyValuePair<string, string>("L", Resources.DontAlterChild),
@@ -324,11 +324,11 @@ namespace Autodesk.Map.IM.Administrator
 
                 // The labels are ordered here because Sorted must stay false. A combo box column
                 // with a DataSource does not accept Sorted = true.
-                source1.Sort((x, y) => string.Compare(x.Value, y.Value, StringComparison.CurrentCultureIgnoreCase));
+                relationTypeLabels.Sort((x, y) => string.Compare(x.Value, y.Value, StringComparison.CurrentCultureIgnoreCase));
                 this.grdColRelationType.Sorted = false;
                 this.grdColRelationType.DisplayMember = "Value";
                 this.grdColRelationType.ValueMember = "Key";
-                this.grdColRelationType.DataSource = source1;
+                this.grdColRelationType.DataSource = relationTypeLabels;
 
                 this.grdColRelationSplitRule.Sorted = false;
                 this.grdColRelationSplitRule.DisplayMember = "Value";

@@ -91,49 +91,49 @@ namespace Autodesk.Map.IM.Administrator
                 _rootNode = new TreeNode(RootNodeName, imageIndex, imageIndex);
 
                 // Create the topic node   
-                int imageIndex1 = TiffImageListProvider.GetImageIndex(TiffNames.CmTopicFolder);
+                int topicsImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmTopicFolder);
                 // Folders appear under the root in the order they are added: topics,
                 // representations, domains, utilities, topologies, intersections, linear
                 // referencing.
-                _topicsNode = new TreeNode(Administrator.Properties.Resources.Topics, imageIndex1, imageIndex1);
+                _topicsNode = new TreeNode(Administrator.Properties.Resources.Topics, topicsImageIndex, topicsImageIndex);
                 
                 // Add topic folder to the root of the treeview 
                 _rootNode.Nodes.Add(_topicsNode);
 
                 // Create the representations node
-                int imageIndex2 = TiffImageListProvider.GetImageIndex(TiffNames.CmMasterViews);
-                _representationNode = new TreeNode(Administrator.Properties.Resources.Representations, imageIndex2, imageIndex2);
+                int representationsImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmMasterViews);
+                _representationNode = new TreeNode(Administrator.Properties.Resources.Representations, representationsImageIndex, representationsImageIndex);
 
                 // Add the representations folder to the root of the treeview 
                 _rootNode.Nodes.Add(_representationNode);
 
                 // Create the domains node
-                int imageIndex3 = TiffImageListProvider.GetImageIndex(TiffNames.CmDomains);
-                _domainsNode = new TreeNode(Administrator.Properties.Resources.Domains, imageIndex3, imageIndex3);
+                int domainsImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmDomains);
+                _domainsNode = new TreeNode(Administrator.Properties.Resources.Domains, domainsImageIndex, domainsImageIndex);
                 // Add domains folder to the root of the treeview 
                 _rootNode.Nodes.Add(_domainsNode);
 
                 // Create the Utilities node
-                int imageIndex6 = TiffImageListProvider.GetImageIndex(TiffNames.CmUtilityFolder);
-                _utilitiesNode = new TreeNode(Administrator.Properties.Resources.Utilities, imageIndex6, imageIndex6);
+                int utilitiesImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmUtilityFolder);
+                _utilitiesNode = new TreeNode(Administrator.Properties.Resources.Utilities, utilitiesImageIndex, utilitiesImageIndex);
                 // Add Utilities folder to the root of the treeview 
                 _rootNode.Nodes.Add(_utilitiesNode);
 
                 // Create the toplogies node
-                int imageIndex7 = TiffImageListProvider.GetImageIndex(TiffNames.CmAssociationClass);
-                _topologiesNode = new TreeNode(Administrator.Properties.Resources.Topologies, imageIndex7, imageIndex7);
+                int topologiesImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmAssociationClass);
+                _topologiesNode = new TreeNode(Administrator.Properties.Resources.Topologies, topologiesImageIndex, topologiesImageIndex);
                 // Add topologies folder to the root of the treeview
                 _rootNode.Nodes.Add(_topologiesNode);
 
                 // Create the intersections node
-                int imageIndex8 = TiffImageListProvider.GetImageIndex(TiffNames.CmIntersection);
-                _intersectionNode = new TreeNode(Administrator.Properties.Resources.Intersections, imageIndex8, imageIndex8);
+                int intersectionsImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmIntersection);
+                _intersectionNode = new TreeNode(Administrator.Properties.Resources.Intersections, intersectionsImageIndex, intersectionsImageIndex);
                 // Add intersections folder to the root of the treeview 
                 _rootNode.Nodes.Add(_intersectionNode);
 
                 // Create the lrs node
-                int imageIndex9 = TiffImageListProvider.GetImageIndex(TiffNames.CmAssociations);
-                _lrsNode = new TreeNode(Administrator.Properties.Resources.Lrs, imageIndex9, imageIndex9);
+                int lrsImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmAssociations);
+                _lrsNode = new TreeNode(Administrator.Properties.Resources.Lrs, lrsImageIndex, lrsImageIndex);
                 // Add lrs folder to the root of the treeview
                 _rootNode.Nodes.Add(_lrsNode);
 
@@ -165,8 +165,8 @@ namespace Autodesk.Map.IM.Administrator
                 List<TreeNode> domainsNodes = new();
                 foreach (Domain domain in _tbConnection.Domains)
                 {
-                    int imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmDomain);
-                    TreeNode tnDomain = new TreeNode(domain.Caption, imageIndex10, imageIndex10);
+                    int domainImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmDomain);
+                    TreeNode tnDomain = new TreeNode(domain.Caption, domainImageIndex, domainImageIndex);
                     // The tag carries the Domain itself, which FindObject matches by ID.
                     tnDomain.Tag = domain;
                     domainsNodes.Add(tnDomain);
@@ -222,18 +222,18 @@ namespace Autodesk.Map.IM.Administrator
                                 // icon.
                                 if (schemaPlan.SchemaType == SchemaTypes.Geoschematic)
                                 {
-                                    int imageIndex11 = TiffImageListProvider.GetImageIndex(TiffNames.CmObjectView);
-                                    treeNode = new TreeNode(schemaPlan.Name, imageIndex11, imageIndex11);
+                                    int planImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmObjectView);
+                                    treeNode = new TreeNode(schemaPlan.Name, planImageIndex, planImageIndex);
                                 }
                                 else if (schemaPlan.SchemaType == SchemaTypes.Orthogonal)
                                 {
-                                    int imageIndex12 = TiffImageListProvider.GetImageIndex(TiffNames.CmTabularSchemaPlan);
-                                    treeNode = new TreeNode(schemaPlan.Name, imageIndex12, imageIndex12);
+                                    int planImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmTabularSchemaPlan);
+                                    treeNode = new TreeNode(schemaPlan.Name, planImageIndex, planImageIndex);
                                 }
                                 else
                                 {
-                                    int imageIndex13 = TiffImageListProvider.GetImageIndex(TiffNames.CmAttributeTable);
-                                    treeNode = new TreeNode(schemaPlan.Name, imageIndex13, imageIndex13);
+                                    int planImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmAttributeTable);
+                                    treeNode = new TreeNode(schemaPlan.Name, planImageIndex, planImageIndex);
                                 }
 
                                 treeNode.Tag = schemaPlan;
@@ -245,8 +245,8 @@ namespace Autodesk.Map.IM.Administrator
                     {
                         // Location defs without a schema plan reuse the domain icon and carry the
                         // LocationDef as tag.
-                        int imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmDomain);
-                        TreeNode locNode = new TreeNode(loc.Name, imageIndex10, imageIndex10);
+                        int locationImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmDomain);
+                        TreeNode locNode = new TreeNode(loc.Name, locationImageIndex, locationImageIndex);
                         locNode.Tag = loc;
                         _representationNode.Nodes.Add(locNode);
                     }
@@ -271,34 +271,34 @@ namespace Autodesk.Map.IM.Administrator
                 foreach (Topology top in topolgies)
                 {
                     // Topology types other than area and logical keep this default icon.
-                    int imageIndex11 = TiffImageListProvider.GetImageIndex(TiffNames.CmAssociationClass);
+                    int topologyImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmAssociationClass);
                     switch (top.Type)
                     {
                         case TopologyType.Area:
                             // Uninitialized topologies get a separate icon, so their state is
                             // visible in the tree.
-                            imageIndex11 = top.Initialized
+                            topologyImageIndex = top.Initialized
                                                ? TiffImageListProvider.GetImageIndex(TiffNames.CmPlanarTopology)
                                                : TiffImageListProvider.GetImageIndex(
                                                    TiffNames.CmPlanarTopologyUninitialized);
                             break;
                         case TopologyType.Logical:
-                            imageIndex11 = top.Initialized
+                            topologyImageIndex = top.Initialized
                                                ? TiffImageListProvider.GetImageIndex(TiffNames.CmNetworkTopology)
                                                : TiffImageListProvider.GetImageIndex(
                                                    TiffNames.CmNetworkTopologyUninitialized);
                             break;
                     }
 
-                    TreeNode topNode = new TreeNode(top.Caption, imageIndex11, imageIndex11);
+                    TreeNode topNode = new TreeNode(top.Caption, topologyImageIndex, topologyImageIndex);
                     topNode.Tag = top;
                     _topologiesNode.Nodes.Add(topNode);
-                    int imageIndex12 = TiffImageListProvider.GetImageIndex(TiffNames.CmNodeRule);
+                    int nodeRuleImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmNodeRule);
                     // Only logical topologies get the Conditions and Propagations child folders.
                     if (top.Type == TopologyType.Logical)
                     {
                         TreeNode conditionsNode = new TreeNode(Administrator.Properties.Resources.Conditions,
-                                                               imageIndex12, imageIndex12);
+                                                               nodeRuleImageIndex, nodeRuleImageIndex);
                         // This string tag marks the folder. FindObject compares string tags by
                         // value, so searching for "cmConditions" selects the Conditions folder of
                         // the first network topology in caption order.
@@ -311,13 +311,13 @@ namespace Autodesk.Map.IM.Administrator
                         
                         foreach (NetworkSearchCondition condition in conditions)
                         {
-                            TreeNode conditionNode = new TreeNode(condition.Name, imageIndex12, imageIndex12);
+                            TreeNode conditionNode = new TreeNode(condition.Name, nodeRuleImageIndex, nodeRuleImageIndex);
                             conditionNode.Tag = condition;
                             conditionsNode.Nodes.Add(conditionNode);
                         }
 
-                        TreeNode templateNode = new TreeNode(Administrator.Properties.Resources.Propagations, imageIndex12,
-                                                             imageIndex12);
+                        TreeNode templateNode = new TreeNode(Administrator.Properties.Resources.Propagations, nodeRuleImageIndex,
+                                                             nodeRuleImageIndex);
                         // This folder uses the same string marker scheme as the conditions folder.
                         // The Propagations folder holds the network search templates.
                         templateNode.Tag = "cmTemplates";
@@ -329,7 +329,7 @@ namespace Autodesk.Map.IM.Administrator
                         
                         foreach (NetworkSearchTemplate template in templates)
                         {
-                            TreeNode templateNodeChild = new TreeNode(template.Name, imageIndex12, imageIndex12);
+                            TreeNode templateNodeChild = new TreeNode(template.Name, nodeRuleImageIndex, nodeRuleImageIndex);
                             templateNodeChild.Tag = template;
                             templateNode.Nodes.Add(templateNodeChild);
                         }
@@ -352,21 +352,21 @@ namespace Autodesk.Map.IM.Administrator
                 foreach (Intersection intersection in sortedIntersectionList)
                 {
                     // Intersection types not listed below keep the generic intersection icon.
-                    int imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmIntersection);
+                    int intersectionImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmIntersection);
                     if (intersection.Type == IntersectionType.PolygonPoint || intersection.Type == IntersectionType.LinePoint)
                     {
-                        imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmDynamicSegmentationPointProperties);
+                        intersectionImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmDynamicSegmentationPointProperties);
                     }
                     else if (intersection.Type == IntersectionType.PolygonLine || intersection.Type == IntersectionType.LineLine)
                     {
-                        imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmDynamicSegmentationLineProperties);
+                        intersectionImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmDynamicSegmentationLineProperties);
                     }
                     else if (intersection.Type == IntersectionType.PolygonPolygon)
                     {
-                        imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmDynamicSegmentationAreaProperties);
+                        intersectionImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmDynamicSegmentationAreaProperties);
                     }
 
-                    TreeNode inNode = new TreeNode(intersection.Caption, imageIndex10, imageIndex10);
+                    TreeNode inNode = new TreeNode(intersection.Caption, intersectionImageIndex, intersectionImageIndex);
                     inNode.Tag = intersection;
                     _intersectionNode.Nodes.Add(inNode);
                 }
@@ -377,9 +377,9 @@ namespace Autodesk.Map.IM.Administrator
 
                 foreach (var lrs in sortedLrsList)
                 {
-                    int imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmMeasure);
+                    int measureImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmMeasure);
 
-                    TreeNode innode = new TreeNode(lrs.Caption, imageIndex10, imageIndex10);
+                    TreeNode innode = new TreeNode(lrs.Caption, measureImageIndex, measureImageIndex);
                     innode.Tag = lrs;
                     _lrsNode.Nodes.Add(innode);
                 }
@@ -498,13 +498,13 @@ namespace Autodesk.Map.IM.Administrator
             // Main utilities use the folder icon, subutilities the node rule icon.
             if (null == utility.MainUtility)
             {
-                int imageIndex1 = TiffImageListProvider.GetImageIndex(TiffNames.CmUtilityFolder);
-                parenttn = new TreeNode(utility.Name, imageIndex1, imageIndex1);
+                int utilityImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmUtilityFolder);
+                parenttn = new TreeNode(utility.Name, utilityImageIndex, utilityImageIndex);
             }
             else
             {
-                int imageIndex1 = TiffImageListProvider.GetImageIndex(TiffNames.CmNodeRule);
-                parenttn = new TreeNode(utility.Name, imageIndex1, imageIndex1);
+                int utilityImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmNodeRule);
+                parenttn = new TreeNode(utility.Name, utilityImageIndex, utilityImageIndex);
             }
 
             parenttn.Tag = utility;
@@ -523,16 +523,16 @@ namespace Autodesk.Map.IM.Administrator
 
             if (utility.PointFeatureClass != null)
             {
-                int imageIndex2 = GetImageIndex(utility.PointFeatureClass.Type);
-                pointtn = new TreeNode(utility.PointFeatureClass.Caption, imageIndex2, imageIndex2);
+                int featureClassImageIndex = GetImageIndex(utility.PointFeatureClass.Type);
+                pointtn = new TreeNode(utility.PointFeatureClass.Caption, featureClassImageIndex, featureClassImageIndex);
                 pointtn.Tag = utility.PointFeatureClass;
                 parenttn.Nodes.Add(pointtn);
             }
 
             if (utility.LineFeatureClass != null)
             {
-                int imageIndex2 = GetImageIndex(utility.LineFeatureClass.Type);
-                linetn = new TreeNode(utility.LineFeatureClass.Caption, imageIndex2, imageIndex2);
+                int featureClassImageIndex = GetImageIndex(utility.LineFeatureClass.Type);
+                linetn = new TreeNode(utility.LineFeatureClass.Caption, featureClassImageIndex, featureClassImageIndex);
                 linetn.Tag = utility.LineFeatureClass;
                 parenttn.Nodes.Add(linetn);
             }
@@ -546,9 +546,9 @@ namespace Autodesk.Map.IM.Administrator
                 {
                     if (utilityEntity.AttrFeatureClass != null)
                     {
-                        int imageIndex2 = GetImageIndex(utilityEntity.AttrFeatureClass.Type);
-                        TreeNode tnFeatureClass = new TreeNode(utilityEntity.AttrFeatureClass.Caption, imageIndex2,
-                                                               imageIndex2);
+                        int featureClassImageIndex = GetImageIndex(utilityEntity.AttrFeatureClass.Type);
+                        TreeNode tnFeatureClass = new TreeNode(utilityEntity.AttrFeatureClass.Caption, featureClassImageIndex,
+                                                               featureClassImageIndex);
                         tnFeatureClass.Tag = utilityEntity.AttrFeatureClass;
                         // Attribute feature classes are nested under the point or line node that
                         // matches their geometry. An entry of another geometry type, or one whose

@@ -1324,12 +1324,12 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                 }
 
                 //Message for required plugIns
-                List<string> missingPlugInsNames2 = new List<string>(missingRequirements.Count);
+                List<string> requiredPlugInsNames = new List<string>(missingRequirements.Count);
                 foreach (DocumentStructureUpdatePlugIn plugIn in missingRequirements) {
-                    missingPlugInsNames2.Add(string.Format("- {0} ({1})", plugIn.DataModelCodeText, plugIn.DataModelCode));
+                    requiredPlugInsNames.Add(string.Format("- {0} ({1})", plugIn.DataModelCodeText, plugIn.DataModelCode));
                 }
 
-                TaskDialogResult result = ShowMessage(Properties.Resources.ExceptionTitleCheckCompatibility, string.Join("\n", missingPlugInsNames2), TaskDialogButtons.Yes | TaskDialogButtons.No, Properties.Resources.The0DataModelRequiresTheFollowingDataModels1DoYouWant, documentPlugIn.DataModelCodeText);
+                TaskDialogResult result = ShowMessage(Properties.Resources.ExceptionTitleCheckCompatibility, string.Join("\n", requiredPlugInsNames), TaskDialogButtons.Yes | TaskDialogButtons.No, Properties.Resources.The0DataModelRequiresTheFollowingDataModels1DoYouWant, documentPlugIn.DataModelCodeText);
                 if (result == TaskDialogResult.No) {
                     e.NewValue = e.CurrentValue;
                     return;
