@@ -1484,17 +1484,17 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
             // If more than one conductor is linked to the device / facility, the FID of the first found conductor is taken.
             List<Feature> bothFlows = new List<Feature>(linkedFeatures.Count);
-            foreach (KeyValuePair<Flow, Feature> item in linkedFeatures)
+            foreach (KeyValuePair<Flow, Feature> linkedEntry in linkedFeatures)
             {
                 // A Forward connection is returned at once. Symmetric ones are used only when no
                 // Forward one exists, and Back and Inactive ones are never used.
-                if (item.Key == Flow.Forward)
+                if (linkedEntry.Key == Flow.Forward)
                 {
-                    return FeatureItemFetcher.GetFeatureItem<IConductor>(item.Value);
+                    return FeatureItemFetcher.GetFeatureItem<IConductor>(linkedEntry.Value);
                 }
-                else if (item.Key == Flow.Both)
+                else if (linkedEntry.Key == Flow.Both)
                 {
-                    bothFlows.Add(item.Value);
+                    bothFlows.Add(linkedEntry.Value);
                 }
                 // Ignore Back and Inactive flows
             }
@@ -1992,9 +1992,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 List<long> disconnectFIDs = new List<long>();
                 // An empty class set is passed here, so every linked feature is considered and the
                 // internal/external filter below does the selection.
-                foreach (KeyValuePair<long, Feature> item in this.GetLinkedFeatures(new HashSet<long>()))
+                foreach (KeyValuePair<long, Feature> linkedEntry in this.GetLinkedFeatures(new HashSet<long>()))
                 {
-                    ElectricFeature electricFeature = Get(item.Value) as ElectricFeature;
+                    ElectricFeature electricFeature = Get(linkedEntry.Value) as ElectricFeature;
                     if (electricFeature != null)
                     {
                         // Keeps a neighbour only when its "has an external structure" state

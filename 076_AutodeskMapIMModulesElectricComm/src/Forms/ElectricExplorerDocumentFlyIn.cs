@@ -878,9 +878,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                     InitContainerSupportedDynamicPropertyItems();
                     initImageUpdater();
                     LoadFeatureContainers();
-                    foreach (KeyValuePair<string, IFeatureContainer> item in this.Containers)
+                    foreach (KeyValuePair<string, IFeatureContainer> containerEntry in this.Containers)
                     {
-                        FeatureContainer container = (FeatureContainer)item.Value;
+                        FeatureContainer container = (FeatureContainer)containerEntry.Value;
                         // ShowHistory casts every container to FeatureContainer. A subclass
                         // container that is not one throws InvalidCastException here.
                         container.ShowHistory = Product.Desktop == ProductInfo.CurrentlyRunning;

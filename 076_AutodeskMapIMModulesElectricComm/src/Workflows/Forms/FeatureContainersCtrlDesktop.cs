@@ -61,9 +61,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         private void ResetControlSize()
         {
             int totalHeight = 0;
-            foreach (object item in containerPanel.Controls)
+            foreach (object control in containerPanel.Controls)
             {
-                var container = item as FeatureContainer;
+                var container = control as FeatureContainer;
                 if (container != null)
                 {
                     totalHeight += container.Height;

@@ -146,9 +146,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         private void ResetControlSize()
         {
             int totalHeight = 0;
-            foreach (object item in containerPanel.Controls)
+            foreach (object control in containerPanel.Controls)
             {
-                var container = item as FeatureContainerWeb;
+                var container = control as FeatureContainerWeb;
                 if (container != null)
                 {
                     // Each container starts where the previous one ended, e.g. heights 100 and 150
