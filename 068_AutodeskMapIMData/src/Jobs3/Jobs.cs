@@ -123,12 +123,12 @@ namespace Autodesk.Map.IM.Data.Jobs3
 
             // If another thread stored a connection first, this one is closed and the stored
             // connection is used, so only one connection ever stays in the field.
-            Connection jc2 = Interlocked.CompareExchange(ref jobConnection, jc, null);
-            if (jc2 != null)
+            Connection storedConnection = Interlocked.CompareExchange(ref jobConnection, jc, null);
+            if (storedConnection != null)
             {
               jc.Close();
               jc.Dispose();
-              jc = jc2;
+              jc = storedConnection;
             }
             disposed = false;
           }

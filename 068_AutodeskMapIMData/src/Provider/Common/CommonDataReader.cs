@@ -75,9 +75,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             {
                 // Throwing a new exception drops the original stack trace unless the factory keeps
                 // ex as its inner exception.
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 // A bare throw keeps the original stack trace; throw ex would reset it.
                 throw;
             }
@@ -98,9 +98,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
                 }
                 catch(Exception ex)
                 {
-                    Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                    if (ex2 != null)
-                        throw ex2;
+                    Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                    if (specificException != null)
+                        throw specificException;
                     throw;
                 }
             }
@@ -119,9 +119,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -141,9 +141,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
                 }
                 catch(Exception ex)
                 {
-                    Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                    if (ex2 != null)
-                        throw ex2;
+                    Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                    if (specificException != null)
+                        throw specificException;
                     throw;
                 }
             }
@@ -162,9 +162,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -186,9 +186,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -212,9 +212,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
                 }
                 catch(Exception ex)
                 {
-                    Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                    if (ex2 != null)
-                        throw ex2;
+                    Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                    if (specificException != null)
+                        throw specificException;
                     throw;
                 }
             }
@@ -237,9 +237,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
                 }
                 catch(Exception ex)
                 {
-                    Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                    if (ex2 != null)
-                        throw ex2;
+                    Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                    if (specificException != null)
+                        throw specificException;
                     throw;
                 }
             }
@@ -258,9 +258,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -278,9 +278,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -302,9 +302,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -322,9 +322,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -345,9 +345,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -379,9 +379,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -399,9 +399,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -419,9 +419,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -439,9 +439,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -459,9 +459,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -479,9 +479,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -499,9 +499,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -519,9 +519,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -539,9 +539,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -559,9 +559,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -579,9 +579,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -599,9 +599,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -619,9 +619,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -639,9 +639,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -662,9 +662,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -682,9 +682,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
             }
             catch(Exception ex)
             {
-                Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                if (ex2 != null)
-                    throw ex2;
+                Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                if (specificException != null)
+                    throw specificException;
                 throw;
             }
         }
@@ -708,9 +708,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
                 }
                 catch(Exception ex)
                 {
-                    Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                    if (ex2 != null)
-                        throw ex2;
+                    Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                    if (specificException != null)
+                        throw specificException;
                     throw;
                 }
             }
@@ -731,9 +731,9 @@ namespace Autodesk.Map.IM.Data.Provider.Common
                 }
                 catch(Exception ex)
                 {
-                    Exception ex2 = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
-                    if (ex2 != null)
-                        throw ex2;
+                    Exception specificException = this.command.Connection.Identifier.Factory.GetSpecificException(ex, this);
+                    if (specificException != null)
+                        throw specificException;
                     throw;
                 }
             }

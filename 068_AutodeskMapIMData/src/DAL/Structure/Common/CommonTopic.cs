@@ -130,8 +130,7 @@ public class CommonTopic : ITopic
 			// Only feature classes without a parent are dropped here.
 			if (featureClass.ParentFeatureClass == null)
 			{
-				IFeatureClass featureClass2 = Factory.GetInstance(tbConnection).CreateFeatureClass(tbConnection, featureClass);
-				featureClass2.Drop();
+				Factory.GetInstance(tbConnection).CreateFeatureClass(tbConnection, featureClass).Drop();
 			}
 		}
 		// Feature classes are dropped first, then child topics, and the topic row last.
