@@ -42,9 +42,9 @@ namespace Autodesk.Pelvotor.Api
 			                if (queue)
 			                {
 			                    {
-			                        var p2 = NativeHandleImpl.GetHandle(this).ToPointer();
+			                        var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
 			                        GC.KeepAlive(this);
-					                Globals.tla((global::LcOpGridLevel*)p2);
+					                Globals.tla((global::LcOpGridLevel*)thisPtr);
 			                    }
 			                }
 			                else

@@ -255,26 +255,26 @@ namespace Autodesk.Pelvotor.Api
 	    {
 	        if (null == obj)  return  false;
 
-	        Point2D pObj = obj as Point2D;
-	        if(null == (object)pObj)  return  false;
+	        Point2D other = obj as Point2D;
+	        if(null == (object)other)  return  false;
 
 	        // A disposed point never equals anything, not even itself, which matches GetHashCode
 	        // returning 0 once disposed.
 	        if(IsDisposed)  return  false;
-	        if(pObj.IsDisposed)  {
+	        if(other.IsDisposed)  {
 	            GC.KeepAlive(this);
 	            return  false;
 	        }
-	        if(object.ReferenceEquals(this, pObj))  return  true;
+	        if(object.ReferenceEquals(this, other))  return  true;
 
-	        LcLPos2f* p2 = (LcLPos2f*) NativeHandleImpl.GetHandle(pObj);
+	        LcLPos2f* otherPtr = (LcLPos2f*) NativeHandleImpl.GetHandle(other);
 	        // Two wrappers over the same native pointer are equal without a value comparison.
-	        if(GetNativePtr() == p2)  return  true;
+	        if(GetNativePtr() == otherPtr)  return  true;
 
             // The comparison is exact. Use TolerantEquals when rounding differences should count
             // as equal.
-            bool bRet = NativeMethods.Vec2fEquals((LcLVec2f*) GetNativePtr(), (LcLVec2f*) p2);
-            GC.KeepAlive (pObj);
+            bool bRet = NativeMethods.Vec2fEquals((LcLVec2f*) GetNativePtr(), (LcLVec2f*) otherPtr);
+            GC.KeepAlive (other);
             GC.KeepAlive (this);
             return bRet;
 		} // Equals

@@ -180,13 +180,13 @@ namespace Autodesk.Pelvotor.Api
             {
                 return true;
             }
-            LcOpRule* pNative1 = (LcOpRule*)value1.GetHandle();
-            LcOpRule* pNative2 = (LcOpRule*)value2.GetHandle();
-            if (pNative1 == pNative2)
+            LcOpRule* value1Ptr = (LcOpRule*)value1.GetHandle();
+            LcOpRule* value2Ptr = (LcOpRule*)value2.GetHandle();
+            if (value1Ptr == value2Ptr)
             {
                 return true;
             }
-            return LcOpRule_isValueEqual(pNative1, pNative2);
+            return LcOpRule_isValueEqual(value1Ptr, value2Ptr);
         }
 
         internal unsafe LcOpRule* GetNativePtr()

@@ -46,18 +46,18 @@ namespace Autodesk.Pelvotor.Api.Interop
 			                {
 			                    // The handle is read again here instead of reusing p, so each
 			                    // branch reads the handle right before its native call.
-			                    var p2 = NativeHandleImpl.GetHandle(this).ToPointer();
+			                    var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
 			                    GC.KeepAlive(this);
-					            Globals.tlr((global::LcOpFileUI*)p2);
+					            Globals.tlr((global::LcOpFileUI*)thisPtr);
 			                }
 			            }
 			            else
 			            {
 			                {
-			                    var p2 = NativeHandleImpl.GetHandle(this).ToPointer();
+			                    var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
 			                    GC.KeepAlive(this);
 					            // The second argument is the count of objects to delete, here one.
-					            Globals.delete(p2, (ulong)(1));
+					            Globals.delete(thisPtr, (ulong)(1));
 			                }
 			            }
 			        }
@@ -192,9 +192,9 @@ namespace Autodesk.Pelvotor.Api
 			                if (queue)
 			                {
 			                    {
-			                        var p2 = NativeHandleImpl.GetHandle(this).ToPointer();
+			                        var thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
 			                        GC.KeepAlive(this);
-					                Globals.tlm((global::LcOpGridIntersection*)p2);
+					                Globals.tlm((global::LcOpGridIntersection*)thisPtr);
 			                    }
 			                }
 			                else

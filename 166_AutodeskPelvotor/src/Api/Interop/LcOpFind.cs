@@ -38,18 +38,18 @@ namespace Autodesk.Pelvotor.Api.Interop
 					// on the current thread.
 					if (queue)
 					{
-						global::LcOpFind* p0 = (global::LcOpFind*)NativeHandleImpl.GetHandle(this).ToPointer();
+						global::LcOpFind* thisPtr = (global::LcOpFind*)NativeHandleImpl.GetHandle(this).ToPointer();
 						GC.KeepAlive(this);
-						NativeModule.QueueDelete(p0);
+						NativeModule.QueueDelete(thisPtr);
 					}
 					else
 					{
-						global::LcOpFind* p0 = (global::LcOpFind*)NativeHandleImpl.GetHandle(this).ToPointer();
+						global::LcOpFind* thisPtr = (global::LcOpFind*)NativeHandleImpl.GetHandle(this).ToPointer();
 						GC.KeepAlive(this);
 						// Guards against a null pointer before the immediate destroy call.
-						if (p0 != null)
+						if (thisPtr != null)
 						{
-							NativeModule.Destroy(p0, 1u);
+							NativeModule.Destroy(thisPtr, 1u);
 						}
 					}
 				}
@@ -158,12 +158,12 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				throw new ArgumentException("Argument 'ret' has been Disposed", "ret");
 			}
-			global::LcOpSelection* p0 = (global::LcOpSelection*)(0L);
+			global::LcOpSelection* retPtr = (global::LcOpSelection*)(0L);
 			if ((NativeHandle)ret != null)
 			{
-				p0 = ((global::LcOpSelection*)(NativeHandleImpl.GetHandle(ret).ToPointer()));
+				retPtr = ((global::LcOpSelection*)(NativeHandleImpl.GetHandle(ret).ToPointer()));
 			}
-			global::LcOpFind.Result rc = NativeModule.FindAll(p_this, p0);
+			global::LcOpFind.Result rc = NativeModule.FindAll(p_this, retPtr);
 			// Keeps ret alive until the native call has finished with its handle.
 			GC.KeepAlive(ret);
 			GC.KeepAlive(this);

@@ -49,17 +49,17 @@ namespace Autodesk.Pelvotor.Api.Interop
 				}
 				else if (queue)
 				{
-					global::LcOpPerformanceProps* p0 = (global::LcOpPerformanceProps*)NativeHandleImpl.GetHandle(this).ToPointer();
+					global::LcOpPerformanceProps* thisPtr = (global::LcOpPerformanceProps*)NativeHandleImpl.GetHandle(this).ToPointer();
 					GC.KeepAlive(this);
 					// Queued path defers the delete to the native module.
-					NativeModule.QueueDelete(p0);
+					NativeModule.QueueDelete(thisPtr);
 				}
 				else
 				{
-					void* p0 = NativeHandleImpl.GetHandle(this).ToPointer();
+					void* thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
 					GC.KeepAlive(this);
 					// Immediate path deletes the native object straight away.
-					NativeModule.Delete(p0, 1ul);
+					NativeModule.Delete(thisPtr, 1ul);
 				}
 			}
 			// The handle is always cleared, making repeated cleanup a no-op.

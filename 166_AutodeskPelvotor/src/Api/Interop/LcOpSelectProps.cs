@@ -49,16 +49,16 @@ namespace Autodesk.Pelvotor.Api.Interop
 				}
 				else if (queue)
 				{
-					global::LcOpSelectProps* p0 = (global::LcOpSelectProps*)NativeHandleImpl.GetHandle(this).ToPointer();
+					global::LcOpSelectProps* thisPtr = (global::LcOpSelectProps*)NativeHandleImpl.GetHandle(this).ToPointer();
 					GC.KeepAlive(this);
-					NativeModule.QueueDelete(p0);
+					NativeModule.QueueDelete(thisPtr);
 				}
 				else
 				{
-					void* p0 = NativeHandleImpl.GetHandle(this).ToPointer();
+					void* thisPtr = NativeHandleImpl.GetHandle(this).ToPointer();
 					GC.KeepAlive(this);
 					// Immediate path deletes the native object at once through an untyped pointer.
-					NativeModule.Delete(p0, 1ul);
+					NativeModule.Delete(thisPtr, 1ul);
 				}
 			}
 			// Zeroing the handle keeps repeated cleanup harmless.

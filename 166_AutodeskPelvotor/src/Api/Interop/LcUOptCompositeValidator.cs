@@ -60,20 +60,20 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // Runs the shared handle checks on this wrapper before its handle is used.
       NativeHandleImpl.RuntimeChecks (this, false);
-      void* validatorNative;
-      validatorNative = (void*)NativeHandleImpl.GetHandle (this);
+      void* thisPtr;
+      thisPtr = (void*)NativeHandleImpl.GetHandle (this);
       GC.KeepAlive (this);
       // Checking IsDisposed first means a disposed wrapper's handle is never passed on.
       if (!ReferenceEquals (validator, null) && validator.IsDisposed)
       {
         throw new ArgumentException ("Argument 'validator' has been Disposed", "validator");
       }
-      global::LcUOptionValidator* validatorNative2 = default;
+      global::LcUOptionValidator* validatorPtr = default;
       if (validator != null)
       {
-        validatorNative2 = (global::LcUOptionValidator*)NativeHandleImpl.GetHandle (validator);
+        validatorPtr = (global::LcUOptionValidator*)NativeHandleImpl.GetHandle (validator);
       }
-      NativeFunctions.vke ((global::LcUOptCompositeValidator*)validatorNative, validatorNative2);
+      NativeFunctions.vke ((global::LcUOptCompositeValidator*)thisPtr, validatorPtr);
       // Both wrappers are kept alive until the native call has returned, so neither native object
       // can be finalized while in use.
       GC.KeepAlive (validator);

@@ -63,19 +63,19 @@ public class LcVwClashHighlighter : NativeHandle
 		        }
 		        else if (queue)
 		        {
-		            void* this__h2 = (void*)NativeHandleImpl.GetHandle(this);
+		            void* thisPtr = (void*)NativeHandleImpl.GetHandle(this);
 		            GC.KeepAlive(this);
 		            // With queue set, release goes through a separate native call instead of the
 		            // direct release below.
-		            NativeFunctions.wbh((global::LcVwClashHighlighter*)this__h2);
+		            NativeFunctions.wbh((global::LcVwClashHighlighter*)thisPtr);
 		        }
 		        else
 		        {
-		            global::LcVwClashHighlighter* this__ptr2 = (global::LcVwClashHighlighter*)(void*)NativeHandleImpl.GetHandle(this);
+		            global::LcVwClashHighlighter* thisPtr = (global::LcVwClashHighlighter*)(void*)NativeHandleImpl.GetHandle(this);
 		            GC.KeepAlive(this);
-		            if (this__ptr2 != null)
+		            if (thisPtr != null)
 		            {
-		                NativeFunctions.wbi(this__ptr2, 1u);
+		                NativeFunctions.wbi(thisPtr, 1u);
 		            }
 		        }
 		    }

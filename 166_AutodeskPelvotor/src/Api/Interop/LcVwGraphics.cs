@@ -246,9 +246,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       // Handles are read only after every argument has passed validation, so a bad argument throws
       // before anything is drawn.
-      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
-      void * __point_nat1 = __point_nat0.ToPointer();
-      NativeFunctions.wcp(((global::LcVwGraphics*)thisPtr), index,  ((global::LcVwData2f*)__point_nat1), alpha);
+      System.IntPtr pointHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
+      void * pointPtr = pointHandle.ToPointer();
+      NativeFunctions.wcp(((global::LcVwGraphics*)thisPtr), index,  ((global::LcVwData2f*)pointPtr), alpha);
       System.GC.KeepAlive(index);
       // Holds the point wrapper alive until the native call returns, because its raw pointer is in
       // use during the call.
@@ -283,11 +283,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'end' has been Disposed", "end");
       }
-      System.IntPtr __start_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(start)));
-      void * __start_nat1 = __start_nat0.ToPointer();
-      System.IntPtr __end_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(end)));
-      void * __end_nat1 = __end_nat0.ToPointer();
-      NativeFunctions.wco(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)__start_nat1),  ((global::LcVwData2f*)__end_nat1));
+      System.IntPtr startHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(start)));
+      void * startPtr = startHandle.ToPointer();
+      System.IntPtr endHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(end)));
+      void * endPtr = endHandle.ToPointer();
+      NativeFunctions.wco(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)startPtr),  ((global::LcVwData2f*)endPtr));
       System.GC.KeepAlive(start);
       System.GC.KeepAlive(end);
       System.GC.KeepAlive(this);
@@ -327,14 +327,14 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point3' has been Disposed", "point3");
       }
-      System.IntPtr __point1_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point1)));
-      void * __point1_nat1 = __point1_nat0.ToPointer();
-      System.IntPtr __point2_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point2)));
-      void * __point2_nat1 = __point2_nat0.ToPointer();
-      System.IntPtr __point3_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point3)));
-      void * __point3_nat1 = __point3_nat0.ToPointer();
+      System.IntPtr point1Handle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point1)));
+      void * point1Ptr = point1Handle.ToPointer();
+      System.IntPtr point2Handle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point2)));
+      void * point2Ptr = point2Handle.ToPointer();
+      System.IntPtr point3Handle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point3)));
+      void * point3Ptr = point3Handle.ToPointer();
       // filled is marshalled as a one-byte bool by the U1 attribute on the parameter.
-      NativeFunctions.wcn(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)__point1_nat1),  ((global::LcVwData2f*)__point2_nat1),  ((global::LcVwData2f*)__point3_nat1), filled);
+      NativeFunctions.wcn(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)point1Ptr),  ((global::LcVwData2f*)point2Ptr),  ((global::LcVwData2f*)point3Ptr), filled);
       System.GC.KeepAlive(point1);
       System.GC.KeepAlive(point2);
       System.GC.KeepAlive(point3);
@@ -368,11 +368,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'topRight' has been Disposed", "topRight");
       }
-      System.IntPtr __bottomLeft_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottomLeft)));
-      void * __bottomLeft_nat1 = __bottomLeft_nat0.ToPointer();
-      System.IntPtr __topRight_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(topRight)));
-      void * __topRight_nat1 = __topRight_nat0.ToPointer();
-      NativeFunctions.wcm(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)__bottomLeft_nat1),  ((global::LcVwData2f*)__topRight_nat1), filled);
+      System.IntPtr bottomLeftHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottomLeft)));
+      void * bottomLeftPtr = bottomLeftHandle.ToPointer();
+      System.IntPtr topRightHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(topRight)));
+      void * topRightPtr = topRightHandle.ToPointer();
+      NativeFunctions.wcm(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)bottomLeftPtr),  ((global::LcVwData2f*)topRightPtr), filled);
       System.GC.KeepAlive(bottomLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(filled);
@@ -397,9 +397,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'centre' has been Disposed", "centre");
       }
-      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
-      void * __centre_nat1 = __centre_nat0.ToPointer();
-      NativeFunctions.wcl(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)__centre_nat1), radius, filled);
+      System.IntPtr centreHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
+      void * centrePtr = centreHandle.ToPointer();
+      NativeFunctions.wcl(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)centrePtr), radius, filled);
       System.GC.KeepAlive(centre);
       System.GC.KeepAlive(radius);
       System.GC.KeepAlive(filled);
@@ -423,9 +423,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point' has been Disposed", "point");
       }
-      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
-      void * __point_nat1 = __point_nat0.ToPointer();
-      NativeFunctions.wck(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)__point_nat1));
+      System.IntPtr pointHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
+      void * pointPtr = pointHandle.ToPointer();
+      NativeFunctions.wck(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData2f*)pointPtr));
       System.GC.KeepAlive(point);
       System.GC.KeepAlive(this);
     }
@@ -455,11 +455,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'end' has been Disposed", "end");
       }
-      System.IntPtr __start_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(start)));
-      void * __start_nat1 = __start_nat0.ToPointer();
-      System.IntPtr __end_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(end)));
-      void * __end_nat1 = __end_nat0.ToPointer();
-      NativeFunctions.wcg(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__start_nat1),  ((global::LcVwData3f*)__end_nat1));
+      System.IntPtr startHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(start)));
+      void * startPtr = startHandle.ToPointer();
+      System.IntPtr endHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(end)));
+      void * endPtr = endHandle.ToPointer();
+      NativeFunctions.wcg(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)startPtr),  ((global::LcVwData3f*)endPtr));
       System.GC.KeepAlive(start);
       System.GC.KeepAlive(end);
       System.GC.KeepAlive(this);
@@ -498,13 +498,13 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point3' has been Disposed", "point3");
       }
-      System.IntPtr __point1_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point1)));
-      void * __point1_nat1 = __point1_nat0.ToPointer();
-      System.IntPtr __point2_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point2)));
-      void * __point2_nat1 = __point2_nat0.ToPointer();
-      System.IntPtr __point3_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point3)));
-      void * __point3_nat1 = __point3_nat0.ToPointer();
-      NativeFunctions.wcf(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__point1_nat1),  ((global::LcVwData3f*)__point2_nat1),  ((global::LcVwData3f*)__point3_nat1), filled);
+      System.IntPtr point1Handle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point1)));
+      void * point1Ptr = point1Handle.ToPointer();
+      System.IntPtr point2Handle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point2)));
+      void * point2Ptr = point2Handle.ToPointer();
+      System.IntPtr point3Handle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point3)));
+      void * point3Ptr = point3Handle.ToPointer();
+      NativeFunctions.wcf(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)point1Ptr),  ((global::LcVwData3f*)point2Ptr),  ((global::LcVwData3f*)point3Ptr), filled);
       System.GC.KeepAlive(point1);
       System.GC.KeepAlive(point2);
       System.GC.KeepAlive(point3);
@@ -547,13 +547,13 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'yVector' has been Disposed", "yVector");
       }
-      System.IntPtr __origin_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(origin)));
-      void * __origin_nat1 = __origin_nat0.ToPointer();
-      System.IntPtr __xVector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(xVector)));
-      void * __xVector_nat1 = __xVector_nat0.ToPointer();
-      System.IntPtr __yVector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(yVector)));
-      void * __yVector_nat1 = __yVector_nat0.ToPointer();
-      NativeFunctions.wce(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__xVector_nat1),  ((global::LcVwData3f*)__yVector_nat1), filled);
+      System.IntPtr originHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(origin)));
+      void * originPtr = originHandle.ToPointer();
+      System.IntPtr xVectorHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(xVector)));
+      void * xVectorPtr = xVectorHandle.ToPointer();
+      System.IntPtr yVectorHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(yVector)));
+      void * yVectorPtr = yVectorHandle.ToPointer();
+      NativeFunctions.wce(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)originPtr),  ((global::LcVwData3f*)xVectorPtr),  ((global::LcVwData3f*)yVectorPtr), filled);
       System.GC.KeepAlive(origin);
       System.GC.KeepAlive(xVector);
       System.GC.KeepAlive(yVector);
@@ -587,11 +587,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'normal' has been Disposed", "normal");
       }
-      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
-      void * __centre_nat1 = __centre_nat0.ToPointer();
-      System.IntPtr __normal_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(normal)));
-      void * __normal_nat1 = __normal_nat0.ToPointer();
-      NativeFunctions.wcd(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__centre_nat1),  ((global::LcVwData3f*)__normal_nat1), radius, filled);
+      System.IntPtr centreHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
+      void * centrePtr = centreHandle.ToPointer();
+      System.IntPtr normalHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(normal)));
+      void * normalPtr = normalHandle.ToPointer();
+      NativeFunctions.wcd(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)centrePtr),  ((global::LcVwData3f*)normalPtr), radius, filled);
       System.GC.KeepAlive(centre);
       System.GC.KeepAlive(normal);
       System.GC.KeepAlive(radius);
@@ -616,9 +616,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point' has been Disposed", "point");
       }
-      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
-      void * __point_nat1 = __point_nat0.ToPointer();
-      NativeFunctions.wcc(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__point_nat1));
+      System.IntPtr pointHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
+      void * pointPtr = pointHandle.ToPointer();
+      NativeFunctions.wcc(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)pointPtr));
       System.GC.KeepAlive(point);
       System.GC.KeepAlive(this);
     }
@@ -666,15 +666,15 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'z_vector' has been Disposed", "z_vector");
       }
-      System.IntPtr __origin_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(origin)));
-      void * __origin_nat1 = __origin_nat0.ToPointer();
-      System.IntPtr __x_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(x_vector)));
-      void * __x_vector_nat1 = __x_vector_nat0.ToPointer();
-      System.IntPtr __y_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(y_vector)));
-      void * __y_vector_nat1 = __y_vector_nat0.ToPointer();
-      System.IntPtr __z_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(z_vector)));
-      void * __z_vector_nat1 = __z_vector_nat0.ToPointer();
-      NativeFunctions.wcb(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__x_vector_nat1),  ((global::LcVwData3f*)__y_vector_nat1),  ((global::LcVwData3f*)__z_vector_nat1), filled);
+      System.IntPtr originHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(origin)));
+      void * originPtr = originHandle.ToPointer();
+      System.IntPtr x_vectorHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(x_vector)));
+      void * x_vectorPtr = x_vectorHandle.ToPointer();
+      System.IntPtr y_vectorHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(y_vector)));
+      void * y_vectorPtr = y_vectorHandle.ToPointer();
+      System.IntPtr z_vectorHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(z_vector)));
+      void * z_vectorPtr = z_vectorHandle.ToPointer();
+      NativeFunctions.wcb(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)originPtr),  ((global::LcVwData3f*)x_vectorPtr),  ((global::LcVwData3f*)y_vectorPtr),  ((global::LcVwData3f*)z_vectorPtr), filled);
       System.GC.KeepAlive(origin);
       System.GC.KeepAlive(x_vector);
       System.GC.KeepAlive(y_vector);
@@ -709,11 +709,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'bottom' has been Disposed", "bottom");
       }
-      System.IntPtr __top_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(top)));
-      void * __top_nat1 = __top_nat0.ToPointer();
-      System.IntPtr __bottom_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottom)));
-      void * __bottom_nat1 = __bottom_nat0.ToPointer();
-      NativeFunctions.wca(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__top_nat1),  ((global::LcVwData3f*)__bottom_nat1), radius);
+      System.IntPtr topHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(top)));
+      void * topPtr = topHandle.ToPointer();
+      System.IntPtr bottomHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottom)));
+      void * bottomPtr = bottomHandle.ToPointer();
+      NativeFunctions.wca(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)topPtr),  ((global::LcVwData3f*)bottomPtr), radius);
       System.GC.KeepAlive(top);
       System.GC.KeepAlive(bottom);
       System.GC.KeepAlive(radius);
@@ -747,11 +747,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'bottom' has been Disposed", "bottom");
       }
-      System.IntPtr __top_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(top)));
-      void * __top_nat1 = __top_nat0.ToPointer();
-      System.IntPtr __bottom_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottom)));
-      void * __bottom_nat1 = __bottom_nat0.ToPointer();
-      NativeFunctions.wbz(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__top_nat1), top_radius,  ((global::LcVwData3f*)__bottom_nat1), bottom_radius);
+      System.IntPtr topHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(top)));
+      void * topPtr = topHandle.ToPointer();
+      System.IntPtr bottomHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottom)));
+      void * bottomPtr = bottomHandle.ToPointer();
+      NativeFunctions.wbz(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)topPtr), top_radius,  ((global::LcVwData3f*)bottomPtr), bottom_radius);
       System.GC.KeepAlive(top);
       System.GC.KeepAlive(top_radius);
       System.GC.KeepAlive(bottom);
@@ -776,9 +776,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'centre' has been Disposed", "centre");
       }
-      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
-      void * __centre_nat1 = __centre_nat0.ToPointer();
-      NativeFunctions.wby(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)__centre_nat1), radius);
+      System.IntPtr centreHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
+      void * centrePtr = centreHandle.ToPointer();
+      NativeFunctions.wby(((global::LcVwGraphics*)thisPtr),  ((global::LcVwData3f*)centrePtr), radius);
       System.GC.KeepAlive(centre);
       System.GC.KeepAlive(radius);
       System.GC.KeepAlive(this);
