@@ -118,17 +118,17 @@ public class XmlExchange
 
         var progress = 0;
         var max = sqlStatements.Count;
-        foreach (KeyValueItem item in sqlStatements)
+        foreach (KeyValueItem statement in sqlStatements)
         {
             if (statusForm.Cancel)
                 break;
             // Update progress
             progress += 1;
-            statusForm.StatusText = string.Format(Resources.XmlExchangeWrite, item.Key, progress, max);
+            statusForm.StatusText = string.Format(Resources.XmlExchangeWrite, statement.Key, progress, max);
 
             using (var command = mConnection.CreateCommand())
             {
-                command.CommandText = item.Value;
+                command.CommandText = statement.Value;
 
                 using (var adapter = mConnectionTools.CreateDataAdapter(command))
                 {
@@ -136,7 +136,7 @@ public class XmlExchange
                     adapter.Fill(sqlDataSet);
 
                     var table = sqlDataSet.Tables[0];
-                    table.TableName = item.Key;
+                    table.TableName = statement.Key;
                     dataSet.Tables.Add(table.Copy());
                 }
             }
@@ -1049,16 +1049,16 @@ public class XmlExchange
 
         // Every row of each table is exported, in parent-first order, which LoadAll relies on when
         // it maps ids.
-        foreach (string item in sqlStatements)
+        foreach (string tableName in sqlStatements)
         {
             var command = mConnection.CreateCommand();
-            command.CommandText = "select * from " + item;
+            command.CommandText = "select * from " + tableName;
             var adapter = mConnectionTools.CreateDataAdapter(command);
             var sqlDataSet = new DataSet();
             adapter.Fill(sqlDataSet);
 
             var recordSet = sqlDataSet.Tables[0];
-            recordSet.TableName = item;
+            recordSet.TableName = tableName;
             documentDataset.Tables.Add(recordSet.Copy());
         }
     }

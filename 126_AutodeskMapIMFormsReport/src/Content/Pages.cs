@@ -47,12 +47,10 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         /// </summary>
         public Page Add(Definition.Page definition)
         {
-            Page result;
-            var item = new Page(definition);
-            mItems.Add(item);
-            mCurrentPage = item;
-            result = item;
-            return result;
+            var page = new Page(definition);
+            mItems.Add(page);
+            mCurrentPage = page;
+            return page;
         }
 
         public System.Collections.IEnumerator GetEnumerator()

@@ -1909,9 +1909,9 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
                     string path = RootDirectory();
 
                     StreamWriter writer = new StreamWriter(path + ("Log\\ReportError_" + System.Guid.NewGuid().ToString().Replace("-", "") + ".log"));
-                    foreach (string text in ErrorList)
+                    foreach (string error in ErrorList)
                     {
-                        writer.WriteLine(text);
+                        writer.WriteLine(error);
                     }
 
                     writer.Close();

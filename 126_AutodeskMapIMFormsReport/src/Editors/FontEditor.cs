@@ -71,11 +71,11 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 			{
 				if (context.Instance is Array)
 				{
-					var array = (Array)context.Instance;
+					var selectedTexts = (Array)context.Instance;
 					IEnumerator enumerator = default;
 					try
 					{
-						enumerator = array.GetEnumerator();
+						enumerator = selectedTexts.GetEnumerator();
 						while (enumerator.MoveNext())
 						{
 							text = (Text)enumerator.Current;
