@@ -67,26 +67,26 @@ namespace Autodesk.Map.IM.Forms
             add
             {
                 ComboBoxEventHandler handler = SelectionChangedEvent;
-                ComboBoxEventHandler handler2;
+                ComboBoxEventHandler comparand;
                 do
                 {
-                    handler2 = handler;
-                    ComboBoxEventHandler handler3 = (ComboBoxEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref this.SelectionChangedEvent, handler3, handler2);
+                    comparand = handler;
+                    ComboBoxEventHandler combined = (ComboBoxEventHandler)System.Delegate.Combine(comparand, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref this.SelectionChangedEvent, combined, comparand);
                 }
-                while ((object)handler != (object)handler2);
+                while ((object)handler != (object)comparand);
             }
             remove
             {
                 ComboBoxEventHandler handler = SelectionChangedEvent;
-                ComboBoxEventHandler handler2;
+                ComboBoxEventHandler comparand;
                 do
                 {
-                    handler2 = handler;
-                    ComboBoxEventHandler handler3 = (ComboBoxEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref this.SelectionChangedEvent, handler3, handler2);
+                    comparand = handler;
+                    ComboBoxEventHandler remaining = (ComboBoxEventHandler)System.Delegate.Remove(comparand, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref this.SelectionChangedEvent, remaining, comparand);
                 }
-                while ((object)handler != (object)handler2);
+                while ((object)handler != (object)comparand);
             }
         }
 
@@ -112,26 +112,26 @@ namespace Autodesk.Map.IM.Forms
             add
             {
                 ComboBoxEventHandler handler = DrawItemEvent;
-                ComboBoxEventHandler handler2;
+                ComboBoxEventHandler comparand;
                 do
                 {
-                    handler2 = handler;
-                    ComboBoxEventHandler handler3 = (ComboBoxEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref this.DrawItemEvent, handler3, handler2);
+                    comparand = handler;
+                    ComboBoxEventHandler combined = (ComboBoxEventHandler)System.Delegate.Combine(comparand, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref this.DrawItemEvent, combined, comparand);
                 }
-                while ((object)handler != (object)handler2);
+                while ((object)handler != (object)comparand);
             }
             remove
             {
                 ComboBoxEventHandler handler = DrawItemEvent;
-                ComboBoxEventHandler handler2;
+                ComboBoxEventHandler comparand;
                 do
                 {
-                    handler2 = handler;
-                    ComboBoxEventHandler handler3 = (ComboBoxEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref this.DrawItemEvent, handler3, handler2);
+                    comparand = handler;
+                    ComboBoxEventHandler remaining = (ComboBoxEventHandler)System.Delegate.Remove(comparand, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref this.DrawItemEvent, remaining, comparand);
                 }
-                while ((object)handler != (object)handler2);
+                while ((object)handler != (object)comparand);
             }
         }
 

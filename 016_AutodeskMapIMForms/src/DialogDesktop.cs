@@ -571,28 +571,28 @@ namespace Autodesk.Map.IM.Forms
 				// Lock-free add: a new combined delegate is built and swapped in only if the field
 				// still holds the delegate it was built from. Otherwise it retries.
 				EventHandler eventHandler = ActivatedEvent;
-				EventHandler eventHandler2;
-				EventHandler eventHandler3;
+				EventHandler comparand;
+				EventHandler combined;
 				do
 				{
-					eventHandler2 = eventHandler;
-					eventHandler3 = (EventHandler)Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(ref ActivatedEvent, eventHandler3, eventHandler2);
+					comparand = eventHandler;
+					combined = (EventHandler)Delegate.Combine(comparand, value);
+					eventHandler = System.Threading.Interlocked.CompareExchange(ref ActivatedEvent, combined, comparand);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)eventHandler != comparand);
 			}
 			remove
 			{
 				EventHandler eventHandler = ActivatedEvent;
-				EventHandler eventHandler2;
-				EventHandler eventHandler3;
+				EventHandler comparand;
+				EventHandler remaining;
 				do
 				{
-					eventHandler2 = eventHandler;
-					eventHandler3 = (EventHandler)Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(ref ActivatedEvent, eventHandler3, eventHandler2);
+					comparand = eventHandler;
+					remaining = (EventHandler)Delegate.Remove(comparand, value);
+					eventHandler = System.Threading.Interlocked.CompareExchange(ref ActivatedEvent, remaining, comparand);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)eventHandler != comparand);
 			}
 		}
 
@@ -1002,20 +1002,19 @@ namespace Autodesk.Map.IM.Forms
 
 		private void InitContextMenu()
 		{
-			System.Collections.Hashtable hashtable2;
+			System.Collections.Hashtable menuFilter;
 			// Each toolbar id can carry a filter table in the document. Without one, an empty
 			// table is applied.
 			if (mDialog.Document.DialogToolBarFilters.ContainsKey(mDialog.ToolBarId))
 			{
-				System.Collections.Hashtable hashtable = (System.Collections.Hashtable)mDialog.Document.DialogToolBarFilters[mDialog.ToolBarId];
-				hashtable2 = hashtable;
+				menuFilter = (System.Collections.Hashtable)mDialog.Document.DialogToolBarFilters[mDialog.ToolBarId];
 			}
 			else
 			{
-				hashtable2 = new System.Collections.Hashtable();
+				menuFilter = new System.Collections.Hashtable();
 			}
 			Dialog.ContextMenu.MenuItems.Reset();
-			Dialog.ContextMenu.MenuItems.SetFilter(hashtable2);
+			Dialog.ContextMenu.MenuItems.SetFilter(menuFilter);
 			ctl_MasterContainer.ContextMenuStrip = Dialog.ContextMenu.CreateContextMenuStrip();
 		}
 
@@ -2018,14 +2017,14 @@ namespace Autodesk.Map.IM.Forms
 			Autodesk.Map.IM.Forms.Desktop.TabCtrlPage tabCtrlPage = null;
 			foreach (DialogTabPage tabPage in mDialog.TabPages)
 			{
-				Autodesk.Map.IM.Forms.Desktop.TabCtrlPage tabCtrlPage2 = ctl_MainTab.TabPages.Add();
-				tabCtrlPage = tabCtrlPage2;
-				tabCtrlPage2.Text = tabPage.Text;
-				tabCtrlPage2.AutoScroll = true;
-				tabCtrlPage2.Enabled = true;
+				Autodesk.Map.IM.Forms.Desktop.TabCtrlPage newPage = ctl_MainTab.TabPages.Add();
+				tabCtrlPage = newPage;
+				newPage.Text = tabPage.Text;
+				newPage.AutoScroll = true;
+				newPage.Enabled = true;
 				if (tabPage.IsSuspendedForCurrentUser)
 				{
-					tabCtrlPage2.Visible = false;
+					newPage.Visible = false;
 				}
 			}
 			// The grid goes on the last page created. RefreshGrid and RefreshRegisterControls both

@@ -376,17 +376,17 @@ namespace Autodesk.Map.IM.Forms
 							eventSender.SelectedNode = treeNode;
 						}
 					}
-					var application1 = Application.Active;
+					var application = Application.Active;
 					try
 					{
 						if (!menuItem.Enabled)
 						{
-							string functionNotAvailableInThisContext1 = Resources.FunctionNotAvailableInThisContext;
+							string functionNotAvailableInThisContext = Resources.FunctionNotAvailableInThisContext;
 							if (IsWeb() && Operators.CompareString(menuItem.Web.EnabledMessage, "", false) > 0)
 							{
-								functionNotAvailableInThisContext1 = menuItem.Web.EnabledMessage;
+								functionNotAvailableInThisContext = menuItem.Web.EnabledMessage;
 							}
-							application1?.MessageBox(functionNotAvailableInThisContext1);
+							application?.MessageBox(functionNotAvailableInThisContext);
 						}
 						else
 						{
@@ -399,13 +399,13 @@ namespace Autodesk.Map.IM.Forms
 						string description = Information.Err().Description;
 						try
 						{
-							if (application1 != null)
+							if (application != null)
 							{
 								PlugIn nullable = (PlugIn)NewLateBinding.LateGet(menuItem._Internal.Parent, null, "PlugIn", new object[0], null, null, null);
 								description = "\r\n";
 								description = description + nullable.ShortInfo;
 								description = description + "ItemName: " + menuItem._Internal.ItemName + "\r\n";
-								application1.LogFile.WriteLine(ex.Message + "\r\n" + description);
+								application.LogFile.WriteLine(ex.Message + "\r\n" + description);
 							}
 						}
 						catch (System.Exception exception7)

@@ -64,24 +64,24 @@ public class ToolBar : GuidBase, IDisposable
 				break;
 			}
 		}
-		Hashtable hashtable = (Hashtable)allBarItems[Name];
-		if (hashtable == null)
+		Hashtable barItems = (Hashtable)allBarItems[Name];
+		if (barItems == null)
 		{
 			// A table created here is stored in allBarItems, so later calls for this bar share it.
-			hashtable = new Hashtable();
-			allBarItems[Name] = hashtable;
+			barItems = new Hashtable();
+			allBarItems[Name] = barItems;
 		}
-		Hashtable hashtable2;
+		Hashtable filterItems;
 		if (allBarFilters.ContainsKey(Name))
 		{
-			hashtable2 = (Hashtable)allBarFilters[Name];
+			filterItems = (Hashtable)allBarFilters[Name];
 		}
 		else
 		{
 			// The first call for a bar name registers its filter table; later calls for the same
 			// name skip the bar insert.
-			hashtable2 = new Hashtable();
-			allBarFilters.Add(Name, hashtable2);
+			filterItems = new Hashtable();
+			allBarFilters.Add(Name, filterItems);
 			if (barId == 0L)
 			{
 				Autodesk.Map.IM.Data.Sys.Forms.ToolBar toolBar = new Autodesk.Map.IM.Data.Sys.Forms.ToolBar();
@@ -92,7 +92,7 @@ public class ToolBar : GuidBase, IDisposable
 			}
 		}
 		// A "ROOT" filter entry makes the whole bar unavailable.
-		mIsAvailable = !hashtable2.ContainsKey("ROOT");
+		mIsAvailable = !filterItems.ContainsKey("ROOT");
 		foreach (ToolBarButton button in Buttons)
 		{
 			// Unnamed buttons are neither registered nor changed in visibility.
@@ -102,9 +102,9 @@ public class ToolBar : GuidBase, IDisposable
 			}
 			// Names already in the bar table are not inserted again, so each name is written at
 			// most once.
-			if (!hashtable.ContainsKey(button._Internal.Name))
+			if (!barItems.ContainsKey(button._Internal.Name))
 			{
-				hashtable.Add(button._Internal.Name, button.Text);
+				barItems.Add(button._Internal.Name, button.Text);
 				Autodesk.Map.IM.Data.Sys.Forms.ToolBarItem toolBarItem = new Autodesk.Map.IM.Data.Sys.Forms.ToolBarItem();
 				Autodesk.Map.IM.Data.Sys.Forms.ToolBarItemList toolBarItemList = new Autodesk.Map.IM.Data.Sys.Forms.ToolBarItemList(connectionTools.Connection);
 				// Uses the ID found above, or the ID of a bar just added to toolBarList.
@@ -118,10 +118,10 @@ public class ToolBar : GuidBase, IDisposable
 				toolBarItemList.Add(toolBarItem);
 			}
 			// A button is hidden exactly when its name is a key in the bar's filter table.
-			button._Internal.Visible = !hashtable2.ContainsKey(button._Internal.Name);
+			button._Internal.Visible = !filterItems.ContainsKey(button._Internal.Name);
 			if (button.DropDownButtons.Count > 0)
 			{
-				InitChildFilterApplication(button, connectionTools, hashtable, barId, hashtable2);
+				InitChildFilterApplication(button, connectionTools, barItems, barId, filterItems);
 			}
 		}
 	}
@@ -130,21 +130,21 @@ public class ToolBar : GuidBase, IDisposable
 	{
 		// tableName is concatenated into the SQL text; item rows go to tableName + "_ITEM".
 		long barId = connectionTools.LngValue("select id from " + tableName + " where name=:p1", 0L, Name);
-		Hashtable hashtable = (Hashtable)allBarItems[Name];
-		if (hashtable == null)
+		Hashtable barItems = (Hashtable)allBarItems[Name];
+		if (barItems == null)
 		{
-			hashtable = new Hashtable();
-			allBarItems[Name] = hashtable;
+			barItems = new Hashtable();
+			allBarItems[Name] = barItems;
 		}
-		Hashtable hashtable2;
+		Hashtable filterItems;
 		if (allBarFilters.ContainsKey(Name))
 		{
-			hashtable2 = (Hashtable)allBarFilters[Name];
+			filterItems = (Hashtable)allBarFilters[Name];
 		}
 		else
 		{
-			hashtable2 = new Hashtable();
-			allBarFilters.Add(Name, hashtable2);
+			filterItems = new Hashtable();
+			allBarFilters.Add(Name, filterItems);
 			// A missing bar gets the next ID and is inserted first, so the item rows below can
 			// reference it.
 			if (barId == 0L)
@@ -158,7 +158,7 @@ public class ToolBar : GuidBase, IDisposable
 				recordWriter.Insert();
 			}
 		}
-		mIsAvailable = !hashtable2.ContainsKey("ROOT");
+		mIsAvailable = !filterItems.ContainsKey("ROOT");
 		IEnumerator enumerator = default(IEnumerator);
 		try
 		{
@@ -170,9 +170,9 @@ public class ToolBar : GuidBase, IDisposable
 				{
 					continue;
 				}
-				if (!hashtable.ContainsKey(toolBarButton._Internal.Name))
+				if (!barItems.ContainsKey(toolBarButton._Internal.Name))
 				{
-					hashtable.Add(toolBarButton._Internal.Name, toolBarButton.Text);
+					barItems.Add(toolBarButton._Internal.Name, toolBarButton.Text);
 					RecordWriter recordWriter2 = new RecordWriter(connectionTools.Connection, tableName + "_ITEM");
 					recordWriter2.Clear();
 					recordWriter2.Write("id", System.Guid.NewGuid().ToString());
@@ -183,10 +183,10 @@ public class ToolBar : GuidBase, IDisposable
 					recordWriter2.Write("picturefile", toolBarButton.PictureFile);
 					recordWriter2.Insert();
 				}
-				toolBarButton._Internal.Visible = !hashtable2.ContainsKey(toolBarButton._Internal.Name);
+				toolBarButton._Internal.Visible = !filterItems.ContainsKey(toolBarButton._Internal.Name);
 				if (toolBarButton.DropDownButtons.Count > 0)
 				{
-					InitChildFilterDocument(toolBarButton, tableName, connectionTools, hashtable, barId, hashtable2);
+					InitChildFilterDocument(toolBarButton, tableName, connectionTools, barItems, barId, filterItems);
 				}
 			}
 		}

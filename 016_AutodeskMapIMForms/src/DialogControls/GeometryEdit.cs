@@ -551,7 +551,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     // Rows before the first marker go to the outer ring. Each later marker closes
                     // the previous hole and starts a new one.
                     LineString lip = new Polygon();
-                    Polygon lip2 = null;
+                    Polygon hole = null;
 
                     string sitem;
                     foreach (object item in ListCoordinates.Items)
@@ -559,11 +559,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         sitem = Conversions.ToString(item);
                         if (string.Compare(sitem, My.Resources.Resources.HoleInPolygon, false) == 0)
                         {
-                            if (lip2 is not null)
+                            if (hole is not null)
                             {
                                 try
                                 {
-                                    ((Polygon) lip).AddHole(lip2);
+                                    ((Polygon) lip).AddHole(hole);
                                 }
                                 catch (System.Exception ex)
                                 {
@@ -574,7 +574,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                                 }
                             }
 
-                            lip2 = new Polygon();
+                            hole = new Polygon();
                         }
                         else
                         {
@@ -594,19 +594,19 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             else
                                 lp.Interpretation = (Interpretations) Conversions.ToInteger(Enum.Parse(typeof(Interpretations), words[3].Trim()));
 
-                            if (lip2 is null)
+                            if (hole is null)
                                 lip.Add(lp);
                             else
-                                lip2.Add(lp);
+                                hole.Add(lp);
                         }
                     }
 
                     // The last hole has no marker after it, so it is added here after the loop.
-                    if (lip2 is not null)
+                    if (hole is not null)
                     {
                         try
                         {
-                            ((Polygon) lip).AddHole(lip2);
+                            ((Polygon) lip).AddHole(hole);
                         }
                         catch (System.Exception ex)
                         {

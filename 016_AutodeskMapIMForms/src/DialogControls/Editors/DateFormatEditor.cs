@@ -43,12 +43,12 @@ public class DateFormatEditor : UITypeEditor
         {
             return null;
         }
-        TextBox textBox2 = list[0];
+        TextBox firstTextBox = list[0];
         // Only the first text box's column type is checked. The others receive its format whatever
         // their column type.
-        if (textBox2.ColumnDefinition.Type == DataType.Date)
+        if (firstTextBox.ColumnDefinition.Type == DataType.Date)
         {
-            dateFormatDialog.Init(textBox2);
+            dateFormatDialog.Init(firstTextBox);
         }
         else
         {
@@ -63,11 +63,11 @@ public class DateFormatEditor : UITypeEditor
                 TextBox item = enumerator.Current;
                 // The first box is the source, so it is skipped. After a cancel, the others still
                 // take its current format.
-                if (Information.IsNothing(item) || textBox2.Equals(item))
+                if (Information.IsNothing(item) || firstTextBox.Equals(item))
                 {
                     continue;
                 }
-                item.DateFormat = textBox2.DateFormat;
+                item.DateFormat = firstTextBox.DateFormat;
             }
         }
         finally
