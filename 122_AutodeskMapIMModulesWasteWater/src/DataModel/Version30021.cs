@@ -105,10 +105,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             FeatureClass manholeFC = TBConnection.FeatureClasses["WW_MANHOLE"];
             // HEIGHT is dropped from WW_MANHOLE together with its data; nothing is copied before
             // removal.
-            Attribute attrHeight1 = manholeFC.Attributes["HEIGHT"];
-            if (null != attrHeight1)
+            Attribute manholeAttrHeight = manholeFC.Attributes["HEIGHT"];
+            if (null != manholeAttrHeight)
             {
-                manholeFC.Attributes.Remove(attrHeight1);
+                manholeFC.Attributes.Remove(manholeAttrHeight);
             }
             SendUpdateInfoMessage(Autodesk.Map.IM.Modules.WasteWater.Properties.Resources.AttributesForFeatureClassAdded, manholeFC.Caption);
         }

@@ -1125,9 +1125,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                     }
                 }                
             }
-            var fcInfo2 = new FeatureClassToMatchInformation(fc);
-            node.GetSubnodes().Add(fcInfo2);
-            return fcInfo2;
+            var newFcInfo = new FeatureClassToMatchInformation(fc);
+            node.GetSubnodes().Add(newFcInfo);
+            return newFcInfo;
         }
         private ICollection<IFeatureToMatch> GetSelectedFeaturesToMatch()
         {

@@ -761,26 +761,26 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         /// </summary>
         private void CreateLabelsAndButtons(List<Label> codeLabels, List<Label> positionLabels, List<Button> picButtons, int count)
         {
-            Label label;
-            Label label2;
-            Button button2;
+            Label positionLabel;
+            Label codeLabel;
+            Button picButton;
             while (count > codeLabels.Count)
             {
-                label = new Label();
-                label2 = new Label();
-                this.Controls.Add(label);
-                this.Controls.Add(label2);
-                codeLabels.Add(label2);
-                positionLabels.Add(label);
-                InitializeLabel(label, label2);
+                positionLabel = new Label();
+                codeLabel = new Label();
+                this.Controls.Add(positionLabel);
+                this.Controls.Add(codeLabel);
+                codeLabels.Add(codeLabel);
+                positionLabels.Add(positionLabel);
+                InitializeLabel(positionLabel, codeLabel);
             }
 
             while (count > picButtons.Count)
             {
-                button2 = new Button();
-                picButtons.Add(button2);
-                this.Controls.Add(button2);
-                InitializePictureButton(button2);
+                picButton = new Button();
+                picButtons.Add(picButton);
+                this.Controls.Add(picButton);
+                InitializePictureButton(picButton);
             }
         }
 

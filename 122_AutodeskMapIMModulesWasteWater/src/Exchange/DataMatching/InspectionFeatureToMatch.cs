@@ -58,8 +58,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 		protected override void SetValuesOfSpecialAttributes(Feature f, IDictionary<long, long> fidMapping)
 		{
 			var attribute = this.Feature.Attributes["INSPECTION_GROUP"];
-			var attribute2 = f.Attributes["INSPECTION_GROUP"];
-			if (attribute == null || attribute2 == null)
+			var mainGroupAttribute = f.Attributes["INSPECTION_GROUP"];
+			if (attribute == null || mainGroupAttribute == null)
 			{
 				// A feature class without INSPECTION_GROUP is left unchanged.
 				return;
@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 					inspectionGroupInMain = f.FeatureClass.Connection.GetNextID("WW_INSPECTION_GROUP_S");
 					oldGroupIdToNewGroupId.Add(key, inspectionGroupInMain);
 				}
-				attribute2.Value = inspectionGroupInMain;
+				mainGroupAttribute.Value = inspectionGroupInMain;
 			}
 		}
 
