@@ -128,8 +128,8 @@ namespace Autodesk.Pelvotor.Api
 
       // The handle is always cleared, whatever the ownership, so later calls see a disposed object
       // instead of a dangling pointer.
-      IntPtr reserved_1 = (IntPtr)(0);
-      NativeHandleImpl.SetHandle(this, reserved_1);
+      IntPtr nullHandle = (IntPtr)(0);
+      NativeHandleImpl.SetHandle(this, nullHandle);
       GC.KeepAlive(this);
     }
 

@@ -331,15 +331,15 @@ namespace Autodesk.Pelvotor.Api
 				throw new ArgumentException (
 					"Argument 'point1' has been Disposed",
 					"point1");
-			void* cpoint0 = (void*) NativeHandleImpl.GetHandle (point0);
+			void* point0Ptr = (void*) NativeHandleImpl.GetHandle (point0);
 			bool result;
 
-			void* cpoint1 = (void*) NativeHandleImpl.GetHandle (point1);
+			void* point1Ptr = (void*) NativeHandleImpl.GetHandle (point1);
 			// Uses the application's default tolerance. For example, two points that differ by
 			// less than that amount in each coordinate can compare equal here while Equals returns
 			// false.
 			double tolerance = NativeMethods.GetDefaultTolerance ();
-			result = NativeMethods.Pos2fTolerantEquals ((LcLPos2f*) cpoint0, (LcLPos2f*) cpoint1, tolerance)
+			result = NativeMethods.Pos2fTolerantEquals ((LcLPos2f*) point0Ptr, (LcLPos2f*) point1Ptr, tolerance)
 			            ;
 			GC.KeepAlive (point0);
 			GC.KeepAlive (point1);
@@ -366,11 +366,11 @@ namespace Autodesk.Pelvotor.Api
 				throw new ArgumentException (
 					"Argument 'point1' has been Disposed",
 					"point1");
-			void* cpoint0 = (void*) NativeHandleImpl.GetHandle (point0);
+			void* point0Ptr = (void*) NativeHandleImpl.GetHandle (point0);
 			bool result;
 
-			void* cpoint1 = (void*) NativeHandleImpl.GetHandle (point1);
-			result = NativeMethods.Pos2fTolerantEquals ((LcLPos2f*) cpoint0, (LcLPos2f*) cpoint1, tolerance
+			void* point1Ptr = (void*) NativeHandleImpl.GetHandle (point1);
+			result = NativeMethods.Pos2fTolerantEquals ((LcLPos2f*) point0Ptr, (LcLPos2f*) point1Ptr, tolerance
 			                   );
 			GC.KeepAlive (point0);
 			GC.KeepAlive (point1);

@@ -629,8 +629,8 @@ namespace Autodesk.Pelvotor.Api
 			{
 				throw new ArgumentException("Cannot transfer ownership from argument 'rule' to this", "rule");
 			}
-			LcOpRule* rule2 = (LcOpRule*)(void*)NativeHandleImpl.GetHandle(rule);
-			ptr->InsertAt(i, rule2);
+			LcOpRule* rulePtr = (LcOpRule*)(void*)NativeHandleImpl.GetHandle(rule);
+			ptr->InsertAt(i, rulePtr);
 			GC.KeepAlive(i);
 			GC.KeepAlive(rule);
 			GC.KeepAlive(this);

@@ -136,20 +136,20 @@ namespace Autodesk.Pelvotor.Api.Interop
       // The link pointer is read from the field 4 bytes into the model item's native object, which
       // assumes 32-bit pointers.
       LcOaPathLink* pathLinkPtr = ((LcOaPathLink*)(*((IntPtr*)((byte*)((void*)NativeHandleImpl.GetHandle(link)) + 4))));
-      bool nativeRetVal2;
+      bool contains;
         // The native result is a byte; any non-zero value is treated as true.
-        byte retval3 = Internal_ApiNative.NativeCalls.PathLinkSetContains((((global::LcOaPathLinkSet*)thisPtr)), ((LcOaPathLink*)pathLinkPtr));
-        int tmpRetVal4;
-        if (0 == retval3)
+        byte nativeContains = Internal_ApiNative.NativeCalls.PathLinkSetContains((((global::LcOaPathLinkSet*)thisPtr)), ((LcOaPathLink*)pathLinkPtr));
+        int containsValue;
+        if (0 == nativeContains)
         {
-          tmpRetVal4 = 0;
+          containsValue = 0;
         }
         else
         {
-          tmpRetVal4 = 1;
+          containsValue = 1;
         }
-              nativeRetVal2 = 0 != tmpRetVal4;
-      return nativeRetVal2;
+              contains = 0 != containsValue;
+      return contains;
     }
 
     public unsafe void Clear()

@@ -212,8 +212,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       var ret = __Internal.OptionSetGetFindSelection((global::LcOpOptionSet*) thisPtr, index);
       var __ret = ret;
       GC.KeepAlive(index);
-      var __ret0 = Selection.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
-      return __ret0;
+      var wrapper = Selection.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
+      return wrapper;
     }
 
     /// <summary>
@@ -228,8 +228,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       var ret = __Internal.OptionSetEditFindSelection((global::LcOpOptionSet*) thisPtr, index);
       var __ret = ret;
       GC.KeepAlive(index);
-      var __ret0 = Selection.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
-      return __ret0;
+      var wrapper = Selection.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
+      return wrapper;
     }
 
     public void SetFindSelection(int index, Selection selection)
@@ -277,8 +277,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       var ret = __Internal.OptionSetGetElementItemPath((global::LcOpOptionSet*) thisPtr, index);
       var __ret = ret;
       GC.KeepAlive(index);
-      var __ret0 = SavedItemReference.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
-      return __ret0;
+      var wrapper = SavedItemReference.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
+      return wrapper;
     }
 
     public SavedItemReference EditElementItemPath(int index)
@@ -289,8 +289,8 @@ namespace Autodesk.Pelvotor.Api.Interop
       var ret = __Internal.OptionSetEditElementItemPath((global::LcOpOptionSet*) thisPtr, index);
       var __ret = ret;
       GC.KeepAlive(index);
-      var __ret0 = SavedItemReference.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
-      return __ret0;
+      var wrapper = SavedItemReference.InternalCreator((IntPtr) __ret, NativeHandleOwnership.eEXTERNAL, this);
+      return wrapper;
     }
 
     public void SetElementItemPath(int index, SavedItemReference path)

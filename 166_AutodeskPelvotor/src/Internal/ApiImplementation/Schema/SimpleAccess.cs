@@ -59,9 +59,9 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
         public sealed override int GetHashCode()
         {
             int hash = Field.GetHashCode();
-            int hash2 = SimpleValue.GetHashCode() ^ hash;
+            int combinedHash = SimpleValue.GetHashCode() ^ hash;
             GC.KeepAlive(this);
-            return hash2;
+            return combinedHash;
         }
 
         /// <summary>
