@@ -153,9 +153,9 @@ namespace Autodesk.Map.IM.Forms.Report
 			string directory = "0";
 			// ShellExecute returns a value above 32 on success; 32 or less is an error code. The
 			// working directory is restored afterwards either way.
-			bool value = ShellExecute(0, ref operation, ref filename, ref parameters, ref directory, showNormal) > 32;
+			bool opened = ShellExecute(0, ref operation, ref filename, ref parameters, ref directory, showNormal) > 32;
 			System.Environment.CurrentDirectory = saveCurDir;
-			return value;
+			return opened;
 		}
 	}
 }

@@ -615,11 +615,11 @@ namespace Autodesk.Map.IM.Forms.Report
             {
                 string key = recordReader.StrValue("DIRECTORYNAME");
                 key = key.Trim().ToUpper();
-                string value = recordReader.StrValue("ALIASNAME");
-                value = value.Trim();
+                string alias = recordReader.StrValue("ALIASNAME");
+                alias = alias.Trim();
                 if (!mDirectoryAliases.ContainsKey(key))
                 {
-                    mDirectoryAliases.Add(key, value);
+                    mDirectoryAliases.Add(key, alias);
                 }
             }
             recordReader.Close();

@@ -519,9 +519,9 @@ namespace Autodesk.Map.IM.Forms.Report
 			string operation = "OPEN";
 			string parameters = "0";
 			string directory = "0";
-			bool value = (ShellExecute(0, ref operation, ref filename, ref parameters, ref directory, showNormal) > 32);
+			bool opened = (ShellExecute(0, ref operation, ref filename, ref parameters, ref directory, showNormal) > 32);
 			System.Environment.CurrentDirectory = SaveCurDir;
-			return value;
+			return opened;
 		}
 
 		/// <summary>

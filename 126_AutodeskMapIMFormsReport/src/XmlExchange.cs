@@ -711,11 +711,11 @@ public class XmlExchange
         statusForm.Show();
 
         // The status form cannot be cancelled, so LoadAll always runs to the end once started.
-        var value = LoadAll(dataSet);
+        var loaded = LoadAll(dataSet);
 
         statusForm.Close();
 
-        return value;
+        return loaded;
     }
 
     public bool LoadAll(DataSet newDataSet)

@@ -73,19 +73,17 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         {
             get
             {
-                int result;
-                int value;
-                value = 0;
+                int height;
+                height = 0;
                 foreach (Zone zone in Zones)
                 {
-                    value = checked(value + zone.AreaHeight);
+                    height = checked(height + zone.AreaHeight);
                 }
                 foreach (Group group in Groups)
                 {
-                    value = checked(value + group.AreaHeight);
+                    height = checked(height + group.AreaHeight);
                 }
-                result = value;
-                return result;
+                return height;
             }
         }
 

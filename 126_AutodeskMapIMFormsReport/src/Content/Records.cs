@@ -41,9 +41,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
 
         public int IndexOf(Record value)
         {
-            int result;
-            result = mItems.IndexOf(value);
-            return result;
+            return mItems.IndexOf(value);
         }
         public string Sql
         {
@@ -80,9 +78,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         {
             get
             {
-                int result;
-                result = mItems.Count;
-                return result;
+                return mItems.Count;
             }
         }
 
@@ -95,15 +91,13 @@ namespace Autodesk.Map.IM.Forms.Report.Content
         {
             get
             {
-                int result;
-                int value;
-                value = 0;
+                int height;
+                height = 0;
                 foreach (Record record in mItems)
                 {
-                    value = checked(value + record.AreaHeight);
+                    height = checked(height + record.AreaHeight);
                 }
-                result = value;
-                return result;
+                return height;
             }
         }
 
