@@ -362,16 +362,16 @@ namespace Autodesk.Map.IM.Forms
 			{
 				// Unhooks the handler from the old event before hooking the new one, so replacing
 				// the event never runs the handler twice.
-				Events.WebEventHandler temp1 = WebPageUp_Execute;
+				Events.WebEventHandler handler = WebPageUp_Execute;
 				if (_WebPageUp != null)
 				{
-					_WebPageUp.Execute -= temp1;
+					_WebPageUp.Execute -= handler;
 				}
 
 				_WebPageUp = value;
 				if (_WebPageUp != null)
 				{
-					_WebPageUp.Execute += temp1;
+					_WebPageUp.Execute += handler;
 				}
 			}
 		}
@@ -386,16 +386,16 @@ namespace Autodesk.Map.IM.Forms
 			set
 			{
 
-				Events.WebEventHandler temp1 = WebPageDown_Execute;
+				Events.WebEventHandler handler = WebPageDown_Execute;
 				if (_WebPageDown != null)
 				{
-					_WebPageDown.Execute -= temp1;
+					_WebPageDown.Execute -= handler;
 				}
 
 				_WebPageDown = value;
 				if (_WebPageDown != null)
 				{
-					_WebPageDown.Execute += temp1;
+					_WebPageDown.Execute += handler;
 				}
 			}
 		}
@@ -410,16 +410,16 @@ namespace Autodesk.Map.IM.Forms
 			set
 			{
 
-				Events.WebEventHandler temp1 = WebCaptionClick_Execute;
+				Events.WebEventHandler handler = WebCaptionClick_Execute;
 				if (_WebCaptionClick != null)
 				{
-					_WebCaptionClick.Execute -= temp1;
+					_WebCaptionClick.Execute -= handler;
 				}
 
 				_WebCaptionClick = value;
 				if (_WebCaptionClick != null)
 				{
-					_WebCaptionClick.Execute += temp1;
+					_WebCaptionClick.Execute += handler;
 				}
 			}
 		}
@@ -434,16 +434,16 @@ namespace Autodesk.Map.IM.Forms
 			set
 			{
 
-				Events.WebEventHandler temp1 = WebRowClick_Execute;
+				Events.WebEventHandler handler = WebRowClick_Execute;
 				if (_WebRowClick != null)
 				{
-					_WebRowClick.Execute -= temp1;
+					_WebRowClick.Execute -= handler;
 				}
 
 				_WebRowClick = value;
 				if (_WebRowClick != null)
 				{
-					_WebRowClick.Execute += temp1;
+					_WebRowClick.Execute += handler;
 				}
 			}
 		}

@@ -42,16 +42,16 @@ namespace Autodesk.Map.IM.Forms
                 // so exactly one instance is wired. Synchronized locks the dialog instance while
                 // this happens.
                 EventHandler handler = ButtonClose_Click;
-                Button temp0 = _ButtonClose;
-                if (temp0 is not null)
+                Button button = _ButtonClose;
+                if (button is not null)
                 {
-                    temp0.Click -= handler;
+                    button.Click -= handler;
                 }
                 _ButtonClose = value;
-                temp0 = _ButtonClose;
-                if (temp0 is not null)
+                button = _ButtonClose;
+                if (button is not null)
                 {
-                    temp0.Click += handler;
+                    button.Click += handler;
                 }
             }
         }
@@ -81,16 +81,16 @@ namespace Autodesk.Map.IM.Forms
             set
             {
                 EventHandler handler = ButtonOK_Click;
-                Button temp0 = _ButtonOK;
-                if (temp0 is not null)
+                Button button = _ButtonOK;
+                if (button is not null)
                 {
-                    temp0.Click -= handler;
+                    button.Click -= handler;
                 }
                 _ButtonOK = value;
-                temp0 = _ButtonOK;
-                if (temp0 is not null)
+                button = _ButtonOK;
+                if (button is not null)
                 {
-                    temp0.Click += handler;
+                    button.Click += handler;
                 }
             }
         }
@@ -115,16 +115,16 @@ namespace Autodesk.Map.IM.Forms
             set
             {
                 EventHandler handler = ListRef_DoubleClick;
-                ListBox temp0 = _ListRef;
-                if (temp0 is not null)
+                ListBox listBox = _ListRef;
+                if (listBox is not null)
                 {
-                    temp0.DoubleClick -= handler;
+                    listBox.DoubleClick -= handler;
                 }
                 _ListRef = value;
-                temp0 = _ListRef;
-                if (temp0 is not null)
+                listBox = _ListRef;
+                if (listBox is not null)
                 {
-                    temp0.DoubleClick += handler;
+                    listBox.DoubleClick += handler;
                 }
             }
         }

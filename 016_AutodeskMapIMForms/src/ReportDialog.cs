@@ -90,16 +90,16 @@ namespace Autodesk.Map.IM.Forms
             set
             {
                 EventHandler handler = mnuRemove_Click;
-                ToolStripMenuItem temp0 = _mnuRemove;
-                if (temp0 is not null)
+                ToolStripMenuItem menuItem = _mnuRemove;
+                if (menuItem is not null)
                 {
-                    temp0.Click -= handler;
+                    menuItem.Click -= handler;
                 }
                 _mnuRemove = value;
-                temp0 = _mnuRemove;
-                if (temp0 is not null)
+                menuItem = _mnuRemove;
+                if (menuItem is not null)
                 {
-                    temp0.Click += handler;
+                    menuItem.Click += handler;
                 }
             }
         }
@@ -115,16 +115,16 @@ namespace Autodesk.Map.IM.Forms
             set
             {
                 EventHandler handler = btnHelp_Click;
-                Button temp0 = _btnHelp;
-                if (temp0 is not null)
+                Button button = _btnHelp;
+                if (button is not null)
                 {
-                    temp0.Click -= handler;
+                    button.Click -= handler;
                 }
                 _btnHelp = value;
-                temp0 = _btnHelp;
-                if (temp0 is not null)
+                button = _btnHelp;
+                if (button is not null)
                 {
-                    temp0.Click += handler;
+                    button.Click += handler;
                 }
             }
         }
@@ -140,16 +140,16 @@ namespace Autodesk.Map.IM.Forms
             set
             {
                 EventHandler handler = mnuEdit_Click;
-                ToolStripMenuItem temp0 = _mnuEdit;
-                if (temp0 is not null)
+                ToolStripMenuItem menuItem = _mnuEdit;
+                if (menuItem is not null)
                 {
-                    temp0.Click -= handler;
+                    menuItem.Click -= handler;
                 }
                 _mnuEdit = value;
-                temp0 = _mnuEdit;
-                if (temp0 is not null)
+                menuItem = _mnuEdit;
+                if (menuItem is not null)
                 {
-                    temp0.Click += handler;
+                    menuItem.Click += handler;
                 }
             }
         }
@@ -165,16 +165,16 @@ namespace Autodesk.Map.IM.Forms
             set
             {
                 EventHandler handler = ListReports_DoubleClick;
-                ListBox temp0 = _ListReports;
-                if (temp0 is not null)
+                ListBox listBox = _ListReports;
+                if (listBox is not null)
                 {
-                    temp0.DoubleClick -= handler;
+                    listBox.DoubleClick -= handler;
                 }
                 _ListReports = value;
-                temp0 = _ListReports;
-                if (temp0 is not null)
+                listBox = _ListReports;
+                if (listBox is not null)
                 {
-                    temp0.DoubleClick += handler;
+                    listBox.DoubleClick += handler;
                 }
             }
         }
@@ -204,16 +204,16 @@ namespace Autodesk.Map.IM.Forms
             set
             {
                 EventHandler handler = ButtonOK_Click;
-                Button temp0 = _ButtonOK;
-                if (temp0 is not null)
+                Button button = _ButtonOK;
+                if (button is not null)
                 {
-                    temp0.Click -= handler;
+                    button.Click -= handler;
                 }
                 _ButtonOK = value;
-                temp0 = _ButtonOK;
-                if (temp0 is not null)
+                button = _ButtonOK;
+                if (button is not null)
                 {
-                    temp0.Click += handler;
+                    button.Click += handler;
                 }
             }
         }
@@ -229,16 +229,16 @@ namespace Autodesk.Map.IM.Forms
             set
             {
                 EventHandler handler = ButtonCancel_Click;
-                Button temp0 = _ButtonCancel;
-                if (temp0 is not null)
+                Button button = _ButtonCancel;
+                if (button is not null)
                 {
-                    temp0.Click -= handler;
+                    button.Click -= handler;
                 }
                 _ButtonCancel = value;
-                temp0 = _ButtonCancel;
-                if (temp0 is not null)
+                button = _ButtonCancel;
+                if (button is not null)
                 {
-                    temp0.Click += handler;
+                    button.Click += handler;
                 }
             }
         }

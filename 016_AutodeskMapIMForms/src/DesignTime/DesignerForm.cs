@@ -251,14 +251,14 @@ internal class DesignerForm : System.Windows.Forms.UserControl {
             // Each setter moves its handlers from the old instance to the new one. Removal works
             // because delegates for the same method and target compare equal.
             EventHandler handler = new EventHandler(this.PanelMain_SizeChanged);
-            System.Windows.Forms.Panel temp1 = this._PanelMain;
-            if (temp1 != null) {
-                temp1.SizeChanged -= handler;
+            System.Windows.Forms.Panel panel = this._PanelMain;
+            if (panel != null) {
+                panel.SizeChanged -= handler;
             }
             this._PanelMain = value;
-            temp1 = this._PanelMain;
-            if (temp1 != null) {
-                temp1.SizeChanged += handler;
+            panel = this._PanelMain;
+            if (panel != null) {
+                panel.SizeChanged += handler;
             }
         }
     }
@@ -270,18 +270,18 @@ internal class DesignerForm : System.Windows.Forms.UserControl {
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         set {
-            MouseEventHandler handler = new MouseEventHandler(this.PanelCorner_MouseDown);
-            MouseEventHandler handler2 = new MouseEventHandler(this.PanelCorner_MouseMove);
-            System.Windows.Forms.Panel temp1 = this._PanelCorner;
-            if (temp1 != null) {
-                temp1.MouseDown -= handler;
-                temp1.MouseMove -= handler2;
+            MouseEventHandler mouseDownHandler = new MouseEventHandler(this.PanelCorner_MouseDown);
+            MouseEventHandler mouseMoveHandler = new MouseEventHandler(this.PanelCorner_MouseMove);
+            System.Windows.Forms.Panel panel = this._PanelCorner;
+            if (panel != null) {
+                panel.MouseDown -= mouseDownHandler;
+                panel.MouseMove -= mouseMoveHandler;
             }
             this._PanelCorner = value;
-            temp1 = this._PanelCorner;
-            if (temp1 != null) {
-                temp1.MouseDown += handler;
-                temp1.MouseMove += handler2;
+            panel = this._PanelCorner;
+            if (panel != null) {
+                panel.MouseDown += mouseDownHandler;
+                panel.MouseMove += mouseMoveHandler;
             }
         }
     }
@@ -293,18 +293,18 @@ internal class DesignerForm : System.Windows.Forms.UserControl {
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         set {
-            MouseEventHandler handler = new MouseEventHandler(this.PanelBottom_MouseDown);
-            MouseEventHandler handler2 = new MouseEventHandler(this.PanelBottom_MouseMove);
-            System.Windows.Forms.Panel temp1 = this._PanelBottom;
-            if (temp1 != null) {
-                temp1.MouseDown -= handler;
-                temp1.MouseMove -= handler2;
+            MouseEventHandler mouseDownHandler = new MouseEventHandler(this.PanelBottom_MouseDown);
+            MouseEventHandler mouseMoveHandler = new MouseEventHandler(this.PanelBottom_MouseMove);
+            System.Windows.Forms.Panel panel = this._PanelBottom;
+            if (panel != null) {
+                panel.MouseDown -= mouseDownHandler;
+                panel.MouseMove -= mouseMoveHandler;
             }
             this._PanelBottom = value;
-            temp1 = this._PanelBottom;
-            if (temp1 != null) {
-                temp1.MouseDown += handler;
-                temp1.MouseMove += handler2;
+            panel = this._PanelBottom;
+            if (panel != null) {
+                panel.MouseDown += mouseDownHandler;
+                panel.MouseMove += mouseMoveHandler;
             }
         }
     }
@@ -316,18 +316,18 @@ internal class DesignerForm : System.Windows.Forms.UserControl {
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         set {
-            MouseEventHandler handler = new MouseEventHandler(this.PanelRight_MouseDown);
-            MouseEventHandler handler2 = new MouseEventHandler(this.PanelRight_MouseMove);
-            System.Windows.Forms.Panel temp1 = this._PanelRight;
-            if (temp1 != null) {
-                temp1.MouseDown -= handler;
-                temp1.MouseMove -= handler2;
+            MouseEventHandler mouseDownHandler = new MouseEventHandler(this.PanelRight_MouseDown);
+            MouseEventHandler mouseMoveHandler = new MouseEventHandler(this.PanelRight_MouseMove);
+            System.Windows.Forms.Panel panel = this._PanelRight;
+            if (panel != null) {
+                panel.MouseDown -= mouseDownHandler;
+                panel.MouseMove -= mouseMoveHandler;
             }
             this._PanelRight = value;
-            temp1 = this._PanelRight;
-            if (temp1 != null) {
-                temp1.MouseDown += handler;
-                temp1.MouseMove += handler2;
+            panel = this._PanelRight;
+            if (panel != null) {
+                panel.MouseDown += mouseDownHandler;
+                panel.MouseMove += mouseMoveHandler;
             }
         }
     }
@@ -339,18 +339,18 @@ internal class DesignerForm : System.Windows.Forms.UserControl {
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         set {
-            PaintEventHandler handler = new PaintEventHandler(this.LabelText_Paint);
-            EventHandler handler2 = new EventHandler(this.LabelText_Click);
-            System.Windows.Forms.Label temp1 = this._LabelText;
-            if (temp1 != null) {
-                temp1.Paint -= handler;
-                temp1.Click -= handler2;
+            PaintEventHandler paintHandler = new PaintEventHandler(this.LabelText_Paint);
+            EventHandler clickHandler = new EventHandler(this.LabelText_Click);
+            System.Windows.Forms.Label label = this._LabelText;
+            if (label != null) {
+                label.Paint -= paintHandler;
+                label.Click -= clickHandler;
             }
             this._LabelText = value;
-            temp1 = this._LabelText;
-            if (temp1 != null) {
-                temp1.Paint += handler;
-                temp1.Click += handler2;
+            label = this._LabelText;
+            if (label != null) {
+                label.Paint += paintHandler;
+                label.Click += clickHandler;
             }
         }
     }

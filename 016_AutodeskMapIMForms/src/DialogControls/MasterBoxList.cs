@@ -44,14 +44,14 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			set
 			{
 				DropDownList.RowClickedEventHandler eventHandler = Grid_RowClicked;
-				DropDownList.ReadDataEventHandler eventHandler1 = Grid_ReadData;
+				DropDownList.ReadDataEventHandler handler = Grid_ReadData;
 				// Handlers are detached from the old grid before the new one is attached, so
 				// replacing the grid never leaves them on both.
 				var localUserGrid = withEventsField__Grid;
 				if (localUserGrid is not null)
 				{
 					localUserGrid.RowClicked -= eventHandler;
-					localUserGrid.ReadData -= eventHandler1;
+					localUserGrid.ReadData -= handler;
 				}
 
 				withEventsField__Grid = value;
@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				if (localUserGrid is not null)
 				{
 					localUserGrid.RowClicked += eventHandler;
-					localUserGrid.ReadData += eventHandler1;
+					localUserGrid.ReadData += handler;
 				}
 			}
 		}

@@ -43,13 +43,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 // Assigning this property moves the Click handler from the old button to the new
                 // one. Assign through the property, not the backing field, or clicks go unhandled.
                 EventHandler eventHandler = ctl_Button_Click;
-                var mButton1 = _mButton;
-                if (mButton1 != null)
-                    mButton1.Click -= eventHandler;
+                var oldButton = _mButton;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 _mButton = value;
-                var mButton2 = _mButton;
-                if (mButton2 != null)
-                    mButton2.Click += eventHandler;
+                var newButton = _mButton;
+                if (newButton != null)
+                    newButton.Click += eventHandler;
             }
         }
 
@@ -61,29 +61,29 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 // Same pattern for the text box. All five handlers are moved together when the box
                 // is replaced.
-                EventHandler eventHandler1 = mTextBox_DoubleClick;
-                KeyPressEventHandler eventHandler2 = ctl_TextBox_KeyPress;
-                KeyEventHandler eventHandler3 = mTextBox_KeyDown;
-                KeyEventHandler eventHandler4 = mTextBox_KeyUp;
-                MouseEventHandler eventHandler5 = ctl_TextBox_MouseDown;
-                var mTextBox1 = _mTextBox;
-                if (mTextBox1 != null)
+                EventHandler doubleClickHandler = mTextBox_DoubleClick;
+                KeyPressEventHandler keyPressHandler = ctl_TextBox_KeyPress;
+                KeyEventHandler keyDownHandler = mTextBox_KeyDown;
+                KeyEventHandler keyUpHandler = mTextBox_KeyUp;
+                MouseEventHandler mouseDownHandler = ctl_TextBox_MouseDown;
+                var oldTextBox = _mTextBox;
+                if (oldTextBox != null)
                 {
-                    mTextBox1.DoubleClick -= eventHandler1;
-                    mTextBox1.KeyPress -= eventHandler2;
-                    mTextBox1.KeyDown -= eventHandler3;
-                    mTextBox1.KeyUp -= eventHandler4;
-                    mTextBox1.MouseDown -= eventHandler5;
+                    oldTextBox.DoubleClick -= doubleClickHandler;
+                    oldTextBox.KeyPress -= keyPressHandler;
+                    oldTextBox.KeyDown -= keyDownHandler;
+                    oldTextBox.KeyUp -= keyUpHandler;
+                    oldTextBox.MouseDown -= mouseDownHandler;
                 }
                 _mTextBox = value;
-                var mTextBox2 = _mTextBox;
-                if (mTextBox2 != null)
+                var newTextBox = _mTextBox;
+                if (newTextBox != null)
                 {
-                    mTextBox2.DoubleClick += eventHandler1;
-                    mTextBox2.KeyPress += eventHandler2;
-                    mTextBox2.KeyDown += eventHandler3;
-                    mTextBox2.KeyUp += eventHandler4;
-                    mTextBox2.MouseDown += eventHandler5;
+                    newTextBox.DoubleClick += doubleClickHandler;
+                    newTextBox.KeyPress += keyPressHandler;
+                    newTextBox.KeyDown += keyDownHandler;
+                    newTextBox.KeyUp += keyUpHandler;
+                    newTextBox.MouseDown += mouseDownHandler;
                 }
             }
         }
@@ -95,13 +95,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             set
             {
                 EventHandler eventHandler = mButtonOpenModelTable_Click;
-                var buttonOpenModelTable1 = _mButtonOpenModelTable;
-                if (buttonOpenModelTable1 != null)
-                    buttonOpenModelTable1.Click -= eventHandler;
+                var oldButton = _mButtonOpenModelTable;
+                if (oldButton != null)
+                    oldButton.Click -= eventHandler;
                 _mButtonOpenModelTable = value;
-                var buttonOpenModelTable2 = _mButtonOpenModelTable;
-                if (buttonOpenModelTable2 != null)
-                    buttonOpenModelTable2.Click += eventHandler;
+                var newButton = _mButtonOpenModelTable;
+                if (newButton != null)
+                    newButton.Click += eventHandler;
             }
         }
 
@@ -439,13 +439,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 // Same pattern for the web events. The handler follows whichever WebEvent is
                 // currently assigned.
                 Autodesk.Map.IM.Forms.Events.WebEventHandler eventHandler = WebOnOpenFormClick_Execute;
-                var webOnOpenFormClick1 = _WebOnOpenFormClick;
-                if (webOnOpenFormClick1 != null)
-                    webOnOpenFormClick1.Execute -= eventHandler;
+                var oldEvent = _WebOnOpenFormClick;
+                if (oldEvent != null)
+                    oldEvent.Execute -= eventHandler;
                 _WebOnOpenFormClick = value;
-                var webOnOpenFormClick2 = _WebOnOpenFormClick;
-                if (webOnOpenFormClick2 != null)
-                    webOnOpenFormClick2.Execute += eventHandler;
+                var newEvent = _WebOnOpenFormClick;
+                if (newEvent != null)
+                    newEvent.Execute += eventHandler;
             }
         }
 
@@ -458,13 +458,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             set
             {
                 Autodesk.Map.IM.Forms.Events.WebEventHandler eventHandler = WebOpenModelTableButton_Execute;
-                var webOpenModelTableButton1 = _WebOpenModelTableButton;
-                if (webOpenModelTableButton1 != null)
-                    webOpenModelTableButton1.Execute -= eventHandler;
+                var oldEvent = _WebOpenModelTableButton;
+                if (oldEvent != null)
+                    oldEvent.Execute -= eventHandler;
                 _WebOpenModelTableButton = value;
-                var webOpenModelTableButton2 = _WebOpenModelTableButton;
-                if (webOpenModelTableButton2 != null)
-                    webOpenModelTableButton2.Execute += eventHandler;
+                var newEvent = _WebOpenModelTableButton;
+                if (newEvent != null)
+                    newEvent.Execute += eventHandler;
             }
         }
 
@@ -477,13 +477,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             set
             {
                 Autodesk.Map.IM.Forms.Events.WebEventHandler eventHandler = WebComboBoxItemSelected_Execute;
-                var comboBoxItemSelected1 = _WebComboBoxItemSelected;
-                if (comboBoxItemSelected1 != null)
-                    comboBoxItemSelected1.Execute -= eventHandler;
+                var oldEvent = _WebComboBoxItemSelected;
+                if (oldEvent != null)
+                    oldEvent.Execute -= eventHandler;
                 _WebComboBoxItemSelected = value;
-                var comboBoxItemSelected2 = _WebComboBoxItemSelected;
-                if (comboBoxItemSelected2 != null)
-                    comboBoxItemSelected2.Execute += eventHandler;
+                var newEvent = _WebComboBoxItemSelected;
+                if (newEvent != null)
+                    newEvent.Execute += eventHandler;
             }
         }
 

@@ -680,17 +680,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             // Execute is rewired in the same way whenever the web event object is replaced.
             [MethodImpl(MethodImplOptions.Synchronized)] set
             {
-                WebEventHandler handler1 = new WebEventHandler(this.WebSelectPictureButton_Execute);
-                WebEvent event1 = this._WebSelectPictureButton;
-                if (event1 != null)
+                WebEventHandler handler = new WebEventHandler(this.WebSelectPictureButton_Execute);
+                WebEvent webEvent = this._WebSelectPictureButton;
+                if (webEvent != null)
                 {
-                    event1.Execute -= handler1;
+                    webEvent.Execute -= handler;
                 }
                 this._WebSelectPictureButton = value;
-                event1 = this._WebSelectPictureButton;
-                if (event1 != null)
+                webEvent = this._WebSelectPictureButton;
+                if (webEvent != null)
                 {
-                    event1.Execute += handler1;
+                    webEvent.Execute += handler;
                 }
             }
         }

@@ -96,18 +96,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler eventHandler = new EventHandler(ButtonJumpTo_Click);
-				EventHandler eventHandler2 = new EventHandler(ButtonJumpTo_MouseEnter);
+				EventHandler clickHandler = new EventHandler(ButtonJumpTo_Click);
+				EventHandler mouseEnterHandler = new EventHandler(ButtonJumpTo_MouseEnter);
 				if (_mButtonJumpTo != null)
 				{
-					_mButtonJumpTo.Click -= eventHandler;
-					_mButtonJumpTo.MouseEnter -= eventHandler2;
+					_mButtonJumpTo.Click -= clickHandler;
+					_mButtonJumpTo.MouseEnter -= mouseEnterHandler;
 				}
 				_mButtonJumpTo = value;
 				if (_mButtonJumpTo != null)
 				{
-					_mButtonJumpTo.Click += eventHandler;
-					_mButtonJumpTo.MouseEnter += eventHandler2;
+					_mButtonJumpTo.Click += clickHandler;
+					_mButtonJumpTo.MouseEnter += mouseEnterHandler;
 				}
 			}
 		}

@@ -184,20 +184,20 @@ namespace Autodesk.Map.IM.Forms.GridControl
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                EventHandler handler = new EventHandler(this.ctl_Back_Click);
-                MouseEventHandler handler2 = new MouseEventHandler(this.ctl_Back_MouseDown);
+                EventHandler clickHandler = new EventHandler(this.ctl_Back_Click);
+                MouseEventHandler mouseDownHandler = new MouseEventHandler(this.ctl_Back_MouseDown);
                 PictureBox box = this._ctl_Back;
                 if (box != null)
                 {
-                    box.Click -= handler;
-                    box.MouseDown -= handler2;
+                    box.Click -= clickHandler;
+                    box.MouseDown -= mouseDownHandler;
                 }
                 this._ctl_Back = value;
                 box = this._ctl_Back;
                 if (box != null)
                 {
-                    box.Click += handler;
-                    box.MouseDown += handler2;
+                    box.Click += clickHandler;
+                    box.MouseDown += mouseDownHandler;
                 }
             }
         }
