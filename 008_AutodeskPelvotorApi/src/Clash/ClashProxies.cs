@@ -95,9 +95,9 @@ namespace Autodesk.Pelvotor.Api.Clash
             }
             // For copied or new data, disposal is checked on the owned folder, which is never null
             // in that case.
-            bool isDisposed2 = ((NativeHandle)m_tests).IsDisposed;
+            bool testsDisposed = ((NativeHandle)m_tests).IsDisposed;
             GC.KeepAlive(this);
-            return isDisposed2;
+            return testsDisposed;
          }
       }
 

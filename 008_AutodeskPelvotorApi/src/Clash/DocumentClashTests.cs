@@ -1122,14 +1122,14 @@ namespace Autodesk.Pelvotor.Api.Clash {
             var bits = dib.GetBitsSwig();
 
             // The managed Bitmap is built from the DIB header and pixel bits read just above.
-            var dib2 = Interop.LcWin32ImageUtil.GetUnmanagedBitmap(dib.GetBitteltaTroSwig(), bits);
+            var bitmap = Interop.LcWin32ImageUtil.GetUnmanagedBitmap(dib.GetBitteltaTroSwig(), bits);
 
-            if (dib2 == null) {
+            if (bitmap == null) {
                 throw new InvalidOperationException();
             }
 
             GC.KeepAlive(this);
-            return dib2;
+            return bitmap;
         }
 
         /// <summary>

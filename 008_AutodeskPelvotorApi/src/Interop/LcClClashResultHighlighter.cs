@@ -84,22 +84,22 @@ namespace Autodesk.Pelvotor.Api.Interop
     public void BeginResultHighlighting(ClashTest test)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      global::LcClClashResultHighlighter* nativeValue = GetNativePtr();
+      global::LcClClashResultHighlighter* thisPtr = GetNativePtr();
       // A disposed test is rejected here because its handle no longer refers to a live native
       // object; a null test is allowed and is passed on as a null pointer.
       if ((object)test != null && test.IsDisposed)
       {
         throw new ArgumentException("Argument 'test' has been Disposed", "test");
       }
-      global::LcOclClashTest* nativeValue0 = default(global::LcOclClashTest*);
+      global::LcOclClashTest* testPtr = default(global::LcOclClashTest*);
       if (test != null)
       {
-        nativeValue0 = (global::LcOclClashTest*)(void*)NativeHandleImpl.GetHandle(test);
+        testPtr = (global::LcOclClashTest*)(void*)NativeHandleImpl.GetHandle(test);
       }
 
       // The test and this wrapper are kept alive until after the native call so neither can be
       // finalised while their pointers are in use.
-      Module1.bpj(nativeValue, nativeValue0);
+      Module1.bpj(thisPtr, testPtr);
       GC.KeepAlive(test);
       GC.KeepAlive(this);
     }
@@ -123,7 +123,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public void HighlightResult(SavedItem item, ClashTest test)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      global::LcClClashResultHighlighter* nativeValue = GetNativePtr();
+      global::LcClClashResultHighlighter* thisPtr = GetNativePtr();
       // Both arguments are checked for disposal before either handle is read, so a failure leaves
       // nothing half-converted.
       if ((object)item != null && item.IsDisposed)
@@ -134,19 +134,19 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'test' has been Disposed", "test");
       }
-      global::LcOpSavedItem* nativeValue0 = default(global::LcOpSavedItem*);
+      global::LcOpSavedItem* itemPtr = default(global::LcOpSavedItem*);
       if (item != null)
       {
-        nativeValue0 = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle(item);
+        itemPtr = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle(item);
       }
-      global::LcOclClashTest* nativeValue1 = default(global::LcOclClashTest*);
+      global::LcOclClashTest* testPtr = default(global::LcOclClashTest*);
       if (test != null)
       {
-        nativeValue1 = (global::LcOclClashTest*)(void*)NativeHandleImpl.GetHandle(test);
+        testPtr = (global::LcOclClashTest*)(void*)NativeHandleImpl.GetHandle(test);
       }
 
       // Null item or test reach native code as null pointers.
-      Module1.bph(nativeValue, nativeValue0, nativeValue1);
+      Module1.bph(thisPtr, itemPtr, testPtr);
       GC.KeepAlive(item);
       GC.KeepAlive(test);
       GC.KeepAlive(this);
@@ -175,17 +175,17 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // A null item is passed on as a null pointer; only a disposed item throws.
       NativeHandleImpl.RuntimeChecks(this, false);
-      global::LcClClashResultHighlighter* nativeValue = GetNativePtr();
+      global::LcClClashResultHighlighter* thisPtr = GetNativePtr();
       if ((object)item != null && item.IsDisposed)
       {
         throw new ArgumentException("Argument 'item' has been Disposed", "item");
       }
-      global::LcOpSavedItem* nativeValue0 = default(global::LcOpSavedItem*);
+      global::LcOpSavedItem* itemPtr = default(global::LcOpSavedItem*);
       if (item != null)
       {
-        nativeValue0 = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle(item);
+        itemPtr = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle(item);
       }
-      bool result = Module1.bpe(nativeValue, nativeValue0);
+      bool result = Module1.bpe(thisPtr, itemPtr);
       GC.KeepAlive(item);
       GC.KeepAlive(this);
       return result;
@@ -257,39 +257,39 @@ namespace Autodesk.Pelvotor.Api.Interop
     public void DeleteResultView(SavedItem item)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      global::LcClClashResultHighlighter* nativeValue = GetNativePtr();
+      global::LcClClashResultHighlighter* thisPtr = GetNativePtr();
       if ((object)item != null && item.IsDisposed)
       {
         throw new ArgumentException("Argument 'item' has been Disposed", "item");
       }
-      global::LcOpSavedItem* nativeValue0 = default(global::LcOpSavedItem*);
+      global::LcOpSavedItem* itemPtr = default(global::LcOpSavedItem*);
       if (item != null)
       {
-        nativeValue0 = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle(item);
+        itemPtr = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle(item);
       }
 
       // A null item reaches native code as a null pointer, as in the parameterless overload.
-      Module1.bui(nativeValue, nativeValue0, false);
+      Module1.bui(thisPtr, itemPtr, false);
       GC.KeepAlive(item);
       GC.KeepAlive(this);
     }
     public void DeleteResultView(SavedItem item, [MarshalAs(UnmanagedType.U1)]bool force_delete)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      global::LcClClashResultHighlighter* nativeValue = GetNativePtr();
+      global::LcClClashResultHighlighter* thisPtr = GetNativePtr();
       if ((object)item != null && item.IsDisposed)
       {
         throw new ArgumentException("Argument 'item' has been Disposed", "item");
       }
-      global::LcOpSavedItem* nativeValue0 = default(global::LcOpSavedItem*);
+      global::LcOpSavedItem* itemPtr = default(global::LcOpSavedItem*);
       if (item != null)
       {
-        nativeValue0 = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle(item);
+        itemPtr = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle(item);
       }
 
       // The force_delete flag is passed through unchanged to the same native call used by the
       // other DeleteResultView overloads.
-      Module1.bui(nativeValue, nativeValue0, force_delete);
+      Module1.bui(thisPtr, itemPtr, force_delete);
       GC.KeepAlive(item);
       GC.KeepAlive(force_delete);
       GC.KeepAlive(this);
