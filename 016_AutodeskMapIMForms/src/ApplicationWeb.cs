@@ -955,8 +955,7 @@ namespace Autodesk.Map.IM.Forms
 			catch (System.Exception exc)
 			{
 				ProjectData.SetProjectError(exc);
-				System.Exception e = exc;
-                Application.MessageBox(e.ToString());
+                Application.MessageBox(exc.ToString());
 				ProjectData.ClearProjectError();
 			}
 		}

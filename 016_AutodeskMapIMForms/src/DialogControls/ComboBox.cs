@@ -2353,8 +2353,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 // A failed lookup is reported and leaves the master key as it was.
                 ProjectData.SetProjectError(e);
-                System.Exception err = e;
-                this.Application.MsgBox(err.Message);
+                this.Application.MsgBox(e.Message);
                 ProjectData.ClearProjectError();
                 return;
             }

@@ -97,8 +97,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
                 // Exceptions from click handlers are shown in a dialog instead of propagating into
                 // the message loop.
                 ProjectData.SetProjectError(ex);
-                System.Exception e2 = ex;
-                Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(e2, true, false);
+                Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
                 ProjectData.ClearProjectError();
             }
         }

@@ -51,8 +51,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
                 // Handler exceptions go to the dialog and are not rethrown, so the click still
                 // completes.
                 ProjectData.SetProjectError(ex);
-                System.Exception e2 = ex;
-                Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(e2, true, false);
+                Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
                 ProjectData.ClearProjectError();
             }
         }

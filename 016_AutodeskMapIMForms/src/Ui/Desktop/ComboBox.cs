@@ -98,8 +98,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                System.Exception e2 = ex;
-                Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(e2, true, false);
+                Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
                 ProjectData.ClearProjectError();
             }
         }
@@ -197,8 +196,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
                     // A drawing failure opens the dialog for that item only. Later items are still
                     // drawn.
                     ProjectData.SetProjectError(ex);
-                    System.Exception e2 = ex;
-                    Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(e2, true, false);
+                    Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
                     ProjectData.ClearProjectError();
                 }
             }

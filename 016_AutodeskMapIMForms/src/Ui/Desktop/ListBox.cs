@@ -114,8 +114,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             }
             catch (System.Exception ex)
             {
-                System.Exception exc = ex;
-                ExceptionDialog.Dialog.ShowExceptionDialog(exc);
+                ExceptionDialog.Dialog.ShowExceptionDialog(ex);
             }
         }
         

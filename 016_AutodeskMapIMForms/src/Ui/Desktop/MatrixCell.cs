@@ -170,8 +170,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             }
             catch (System.Exception ex)
             {
-                System.Exception exc = ex;
-                ExceptionDialog.Dialog.ShowExceptionDialog(exc);
+                ExceptionDialog.Dialog.ShowExceptionDialog(ex);
             }
         }
         private void TextBoxControl_GotFocus(System.Object sender, System.EventArgs e)
@@ -222,8 +221,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             }
             catch (System.Exception ex)
             {
-                System.Exception exc = ex;
-                ExceptionDialog.Dialog.ShowExceptionDialog(exc);
+                ExceptionDialog.Dialog.ShowExceptionDialog(ex);
             }
         }
         #endregion
