@@ -702,9 +702,9 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			}
 			// Returns -1, not 0, when there is no template group, because 0 is the id of the
 			// virtual root.
-			if (parentGroupsToTemplateGroups.TryGetValue(xmlParentPlotGroupId, out long value))
+			if (parentGroupsToTemplateGroups.TryGetValue(xmlParentPlotGroupId, out long templateGroupId))
 			{
-				return value;
+				return templateGroupId;
 			}
 			return -1L;
 		}
