@@ -28,19 +28,19 @@ namespace Autodesk.Pelvotor.Api.Interop
 				{
 					if (queue)
 					{
-						global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
-						global::LcOpAnimSetRefPtr* raw__1 = (global::LcOpAnimSetRefPtr*) (void*) wrapped__1;
+						global::System.IntPtr thisHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
+						global::LcOpAnimSetRefPtr* thisPtr = (global::LcOpAnimSetRefPtr*) (void*) thisHandle;
 						global::System.GC.KeepAlive(this);
-						LcOpAnimSetRefPtr_decRef(raw__1);
+						LcOpAnimSetRefPtr_decRef(thisPtr);
 					}
 					else
 					{
-						global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
-						global::LcOpAnimSetRefPtr* raw__1 = (global::LcOpAnimSetRefPtr*) (void*) wrapped__1;
+						global::System.IntPtr thisHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
+						global::LcOpAnimSetRefPtr* thisPtr = (global::LcOpAnimSetRefPtr*) (void*) thisHandle;
 						global::System.GC.KeepAlive(this);
-						if (raw__1 != null)
+						if (thisPtr != null)
 										{
-											LcOpAnimSetRefPtr_decRefForceDelete(raw__1, 1U);
+											LcOpAnimSetRefPtr_decRefForceDelete(thisPtr, 1U);
 										}
 					}
 				}

@@ -28,19 +28,19 @@ namespace Autodesk.Pelvotor.Api.Interop
 				{
 					if (queue)
 					{
-						global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
-						global::LcOpAnimSetVector* raw__1 = (global::LcOpAnimSetVector*) (void*) wrapped__1;
+						global::System.IntPtr thisHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
+						global::LcOpAnimSetVector* thisPtr = (global::LcOpAnimSetVector*) (void*) thisHandle;
 						global::System.GC.KeepAlive(this);
-						LcOpAnimSetVector_decRef(raw__1);
+						LcOpAnimSetVector_decRef(thisPtr);
 					}
 					else
 					{
-						global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
-						global::LcOpAnimSetVector* raw__1 = (global::LcOpAnimSetVector*) (void*) wrapped__1;
+						global::System.IntPtr thisHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
+						global::LcOpAnimSetVector* thisPtr = (global::LcOpAnimSetVector*) (void*) thisHandle;
 						global::System.GC.KeepAlive(this);
-						if (raw__1 != null)
+						if (thisPtr != null)
 										{
-											LcOpAnimSetVector_decRefForceDelete(raw__1, 1U);
+											LcOpAnimSetVector_decRefForceDelete(thisPtr, 1U);
 										}
 					}
 				}

@@ -54,8 +54,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 			global::LcLTransform3f* transform__ = (global::LcLTransform3f*) 0;
 			if (((global::Autodesk.Pelvotor.Api.NativeHandle) transform) != ((global::Autodesk.Pelvotor.Api.NativeHandle) null))
 			{
-				global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) transform));
-				transform__ = (global::LcLTransform3f*) (void*) wrapped__1;
+				global::System.IntPtr transformHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) transform));
+				transform__ = (global::LcLTransform3f*) (void*) transformHandle;
 			}
 
 			// must keep alive value objects passed as arguments
@@ -92,10 +92,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new global::System.ArgumentException("Argument 'center' has been Disposed", "center");
 			}
 			// Normalize input arguments
-			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) rotation));
-			LcLRotation3f* rotation__ = (LcLRotation3f*) (void*) wrapped__1;
-			global::System.IntPtr wrapped__2 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) center));
-			LcLVec3f* center__ = (LcLVec3f*) (void*) wrapped__2;
+			global::System.IntPtr rotationHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) rotation));
+			LcLRotation3f* rotation__ = (LcLRotation3f*) (void*) rotationHandle;
+			global::System.IntPtr centerHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) center));
+			LcLVec3f* center__ = (LcLVec3f*) (void*) centerHandle;
 			// must keep alive value objects passed as arguments
 			LcOpSelectionKeyFrame_setRotation((global::LcOpSelectionKeyFrame*)pThis, rotation__, center__);
 			// Kept alive past the call so finalization cannot free the rotation or center while
@@ -123,8 +123,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new global::System.ArgumentException("Argument 'rotation' has been Disposed", "rotation");
 			}
 			// Normalize input arguments
-			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) rotation));
-			LcLRotation3f* rotation__ = (LcLRotation3f*) (void*) wrapped__1;
+			global::System.IntPtr rotationHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) rotation));
+			LcLRotation3f* rotation__ = (LcLRotation3f*) (void*) rotationHandle;
 			// must keep alive value objects passed as arguments
 			LcOpSelectionKeyFrame_setRotation((global::LcOpSelectionKeyFrame*)pThis, rotation__);
 			global::System.GC.KeepAlive(rotation);
@@ -157,10 +157,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new global::System.ArgumentException("Argument 'scale_orientation' has been Disposed", "scale_orientation");
 			}
 			// Normalize input arguments
-			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) scale));
-			LcLVec3f* scale__ = (LcLVec3f*) (void*) wrapped__1;
-			global::System.IntPtr wrapped__2 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) scale_orientation));
-			LcLRotation3f* scale_orientation__ = (LcLRotation3f*) (void*) wrapped__2;
+			global::System.IntPtr scaleHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) scale));
+			LcLVec3f* scale__ = (LcLVec3f*) (void*) scaleHandle;
+			global::System.IntPtr scaleOrientationHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) scale_orientation));
+			LcLRotation3f* scale_orientation__ = (LcLRotation3f*) (void*) scaleOrientationHandle;
 			// must keep alive value objects passed as arguments
 			LcOpSelectionKeyFrame_setScale((global::LcOpSelectionKeyFrame*)pThis, scale__, scale_orientation__);
 			// Kept alive past the call so the scale and orientation stay valid while native code
@@ -188,8 +188,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new global::System.ArgumentException("Argument 'scale' has been Disposed", "scale");
 			}
 			// Normalize input arguments
-			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) scale));
-			LcLVec3f* scale__ = (LcLVec3f*) (void*) wrapped__1;
+			global::System.IntPtr scaleHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) scale));
+			LcLVec3f* scale__ = (LcLVec3f*) (void*) scaleHandle;
 			// must keep alive value objects passed as arguments
 			LcOpSelectionKeyFrame_setScale((global::LcOpSelectionKeyFrame*)pThis, scale__);
 			global::System.GC.KeepAlive(scale);

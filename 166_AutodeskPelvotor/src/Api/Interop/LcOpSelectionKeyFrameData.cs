@@ -32,21 +32,21 @@ namespace Autodesk.Pelvotor.Api.Interop
 					// Queued cleanup drops one reference and leaves deletion to the native count.
 					if (queue)
 					{
-						global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
-						global::LcOpSelectionKeyFrameData* raw__1 = (global::LcOpSelectionKeyFrameData*) (void*) wrapped__1;
+						global::System.IntPtr thisHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
+						global::LcOpSelectionKeyFrameData* thisPtr = (global::LcOpSelectionKeyFrameData*) (void*) thisHandle;
 						global::System.GC.KeepAlive(this);
-						LcOpSelectionKeyFrameData_decRef(raw__1);
+						LcOpSelectionKeyFrameData_decRef(thisPtr);
 					}
 					else
 					{
-						global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
-						global::LcOpSelectionKeyFrameData* raw__1 = (global::LcOpSelectionKeyFrameData*) (void*) wrapped__1;
+						global::System.IntPtr thisHandle = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
+						global::LcOpSelectionKeyFrameData* thisPtr = (global::LcOpSelectionKeyFrameData*) (void*) thisHandle;
 						global::System.GC.KeepAlive(this);
-						if (raw__1 != null)
+						if (thisPtr != null)
 										{
 											// Forced teardown passes 1U to decRefForceDelete and
 											// re-checks the pointer first.
-											LcOpSelectionKeyFrameData_decRefForceDelete(raw__1, 1U);
+											LcOpSelectionKeyFrameData_decRefForceDelete(thisPtr, 1U);
 										}
 					}
 				}
