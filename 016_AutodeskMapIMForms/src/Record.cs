@@ -473,10 +473,10 @@ namespace Autodesk.Map.IM.Forms
 					}
 					object syncObject = mListIndexKeyLock;
 					ObjectFlowControl.CheckForSyncLockOnValueType(syncObject);
-					bool lockTaken4 = false;
+					bool lockTaken = false;
 					try
 					{
-						Monitor.Enter(syncObject, ref lockTaken4);
+						Monitor.Enter(syncObject, ref lockTaken);
 						for (long i = index; i <= mRecordCount; i = checked(i + 1))
 						{
 							mListIndexKey[i] = RuntimeHelpers.GetObjectValue(mListIndexKey[checked(i + 1)]);
@@ -486,7 +486,7 @@ namespace Autodesk.Map.IM.Forms
 					}
 					finally
 					{
-						if (lockTaken4)
+						if (lockTaken)
 						{
 							Monitor.Exit(syncObject);
 						}
@@ -1207,10 +1207,10 @@ namespace Autodesk.Map.IM.Forms
 			SaveBookmarks();
 			object syncObject = mListIndexKeyLock;
 			ObjectFlowControl.CheckForSyncLockOnValueType(syncObject);
-			bool lockTaken3 = false;
+			bool lockTaken = false;
 			try
 			{
-				Monitor.Enter(syncObject, ref lockTaken3);
+				Monitor.Enter(syncObject, ref lockTaken);
 				Reset();
 				string sql = PrepareSql();
 				RecordReader reader = new RecordReader(Dialog.Connection);
@@ -1258,7 +1258,7 @@ namespace Autodesk.Map.IM.Forms
 			}
 			finally
 			{
-				if (lockTaken3)
+				if (lockTaken)
 				{
 					Monitor.Exit(syncObject);
 				}
@@ -1775,10 +1775,10 @@ namespace Autodesk.Map.IM.Forms
 			{
 				object syncObject = mListIndexKeyLock;
 				ObjectFlowControl.CheckForSyncLockOnValueType(syncObject);
-				bool lockTaken2 = false;
+				bool lockTaken = false;
 				try
 				{
-					Monitor.Enter(syncObject, ref lockTaken2);
+					Monitor.Enter(syncObject, ref lockTaken);
 					string[] keys = new string[checked((int)(Count - 1) + 1)];
 					long i = 0L;
 					IEnumerator keyEnumerator = default(IEnumerator);
@@ -1803,7 +1803,7 @@ namespace Autodesk.Map.IM.Forms
 				}
 				finally
 				{
-					if (lockTaken2)
+					if (lockTaken)
 					{
 						Monitor.Exit(syncObject);
 					}
@@ -1821,10 +1821,10 @@ namespace Autodesk.Map.IM.Forms
 				}
 				object syncObject = mListIndexKeyLock;
 				ObjectFlowControl.CheckForSyncLockOnValueType(syncObject);
-				bool lockTaken2 = false;
+				bool lockTaken = false;
 				try
 				{
-					Monitor.Enter(syncObject, ref lockTaken2);
+					Monitor.Enter(syncObject, ref lockTaken);
 					long[] fids = new long[checked((int)(Count - 1) + 1)];
 					long i = 0L;
 					IEnumerator keyEnumerator = default(IEnumerator);
@@ -1849,7 +1849,7 @@ namespace Autodesk.Map.IM.Forms
 				}
 				finally
 				{
-					if (lockTaken2)
+					if (lockTaken)
 					{
 						Monitor.Exit(syncObject);
 					}
@@ -2171,21 +2171,20 @@ namespace Autodesk.Map.IM.Forms
 						oldAutoRegenerataFlag = Dialog.Document.Map.AutoRegenerate;
 						object syncObject = mListIndexKeyLock;
 						ObjectFlowControl.CheckForSyncLockOnValueType(syncObject);
-						bool lockTaken4 = false;
+						bool lockTaken = false;
 						List<long> curFids;
 						try
 						{
-							Monitor.Enter(syncObject, ref lockTaken4);
+							Monitor.Enter(syncObject, ref lockTaken);
 							curFids = new List<long>();
 							foreach (object c in mListIndexKey.Values)
 							{
-								long fid6 = Conversions.ToLong(c);
-								curFids.Add(fid6);
+								curFids.Add(Conversions.ToLong(c));
 							}
 						}
 						finally
 						{
-							if (lockTaken4)
+							if (lockTaken)
 							{
 								Monitor.Exit(syncObject);
 							}

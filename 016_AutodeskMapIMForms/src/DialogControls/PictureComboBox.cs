@@ -54,17 +54,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				}
 				PictureItem pictureItem = (PictureItem)base.Items[e.Index];
 				System.Drawing.Color backColor = base.BackColor;
-				System.Drawing.Rectangle bounds2 = e.Bounds;
+				System.Drawing.Rectangle imageBounds = e.Bounds;
 				// The image rectangle is ItemWidth wide, inset 2 px from the left and top, and 4
 				// px shorter than the row. Text starts at ItemWidth + 2, so with ItemWidth 20 it
 				// starts at x = 22. That x is absolute, not offset by e.Bounds.X.
-				bounds2.Width = mItemWidth;
-				bounds2.X += 2;
-				bounds2.Y += 2;
-				bounds2.Height -= 4;
-				System.Drawing.RectangleF bounds3 = e.Bounds;
-				bounds3.X = mItemWidth + 2;
-				bounds3.Width -= mItemWidth + 2;
+				imageBounds.Width = mItemWidth;
+				imageBounds.X += 2;
+				imageBounds.Y += 2;
+				imageBounds.Height -= 4;
+				System.Drawing.RectangleF textBounds = e.Bounds;
+				textBounds.X = mItemWidth + 2;
+				textBounds.Width -= mItemWidth + 2;
 				// A selected row is filled with the highlight color and its text is drawn in the
 				// control's back color.
 				if ((e.State & DrawItemState.Selected) != 0)
@@ -72,18 +72,18 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					graphics.FillRectangle(new SolidBrush(System.Drawing.SystemColors.Highlight), e.Bounds);
 					if (pictureItem.Image != null)
 					{
-						graphics.DrawImage(pictureItem.Image, bounds2);
+						graphics.DrawImage(pictureItem.Image, imageBounds);
 					}
-					graphics.DrawString(pictureItem.Text, base.Font, new SolidBrush(backColor), bounds3);
+					graphics.DrawString(pictureItem.Text, base.Font, new SolidBrush(backColor), textBounds);
 				}
 				else
 				{
 					graphics.FillRectangle(new SolidBrush(backColor), e.Bounds);
 					if (pictureItem.Image != null)
 					{
-						graphics.DrawImage(pictureItem.Image, bounds2);
+						graphics.DrawImage(pictureItem.Image, imageBounds);
 					}
-					graphics.DrawString(pictureItem.Text, base.Font, new SolidBrush(base.ForeColor), bounds3);
+					graphics.DrawString(pictureItem.Text, base.Font, new SolidBrush(base.ForeColor), textBounds);
 				}
 				base.OnDrawItem(e);
 			}
@@ -614,7 +614,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				{
 					icon = null;
 				}
-				PictureItem pictureItem2 = new PictureItem();
+				PictureItem fileItem = new PictureItem();
 				// A file is listed only if its name contains a dot and, on the desktop, it
 				// produced an image. On the web, icon is always null here.
 				if ((icon != null || !IsDesktop) && fileInfo.Name.Contains("."))
@@ -623,17 +623,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					// position of that dot, so for "pump.ico" it returns 5 and Substring(0, 4)
 					// yields "pump". Names that share a stem, such as "pump.ico" and "pump.png",
 					// keep whichever file is listed first.
-					pictureItem2.Text = fileInfo.Name.Substring(0, checked(Strings.InStrRev(fileInfo.Name, ".", -1, CompareMethod.Binary) - 1));
-					pictureItem2.Image = icon;
+					fileItem.Text = fileInfo.Name.Substring(0, checked(Strings.InStrRev(fileInfo.Name, ".", -1, CompareMethod.Binary) - 1));
+					fileItem.Image = icon;
 					// Codes are unique keys. mPictureList, mWebPictureList and the combo items
 					// stay in the same order, starting with the blank entry.
-					if (!mPictureList.ContainsKey(pictureItem2.Text))
+					if (!mPictureList.ContainsKey(fileItem.Text))
 					{
-						mPictureList.Add(pictureItem2.Text, pictureItem2);
-						mWebPictureList.Add(pictureItem2);
+						mPictureList.Add(fileItem.Text, fileItem);
+						mWebPictureList.Add(fileItem);
 						if (IsDesktop)
 						{
-							mPictureComboBox.Items.Add(pictureItem2);
+							mPictureComboBox.Items.Add(fileItem);
 						}
 					}
 				}

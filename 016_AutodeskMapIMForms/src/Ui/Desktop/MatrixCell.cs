@@ -50,14 +50,14 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
 
                 _mTextBoxControl = value;
 
-                var argEvents1 = _mTextBoxControl;
-                if (argEvents1 != null)
+                var textBox = _mTextBoxControl;
+                if (textBox != null)
                 {
-                    argEvents1.GotFocus += GotFocusEventHandler;
-                    argEvents1.Enter += EnterEventHandler;
-                    argEvents1.Click += ClickEventHandler;
-                    argEvents1.KeyDown += KeyDownEventHandler;
-                    argEvents1.DoubleClick += DoubleClickEventHandler;
+                    textBox.GotFocus += GotFocusEventHandler;
+                    textBox.Enter += EnterEventHandler;
+                    textBox.Click += ClickEventHandler;
+                    textBox.KeyDown += KeyDownEventHandler;
+                    textBox.DoubleClick += DoubleClickEventHandler;
                 }
             }
         }
@@ -96,10 +96,10 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
 
                 _mButtonControl = value;
 
-                System.Windows.Forms.Button argEvents1 = _mButtonControl;
-                if (argEvents1 != null)
+                System.Windows.Forms.Button button = _mButtonControl;
+                if (button != null)
                 {
-                    argEvents1.Click += ClickEventHandler;
+                    button.Click += ClickEventHandler;
                 }
             }
         }
