@@ -614,13 +614,13 @@ namespace Autodesk.Map.IM.Forms.Designer
                 else
                 {
                     // multiple controls selected, show only the intersection of all properties
-                    object obj;
+                    object selectedObject;
                     foreach (object curObj in PropertyGrid.SelectedObjects)
                     {
-                        obj = curObj;
-                        if (!Information.IsNothing(RuntimeHelpers.GetObjectValue(obj)))
+                        selectedObject = curObj;
+                        if (!Information.IsNothing(RuntimeHelpers.GetObjectValue(selectedObject)))
                         {
-                            PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(RuntimeHelpers.GetObjectValue(obj));
+                            PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(RuntimeHelpers.GetObjectValue(selectedObject));
                             foreach (var prop in mFilteredAttributes)
                             {
                                 var pd = pdc.Find(prop, true);
