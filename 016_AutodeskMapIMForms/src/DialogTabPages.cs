@@ -257,8 +257,8 @@ namespace Autodesk.Map.IM.Forms
                     }
                 }
                 mDialog.Controls.OnTabPageChanged();
-                EventHandler? tabPageChangedEvent2 = TabPageChangedEvent;
-                tabPageChangedEvent2?.Invoke(mDialog, null!);
+                EventHandler? changedHandler = TabPageChangedEvent;
+                changedHandler?.Invoke(mDialog, null!);
             }
         }
 

@@ -173,15 +173,15 @@ public class ToolBar : GuidBase, IDisposable
 				if (!barItems.ContainsKey(toolBarButton._Internal.Name))
 				{
 					barItems.Add(toolBarButton._Internal.Name, toolBarButton.Text);
-					RecordWriter recordWriter2 = new RecordWriter(connectionTools.Connection, tableName + "_ITEM");
-					recordWriter2.Clear();
-					recordWriter2.Write("id", System.Guid.NewGuid().ToString());
-					recordWriter2.Write("bar_id", barId);
-					recordWriter2.Write("name", toolBarButton._Internal.Name);
-					recordWriter2.Write("caption", toolBarButton.Description);
-					recordWriter2.Write("parent_name", "");
-					recordWriter2.Write("picturefile", toolBarButton.PictureFile);
-					recordWriter2.Insert();
+					RecordWriter itemWriter = new RecordWriter(connectionTools.Connection, tableName + "_ITEM");
+					itemWriter.Clear();
+					itemWriter.Write("id", System.Guid.NewGuid().ToString());
+					itemWriter.Write("bar_id", barId);
+					itemWriter.Write("name", toolBarButton._Internal.Name);
+					itemWriter.Write("caption", toolBarButton.Description);
+					itemWriter.Write("parent_name", "");
+					itemWriter.Write("picturefile", toolBarButton.PictureFile);
+					itemWriter.Insert();
 				}
 				toolBarButton._Internal.Visible = !filterItems.ContainsKey(toolBarButton._Internal.Name);
 				if (toolBarButton.DropDownButtons.Count > 0)

@@ -562,10 +562,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				{
 					// When the named detail document is not loaded, fall back to a dialog
 					// registered under the table name. If none exists, nothing opens.
-					Dialog dialog2 = this.Dialog.ApplicationObject.Dialogs[this.DetailTable];
-					if (dialog2 != null)
+					Dialog tableDialog = this.Dialog.ApplicationObject.Dialogs[this.DetailTable];
+					if (tableDialog != null)
 					{
-						dialog2.Show(filter);
+						tableDialog.Show(filter);
 						return;
 					}
 				}

@@ -731,8 +731,8 @@ internal partial class Grid : UserControl
         mIgnoreSizeChanged = true;
 
         DictionaryEntry objButton = default;
-        var max1 = vmob_GridColumns.Count;
-        for (int j = 1; j <= max1; j++)
+        var columnCount = vmob_GridColumns.Count;
+        for (int j = 1; j <= columnCount; j++)
         {
             var objGridColumn = vmob_GridColumns[j - 1];
             Button objButtonHead;
@@ -1264,7 +1264,7 @@ internal partial class Grid : UserControl
         if (vmob_GridColumns.Count != 0)
         {
             Cursor.Current = Cursors.WaitCursor;
-            int pointer1 = 0;
+            int rowNumber = 0;
             DataRow objDataRow;
             int pointer;
             string cellText;
@@ -1282,15 +1282,15 @@ internal partial class Grid : UserControl
             pointer = 0;
             foreach (GridColumn column in vmob_GridColumns)
             {
-                pointer1 = 0;
+                rowNumber = 0;
                 pointer = checked(pointer + 1);
                 foreach (DataRow objLocalDataRow in vmob_DataBuffer.Rows)
                 {
                     objDataRow = objLocalDataRow;
-                    pointer1 = checked(pointer1 + 1);
+                    rowNumber = checked(rowNumber + 1);
                     // Only the first 100 buffered rows are measured, in buffer order rather than
                     // screen order.
-                    if (pointer1 > 100) { break; }
+                    if (rowNumber > 100) { break; }
                     cellText = Conversions.ToString(Operators.ConcatenateObject(objDataRow[pointer], ""));
                     stringSize = formGraphics.MeasureString(cellText, Font);
                     // An empty cell still asks for 60 pixels, scaled for DPI.

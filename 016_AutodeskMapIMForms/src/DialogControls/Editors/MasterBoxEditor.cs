@@ -210,7 +210,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 
     public override object EditValue(System.ComponentModel.ITypeDescriptorContext context, IServiceProvider provider, object value)
     {
-      object model2 = null;
+      object result = null;
 
       MasterBoxDialog EditorForm = new MasterBoxDialog();
 
@@ -264,7 +264,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
           break;
         }
       }
-      return model2;
+      return result;
     }
   }
 }
