@@ -803,8 +803,7 @@ namespace Autodesk.Map.IM.Forms
 		{
 			get
 			{
-				ToolStripSeparator tempMenu_Windows_Separator1 = Menu_Windows_Separator1;
-				return tempMenu_Windows_Separator1;
+				return Menu_Windows_Separator1;
 			}
 		}
 

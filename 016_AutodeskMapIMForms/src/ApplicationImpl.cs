@@ -1686,28 +1686,20 @@ namespace Autodesk.Map.IM.Forms
                 {
                     case Autodesk.Map.IM.TbpReader.PlugInType.ApplicationPlugIn:
                     case Autodesk.Map.IM.TbpReader.PlugInType.ApplicationFlyIn:
-                        Autodesk.Map.IM.Forms.PlugIn myPlugIn = plugIn.Clone();
-                        this.PlugIns.Add(myPlugIn);
+                        this.PlugIns.Add(plugIn.Clone());
                         break;
                     case Autodesk.Map.IM.TbpReader.PlugInType.DialogControl: // DialogView Content (i.e. Tab)
-                        Autodesk.Map.IM.Forms.PlugIn myPlugIn3 = plugIn.Clone();
-                        DialogControlPlugIns.Add(myPlugIn3);
+                        DialogControlPlugIns.Add(plugIn.Clone());
                         break;
                         
                     case Autodesk.Map.IM.TbpReader.PlugInType.ApplicationOptionPage: // Option
-                        Autodesk.Map.IM.Forms.PlugIn myPlugIn2 = plugIn.Clone();
-
-                        OptionPlugIns.Add(myPlugIn2);
+                        OptionPlugIns.Add(plugIn.Clone());
                         break;
                     case Autodesk.Map.IM.TbpReader.PlugInType.ApplicationAdminPage: // Admin
-                        Autodesk.Map.IM.Forms.PlugIn myPlugIn4 = plugIn.Clone();
-
-                        ApplicationAdminPagePlugIns.Add(myPlugIn4);
+                        ApplicationAdminPagePlugIns.Add(plugIn.Clone());
                         break;
                     case Autodesk.Map.IM.TbpReader.PlugInType.WorkspaceAdminPage: // WindowGroup Admin
-                        Autodesk.Map.IM.Forms.PlugIn myPlugIn5 = plugIn.Clone();
-
-                        WorkspaceAdminPagePlugIns.Add(myPlugIn5);
+                        WorkspaceAdminPagePlugIns.Add(plugIn.Clone());
                         break;
                     case Autodesk.Map.IM.TbpReader.PlugInType.ReferenceAssembly:
                         if (!ReferenceAssemblies.Contains(plugIn.AssemblyName))
