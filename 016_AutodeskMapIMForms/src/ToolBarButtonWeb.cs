@@ -97,8 +97,8 @@ namespace Autodesk.Map.IM.Forms
                         if (Strings.InStr(pictureFile, ".", Microsoft.VisualBasic.CompareMethod.Binary) > 0)
                         {
                             string extension = "";
-                            // Tools.StrSplit changes pictureFile before "_d.gif" is appended. Without a
-                            // dot, "Save" becomes "Save_d.gif".
+                            // Tools.StrSplit changes pictureFile before "_d.gif" is appended.
+                            // Without a dot, "Save" becomes "Save_d.gif".
                             Tools.StrSplit(ref pictureFile, ref extension, ".");
                             this.mEnabledPictureFile = pictureFile + "_d.gif";
                         }

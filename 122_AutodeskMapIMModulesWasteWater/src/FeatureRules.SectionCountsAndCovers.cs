@@ -131,9 +131,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater
               }
             }
           }
-          foreach (KeyValuePair<FeatureClass, FeatureList> featuresByClass in sectionMap.Values.GroupByFeatureClass())
+          foreach (KeyValuePair<FeatureClass, FeatureList> classGroup in sectionMap.Values.GroupByFeatureClass())
           {
-            featuresByClass.Key.UpdateFeatures(sectionMap.Values, false);
+            classGroup.Key.UpdateFeatures(sectionMap.Values, false);
           }
         }
       }
@@ -303,9 +303,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater
         // The recomputed manholes are written only after every section in the group has been
         // processed. The false argument is passed so that this write stays distinct from a normal
         // edit.
-        foreach (KeyValuePair<FeatureClass, FeatureList> featuresByClass in manholeAttrMap.Values.GroupByFeatureClass())
+        foreach (KeyValuePair<FeatureClass, FeatureList> classGroup in manholeAttrMap.Values.GroupByFeatureClass())
         {
-          featuresByClass.Key.UpdateFeatures(featuresByClass.Value, false);
+          classGroup.Key.UpdateFeatures(classGroup.Value, false);
         }
       }
     }

@@ -43,23 +43,23 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				DropDownList.RowClickedEventHandler eventHandler = Grid_RowClicked;
-				DropDownList.ReadDataEventHandler handler = Grid_ReadData;
+				DropDownList.RowClickedEventHandler rowClickedHandler = Grid_RowClicked;
+				DropDownList.ReadDataEventHandler readDataHandler = Grid_ReadData;
 				// Handlers are detached from the old grid before the new one is attached, so
 				// replacing the grid never leaves them on both.
 				var localUserGrid = withEventsField__Grid;
 				if (localUserGrid is not null)
 				{
-					localUserGrid.RowClicked -= eventHandler;
-					localUserGrid.ReadData -= handler;
+					localUserGrid.RowClicked -= rowClickedHandler;
+					localUserGrid.ReadData -= readDataHandler;
 				}
 
 				withEventsField__Grid = value;
 				localUserGrid = withEventsField__Grid;
 				if (localUserGrid is not null)
 				{
-					localUserGrid.RowClicked += eventHandler;
-					localUserGrid.ReadData += handler;
+					localUserGrid.RowClicked += rowClickedHandler;
+					localUserGrid.ReadData += readDataHandler;
 				}
 			}
 		}

@@ -421,10 +421,10 @@ namespace Autodesk.Pelvotor.Api
       {
         throw new System.ArgumentException("Argument 'system' has been Disposed", "system");
       }
-      IntPtr systemPtr = NativeHandleImpl.GetHandle(system);
+      IntPtr systemHandle = NativeHandleImpl.GetHandle(system);
       GC.KeepAlive(system);
       #pragma warning disable 168
-      val2 = (LcOpGridLevel*)(void*)systemPtr;
+      val2 = (LcOpGridLevel*)(void*)systemHandle;
       #pragma warning restore 168
       GC.KeepAlive(i);
       GC.KeepAlive(system);
@@ -446,10 +446,10 @@ namespace Autodesk.Pelvotor.Api
       {
         throw new System.ArgumentException("Argument 'system' has been Disposed", "system");
       }
-      IntPtr systemPtr = NativeHandleImpl.GetHandle(system);
+      IntPtr systemHandle = NativeHandleImpl.GetHandle(system);
       GC.KeepAlive(system);
       #pragma warning disable 168
-      val1 = (LcOpGridLevel*)(void*)systemPtr;
+      val1 = (LcOpGridLevel*)(void*)systemHandle;
       #pragma warning restore 168
       GC.KeepAlive(system);
       GC.KeepAlive(this);
@@ -470,10 +470,10 @@ namespace Autodesk.Pelvotor.Api
       {
         throw new System.ArgumentException("Argument 'system' has been Disposed", "system");
       }
-      IntPtr systemPtr = NativeHandleImpl.GetHandle(system);
+      IntPtr systemHandle = NativeHandleImpl.GetHandle(system);
       GC.KeepAlive(system);
       #pragma warning disable 168
-      val2 = (LcOpGridLevel*)(void*)systemPtr;
+      val2 = (LcOpGridLevel*)(void*)systemHandle;
       #pragma warning restore 168
       GC.KeepAlive(i);
       GC.KeepAlive(system);

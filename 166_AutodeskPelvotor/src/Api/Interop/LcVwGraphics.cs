@@ -49,13 +49,13 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     internal unsafe global::LcVwGraphics* GetNativePtr()
     {
-      System.IntPtr thisPtr = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
-      void * result = thisPtr.ToPointer();
+      System.IntPtr thisHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * thisPtr = thisHandle.ToPointer();
       // KeepAlive stops the GC from collecting this wrapper, and with it releasing the native
       // object, before the raw pointer has been taken; the returned pointer is only good while the
       // caller keeps this wrapper reachable.
       System.GC.KeepAlive(this);
-      return ((global::LcVwGraphics*)result);
+      return ((global::LcVwGraphics*)thisPtr);
     }
     
     /// <summary>
