@@ -860,10 +860,10 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
         }
 
         /// <summary>
-        /// Numbers and booleans are written with ToString in the current culture; everything else
-        /// is quoted with doubled quotes.
+        /// Numbers and booleans are written in the invariant culture; everything else is quoted
+        /// with doubled quotes.
         /// </summary>
-        private static string FormatNonStringValue(object value)
+        internal static string FormatNonStringValue(object value)
         {
             switch (Type.GetTypeCode(value.GetType()))
             {
@@ -880,7 +880,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
                 case TypeCode.Single:
                 case TypeCode.Double:
                 case TypeCode.Decimal:
-                    return value.ToString();
+                    return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
                 default:
                     return "'" + (value.ToString() ?? string.Empty).Replace("'", "''") + "'";
             }

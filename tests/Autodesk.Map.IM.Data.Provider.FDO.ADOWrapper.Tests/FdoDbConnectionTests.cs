@@ -1,6 +1,9 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper;
 using Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Common;
@@ -78,6 +81,34 @@ public class FdoDbConnectionTests : IDisposable
                 Assert.Equal(4, back[1].Y);
                 Assert.False(reader.Read());
             }
+        }
+    }
+
+    [Fact]
+    public void WithoutProviderParametersTextAndDecimalNumbersAreWrittenAsLiterals()
+    {
+        // a provider without parameter support: the values are written into the statement
+        connection.GetType().GetField("supportsParameters", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, false);
+        var culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            using (IDbCommand command = connection.CreateCommand())
+            {
+                Bind(command, "INSERT INTO ROADS (ID, NAME) VALUES (:id, :name)", new object[] { "id", DbDataType.Int64, 7L, "name", DbDataType.String, "O'Brien $1" });
+                ((Parameter)command.Parameters[1]).DbType = DbType.AnsiString;
+                Assert.Equal(1, command.ExecuteNonQuery());
+            }
+            using (IDbCommand command = connection.CreateCommand())
+            {
+                Bind(command, "SELECT NAME FROM ROADS WHERE ID > :low", new object[] { "low", DbDataType.Double, 6.5 });
+                ((Parameter)command.Parameters[0]).DbType = DbType.Double;
+                Assert.Equal("O'Brien $1", command.ExecuteScalar());
+            }
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
         }
     }
 

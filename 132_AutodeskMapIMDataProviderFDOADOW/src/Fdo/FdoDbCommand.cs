@@ -658,11 +658,16 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Fdo
                 }
                 else
                 {
-                    // The value is inserted with ToString() in the current culture and no quoting,
-                    // and '$' is not escaped.
+                    // Numbers are written in the invariant culture and any other value is quoted,
+                    // as DbCommand does; '$' is doubled as above.
+                    if (param.Value != DBNull.Value && param.Value != null)
+                    {
+                        valueString = DbCommand.FormatNonStringValue(param.Value);
+                    }
+
                     CommandText = System.Text.RegularExpressions.Regex.Replace(
                         CommandText,
-                        @":\b" + bindName + @"\b", valueString);
+                        @":\b" + bindName + @"\b", valueString.Replace("$", "$$"));
                 }
             }
         }
