@@ -83,14 +83,14 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         /// <summary>
         /// The index should be in the range from 0 to NumReportFields() minus 1. A null native
-        /// result becomes null. Ownership of the returned field passes to the wrapper with no
-        /// parent.
+        /// result becomes null. The returned field stays with the report module; the wrapper has no
+        /// parent and does not own it.
         /// </summary>
         public static unsafe LcClReportField GetReportField(int index)
         {
             var __result0 = global::Module1.bdj(index);
             GC.KeepAlive(index);
-            return LcClReportField.InternalCreator(new IntPtr(__result0), NativeHandleOwnership.Transfer, null);
+            return LcClReportField.InternalCreator(new IntPtr(__result0), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static int NumStatusFlags()
@@ -100,13 +100,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         /// <summary>
         /// Same rules as GetReportField: the index runs from 0 to NumStatusFlags() minus 1, and the
-        /// wrapper owns the result.
+        /// flag stays with the report module.
         /// </summary>
         public static unsafe LcClStatusFlag GetStatusFlag(int index)
         {
             var __result0 = global::Module1.bdh(index);
             GC.KeepAlive(index);
-            return LcClStatusFlag.InternalCreator(new IntPtr(__result0), NativeHandleOwnership.Transfer, null);
+            return LcClStatusFlag.InternalCreator(new IntPtr(__result0), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static int NumGroupModes()
