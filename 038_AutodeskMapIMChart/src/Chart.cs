@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Soap;
 using System.IO;
 
@@ -43,6 +44,7 @@ namespace Autodesk.Map.IM.Chart
             if (xmlData.Length > 0)
             {
                 SoapFormatter bf = new SoapFormatter();               
+                bf.Binder = new TemplateBinder();
                 MemoryStream ms = new MemoryStream(System.Text.UTF8Encoding.UTF8.GetBytes(xmlData));
                 try
                 {                    
@@ -405,5 +407,21 @@ namespace Autodesk.Map.IM.Chart
         /// The style of symbol which used to represent data in a point graph.
         /// </summary>
         public SymbolType ItemSymbol{ get { return _ItemSymbol; } set { _ItemSymbol = value; } }
+    }
+
+    /// <summary>
+    /// Lets a template hold only the types a chart writes into it: its own, ZedGraph's and System.Drawing's.
+    /// </summary>
+    internal class TemplateBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            string name = new System.Reflection.AssemblyName(assemblyName).Name;
+            if (name == typeof(ChartSettings).Assembly.GetName().Name || name == "ZedGraph" || name == "System.Drawing")
+            {
+                return null;
+            }
+            throw new SerializationException(string.Format("A chart template may not hold the type {0}.", typeName));
+        }
     }
 }

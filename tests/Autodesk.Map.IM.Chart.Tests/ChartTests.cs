@@ -105,6 +105,25 @@ namespace Autodesk.Map.IM.Chart.Tests
         }
 
         [Fact]
+        public void ATemplateHoldingAnotherTypeIsRefused()
+        {
+            string template;
+            using (var chart = new Chart())
+            {
+                chart.MasterPane.Tag = new System.Collections.Specialized.StringCollection();
+                template = chart.GetTemplateXML();
+            }
+            using (var chart = new Chart())
+            using (var closer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                closer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
+                closer.Start();
+                chart.LoadTemplateXML(template);
+                Assert.Null(chart.ExtendedChartSettings.MasterPane?.Tag);
+            }
+        }
+
+        [Fact]
         public void TheWizardHandsBackTheTemplateItWasGiven()
         {
             string template;
