@@ -322,9 +322,9 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 
 		public override bool IsDatabaseOperationAllowed(params PrivilegeType[] operations)
 		{
-			var result = true;
-			// Only checks the geometry feature class when it is a separate feature. Otherwise this
-			// always returns true.
+			var result = base.IsDatabaseOperationAllowed(operations);
+			// The base checks the route segment's feature class; a separate geometry feature's class
+			// is checked as well.
 			if (!ReferenceEquals(GeomFeature, Feature))
 			{
 				result &= GeomFeatureClass.IsDatabaseOperationAllowed(operations);
