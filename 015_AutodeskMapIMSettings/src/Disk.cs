@@ -440,6 +440,7 @@ namespace Autodesk.Map.IM.Settings
         if (File.Exists(filename))
         {
           SoapFormatter formatter = new SoapFormatter();
+          formatter.Binder = new ThemeBinder();
 
           // open the existing file
           try
@@ -521,5 +522,24 @@ namespace Autodesk.Map.IM.Settings
     }
 
     #endregion Methods
+  }
+
+  /// <summary>
+  /// Lets a theme file hold only what <see cref="Disk"/> writes into it: a <see cref="Hashtable"/> of strings.
+  /// </summary>
+  internal class ThemeBinder : SerializationBinder
+  {
+    public override Type BindToType(string assemblyName, string typeName)
+    {
+      if (typeName == typeof(Hashtable).FullName || typeName == typeof(string).FullName)
+      {
+        if (new System.Reflection.AssemblyName(assemblyName).Name == typeof(Hashtable).Assembly.GetName().Name)
+        {
+          return null;
+        }
+      }
+
+      throw new SerializationException(string.Format("A settings file may not hold the type {0}.", typeName));
+    }
   }
 }

@@ -96,6 +96,23 @@ namespace Autodesk.Map.IM.Settings.Tests
         }
 
         [Fact]
+        public void AThemeFileHoldingAnotherTypeIsRefused()
+        {
+            string theme = NewTheme();
+            string file = disk.GetSettingsFileName(theme, Dependency.CurrentUser);
+            var table = new System.Collections.Hashtable { { "KEPT", "yes" }, { "OTHER", new System.Collections.Specialized.StringCollection() } };
+            disk.WriteComplex(Path.GetFileName(file), Dependency.CurrentUser, table);
+            try
+            {
+                Assert.Null(disk.ReadString(theme, "Kept", Dependency.CurrentUser, null));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void AThemeFileLockedAtFirstReadKeepsItsSettings()
         {
             string stored = NewTheme();
