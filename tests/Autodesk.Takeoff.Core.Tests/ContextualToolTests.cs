@@ -55,6 +55,7 @@ namespace Autodesk.Takeoff.Core.Tests
                 {
                     { "SelectionSet", selection },
                     { "TakeoffEventManager", Fake<ITakeoffEventManager>.Of() },
+                    { "SheetLegendProcessor", Fake<ISheetLegendProcessor>.Of() },
                     { "TakeoffInstanceEditor", Fake<ITakeoffInstanceEditor>.Of(editorCalls) },
                     { "TakeoffCommandsManager", commands },
                     { "OnCommandEvent", (Func<object[], object>)(a => { Pushed.Add((UndoableCommandBlock)a[0]); return null; }) },
@@ -122,6 +123,25 @@ namespace Autodesk.Takeoff.Core.Tests
             Assert.Equal("SetLineMode False", host.Editor.Last(e => e.StartsWith("SetLineMode")));
             Assert.Equal(ContextualToolbarControlIdentify.AreaArcMode, host.Formats.Last(f => f.Identify == ToolbarFormat.FormatIdentify.SetCheck).ControlIdentify);
             Assert.Empty(host.Pushed);
+        }
+
+        // The toolbar shows the opacity as a percent, and a value set there comes back as one.
+        [Fact]
+        public void AnOpacityEditSetsTheItemsAlpha()
+        {
+            IAreaTakeoffItem item = TakeoffEntityFactory.CreateAreaItemEntity("Floor");
+            item.Color = Color.FromArgb(255, 10, 20, 30);
+            Host host = new Host();
+            host.Focused = item;
+            Tool tool = (Tool)Activator.CreateInstance(typeof(AreaTakeoffTool), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { host.Instance, host.Manager }, null);
+            tool.init();
+            Assert.Equal(100L, host.Last(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.Opacity));
+
+            tool.ContextualToolbarValueChanged(ContextualToolbarControlIdentify.Opacity, 50L);
+
+            Assert.IsType<TakeoffItemColorModifyCmd>(Assert.Single(Assert.Single(host.Pushed).CommandList)).Execute();
+            Assert.Equal(Color.FromArgb(128, 10, 20, 30), item.Color);
+            Assert.Equal(50d, item.Opacity);
         }
 
         // The toolbar shows the hatch scale as a percentage, and a value typed there comes back as one.

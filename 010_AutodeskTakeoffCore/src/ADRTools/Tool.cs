@@ -8,6 +8,7 @@ using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core.Commands.Undoable.PropertyModifyCommands;
+using Autodesk.Takeoff.Utilities.Color;
 using Autodesk.Takeoff.Utilities.Common;
 
 namespace Autodesk.Takeoff.Core.ADRTools
@@ -271,12 +272,14 @@ namespace Autodesk.Takeoff.Core.ADRTools
                     case ContextualToolbarControlIdentify.Opacity:
                         // The casts in this switch assume the toolbar sends the matching boxed
                         // type for each identifier. A mismatched type throws InvalidCastException.
-                        Color newRGB = (Color)value;
+                        // The swatch sends a Color; the opacity control sends its percent as a
+                        // long, as it is shown, which is turned into an alpha here.
+                        Color newRGB = (identify == ContextualToolbarControlIdentify.ItemColor) ? (Color)value : Color.FromArgb(OpacityConvertor.OpacityToAlpha((byte)(long)value), item.Color);
                         // Colour and opacity edit the same Color value. A swatch change keeps the
                         // item's alpha and takes only the RGB, while an opacity change keeps the
-                        // item's RGB and takes only the alpha. So for both identifiers the value
-                        // must be a Color. For example, an item of (A=128, R=10, G=20, B=30) given
-                        // a red swatch becomes (128, 255, 0, 0).
+                        // item's RGB and takes only the alpha. For example, an item of (A=128,
+                        // R=10, G=20, B=30) given a red swatch becomes (128, 255, 0, 0), and given
+                        // opacity 100 becomes (255, 10, 20, 30).
                         Color newColor = (identify == ContextualToolbarControlIdentify.ItemColor) ? Color.FromArgb(item.Color.A, newRGB) : Color.FromArgb(newRGB.A, item.Color);
                         // A command is queued only when the value really differs, so re-sending
                         // the current value adds no undo step.
