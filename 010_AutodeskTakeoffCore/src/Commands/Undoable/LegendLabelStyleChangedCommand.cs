@@ -31,11 +31,11 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
 
         public override void DoExecute()
         {
-            // The legend is refreshed before the new style is set here, but after the old one is
+            // The legend is refreshed after the new style is set, as after the old one is
             // restored in Undo.
-            TakeoffInstance.TakeoffCore.SheetLegendProcessor.ReUpdateSheetLegend(mSectionHref);
-
             SetLegendLabelStyle(mNewEntityNameStyle);
+
+            TakeoffInstance.TakeoffCore.SheetLegendProcessor.ReUpdateSheetLegend(mSectionHref);
         }
 
         public override void Undo()
