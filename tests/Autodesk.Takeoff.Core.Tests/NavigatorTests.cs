@@ -44,6 +44,11 @@ namespace Autodesk.Takeoff.Core.Tests
                 Assert.NotNull(view);
                 Assert.InRange((view[2] - view[0]) / view[4], 0.42, 0.45);
                 Assert.InRange((view[3] - view[1]) / view[5], 0.42, 0.45);
+
+                // A canvas showing a quarter of the sheet's width and height, its y range given top first,
+                // puts the slider at 400 %.
+                viewer.TakeoffNavigatorMediator.Update(new TakeoffNavigatorUpdatedEventArgs(400.0 / 300.0, 0, 0.5, 0.25, 0.25, 1));
+                Assert.Equal(400, slider.Value);
             }
         }
 

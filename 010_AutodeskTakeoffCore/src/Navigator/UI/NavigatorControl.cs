@@ -233,16 +233,17 @@ namespace Autodesk.Takeoff.Core.Navigator.UI
 			mXEndScale = e.XEndScale;
 			mYEndScale = e.YEndScale;
 			mMessageType = e.MesssageType;
-			// A zero, negative or near-zero height leaves the frame unchanged. It also keeps the
-			// zoom division below from dividing by it.
+			// A zero or near-zero height leaves the frame unchanged. It also keeps the zoom
+			// division below from dividing by it. A reversed range is turned round, so its begin
+			// scale is the frame's top.
 			double height = mYEndScale - mYBeginScale;
-			if (height < 0.000001)
+			if (System.Math.Abs(height) < 0.000001)
 			{
 				return;
 			}
 
 			double yPos = mYEndScale;
-			if (height < STANDARD)
+			if (height < 0)
 			{
 				height = (-height);
 				yPos = mYBeginScale;
