@@ -75,7 +75,7 @@ namespace Autodesk.Takeoff.Core.Commands
             // the palette.
             if (TakeoffInstance.TakeoffSettings.ViewNavigatorChecked)
                 Execute();
-            base.SaveSettings();
+            base.ApplySettings();
         }
         
         /// <summary>
@@ -86,7 +86,7 @@ namespace Autodesk.Takeoff.Core.Commands
         {
             // Persists the current toggle state so the next session can restore it.
             TakeoffInstance.TakeoffSettings.ViewNavigatorChecked = Checked;
-            base.ApplySettings();
+            base.SaveSettings();
         }
 
         /// <summary>

@@ -80,9 +80,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 this.Execute();
             }
 
-            // This calls the base SaveSettings, not ApplySettings. Note that SaveSettings below
-            // calls the base ApplySettings in turn.
-            base.SaveSettings();
+            base.ApplySettings();
         }
 
         /// <summary>
@@ -93,7 +91,7 @@ namespace Autodesk.Takeoff.Core.Commands
             // Whatever visibility the palette has at save time is what ApplySettings restores on
             // the next run.
             this.TakeoffInstance.TakeoffSettings.WorkbookVisible = this.Checked;
-            base.ApplySettings();
+            base.SaveSettings();
         }
 
         /// <summary>
