@@ -123,5 +123,12 @@ namespace Autodesk.Takeoff.DataModel.Tests
             Assert.Equal("kitchen", copiedItem.Remarks);
             Assert.Same(copy, copiedItem.Parent);
         }
+
+        [Fact]
+        public void SerializedDataNamingAnotherTypeIsRefused()
+        {
+            string data = EntityBinarySerializer.Serialize(new System.Collections.Specialized.StringCollection());
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => EntityBinarySerializer.Deserialize<object>(data));
+        }
     }
 }

@@ -43,6 +43,7 @@ namespace Autodesk.Takeoff.DataModel.Processor
                 memoryStream.Position = 0;
 
                 BinaryFormatter serializer = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.Clone));
+                serializer.Binder = new EntityBinder();
                 return ((T)serializer.Deserialize(memoryStream));
             }
         }
@@ -51,8 +52,28 @@ namespace Autodesk.Takeoff.DataModel.Processor
             using (System.IO.FileStream sourceStream = new System.IO.FileStream(fileName, System.IO.FileMode.Open))
             {
                 BinaryFormatter serializer = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File));
+                serializer.Binder = new EntityBinder();
                 return ((T)serializer.Deserialize(sourceStream));
             }
+        }
+    }
+
+    /// <summary>
+    /// Lets serialized entities hold only the types that entities are made of: the takeoff assemblies' own, System.Drawing's,
+    /// and the generic collections and culture data of mscorlib.
+    /// </summary>
+    internal class EntityBinder : SerializationBinder
+    {
+        public override System.Type BindToType(string assemblyName, string typeName)
+        {
+            string name = new System.Reflection.AssemblyName(assemblyName).Name;
+            if (name.StartsWith("Autodesk.Takeoff", System.StringComparison.Ordinal) || name == "System.Drawing"
+                || (name == typeof(object).Assembly.GetName().Name && (typeName.StartsWith("System.Collections.Generic.", System.StringComparison.Ordinal)
+                    || typeName.StartsWith("System.Globalization.", System.StringComparison.Ordinal))))
+            {
+                return null;
+            }
+            throw new SerializationException(string.Format("Serialized entities may not hold the type {0}.", typeName));
         }
     }
 }
