@@ -145,6 +145,14 @@ namespace Autodesk.Map.IM.OracleDataImport
 			{
                 dlgSource.textBoxUsername.Text = Document.Settings.ReadString("TB2TB", "SourceUsername", Dependency.CurrentUser, "");
                 dlgSource.textBoxPassword.Text = Document.Settings.ReadString("TB2TB", "SourcePassword", Dependency.CurrentUser, "");
+                try
+                {
+                    dlgSource.textBoxPassword.Text = Autodesk.Map.IM.Data.Util.Cryptography.Decrypt(dlgSource.textBoxPassword.Text);
+                }
+                catch (System.Exception)
+                {
+                    // A password saved before it was kept encrypted is read as it stands.
+                }
 
 			}
 					
@@ -154,7 +162,7 @@ namespace Autodesk.Map.IM.OracleDataImport
 			while(dlgSource.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
                 Document.Settings.Write("TB2TB", "SourceUsername", Dependency.CurrentUser,dlgSource.textBoxUsername.Text);
-                Document.Settings.Write("TB2TB", "SourcePassword", Dependency.CurrentUser, dlgSource.textBoxPassword.Text);
+                Document.Settings.Write("TB2TB", "SourcePassword", Dependency.CurrentUser, Autodesk.Map.IM.Data.Util.Cryptography.Encrypt(dlgSource.textBoxPassword.Text));
 
                 Autodesk.Map.IM.Data.Provider.ConnectionIdentifier ci;
 				if(dlgSource.ListDocument.SelectedItem is Autodesk.Map.IM.Data.Sys.Document)

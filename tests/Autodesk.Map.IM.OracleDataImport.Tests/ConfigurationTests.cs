@@ -25,6 +25,10 @@ namespace Autodesk.Map.IM.OracleDataImport.Tests
             protected override void LogOutSysConnection(bool ignoreErrors)
             {
             }
+
+            public override void MessageBox(string prompt)
+            {
+            }
         }
 
         private readonly SqliteFile targetFile = SqliteFile.CreateNew();
@@ -249,6 +253,35 @@ namespace Autodesk.Map.IM.OracleDataImport.Tests
                 form.Save();
             }
             Assert.Equal(new[] { "delete from PIPE" }, Column("select SQL_TEXT from TB_MIG_PRE_SQL where CONFIG_ID=5"));
+        }
+
+        [Fact]
+        public void TheSourcePasswordIsStoredEncryptedAndOfferedAgain()
+        {
+            // the system database's document list, empty here, as the migration window lists it
+            typeof(SysConnection).GetField("documents", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sysConnection, new Data.Sys.Documents(sysConnection));
+            typeof(ApplicationImpl).GetField("mConnection", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(document.ApplicationObject, sysConnection);
+            Autodesk.Map.IM.Data.DAL.Factory.GetInstance(target).CreateStructureSupport(target).CreateSequence("TB_SETTINGS_S1", 1);
+            var offered = new System.Collections.Generic.List<string>();
+            using (var user = new Timer { Interval = 100 })
+            {
+                // the user enters an Oracle user's login, which fails to connect here, cancels the
+                // dialog when it comes again, then opens the window once more
+                user.Tick += (sender, e) =>
+                {
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<DocumentSelectionDialog>().FirstOrDefault();
+                    if (dialog == null || !dialog.Visible)
+                        return;
+                    offered.Add(dialog.textBoxPassword.Text);
+                    dialog.textBoxPassword.Text = "tiger";
+                    dialog.DialogResult = offered.Count == 1 ? DialogResult.OK : DialogResult.Cancel;
+                };
+                user.Start();
+                new MigrationForm(document).DoShow();
+                new MigrationForm(document).DoShow();
+            }
+            Assert.Equal(new[] { "", "tiger", "tiger" }, offered);
+            Assert.NotEqual("tiger", targetTools.StrValue("select ITEMVALUE from TB_SETTINGS where ITEMKEY='SOURCEPASSWORD'"));
         }
 
         private string[] Column(string sql)
