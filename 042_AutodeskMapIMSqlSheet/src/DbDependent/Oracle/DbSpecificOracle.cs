@@ -517,6 +517,8 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
 
 			StreamWriter writer = new StreamWriter(commandBatch, false, Encoding.Default);
 			writer.WriteLine(commandLine);
+			// The batch holds the system login, so it deletes itself when it is done.
+			writer.WriteLine("del \"%~f0\"");
 			writer.Close();
 			SqlEngine.Tools.Shell(commandBatch, wait);
 
@@ -651,6 +653,8 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
 
 						StreamWriter writer = new StreamWriter(commandBatch, false, Encoding.Default);
 						writer.WriteLine(commandLine);
+						// The batch holds the system login, so it deletes itself when it is done.
+						writer.WriteLine("del \"%~f0\"");
 						writer.Close();
 						SqlEngine.Tools.Shell(commandBatch, false);
 					}
