@@ -1010,19 +1010,16 @@ namespace Autodesk.Takeoff.Core.Import
 									}
 								}
 							}
-						// These checks sit inside the per-dependency loop, so an item with several
-						// dependencies queues the same delete and cumulative add lists more than
-						// once.
-						if ( 0 < deleteList.Count )
-							{
-							TakeoffAssemblyDeleteComponentCmd dacc = new TakeoffAssemblyDeleteComponentCmd( instance, addedItem, deleteList );
-							grpCmd.AddCommand( dacc );
-							}
-						if ( 0 < addList.Count )
-							{
-							TakeoffAssemblyAddComponentCmd aacc = new TakeoffAssemblyAddComponentCmd( instance, addedItem, addList );
-							grpCmd.AddCommand( aacc );
-							}
+						}
+					if ( 0 < deleteList.Count )
+						{
+						TakeoffAssemblyDeleteComponentCmd dacc = new TakeoffAssemblyDeleteComponentCmd( instance, addedItem, deleteList );
+						grpCmd.AddCommand( dacc );
+						}
+					if ( 0 < addList.Count )
+						{
+						TakeoffAssemblyAddComponentCmd aacc = new TakeoffAssemblyAddComponentCmd( instance, addedItem, addList );
+						grpCmd.AddCommand( aacc );
 						}
 					}
 				}
