@@ -256,8 +256,7 @@ namespace Autodesk.Takeoff.Core
             UpdateLabels(null, markups, LabelPropertyType.LabelContent);
         }
         /// <summary>
-        /// Only the first matching markup that is not on a model section is cleared, because of the
-        /// break.
+        /// Every markup of the section that is not on a model section is cleared.
         /// </summary>
         public void ClearLabelContent(string href)
         {
@@ -269,7 +268,6 @@ namespace Autodesk.Takeoff.Core
                 if (mk.IsOnModelSection == false && mk.URI == href)
                 {
                     mk.LabelData.LabelContent = string.Empty;
-                    break;
                 }
             }            
         }

@@ -27,6 +27,7 @@ namespace Autodesk.Takeoff.Core.Tests
     {
         private readonly ILinearTakeoffObject mLine = TakeoffEntityFactory.CreateLinearObjectEntity("Line 1", Guid.NewGuid().ToString());
         private readonly List<IMarkup> mRegeometried = new List<IMarkup>();
+        private readonly List<IMarkup> mSheetMarkups = new List<IMarkup>();
         private readonly Dictionary<string, object> mCore;
         private readonly ITakeoffInstance mInstance;
         private bool mDirty;
@@ -40,6 +41,7 @@ namespace Autodesk.Takeoff.Core.Tests
             ITakeoffProject project = Fake<ITakeoffProject>.Of(new Dictionary<string, object>
             {
                 { "DocumentManager", documents },
+                { "EntityProcessor", Fake<ITakeoffEntityProcessor>.Of(new Dictionary<string, object> { { "GetMarkups", mSheetMarkups } }) },
                 { "set_IsDirty", (Func<object[], object>)(a => { mDirty = (bool)a[0]; return null; }) },
             });
             mCore = new Dictionary<string, object>
@@ -73,6 +75,19 @@ namespace Autodesk.Takeoff.Core.Tests
             Assert.Equal(LabelStyle.WBSAndQuantity2, elsewhere.LabelData.Style);
             Assert.True(mDirty);
             Assert.Equal(new IMarkup[] { here }, mRegeometried);
+        }
+
+        [Fact]
+        public void ClearingASheetsLabelContentClearsEveryLabelOnIt()
+        {
+            Markup first = new Markup(mLine, "sheet-1", 1, 1);
+            Markup second = new Markup(mLine, "sheet-1", 2, 1);
+            first.LabelData.LabelContent = second.LabelData.LabelContent = "12.5 ft";
+            mSheetMarkups.AddRange(new IMarkup[] { first, second });
+
+            ((ILabelProcessor)mCore["LabelProcessor"]).ClearLabelContent("sheet-1");
+
+            Assert.Equal(new[] { string.Empty, string.Empty }, new[] { first.LabelData.LabelContent, second.LabelData.LabelContent });
         }
 
         [Fact]
