@@ -9,6 +9,7 @@ using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.Search;
 using Autodesk.Takeoff.Core.Search.UI;
+using Autodesk.Takeoff.Core.Selection;
 using Autodesk.Takeoff.DataModel.Entities;
 using Xunit;
 
@@ -48,8 +49,11 @@ namespace Autodesk.Takeoff.Core.Tests
             ITakeoffEntity floor = TakeoffEntityFactory.CreateAreaItemEntity("Floor tiles");
 
             ViewSearchCommand viewSearch = new ViewSearchCommand();
+            TakeoffSelectionSet selection = new TakeoffSelectionSet();
             Dictionary<string, object> coreAnswers = new Dictionary<string, object>
             {
+                { "SelectionSet", selection },
+                { "TakeoffInstanceEditor", Fake<ITakeoffInstanceEditor>.Of() },
                 { "GetCommandByIdentifier", (Func<object[], object>)(a => (string)a[0] == "VIEWSEARCH" ? viewSearch : null) },
             };
             ITakeoffCore core = Fake<ITakeoffCore>.Of(coreAnswers);
@@ -87,6 +91,9 @@ namespace Autodesk.Takeoff.Core.Tests
                 Assert.True(groupPanel.Visible);
                 Assert.False(objectPanel.Visible);
                 Assert.Contains(All<Control>(groupPanel), c => c.Text == "Outer.");
+                // Its select button selects the group for the locate that follows.
+                All<Button>(groupPanel).Single(b => b.Name == "mSelect").PerformClick();
+                Assert.Equal(new[] { walls }, selection.SelectedEntity);
 
                 SearchInstanceResultPanel instancePanel = All<SearchInstanceResultPanel>(search).Single();
                 result.TreeView.SelectedNode = result.Nodes[1];

@@ -77,6 +77,7 @@ namespace Autodesk.Takeoff.Core.Search
                 List<ITakeoffEntity> entitylist = new List<ITakeoffEntity>();
                 entitylist.Add(mTakeoffEntity);
                 AddChildEntltiies(entitylist, mTakeoffEntity);
+                mTakeoffInstance.TakeoffCore.SelectionSet.Select<ITakeoffEntity>(entitylist);
 
                 ContextLocateInstanceCommand mContextLocateInstanceCommand = new ContextLocateInstanceCommand(mTakeoffInstance);
                 mContextLocateInstanceCommand.DoExecute();

@@ -126,6 +126,7 @@ namespace Autodesk.Takeoff.Core.Search.UI
 
                 List<ITakeoffEntity> selectTakeoffEntityList = new List<ITakeoffEntity>();
                 selectTakeoffEntityList.Add(mTakeoffEntity);
+                mTakeoffInstance.TakeoffCore.SelectionSet.Select<ITakeoffEntity>(selectTakeoffEntityList);
 
                 // Uses the instance given to the constructor, not the search control's instance.
                 ContextLocateInstanceCommand locateInstanceCommand = new ContextLocateInstanceCommand(mTakeoffInstance);

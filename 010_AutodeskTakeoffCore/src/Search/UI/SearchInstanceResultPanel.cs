@@ -154,6 +154,7 @@ namespace Autodesk.Takeoff.Core.Search.UI
                 //select instance
                 List<ITakeoffEntity> entities = new List<ITakeoffEntity>();
                 entities.Add(mTakeoffEntity);
+                mTakeoffInstance.TakeoffCore.SelectionSet.Select<ITakeoffEntity>(entities);
                 // The locate command is built from the constructor's instance and runs only after
                 // the search view command has executed.
                 ContextLocateInstanceCommand lic = new ContextLocateInstanceCommand(mTakeoffInstance);
