@@ -382,7 +382,7 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
 		{
 			lock(LockObject)
 			{
-				mBlockingAutoSave ++;
+				mBlockingAutoSave --;
 			}
 		}
 
@@ -390,7 +390,7 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
 		{
 			lock (LockObject)
 			{
-				mBlockingAutoSave --;
+				mBlockingAutoSave ++;
 			}
 		}
 
