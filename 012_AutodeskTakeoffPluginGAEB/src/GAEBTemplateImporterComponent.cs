@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Xml;
@@ -626,10 +627,9 @@ namespace Autodesk.Takeoff.Plugin.GAEB
                     foreach (KeyValuePair<TakeoffExporterNodeDataItem, string> pair in this.mUpCompsDic)
                     {
                         double compCost = 0;
-                        // A missing or non-numeric component value leaves the cost at 0. This uses
-                        // the current culture, so a file with '.' decimals can give 0 under a
-                        // culture that uses ',' as the decimal separator.
-                        double.TryParse(GetElementValue(element, pair.Value, false), out compCost);
+                        // A missing or non-numeric component value leaves the cost at 0. The file
+                        // writes '.' decimals whatever the culture.
+                        double.TryParse(GetElementValue(element, pair.Value, false), NumberStyles.Float, CultureInfo.InvariantCulture, out compCost);
                         switch (pair.Key)
                         {
                             case TakeoffExporterNodeDataItem.UnitTime:
@@ -656,7 +656,7 @@ namespace Autodesk.Takeoff.Plugin.GAEB
                     if (upNode != null)
                     {
                         double epValue = 0;
-                        double.TryParse(GetElementValue(upNode, "UP", false), out epValue);
+                        double.TryParse(GetElementValue(upNode, "UP", false), NumberStyles.Float, CultureInfo.InvariantCulture, out epValue);
                         tmpItem.UnitCost = epValue;
                     }
                 }

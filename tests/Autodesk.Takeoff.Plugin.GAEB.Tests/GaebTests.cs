@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Autodesk.Takeoff.Plugin;
@@ -103,6 +104,28 @@ namespace Autodesk.Takeoff.Plugin.GAEB.Tests
 
             TakeoffTemplateImportItem item = (TakeoffTemplateImportItem)((TakeoffTemplateImportGroup)root.Children.Single()).Children[0];
             Assert.Equal(new[] { 1.5, 2, 3, 4, 5 }, new[] { item.TimeCost, item.UnitCost, item.LaborCost, item.SubcontractorCost, item.EquipmentCost });
+        }
+
+        [Fact]
+        public void UnitPriceComponentsReadBackUnderACultureWithCommaDecimals()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Dictionary<TakeoffExporterNodeDataItem, double> costs = new Dictionary<TakeoffExporterNodeDataItem, double>
+                {
+                    { TakeoffExporterNodeDataItem.Cost, 100 },
+                    { TakeoffExporterNodeDataItem.UnitTime, 1.5 },
+                    { TakeoffExporterNodeDataItem.UnitMaterial, 2.25 },
+                };
+                TakeoffTemplateImportItem item = (TakeoffTemplateImportItem)((TakeoffTemplateImportGroup)Export(Exporter("GAEB Workbook"), costs).Children.Single()).Children[0];
+                Assert.Equal(new[] { 1.5, 2.25 }, new[] { item.TimeCost, item.UnitCost });
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
