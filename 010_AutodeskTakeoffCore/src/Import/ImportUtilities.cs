@@ -999,9 +999,9 @@ namespace Autodesk.Takeoff.Core.Import
 								{
 								KeyValuePair<TakeoffTemplateImportItem, ITakeoffItem> dependItem = mAddedObjects[ dependId ];
 								ITakeoffComponent com = instance.ActiveProject.EntityProcessor.CreateComponent( addedItem, dependItem.Value );
-								com.EntityHelper = new Core.EntityHelper.TakeoffComponentHelper( instance );
 								if ( null != com )
 									{
+									com.EntityHelper = new Core.EntityHelper.TakeoffComponentHelper( instance );
 									com.Quantity1.Formula = component.Value.Formula;
 									com.Quantity1.UpdateUOM( component.Value.Units );
 									com.Quantity2.Formula = component.Value.Formula2;
