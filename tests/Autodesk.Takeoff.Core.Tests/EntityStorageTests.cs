@@ -97,6 +97,22 @@ namespace Autodesk.Takeoff.Core.Tests
         }
 
         [Fact]
+        public void ARecordNamingATypeEntitiesAreNotMadeOfIsRefused()
+        {
+            DbConnection db = new DbConnection();
+            Assert.True(db.CreateDatabase(mFile));
+            MemoryStream record = new MemoryStream();
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(record, new System.Collections.Specialized.StringCollection());
+            using (Microsoft.Data.Sqlite.SqliteCommand command = db.CreateCommand("INSERT INTO TakeoffEntity (ParentId, EntityType, Record) VALUES (-1, 0, @p0)", record.ToArray()))
+            {
+                command.ExecuteNonQuery();
+            }
+
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => NativeEntityInterface.GetChildEntitiesForParentWithID(db, false, -1));
+            db.Close();
+        }
+
+        [Fact]
         public void AnAreaItemsHatchIsReadBackFromThePatternFile()
         {
             DbConnection db = new DbConnection();

@@ -4,6 +4,7 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.DataModel.Processor;
 using Microsoft.Data.Sqlite;
 
 namespace Autodesk.Takeoff.DbService
@@ -407,7 +408,7 @@ namespace Autodesk.Takeoff.DbService
         {
             using (MemoryStream stream = new MemoryStream(record))
             {
-                return (InteropTakeoffEntity)new BinaryFormatter().Deserialize(stream);
+                return (InteropTakeoffEntity)new BinaryFormatter { Binder = new EntityBinder() }.Deserialize(stream);
             }
         }
     }

@@ -62,7 +62,7 @@ namespace Autodesk.Takeoff.DataModel.Processor
     /// Lets serialized entities hold only the types that entities are made of: the takeoff assemblies' own, System.Drawing's,
     /// and the generic collections and culture data of mscorlib.
     /// </summary>
-    internal class EntityBinder : SerializationBinder
+    public class EntityBinder : SerializationBinder
     {
         public override System.Type BindToType(string assemblyName, string typeName)
         {
