@@ -658,9 +658,9 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Fdo
                 }
                 else
                 {
-                    // Numbers are written in the invariant culture and any other value is quoted,
-                    // as DbCommand does; '$' is doubled as above.
-                    if (param.Value != DBNull.Value && param.Value != null)
+                    // Numbers are written in the invariant culture and any other value but bytes is
+                    // quoted, as DbCommand does; '$' is doubled as above.
+                    if (param.Value != DBNull.Value && param.Value != null && !(param.Value is byte[]))
                     {
                         valueString = DbCommand.FormatNonStringValue(param.Value);
                     }
