@@ -323,8 +323,8 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 		public override bool IsDatabaseOperationAllowed(params PrivilegeType[] operations)
 		{
 			var result = base.IsDatabaseOperationAllowed(operations);
-			// The base checks the route segment's feature class; a separate geometry feature's class
-			// is checked as well.
+			// The base checks the route segment's feature class and a different geometry class; the
+			// class of a separate geometry feature is checked as well.
 			if (!ReferenceEquals(GeomFeature, Feature))
 			{
 				result &= GeomFeatureClass.IsDatabaseOperationAllowed(operations);
