@@ -477,9 +477,8 @@ namespace Autodesk.Takeoff.Core.Navigator.UI
 				
 				double bottom = mYEndScale - mYBeginScale;
 				double scale = 0;
-				// This is the same threshold as STANDARD. A reversed y range is divided the other
-				// way round.
-				if(bottom < 0.000009999999747378752)
+				// A reversed y range is divided the other way round.
+				if(bottom < 0)
 				{
 					scale = (mXEndScale - mXBeginScale) / (mYBeginScale - mYEndScale);
 				}
