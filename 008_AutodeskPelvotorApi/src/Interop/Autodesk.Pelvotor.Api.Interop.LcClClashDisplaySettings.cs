@@ -28,8 +28,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     [SuppressMessage( "Microsoft.Design", "CA1045:DoNotPassTypesByReference" )]
     public static new NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
-        // Wraps the native settings object and takes ownership of it, as the other wrappers here
-        // do.
+        // Wraps the native settings object with the ownership it is given; GetOwnership only
+        // reads it.
         var  ret = new LcClClashDisplaySettings(ref reserved);
         NativeHandleImpl.GetOwnership(ret);
         return ret;

@@ -17,7 +17,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
 
     /// <summary>
-    /// This is the single place that builds the wrapper and claims ownership of its native handle.
+    /// This is the single place that builds the wrapper; it keeps the ownership its native handle is given.
     /// InternalCreator routes through it.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
