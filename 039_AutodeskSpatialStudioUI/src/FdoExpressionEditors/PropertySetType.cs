@@ -57,10 +57,11 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors {
 
     public class PropertySetTypePropertiesPropertyCollection : PropertyCollectionType {
         /// <summary>
-        /// Plain fields map to child elements by field name, so each PropertyCollection holds at
-        /// most one Property element.
+        /// Flattens the array so each Property of the row is a direct child, with no wrapping
+        /// array element.
         /// </summary>
-        public PropertyType Property;
+        [System.Xml.Serialization.XmlElementAttribute("Property")]
+        public PropertyType[] Property;
     }
 
     [XmlIncludeAttribute(typeof(PropertySetTypeProperties))]
