@@ -154,9 +154,8 @@ public class DataStructure
 	public void ModifyColumn(string tableName, string columnName, DataType dataType, short size, short scale = 0, bool nullable = true, string defaultValue = "")
 	{
 		Attribute attribute = new DBTable(ConnectionTools.Connection, tableName).Attributes[columnName];
-		// The type starts as Numeric, so the Integer, DateTime and LongBinary cases end up
-		// Numeric, and the VarChar case stays Numeric unless the size is above 4000.
-		attribute.Type = DataType.Number;
+		// The type starts as the requested one; a VarChar above 4000 becomes LongBinary below.
+		attribute.Type = dataType;
 		switch (dataType)
 		{
 		case DataType.Number:
