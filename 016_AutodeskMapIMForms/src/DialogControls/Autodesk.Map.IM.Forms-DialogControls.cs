@@ -120,9 +120,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		public void Init(TextBox ctrl)
 		{
 			mCtrl = ctrl;
-			// Allows dates back to year 1.
-			Calendar.MinDate = new DateTime(1, 1, 1);
-			Calendar.SetSelectionRange(new DateTime(1, 1, 1), new DateTime(5000, 12, 30));
+			// Allows dates back to the earliest the calendar takes, 1 January 1753.
+			Calendar.MinDate = System.Windows.Forms.DateTimePicker.MinimumDateTime;
+			Calendar.SetSelectionRange(System.Windows.Forms.DateTimePicker.MinimumDateTime, new DateTime(5000, 12, 30));
 			// The borderless form is sized to fit the calendar exactly.
 			base.Width = Calendar.Width;
 			base.Height = Calendar.Height;
