@@ -37,12 +37,8 @@ namespace Autodesk.Map.IM.Update.Xml
         /// </summary>
         protected LabelDefNode([NotNull] SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            // The deserialization constructor repeats the defaults of the parameterless
-            // constructor, so both paths start from the same state.
-            id = -1;
-            active = true;
-            horizontalAlignment = LabelDefHorizontalAlignment.Center;
-            verticalAlignment = LabelDefVerticalAlignment.Center;
+            // The base constructor has restored the stored values, and every value-type property
+            // is stored, so no default is set here: it would overwrite them.
         }
 
         #endregion

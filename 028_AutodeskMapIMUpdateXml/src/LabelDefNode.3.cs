@@ -48,12 +48,8 @@ namespace Autodesk.Map.IM.Update.Xml
         protected LabelDefNode([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            // The deserialization path must set the same defaults as the public constructor, or
-            // nodes read back from a stream would start with other values.
-            id = -1;
-            active = true;
-            horizontalAlignment = LabelDefHorizontalAlignment.CENTER;
-            verticalAlignment = LabelDefVerticalAlignment.MID;
+            // The base constructor has restored the stored values, and every value-type property
+            // is stored, so no default is set here: it would overwrite them.
         }
         #endregion // Serialization-Methods
 

@@ -20,10 +20,10 @@ namespace Autodesk.Map.IM.Update.Xml
     public class LabelDefNode : StructureNode, IWithParent
     {
         private FeatureClassNode parent;
-        private LabelDefHorizontalAlignment horizontalAlignment;
-        private LabelDefVerticalAlignment verticalAlignment;
+        private LabelDefHorizontalAlignment horizontalAlignment = LabelDefHorizontalAlignment.Center;
+        private LabelDefVerticalAlignment verticalAlignment = LabelDefVerticalAlignment.Halfline;
         private ResourceElement name;
-        private bool active;
+        private bool active = true;
         private bool autoLabel;
         private bool isRelativeOrientation;
         private bool overwriteLabelTextWithNull;
@@ -37,7 +37,7 @@ namespace Autodesk.Map.IM.Update.Xml
         private double relativeOffsetX;
         private double relativeOffsetY;
         private int positionAlongObject;
-        private long id;
+        private long id = -1;
         private string example;
         private string geomSelectStatement;
         private string prefix;
@@ -68,12 +68,9 @@ namespace Autodesk.Map.IM.Update.Xml
         protected LabelDefNode([NotNull] SerializationInfo info, StreamingContext context) : 
             base(info, context)
         {
-            // The deserialization path sets the same defaults as the public constructor; keep both
-            // in sync when a default changes.
-            id = -1;
-            active = true;
-            horizontalAlignment = LabelDefHorizontalAlignment.Center;
-            verticalAlignment = LabelDefVerticalAlignment.Halfline;
+            // The defaults of the public constructor are field initializers here, as they must be
+            // in place before the base constructor restores the stored values; keep both in sync
+            // when a default changes.
         }
 
         #region Public members
