@@ -476,13 +476,14 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				}
 				if (Operators.CompareString(this.DetailDocument, "", false) == 0)
 				{
+					// With DetailFieldName FID, MasterFieldName ID, table T and no filter, this
+					// gives "FID in (select ID from T a where (1=1))". The detail filter applies
+					// to the detail records, outside the subquery.
+					filter = this.DetailFieldName + " in (select " + this.MasterFieldName + " from " + this.Dialog.TableName + " a where " + filter + ")";
 					if (Operators.CompareString(this.DetailFilter, "", false) > 0)
 					{
 						filter = "( " + filter + ") AND (" + this.DetailFilter + ")";
 					}
-					// With DetailFieldName FID, MasterFieldName ID, table T and no filter, this
-					// gives "FID in (select ID from T a where (1=1))".
-					filter = this.DetailFieldName + " in (select " + this.MasterFieldName + " from " + this.Dialog.TableName + " a where " + filter + ")";
 				}
 				else
 				{
@@ -496,11 +497,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					// The master keys are stored as selection entries in the other document under
 					// this control's case id. The returned string is then used as the IN list.
 					filter = Selection.CreateSelectionEntries(this.Dialog.Document, document, selectSql, this.mProjectionSelectionCaseId);
+					filter = this.DetailFieldName + " in (" + filter + ")";
 					if (Operators.CompareString(this.DetailFilter, "", false) > 0)
 					{
 						filter = "( " + filter + ") AND (" + this.DetailFilter + ")";
 					}
-					filter = this.DetailFieldName + " in (" + filter + ")";
 				}
 				this.ShowDialog(filter);
 			}
