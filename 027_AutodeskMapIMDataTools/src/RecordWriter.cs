@@ -739,14 +739,16 @@ namespace Autodesk.Map.IM.Data.Tools
                             WriteAs(col_name, Conversions.ToString(row[col_name]), TargetDataType.Date);
                             break;
                         case (int)DataType.Boolean:
+                            if (row.IsNull(col_name))
+                                break;
+
+                            WriteAs(col_name, Conversions.ToString(row[col_name]), TargetDataType.Boolean);
+                            break;
                         case (int)DataType.Number:
                         case (int)DataType.Double:
                             if (row.IsNull(col_name))
                                 break;
 
-                            // Boolean, float and double columns are all stored as
-                            // TargetDataType.Double, so a boolean comes through as a number parsed
-                            // by Val.
                             WriteAs(col_name, Conversions.ToString(row[col_name]), TargetDataType.Double);
                             break;
                         case (int)DataType.Varchar2:

@@ -114,6 +114,23 @@ namespace Autodesk.Map.IM.Data.Tools.Tests
         }
 
         [Fact]
+        public void ARowsTrueBooleanIsWrittenAsTrue()
+        {
+            var tools = new ConnectionTools(connection);
+            tools.Execute("create table VALVE (ID integer primary key, OPEN boolean)");
+            var table = new System.Data.DataTable();
+            table.Columns.Add("ID", typeof(long));
+            table.Columns.Add("OPEN", typeof(bool));
+            table.Rows.Add(1L, true);
+
+            var writer = new RecordWriter(connection, "VALVE");
+            writer.Write(table.Rows[0]);
+            writer.Insert();
+
+            Assert.Equal(1L, tools.LngValue("select OPEN from VALVE"));
+        }
+
+        [Fact]
         public void InsertOfAnExistingKeyRaisesTheDatabaseError()
         {
             var tools = new ConnectionTools(connection);
