@@ -54,5 +54,26 @@ namespace Autodesk.Spatial.Studio.UI.Tests
                 Assert.Equal("", errors.GetError(from));
             }
         }
+
+        [Fact]
+        public void ANullLayerIsTakenAndAnotherLayerCanBeSetAfterIt()
+        {
+            var first = new VectorLayerDefinition { FeatureName = "Raster", Geometry = "Image" };
+            first.VectorScaleRanges.Add(new VectorScaleRange { MinScale = 0, MaxScale = 10000 });
+            var second = new VectorLayerDefinition { FeatureName = "Raster2", Geometry = "Image" };
+            second.VectorScaleRanges.Add(new VectorScaleRange { MinScale = 500, MaxScale = 10000 });
+            using (var host = new CommandHost())
+            {
+                var editor = new RasterStyleEditor();
+                host.Controls.Add(editor);
+                host.Show();
+                editor.Layer = first;
+
+                editor.Layer = null;
+                editor.Layer = second;
+
+                Assert.Equal(500.ToString(), ((TextBox)editor.Controls.Find("rasterFromTextBox", true)[0]).Text);
+            }
+        }
     }
 }

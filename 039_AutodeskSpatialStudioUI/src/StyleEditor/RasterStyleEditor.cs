@@ -65,19 +65,20 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                     commandHandler.DeregisterControl(rasterFromTextBox);
 				}
 				layer=value;
-				currentFeatureClass=layer.FeatureName;
-				currentGeometry=layer.Geometry;
-				// Only the first scale range of the layer is edited here. The layer must have at
-				// least one.
-				scaleRange=layer.VectorScaleRanges[0];
+				// A null layer leaves the panel bound to nothing; the old range was unhooked above.
 				if(layer!=null)
 				{
+					currentFeatureClass=layer.FeatureName;
+					currentGeometry=layer.Geometry;
+					// Only the first scale range of the layer is edited here. The layer must have at
+					// least one.
+					scaleRange=layer.VectorScaleRanges[0];
 					scaleRange.ModelChanged+=new EventHandler(ModelChanged);
                     commandHandler.RegisterTextBoxControl(rasterFromTextBox,
                             new Autodesk.MisaLor.Studio.UI.Command.SetPropertyCommand(scaleRange, PROP_MINSCALE, LocalizedStrings.GetString("RasterStyleEditor.MinScaleRangeChange")),
                             new Autodesk.MisaLor.Studio.UI.Command.CommandHandler.TextBoxConverter(ParseDouble));
+					ModelChanged(this,null);
                 }
-				ModelChanged(this,null);
 			}
         }
         #endregion
