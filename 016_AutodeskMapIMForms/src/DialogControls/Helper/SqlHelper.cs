@@ -74,26 +74,25 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Helper
 
         private static string SaveReplace(string stmt, string toBeReplaced, string replaceWith, string ignore)
         {
-            // The whole statement is upper-cased before replacing, quoted literals included.
+            // Names are matched without regard to case; the statement keeps its own case, so its
+            // quoted literals reach the database as written.
             toBeReplaced = toBeReplaced.ToUpper();
-            ignore = ignore.ToUpper();
-            stmt = stmt.ToUpper();
-            String placeholder = "dummyPlaceHolder";
+            // The placeholder holds no letter, so no key name is found inside it.
+            String placeholder = "\u0001";
 
-            // String.Replace throws on an empty old value, so an empty key name leaves the
-            // statement unchanged apart from case.
+            // An empty key name leaves the statement unchanged.
             if (toBeReplaced.Length > 0)
             {
-                if ((ignore.Contains(toBeReplaced)))
+                if ((ignore.ToUpper().Contains(toBeReplaced)))
                 {
                     // When the display expression contains the key name, it is swapped out first
                     // so its copy of that name is not aliased. With key "ID" and display "ID ||
                     // NAME", "ID || NAME" stays intact.
-                    stmt = stmt.Replace(ignore, placeholder).Replace(toBeReplaced, replaceWith).Replace(placeholder, ignore);
+                    stmt = Strings.Replace(Strings.Replace(stmt, ignore, placeholder, 1, -1, CompareMethod.Text), toBeReplaced, replaceWith, 1, -1, CompareMethod.Text).Replace(placeholder, ignore);
                 }
                 else
                 {
-                    stmt = stmt.Replace(toBeReplaced, replaceWith);
+                    stmt = Strings.Replace(stmt, toBeReplaced, replaceWith, 1, -1, CompareMethod.Text);
                 }
             }
             return stmt;
