@@ -155,8 +155,8 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows.Forms {
         #region public methods
         /// <summary>
         /// Without SettingsThema nothing is read. A stored include flag only takes effect when the
-        /// checkbox is enabled, so set the enabled flags before calling. A missing direction
-        /// defaults to Any.
+        /// checkbox is enabled, so set the enabled flags before calling. The direction is kept under
+        /// its own key beside the include flag; a missing direction defaults to Both.
         /// </summary>
         public override void RetrieveSettings() {
             if (SettingsThema == null)
@@ -165,7 +165,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows.Forms {
             var includeStopFeature = Document.Settings.ReadBoolean(SettingsThema, SettingsKey, SettingsDependency, false);
             IncludeStopFeatures = includeStopFeature && CheckboxIncludeStopFeatureEnabled;
 
-            var flowDirection = (NetworkSearchTemplate.TraceDirection)Document.Settings.ReadInt32(SettingsThema, SettingsKey, SettingsDependency, (Int32)NetworkSearchTemplate.TraceDirection.Both);
+            var flowDirection = (NetworkSearchTemplate.TraceDirection)Document.Settings.ReadInt32(SettingsThema, SettingsKey + ".TraceDirection", SettingsDependency, (Int32)NetworkSearchTemplate.TraceDirection.Both);
             TraceDirection = flowDirection;
         }
 
@@ -178,7 +178,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows.Forms {
             if (CheckboxIncludeStopFeatureEnabled)
                 Document.Settings.Write(SettingsThema, SettingsKey, SettingsDependency, IncludeStopFeatures);
             if (ComboBoxFlowDirectionEnabled)
-                Document.Settings.Write(SettingsThema, SettingsKey, SettingsDependency, (Int32)TraceDirection);
+                Document.Settings.Write(SettingsThema, SettingsKey + ".TraceDirection", SettingsDependency, (Int32)TraceDirection);
         }
         #endregion
     }
