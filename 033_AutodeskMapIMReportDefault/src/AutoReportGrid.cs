@@ -215,12 +215,6 @@ internal class AutoReportGrid
             }
 
             vlng_Top = vlng_Top + vmob_TextFont.Height + 2;
-            // Rows stop once past the bottom margin; the current record has been printed, so the
-            // next page begins with the following one.
-            if (vlng_Top > e.MarginBounds.Bottom)
-            {
-                break;
-            }
             // At the last record the cursor is rewound and printing ends.
             if (mDialog.Record.Index >= mDialog.Record.Count)
             {
@@ -232,6 +226,12 @@ internal class AutoReportGrid
             mDialog.Record.ManuallyMovedFlag = false;
             mDialog.Record.MoveNext();
             mDialog.Record.ManuallyMovedFlag = true;
+            // Rows stop once past the bottom margin; the cursor has already moved past the record
+            // just printed, so the next page begins with the following one.
+            if (vlng_Top > e.MarginBounds.Bottom)
+            {
+                break;
+            }
         }
         e.HasMorePages = true;
     }
