@@ -309,7 +309,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                                                     }
                                                     else if ((Strings.InStr(tmp2, ".", Microsoft.VisualBasic.CompareMethod.Binary) == 0) & (Strings.InStr(tmp2, "/", Microsoft.VisualBasic.CompareMethod.Binary) == 0))
                                                     {
-                                                        string tmp4 = values[checked((int) i)];
+                                                        // the operator is the token before the year
+                                                        string tmp4 = values[checked((int) (i - 1L))];
                                                         if ((Operators.CompareString(tmp4, ">", false) != 0) && (Operators.CompareString(tmp4, ">=", false) != 0))
                                                         {
                                                             if ((Operators.CompareString(tmp4, "<", false) == 0) || (Operators.CompareString(tmp4, "<=", false) == 0))
