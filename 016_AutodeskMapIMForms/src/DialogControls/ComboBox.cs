@@ -1665,12 +1665,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 var fids = new long[] { (long)System.Math.Round(Conversion.Val(Value)) };
                 try
                 {
-                    var FList = new FeatureList(ComboBoxDocument.Connection, fids, true);
                     var connD = ComboBoxDocument;
                     if (connD is null)
                     {
                         connD = Dialog.Document;
                     }
+                    var FList = new FeatureList(connD.Connection, fids, true);
 
                     connD.Map.HighlightFeatures(FList, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, true);
                 }
