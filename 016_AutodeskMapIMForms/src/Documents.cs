@@ -99,9 +99,9 @@ namespace Autodesk.Map.IM.Forms
 
         /// <summary>
         /// In DocumentsImplementation documentViews is not used and the call is handed to
-        /// Open(name, display). In Open(name, display, silent), silent only suppresses Show for a
-        /// document that is already in the collection but not yet initialized, such as one added by
-        /// OpenSimple. A newly created document is shown whenever its Init succeeds.
+        /// Open(name, display, silent). There silent suppresses Show for a document that Init
+        /// succeeds on: a new one, or one already in the collection but not yet initialized, such
+        /// as one added by OpenSimple.
         /// </summary>
         [Obsolete(
             "Document views are not supported in Map3D 2013 anymore. Use overloaded method without documentViews parameter")]

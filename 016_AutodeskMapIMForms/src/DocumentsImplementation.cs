@@ -164,7 +164,7 @@ namespace Autodesk.Map.IM.Forms
         [ObsoleteAttribute("Document views are not supported in Map3D 2013 anymore. Use overloaded method without documentViews parameter")]
         public override Document Open(string name, Autodesk.Map.IM.Data.Sys.WorkspaceDocumentViews documentViews, Autodesk.Map.IM.Data.Util.IStatusDisplay display, bool silent)
         {
-            var document = this.Open(name, display);
+            var document = this.Open(name, display, silent);
             return document;
         }
 
@@ -224,7 +224,8 @@ namespace Autodesk.Map.IM.Forms
                 if (doc.Init(name, display))
                 {
                     Application.Settings.Write("Forms", "LastDocument", Autodesk.Map.IM.Settings.Dependency.CurrentUser, name);
-                    doc.Show();
+                    if (!silent)
+                        doc.Show();
                     result = doc;
                 }
                 else
