@@ -387,7 +387,8 @@ namespace Autodesk.Map.IM.Map
 
         private void chkAutoZoom_CheckedChanged(object sender, EventArgs e)
         {
-            application.Documents.Active.Settings.Write(AutoZoomTheme, AutoZoomKey, Dependency.CurrentMachineUser,
+            // As in the constructor, nothing is stored while no document is active.
+            application.Documents.Active?.Settings.Write(AutoZoomTheme, AutoZoomKey, Dependency.CurrentMachineUser,
                     chkAutoZoom.Checked);
         }
 
