@@ -167,5 +167,32 @@ namespace Autodesk.Spatial.Studio.UI.Tests
 
             Assert.Equal("(Height(b)>=0) AND (Height(b)<=5)", style.ColorRules[0].Filter);
         }
+
+        [Fact]
+        public void AFilterKeepsItsPointDecimalsUnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var style = new GridColorStylization();
+                style.ColorRules.Add(Rule("(Height(elev) >= 0.5 And Height(elev) < 2.5)"));
+                GisGridColorRules rules = new GisGridColorRuleParser().Parse(style.ColorRules);
+                var first = (GisGridColorRule)rules.Items[0];
+
+                Assert.Equal("0,5 - 2,5", first.Filter);
+                Assert.False(first.IsValueInBucket(0.25));
+                Assert.True(first.IsValueInBucket(2.25));
+
+                // a typed range is shown in the user's culture and written back with points
+                first.Filter = "1,5 - 3";
+                Assert.Equal("(Height(elev)>=1.5 And Height(elev)<=3)", style.ColorRules[0].Filter);
+                Assert.Equal("1,5 - 3", ((GisGridColorRule)new GisGridColorRuleParser().Parse(style.ColorRules).Items[0]).Filter);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }

@@ -150,7 +150,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 
             // "R" formatting keeps the value round-trippable, so the parsed filter gives back
             // exactly the same double.
-            return "(" + filterType + "(" + bandName + ")" + "=" + unconflictValue.ToString("R") + ")";
+            return "(" + filterType + "(" + bandName + ")" + "=" + unconflictValue.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + ")";
         }
 
         public int GetIndexFromRule(GisGridColorRule rule)

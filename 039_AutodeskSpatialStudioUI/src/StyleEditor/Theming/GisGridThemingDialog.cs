@@ -1222,7 +1222,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                     // A zero-width range becomes an equality test. It is written with the "R"
                     // format so the same double parses back, but it uses the combo box text and
                     // not the property name.
-                    rule.Filter = this.conditionComboBox.Text + "(" + this.bandName + ")=" + min.ToString("R"); // "R" will round trip and print number correctly
+                    rule.Filter = this.conditionComboBox.Text + "(" + this.bandName + ")=" + min.ToString("R", CultureInfo.InvariantCulture); // "R" will round trip and print number correctly
                     if (this.legendLabelCaptionBar.Checked)
                         rule.LegendLabel = CreateScalarLegendLabel(min.ToString("R"));
                 }
@@ -1246,11 +1246,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                     // Range filters use the property names that do not change with the language,
                     // while the combo box shows localized names. The bandName inside the
                     // parentheses picks the band the rule tests.
-                    rule.Filter = "(" + property + "(" + this.bandName + ") >= " + min.ToString("R") + ") AND ";
+                    rule.Filter = "(" + property + "(" + this.bandName + ") >= " + min.ToString("R", CultureInfo.InvariantCulture) + ") AND ";
                     if (last)
-                        rule.Filter += "(" + property + "(" + this.bandName + ") <= " + max.ToString("R") + ")";
+                        rule.Filter += "(" + property + "(" + this.bandName + ") <= " + max.ToString("R", CultureInfo.InvariantCulture) + ")";
                     else
-                        rule.Filter += "(" + property + "(" + this.bandName + ") < " + max.ToString("R") + ")";
+                        rule.Filter += "(" + property + "(" + this.bandName + ") < " + max.ToString("R", CultureInfo.InvariantCulture) + ")";
                     if (this.legendLabelCaptionBar.Checked)
                         rule.LegendLabel = CreateRangeLegendLabel(min, max, this.legendNameTextBox.Text, this.legendFormatComboBox.SelectedIndex);
                 }

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
+using System.Globalization;
 using System.Text;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.ObjectModels.SymbolDefinition;
@@ -285,7 +286,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
                 // Because we use raw data for calc, we can not make sure the rule can be interpreted without conf
                 if (rule.m_dStartValue == rule.m_dEndValue)
                 {
-                    filterName = "(" + parameterName + "=" + rule.m_dStartValue.ToString("R") + ")";
+                    filterName = "(" + parameterName + "=" + rule.m_dStartValue.ToString("R", CultureInfo.InvariantCulture) + ")";
                 }
                 else
                 {
@@ -301,9 +302,9 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
                         endToken = "<=";
                     }
 
-                    filterName = "(" + parameterName + startToken + rule.m_dStartValue.ToString("R") + ")"
+                    filterName = "(" + parameterName + startToken + rule.m_dStartValue.ToString("R", CultureInfo.InvariantCulture) + ")"
                         + " AND "
-                        + "(" + parameterName + endToken + rule.m_dEndValue.ToString("R") + ")";
+                        + "(" + parameterName + endToken + rule.m_dEndValue.ToString("R", CultureInfo.InvariantCulture) + ")";
                 }
             }
 
@@ -876,7 +877,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
                     else
                         lessThan = "<";
 
-                    m_self.Filter = String.Format("({0}({1}){2}{3})", m_parent.Type, m_parent.BandName, lessThan, m_dEndValue.ToString("R"));
+                    m_self.Filter = String.Format("({0}({1}){2}{3})", m_parent.Type, m_parent.BandName, lessThan, m_dEndValue.ToString("R", CultureInfo.InvariantCulture));
                 }
                 else if (GisGridColorRuleParser.CompareDoubles(m_dEndValue, double.MaxValue) == 0)
                 {
@@ -885,11 +886,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
                     else
                         greaterThan = ">";
 
-                    m_self.Filter = String.Format("({0}({1}){2}{3})", m_parent.Type, m_parent.BandName, greaterThan, m_dStartValue.ToString("R"));
+                    m_self.Filter = String.Format("({0}({1}){2}{3})", m_parent.Type, m_parent.BandName, greaterThan, m_dStartValue.ToString("R", CultureInfo.InvariantCulture));
                 }
                 else if (GisGridColorRuleParser.CompareDoubles(m_dStartValue, m_dEndValue) == 0)
                 {
-                    m_self.Filter = String.Format("({0}({1}){2}{3})", m_parent.Type, m_parent.BandName, "=", m_dStartValue.ToString("R"));
+                    m_self.Filter = String.Format("({0}({1}){2}{3})", m_parent.Type, m_parent.BandName, "=", m_dStartValue.ToString("R", CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -905,7 +906,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
 
                     // This filter uses " And ", while GenerateFilterString writes " AND ". Both
                     // forms go into the same rule list.
-                    m_self.Filter = String.Format("({0}({1}){2}{3} And {0}({1}){4}{5})", m_parent.Type, m_parent.BandName, greaterThan, m_dStartValue.ToString("R"), lessThan, m_dEndValue.ToString("R"));
+                    m_self.Filter = String.Format("({0}({1}){2}{3} And {0}({1}){4}{5})", m_parent.Type, m_parent.BandName, greaterThan, m_dStartValue.ToString("R", CultureInfo.InvariantCulture), lessThan, m_dEndValue.ToString("R", CultureInfo.InvariantCulture));
                 }
             }
         }

@@ -569,17 +569,16 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
         }
 
         /// <summary>
-        /// Collects a run of sign, exponent, digit and current-culture decimal-separator
-        /// characters, then parses the run with the current culture.
+        /// Collects a run of sign, exponent, digit and decimal-point characters, then parses the
+        /// run with the invariant culture, as filters are written.
         /// </summary>
         private int FindValue(ref double value, string filter, int start)
         {
             bool hasValue = false;
             int end = filter.Length;
             int tmp = start;
-            // Filters written under a culture with a different decimal separator will not be read
-            // back the same way.
-            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            // Filters always use a point, whatever the user's culture.
+            CultureInfo culture = CultureInfo.InvariantCulture;
             string decimalSeperator = culture.NumberFormat.NumberDecimalSeparator;
             for (; tmp < end; tmp++)
             {
@@ -611,7 +610,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
                         tmp = match;
                         // The character scan is loose, so a run like "1-2" reaches double.Parse
                         // and throws, which fails the whole rule.
-                        value = double.Parse(svalue);
+                        value = double.Parse(svalue, culture);
                         hasValue = true;
                         //process the surrounding brackets
                         if (m_valueBracketStack.Count > 0)
@@ -854,9 +853,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
                     throw new Exception("Error messages to be added.");
                 }
             }
-            // The "R" format lets the value parse back to the same double, provided the current
-            // culture uses the same decimal separator.
-            string newFilter = "(" + filterType + "(" + bandName + ")=" + newBuketValue.ToString("R") + ")";
+            // The "R" format with the invariant culture lets the value parse back to the same double.
+            string newFilter = "(" + filterType + "(" + bandName + ")=" + newBuketValue.ToString("R", CultureInfo.InvariantCulture) + ")";
             
             return newFilter;
         }
