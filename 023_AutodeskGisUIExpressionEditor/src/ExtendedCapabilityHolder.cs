@@ -459,7 +459,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
 				operators.Add(operDef.Name, operDef);
 
 				operDef = new OperatorDefinitionHolder("<=", OperatorType.Compare, 7);
-				operDef.InternalName = "GreaterEqual";	
+				operDef.InternalName = "LessEqual";	
 				operDef.AddResultCapabilities(
 					new EvaluatedType[] { EvaluatedType.Numeric, EvaluatedType.String, EvaluatedType.Boolean, EvaluatedType.DateTime }, 
 					EvaluatedType.Boolean);
@@ -467,7 +467,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
 				operators.Add(operDef.Name, operDef);
 
 				operDef = new OperatorDefinitionHolder(">=", OperatorType.Compare, 8);
-				operDef.InternalName = "LessEqual";
+				operDef.InternalName = "GreaterEqual";
 				operDef.AddResultCapabilities(
 					new EvaluatedType[] { EvaluatedType.Numeric, EvaluatedType.String, EvaluatedType.Boolean, EvaluatedType.DateTime },
 					EvaluatedType.Boolean);
