@@ -3,8 +3,10 @@ using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.MisaLor.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Xunit;
+using HorizontalAlignment = Autodesk.Gis.ObjectModels.LayerDefinition.HorizontalAlignment;
 
 namespace Autodesk.Spatial.Studio.UI.Tests
 {
@@ -37,6 +39,24 @@ namespace Autodesk.Spatial.Studio.UI.Tests
                 Assert.True(handler.Undoable);
                 handler.Undo();
                 Assert.Equal("\"Height\"", rule.Label.Text);
+            }
+        }
+
+        [Fact]
+        public void TheGridTextSymbolEditorShowsTheSymbolsAlignmentsAndLeavesThemAsTheyAre()
+        {
+            var label = new TextSymbol { Text = "\"Height\"", HorizontalAlignment = "'Right'", VerticalAlignment = "'Top'" };
+            using (var editor = new GridTextSymbolEditor())
+            {
+                editor.Layer = new GridLayerDefinition { FeatureName = "Terrain" };
+                editor.Symbol = label;
+
+                var horizontal = (ComboBox)editor.Controls.Find("horizontalComboBox", true)[0];
+                var vertical = (ComboBox)editor.Controls.Find("verticalComboBox", true)[0];
+                Assert.Equal(EnumLocalizer.GetDisplayValue(HorizontalAlignment.Right), horizontal.SelectedItem);
+                Assert.Equal(EnumLocalizer.GetDisplayValue(Autodesk.Gis.ObjectModels.SymbolDefinition.VerticalAlignment.Top), vertical.SelectedItem);
+                Assert.Equal("'Right'", label.HorizontalAlignment);
+                Assert.Equal("'Top'", label.VerticalAlignment);
             }
         }
     }

@@ -266,6 +266,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                     horizontalComboBox.SelectedIndex = 0;
                 }
                 string horizValue = StripQuotesIfConstant(currentSymbol.HorizontalAlignment);
+                // A stored enum name, such as Right, is shown as its localized item.
+                Enum hStored = EnumLocalizer.GetEnumValueMatchingKey(typeof(HorizontalAlignment), horizValue);
+                if (hStored != null)
+                {
+                    horizValue = EnumLocalizer.GetDisplayValue(hStored);
+                }
                 // When the stored alignment, with its quotes removed, matches no listed item, the
                 // symbol is overwritten with the selected item's enum name in single quotes.
                 // Opening a symbol can therefore change it.
@@ -274,6 +280,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                     Enum hEnum = EnumLocalizer.GetEnumValue(typeof(HorizontalAlignment), (string)horizontalComboBox.SelectedItem);
                     currentSymbol.HorizontalAlignment = '\'' + hEnum.ToString() + '\'';
                 }
+                else
+                {
+                    horizontalComboBox.SelectedItem = horizValue;
+                }
 
                 if (verticalComboBox.SelectedIndex < 0)
                 {
@@ -281,10 +291,19 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 }
 
                 string vertValue = StripQuotesIfConstant(currentSymbol.VerticalAlignment);
+                Enum vStored = EnumLocalizer.GetEnumValueMatchingKey(typeof(VerticalAlignment), vertValue);
+                if (vStored != null)
+                {
+                    vertValue = EnumLocalizer.GetDisplayValue(vStored);
+                }
                 if (verticalComboBox.Items.IndexOf(vertValue) == -1)
                 {
                     Enum vEnum = EnumLocalizer.GetEnumValue(typeof(VerticalAlignment), (string)verticalComboBox.SelectedItem);
                     currentSymbol.VerticalAlignment = '\'' + vEnum.ToString() + '\'';
+                }
+                else
+                {
+                    verticalComboBox.SelectedItem = vertValue;
                 }
 
                 this.rotationComboBox.Rotation = currentSymbol.Rotation;
