@@ -33,10 +33,8 @@ namespace Autodesk.Map.IM.Update.Xml
         protected AreaTopologyNode([NotNull]SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            // The same defaults are applied before deserialized values are read; without them,
-            // values missing from the stream would be 0.
-            arcLinearize = 0.08;
-            areaModificationTolerance = 1;
+            // The base constructor has restored the stored values, and every value-type property
+            // is stored, so no default is set here: it would overwrite them.
         }
 
         /// <summary>

@@ -26,14 +26,14 @@ namespace Autodesk.Map.IM.Update.Xml
     	}
 
     	/// <summary>
-    	/// Deserialization path sets the same field defaults as the parameterless constructor,
-    	/// without raising change notifications.
+    	/// Deserialization path keeps the values that the base constructor restored, and sets no
+    	/// field defaults over them.
     	/// </summary>
     	protected AreaTopologyNode([NotNull]SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            arcLinearize = 0.08;
-            areaModificationTolerance = 1.0;
+            // The base constructor has restored the stored values, and every value-type property
+            // is stored, so no default is set here: it would overwrite them.
         }
 
         [XmlAttribute]

@@ -13,8 +13,8 @@ namespace Autodesk.Map.IM.Update.Xml
 	[Serializable]
 	public partial class AreaTopologyNode : TopologyNode
 	{
-		private double arcLinearize;
-		private double areaModificationTolerance;
+		private double arcLinearize = 0.08;
+		private double areaModificationTolerance = 1.0;
 		private string centroidFeatureClass;
 		private string centroidFilterExpression;
 		private string lineFeatureClass;
@@ -51,10 +51,9 @@ namespace Autodesk.Map.IM.Update.Xml
 		protected AreaTopologyNode([NotNull] SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
-			// The deserialization path sets the same defaults after the base constructor has run.
-			// Keep these values in step with the parameterless constructor.
-			arcLinearize = 0.08;
-			areaModificationTolerance = 1.0;
+			// The deserialization path takes the same defaults from the field initializers, which
+			// run before the base constructor restores the stored values. Keep these values in step
+			// with the parameterless constructor.
 		}
 
 		/// <summary>

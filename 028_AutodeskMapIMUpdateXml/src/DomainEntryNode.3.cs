@@ -35,8 +35,8 @@ namespace Autodesk.Map.IM.Update.Xml
         /// </summary>
         protected DomainEntryNode([NotNull] SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            // Deserialized entries also start active before the base restores state.
-            active = true;
+            // The base constructor has already restored the stored flag, so it is not reset to
+            // active here.
         }
 
         #region Xml serializable properties

@@ -29,7 +29,8 @@ namespace Autodesk.Map.IM.Update.Xml
         protected DomainEntryNode([NotNull]SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            active = true;
+            // The base constructor has already restored the stored flag, so it is not reset to
+            // active here.
         }
 
         #region Attributes

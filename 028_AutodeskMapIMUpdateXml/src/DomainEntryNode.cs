@@ -28,7 +28,7 @@ namespace Autodesk.Map.IM.Update.Xml
         private DomainTableNode parent;
         private ResourceElement commentary;
         private ResourceElement value;
-        private bool active;
+        private bool active = true;
         private const string COMMENTARY_ELEMENT_NAME = "Commentary";
         private const string DESIGNER_ATTRIBUTE_NAME = "Designer";
         private const string SHORTVALUE_ATTRIBUTE_NAME = "ShortValue";
@@ -58,9 +58,9 @@ namespace Autodesk.Map.IM.Update.Xml
         protected DomainEntryNode([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            // Deserialized instances get the same active default as the basic ctor, so a stream
-            // that carries no flag still yields an active entry.
-            active = true;
+            // The active default of the basic ctor is a field initializer, which runs before the
+            // base constructor restores the stored flag, so a stream that carries no flag still
+            // yields an active entry.
         }
 
         #endregion

@@ -43,9 +43,8 @@ namespace Autodesk.Map.IM.Update.Xml
         protected IndexNode([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            // The flag is set to true before the serialized values are applied, the same default
-            // as the normal constructor.
-            isUniqueIndex = true;
+            // The base constructor has already applied the serialized values, so the flag is not
+            // reset to the normal constructor's default here.
         }
 
         /// <summary>

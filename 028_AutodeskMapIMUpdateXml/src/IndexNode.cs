@@ -17,7 +17,7 @@ namespace Autodesk.Map.IM.Update.Xml
     {
         private IWithChildren parent;
         private System.Collections.ObjectModel.ObservableCollection<string> attributeNames;
-        private bool isUniqueIndex;
+        private bool isUniqueIndex = true;
         private const string NAME_ATTRIBUTE_NAME = "Name";
         private string name;
 
@@ -26,8 +26,8 @@ namespace Autodesk.Map.IM.Update.Xml
         /// </summary>
         public IndexNode()
         {
-            // Indexes default to unique; the serialization constructor sets the same default so a
-            // loaded node that omits the attribute stays unique.
+            // Indexes default to unique; the field initializer holds the same default for the
+            // serialization constructor, so a loaded node that omits the attribute stays unique.
             isUniqueIndex = true;
             AttributeNames = new System.Collections.ObjectModel.ObservableCollection<string>();
         }
@@ -40,7 +40,6 @@ namespace Autodesk.Map.IM.Update.Xml
         protected IndexNode([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            isUniqueIndex = true;
         }
 
         /// <summary>

@@ -28,10 +28,8 @@ namespace Autodesk.Map.IM.Update.Xml
 		protected IntersectionNode([NotNull] SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
-			// The serialization path sets the same tolerance defaults, but not ExecuteInJobStates;
-			// that collection has to come from the serialized data.
-			toleranceAdjustArea = 0.5;
-			bufferSelectionPrimFeatureClass = 0.001;
+			// The tolerances and ExecuteInJobStates come from the serialized data, which the base
+			// constructor has already restored; setting defaults here would overwrite them.
 		}
 
 		#region properties
@@ -268,7 +266,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		}
 
 		/// <summary>
-		/// Defaults to 0.5 from both constructors.
+		/// Defaults to 0.5 from the parameterless constructor.
 		/// </summary>
 		[XmlElement]
 		public double ToleranceAdjustArea
@@ -284,7 +282,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		}
 
 		/// <summary>
-		/// Defaults to 0.001 from both constructors.
+		/// Defaults to 0.001 from the parameterless constructor.
 		/// </summary>
 		[XmlElement]
 		public double BufferSelectionPrimFeatureClass

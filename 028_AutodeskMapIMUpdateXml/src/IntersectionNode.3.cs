@@ -38,11 +38,8 @@ namespace Autodesk.Map.IM.Update.Xml
         protected IntersectionNode([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            // The deserialization path repeats the field defaults because it bypasses the public
-            // constructor; values carried in the SerializationInfo are applied by the base
-            // constructor, which runs before these lines, so these assignments win over them.
-            toleranceAdjustArea = .5d;
-            bufferSelectionPrimFeatureClass = 0.001d;
+            // Values carried in the SerializationInfo are applied by the base constructor, which
+            // runs before this body, so no field default is set here: it would win over them.
         }
 
         /// <summary>Gets or sets the names of this <see cref="IntersectionNode"/> (Name attribute)</summary>

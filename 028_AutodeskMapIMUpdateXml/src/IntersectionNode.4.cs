@@ -26,14 +26,14 @@ namespace Autodesk.Map.IM.Update.Xml
         }
 
         /// <summary>
-        /// Deserialization bypasses the parameterless constructor, so the two tolerance defaults
-        /// must be set again here. The ExecuteInJobStates collection is not created here; it must
+        /// Deserialization bypasses the parameterless constructor; the two tolerances come from the
+        /// serialized data. The ExecuteInJobStates collection is not created here; it must
         /// come from the serialized data or through the setter.
         /// </summary>
         protected IntersectionNode([NotNull] SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            toleranceAdjustArea = 0.5;
-            bufferSelectionPrimFeatureClass = 0.001;
+            // The base constructor has restored the stored values, and every value-type property
+            // is stored, so no default is set here: it would overwrite them.
         }
 
         #endregion

@@ -27,8 +27,8 @@ namespace Autodesk.Map.IM.Update.Xml
         private const string NAME_ATTRIBUTE_NAME = "Name";
         private const string PRIMARY_FEATURE_CLASS_NAME_ATTRIBUTE_NAME = "PrimaryFeatureClassName";
         private const string SECONDARY_FEATURE_CLASS_NAME_ATTRIBUTE_NAME = "SecondaryFeatureClassName";
-        private double bufferSelectionPrimFeatureClass;
-        private double toleranceAdjustArea;
+        private double bufferSelectionPrimFeatureClass = 0.001;
+        private double toleranceAdjustArea = 0.5;
         private long useJobIdForPrimaryFeatureClass;
         private long useJobIdForSecondaryFeatureClass;
         private string intersectionFeatureClassName;
@@ -46,8 +46,8 @@ namespace Autodesk.Map.IM.Update.Xml
         /// </summary>
         public IntersectionNode()
         {
-            // These defaults apply to new nodes; the serialization constructor repeats them
-            // because it bypasses this constructor.
+            // These defaults apply to new nodes; the field initializers hold the same values for
+            // the serialization constructor, which bypasses this constructor.
             toleranceAdjustArea = 0.5;
             bufferSelectionPrimFeatureClass = 0.001;
             // The serialization constructor does not create this collection, so it relies on
@@ -63,10 +63,9 @@ namespace Autodesk.Map.IM.Update.Xml
         protected IntersectionNode([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            // The same tolerance and buffer defaults as the parameterless constructor, so values
-            // missing from the XML stay 0.5 and 0.001.
-            toleranceAdjustArea = 0.5;
-            bufferSelectionPrimFeatureClass = 0.001;
+            // The tolerance and buffer defaults are field initializers, which run before the base
+            // constructor restores the stored values, so values missing from the stream stay 0.5
+            // and 0.001.
         }
         
         /// <summary>

@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.Update.Xml
 	public class LogicalTopologyNode : TopologyNode
 	{
 		/// <summary>
-		/// Defaults to downstream flow and a point snap of 0.05; both constructors set these.
+		/// Defaults to downstream flow and a point snap of 0.05.
 		/// </summary>
 		public LogicalTopologyNode()
 		{
@@ -29,9 +29,8 @@ namespace Autodesk.Map.IM.Update.Xml
 		protected LogicalTopologyNode([NotNull] SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
-			// The serialization path leaves the collections to the serialized data.
-			defaultFlow = LogicalTopology.Flow.Downstream;
-			defaultPointSnap = 0.05;
+			// The serialization path leaves the collections, the flow and the snap to the
+			// serialized data, which the base constructor has already restored.
 		}
 
 

@@ -43,8 +43,8 @@ namespace Autodesk.Map.IM.Update.Xml
     	protected LogicalTopologyNode([NotNull]SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            defaultFlow = LogicalTopology.Flow.OutIn;
-            defaultPointSnap = 0.05;
+            // The base constructor has restored the stored values, and every value-type property
+            // is stored, so no default is set here: it would overwrite them.
         }
 
         [XmlAttribute]

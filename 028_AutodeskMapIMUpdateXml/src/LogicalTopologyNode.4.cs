@@ -31,14 +31,14 @@ namespace Autodesk.Map.IM.Update.Xml
         }
 
         /// <summary>
-        /// The deserialization path sets the same defaults but does not create the two collections;
-        /// they are expected to be restored by the base constructor or assigned later.
+        /// The deserialization path sets no defaults and does not create the two collections; they
+        /// are expected to be restored by the base constructor or assigned later.
         /// </summary>
         protected LogicalTopologyNode([NotNull]SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            defaultFlow = LogicalTopology.Flow.Auto;
-            defaultPointSnap = 0.05;
+            // The base constructor has restored the stored values, and every value-type property
+            // is stored, so no default is set here: it would overwrite them.
         }
 
         [ModifiableByDataModelExtensions]

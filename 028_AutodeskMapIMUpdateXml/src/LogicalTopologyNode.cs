@@ -15,16 +15,16 @@ namespace Autodesk.Map.IM.Update.Xml
   [Serializable]
   public partial class LogicalTopologyNode : TopologyNode
   {
-      private LogicalFlow defaultFlow;
+      private LogicalFlow defaultFlow = LogicalFlow.Forward;
       private System.Collections.ObjectModel.ObservableCollection<Pair<string>> allowedConnectionNames;
       private System.Collections.ObjectModel.ObservableCollection<string> featureClasses;
-      private double defaultPointSnap;
+      private double defaultPointSnap = 0.05;
 
     /// <summary>Constructor</summary>
     public LogicalTopologyNode()
     {
-      // Same defaults as the serialization constructor below, so a node built in code and one read
-      // back start out alike.
+      // Same defaults as the field initializers, which the serialization constructor below keeps,
+      // so a node built in code and one read back start out alike.
       defaultFlow = LogicalFlow.Forward;
       defaultPointSnap = 0.05;
       AllowedConnectionNames = new System.Collections.ObjectModel.ObservableCollection<Pair<string>>();
@@ -35,10 +35,9 @@ namespace Autodesk.Map.IM.Update.Xml
     protected LogicalTopologyNode([NotNull] SerializationInfo info, StreamingContext context)
       : base(info, context)
     {
-      // Only the defaults are set here; the collections are not created in this constructor and
-      // are expected to be filled elsewhere.
-      defaultFlow = LogicalFlow.Forward;
-      defaultPointSnap = 0.05;
+      // The defaults are field initializers, which run before the base constructor restores the
+      // stored values; the collections are not created in this constructor and are expected to be
+      // filled elsewhere.
     }
 
     /// <summary>Default flow</summary>

@@ -32,7 +32,7 @@ namespace Autodesk.Map.IM.Update.Xml
         protected RelationNode([NotNull]SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            active = true;
+            // The base constructor has already restored the stored flag; it is not reset here.
         }
 
         [CanBeNull]

@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Update.Xml
 	public partial class RelationNode : StructureNode, IWithUniqueConstraints, IWithParent
 	{
 		private RelationTypeEnum relationType;
-		private bool active;
+		private bool active = true;
 		private RelationSplitMode splitMode;
 		private RelationMergeMode mergeMode;
 		private TableAttributeNode parent;
@@ -43,7 +43,6 @@ namespace Autodesk.Map.IM.Update.Xml
 		protected RelationNode([NotNull]SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
-			this.active = true;
 		}
 
 		[CanBeNull]

@@ -60,9 +60,8 @@ namespace Autodesk.Map.IM.Update.Xml
         protected StructureNode([NotNull] SerializationInfo info, StreamingContext context)
           : base(info, context)
         {
-            // Deserialized nodes also start as Add; the operation is set later from the serialized
-            // attribute if present.
-            operation = StructureOperation.Add;
+            // The base constructor has already set the operation from the serialized attribute,
+            // so it is not reset to Add here.
         }
         #endregion
 

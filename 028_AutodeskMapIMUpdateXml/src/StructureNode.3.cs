@@ -45,7 +45,7 @@ namespace Autodesk.Map.IM.Update.Xml {
     /// </summary>
     protected StructureNode([NotNull] SerializationInfo info, StreamingContext context)
       : base(info, context) {
-      operation = StructureOperation.Add;
+      // The base constructor has already restored the stored operation; it is not reset here.
     }
 
     private void NodeOnPropertyChanging([NotNull] object sender, [NotNull] PropertyChangingExtendedEventArgs e) {

@@ -29,7 +29,7 @@ namespace Autodesk.Map.IM.Update.Xml
         private static HashMap<Type, ClonePropertiesItem> getClonePropertiesCache;
         private static HashMap<Type, DiffMergePropertiesItem> getDiffPropertiesCache;
         private static HashMap<Type, DiffMergePropertiesItem> getMergePropertiesCache;
-        private StructureOperation operation;
+        private StructureOperation operation = StructureOperation.Add;
         private string owner;
         [NonSerialized]
         private RenameTempValues renameTempValues;
@@ -47,7 +47,7 @@ namespace Autodesk.Map.IM.Update.Xml
         }
     protected StructureNode([NotNull] SerializationInfo info, StreamingContext context): base(info, context)
     {
-        operation = StructureOperation.Add;
+        // The Add default is a field initializer; the base constructor has restored the stored operation.
     }
 
     #region Helper class for temporary rename values

@@ -37,7 +37,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
         private string name;
         private bool isPrimaryKey;
-        private DataType type;
+        private DataType type = DataType.String;
         private int precision;
         private int scale;
         private int length;
@@ -46,7 +46,7 @@ namespace Autodesk.Map.IM.Update.Xml
         private object defaultValue;
         private ResourceElement caption;
         private ResourceElement description;
-        private bool nullable;
+        private bool nullable = true;
         private ObservableCollection<RelationNode> relations;
         private IWithChildren parent;
         private bool isParentSimpleTableNode;
@@ -71,8 +71,8 @@ namespace Autodesk.Map.IM.Update.Xml
         protected TableAttributeNode([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            type = DataType.String;
-            nullable = true;
+            // The defaults are field initializers, which run before the base constructor restores
+            // the stored values.
         }
 
         /// <summary>

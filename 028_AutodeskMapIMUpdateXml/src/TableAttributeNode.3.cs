@@ -57,8 +57,8 @@ namespace Autodesk.Map.IM.Update.Xml
         protected TableAttributeNode([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            type            = DataType.String;
-            nullable        = true;
+            // The base constructor has restored the stored values, and every value-type property
+            // is stored, so no default is set here: it would overwrite them.
         }
         #endregion
 

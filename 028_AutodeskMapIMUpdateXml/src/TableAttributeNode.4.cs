@@ -37,9 +37,8 @@ namespace Autodesk.Map.IM.Update.Xml
     protected TableAttributeNode([NotNull] SerializationInfo info, StreamingContext context)
       : base(info, context)
     {
-      // Repeats the parameterless constructor's defaults for nodes built by deserialization.
-      type = DataType.String;
-      nullable = true;
+      // The base constructor has restored the stored values, and every value-type property
+      // is stored, so no default is set here: it would overwrite them.
     }
 
     [XmlAttribute("Name"), PrimaryKeyProperty(UniqueConstraintType.UniquePerParent), CanBeNull]

@@ -41,7 +41,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
         private string name;
         private bool isPrimaryKey;
-        private DataType type;
+        private DataType type = DataType.Varchar2;
         private int precision;
         private int scale;
         private int length;
@@ -50,7 +50,7 @@ namespace Autodesk.Map.IM.Update.Xml
         private object defaultValue;
         private ResourceElement caption;
         private ResourceElement description;
-        private bool nullable;
+        private bool nullable = true;
         private ObservableCollection<RelationNode> relations;
         private IWithChildren parent;
         private bool isParentSimpleTableNode;
@@ -80,10 +80,8 @@ namespace Autodesk.Map.IM.Update.Xml
         protected TableAttributeNode([NotNull] SerializationInfo info, StreamingContext context) :
             base(info, context)
         {
-            // Same defaults as the parameterless constructor: a new attribute is a nullable
-            // varchar.
-            type = DataType.Varchar2;
-            nullable = true;
+            // The defaults of the parameterless constructor (a nullable varchar) are field
+            // initializers, which run before the base constructor restores the stored values.
         }
 
         #endregion constructors

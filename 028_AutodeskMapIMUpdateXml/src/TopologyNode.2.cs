@@ -179,10 +179,8 @@ namespace Autodesk.Map.IM.Update.Xml
         protected AreaTopologyNode([NotNull]SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            // The serialization constructor applies the same defaults, leaving them in place when
-            // the stored data lacks these values.
-            arcLinearize = 0.08;
-            areaModificationTolerance = 1.0;
+            // The base constructor has restored the stored values, and every value-type property
+            // is stored, so no default is set here: it would overwrite them.
         }
 
         #endregion Constructors

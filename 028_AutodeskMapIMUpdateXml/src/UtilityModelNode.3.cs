@@ -34,9 +34,8 @@ namespace Autodesk.Map.IM.Update.Xml
         /// </summary>
         protected UtilityModelNode([NotNull] SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            // A deserialized node gets the same default snap; the collections are not created
-            // here.
-            defaultPointSnap = 0.05;
+            // The base constructor has already restored the stored snap, so no default is set;
+            // the collections are not created here.
         }
 
         #region Xml serializable properties

@@ -26,7 +26,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		private System.Collections.ObjectModel.ObservableCollection<string> pointAttrFcNames;
 		private UpdateVersionNode parent;
 		private const string NAME_ATTRIBUTE_NAME = "Name";
-		private double defaultPointSnap;
+		private double defaultPointSnap = 0.05;
 		private string lineFcName;
 		private string name;
 		private string pointFcName;
@@ -43,8 +43,8 @@ namespace Autodesk.Map.IM.Update.Xml
 		/// </summary>
 		public UtilityModelNode()
 		{
-			// Set in both constructors so that a node built by either path starts with the same
-			// snap default of 0.05.
+			// The field initializer holds the same value, so that a node built by either path starts
+			// with the same snap default of 0.05.
 			defaultPointSnap = 0.05;
 			// Both collections exist before any caller or the XML serializer touches them; the
 			// Specified getters read Count and would fail on null.
@@ -61,9 +61,8 @@ namespace Autodesk.Map.IM.Update.Xml
 		protected UtilityModelNode([NotNull] SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
-			// This path does not create the attribute collections; only the snap default is set
-			// here.
-			defaultPointSnap = 0.05;
+			// This path does not create the attribute collections; the snap default comes from the
+			// field initializer, which runs before the base constructor restores the stored values.
 		}
 
 		/// <summary>

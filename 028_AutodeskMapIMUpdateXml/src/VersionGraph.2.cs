@@ -62,8 +62,8 @@ namespace Autodesk.Map.IM.Update.Xml
         {
             // Deserialized graphs also report the latest format, because the loaded XML has
             // already been brought up to date.
+            // The modified date was restored by the base constructor and is kept.
             version = LatestXmlFileVersion;
-            modifiedDate = DateTime.Now;
         }
 
         void IDisposable.Dispose()

@@ -89,7 +89,7 @@ namespace Autodesk.Map.IM.Update.Xml
         private const string VERSION_ELEMENT_NAME = "Version";
         private bool graphAlreadyCleanedUp;
         private DMCodeNumber dataModelCode;
-        private DateTime modifiedDate;
+        private DateTime modifiedDate = DateTime.Now;
         private ObservableCollection<UpdateVersionNode> updateVersions;
         private ResourceElement description;
         private System.Collections.ObjectModel.ObservableCollection<DMCodeNumber> requiredDataModelCodes;
@@ -218,11 +218,10 @@ namespace Autodesk.Map.IM.Update.Xml
 
         {
 
-            // The same default values are set for serialization-based construction, because the
-            // other constructor does not run on this path.
+            // The same version is set for serialization-based construction, because the other
+            // constructor does not run on this path. The modified date's default is a field
+            // initializer, which runs before the base constructor restores the stored date.
             this.version = LatestXmlFileVersion;
-
-            this.modifiedDate = DateTime.Now;
 
         }
 

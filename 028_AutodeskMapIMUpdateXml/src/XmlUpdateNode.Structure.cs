@@ -374,12 +374,12 @@ namespace Autodesk.Map.IM.Update.Xml
         }
 
         /// <summary>
-        /// The deserialization path also defaults to unique, but leaves AttributeNames for the base
-        /// class or serializer to set.
+        /// The deserialization path leaves the unique flag and AttributeNames for the base class or
+        /// serializer to set.
         /// </summary>
         protected IndexNode([NotNull] SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            isUniqueIndex = true;
+            // The base constructor has already restored the stored flag; it is not reset here.
         }
 
         /// <summary>
