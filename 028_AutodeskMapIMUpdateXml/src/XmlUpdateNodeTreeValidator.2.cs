@@ -145,6 +145,13 @@ namespace Autodesk.Map.IM.Update.Xml
                 case NotifyCollectionChangedAction.Remove:
                     AfterRemovingItems(e);
                     break;
+                case NotifyCollectionChangedAction.Replace:
+                    // The replaced items are released first, so the new items do not clash with
+                    // the values of the nodes they replace.
+                    AfterRemovingItems(e);
+                    foreach (XmlUpdateNode node in e.NewItems)
+                        ValidateAndAddNewNode(node, sender);
+                    break;
             }
         }
 
