@@ -66,9 +66,9 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 return editor.EditValue(context, provider, value);
             }
 
-            // With no external editor the value is returned unchanged. A null context here makes
-            // the log line itself throw.
-            LogManager.GetLogger(this.GetType()).ErrorFormat("No editor defined for {0}", context.Instance.GetType());
+            // With no external editor the value is returned unchanged. The context may be null
+            // here, so it is read with null checks while logging.
+            LogManager.GetLogger(this.GetType()).ErrorFormat("No editor defined for {0}", context?.Instance?.GetType());
             return value;
         }
 
@@ -80,7 +80,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 return editor.GetPaintValueSupported(context);
             }
 
-            LogManager.GetLogger(this.GetType()).ErrorFormat("No editor defined for {0}", context.Instance.GetType());
+            LogManager.GetLogger(this.GetType()).ErrorFormat("No editor defined for {0}", context?.Instance?.GetType());
             return base.GetPaintValueSupported(context);
         }
 
@@ -92,7 +92,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 return editor.GetEditStyle(context);
             }
 
-            LogManager.GetLogger(this.GetType()).ErrorFormat("No editor defined for {0}", context.Instance.GetType());
+            LogManager.GetLogger(this.GetType()).ErrorFormat("No editor defined for {0}", context?.Instance?.GetType());
             return base.GetEditStyle(context);
         }
 
@@ -105,7 +105,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 return;
             }
 
-            LogManager.GetLogger(this.GetType()).ErrorFormat("No editor defined for {0}", e.Context.Instance.GetType());
+            LogManager.GetLogger(this.GetType()).ErrorFormat("No editor defined for {0}", e.Context?.Instance?.GetType());
             base.PaintValue(e);
         }
 

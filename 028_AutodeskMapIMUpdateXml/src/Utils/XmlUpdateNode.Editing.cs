@@ -58,8 +58,9 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             {
                 return editor.EditValue(context, provider, value);
             }
-            // Falling back returns the value unchanged. This line assumes a non-null context.
-            log4net.LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context.Instance.GetType());
+            // Falling back returns the value unchanged. The context may be null here, so it is
+            // read with null checks while logging.
+            log4net.LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context?.Instance?.GetType());
             return value;
         }
 
@@ -70,7 +71,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             {
                 return editor.GetPaintValueSupported(context);
             }
-            log4net.LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context.Instance.GetType());
+            log4net.LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context?.Instance?.GetType());
             return base.GetPaintValueSupported(context);
         }
 
@@ -81,7 +82,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             {
                 return editor.GetEditStyle(context);
             }
-            log4net.LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context.Instance.GetType());
+            log4net.LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context?.Instance?.GetType());
             return base.GetEditStyle(context);
         }
 
@@ -93,7 +94,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 editor.PaintValue(e);
                 return;
             }
-            log4net.LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", e.Context.Instance.GetType());
+            log4net.LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", e.Context?.Instance?.GetType());
             base.PaintValue(e);
         }
 
