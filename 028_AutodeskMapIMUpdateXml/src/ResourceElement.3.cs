@@ -310,10 +310,11 @@ namespace Autodesk.Map.IM.Update.Xml {
                 hashCode = 0;
             }
 
-            // The key only takes part in the hash when it is user defined, mirroring CompareTo,
-            // which compares keys only in that case.
-            if (UserDefinedKey && !string.IsNullOrEmpty(Key)) {
-                hashCode ^= Key.GetHashCode();
+            // The comment takes part in the hash as it does in CompareTo. The key does not: CompareTo
+            // compares keys when either side has a user-defined one, so hashing it on one side only
+            // would give equal elements different hashes.
+            if (!string.IsNullOrEmpty(Comment)) {
+                hashCode ^= Comment.GetHashCode();
             } else {
                 RotateHashCode(hashCode, 21);
             }
