@@ -210,10 +210,9 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
                   waitCursorSet = true;
 
                   themingDialog = new ThemingDialog(ch);
-                  // The theming dialog is filled only when it is first created, so later edits
-                  // show the layer and style it was first given.
-                  themingDialog.SetContents(layer, fts);
                }
+               // The reused theming dialog is filled again on each edit with this row's style.
+               themingDialog.SetContents(layer, fts);
                FormsUtilities.SetupDialog(themingDialog);
             }
 
