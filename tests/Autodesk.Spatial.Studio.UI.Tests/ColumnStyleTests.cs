@@ -157,5 +157,53 @@ namespace Autodesk.Spatial.Studio.UI.Tests
                 Assert.Equal("(Height(Band 1) < 300)", table.Rows[0]["Filter"]);
             }
         }
+
+        [Fact]
+        public void TheLabelColumnSkipsThePreviewOfAnAnnotationRowButNotOfTheRowPaintedAfterIt()
+        {
+            // a composite rule whose one symbol is a point text with both label colours: an annotation, which has no preview
+            var text = new Autodesk.Gis.ObjectModels.SymbolDefinition.SimpleSymbolDefinition { PointUsage = new Autodesk.Gis.ObjectModels.SymbolDefinition.PointUsage() };
+            text.Graphics.GraphicBases.Add(new Autodesk.Gis.ObjectModels.SymbolDefinition.Text { Content = "'A'" });
+            text.ParameterDefinition.Parameters.Add(new Autodesk.Gis.ObjectModels.SymbolDefinition.Parameter { Identifier = "TEXTCOLOR", DataType = Autodesk.Gis.ObjectModels.SymbolDefinition.DataType.SolidColor });
+            text.ParameterDefinition.Parameters.Add(new Autodesk.Gis.ObjectModels.SymbolDefinition.Parameter { Identifier = "GHOSTCOLOR", DataType = Autodesk.Gis.ObjectModels.SymbolDefinition.DataType.PlottableColor });
+            var annotation = new CompositeRule();
+            annotation.CompositeSymbolization.SymbolInstances.Add(new SymbolInstance { SimpleSymbolDefinition = text, GeometryContext = GeometryContextType.Point });
+            var area = new AreaRule { AreaSymbolization2D = new AreaSymbolizationFill { Fill = new Fill { FillPattern = "Solid", ForegroundColor = "FFFF0000", BackgroundColor = "FFFF0000" } } };
+
+            var table = new DataTable("Rules");
+            table.Columns.Add("Label", typeof(object));
+            table.Rows.Add(annotation);
+            table.Rows.Add(area);
+            var style = new LabelColumnStyle(new Autodesk.MisaLor.Studio.UIContext.StudioStyleEditorContext(null, null), new VectorLayerDefinition(), new AreaTypeStyle()) { MappingName = "Label" };
+            using (var form = new Form())
+            using (var bitmap = new Bitmap(120, 20))
+            using (var g = Graphics.FromImage(bitmap))
+            {
+                // a read-only grid: the column opens no label dialog when the grid takes the focus
+                var tableStyle = new DataGridTableStyle { MappingName = table.TableName };
+                tableStyle.GridColumnStyles.Add(style);
+                var grid = new DataGrid { Dock = DockStyle.Fill, ReadOnly = true };
+                grid.TableStyles.Add(tableStyle);
+                grid.DataSource = table;
+                form.Controls.Add(grid);
+                form.Show();
+                var source = (CurrencyManager)form.BindingContext[table];
+                var paint = typeof(LabelColumnStyle).GetMethod("Paint", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic,
+                    null, new[] { typeof(Graphics), typeof(Rectangle), typeof(CurrencyManager), typeof(int) }, null);
+                var bounds = new Rectangle(0, 0, 120, 20);
+
+                paint.Invoke(style, new object[] { g, bounds, source, 0 });
+                g.Clear(Color.Black);
+                paint.Invoke(style, new object[] { g, bounds, source, 1 });
+
+                // the second row is not the current one: its background is white, and its preview lies left of the button
+                bool drawn = false;
+                for (int x = 0; x < 60; x++)
+                    for (int y = 0; y < 20; y++)
+                        drawn |= bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb();
+                Assert.True(drawn);
+                style.Dispose();
+            }
+        }
     }
 }

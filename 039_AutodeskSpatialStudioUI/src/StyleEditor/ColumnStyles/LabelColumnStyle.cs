@@ -237,8 +237,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
             Color textColor = this.ReadOnly ? SystemColors.GrayText : this.DataGridTableStyle.DataGrid.ForeColor;
             TextRenderer.DrawText(g, "...", this.DataGridTableStyle.DataGrid.Font, buttonRect, textColor);
 
-            // This test uses the rule kept from the previous paint, which may belong to another
-            // row; on the first paint it is the AreaRule set in the constructor.
+            this.rule = (Rule)this.GetColumnValueAtRow(source, rowNum);
             if (rule is CompositeRule) // Need to check if there is an annotation symbol, since this has no preview.
             {
                 // Annotation symbolizations have no preview, so only the background and button are
@@ -252,7 +251,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
             Rectangle drawingRect = new Rectangle(bounds.X, bounds.Y, bounds.Width - buttonWidth, bounds.Height);
 
             //get the bitmap of the carring contents 
-            this.rule = (Rule)this.GetColumnValueAtRow(source, rowNum);
             // The preview bitmap is drawn but never disposed here.
             Bitmap bmp = stylePreview.CreateBitmap(rule, drawingRect.Width, drawingRect.Height, back, ShowSymbolsFor.AllSymbols);
             g.DrawImage(bmp, drawingRect.Left, drawingRect.Top);
