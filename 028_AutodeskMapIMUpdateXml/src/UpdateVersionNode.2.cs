@@ -53,10 +53,9 @@ namespace Autodesk.Map.IM.Update.Xml
         protected UpdateVersionNode([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            // The deserialization constructor sets only version and mergedVersions. The child
-            // collections are not created here, so they stay null until the serialization data or
-            // a setter assigns them.
-            version = new Version();
+            // The deserialization constructor sets only mergedVersions; the base constructor has
+            // restored the stored version. The child collections are not created here, so they
+            // stay null until the serialization data or a setter assigns them.
             mergedVersions = new List<KeyValuePair<Version, ResourceElement>>();
         }
 

@@ -64,7 +64,7 @@ namespace Autodesk.Map.IM.Update.Xml
         protected UpdateVersionNode([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            version = new Version();
+            // The base constructor has restored the stored version, so it is not reset here.
             mergedVersions = new List<KeyValuePair<Version, ResourceElement>>();
         }
 

@@ -32,7 +32,7 @@ public partial class UpdateVersionNode : StructureNode, IWithParent, IWithChildr
     private ObservableCollection<TopologyNode> topologies;
     private ObservableCollection<UtilityModelNode> utilityModels;
     private ResourceElement description;
-    private Version version;
+    private Version version = new Version();
     private VersionGraph parent;
     private const string COMMON_CLASSES_ELEMENT_NAME = "CommonClasses";
     private const string COMMON_TABLES_ELEMENT_NAME = "CommonTables";
@@ -84,13 +84,12 @@ public partial class UpdateVersionNode : StructureNode, IWithParent, IWithChildr
     }
 
     /// <summary>
-    /// Only the version and the merged list are set here, so Version and MergedVersions do not
-    /// start as null after binary deserialization.
+    /// Only the merged list is set here; the version's default is a field initializer, in place
+    /// before the base constructor restores the stored version, so neither starts as null.
     /// </summary>
     protected UpdateVersionNode([NotNull] SerializationInfo info, StreamingContext context)
         : base(info, context)
     {
-        version = new Version();
         mergedVersions = new List<KeyValuePair<Version, ResourceElement>>();
     }
 

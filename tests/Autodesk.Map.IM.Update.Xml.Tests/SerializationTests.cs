@@ -78,6 +78,7 @@ namespace Autodesk.Map.IM.Update.Xml.Tests
             Assert.False(RoundTrip(new IndexNode { IsUniqueIndex = false }).IsUniqueIndex);
             Assert.False(RoundTrip(new RelationNode { Active = false }).Active);
             Assert.Equal(modified, graph.ModifiedDate);
+            Assert.Equal(new System.Version(2, 1), RoundTrip(new UpdateVersionNode { Version = new System.Version(2, 1) }).Version);
         }
     }
 }
