@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
     /// The document option pages of the NA plug-in file, started on a document of an SQLite workspace
     /// whose electric explorer is loaded, and loaded and closed as the options dialog does it.
     /// </summary>
-    public class ElectricNAOptionPageTests : IDisposable
+    public partial class ElectricNAOptionPageTests : IDisposable
     {
         private sealed class TestApplication : ApplicationImpl
         {
