@@ -632,12 +632,16 @@ namespace Autodesk.Map.IM.Tools.Extensions
         /// <returns></returns>
         private static bool CheckPerimission(AuthorizationRuleCollection accessRules, FileSystemRights requiredRights, WindowsIdentity identity)
         {
-            // Keyed by identity, so a later rule for the same identity replaces an earlier one.
-            // The group check below therefore sees only one rule per group.
-            var ruleMap = new HashMap<IdentityReference, FileSystemAccessRule>(accessRules.Count);
+            // Keyed by identity, with every rule of that identity kept, so the group check below
+            // sees each rule of a group.
+            var ruleMap = new HashMap<IdentityReference, System.Collections.Generic.List<FileSystemAccessRule>>(accessRules.Count);
             foreach (FileSystemAccessRule rule in accessRules)
             {
-                ruleMap.Put(rule.IdentityReference, rule);
+                if (!ruleMap.TryGetValue(rule.IdentityReference, out var identityRules))
+                {
+                    ruleMap.Put(rule.IdentityReference, identityRules = new System.Collections.Generic.List<FileSystemAccessRule>());
+                }
+                identityRules.Add(rule);
             }
 
             bool isAllowedAccess = false;
@@ -679,22 +683,25 @@ namespace Autodesk.Map.IM.Tools.Extensions
             foreach (IdentityReference reference in identity.Groups)
             {
                 // Check the access of identities of the user identity related groups
-                if (ruleMap.TryGetValue(reference, out FileSystemAccessRule rule))
+                if (ruleMap.TryGetValue(reference, out var groupRules))
                 {
-                    var access = CheckPermissionOfRule(rule, requiredRights);
-                    switch (access)
+                    foreach (FileSystemAccessRule rule in groupRules)
                     {
-                        case AccessCheck.NotApplicable:
-                            break;
-                        case AccessCheck.Denied:
-                            return false;
-                        case AccessCheck.Allowed:
-                            {
-                                isAllowedAccess = true;
+                        var access = CheckPermissionOfRule(rule, requiredRights);
+                        switch (access)
+                        {
+                            case AccessCheck.NotApplicable:
                                 break;
-                            }
-                        default:
-                            throw new NotImplementedException();
+                            case AccessCheck.Denied:
+                                return false;
+                            case AccessCheck.Allowed:
+                                {
+                                    isAllowedAccess = true;
+                                    break;
+                                }
+                            default:
+                                throw new NotImplementedException();
+                        }
                     }
                 }
             }
