@@ -216,7 +216,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
             {
                 // A null or empty user name is searched as the empty string.
                 string userName = string.IsNullOrEmpty(oracleIdentifier.UserName) ? "" : oracleIdentifier.UserName.ToUpperInvariant();
-                command.Parameters.Add(new DataParameter("username", DbDataType.Int64, userName, System.Data.ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter("username", DbDataType.String, userName, System.Data.ParameterDirection.Input));
                 object value = command.ExecuteScalar();
                 return value != null;
             }
