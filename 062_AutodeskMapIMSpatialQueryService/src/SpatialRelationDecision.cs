@@ -527,9 +527,13 @@ namespace Autodesk.Map.IM.SpatialQueryService
                         }
                         break;
                     case SpatialRelation.Equal:
-                        // For equal outer rings, any hole of polygonOne lying inside polygonTwo,
-                        // or meeting any hole of polygonTwo, is reported as crossing; otherwise
-                        // Equals stands.
+                        // Polygons equal hole for hole stay Equal. Otherwise, for equal outer
+                        // rings, any hole of polygonOne lying inside polygonTwo, or meeting any
+                        // hole of polygonTwo, is reported as crossing; otherwise Equals stands.
+                        if (polygonOne.Equals(polygonTwo, tolerance))
+                        {
+                            break;
+                        }
                         for (int i = 0; i < polygonOne.InnerRingCount; i++)
                         {
                             Line3D innerRing = polygonOne.GetInnerRing(i);

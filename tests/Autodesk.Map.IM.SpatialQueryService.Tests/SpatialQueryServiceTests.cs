@@ -53,6 +53,17 @@ namespace Autodesk.Map.IM.SpatialQueryService.Tests
         }
 
         [Fact]
+        public void EqualPolygonsWithEqualHolesRelateAsEqual()
+        {
+            Polygon one = Square(0, 0, 10, 5);
+            one.AddHole(Square(2, 2, 3, 5));
+            Polygon two = Square(0, 0, 10, 5);
+            two.AddHole(Square(2, 2, 3, 5));
+
+            Assert.Equal(SpatialRelation.Equal, SpatialRelationDecision.Relate(one.ToPolygon3D(), two.ToPolygon3D(), Tol));
+        }
+
+        [Fact]
         public void APointIsInsideAPolygonButNotInsideAFarOne()
         {
             var point = new Point(3, 3, 5);
