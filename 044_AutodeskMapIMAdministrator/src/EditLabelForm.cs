@@ -718,7 +718,9 @@ namespace Autodesk.Map.IM.Administrator
             {
                 var relOrientation = Convert.ToDouble(tbxOrientation.Text, Thread.CurrentThread.CurrentCulture.NumberFormat);
                 var unit = _tbConnection.GetUnit(MeasuringUnitType.Angle);
-                var orientation = Conversion.FromUnitToUnit(relOrientation, unit, MeasuringUnit.DegreeCounterClockwise);
+                // Clockwise radians, like the clicked azimuth it may be added to and the drawing
+                // below.
+                var orientation = Conversion.FromUnitToUnit(relOrientation, unit, MeasuringUnit.RadianClockwise);
 
                 var itemAzimuth = _oriAzimuth;
 
