@@ -263,19 +263,19 @@ namespace Autodesk.Map.IM.Administrator
 		    lblCreateTopic.Enabled = cbxTopics.Enabled = (parentTopic == null && parentFeatureClass == null);
 
         SetUpFeatureClassValidatorBindings();
+        // Table existence validation stays on only when the user may type the name. A fixed name
+        // is taken as given.
+        tbxFeatureClassName.Enabled = featureClassValidator.TableExistenceValidationEnabled = !nameIsReadOnly;
 
         if (defaultName != null)
         {
-            // this is deferred setting the property intentionally, otherwise we would get a validation error,
-            // because TableExistenceValidation is still enabled.
+            // this is deferred setting the property intentionally, after the table existence flag above;
+            // otherwise a fixed name whose table exists would get a validation error.
             featureClassValidator.NameProperty = defaultName;
             featureClassValidator.CaptionProperty = defaultName;
         }
         InitModelFeatureClassList();
         cbxFeatureClassType.Enabled = !typeIsReadOnly;
-        // Table existence validation stays on only when the user may type the name. A fixed name
-        // is taken as given.
-        tbxFeatureClassName.Enabled = featureClassValidator.TableExistenceValidationEnabled = !nameIsReadOnly;
 
         this.Width = this.CalculateWidth();
     }
