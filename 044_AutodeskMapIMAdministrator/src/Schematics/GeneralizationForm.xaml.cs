@@ -677,9 +677,7 @@ namespace Autodesk.Map.IM.Administrator.Schematics
             if (!dvwLocationDef.IsValid)
             {
                 TaskDialog.Show(null, Properties.Resources.InputValidationError, Properties.Resources.CreateGeneralizationTitle, TaskDialogButtons.OK, TaskDialogIcons.Error, dvwLocationDef.Error);
-                // Assigning DialogResult on a modal window closes it, so a validation failure ends
-                // the dialog rather than letting the user correct input.
-                DialogResult = false;
+                // The dialog stays open so the user can correct the input.
                 return;
             }
 
