@@ -135,9 +135,9 @@ namespace Autodesk.Map.IM.Administrator
                             statusForm.ShowAndStartJobInGuiThread();
                         }
 
-                        // The full tree is rebuilt only the first time. After that,
-                        // metaTablesLoaded stays true and later creations rely on FindObject
-                        // alone.
+                        // The creation reloads the meta tables: their clearing resets
+                        // metaTablesLoaded, and the reload is not heard while the handler is
+                        // detached, so the tree is rebuilt here after each creation.
                         if (!this.metaTablesLoaded)
                         {
                             this.UpdateTBTree(true);
