@@ -98,5 +98,20 @@ namespace Autodesk.MisaLor.Studio.UI.Tests
                 Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+
+        [Fact]
+        public void TheWidgetListOfASetWithoutAMapWidgetIsRebuiltAndShown()
+        {
+            var definition = new ApplicationDefinition();
+            definition.WidgetSet.Widgets.AddWidget(Widget("Zoom"));
+            definition.WidgetSet.MapWidget = null;
+            var list = new ApplicationDefinitionComponentListControl { ShowWidgets = true, ApplicationDefinition = definition };
+            // the browser offers this filter; a set without a map widget has nothing to add for it
+            list.TypeFilterSetting = ApplicationDefinitionComponentListControl.TypeFilter.NotContainable;
+
+            list.WidgetSet = definition.WidgetSet;
+
+            Assert.True(list.Controls.Find("componentListView", true)[0].Visible);
+        }
     }
 }

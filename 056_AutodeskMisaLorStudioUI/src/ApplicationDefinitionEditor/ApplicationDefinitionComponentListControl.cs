@@ -675,10 +675,12 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor {
                         AddItem(w, g);
                     }
                     // The map widget is held outside the Widgets collection, so it is added
-                    // separately. It is added only when the collection is non-empty, and it may be
-                    // null here; AddItem then runs the filters on a null widget.
+                    // separately. It is added only when the collection is non-empty, and only when
+                    // the set has one.
                     ApplicationDefinitionMapWidget mapWidget = widgetSet.MapWidget;
-                    AddItem(mapWidget, g);
+                    if (mapWidget != null) {
+                        AddItem(mapWidget, g);
+                    }
                 }
             }
             if (showContainerInfo) {
