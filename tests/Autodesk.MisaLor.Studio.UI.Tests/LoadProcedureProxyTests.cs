@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
 using System.Xml;
 using Autodesk.MisaLor.Studio.Load;
 using Autodesk.MisaLor.Studio.Load.Serializer;
 using Autodesk.MisaLor.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.LoadProcedureEditors;
 using Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy;
 using Xunit;
 
@@ -105,6 +109,30 @@ namespace Autodesk.MisaLor.Studio.UI.Tests
 
             Assert.Equal(new[] { "Added a.shp 0", "Added b.shp 0", "Removed a.shp 1", "Removed b.shp 0" }, changes);
             Assert.Equal(0, proxy.SourceFilesCount());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static WeakReference EditorLeftUndisposed(out Form dialog)
+        {
+            CustomEditorBase editor = new CustomEditorBase();
+            dialog = (Form)typeof(CustomEditorBase).GetField("coordinateSystemSelectorDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+            return new WeakReference(editor);
+        }
+
+        [Fact]
+        public void AnEditorLeftToTheCollectorLeavesItsCoordinateSystemDialogToItsOwnThread()
+        {
+            Form dialog;
+            WeakReference editor = EditorLeftUndisposed(out dialog);
+            for (int i = 0; i < 5 && editor.IsAlive; i++)
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
+
+            Assert.False(editor.IsAlive);
+            Assert.False(dialog.IsDisposed);
+            dialog.Dispose();
         }
     }
 }

@@ -1181,7 +1181,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (this.coordinateSystemSelector != null)
+            if (disposing && this.coordinateSystemSelector != null)
             {
                 this.coordinateSystemSelector.Dispose();
                 this.coordinateSystemSelector = null;

@@ -604,8 +604,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         protected override void Dispose(bool disposing)
         {
             // The selector is created in code rather than by the designer, so it is disposed here
-            // by hand.
-            if (coordinateSystemSelector != null)
+            // by hand, on an explicit Dispose only.
+            if (disposing && coordinateSystemSelector != null)
             {
                 coordinateSystemSelector.Dispose();
                 coordinateSystemSelector = null;

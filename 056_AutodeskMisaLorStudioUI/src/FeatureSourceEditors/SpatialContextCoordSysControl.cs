@@ -508,9 +508,9 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
         protected override void Dispose(bool disposing)
         {
-            // The selector dialog is not in the components container, so it is disposed whether or
-            // not disposing is true.
-            if (coordinateSystemSelectorDialog != null)
+            // The selector dialog is not in the components container, so it is disposed here by
+            // hand, on an explicit Dispose only.
+            if (disposing && coordinateSystemSelectorDialog != null)
             {
                 coordinateSystemSelectorDialog.Dispose();
                 coordinateSystemSelectorDialog = null;

@@ -48,12 +48,12 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         #region Dispose(bool disposing)
         /// <summary>
         /// The selector dialog is owned by this control and created in the constructor, so it is
-        /// released here whether or not disposing is true; nulling it keeps a second Dispose call
-        /// from touching it again.
+        /// released here on an explicit Dispose only, never from the finalizer thread; nulling it
+        /// keeps a second Dispose call from touching it again.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (coordinateSystemSelectorDialog != null)
+            if (disposing && coordinateSystemSelectorDialog != null)
             {
                 coordinateSystemSelectorDialog.Dispose();
                 coordinateSystemSelectorDialog = null;

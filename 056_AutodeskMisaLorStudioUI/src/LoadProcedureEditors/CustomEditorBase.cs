@@ -65,9 +65,9 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            // The selector dialog is released on every call, including finalizer-driven ones, and
-            // the field is nulled so a second Dispose does nothing.
-            if (coordinateSystemSelectorDialog != null)
+            // The selector dialog is released on an explicit Dispose only, never from the
+            // finalizer thread, and the field is nulled so a second Dispose does nothing.
+            if (disposing && coordinateSystemSelectorDialog != null)
             {
                 coordinateSystemSelectorDialog.Dispose();
                 coordinateSystemSelectorDialog = null;

@@ -538,9 +538,9 @@ namespace Autodesk.MisaLor.Studio.UI.SymbolLibraryEditor
         // necessary for disposing the LoadFontsDialog
         protected override void Dispose(bool disposing)
         {
-            // The fonts dialog is not part of the components container, so it is disposed here on
-            // both the disposing and the finalizer path.
-            if(this.m_loadFontsDialog != null)
+            // The fonts dialog is not part of the components container, so it is disposed here,
+            // on an explicit Dispose only, never from the finalizer thread.
+            if(disposing && this.m_loadFontsDialog != null)
             {
                 this.m_loadFontsDialog.Dispose();
                 this.m_loadFontsDialog = null;
