@@ -127,5 +127,18 @@ namespace Autodesk.MisaLor.Studio.UI.Tests
 
             Assert.Equal("", roads.Group);
         }
+
+        [Fact]
+        public void AMoveOfALayerToAPositionPastTheLastKeepsEveryLayerInTheMap()
+        {
+            MdfMapDefinition map = new MdfMapDefinition("Town", "");
+            map.Layers.Add(new MdfMapLayer("Roads", "Library://Town/Roads.LayerDefinition"));
+            map.Layers.Add(new MdfMapLayer("Parcels", "Library://Town/Parcels.LayerDefinition"));
+
+            // After the layer is taken out, the last position of the shortened list is 1.
+            new MoveLayerCommand(new MapDefInfo(map), 0, 2, null, "move").Execute();
+
+            Assert.Equal(new[] { "Roads", "Parcels" }, map.Layers.Cast<MdfMapLayer>().Select(l => l.Name));
+        }
     }
 }

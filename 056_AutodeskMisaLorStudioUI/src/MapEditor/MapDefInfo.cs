@@ -264,9 +264,8 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
 		public void MoveLayer(int startIndex, int endIndex)
 		{
 			// The layer is removed before it is inserted, so endIndex refers to positions in the
-			// shortened list. endIndex equal to the original Count fails inside Insert after the
-			// removal.
-			if (this.Layers != null && this.IsValidLayerIndex(startIndex) && this.IsValidNewLayerIndex(endIndex) && startIndex != endIndex)
+			// shortened list, whose last insert position is the original Count - 1.
+			if (this.Layers != null && this.IsValidLayerIndex(startIndex) && this.IsValidLayerIndex(endIndex) && startIndex != endIndex)
 			{
 				MdfMapLayer layer = this.Layers[startIndex];
 				this.Layers.Remove(layer);
