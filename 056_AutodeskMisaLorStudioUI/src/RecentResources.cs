@@ -56,15 +56,14 @@ namespace Autodesk.MisaLor.Studio.UI
                 recentResources.RemoveAt(i);
             }
             recentResources.Insert(0, resourceInfo);
-            // Listeners are notified before the eleventh entry is trimmed, so during the event
-            // Count can briefly be 11.
-            FireRecentResourcesChangedEvent();
             if (recentResources.Count > 10)
             {
                 // With at most ten entries before the insert, removing index 10 is enough to
                 // restore the cap.
                 recentResources.RemoveAt(10);
             }
+            // Listeners are notified after the trim, so they never see more than ten entries.
+            FireRecentResourcesChangedEvent();
         }
 
         /// <summary>
