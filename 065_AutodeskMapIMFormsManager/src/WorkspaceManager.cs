@@ -159,6 +159,7 @@ namespace Autodesk.Map.IM.Forms.Manager
             {
                 var databaseInformation = DataModelFactory.GetInstance((Connection)document.Connection).CreateDatabaseInformation();
                 string errorMessage = null;
+                Connection dropConnection;
                 // -- check privileges of current user
                 if (!databaseInformation.HasRequiredPrivilegesTo((Connection)document.Connection, document.ConnectionIdentifier, AdminUserPrivilegeTo.ManageDatabase, out errorMessage))
                 {
@@ -170,16 +171,17 @@ namespace Autodesk.Map.IM.Forms.Manager
                         if (mSysDbaConnection is null)
                             return;
                     }
+                    dropConnection = mSysDbaConnection;
                 }
                 else // -- connecting user has sufficient privileges to drop the document
-                    mSysDbaConnection = document.Connection;
+                    dropConnection = document.Connection;
 
                 // -- drop the document (aka schema)
                 Application.Connection.Documents.Remove(document);
                 try
                 {
                     var job = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object>(DropDocumentBackground);
-                    StatusForm<object>.ShowContinuousForm(Resources.sDropDocument, job, mSysDbaConnection, document);
+                    StatusForm<object>.ShowContinuousForm(Resources.sDropDocument, job, dropConnection, document);
                 }
                 catch (Autodesk.Map.IM.Exception.DbException.InsufficientDbPrivilegesException ex)
                 {
