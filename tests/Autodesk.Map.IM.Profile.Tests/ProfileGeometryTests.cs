@@ -33,9 +33,9 @@ namespace Autodesk.Map.IM.Profile.Tests
         [Fact]
         public void RotateBy_TurnsAboutTheCenterAndChangesTheArgument()
         {
-            // The callers hand in the angle as Conversion.FromAzimuth gives it (radians).
+            // The angle is in degrees counterclockwise, as documented: a quarter turn is 90.
             Point point = new Point(3, 1);
-            Point result = GeometryTransformer2D.RotateBy(point, new Point(1, 1), System.Math.PI / 2);
+            Point result = GeometryTransformer2D.RotateBy(point, new Point(1, 1), 90);
 
             Assert.Same(point, result);
             Assert.Equal(1, point.X, 9);
@@ -46,7 +46,7 @@ namespace Autodesk.Map.IM.Profile.Tests
         public void RotatedCopyBy_LeavesThePointAlone()
         {
             Point point = new Point(2, 0, 5);
-            Point copy = GeometryTransformer2D.RotatedCopyBy(point, new Point(0, 0), System.Math.PI);
+            Point copy = GeometryTransformer2D.RotatedCopyBy(point, new Point(0, 0), 180);
 
             Assert.Equal(2, point.X, 9);
             Assert.Equal(-2, copy.X, 9);

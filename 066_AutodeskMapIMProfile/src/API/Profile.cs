@@ -903,7 +903,7 @@ namespace Autodesk.Map.IM.Profile.API
             // The bounding box is taken from the still unrotated features. It is then rotated on
             // its own, so it must be computed before RotateProfile turns the features.
             CalculateBoundingBox();
-            double angle = Conversion.FromAzimuth(Orientation, Connection.GetUnit(MeasuringUnitType.Angle), System.Math.PI / 2);
+            double angle = Conversion.FromInternalUnit(Conversion.FromAzimuth(Orientation, Connection.GetUnit(MeasuringUnitType.Angle), System.Math.PI / 2), MeasuringUnit.DegreeCounterClockwise);
             // The box is rotated about the same origin and angle that RotateProfile uses for the
             // features, so subscribers get it in final drawing coordinates.
             GeometryTransformer2D.RotateBy(boundingBoxField, OriginPoint, angle);
@@ -1645,7 +1645,7 @@ namespace Autodesk.Map.IM.Profile.API
             FeatureClass subFeatureClass = null;
             FeatureList profileFeatures = null;
 
-            double angle = Conversion.FromAzimuth(Orientation, Connection.GetUnit(MeasuringUnitType.Angle), System.Math.PI / 2);
+            double angle = Conversion.FromInternalUnit(Conversion.FromAzimuth(Orientation, Connection.GetUnit(MeasuringUnitType.Angle), System.Math.PI / 2), MeasuringUnit.DegreeCounterClockwise);
 
             foreach (DefinitionDetail detail in Definition.Details)
             {
@@ -2275,7 +2275,7 @@ namespace Autodesk.Map.IM.Profile.API
 
         private void RotateProfile()
         {
-            double angle = Conversion.FromAzimuth(Orientation, Connection.GetUnit(MeasuringUnitType.Angle), System.Math.PI / 2);
+            double angle = Conversion.FromInternalUnit(Conversion.FromAzimuth(Orientation, Connection.GetUnit(MeasuringUnitType.Angle), System.Math.PI / 2), MeasuringUnit.DegreeCounterClockwise);
 
             foreach (KeyValuePair<FeatureClass, FeatureList> entry in localProfileFeatures)
             {

@@ -21,7 +21,7 @@ namespace Autodesk.Map.IM.Profile.Math
         /// <returns>The Point after transforming in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</returns>
         public static Point RotateBy(Point point, Point center, double angle)
         {
-            // Forwards with Degree, so the private overload skips its unit conversion.
+            // Forwards with Degree, which the private overload converts to radians.
             return RotateBy(point, center, angle, MeasuringUnit.DegreeCounterClockwise);
         }
 
@@ -35,14 +35,14 @@ namespace Autodesk.Map.IM.Profile.Math
         /// <returns>The Point after transforming in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</returns>
         private static Point RotateBy(Point point, Point center, double angle, MeasuringUnit unit)
         {
-            // convert the angle to the default unit if necessary
+            // convert the angle to radians, which Cos and Sin expect, if necessary
             double tmpAngle = angle;
 
-            // The angle is converted only when another unit is given. The point itself is modified
+            // The angle is converted only when given in another unit. The point itself is modified
             // and the same instance is returned.
-            if (unit != MeasuringUnit.DegreeCounterClockwise)
+            if (unit != MeasuringUnit.RadianCounterClockwise)
             {
-                tmpAngle = Conversion.FromUnitToUnit(tmpAngle, unit, MeasuringUnit.DegreeCounterClockwise);
+                tmpAngle = Conversion.FromUnitToUnit(tmpAngle, unit, MeasuringUnit.RadianCounterClockwise);
             }
 
             // move point to origin
