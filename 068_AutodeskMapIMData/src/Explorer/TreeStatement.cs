@@ -77,6 +77,7 @@ namespace Autodesk.Map.IM.Data.Explorer
                 id = Convert.ToInt64(_explorer.Connection.GetNextID("TB_EXPLORER_STMT", TreeStatement.ATTR_ID, Provider.Connection.UseIDGreaterThan10000.True));
             if (_explorer.Statements.Contains(id))
                 throw new Exception.IMException(Exception.IMExceptionType.ExplorerStatementIDAlreadyExists, id.ToString());
+            SetReadOnlyValue(ATTR_ID, id);
             Name = name;
             SelectStatement = selectStatement;
             Designer = designer;
