@@ -1,4 +1,6 @@
+using System;
 using Autodesk.Map.IM.Data.Doc;
+using Autodesk.Map.IM.Data.MetaData;
 using Xunit;
 
 namespace Autodesk.Map.IM.Data.Tests
@@ -26,6 +28,14 @@ namespace Autodesk.Map.IM.Data.Tests
 
             Assert.Equal("THEME", setting.Info[TbSetting.ATTR_ITEMTHEMA].Normalize("Theme"));
             Assert.Equal("Key", setting.Info[TbSetting.ATTR_ITEMKEY].Normalize("Key"));
+        }
+
+        [Fact]
+        public void NullableGuidFieldReadsADatabaseNullAsNull()
+        {
+            var field = new FieldAttribute("OWNER_ID", typeof(Guid?));
+
+            Assert.Null(field.Converter(DBNull.Value));
         }
     }
 }

@@ -175,8 +175,8 @@ namespace Autodesk.Map.IM.Data.MetaData
         private class NullableConverter
         {
             /// <summary>
-            /// Holds the converter for the underlying T of Nullable&lt;T&gt;; all value converters
-            /// already return null for null or DBNull, which is what a Nullable&lt;T&gt; needs.
+            /// Holds the converter for the underlying T of Nullable&lt;T&gt;. Null and DBNull give
+            /// null before it is asked, since the Guid converter turns them into Guid.Empty.
             /// </summary>
             private Converter<object, object> innerConverter;
 
@@ -188,6 +188,11 @@ namespace Autodesk.Map.IM.Data.MetaData
 
             internal object ConvertToNullable(object obj)
             {
+                if (null == obj || System.DBNull.Value == obj)
+                {
+                    return null;
+                }
+
                 object innerResult = innerConverter(obj);
 
                 if (null == innerResult)
@@ -504,8 +509,8 @@ namespace Autodesk.Map.IM.Data.MetaData
 
         internal static object ConvertToGuid(object obj)
         {
-            // Unlike the other converters, missing values become Guid.Empty and never null, so a
-            // Nullable<Guid> column reads Empty and not null.
+            // Unlike the other converters, missing values become Guid.Empty and never null; a
+            // Nullable<Guid> column still reads null, as NullableConverter checks first.
             if (null == obj || System.DBNull.Value == obj)
             {
                 return Guid.Empty;
