@@ -446,7 +446,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
         /// but nevertheless accessible.
         /// </summary>
         /// <param name="tableName">The table to search for.</param>
-        /// <returns>Whether or not a valid table with the specified name was detected.</returns>
+        /// <returns>Whether the name can be used for a new table: true when no table or view of that name can be selected from.</returns>
         public bool TableNameIsValidOnDb(string tableName)
         {
             // Try to select from the table - if it throws a specific exception the table is directly known.

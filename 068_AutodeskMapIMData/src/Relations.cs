@@ -181,8 +181,8 @@ namespace Autodesk.Map.IM.Data
         /// <param name="parentRelations">if set to <c>true</c> [parent relations].</param>
         /// <returns>
         /// All <see cref="Relation"/>s for the given <paramref name="tableName"/>.
-        /// In case of <paramref name="childRelations"/> are set to <c>false</c> relations with the given table as parent are returned.
-        /// In case of <paramref name="parentRelations"/> are set to <c>false</c> relations with the given table as child are returned.
+        /// In case of <paramref name="childRelations"/> are set to <c>false</c> relations with the given table as child are returned.
+        /// In case of <paramref name="parentRelations"/> are set to <c>false</c> relations with the given table as parent are returned.
         /// In case of both <paramref name="childRelations"/> and <paramref name="parentRelations"/> are set to <c>false</c> an empty list will be returned
         /// </returns>
         /// <exception cref="System.ArgumentNullException">

@@ -623,8 +623,8 @@ namespace Autodesk.Map.IM.Tools.Extensions
 
         /// <summary>
         /// Checks if the user with the specific identity has required rights to access the file / directory.
-        /// This implementation handles the priority of positive and negative rights. If there is a conflict between
-        /// a user rights and the rights of a group where the user is related the user rights has a higher priority.
+        /// This implementation handles the priority of positive and negative rights: any applicable deny, of the user
+        /// or of a group where the user is related, refuses the access.
         /// </summary>
         /// <param name="accessRules"></param>
         /// <param name="requiredRights"></param>

@@ -352,7 +352,7 @@ namespace Autodesk.Map.IM.Profile.API
             get
             {
                 // The stored orientation is an azimuth and is converted into radians
-                // counter-clockwise from the X axis, the form the rotations here use.
+                // counter-clockwise from the X axis; the rotations here take it in degrees.
                 return Conversion.FromAzimuth(Orientation, Connection.GetUnit(MeasuringUnitType.Angle), System.Math.PI / 2);
             }
         }

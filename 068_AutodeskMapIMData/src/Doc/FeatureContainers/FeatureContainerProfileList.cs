@@ -46,7 +46,8 @@ namespace Autodesk.Map.IM.Data.Doc.FeatureContainers {
         }
 
         /// <summary>
-        /// Creates a new feature container profile list. If <paramref name="onlyDefault"/> is <c>true</c>, only the default profile is in this list.
+        /// Creates a new feature container profile list. The <paramref name="onlyDefault"/> flag is only kept: no profile is marked
+        /// as the default, so the list holds every profile.
         /// </summary>
         /// <param name="connection"><see cref="TBConnection"/></param>
         /// <param name="onlyDefault">Flag, to indicate if only default profile should be included.</param>
