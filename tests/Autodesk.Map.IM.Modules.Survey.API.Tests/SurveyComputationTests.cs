@@ -51,6 +51,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Tests
         }
 
         [Fact]
+        public void ALengthOffsetOnASlopeDistanceWithoutVerticalAngleIsAddedUnreduced()
+        {
+            Assert.Equal(101, SurveyCorrections.CorrectLengthOffset(100, 1, double.MinValue, MeasuringUnit.GonClockwise, SurveyDistanceType.Slope), 9);
+        }
+
+        [Fact]
         public void StandardMeasureValuesAreConvertedByElementType()
         {
             Assert.Equal(100, SurveyConvert.StandardMeasureValueToUnit(90, SurveyMeasureElementType.Azimut, MeasuringUnit.Kilometer, MeasuringUnit.GonClockwise), 9);

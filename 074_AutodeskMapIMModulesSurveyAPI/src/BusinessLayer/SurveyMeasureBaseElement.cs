@@ -295,9 +295,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
                     case SurveyMeasureElementType.DirectionObservationGeodimeter:
                     case SurveyMeasureElementType.Tacheometry:
                     case SurveyMeasureElementType.DirectionBackSight:
+                    case SurveyMeasureElementType.DirectionForeSight:
                         return MeasuringUnitType.Angle;
 
-                    case SurveyMeasureElementType.DirectionForeSight:
                     case SurveyMeasureElementType.Distance:
                     case SurveyMeasureElementType.PolarPointTachometry:
                     case SurveyMeasureElementType.HeightDifferenceTachometry:

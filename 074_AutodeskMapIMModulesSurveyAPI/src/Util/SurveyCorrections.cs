@@ -173,9 +173,10 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
                 throw new ArgumentNullException("lengthOffset");
             try
             {
-                // If vAngle is double.MinValue, this conversion runs before the missing-value
-                // check below. The unit conversion may therefore change the marker.
-                vAngle = Conversion.FromUnitToUnit(vAngle, angleUnit, MeasuringUnit.RadianClockwise);
+                // A missing vAngle (double.MinValue) is not converted, so the marker stays intact
+                // for the check below.
+                if (vAngle != double.MinValue)
+                    vAngle = Conversion.FromUnitToUnit(vAngle, angleUnit, MeasuringUnit.RadianClockwise);
 
                 if (type == SurveyDistanceType.Horizontal)
                     return distance + lengthOffset;
