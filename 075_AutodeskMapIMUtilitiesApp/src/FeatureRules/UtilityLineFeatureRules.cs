@@ -184,9 +184,8 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureRules
         /// <param name="parameters">Parameters.</param>
         public void CreateStartEndNode(FeatureEventArgs[] eventArgs, params string[] parameters)
         {
-            // Declared outside the loop, so a point found for one line is still set when the next
-            // line is handled. GetStartEndPoints takes them by ref and may leave a value from the
-            // previous line in place.
+            // Declared outside the loop. GetStartEndPoints sets both for each line, null where no
+            // point exists, so no point carries over from the previous line.
             UtilityPoint startPoint = null;
             UtilityPoint endPoint = null;
 

@@ -1646,10 +1646,10 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			}
 			else
 			{
-				combined.AddRange((IEnumerable<Autodesk.Map.IM.Graphic.LinePoint>)line2);
 				line1 = new Autodesk.Map.IM.Graphic.LineString((IEnumerable<Autodesk.Map.IM.Graphic.LinePoint>)line1);
 				line1.Reverse();
 				combined.AddRange((IEnumerable<Autodesk.Map.IM.Graphic.LinePoint>)line1);
+				combined.AddRange((IEnumerable<Autodesk.Map.IM.Graphic.LinePoint>)line2);
 			}
 		}
 		try
