@@ -149,10 +149,8 @@ namespace Autodesk.Map.IM.DataChecker
                     ProductInfo.CurrentlyRunning != Product.Web,
                     new ProgressBar<BackgroundDataObject>.WorkerMethodDelegate(this.ExecuteDataChecksBackgroundJob));
             progressBar.Data = dataObject;
-            progressBar.ShowProgressBar(string.Empty, true);
-            // The Finished handler is attached only after ShowProgressBar is called; if the
-            // progress bar can finish synchronously inside that call, the event would be missed
-            // and ChecksFinished never raised.
+            // The Finished handler is attached before ShowProgressBar, as the desktop progress bar
+            // runs the job and finishes inside that call.
             progressBar.Finished += new GenericDelegate<object, ProgressBarEventArgs>((first, e) =>
                                                                                           {
                                                                                               // If the job threw before assigning its result,
@@ -160,6 +158,7 @@ namespace Autodesk.Map.IM.DataChecker
                                                                                               // get a null result together with the exception.
                                                                                               OnChecksFinished(dataObject.DataCheckResult, e.Exception);
                                                                                           }).Invoke;
+            progressBar.ShowProgressBar(string.Empty, true);
         }
 
         /// <summary>

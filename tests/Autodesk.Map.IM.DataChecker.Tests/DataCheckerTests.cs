@@ -114,6 +114,21 @@ namespace Autodesk.Map.IM.DataChecker.Tests
         }
 
         [Fact]
+        public void TheBackgroundRunHandsItsResultsOnWhenTheProgressDialogCloses()
+        {
+            DataChecker checker = DataChecker.GetInstance(document);
+            DataCheck clean = Check("NoBrokenRoads", "select FID from ROADS where BROKEN = 1");
+            DataCheckEventArgs finished = null;
+            checker.ChecksFinished += (sender, e) => finished = e;
+
+            checker.ExecuteDataChecksInBackground(new List<DataCheck> { clean });
+
+            Assert.NotNull(finished);
+            Assert.Null(finished.Exception);
+            Assert.Same(clean, Assert.Single(finished.DataCheckResults).Key);
+        }
+
+        [Fact]
         public void ACheckWhoseStatementFailsStopsTheRunWithTheChecksName()
         {
             DataChecker checker = DataChecker.GetInstance(document);
