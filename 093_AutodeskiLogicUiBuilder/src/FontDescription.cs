@@ -22,7 +22,7 @@ namespace Autodesk.iLogic.UiBuilder
         }
 
         [XmlIgnore]
-        public Font Font
+        public virtual Font Font
         {
             get
             {

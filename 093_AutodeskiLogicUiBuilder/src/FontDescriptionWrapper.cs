@@ -26,7 +26,7 @@ namespace Autodesk.iLogic.UiBuilder
 
 		public static Font DefaultFont => AppearanceObject.DefaultFont;
 
-		internal Font Font
+		public override Font Font
 		{
 			get
 			{

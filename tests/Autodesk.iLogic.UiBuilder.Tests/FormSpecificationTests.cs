@@ -93,4 +93,17 @@ public class FormSpecificationTests
         ((NumericParameterControl)row.Items[0]).ParameterName = "Height";
         Assert.Equal("Height", ((ParameterControlSpec)((ControlRowSpec)((ControlGroupSpec)form.Items[0]).Items[0]).Items[0]).ParameterName);
     }
+
+    [Fact]
+    public void AFontSetOnAnElementsFontDescriptionReachesTheStoredSpec()
+    {
+        var form = SampleForm();
+        FontDescription font = ((ControlGroup)new FormImplementation(form).Items[0]).Font;
+
+        font.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSerif, 14f, System.Drawing.FontStyle.Bold);
+
+        var stored = ((ControlGroupSpec)form.Items[0]).Font;
+        Assert.Equal(14f, stored.Size);
+        Assert.True(stored.Bold);
+    }
 }
