@@ -641,9 +641,8 @@ namespace Autodesk.Map.IM.Workflows
                 workflowFormsPanel.Visible = false;
                 workflowPanel.Visible = true;
                 RefreshTree();
-                // Opens the registered features in their dialogs but keeps the register, so they
-                // are shown again on each hide.
-                ShowRegisteredFeature(false);
+                // Opens the registered features in their dialogs and clears the register.
+                ShowRegisteredFeature(true);
 
                 RefreshToolbar(Guid, true);
 

@@ -153,8 +153,8 @@ public class WorkflowUserPanelDesktop : UserControl, IWorkflowExplorerFlyIn
       }
       this.Visible = false;
       this.ClearUserControls(true);
-      // Hiding also opens dialogs for the registered features but keeps the register.
-      this.ShowRegisteredFeature(false);
+      // Hiding also opens dialogs for the registered features and clears the register.
+      this.ShowRegisteredFeature(true);
       this.lblTitle.Text = Resources.WorkflowUserPanelTitleDefault;
     }
   }

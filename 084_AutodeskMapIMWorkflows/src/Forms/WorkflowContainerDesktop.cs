@@ -103,9 +103,10 @@ namespace Autodesk.Map.IM.Workflows.Forms
         private void ReLayoutControl(UserControl userControl)
         {
             // The scale base is set to the standard DPI with Dpi mode, so the layout rescales the
-            // control from standard DPI to the current screen DPI.
-            userControl.AutoScaleDimensions = new System.Drawing.SizeF(ControlHiPPIHelper.StandardDPIX, ControlHiPPIHelper.StandardDPIY);
+            // control from standard DPI to the current screen DPI. The mode goes first, as
+            // switching it clears the scale base.
             userControl.AutoScaleMode = AutoScaleMode.Dpi;
+            userControl.AutoScaleDimensions = new System.Drawing.SizeF(ControlHiPPIHelper.StandardDPIX, ControlHiPPIHelper.StandardDPIY);
             userControl.PerformLayout();
         }
 
