@@ -96,7 +96,8 @@ namespace Autodesk.Gis.Utility
 	public class PropertySetTypePropertiesPropertyCollection : PropertyCollectionType {
 		
 		/// <remarks/>
-		public PropertyType Property;
+		[System.Xml.Serialization.XmlElementAttribute("Property")]
+		public PropertyType[] Property;
     }
     
 	///////////////////////////////////////////////////////////////////////////////////////////////////
