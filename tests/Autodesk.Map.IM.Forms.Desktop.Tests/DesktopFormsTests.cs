@@ -178,6 +178,26 @@ public class DesktopControlTests
     }
 
     [Fact]
+    public void CodeCompleteListsTheMembersOfAVariableMadeWithNew()
+    {
+        using (var host = new Form())
+        {
+            var box = new Autodesk.Map.IM.Forms.Desktop.Scripting.VbCodeTextBox();
+            host.Controls.Add(box);
+            host.Show();
+            box.AddReference(typeof(object).Assembly.Location);
+            box.Text = "Dim list As New ArrayList()\nlist";
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            object inspector = box.GetType().GetField("mClassInspector", flags).GetValue(box);
+            inspector.GetType().GetMethod("Refresh").Invoke(inspector, null);
+            object complete = box.GetType().GetField("mCodeComplete", flags).GetValue(box);
+            complete.GetType().GetMethod("Show").Invoke(complete, new object[] { 2, 5 });
+            Assert.True((bool)complete.GetType().GetProperty("IsActive").GetValue(complete, null));
+            complete.GetType().GetMethod("Hide").Invoke(complete, null);
+        }
+    }
+
+    [Fact]
     public void InputBoxAnswersTheTypedTextAndKeepsOkOffWhileBlank()
     {
         bool okWhileBlank = true;

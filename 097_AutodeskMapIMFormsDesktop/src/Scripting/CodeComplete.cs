@@ -295,11 +295,11 @@ namespace Autodesk.Map.IM.Forms.Desktop.Scripting
                 {
                     theLine = oLine;
                 }
+                theLine = theLine.Replace("()", "");
                 // Cuts at the first comma and the first closing bracket, which end a parameter in
                 // a Sub or Function header.
                 StrSplit(ref theLine, ref oLine, ",");
                 StrSplit(ref theLine, ref oLine, ")");
-                theLine = theLine.Replace("()", "");
                 theLine = theLine.Trim().ToUpper();
                 // Only these short names are expanded. Any other type must be written as its full
                 // name, since ClassNamesList is keyed by full names.
