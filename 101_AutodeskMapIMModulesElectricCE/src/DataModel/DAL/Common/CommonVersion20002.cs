@@ -150,10 +150,10 @@ public class CommonVersion20002 : IVersion20002
 
             fc = tBConnection.FeatureClasses.Get("EL_SNAPPOINT");
 
-            // Snap point changes map to cross-section origin fids and not to segment fids, unlike
-            // the other queries for this label.
+            // A snap point maps to the segment of its cross-section origin; an origin on a pole or
+            // tower has no segment.
             string sqlSelectComplexLabelSnappointTab =
-                "SELECT DISTINCT\r\n  el_cs_origin.fid\r\nFROM\r\n  el_cs_origin, el_snappoint s\r\nWHERE\r\n  el_cs_origin.fid = s.fid_cs_origin\r\nAND\r\n  s.fid = $id";
+                "SELECT DISTINCT\r\n  el_cs_origin.fid_segment\r\nFROM\r\n  el_cs_origin, el_snappoint s\r\nWHERE\r\n  el_cs_origin.fid = s.fid_cs_origin\r\nAND\r\n  s.fid = $id\r\nAND\r\n  el_cs_origin.fid_segment IS NOT NULL";
 
             tBConnection.RegenerateLabelList.Insert(fc.ID, labelDefId, sqlSelectComplexLabelSnappointTab, "", true);
             AddRules(version20002, fc);

@@ -188,16 +188,18 @@ WHERE
                 AddRules(version30002, electricSegDuctFc);
 
                 FeatureClass electricSnappointFc = version30002.TBConnection.FeatureClasses["EL_SNAPPOINT"];
-                // This one returns el_cs_origin fids, not segment fids, because a snap point
-                // points at its cross-section origin through fid_cs_origin.
+                // A snap point reaches the segment of the cross-section origin it points at
+                // through fid_cs_origin; an origin on a pole or tower has no segment.
                 string snappointQry = @"SELECT DISTINCT
-  el_cs_origin.fid
+  el_cs_origin.fid_segment
 FROM
   el_cs_origin, el_snappoint s
 WHERE
   el_cs_origin.fid = s.fid_cs_origin
 AND
-  s.fid = $id";
+  s.fid = $id
+AND
+  el_cs_origin.fid_segment IS NOT NULL";
 
                 version30002.TBConnection.RegenerateLabelList.Insert(electricSnappointFc.ID, labelDefId, snappointQry, "", true);
                 AddRules(version30002, electricSnappointFc);
