@@ -25,6 +25,23 @@ namespace Autodesk.Map.IM.Modules.Common.Tests
             }
         }
 
+        private class Item : IFeatureItem
+        {
+            public Item(long fid) { FID = fid; }
+            public long FID { get; }
+            public Feature Feature => null;
+            public FeatureClass FeatureClass => null;
+            public TBConnection Connection => null;
+            public bool IsMemoryMode { get; set; }
+            public bool Update() => false;
+            public bool Delete() => false;
+            public bool Insert() => false;
+            public bool ReGetFeatureFromDatabase() => false;
+            public void ClearFeatureCache() { }
+            public bool IsInDatabase() => false;
+            public bool IsDatabaseOperationAllowed(params PrivilegeType[] operations) => false;
+        }
+
         private readonly SqliteFile identifier;
         private readonly TBConnection connection;
 
@@ -95,6 +112,24 @@ namespace Autodesk.Map.IM.Modules.Common.Tests
             int checks = items.Checks;
             Execute("delete from PIPE");
             Assert.Equal(checks, items.Checks);
+        }
+
+        [Fact]
+        public void FeatureItems_StayExpiredWhenAnotherItemIsRemoved()
+        {
+            // the change log, which a full open of the document loads with the meta data
+            Execute("create table TB_UFID (FID integer, F_CLASS_ID integer, TOUCH_TS varchar(20))");
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(TBConnection).GetField("_ufids", flags).SetValue(connection, Activator.CreateInstance(typeof(UFID), flags, null, new object[] { connection }, null));
+            var items = new FeatureItemCollection<Item>(connection);
+            var other = new Item(2);
+            items.Add(new Item(1));
+            items.Add(other);
+            Execute("insert into TB_UFID (FID, F_CLASS_ID, TOUCH_TS) values (1, 5, datetime('now'))");
+            Assert.True(items.IsExpired);
+
+            items.Remove(other);
+            Assert.True(items.IsExpired);
         }
 
         [Fact]

@@ -24,10 +24,10 @@ namespace Autodesk.Map.IM.Modules.Common.API {
 
         public override Boolean IsExpired {
             get {
-                // A collection that has never been observed on an open connection is never
-                // reported as expired.
+                // A collection that is not observed on an open connection reports only the base
+                // flag.
                 if (lastExpiringCheck == DateTime.MinValue)
-                    return false;
+                    return base.IsExpired;
 
                 if (base.IsExpired)
                     return true;
