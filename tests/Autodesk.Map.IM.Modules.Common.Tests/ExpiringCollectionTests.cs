@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.Modules.Common.Tests
         }
 
         [Fact]
-        public void FeatureItems_StayExpiredWhenAnotherItemIsRemoved()
+        public void FeatureItems_StayWatchedWhenAnItemIsRemoved_AndExpiredForGood()
         {
             // the change log, which a full open of the document loads with the meta data
             Execute("create table TB_UFID (FID integer, F_CLASS_ID integer, TOUCH_TS varchar(20))");
@@ -125,10 +125,11 @@ namespace Autodesk.Map.IM.Modules.Common.Tests
             var other = new Item(2);
             items.Add(new Item(1));
             items.Add(other);
+            items.Remove(other);
             Execute("insert into TB_UFID (FID, F_CLASS_ID, TOUCH_TS) values (1, 5, datetime('now'))");
             Assert.True(items.IsExpired);
 
-            items.Remove(other);
+            items.Clear();
             Assert.True(items.IsExpired);
         }
 

@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Modules.Common.API {
 
         protected override void AttachContentObservingEventHandlers() {
             // The start time is taken only once, and only while the connection is open. Detaching
-            // resets it, so a later attach starts a fresh window.
+            // an emptied collection resets it, so a later attach starts a fresh window.
             if (lastExpiringCheck == DateTime.MinValue && Connection.IsOpen) {
                 // only set last check once:
                 lastExpiringCheck = Connection.UFID.DatabaseTime;
@@ -80,7 +80,8 @@ namespace Autodesk.Map.IM.Modules.Common.API {
         }
 
         protected override void DetachContentObservingEventHandlers() {
-            lastExpiringCheck = DateTime.MinValue;
+            if (Count == 0)
+                lastExpiringCheck = DateTime.MinValue;
         }
 
         /// <summary>
