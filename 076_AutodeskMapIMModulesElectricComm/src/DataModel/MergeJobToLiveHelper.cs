@@ -106,15 +106,15 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
 				}
 			}
 
-			// a breadth first tracing of the graph. 
+			// a path from the initial state to a target, along the direction of the transitions. 
 			TracingAlgorithms tas = new TracingAlgorithms();
-			tas.RegisterDefaultAlgorithm(TraceType.Reachability);
-			TracingAlgorithm tracingAlgorithm = tas.GetAlgorithm(TraceType.Reachability);
+			tas.RegisterDefaultAlgorithm(TraceType.ShortestPath);
+			TracingAlgorithm tracingAlgorithm = tas.GetAlgorithm(TraceType.ShortestPath);
 
 			TracingResult tr;
 			// The trace starts from the initial state. If no state is marked initial, source stays
 			// null, and the failure message below would also dereference it.
-			if (!tracingAlgorithm.Trace(new[] { source }, targets, Direction.Both, true, out tr))
+			if (!tracingAlgorithm.Trace(new[] { source }, targets, Direction.Forward, true, out tr))
 			{
 				throw new StructureUpdateException(string.Format(Resources.ExceptionTextNoPathFromOpenToLiveJobStateFound, source.Payload.Name, targets[0].Payload.Name));
 			}
