@@ -343,17 +343,15 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             }
             catch (System.Exception e)
             {
-                // Unhandled exceptions are rethrown after the handler declines them.
+                // Unhandled exceptions are rethrown after the handler declines them; either way the
+                // workflow finishes as failed.
                 bool isHandled = Autodesk.Map.IM.Forms.Extensions.HandleException(e, this.Document, Properties.Resources.ModuleName, this.ElectricHelper.CustomExceptionHandler);
+                this.OnWorkflowFinished(WorkflowResult.Failed, true);
 
                 if (!isHandled)
                 {
                     throw;
                 }
-            }
-            finally
-            {
-                this.OnWorkflowFinished(WorkflowResult.Failed, true);
             }
         }
 
