@@ -332,8 +332,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 if (explorerSettings == null)
                 {
-                    // Cached after the first read. If the explorer changes later, the settings of
-                    // the first explorer are kept.
+                    // Cached after the first read; the shared instance is tied to the explorer that
+                    // last asked for it.
                     explorerSettings = ElectricExplorerSettings.GetInstance(ElectricExplorer);
                 }
 

@@ -240,8 +240,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         /// <param name="dependency">The dependency</param>
         public static void SaveStateToSettings(IElectricExplorer electricExplorer, Settings.Database settings, Settings.Dependency dependency)
         {
-            // Uses the cached per-connection instance, so the settings and dependency passed in
-            // are ignored; the instance keeps the database it was built with.
+            // Uses the cached per-connection instance, tied to this explorer, so the settings passed
+            // in are ignored; the instance keeps the database it was built with.
             ElectricExplorerSettings ss = GetInstance(electricExplorer);
             ss.SaveState(dependency);
         }
@@ -409,8 +409,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             ElectricExplorerSettings es;
             if (!c.UserTags.TryGetValue<ElectricExplorerSettings>(key, out es))
             {
-                // Only the first caller's explorer is kept; later calls with another explorer on
-                // the same connection get the instance tied to the first one.
+                // Shared by the explorers on the connection; below it is tied to the one asking.
                 es = new ElectricExplorerSettings(electricExplorer.Document.Settings, electricExplorer);
                 // Loaded at user level once, when the instance is created; later calls do not
                 // reload.
@@ -418,6 +417,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
 
                 c.UserTags.Add(key, es, true);
             }
+            es.electricExplorer = electricExplorer;
             return es;
         }
 
