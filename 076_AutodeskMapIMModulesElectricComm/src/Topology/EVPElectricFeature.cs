@@ -75,12 +75,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                 var circuitAttributeIsOk = !data.PropagateCircuit || ElectricFeature.Circuit != null;
                 var phasesIsOk = !data.PropagatePhase || (ElectricFeature.IsPhaseDefined && !ElectricFeature.HasVirtualPhase);
                 var voltageIsOk = !data.PropagateVoltage || ElectricFeature.PrimaryVoltageId != null;
-                // A feature with two voltage attributes also needs the secondary voltage, and it
-                // stays a stop candidate only while voltage propagation is on; with it off,
-                // voltageIsOk is always false here.
+                // A feature with two voltage attributes also needs the secondary voltage when
+                // voltages propagate.
                 if (ElectricFeature.HasTwoVoltageAttributes)
                 {
-                    voltageIsOk &= (data.PropagateVoltage && ElectricFeature.SecondaryVoltageId != null);
+                    voltageIsOk &= (!data.PropagateVoltage || ElectricFeature.SecondaryVoltageId != null);
                 }
 
                 return circuitAttributeIsOk && phasesIsOk && voltageIsOk;
