@@ -483,7 +483,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       var generalConditions = CreateGeneralConditionsWithORStatementForAllFcs(topology, templateName, fixedConditions);
       var template = CreateTracingTemplate(active: false, templateName: templateName, templateComment: templateComment,
                                             tracingType: NetworkSearchTemplate.TraceType.Reachability,
-                                            traceDirection: NetworkSearchTemplate.TraceDirection.Both,
+                                            traceDirection: NetworkSearchTemplate.TraceDirection.Forward,
                                             topology: topology, conditions: generalConditions);
       return template;
     }
