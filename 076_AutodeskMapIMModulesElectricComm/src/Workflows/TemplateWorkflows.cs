@@ -126,11 +126,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 // workflow without an AdvancedWorkflowExecuter.
                 var workflow = new DuctTemplateWorkflow(WorkflowSupport);
 
-                workflow.ExecuteWorkflow();
-
-                // The handler is attached only after ExecuteWorkflow returns, so a Finished raised
-                // during that call is not forwarded by this plug-in.
+                // The handler is attached before ExecuteWorkflow, so a Finished raised during that
+                // call is forwarded by this plug-in too.
                 workflow.Finished += Workflow_Finished;
+
+                workflow.ExecuteWorkflow();
             }
             else
             {
@@ -155,11 +155,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
                 var workflow = new DuctTemplateWorkflow(WorkflowSupport);
 
-                workflow.ExecuteWorkflow();
-
-                // Subscribed after ExecuteWorkflow returns, so only completion raised later
+                // Subscribed before ExecuteWorkflow, so a completion raised during that call also
                 // reaches Workflow_Finished.
                 workflow.Finished += Workflow_Finished;
+
+                workflow.ExecuteWorkflow();
             }
             else
             {
