@@ -154,8 +154,7 @@ namespace Autodesk.Map.IM.Data
         [NotNull]
         private FeatureList GetFeatures(bool withGeometry, [CanBeNull]Polygon polygon)
         {
-            // The time is captured once and used both as the query bound and as the new LastAccess
-            // value.
+            // The time is captured before the query and becomes the new LastAccess value.
             var databaseTime = DatabaseTime;
 
             var features = new FeatureList();
@@ -167,9 +166,8 @@ namespace Autodesk.Map.IM.Data
             var qUfid = new QTable(_table);
             var fid = new QField(qUfid, "FID");
             var classId = new QField(qUfid, "f_class_id");
-            // Rows are filtered by TOUCH_TS strictly later than the current database time, not by
-            // LastAccess.
-            var query = new Query().Select(fid, classId).From(qUfid).Where(Condition.MoreThan(new QField(qUfid, "TOUCH_TS"), databaseTime)).OrderBy(classId, fid);
+            // Rows are filtered by TOUCH_TS strictly later than LastAccess.
+            var query = new Query().Select(fid, classId).From(qUfid).Where(Condition.MoreThan(new QField(qUfid, "TOUCH_TS"), LastAccess)).OrderBy(classId, fid);
             foreach (var record in query.Execute(_tbConnection))
             {
                 // Column zero is FID and column one is the class ID; the map is keyed by the class.
