@@ -394,9 +394,8 @@ namespace Autodesk.Map.IM.Construct
         newBlock.Draw();
       }
 
-      // Offers polygon feature classes as the target; insertFunc below decides what is actually
-      // created.
-      PopulateComboBox( FeatureClassType.Polygon );
+      // Offers point feature classes as the target of the station point.
+      PopulateComboBox( FeatureClassType.Point );
       CalculateAndDraw();
       UpdateMatrixFromMembers();
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
@@ -343,6 +344,53 @@ namespace Autodesk.Map.IM.Construct.Tests
 
             Assert.Equal(3.0, System.Math.Round((double)Call(form, "GetFieldDouble", station, easting), 6));
             Assert.Equal(4.0, System.Math.Round((double)Call(form, "GetFieldDouble", station, northing), 6));
+        }
+
+        /// <summary>
+        /// The given map logic with its point prompt answering that no point was picked; every other
+        /// member is handed on to the given one. (The document's null map logic answers each prompt with
+        /// the origin, so a picking loop would never end.)
+        /// </summary>
+        private static Map.MapLogic NoPointPicked(Map.MapLogic inner)
+        {
+            var type = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("NoPointPicked"), AssemblyBuilderAccess.Run)
+                .DefineDynamicModule("NoPointPicked").DefineType("NoPointPickedMapLogic", TypeAttributes.Public, typeof(Map.MapLogic));
+            var field = type.DefineField("inner", typeof(Map.MapLogic), FieldAttributes.Public);
+            foreach (var method in typeof(Map.MapLogic).GetMethods().Where(m => m.IsAbstract))
+            {
+                var parameters = method.GetParameters().Select(p => p.ParameterType).ToArray();
+                var body = type.DefineMethod(method.Name, MethodAttributes.Public | MethodAttributes.Virtual | MethodAttributes.HideBySig, method.ReturnType, parameters);
+                var il = body.GetILGenerator();
+                if (method.Name == nameof(Map.MapLogic.GetPoint))
+                    il.Emit(OpCodes.Ldnull);
+                else
+                {
+                    il.Emit(OpCodes.Ldarg_0);
+                    il.Emit(OpCodes.Ldfld, field);
+                    for (short i = 1; i <= parameters.Length; i++)
+                        il.Emit(OpCodes.Ldarg, i);
+                    il.Emit(OpCodes.Callvirt, method);
+                }
+                il.Emit(OpCodes.Ret);
+                type.DefineMethodOverride(body, method);
+            }
+            var logic = Activator.CreateInstance(type.CreateType());
+            logic.GetType().GetField("inner").SetValue(logic, inner);
+            return (Map.MapLogic)logic;
+        }
+
+        [Fact]
+        public void TheFreeStandpointFormSavesTheStationIntoAPointClass()
+        {
+            Set("mMap", NoPointPicked(document.Map));
+            var form = new FreeStandPointFormWithMatrix(document);
+            // New picks known points until none is picked, as the user ends the picking, and fills the save list
+            typeof(FreeStandPointFormWithMatrix).GetMethod("ClickNew", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null).Invoke(form, null);
+
+            var insert = form.GetSelectedInsertFunction();
+            Assert.NotNull(insert);
+            Data.Feature station = insert(new Graphic.Point(3, 4));
+            Assert.Equal(FeatureClassType.Point, station.FeatureClass.Type);
         }
 
         [Fact]
