@@ -66,6 +66,14 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
             using (var handler = new UpdatePlugInHandler(document.Connection, null))
                 handler.PerformUpdateSilently();
             Assert.Equal(new VersionNumber(6, 0, 1), PlugIn().GetCurrentVersion());
+
+            // an edited snap point regenerates the segment labels of the segment its cross-section origin stands on
+            foreach (string sql in new[] { "insert into EL_SEGMENT (FID) values (7001)", "insert into EL_CS_ORIGIN (FID, FID_SEGMENT) values (7002, 7001)", "insert into EL_SNAPPOINT (FID, FID_CS_ORIGIN) values (7003, 7002)" })
+                using (var command = new Command(sql, document.Connection))
+                    command.ExecuteNonQuery();
+            FeatureClass snappoints = document.Connection.FeatureClasses["EL_SNAPPOINT"];
+            RegenerateLabel segmentLabels = document.Connection.RegenerateLabelList.GetLabels(snappoints).Single(l => l.LabelDefID == 880);
+            Assert.Equal(new[] { 7001L }, segmentLabels.GetLabelList(7003, snappoints));
         }
 
         [Fact]

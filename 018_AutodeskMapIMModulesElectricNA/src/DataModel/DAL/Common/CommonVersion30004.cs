@@ -174,17 +174,19 @@ AND
 				version30004.TBConnection.RegenerateLabelList.Insert( featureClass.ID, labelDefId, sqlJoin, "", true );
 				AddRules( version30004, featureClass );
 
-				// Snap points map to cross-section origins rather than segments, even though these
-				// ids label segments.
+				// A snap point reaches the segment of the cross-section origin it points at through
+				// fid_cs_origin; an origin on a pole or tower has no segment.
 				featureClass = version30004.TBConnection.FeatureClasses.Get("EL_SNAPPOINT"/*NOXLATE*/);
 				sqlJoin = @"SELECT DISTINCT
-  el_cs_origin.fid
+  el_cs_origin.fid_segment
 FROM
   el_cs_origin, el_snappoint s
 WHERE
   el_cs_origin.fid = s.fid_cs_origin
 AND
-  s.fid = $id"; /*NOXLATE*/
+  s.fid = $id
+AND
+  el_cs_origin.fid_segment IS NOT NULL"; /*NOXLATE*/
 				version30004.TBConnection.RegenerateLabelList.Insert( featureClass.ID, labelDefId, sqlJoin, "", true );
 				AddRules( version30004, featureClass );
 			}
