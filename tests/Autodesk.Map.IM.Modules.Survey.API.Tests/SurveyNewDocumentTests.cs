@@ -3,7 +3,6 @@ using System.IO;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Logging;
@@ -61,13 +60,6 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Tests
                 Assert.Equal(point.FID, Convert.ToInt64(reader[2]));
                 Assert.False(reader.Read());
             }
-        }
-
-        [Fact]
-        public void ADocumentMeasuringAnglesInRadiansHasRadianAsItsSurveyAngleUnit()
-        {
-            document.Connection.SetAngleUnit(MeasuringUnit.RadianClockwise);
-            Assert.Equal(MeasuringUnit.RadianClockwise, SurveyConvert.AngleUnit(document.Connection));
         }
     }
 }

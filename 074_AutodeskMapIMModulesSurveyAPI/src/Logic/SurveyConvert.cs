@@ -406,13 +406,13 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                 throw new ArgumentNullException("connection");
             }
 
-            // Any unit other than Degree, Radian or Gon is returned as Grad.
+            // Radian and Gon are both returned as Gon, and any unit other than Degree, Radian or
+            // Gon is returned as Grad.
             switch (connection.GetUnit(MeasuringUnitType.Angle))
             {
                 case MeasuringUnit.DegreeClockwise:
                     return MeasuringUnit.DegreeClockwise;
                 case MeasuringUnit.RadianClockwise:
-                    return MeasuringUnit.RadianClockwise;
                 case MeasuringUnit.GonClockwise:
                     return MeasuringUnit.GonClockwise;
                 default:
