@@ -10,6 +10,7 @@ using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Graphic;
+using Autodesk.Map.IM.TbpReader;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Utilities.App.FeatureRules;
 using Xunit;
@@ -26,6 +27,12 @@ namespace Autodesk.Map.IM.Utilities.App.Tests
         private readonly SqliteFile sysFile = SqliteFile.CreateNew();
         private readonly SysConnection sysConnection;
         private readonly TBConnection connection;
+
+        static UtilityPointOrientationTests()
+        {
+            // the SQLite data access plug-in file ships in the build folder
+            TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
+        }
 
         public UtilityPointOrientationTests()
         {
